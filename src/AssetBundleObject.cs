@@ -1,0 +1,28 @@
+/// <summary>
+/// Wrapper to store an object loaded from an asset bundle.
+/// </summary>
+public class AssetBundleObject
+{
+    /// <summary>
+    /// Creates an empty wrapper whose asset stays null; the setter is private, so it can only be
+    /// set through the other constructor.
+    /// </summary>
+    public AssetBundleObject()
+    {
+        asset = null;
+    }
+
+    /// <summary>
+    /// Stores the given object as it is, with no null check or type check.
+    /// </summary>
+    public AssetBundleObject(object obj)
+    {
+        asset = obj;
+    }
+    
+    /// <summary>
+    /// Gets the asset from the asset bundle.
+    /// </summary>
+    /// <value>The asset.</value>
+    public object asset { get; private set; }
+}

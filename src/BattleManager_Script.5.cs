@@ -1,0 +1,690 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using CalreTo.LordeNo;
+
+public partial class BattleManager_Script: MonoBehaviour {
+  public void SetRaidClearOrder()
+  {
+    WaitIcon.Go();
+    this.mConnectWaitFlag = true;
+    this.mClearConnectFlag = false;
+    this.mRaidConnectOrderFlag = true;
+    // Seconds left on the quest time limit; the server receives 0 instead of a negative value when
+    // the limit has already passed.
+    int num = this.dataContainer.QuestInfo.timelimit - this.mTimeManager.GetIntTime();
+    if (num <= 0) {
+      num = 0;
+    }
+    this.dataContainer.Cm.setTask(this.dataContainer.Con.ClearRaidQuest(num, (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mRaidDamage, (System.Action<ClearRaidQuestResponse>) (ClearRaidQuestRes =>
+    {
+      if (ClearRaidQuestRes.Rescode == 0) {
+        this.dataContainer.RaidRescode = ClearRaidQuestRes.RaidRescode;
+        this.mBeforeUserExp = this.dataContainer.UserBase.exp;
+        this.mAfterUserExp = ClearRaidQuestRes.UserBase[0].exp;
+        this.mBeforUserLv = this.dataContainer.UserBase.rank;
+        this.mAfterUserLv = ClearRaidQuestRes.UserBase[0].rank;
+        this._RankEventCall();
+        // Gauge fill is progress within the current level: (exp - total of previous level) /
+        // (total of this level - total of previous level). With totals 100 and 250 and exp 175 the
+        // rate is 75 / 150 = 0.5. Index rank - 1 needs rank of at least 1, and index rank needs a
+        // table row beyond the current rank.
+        int total = this.dataContainer.UserExpTbl[this.mBeforUserLv - 1].total;
+        int num1 = this.mBeforeUserExp - total;
+        int num2 = this.dataContainer.UserExpTbl[this.mBeforUserLv].total - total;
+        // Exp sitting exactly on the level boundary, or below it, shows an empty gauge instead of
+        // a zero or negative fraction.
+        if (num1 > 0) {
+          this.mBeforeUserGageRate = (float) num1 / (float) num2;
+        } else {
+          this.mBeforeUserGageRate = 0.0f;
+        }
+        // Same gauge rule applied to the state after the clear, so the result screen can animate
+        // from the before rate to the after rate.
+        int total2 = this.dataContainer.UserExpTbl[this.mAfterUserLv - 1].total;
+        int num3 = this.mAfterUserExp - total2;
+        int num4 = this.dataContainer.UserExpTbl[this.mAfterUserLv].total - total2;
+        if (num3 > 0) {
+          this.mAfterUserGageRate = (float) num3 / (float) num4;
+        } else {
+          this.mAfterUserGageRate = 0.0f;
+        }
+        // Level gain is taken from the server rank minus the locally stored rank, so this must run
+        // before SetUserBase overwrites the local user data.
+        this.mLevelUpVal = ClearRaidQuestRes.UserBase[0].rank - this.dataContainer.UserBase.rank;
+        if (this.mLevelUpVal > 0) {
+          this.mLevelUpFlag = true;
+        }
+        if (ClearRaidQuestRes.TimebonusMoney > 0 || ClearRaidQuestRes.TimebonusOrb > 0) {
+          this.mTimeBonusFlag = true;
+          this.mTimeBonusYuni = ClearRaidQuestRes.TimebonusMoney;
+          this.mTimeBonusOrb = ClearRaidQuestRes.TimebonusOrb;
+        }
+        // Keeps the pre-clear user data for the result screen; it is captured before SetUserBase
+        // replaces it.
+        this.mBeforeUserBase = this.dataContainer.UserBase;
+        // LvUpCardList and QuestCardList are packed with no gaps, while deck slots 0-3 can be
+        // empty. index moves only for filled slots, so with slots 0 and 2 filled, slot 2 reads
+        // entry 1.
+        int index = 0;
+        for (int index2 = 0; index2 < 4; ++index2) {
+          if (this.dataContainer.GetUserDeckCard(this.dataContainer.QuestActiveDeckID, index2) != null) {
+            this.mBeforeExp[index2] = ClearRaidQuestRes.LvUpCardList[index].prev_exp;
+            this.mAfterExp[index2] = this.mBeforeExp[index2] + ClearRaidQuestRes.LvUpCardList[index].get_exp;
+            this.mBeforeCardLv[index2] = this.dataContainer.QuestCardList[index].level;
+            this.mAfterCardLv[index2] = ClearRaidQuestRes.LvUpCardList[index].after_lv;
+            this.mCardMaxLv[index2] = this.dataContainer.QuestCardList[index].max_level;
+            // An after_lv of 0 is treated as "no level change", so the before level is kept and
+            // the ExpTbl lookups below never use index -1.
+            if (this.mAfterCardLv[index2] == 0) {
+              this.mAfterCardLv[index2] = this.mBeforeCardLv[index2];
+            }
+            // Card gauges use ExpTbl with the same (exp - previous total) / level span formula as
+            // the user gauge.
+            int total3 = this.dataContainer.ExpTbl[this.mBeforeCardLv[index2] - 1].total;
+            int num5 = this.mBeforeExp[index2] - total3;
+            int num6 = this.dataContainer.ExpTbl[this.mBeforeCardLv[index2]].total - total3;
+            if (num5 > 0) {
+              this.mBeforeGageRate[index2] = (float) num5 / (float) num6;
+            } else {
+              this.mBeforeGageRate[index2] = 0.0f;
+            }
+            int total4 = this.dataContainer.ExpTbl[this.mAfterCardLv[index2] - 1].total;
+            int num7 = this.mAfterExp[index2] - total4;
+            int num8 = this.dataContainer.ExpTbl[this.mAfterCardLv[index2]].total - total4;
+            if (num7 > 0) {
+              this.mAfterGageRate[index2] = (float) num7 / (float) num8;
+            } else {
+              this.mAfterGageRate[index2] = 0.0f;
+            }
+            ++index;
+          }
+        }
+        this.mBeforeFriendNum = ClearRaidQuestRes.LvUpUser[0].before_friend_max;
+        this.mAfterFriendNum = ClearRaidQuestRes.LvUpUser[0].after_friend_max;
+        // Local user, card and deck data are replaced only after every before value above has been
+        // read from them.
+        this.dataContainer.SetUserBase(ClearRaidQuestRes.UserBase[0]);
+        this.dataContainer.UserCardList = ClearRaidQuestRes.UserCardList.ToArray();
+        this.dataContainer.UserDeckList = ClearRaidQuestRes.UserDeckList.ToArray();
+        this.dataContainer.UpdateUserDeck(this.dataContainer.UserDeckList);
+        this.mClearConnectFlag = true;
+        this.mConnectWaitFlag = false;
+        this.dataContainer.Cm.finish();
+        WaitIcon.Stop();
+        // Each successful clear leads straight into sending the battle record; false keeps the
+        // standard wait icon instead of the darkened one.
+        this.SetRecordOrder(false);
+      } else
+        this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
+    }), this.CreateErrorWindow(new System.Action(this.SetRaidClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+  }
+
+  public bool IsRaidConnectOrder() {
+    return this.mRaidConnectOrderFlag;
+  }
+
+  public void SetMatchlessClearOrder() {
+    WaitIcon.Go();
+    this.mConnectWaitFlag = true;
+    this.mClearConnectFlag = false;
+    this.mMatchlessConnectOrderFlag = true;
+    // The endless mode sends elapsed time, not time remaining, together with the client kill
+    // counts; the server's counts then replace them.
+    this.dataContainer.Cm.setTask(this.dataContainer.Con.ClearMusouQuest(this.mTimeManager.GetIntTime(), (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mMatKill, this.mMatRKill, (System.Action<ClearMusouQuestResponse>) (ClearMusouQuestRes =>
+    {
+      if (ClearMusouQuestRes.Rescode == 0) {
+        // Endless mode never shows a time bonus, so values left by an earlier clear are reset
+        // here.
+        this.mTimeBonusFlag = false;
+        this.mTimeBonusYuni = 0;
+        this.mTimeBonusOrb = 0;
+        this.mMatKill = ClearMusouQuestRes.KillCount;
+        this.mMatRKill = ClearMusouQuestRes.RareBonus;
+        this.mMatStage = ClearMusouQuestRes.StageBonus;
+        // The total shown is the plain sum, for example 30 kills + 5 rare + 10 stage = 45.
+        this.mMatKillAll = this.mMatKill + this.mMatRKill + this.mMatStage;
+        this.mBeforeUserBase = this.dataContainer.UserBase;
+        this.dataContainer.SetUserBase(ClearMusouQuestRes.UserBase[0]);
+        this.dataContainer.UserCardList = ClearMusouQuestRes.UserCardList.ToArray();
+        this.dataContainer.UserDeckList = ClearMusouQuestRes.UserDeckList.ToArray();
+        this.dataContainer.UpdateUserDeck(this.dataContainer.UserDeckList);
+        this.mClearConnectFlag = true;
+        this.mConnectWaitFlag = false;
+        this.dataContainer.Cm.finish();
+        WaitIcon.Stop();
+        this.SetRecordOrder(false);
+      } else
+        this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
+    }), this.CreateErrorWindow(new System.Action(this.SetMatchlessClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+  }
+
+  public bool IsMatchlessConnectOrder() {
+    return this.mMatchlessConnectOrderFlag;
+  }
+
+  public void SetDuelClearOrder() {
+    WaitIcon.Go();
+    this.mConnectWaitFlag = true;
+    this.mClearConnectFlag = false;
+    this.mDuelConnectOrderFlag = true;
+    // num1 is a power value summed over all four player units (max HP + attack + defense); num2 is
+    // 1 only on a win. GetPlayerUnit must return a unit for every index 0-3 here.
+    int num1 = 0;
+    int num2 = 0;
+    for (int index = 0; index < 4; ++index) {
+      num1 += this.GetPlayerUnit(index).GetMaxHp();
+      num1 += this.mArmyParamData[index].paramAttack;
+      num1 += this.mArmyParamData[index].paramDefense;
+    }
+    if (this.mBattleResult == eRESULT_TYPE.eSUCCESS)
+      num2 = 1;
+    if (!this.dataContainer.IsSparring) {
+      // Per-card damage (array1) and death flag (array2) are sent as strings, in the order of
+      // DuelTopSelf.card_param rather than the order of the battle units. Slots that get no match
+      // stay "0".
+      string[] array1 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      string[] array2 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      for (int index1 = 0; index1 < 4; ++index1) {
+        if (!((Object) this.mPlayerUnit[index1] == (Object) null)) {
+          int imageId = this.mPlayerUnit[index1].GetImageID();
+          // Image IDs can be negative, so they are matched by absolute value against card_id.
+          if (imageId < 0)
+            imageId *= -1;
+          for (int index2 = 0; index2 < this.dataContainer.DuelTopSelf.card_param.Length; ++index2) {
+            // card_param must have no more than four entries, because index2 writes into
+            // four-element arrays.
+            if (this.dataContainer.DuelTopSelf.card_param[index2] != null && this.dataContainer.DuelTopSelf.card_param[index2].card_param.card_id > 0) {
+              if (this.dataContainer.DuelTopSelf.card_param[index2].card_param.card_id == imageId) {
+                array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
+                array2[index2] = !this.mPlayerUnit[index1].IsDeath() ? "0" : "1";
+              }
+            }
+          }
+        }
+      }
+      // Enemy damage (array3) and death flags (array4) are placed in QuestEnemyList order; that
+      // list must also have no more than four entries.
+      string[] array3 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      string[] array4 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      for (int index1 = 0; index1 < 4; ++index1) {
+        if (!((Object) this.mEnemyUnit[index1] == (Object) null)) {
+          int imageId = this.mEnemyUnit[index1].GetImageID();
+          if (imageId < 0)
+            imageId *= -1;
+          for (int index2 = 0; index2 < this.dataContainer.QuestEnemyList.Length; ++index2) {
+            if (this.dataContainer.QuestEnemyList[index2] != null && this.dataContainer.QuestEnemyList[index2].card_id > 0)
+            {
+              if (this.dataContainer.QuestEnemyList[index2].card_id == imageId) {
+                array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
+                array4[index2] = !this.mEnemyUnit[index1].IsDeath() ? "0" : "1";
+              }
+            }
+          }
+        }
+      }
+      // The argument order is win, power, then player deaths, enemy deaths, player damage, enemy
+      // damage; this does not match the order the arrays were built in.
+      this.dataContainer.Cm.setTask(this.dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array2, (IEnumerable<string>) array4, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<DuelClearQuestResponse>) (ClearDuelQuestRes =>
+      {
+        if (ClearDuelQuestRes.Rescode == 0) {
+          this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
+          this.mDuelCurrentRank = ClearDuelQuestRes.DuelQuestResult[0].current_rank;
+          this.mDuelBestRank = ClearDuelQuestRes.DuelQuestResult[0].best_rank;
+          this.mDuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
+          this.dataContainer.DuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
+          this.dataContainer.DuelGetReward = ClearDuelQuestRes.DuelQuestResult[0].get_reward;
+          this.dataContainer.DuelReward = ClearDuelQuestRes.DuelQuestResult[0].reward;
+          this.dataContainer.DuelRewardString = ClearDuelQuestRes.DuelQuestResult[0].reward_str;
+          this.mClearConnectFlag = true;
+          this.mConnectWaitFlag = false;
+          this.mDuelEventPoint = ClearDuelQuestRes.DuelQuestResult[0].event_base_point;
+          this.mDuelEventTimeBonus = ClearDuelQuestRes.DuelQuestResult[0].event_time_bonus;
+          this.mDuelEventAllPoint = this.mDuelEventPoint + this.mDuelEventTimeBonus;
+          this.mDuelEventTotalPoint = ClearDuelQuestRes.DuelQuestResult[0].event_total_point;
+          this.dataContainer.Cm.finish();
+          WaitIcon.Stop();
+          this.SetRecordOrder(false);
+        } else {
+          string _message = string.Empty;
+          // Codes 2001-2004 mean the duel is closed or has become invalid and get their own text.
+          // Every other code shows its number.
+          if (ClearDuelQuestRes.Rescode == 2000)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2001)
+            _message = "現在デュエルは開催されていません。";
+          else if (ClearDuelQuestRes.Rescode == 2002)
+            _message = "長時間更新がありませんでしたので、このデュエルは無効になります。";
+          else if (ClearDuelQuestRes.Rescode == 2003)
+            _message = "状況が更新されましたので、このデュエルは無効になります。";
+          else if (ClearDuelQuestRes.Rescode == 2004)
+            _message = "状況が更新されましたので、このデュエルは無効になります。";
+          else if (ClearDuelQuestRes.Rescode == 2005)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2006)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2007)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2008)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2009)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
+          this.CreateErrorDuelResultWindow(_message, this.mBattleRoot.gameObject);
+        }
+      }), this.CreateErrorWindow(new System.Action(this.SetDuelClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    } else {
+      // Sparring sends only the damage arrays, with no death flags, and matches against
+      // SparringDeck. Unlike the duel branch, this match does not skip card IDs of 0.
+      string[] array1 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      string[] array2 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      for (int index1 = 0; index1 < 4; ++index1)
+      {
+        if (!((Object) this.mPlayerUnit[index1] == (Object) null)) {
+          int imageId = this.mPlayerUnit[index1].GetImageID();
+          if (imageId < 0)
+            imageId *= -1;
+          for (int index2 = 0; index2 < this.dataContainer.SparringDeck.Length; ++index2) {
+            if (this.dataContainer.SparringDeck[index2] != null && this.dataContainer.SparringDeck[index2].card_param.card_id == imageId)
+              array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
+          }
+        }
+      }
+      string[] array3 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      string[] array4 = new string[4]
+            {
+              "0",
+              "0",
+              "0",
+              "0"
+            };
+      for (int index1 = 0; index1 < 4; ++index1)
+      {
+        if (!((Object) this.mEnemyUnit[index1] == (Object) null)) {
+          int imageId = this.mEnemyUnit[index1].GetImageID();
+          if (imageId < 0)
+            imageId *= -1;
+          for (int index2 = 0; index2 < this.dataContainer.QuestEnemyList.Length; ++index2) {
+            if (this.dataContainer.QuestEnemyList[index2] != null && this.dataContainer.QuestEnemyList[index2].card_id == imageId)
+              array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
+          }
+        }
+      }
+      // The sparring response is read into the same duel result fields, so the result screen is
+      // shared with duels.
+      this.dataContainer.Cm.setTask(this.dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<SparringClearQuestResponse>) (ClearDuelQuestRes =>
+      {
+        if (ClearDuelQuestRes.Rescode == 0) {
+          this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
+          this.mDuelCurrentRank = ClearDuelQuestRes.DuelQuestResult[0].current_rank;
+          this.mDuelBestRank = ClearDuelQuestRes.DuelQuestResult[0].best_rank;
+          this.mDuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
+          this.dataContainer.DuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
+          this.dataContainer.DuelGetReward = ClearDuelQuestRes.DuelQuestResult[0].get_reward;
+          this.dataContainer.DuelReward = ClearDuelQuestRes.DuelQuestResult[0].reward;
+          this.dataContainer.DuelRewardString = ClearDuelQuestRes.DuelQuestResult[0].reward_str;
+          this.mClearConnectFlag = true;
+          this.mConnectWaitFlag = false;
+          this.dataContainer.Cm.finish();
+          WaitIcon.Stop();
+          this.SetRecordOrder(false);
+        } else {
+          string _message = string.Empty;
+          if (ClearDuelQuestRes.Rescode == 2000)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2002)
+            _message = "長時間更新がありませんでしたので、このデュエルは無効になります。";
+          else if (ClearDuelQuestRes.Rescode == 2005)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2007)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else if (ClearDuelQuestRes.Rescode == 2009)
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
+          else
+            _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
+          this.CreateErrorDuelResultWindow(_message, this.mBattleRoot.gameObject);
+        }
+      }), this.CreateErrorWindow(new System.Action(this.SetDuelClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    }
+  }
+
+  public bool IsDuelConnectOrder() {
+    return this.mDuelConnectOrderFlag;
+  }
+
+  public void SetTowerClearOrder() {
+    WaitIcon.Go();
+    this.mConnectWaitFlag = true;
+    this.mClearConnectFlag = false;
+    // The tower reuses the duel order flag, so IsDuelConnectOrder also reports true for tower
+    // clears.
+    this.mDuelConnectOrderFlag = true;
+    int num1 = 0;
+    int num2 = 0;
+    for (int index = 0; index < 4; ++index)
+    {
+      num1 += this.GetPlayerUnit(index).GetMaxHp();
+      num1 += this.mArmyParamData[index].paramAttack;
+      num1 += this.mArmyParamData[index].paramDefense;
+    }
+    if (this.mBattleResult == eRESULT_TYPE.eSUCCESS)
+      num2 = 1;
+    // For towers, the remaining HP of each enemy is sent rather than damage, in
+    // TowerEnemy.deck_list order. deck_list must have at least four entries.
+    string[] array1 = new string[4]
+          {
+            "0",
+            "0",
+            "0",
+            "0"
+          };
+    for (int index1 = 0; index1 < 4; ++index1) {
+      if (!((Object) this.mEnemyUnit[index1] == (Object) null)) {
+        int imageId = this.mEnemyUnit[index1].GetImageID();
+        if (imageId < 0)
+          imageId *= -1;
+        for (int index2 = 0; index2 < 4; ++index2) {
+          if (this.dataContainer.TowerEnemy.deck_list[index2].card_param != null && this.dataContainer.TowerEnemy.deck_list[index2].card_param.card_id == imageId)
+            array1[index2] = this.mEnemyUnit[index1].GetHp().ToString();
+        }
+      }
+    }
+    this.dataContainer.Cm.setTask(this.dataContainer.Con.TowerClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (System.Action<TowerClearQuestResponse>) (ClearQuestRes =>
+    {
+      if (ClearQuestRes.Rescode == 0) {
+        this.mClearConnectFlag = true;
+        this.mConnectWaitFlag = false;
+        this.dataContainer.Cm.finish();
+        WaitIcon.Stop();
+        this.SetRecordOrder(false);
+      } else {
+        string _message = string.Empty;
+        _message = "エラー番号:" + ClearQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
+        this.CreateErrorDuelResultWindow(_message, this.mBattleRoot.gameObject);
+      }
+    }), this.CreateErrorWindow(new System.Action(this.SetTowerClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+  }
+
+  /// <summary>
+  /// bBlack picks the darkened wait icon (0.8) used when this is called directly. Calls that follow
+  /// a clear pass false.
+  /// </summary>
+  public void SetRecordOrder(bool bBlack = true) {
+    if (bBlack)
+      WaitIcon.Go(0.8f);
+    else
+      WaitIcon.Go();
+    this.mConnectWaitFlag = true;
+    this.mRecordConnectFlag = false;
+    // The record has a fixed layout of 60 string slots, each defaulting to "0". Slots 0-6 hold
+    // skill and flag stats, 10-19 enemy counts 0-9, 20-27 finish-by-army flags, 30-35
+    // finish-by-element flags, and 40-59 enemy counts 10-29. Slots 7-9, 28-29 and 36-39 stay "0".
+    // mCountRecordEnemy needs at least 30 entries.
+    string[] arr = new string[60];
+    for (int index = 0; index < arr.Length; ++index)
+      arr[index] = "0";
+    arr[0] = this.mCountSkillCrushingEnemy.ToString();
+    arr[1] = this.mCountSkillCombo.ToString();
+    if (this.mRecordFinishSkill)
+      arr[2] = "1";
+    arr[3] = this.mRecordMaxDamage.ToString();
+    // Slots 4-6 are set to "1" when the event did not happen (no unit died, no anima up, no SP
+    // up).
+    if (!this.mRecordUnitDead)
+      arr[4] = "1";
+    if (!this.mRecordAnimaUp)
+      arr[5] = "1";
+    if (!this.mRecordSpUp)
+      arr[6] = "1";
+    arr[10] = this.mCountRecordEnemy[0].ToString();
+    arr[11] = this.mCountRecordEnemy[1].ToString();
+    arr[12] = this.mCountRecordEnemy[2].ToString();
+    arr[13] = this.mCountRecordEnemy[3].ToString();
+    arr[14] = this.mCountRecordEnemy[4].ToString();
+    arr[15] = this.mCountRecordEnemy[5].ToString();
+    arr[16] = this.mCountRecordEnemy[6].ToString();
+    arr[17] = this.mCountRecordEnemy[7].ToString();
+    arr[18] = this.mCountRecordEnemy[8].ToString();
+    arr[19] = this.mCountRecordEnemy[9].ToString();
+    for (int index = 0; index < 8; ++index) {
+      if (this.mRecordFinishArmy[index])
+        arr[20 + index] = "1";
+    }
+    for (int index = 0; index < 6; ++index) {
+      if (this.mRecordFinishElement[index])
+        arr[30 + index] = "1";
+    }
+    arr[40] = this.mCountRecordEnemy[10].ToString();
+    arr[41] = this.mCountRecordEnemy[11].ToString();
+    arr[42] = this.mCountRecordEnemy[12].ToString();
+    arr[43] = this.mCountRecordEnemy[13].ToString();
+    arr[44] = this.mCountRecordEnemy[14].ToString();
+    arr[45] = this.mCountRecordEnemy[15].ToString();
+    arr[46] = this.mCountRecordEnemy[16].ToString();
+    arr[47] = this.mCountRecordEnemy[17].ToString();
+    arr[48] = this.mCountRecordEnemy[18].ToString();
+    arr[49] = this.mCountRecordEnemy[19].ToString();
+    arr[50] = this.mCountRecordEnemy[20].ToString();
+    arr[51] = this.mCountRecordEnemy[21].ToString();
+    arr[52] = this.mCountRecordEnemy[22].ToString();
+    arr[53] = this.mCountRecordEnemy[23].ToString();
+    arr[54] = this.mCountRecordEnemy[24].ToString();
+    arr[55] = this.mCountRecordEnemy[25].ToString();
+    arr[56] = this.mCountRecordEnemy[26].ToString();
+    arr[57] = this.mCountRecordEnemy[27].ToString();
+    arr[58] = this.mCountRecordEnemy[28].ToString();
+    arr[59] = this.mCountRecordEnemy[29].ToString();
+    // The retry lambda captures bBlack, so a retry uses the same icon style as the first attempt.
+    System.Action action = new System.Action(()=>SetRecordOrder(bBlack));
+    this.dataContainer.Cm.setTask(this.dataContainer.Con.SendQuestRecord((IEnumerable<string>) arr, (System.Action<SendQuestRecordResponse>) (RecordRes =>
+    {
+      if (RecordRes.Rescode == 0) {
+        this.mRecordConnectFlag = true;
+        this.mConnectWaitFlag = false;
+        this.dataContainer.Cm.finish();
+        WaitIcon.Stop();
+      } else
+        this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
+    }), this.CreateErrorWindow(action, this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+  }
+
+  public void SetContinueOrder() {
+    this.mShopUse = false;
+    WaitIcon.Go(0.8f);
+    this.mConnectWaitFlag = true;
+    this.mContinueConnectFlag = false;
+    this.dataContainer.Cm.setTask(this.dataContainer.Con.ContinueQuest(this.dataContainer.QuestInfo.id, (System.Action<ContinueQuestResponse>) (continueRes =>
+    {
+      if (continueRes.Rescode == 0) {
+        this.dataContainer.UserBase.juel = continueRes.Juel;
+        this.mShopUse = false;
+        this.mContinueConnectFlag = true;
+        this.mConnectWaitFlag = false;
+        this.dataContainer.Cm.finish();
+        WaitIcon.Stop();
+      } else if (continueRes.Rescode == 2) {
+        this.mShopUse = true;
+        this.mContinueConnectFlag = true;
+        this.mConnectWaitFlag = false;
+        this.dataContainer.Cm.finish();
+        WaitIcon.Stop();
+      } else
+        this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
+    }), this.CreateErrorWindow(new System.Action(this.SetContinueOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+  }
+
+  public bool IsEndContinueConnect() {
+    return this.mContinueConnectFlag;
+  }
+
+  public void SetFriendOrder() {
+    WaitIcon.Go(0.8f);
+    this.mConnectWaitFlag = true;
+    this.mFriendConnectFlag = false;
+    string[] strArray = new string[1]
+    {
+      this.dataContainer.SupportUser.user_id.ToString()
+    };
+    this.dataContainer.Cm.setTask(this.dataContainer.Con.FriendRequest((IEnumerable<string>) strArray, (System.Action<FriendRequestResponse>) (friendRequestRes =>
+    {
+      // Completion is flagged for every response code. Codes 3, 4 and 9 map to error views 0-2,
+      // and any other code, success included, passes -1.
+      this.mFriendConnectFlag = true;
+      this.mConnectWaitFlag = false;
+      if (friendRequestRes.Rescode == 3)
+        this.mFriendSelectObj.GetComponent<FriendSelect>().FriendErrorDraw(0);
+      else if (friendRequestRes.Rescode == 4)
+        this.mFriendSelectObj.GetComponent<FriendSelect>().FriendErrorDraw(1);
+      else if (friendRequestRes.Rescode == 9)
+        this.mFriendSelectObj.GetComponent<FriendSelect>().FriendErrorDraw(2);
+      else
+        this.mFriendSelectObj.GetComponent<FriendSelect>().FriendErrorDraw(-1);
+      this.dataContainer.Cm.finish();
+      WaitIcon.Stop();
+    }), this.CreateErrorFriendWindow(new System.Action(this.SetFriendOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+  }
+
+  public bool IsFriendConnect() {
+    return this.mFriendConnectFlag;
+  }
+
+  public bool IsConnectWait() {
+    return this.mConnectWaitFlag;
+  }
+
+  public bool IsShopUse() {
+    return this.mShopUse;
+  }
+
+  public Transform GetSkillAnimTrans(int nID) {
+    return this.mSkillAnimCameraTrans[nID];
+  }
+
+  public Transform GetSkillEnemyTrans(int nID) {
+    return this.mSkillEnemyTrans[nID];
+  }
+
+  /// <summary>
+  /// The answer list is requested from the Unix epoch, so every answer to the chat is returned each
+  /// time. mGvGAnserList stops a member from being added twice across calls.
+  /// </summary>
+  private void CheckRescue() {
+    this.mRescueConnectWaitFlag = true;
+    // long.Parse throws if GvgGetSupportAnswerChatId is null or not numeric.
+    long num = long.Parse(this.dataContainer.GvgGetSupportAnswerChatId);
+    string from_date = "1970-01-01 00:00:00";
+    this.dataContainer.Cm.setTask(this.dataContainer.Con.GetGvgSupportAnswer(num, from_date, (System.Action<GetGvgSupportAnswerResponse>) (GetGvgSupportAnswerRes =>
+    {
+      if (GetGvgSupportAnswerRes != null)
+      {
+        for (int index1 = 0; index1 < GetGvgSupportAnswerRes.UserIdList.Count; ++index1)
+        {
+          for (int index2 = 0; index2 < this.dataContainer.ClanMemberCardList.Length; ++index2)
+          {
+            if (GetGvgSupportAnswerRes.UserIdList[index1].user_id == this.dataContainer.ClanMemberCardList[index2].user_id && !this.mGvGAnserList[index2])
+            {
+              this.mGvGAnserList[index2] = true;
+              // Summon entries store the member index offset by 5, so member 0 is stored as 5.
+              // mGvGSummonList is filled in the order answers arrive, and mGvGAnserCount must stay
+              // below its length.
+              this.mGvGSummonList[this.mGvGAnserCount] = index2 + 5;
+              ++this.mGvGAnserCount;
+            }
+          }
+        }
+      }
+      // The wait flag is cleared even on a null response, so polling can continue. No error
+      // handler is passed to this request.
+      this.mRescueConnectWaitFlag = false;
+      this.dataContainer.Cm.finish();
+    })));
+  }
+
+  /// <summary>
+  /// Builds the handler for a failed connection. Yes clears the error state and calls retry_act
+  /// again. No shows a second popup, then clears pending tasks, destroys destroy_obj and loads
+  /// BattleEndScene with Title as the next scene.
+  /// </summary>
+  private RpcoderErrorHandler CreateErrorWindow(System.Action retry_act, GameObject destroy_obj = null)
+  {
+    RpcoderErrorHandler rpcoderErrorHandler = (RpcoderErrorHandler) ((errorType, message, targetScene, errorData) =>
+    {
+      WaitIcon.Stop();
+      CommonUIRoot.Instance.isError = true;
+      this.mAlertFlag = true;
+      new PopupMessage.Builder().setText("通信に失敗しました。" + Global.getErrorCauseString(errorData) + "\nリトライしますか？").addButton(PopupButton.typeNo, (System.Action<PopupMessage>) (x =>
+      {
+        x.close();
+        new PopupMessage.Builder().setText("タイトル画面に戻ります。").addButton(PopupButton.typeOk, (System.Action<PopupMessage>) (x2 =>
+        {
+          x2.close();
+          CommonUIRoot.Instance.isError = false;
+          this.mAlertFlag = false;
+          if (this.dataContainer.Cm != null)
+            this.dataContainer.Cm.Clear();
+          // The bool cast uses Unity's object check, so an already destroyed object is skipped as
+          // well as a null one.
+          if ((bool) ((Object) destroy_obj))
+          {
+            Object.Destroy((Object) destroy_obj);
+            Resources.UnloadUnusedAssets();
+          }
+          BattleData.StoryStartFlag = false;
+          BattleData.StoryEndFlag = false;
+          BattleData.NextSceneName = "Title";
+          UnityEngine.SceneManagement.SceneManager.LoadScene("BattleEndScene");
+        })).setErrorPop(true).open();
+      })).addButton(PopupButton.typeYes, (System.Action<PopupMessage>) (x =>
+      {
+        x.close();
+        CommonUIRoot.Instance.isError = false;
+        this.mAlertFlag = false;
+        retry_act();
+      })).setErrorPop(true).open();
+    });
+    return rpcoderErrorHandler;
+  }
+}

@@ -1,0 +1,80 @@
+using System;
+using LitJson;
+
+namespace CalreTo.LordeNo{
+
+public partial class Connecter {
+	#region UpdateBadgeLock
+
+	public System.Collections.IEnumerator UpdateBadgeLock(int lockflg,long userBadgeId,
+		System.Action<UpdateBadgeLockResponse> success)
+	{
+		return UpdateBadgeLock(lockflg,userBadgeId,success,null,null,null);
+	}
+	public System.Collections.IEnumerator UpdateBadgeLock(int lockflg,long userBadgeId,
+		System.Action<UpdateBadgeLockResponse> success,
+		RpcoderErrorHandler error,System.Action throwIfCancelRequested,System.Action<float> reportProgress){
+		if(reportProgress!=null) reportProgress(0f);
+		
+		var path = "/UpdateBadgeLock";
+		dataContainer.addDebugLog("/UpdateBadgeLock");
+		var args = new JsonData();
+		args["lockflg"] = lockflg;
+		args["user_badge_id"] = userBadgeId;
+
+		string text = null;
+		ApiWwwError errorWWW = null;
+		int cryptflag = 0;  
+		{
+			cryptflag = 1;  
+		}
+		foreach(var x in  PostTextFromWww(
+			BaseUrl + path,args,throwIfCancelRequested,reportProgress,cryptflag,
+			x => text = x,
+			x => errorWWW = x)){
+			yield return x;
+		}
+		
+		if(reportProgress!=null) reportProgress(1f);
+		ThreadUtil.runOnWorkerThread(_=>{
+				//暗号化を戻す
+
+				if(dataContainer.EnableVerboseDebugLog){
+					UnityEngine.Debug.Log("encText    : "+text);
+				}
+
+				if(text!=null){
+					var clearBytes = System.Convert.FromBase64String(text);           
+					LitJson.CalreTo.RC4Util.Cipher( ref clearBytes,shared_key);           
+					text = System.Text.Encoding.UTF8.GetString(clearBytes);
+				}
+
+				if(dataContainer.EnableVerboseDebugLog) UnityEngine.Debug.Log("text      : "+text);
+
+				if(error==null)error=ErrorHandler;
+				if(errorWWW!=null){
+					ThreadUtil.runOnMainThread(__=>{
+						UnityEngine.Debug.Log("errorText : "+errorWWW.error);
+						error(TIMEOUT,
+
+							(DefaultErrorMessage) +
+							(UnityEngine.Debug.isDebugBuild? "\n"+BaseUrl+path+" "+args.ToJson() + "\n" + errorWWW.error :string.Empty) ,
+
+							null,errorWWW);
+					});
+
+					dataContainer.addDebugLog("ERROR!! "+errorWWW.error);
+					dataContainer.addDebugLog( "UID="+dataContainer.UserID); 
+					dataContainer.addDebugLog( "PUB_KEY="+dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
+				}
+				else{
+					ParseResponse<UpdateBadgeLockResponse>("UpdateBadgeLock",text,UpdateBadgeLockResponse.Parse,x=>success(x),error);
+				}
+			});
+	}
+
+	#endregion UpdateBadgeLock
+	
+}
+}

@@ -1,0 +1,73 @@
+using LitJson.CalreTo;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace CalreTo.LordeNo
+{
+    /// <summary>
+    /// Response to starting a duel quest, read from the server's JSON and able to write itself back
+    /// in the same snake_case keys.
+    /// </summary>
+    public class DuelStartQuestResponse {
+
+        public int Rescode { get; set; }
+        public List<DbResQuest> Quest { get; set; }
+        public string MapXml { get; set; }
+        public string FormationXml { get; set; }
+        public List<DuelParamContainer> DuelXml { get; set; }
+        public List<UserBattleCardContainer> QuestCardList { get; set; }
+        /// <summary>
+        /// Each deck entry is written back as a JSON string, not a number. For example 42 becomes
+        /// "42".
+        /// </summary>
+        public List<Int64> QuestDeckList { get; set; }
+        public List<ClanEquipBattleContainer> ClanEquipList { get; set; }
+        public List<ClanEquipBattleContainer> EnemyClanEquipList { get; set; }
+        public List<EnemyContainer> QuestEnemyList { get; set; }
+        public List<BossContainer> QuestBossList { get; set; }
+        public List<UserBaseContainer> UserBase { get; set; }
+        public List<BattleMessageContainer> BattleMessage { get; set; }
+        public int CollaborationType { get; set; }
+
+
+        /// <summary>
+        /// Builds the JSON by hand, so every list property must be non-null here or Select throws.
+        /// An empty list is written as [].
+        /// </summary>
+        public override String ToString() {
+            // Key order follows the property order. Keep keys matching what Parse reads, or a
+            // round trip loses fields.
+            String[] elements = {
+                "\"rescode\":" + LitJson.JsonExtensions.ToJson(this.Rescode),
+                "\"quest\":[" + String.Join(",", this.Quest.Select<DbResQuest, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"map_xml\":" + LitJson.JsonExtensions.ToJson(this.MapXml),
+                "\"formation_xml\":" + LitJson.JsonExtensions.ToJson(this.FormationXml),
+                "\"duel_xml\":[" + String.Join(",", this.DuelXml.Select<DuelParamContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"quest_card_list\":[" + String.Join(",", this.QuestCardList.Select<UserBattleCardContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"quest_deck_list\":[" + String.Join(",", this.QuestDeckList.Select<Int64, string>(i => LitJson.JsonExtensions.ToJson(i.ToString())).ToArray()) + "]",
+                "\"clan_equip_list\":[" + String.Join(",", this.ClanEquipList.Select<ClanEquipBattleContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"enemy_clan_equip_list\":[" + String.Join(",", this.EnemyClanEquipList.Select<ClanEquipBattleContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"quest_enemy_list\":[" + String.Join(",", this.QuestEnemyList.Select<EnemyContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"quest_boss_list\":[" + String.Join(",", this.QuestBossList.Select<BossContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"user_base\":[" + String.Join(",", this.UserBase.Select<UserBaseContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"battle_message\":[" + String.Join(",", this.BattleMessage.Select<BattleMessageContainer, string>(i => i.ToJson()).ToArray()) + "]",
+                "\"collaboration_type\":" + LitJson.JsonExtensions.ToJson(this.CollaborationType)
+            };
+            return "{" + String.Join(",", elements) + "}";
+        }
+
+        public static DuelStartQuestResponse Parse(string json) {
+            return Parse(LitJson.JsonMapper.ToObject(json));
+        }
+
+        /// <summary>
+        /// Passing a typed null only selects the generic overload of Create, and the fields come
+        /// from jsonData.
+        /// </summary>
+        public static DuelStartQuestResponse Parse(LitJson.JsonData jsonData) {
+            return LitJson.JsonExtensions.Create(jsonData, (DuelStartQuestResponse)null);
+        }
+
+    }
+}

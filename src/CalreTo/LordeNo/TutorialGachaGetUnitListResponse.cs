@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.Linq;
+
+using LitJson;
+using XRPC;
+
+namespace CalreTo.LordeNo
+{
+	/// <summary>
+	/// Response model for the tutorial unit list; ToString emits "rescode" then "select_card_list"
+	/// in that fixed order.
+	/// </summary>
+	public class TutorialGachaGetUnitListResponse
+	{
+        public int Rescode { get; set; }
+        public System.Collections.Generic.List<LitJson.CalreTo.MasterCardContainer> SelectCardList { get; set; }
+
+        /// <summary>
+		/// 独自にtoStringを実装
+		/// jsonの形式で吐き出す
+		/// </summary>
+		/// <returns>jsonの形式で吐き出されたstring</returns>
+		public override string ToString ()
+		{
+                            
+            string[] items = new string[] {
+				"\"rescode\":" + JsonExtensions.ToJson(Rescode)
+				, "\"select_card_list\":" + ("[" + string.Join(",", SelectCardList.Select(i => i.ToJson()).ToArray()) + "]")
+			};
+			return "{"+string.Join(",", items)+"}";
+		}
+
+#region JSONデータをパースするメソッド群
+
+		/// <summary>
+		///  文字列をパースしてJSONオブジェクトを生成する
+		/// </summary>
+		/// <param name="json">　JSON形式の文字列 </param>
+		/// <returns>　指定した文字列をパースしたデータ </returns>
+		public static TutorialGachaGetUnitListResponse Parse(string json)
+		{
+			return Parse(JsonMapper.ToObject(json));
+		}
+
+		/// <summary>
+		/// JsonDataからインスタンスを生成する
+		/// </summary>
+		/// <param name="jsonData">JsonData型のデータ</param>
+		/// <returns>レスポンスにマッピングされたデータ</returns>
+		public static TutorialGachaGetUnitListResponse Parse(JsonData jsonData )
+		{
+			return jsonData.Create( default( TutorialGachaGetUnitListResponse ) );
+		}
+#endregion
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+
+using System.Linq;
+using System.Collections.Generic;
+
+using LitJson;
+
+namespace CalreTo.LordeNo
+{
+    /// <summary>
+    /// Server reply to a job change; Rescode 0 means success.
+    /// </summary>
+    public class UpdateClanMemberJobResponse
+    {
+        public Int32 Rescode { get; set; }
+        public List<LitJson.CalreTo.ClanMemberContainer> MemberList { get; set; }
+        /// <summary>
+        /// Builds JSON by hand; MemberList must not be null or the query throws.
+        /// </summary>
+        public override string ToString()
+        {
+            var entries = new[]
+            {
+                "\"rescode\":" + Rescode.ToJson(),
+                "\"member_list\":[" + string.Join(
+                    ",",
+                    (from i in MemberList select i.ToJson()).ToArray()
+                ) + "]"
+            };
+            return "{" + string.Join(",", entries) + "}";
+        }
+        public static UpdateClanMemberJobResponse Parse(string json)
+        {
+            return Parse(JsonMapper.ToObject(json));
+        }
+
+        public static UpdateClanMemberJobResponse Parse(JsonData jsonData)
+        {
+            // Fills properties from the parsed JSON through LitJson's Create extension.
+            return jsonData.Create<UpdateClanMemberJobResponse>(null);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public static class GameObjectExtensions {
+
+	public static T SafeGetComponent<T>(this GameObject gameObject) where T : Component {
+		var inst = gameObject.GetComponent<T>() ;
+		// The cast to object makes this a plain reference null check, bypassing Unity's overloaded
+		// equality for destroyed components.
+		if ((object)inst == null) {
+			inst = gameObject.AddComponent<T>() ;
+		}
+		return inst ;
+	}
+	/// <summary>
+	/// Returns the existing component of the given type, or adds and returns a new one.
+	/// </summary>
+	public static Component SafeGetComponent(this GameObject gameObject, System.Type type) {
+		var inst = gameObject.GetComponent(type) ;
+		if ((object)inst == null) {
+			inst = gameObject.AddComponent(type) ;
+		}
+		return inst ;
+	}
+
+}

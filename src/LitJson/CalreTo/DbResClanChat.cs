@@ -1,0 +1,19 @@
+namespace LitJson.CalreTo {
+	public class DbResClanChat {
+		
+		
+		public long chat_id;
+		public long clan_id;
+		public long user_id;
+		public string name;
+		public int type;
+		public string message;
+		public System.DateTime date;
+		
+		public string ToJson() {
+			return JsonMapper.ToJson(this);
+		}
+	}
+	
+	
+}

@@ -1,0 +1,35 @@
+namespace LitJson.CalreTo
+{
+	/// <summary>
+	/// おてつだい.
+	/// </summary>
+	public class RaidFriendContainer
+	{
+		/// <summary>
+		/// ユーザID.
+		/// </summary>
+		public long user_id;
+
+		/// <summary>
+		/// ユーザ.
+		/// </summary>
+		public string name;
+
+		/// <summary>
+		/// おてつだい、ダメージ量.
+		/// </summary>
+		public int damage;
+
+		public RaidFriendContainer()
+		{
+		}
+
+		/// <summary>
+		/// Serializes through the generic extension, so field names here are the JSON keys.
+		/// </summary>
+		public string ToJson()
+		{
+			return this.ToJson<RaidFriendContainer>();
+		}
+	}
+}

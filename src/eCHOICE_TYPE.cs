@@ -1,0 +1,11 @@
+/// <summary>
+/// No explicit values, so eSOLDIER is 0 and eCHOICE_NUM equals the number of choices.
+/// </summary>
+public enum eCHOICE_TYPE
+{
+	eSOLDIER,
+	eGENERAL,
+	eBOSS,
+
+	eCHOICE_NUM
+};

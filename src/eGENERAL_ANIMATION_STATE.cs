@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// eSTATE_GENERAL_MAX counts the states and must remain last.
+/// </summary>
+public enum eGENERAL_ANIMATION_STATE
+{
+	eSTATE_GENERAL_WAIT = 0,
+	eSTATE_GENERAL_DAMAGE,
+	eSTATE_GENERAL_MOVE,
+	eSTATE_GENERAL_DOWN,
+	eSTATE_GENERAL_ANIUP,
+	eSTATE_GENERAL_HEAL,
+	eSTATE_GENERAL_SUMMON,
+    eSTATE_GENERAL_WIN,
+
+	eSTATE_GENERAL_MAX,
+};
