@@ -1,0 +1,61 @@
+// The stand-in's host hook (not Unity's): the program that hosts the game (the start example, tests) sets the run
+// directory, registers the scenes and prefabs that Unity would have loaded from its data, points the network at a
+// loopback server, runs frames, delivers input and looks at the objects of the scene.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		// Application's folders (persistentDataPath, temporaryCachePath, dataPath) are made under this directory.
+		public static void SetRunDirectory(string dir) { Application.root = System.IO.Path.GetFullPath(dir); PlayerPrefs.Reset(); }
+
+		// A scene: its builder creates the root objects and their components; the stand-in then fills their serialized
+		// fields and wakes them (Awake, OnEnable) as Unity's loader does.
+		public static void RegisterScene(string name, int buildIndex, Action build) {
+			SceneManager.scenes.RemoveAll(e => e.name == name || e.index == buildIndex);
+			SceneManager.scenes.Add(new SceneEntry { name = name, index = buildIndex, build = build });
+		}
+
+		// A prefab for Resources.Load(path): built once, outside the scene, as a template that Instantiate copies.
+		public static void RegisterPrefab(string path, Func<GameObject> build) { Resources.prefabs[path] = build; }
+
+		// A folder that holds the game's Resources files (TextAssets: path + .txt/.xml/.json/.bytes ...).
+		public static void AddResourcesFolder(string dir) { Resources.folders.Add(dir); }
+
+		// Base address (e.g. http://127.0.0.1:5000) that receives every http(s) request for a host other than this machine.
+		public static void SetServer(string baseAddress) { WWW.server = baseAddress; }
+
+		// Fills the serialized fields of an object tree made by hand, as for scenes and prefabs.
+		public static void FillSerializedFields(GameObject go) { Serial.Fill(go); }
+
+		// Frames: the clock advances by 1/targetFrameRate (30 when unset) each frame; in real-time mode a frame also
+		// waits until that much real time has passed.
+		public static bool RealTime;
+		public static float FrameStep { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); } }
+		static readonly Stopwatch pace = Stopwatch.StartNew();
+		public static void Frame() {
+			float step = FrameStep;
+			if (RealTime) {
+				double wait = step - pace.Elapsed.TotalSeconds;
+				if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+				pace.Restart();
+			}
+			Loop.Frame(step);
+		}
+		public static void Frames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) Frame(); }
+		public static bool QuitRequested { get { return Application.quitRequested; } }
+
+		// Input for the next frame: a key press (down, then up a frame later) or a tap at a screen position.
+		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
+		public static void Tap(Vector2 screenPosition) { Input.taps.Add(screenPosition); }
+
+		// The active objects of the scene, and one of them by name.
+		public static List<GameObject> ActiveObjects() { return Loop.objects.FindAll(go => Object.Alive(go) && go.activeInHierarchy); }
+		public static GameObject FindActive(string name) { return Loop.objects.Find(go => Object.Alive(go) && go.activeInHierarchy && go.m_name == name); }
+	}
+}
