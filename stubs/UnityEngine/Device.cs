@@ -47,6 +47,7 @@ namespace UnityEngine
 		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
+		public Vector2 deltaPosition;
 	}
 
 	// A key the host presses is down (and held) in the next frame and up in the frame after; a tap is a touch that

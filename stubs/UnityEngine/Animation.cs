@@ -1,0 +1,62 @@
+// Stands in for Unity's animation: Animator and Animation record the state the game plays and the triggers it sets;
+// with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class RuntimeAnimatorController : Object { }
+
+	public class Animator : Behaviour
+	{
+		public float speed = 1f;
+		public RuntimeAnimatorController runtimeAnimatorController;
+		[NonSerialized] int state;
+		[NonSerialized] float start;
+		[NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
+
+		// A CRC-32 of the name, as a stable hash; "Base Layer." is put before plain state names for the full path.
+		public static int StringToHash(string name) {
+			uint crc = 0xffffffff;
+			foreach (byte b in Encoding.UTF8.GetBytes(name)) {
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xedb88320 & (uint)-(int)(crc & 1));
+			}
+			return (int)~crc;
+		}
+		static int FullHash(string stateName) { return StringToHash(stateName.Contains(".") ? stateName : "Base Layer." + stateName); }
+
+		public void Play(string stateName) { Play(FullHash(stateName), -1, 0f); }
+		public void Play(string stateName, int layer, float normalizedTime) { Play(FullHash(stateName), layer, normalizedTime); }
+		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
+		public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; start = Time.time - normalizedTime; }
+		public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
+		public void SetTrigger(string name) { triggers.Add(name); }
+		public void ResetTrigger(string name) { triggers.Remove(name); }
+		public void SetTime(double time) { start = Time.time - (float)time; }
+		public void Rebind() { state = 0; start = Time.time; triggers.Clear(); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
+			return new AnimatorStateInfo { fullPathHash = state, normalizedTime = (Time.time - start) * speed, length = 1f };
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		public int fullPathHash { get; internal set; }
+		public float normalizedTime { get; internal set; }
+		public float length { get; internal set; }
+		public bool loop { get { return false; } }
+		public bool IsName(string name) { return fullPathHash == Animator.StringToHash(name) || fullPathHash == Animator.StringToHash("Base Layer." + name); }
+	}
+
+	public class Animation : Behaviour
+	{
+		[NonSerialized] float end = float.MinValue;
+		public bool isPlaying { get { return Time.time < end; } }
+		public bool Play() { end = Time.time + 1f; return true; }
+		public bool Play(string animation) { return Play(); }
+		public void Stop() { end = float.MinValue; }
+		public void Stop(string name) { Stop(); }
+	}
+}
