@@ -1,0 +1,216 @@
+// Stand-in of the game server: start, key exchange, login, downloads, layout files, the tutorial's registration,
+// the home page and the player's own settings.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace GameServer
+{
+	using Obj = Dictionary<string, object>;
+
+	public static partial class Handlers
+	{
+		static void RegisterBoot()
+		{
+			// 102 stops a client older than the server's version at the title ("update in the store").
+			On("CheckClientVersion", c => new Obj {
+				{ "rescode", c.Int("client_version") < c.State.ClientVersion ? 102 : 0 },
+				{ "storeurl", (string)c.State.Section("server")["store_url"] }
+			});
+			On("FirstAuth", c => {
+				var session = Program.NewSession();
+				session.SharedKey = Program.RandomKey(16);
+				return new Obj {
+					{ "session_id", session.Id }, { "shared", Program.EncryptSharedKey(c.Str("encData"), session.SharedKey) },
+					{ "server_state", 0 }, { "summary", string.Empty }, { "king_url", string.Empty }
+				};
+			});
+			On("Login", Login);
+			On("GetLayoutXml", c => {
+				string name = c.Str("xml_name");
+				string file = Path.Combine(AppContext.BaseDirectory, "layout", name.Replace("..", string.Empty));
+				if (!File.Exists(file)) {
+					return new Obj { { "rescode", 1 }, { "xml_name", name } };
+				}
+				return new Obj { { "xml_name", name }, { "xml_data", File.ReadAllText(file) } };
+			});
+			// Bundle CRCs: none, as no bundle is served (the art is missing).
+			On("GetDownloadUrlListEx", c => new Obj { { "url_list", new List<object>() } });
+			On("GetDownloadUrlList", c => new Obj { { "url_list", new List<object>() } });
+			On("GetFirstDownloadUrlList", c => new Obj { { "url_list", new List<object>() } });
+
+			// Tutorial: pick a leader from the lineup (the first card of the selection), then register.
+			On("GetTutorialGachaLineup", c => new Obj { { "gacha_list", Cards(c.State, Tutorial(c, "lineup")) } });
+			On("TutorialGachaGetUnitList", c => {
+				if (c.Session.TutorialCards.Count == 0) {
+					c.Session.TutorialCards = Tutorial(c, "default");
+				}
+				return new Obj { { "select_card_list", Cards(c.State, c.Session.TutorialCards) } };
+			});
+			On("TutorialGachaSetDefaultUnitList", c => {
+				c.Session.TutorialCards = Tutorial(c, "default");
+				return new Obj { { "select_card_list", Cards(c.State, c.Session.TutorialCards) } };
+			});
+			On("GetCardEvoInfo", c => {
+				var card = c.State.MasterCard(c.Int("card_id"));
+				if (card == null) {
+					return Rescode(1);
+				}
+				var evolved = c.State.MasterCard(Convert.ToInt32(card["evo_card_id"])) ?? card;
+				return new Obj { { "base_info", One(card) }, { "evo_info", One(evolved) } };
+			});
+			On("TutorialRegistUser", c => {
+				var lineup = Tutorial(c, "lineup").Concat(Tutorial(c, "default")).ToList();
+				var chosen = c.Ints("card_ids").Where(lineup.Contains).ToList();
+				if (chosen.Count == 0) {
+					return Rescode(1);
+				}
+				var user = c.State.NewUser(chosen, string.Empty);
+				c.Session.User = user;
+				return new Obj { { "account_id", user.AccountId }, { "info", string.Empty }, { "select_card_list", Cards(c.State, chosen) } };
+			});
+			On("TutorialSetUserName", c => {
+				var user = c.State.FindUser(c.Str("account_id"));
+				int code = user == null ? 1 : NameCheck(c.Str("name"));
+				if (code == 0) {
+					user.Base["name"] = c.Str("name").Trim();
+				}
+				return new Obj { { "rescode", code }, { "user_name", code == 0 ? user.Name : string.Empty } };
+			});
+			On("CheckUserName", c => new Obj { { "rescode", NameCheck(c.Str("username")) }, { "username", c.Str("username") } });
+			On("SetUserName", c => {
+				int code = NameCheck(c.Str("name"));
+				if (code == 0) {
+					c.User.Base["name"] = c.Str("name").Trim();
+				}
+				return new Obj { { "rescode", code }, { "user_name", c.User.Name } };
+			});
+
+			// Home.
+			On("GetMyPage", c => new Obj {
+				{ "user_base", One(c.User.Base) }, { "first_login_data", One(new Obj { { "is_first_login", 0 } }) },
+				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
+				{ "gvg_info", One(new Obj()) }, { "limit_list", new List<object>() }, { "url_list", new List<object>() }
+			});
+			On("GetUserLimitList", c => new Obj());
+			On("GetAndroidAchievedList", c => new Obj { { "achieved_list", new List<object>() } });
+			On("SetDeviceToken", c => new Obj());
+			On("CheckDeviceToken", c => new Obj());
+			On("RegistPushDevice", c => new Obj());
+			On("ReadNews", c => Remember(c, "read_news_list", c.Int("news_id")));
+			On("ReadFullBanner", c => Remember(c, "read_banner_list", c.Int("banner_id")));
+			// Stamina recovery for jewels (the player's in-game currency).
+			On("RestHp", c => {
+				int cost = Convert.ToInt32(c.State.Section("server")["rest_hp_juel"]);
+				if (c.User.Get("juel") < cost) {
+					return Rescode(1);
+				}
+				c.User.Add("juel", -cost);
+				c.User.Base["hp"] = c.User.Base["max_hp"];
+				return new Obj { { "user_base", One(c.User.Base) } };
+			});
+
+			// Profile and settings.
+			On("GetProfile", c => {
+				var target = c.Long("target_user_id") == 0 ? c.User : c.State.FindUser(c.Long("target_user_id"));
+				return target == null ? Rescode(1) : new Obj { { "user_profile", One(Profile(c, target)) } };
+			});
+			On("SetUserProfile", c => Set(c, "profile", c.Str("profile")));
+			On("SetGvgMessage", c => Set(c, "gvg_message", c.Str("gvg_message")));
+			On("SetIconNavi", c => Set(c, "icon_navi_id", c.Int("icon_navi_id")));
+			On("SetBattleSpeed", c => Set(c, "battle_speed", c.Int("value")));
+			On("SetMessageLimit", c => Set(c, "message_limit_" + c.Int("push_type"), c.Int("flag")));
+			On("SetNotification", c => Set(c, "notification_" + c.Int("push_type"), c.Int("flag")));
+			On("SendFlag", c => Set(c, "flag_" + c.Int("flag_type"), c.Int("flag")));
+			On("SetUserVisited", c => {
+				if (!c.User.Visited.Contains(c.Str("visited_key"))) {
+					c.User.Visited.Add(c.Str("visited_key"));
+				}
+				return new Obj();
+			});
+			Empty("GetTotalStatusRanking", "GetCampaignList", "UseSerialCode", "GetIosAchievedList");
+			// Account transfer: the id and password are the player's own, set with SetUserChangePass.
+			On("GetUserChangeId", c => new Obj { { "change_id", c.User.Base["disp_id"].ToString() } });
+			On("SetUserChangePass", c => Set(c, "change_pass", c.Str("pass")));
+			On("DoUserChange", c => {
+				var user = c.State.Users.FirstOrDefault(u => u.Base["disp_id"].ToString() == c.Str("change_id") && u.Settings.ContainsKey("change_pass") && (string)u.Settings["change_pass"] == c.Str("pass"));
+				return user == null ? Rescode(1) : new Obj { { "account_id", user.AccountId } };
+			});
+		}
+
+		static Obj Login(Call c)
+		{
+			var user = c.State.FindUser(c.Str("account_id"));
+			if (user != null) {
+				c.Session.User = user;
+			}
+			var data = c.State.Data;
+			return new Obj {
+				{ "rescode", user == null ? 1 : 0 },
+				{ "best_support_user_name", string.Empty }, { "support_count", 0 }, { "support_fp", 0 },
+				{ "chat_room_id", 0L }, { "chat_room_type", 0 }, { "chat_room_name", string.Empty },
+				{ "first_login_data", One(new Obj { { "is_first_login", 0 } }) },
+				{ "exp_tbl", data["exp_tbl"] }, { "user_exp_tbl", data["user_exp_tbl"] }, { "novel_char", data["novel_char"] },
+				{ "user_setting", One((Obj)data["user_setting"]) },
+				{ "visited_list", user == null ? new List<string>() : user.Visited }
+			};
+		}
+
+		// The name rules the client's entry screen leaves to the server: not blank, not too long, no word of the
+		// refused list. A refused name gets a rescode other than 0, which the client shows as a bad word.
+		static int NameCheck(string name)
+		{
+			var server = Program.State.Section("server");
+			name = (name ?? string.Empty).Trim();
+			if (name.Length == 0 || name.Length > Convert.ToInt32(server["name_max"])) {
+				return 1;
+			}
+			return ((List<object>)server["ng_words"]).Cast<string>().Any(w => name.Contains(w)) ? 2 : 0;
+		}
+
+		static List<int> Tutorial(Call c, string key)
+		{
+			return State.Ints(c.State.Section("tutorial")[key]);
+		}
+
+		static List<object> Cards(State state, IEnumerable<int> cardIds)
+		{
+			return cardIds.Select(id => (object)state.MasterCard(id)).Where(x => x != null).ToList();
+		}
+
+		// The fields the client reads back (profile, messages) are kept in the base, the other settings beside it.
+		static Obj Set(Call c, string key, object value)
+		{
+			(c.User.Base.ContainsKey(key) ? c.User.Base : c.User.Settings)[key] = value;
+			return new Obj();
+		}
+
+		static Obj Remember(Call c, string key, int id)
+		{
+			var list = c.User.Base.ContainsKey(key) && c.User.Base[key] is List<object> l ? l : new List<object>();
+			if (!list.Contains(id)) {
+				list.Add(id);
+			}
+			c.User.Base[key] = list;
+			return new Obj();
+		}
+
+		// Another player as profiles, friend lists and supporter lists show them: the base with the leader card.
+		static Obj Profile(Call c, User user)
+		{
+			var profile = (Obj)Json.Copy(user.Base);
+			var leader = user.Card(Convert.ToInt64(user.Base["leader_user_card_id"]));
+			if (leader != null) {
+				foreach (var p in c.State.CardDetail(user, leader)) {
+					if (!profile.ContainsKey(p.Key)) {
+						profile[p.Key] = p.Value;
+					}
+				}
+			}
+			profile["is_friend"] = c.User.Friends.Contains(user.Id) ? 1 : 0;
+			profile["is_favorite"] = c.User.Favorites.Contains(user.Id) ? 1 : 0;
+			return profile;
+		}
+	}
+}

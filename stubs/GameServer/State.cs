@@ -1,0 +1,200 @@
+// Stand-in of the game server: its state in memory (master data seeded from data.json, and the players).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace GameServer
+{
+	using Obj = Dictionary<string, object>;
+
+	public class User
+	{
+		public string AccountId;
+		public Obj Base;
+		public List<Obj> Cards = new List<Obj>();
+		public List<Obj> Decks = new List<Obj>();
+		public Dictionary<int, int> Items = new Dictionary<int, int>();
+		public List<Obj> Presents = new List<Obj>();
+		public Dictionary<int, int> Cleared = new Dictionary<int, int>();
+		public HashSet<long> Friends = new HashSet<long>();
+		public HashSet<long> RequestsIn = new HashSet<long>();
+		public HashSet<long> RequestsOut = new HashSet<long>();
+		public HashSet<long> Favorites = new HashSet<long>();
+		public List<string> Visited = new List<string>();
+		public List<Obj> Messages = new List<Obj>();
+		public Obj Quest;
+		public Obj Settings = new Obj();
+		public long NextCardId;
+
+		public long Id { get { return Convert.ToInt64(Base["user_id"]); } }
+		public string Name { get { return (string)Base["name"]; } }
+		public int Get(string key) { return Convert.ToInt32(Base[key]); }
+		public void Add(string key, int amount) { Base[key] = Get(key) + amount; }
+		public int Item(int itemId) { int n; return Items.TryGetValue(itemId, out n) ? n : 0; }
+		public void AddItem(int itemId, int amount) { Items[itemId] = Item(itemId) + amount; }
+		public Obj Card(long userCardId) { return Cards.FirstOrDefault(c => Convert.ToInt64(c["user_card_id"]) == userCardId); }
+	}
+
+	public class State
+	{
+		public readonly Obj Data;
+		public int ClientVersion;
+		public int ServerVersion;
+		public readonly List<User> Users = new List<User>();
+		readonly Dictionary<string, string> encodings = new Dictionary<string, string>();
+		long nextUserId = 100001;
+		long nextPresentId = 1;
+
+		public State(string path)
+		{
+			Data = (Obj)Json.Parse(File.ReadAllText(path));
+			var server = (Obj)Data["server"];
+			ClientVersion = Convert.ToInt32(server["client_version"]);
+			ServerVersion = Convert.ToInt32(server["server_version"]);
+			foreach (var kind in new[] { "plain", "zlib" }) {
+				foreach (string method in List("encoding_" + kind).Cast<string>()) {
+					encodings[method] = kind;
+				}
+			}
+			// The other players (friends, supporters, guild members) are registered like any player.
+			foreach (Obj other in List("players")) {
+				var user = NewUser(Ints(other["cards"]), (string)other["name"]);
+				foreach (var p in (Obj)other["base"]) {
+					user.Base[p.Key] = p.Value;
+				}
+			}
+		}
+
+		public string Encoding(string method)
+		{
+			string kind;
+			return encodings.TryGetValue(method, out kind) ? kind : "rc4";
+		}
+
+		public List<object> List(string key) { return (List<object>)Data[key]; }
+		public Obj Section(string key) { return (Obj)Data[key]; }
+
+		public Obj Find(string list, string key, long id)
+		{
+			return List(list).Cast<Obj>().FirstOrDefault(x => Convert.ToInt64(x[key]) == id);
+		}
+
+		public Obj MasterCard(int cardId) { return Find("cards", "card_id", cardId); }
+
+		public static List<int> Ints(object value)
+		{
+			if (value is List<object> list) {
+				return list.SelectMany(Ints).ToList();
+			}
+			if (value is string text) {
+				return text.Split(new[] { ',', '[', ']', '"', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+			}
+			return value == null ? new List<int>() : new List<int> { Convert.ToInt32(value) };
+		}
+
+		public User FindUser(string accountId) { return Users.FirstOrDefault(u => u.AccountId == accountId); }
+		public User FindUser(long userId) { return Users.FirstOrDefault(u => u.Id == userId); }
+
+		// A new player: the base from the seed, the chosen cards, the first deck made of them, the seeded presents.
+		public User NewUser(List<int> cardIds, string name)
+		{
+			long id = nextUserId++;
+			var user = new User { AccountId = Program.RandomKey(16), NextCardId = id * 1000 };
+			user.Base = (Obj)Json.Copy(Data["new_user"]);
+			user.Base["user_id"] = id;
+			user.Base["disp_id"] = 100000000 + id;
+			user.Base["name"] = name;
+			user.Base["regist_date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			foreach (Obj item in List("items")) {
+				user.Items[Convert.ToInt32(item["item_id"])] = Convert.ToInt32(item["start_amount"]);
+			}
+			int pos = 0;
+			foreach (int cardId in cardIds.Where(c => MasterCard(c) != null)) {
+				var card = AddCard(user, cardId);
+				if (pos < 5) {
+					user.Decks.Add(new Obj { { "user_id", id }, { "deck_id", 1 }, { "pos", pos++ }, { "user_card_id", card["user_card_id"] }, { "is_active", 1 } });
+				}
+			}
+			if (user.Cards.Count > 0) {
+				user.Base["leader_card_id"] = user.Cards[0]["card_id"];
+				user.Base["leader_user_card_id"] = user.Cards[0]["user_card_id"];
+				user.Base["support_card_id"] = user.Cards[0]["card_id"];
+				user.Base["support_user_card_id"] = user.Cards[0]["user_card_id"];
+				user.Base["gvg_support_card_id"] = user.Cards[0]["card_id"];
+				user.Base["gvg_support_user_card_id"] = user.Cards[0]["user_card_id"];
+			}
+			foreach (Obj present in List("presents")) {
+				AddPresent(user, present);
+			}
+			Users.Add(user);
+			return user;
+		}
+
+		public Obj AddCard(User user, int cardId)
+		{
+			var card = new Obj {
+				{ "user_card_id", user.NextCardId++ }, { "card_id", cardId }, { "level", 1 }, { "exp", 0 }, { "awake", 0 }, { "protect", 0 },
+				{ "get_date", DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "favorite_lv", 1 }, { "favorite_exp", 0 }, { "is_disp", 1 }
+			};
+			user.Cards.Add(card);
+			return card;
+		}
+
+		public void AddPresent(User user, Obj present)
+		{
+			var copy = (Obj)Json.Copy(present);
+			copy["present_id"] = nextPresentId++;
+			copy["insert_date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			user.Presents.Add(copy);
+		}
+
+		// A user card as the client's UserDetailCardContainer reads it: the master card with the player's own fields,
+		// and the stats at its level (base at level 1 rising to max at max_level).
+		public Obj CardDetail(User user, Obj card)
+		{
+			var master = MasterCard(Convert.ToInt32(card["card_id"]));
+			var detail = (Obj)Json.Copy(master);
+			foreach (var p in card) {
+				detail[p.Key] = p.Value;
+			}
+			detail["user_id"] = user.Id;
+			int level = Convert.ToInt32(card["level"]), maxLevel = Math.Max(2, Convert.ToInt32(master["max_level"]));
+			foreach (var stat in new[] { "hp", "attack", "defense" }) {
+				int low = Convert.ToInt32(master["base_" + stat]), high = Convert.ToInt32(master["max_" + stat]);
+				detail["last_" + stat.Substring(0, stat == "hp" ? 2 : 3)] = low + (high - low) * (level - 1) / (maxLevel - 1);
+			}
+			detail["upgrade_skill"] = new List<object>();
+			return detail;
+		}
+
+		// Card level from its exp, by the card exp table (total exp needed for each level).
+		public int CardLevel(int exp, int maxLevel)
+		{
+			int level = 1;
+			foreach (Obj row in List("exp_tbl")) {
+				if (exp >= Convert.ToInt32(row["total"]) && Convert.ToInt32(row["lv"]) <= maxLevel) {
+					level = Math.Max(level, Convert.ToInt32(row["lv"]));
+				}
+			}
+			return level;
+		}
+
+		// Player rank from its exp, by the user exp table; a rank up fills the stamina.
+		public void AddUserExp(User user, int amount)
+		{
+			user.Add("exp", amount);
+			int exp = user.Get("exp");
+			foreach (Obj row in List("user_exp_tbl")) {
+				int lv = Convert.ToInt32(row["lv"]);
+				if (exp >= Convert.ToInt32(row["total"]) && lv > user.Get("rank")) {
+					user.Base["rank"] = lv;
+					user.Base["max_hp"] = Convert.ToDouble(row["hpmax"]);
+					user.Base["hp"] = Convert.ToDouble(row["hpmax"]);
+				}
+			}
+			var next = List("user_exp_tbl").Cast<Obj>().FirstOrDefault(r => Convert.ToInt32(r["lv"]) == user.Get("rank") + 1);
+			user.Base["next_exp"] = next == null ? 0 : Convert.ToInt32(next["total"]) - exp;
+		}
+	}
+}
