@@ -1,8 +1,233 @@
-// Stand-in of the game server: Quests.
+// Stand-in of the game server: the world map, its quests (supporters, start, battle, clear, drops) and the stories.
+// A quest is open when the quest before it (in data.json order) is cleared; each costs stamina ("hp") and gives
+// exp, money and its drop card when cleared.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
 namespace GameServer
 {
+	using Obj = Dictionary<string, object>;
+
 	public static partial class Handlers
 	{
-		static void RegisterQuests() { }
+		static void RegisterQuests()
+		{
+			On("GetQuestListCompress", c => new Obj { { "questlist", One(new Obj { { "country", c.State.Section("world")["country"] }, { "area", Cities(c).Where(city => CityOpen(c, city)).Select(city => (object)new Obj { { "area", City(city) }, { "quest", Stages(c, city) } }).ToList() } }) }, { "user_base", One(c.User.Base) } });
+			On("GetNormalQuestList", c => new Obj { { "user_base", One(c.User.Base) } });
+			On("GetWorldCity", c => new Obj {
+				{ "user_base", One(c.User.Base) },
+				{ "world_city_list", Cities(c).Where(city => CityOpen(c, city)).Select(city => (object)new Obj { { "world_city_id", city["id"] }, { "name", city["name"] } }).ToList() }
+			});
+			On("GetWorldArea", c => new Obj {
+				{ "world_area_list", Cities(c).Where(city => Convert.ToInt32(city["id"]) == c.Int("world_city_id") && CityOpen(c, city)).Select(city => (object)new Obj {
+					{ "world_area_id", city["id"] }, { "number", city["number"] }, { "world_city_id", city["id"] }, { "name", city["name"] },
+					{ "summary", city["summary"] }, { "element", city["element"] }, { "reward", city["reward"] }, { "reward_hard", string.Empty },
+					{ "normal_list", Stages(c, city) }, { "hard_list", new List<object>() }
+				}).ToList() }
+			});
+			// Supporters: the other players, friends first.
+			On("GetQuestSupporterList", c => new Obj { { "support_user_list", c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).OrderBy(u => c.User.Friends.Contains(u.Id) ? 0 : 1).Select(u => (object)Supporter(c, u)).ToList() } });
+			On("GetGvgQuestSupporterList", c => new Obj { { "support_user_list", new List<object>() } });
+			On("StartQuest", StartQuest);
+			On("ProcessQuest2", c => c.User.Quest == null ? Rescode(1) : new Obj());
+			On("ProcessQuest", c => c.User.Quest == null ? Rescode(1) : new Obj());
+			On("ClearQuest", ClearQuest);
+			// Defeat: the quest ends with nothing gained (the stamina stays spent).
+			On("GameOver", c => {
+				c.User.Quest = null;
+				return new Obj();
+			});
+			On("ContinueQuest", c => {
+				int cost = Convert.ToInt32(c.State.Section("server")["continue_juel"]);
+				if (c.User.Quest == null || c.User.Get("juel") < cost) {
+					return new Obj { { "rescode", 1 }, { "juel", c.User.Get("juel") } };
+				}
+				c.User.Add("juel", -cost);
+				return new Obj { { "juel", c.User.Get("juel") } };
+			});
+			On("SendQuestRecord", c => new Obj());
+			On("GetNovel", c => {
+				object novel;
+				if (!c.State.Section("novels").TryGetValue(c.Str("novel_id"), out novel)) {
+					return Rescode(1);
+				}
+				var n = (Obj)novel;
+				return new Obj { { "noveldata", n["data"] }, { "loadimglist", n["img"] }, { "loadbgilist", n["bgi"] }, { "loadbgmlist", n["bgm"] } };
+			});
+			// The story library: the stories of the quests cleared.
+			On("GetQuestNovelListCompress", c => new Obj { { "normal_list", One(new Obj {
+				{ "event_title", c.State.Section("world")["story_title"] },
+				{ "chapter", Quests(c).Where(q => c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) && (string)q["novel_prev"] != string.Empty)
+					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"] } } }).ToList() }
+			}) } });
+			On("GetQuestNovelList", c => new Obj());
+			Empty("GetDailyQuestTop", "GetEventDailyQuestTop", "GetHeroUpgradeQuestTop", "GetStoryEventTop", "GetStoryEventTop2", "GetEventCollaboTop",
+				"GetEventRoundOneTop", "GetEventExtraTop", "GetEventList", "GetCardQuestList", "GetCardQuest", "GetSmeltingTop", "GetRaidPrologue", "GetRaidTop", "GetMusouTop", "GetMission",
+				"GetQuestSkipItem", "GetSpCardList", "GetSpSupporterList");
+			// Stamina for jewels outside the quests of this server's data (raid and musou points) answer as RestHp does.
+			On("RestBp", c => table["RestHp"](c));
+			On("RestTp", c => table["RestHp"](c));
+		}
+
+		static IEnumerable<Obj> Cities(Call c) { return ((List<object>)c.State.Section("world")["cities"]).Cast<Obj>(); }
+		static IEnumerable<Obj> Quests(Call c) { return c.State.List("quests").Cast<Obj>(); }
+
+		static Obj City(Obj city)
+		{
+			return city.Where(p => p.Key != "stages").ToDictionary(p => p.Key, p => p.Value);
+		}
+
+		// A city is open when its first quest is.
+		static bool CityOpen(Call c, Obj city)
+		{
+			var first = Quests(c).FirstOrDefault(q => Convert.ToInt32(q["area"]) == Convert.ToInt32(city["id"]));
+			return first != null && Open(c, first);
+		}
+
+		static bool Open(Call c, Obj quest)
+		{
+			var quests = Quests(c).ToList();
+			int index = quests.IndexOf(quest);
+			return index <= 0 || c.User.Cleared.ContainsKey(Convert.ToInt32(quests[index - 1]["id"]));
+		}
+
+		// The stages of a city (QuestDataContainer): the open quests of each, with their clear marks.
+		static List<object> Stages(Call c, Obj city)
+		{
+			var stages = new List<object>();
+			foreach (Obj stage in (List<object>)city["stages"]) {
+				var quests = Quests(c).Where(q => State.Ints(stage["quests"]).Contains(Convert.ToInt32(q["id"])) && Open(c, q)).ToList();
+				if (quests.Count == 0) {
+					continue;
+				}
+				stages.Add(new Obj {
+					{ "name", stage["name"] }, { "info", stage["info"] }, { "quest", quests.Select(QuestRow).ToList() },
+					{ "reward", quests.Select(q => (object)(string)q["reward"]).ToList() }, { "ext_bundle_url", new List<object>() },
+					{ "disp_new", quests.Any(q => !c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"]))) },
+					{ "disp_clear", quests.Select(q => (object)c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"]))).ToList() },
+					{ "disp_drop", quests.Select(q => (object)(Convert.ToInt32(q["drop_card_id"]) != 0)).ToList() }
+				});
+			}
+			return stages;
+		}
+
+		// A quest as the client's DbResQuest reads it (the server's own fields left out).
+		static object QuestRow(Obj quest)
+		{
+			var server = new[] { "money", "drop_card_id", "enemy_card_ids", "boss_card_id", "card_exp", "reward" };
+			return quest.Where(p => !server.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value);
+		}
+
+		static Obj Supporter(Call c, User user)
+		{
+			var card = user.Card(Convert.ToInt64(user.Base["support_user_card_id"])) ?? user.Cards[0];
+			var detail = c.State.CardDetail(user, card);
+			var row = (Obj)Json.Copy(detail);
+			foreach (var p in user.Base) {
+				row[p.Key] = p.Value;
+			}
+			row["leader_card_id"] = card["card_id"];
+			row["card_level"] = card["level"];
+			row["card_hp"] = detail["last_hp"];
+			row["card_atk"] = detail["last_atk"];
+			row["card_def"] = detail["last_def"];
+			row["card_max_level"] = detail["max_level"];
+			row["is_friend"] = c.User.Friends.Contains(user.Id) ? 1 : 0;
+			row["is_guild"] = 0;
+			row["is_npc"] = 0;
+			row["point"] = c.User.Friends.Contains(user.Id) ? 10 : 5;
+			row["last_login"] = user.Base["regist_date"];
+			return row;
+		}
+
+		static Obj StartQuest(Call c)
+		{
+			var user = c.User;
+			var quest = Quests(c).FirstOrDefault(q => Convert.ToInt32(q["id"]) == c.Int("quest_id"));
+			if (quest == null || !Open(c, quest)) {
+				return Rescode(1);
+			}
+			int cost = Convert.ToInt32(quest["cost"]);
+			if (Convert.ToDouble(user.Base["hp"]) < cost) {
+				return Rescode(2);
+			}
+			user.Base["hp"] = Convert.ToDouble(user.Base["hp"]) - cost;
+			var deck = user.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == c.Int("deck")).OrderBy(d => Convert.ToInt32(d["pos"])).Select(d => user.Card(Convert.ToInt64(d["user_card_id"]))).Where(x => x != null).ToList();
+			var supporter = c.State.FindUser(c.Long("support_id"));
+			var battle = deck.Select(x => (object)Battler(c.State.CardDetail(user, x))).ToList();
+			if (supporter != null && supporter.Cards.Count > 0) {
+				battle.Add(Battler(c.State.CardDetail(supporter, supporter.Card(Convert.ToInt64(supporter.Base["support_user_card_id"])) ?? supporter.Cards[0])));
+			}
+			user.Quest = new Obj { { "quest_id", quest["id"] }, { "deck", deck.Select(x => x["user_card_id"]).ToList() }, { "support_id", c.Long("support_id") } };
+			var drop = c.State.MasterCard(Convert.ToInt32(quest["drop_card_id"]));
+			string dir = Path.Combine(AppContext.BaseDirectory, "layout", "Battle");
+			return new Obj {
+				{ "map_xml", File.ReadAllText(Path.Combine(dir, (string)quest["map_xml"])) },
+				{ "formation_xml", File.ReadAllText(Path.Combine(dir, (string)quest["formation_xml"])) },
+				{ "get_exp", quest["exp"] }, { "get_money", quest["money"] },
+				{ "quest", One((Obj)QuestRow(quest)) }, { "quest_card_list", battle },
+				{ "quest_deck_list", deck.Select(x => x["user_card_id"]).ToList() },
+				{ "quest_enemy_list", State.Ints(quest["enemy_card_ids"]).Select(id => (object)Enemy(c, id, Convert.ToInt32(quest["lv"]))).ToList() },
+				{ "quest_boss_list", Convert.ToInt32(quest["boss_card_id"]) == 0 ? new List<object>() : One(Enemy(c, Convert.ToInt32(quest["boss_card_id"]), Convert.ToInt32(quest["lv"]) + 2)) },
+				{ "quest_get_card_list", drop == null ? new List<object>() : One(drop) },
+				{ "user_base", One(user.Base) }
+			};
+		}
+
+		// A card in battle (UserBattleCardContainer): its detail with the movement the battle reads.
+		static Obj Battler(Obj detail)
+		{
+			return With(detail, "moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "damage_rate", 1.0, "recovery_rate", 0.0,
+				"auto_skills", new List<object>());
+		}
+
+		// An enemy (EnemyContainer / BossContainer) made from a master card at the quest's level.
+		static Obj Enemy(Call c, int cardId, int level)
+		{
+			var card = c.State.MasterCard(cardId);
+			int hp = Convert.ToInt32(card["base_hp"]), atk = Convert.ToInt32(card["base_attack"]), def = Convert.ToInt32(card["base_defense"]);
+			return With(card, "id", cardId, "level", level, "name", card["card_name"], "disp_name", card["card_name"], "enemy_kind", 0,
+				"growth_hp", hp / 10, "growth_attack", atk / 10, "growth_defense", def / 10, "last_hp", hp + hp / 10 * (level - 1), "last_atk", atk + atk / 10 * (level - 1),
+				"last_def", def + def / 10 * (level - 1), "current_hp", hp + hp / 10 * (level - 1), "drop_money", 10 * level, "drop_sp", 0, "drop_orb", 0,
+				"moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "hpBarOffset", 0.0, "auto_skills", new List<object>());
+		}
+
+		// Clear: the quest's exp to the player (rank up fills the stamina) and to each deck unit, its money, its drop card.
+		static Obj ClearQuest(Call c)
+		{
+			var user = c.User;
+			if (user.Quest == null || Convert.ToInt32(user.Quest["quest_id"]) != c.Int("quest_id")) {
+				return Rescode(1);
+			}
+			var quest = Quests(c).First(q => Convert.ToInt32(q["id"]) == c.Int("quest_id"));
+			int questId = Convert.ToInt32(quest["id"]);
+			bool first = !user.Cleared.ContainsKey(questId);
+			user.Cleared[questId] = (first ? 0 : user.Cleared[questId]) + 1;
+			int exp = Convert.ToInt32(quest["exp"]), cardExp = Convert.ToInt32(quest["card_exp"]);
+			c.State.AddUserExp(user, exp);
+			user.Add("money", Convert.ToInt32(quest["money"]));
+			var levelUps = new List<object>();
+			foreach (long id in ((List<object>)user.Quest["deck"]).Select(Convert.ToInt64)) {
+				var card = user.Card(id);
+				if (card == null) {
+					continue;
+				}
+				int maxLevel = Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(card["card_id"]))["max_level"]);
+				int before = Convert.ToInt32(card["exp"]);
+				card["exp"] = Math.Min(before + cardExp, Convert.ToInt32(((Obj)c.State.List("exp_tbl")[Math.Min(maxLevel, c.State.List("exp_tbl").Count) - 1])["total"]));
+				card["level"] = c.State.CardLevel(Convert.ToInt32(card["exp"]), maxLevel);
+				levelUps.Add(new Obj { { "user_card_id", id }, { "prev_exp", before }, { "get_exp", cardExp }, { "after_lv", card["level"] }, { "max_lv", maxLevel }, { "favorite_reward_list", new List<object>() } });
+			}
+			if (Convert.ToInt32(quest["drop_card_id"]) != 0) {
+				c.State.AddCard(user, Convert.ToInt32(quest["drop_card_id"]));
+			}
+			user.Quest = null;
+			string novel = (string)quest["novel_after"];
+			return With(CardLists(c), "user_base", One(user.Base), "novel", first && novel != string.Empty, "novel_id", novel,
+				"lv_up_user", One(new Obj { { "get_exp", exp }, { "after_lv", user.Get("rank") }, { "before_friend_max", user.Get("friend_count_max") }, { "after_friend_max", user.Get("friend_count_max") } }),
+				"lv_up_card_list", levelUps, "lv_up_deck_list", levelUps.Select(x => ((Obj)x)["user_card_id"]).ToList());
+		}
 	}
 }

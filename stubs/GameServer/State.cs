@@ -112,8 +112,8 @@ namespace GameServer
 			int pos = 0;
 			foreach (int cardId in cardIds.Where(c => MasterCard(c) != null)) {
 				var card = AddCard(user, cardId);
-				if (pos < 5) {
-					user.Decks.Add(new Obj { { "user_id", id }, { "deck_id", 1 }, { "pos", pos++ }, { "user_card_id", card["user_card_id"] }, { "is_active", 1 } });
+				if (pos < 4) {
+					user.Decks.Add(new Obj { { "user_id", id }, { "deck_id", 0 }, { "pos", pos++ }, { "user_card_id", card["user_card_id"] }, { "is_active", 1 } });
 				}
 			}
 			if (user.Cards.Count > 0) {

@@ -1,8 +1,221 @@
-// Stand-in of the game server: the player's units.
+// Stand-in of the game server: the player's units (list, decks, leader and supporter, power-up, evolution, sale, lock)
+// and items.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace GameServer
 {
+	using Obj = Dictionary<string, object>;
+
 	public static partial class Handlers
 	{
-		static void RegisterUnits() { }
+		static void RegisterUnits()
+		{
+			On("GetUserCardList", c => CardLists(c));
+			On("UpdateDeck", c => {
+				var user = c.User;
+				long userCardId = c.Long("user_card_id");
+				int deckId = c.Int("deck_id"), pos = c.Int("pos");
+				if (userCardId != 0 && user.Card(userCardId) == null) {
+					return Rescode(1);
+				}
+				user.Decks.RemoveAll(d => Convert.ToInt32(d["deck_id"]) == deckId && (Convert.ToInt32(d["pos"]) == pos || Convert.ToInt64(d["user_card_id"]) == userCardId));
+				if (userCardId != 0) {
+					bool active = user.Decks.Any(d => Convert.ToInt32(d["deck_id"]) == deckId && Convert.ToInt32(d["is_active"]) == 1) || !user.Decks.Any();
+					user.Decks.Add(new Obj { { "user_id", user.Id }, { "deck_id", deckId }, { "pos", pos }, { "user_card_id", userCardId }, { "is_active", active ? 1 : 0 } });
+				}
+				return new Obj { { "user_deck_list", user.Decks } };
+			});
+			On("SetLeaderUserCardId", c => Leader(c, c.Long("leader_user_card_id")));
+			On("SetLeaderUserCardIdEx", c => Leader(c, c.Long("leader_card_id")));
+			On("SetIconCardId", c => {
+				if (!c.User.Cards.Any(x => Convert.ToInt32(x["card_id"]) == c.Int("icon_card_id"))) {
+					return Rescode(1);
+				}
+				c.User.Base["leader_card_id"] = c.Int("icon_card_id");
+				return new Obj { { "icon_card_id", c.Int("icon_card_id") } };
+			});
+			On("SetSupportUserCardId", c => Supporter(c, "support", c.Long("support_user_card_id")));
+			On("SetGvgSupportUserCardId", c => Supporter(c, "gvg_support", c.Long("support_user_card_id")));
+			On("UpdateCardLock", c => {
+				var card = c.User.Card(c.Long("usercard_id"));
+				if (card == null) {
+					return Rescode(1);
+				}
+				card["protect"] = c.Int("lockflag") == 1 ? 1 : 0;
+				return new Obj { { "is_lock", card["protect"] } };
+			});
+			// Sale: locked units and units in a deck or set as leader/supporter are refused (rescode 1).
+			On("PayoutCard", c => {
+				var user = c.User;
+				var cards = c.Ints("user_card_ids").Select(id => user.Card(id)).ToList();
+				if (cards.Count == 0 || cards.Any(x => x == null || Convert.ToInt32(x["protect"]) == 1 || InUse(user, Convert.ToInt64(x["user_card_id"])))) {
+					return Rescode(1);
+				}
+				foreach (var card in cards) {
+					user.Add("money", Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(card["card_id"]))["sell_price"]) * Convert.ToInt32(card["level"]));
+					user.Cards.Remove(card);
+				}
+				return With(CardLists(c), "money", user.Get("money"));
+			});
+			// Power-up: money buys card exp up to the total of the level asked for (the card exp table).
+			On("CompositionCardEx", c => Compose(c, c.Int("after_lv")));
+			On("CompositionCard", c => Compose(c, 0));
+			// Evolution: the card becomes its evolved form at level 1, for the money of its sell price times ten.
+			On("GetEvolutionInfo", c => {
+				var card = c.User.Card(c.Long("user_card_id"));
+				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
+				var evolved = master == null ? null : c.State.MasterCard(Convert.ToInt32(master["evo_card_id"]));
+				return new Obj { { "evolution_after_card", evolved == null ? new List<object>() : One(evolved) }, { "user_item_list", Items(c) } };
+			});
+			On("EvolutionCard", c => {
+				var user = c.User;
+				var card = user.Card(c.Long("user_card_id"));
+				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
+				if (master == null || c.State.MasterCard(Convert.ToInt32(master["evo_card_id"])) == null) {
+					return Rescode(1);
+				}
+				int cost = Convert.ToInt32(master["sell_price"]) * 10;
+				if (user.Get("money") < cost) {
+					return Rescode(2);
+				}
+				user.Add("money", -cost);
+				card["card_id"] = master["evo_card_id"];
+				card["level"] = 1;
+				card["exp"] = 0;
+				return With(CardLists(c), "money", user.Get("money"), "result_card_list", One(c.State.CardDetail(user, card)), "user_item_list", Items(c));
+			});
+			// Upgrade (sublimation): one upgrade level for the card, paid with the upgrade item of data.json.
+			On("GetUpgradeInfo", c => {
+				var card = c.User.Card(c.Long("user_card_id"));
+				if (card == null) {
+					return Rescode(1);
+				}
+				var after = c.State.CardDetail(c.User, card);
+				after["upgrade_level"] = Convert.ToInt32(card.ContainsKey("upgrade_level") ? card["upgrade_level"] : 0) + 1;
+				var rule = c.State.Section("upgrade");
+				return new Obj {
+					{ "upgrade_after_card", One(after) }, { "user_item_list", Items(c) },
+					{ "upgrade_info", One(new Obj { { "item_id", rule["item_id"] }, { "num", rule["num"] }, { "max_upgrade_level", rule["max_level"] } }) }
+				};
+			});
+			On("UpgradeCard", c => {
+				var user = c.User;
+				var card = user.Card(c.Long("user_card_id"));
+				var rule = c.State.Section("upgrade");
+				int item = Convert.ToInt32(rule["item_id"]), num = Convert.ToInt32(rule["num"]);
+				int level = card != null && card.ContainsKey("upgrade_level") ? Convert.ToInt32(card["upgrade_level"]) : 0;
+				if (card == null || level >= Convert.ToInt32(rule["max_level"]) || user.Item(item) < num) {
+					return Rescode(1);
+				}
+				user.AddItem(item, -num);
+				card["upgrade_level"] = level + 1;
+				return With(CardLists(c), "result_card_list", One(c.State.CardDetail(user, card)), "user_item_list", Items(c));
+			});
+			On("ExtendCardMax", c => {
+				int cost = Convert.ToInt32(c.State.Section("server")["extend_card_juel"]);
+				if (c.User.Get("juel") < cost) {
+					return Rescode(1);
+				}
+				c.User.Add("juel", -cost);
+				c.User.Settings["card_max"] = CardMax(c) + 5;
+				return new Obj();
+			});
+			// The card book: every card the player has had.
+			On("GetZukanCardList", c => {
+				var seen = c.User.Cards.Select(x => Convert.ToInt32(x["card_id"])).Distinct();
+				return new Obj { { "all_card_num", c.State.List("cards").Count }, { "zukan_card_list", seen.Select(id => (object)With(c.State.MasterCard(id), "level", 1)).ToList() } };
+			});
+			On("GetUserItemList", c => new Obj { { "user_item_list", Items(c) } });
+			On("GetAbilityList", c => new Obj { { "ability_list", new List<object>() } });
+			// Support decks: the unit each player lends (the supporter).
+			On("GetSupportDeck", c => new Obj { { "user_deck_list", SupportDecks(c) } });
+			On("UpdateSupportDeck", c => {
+				var id = c.Ints("user_card_ids").FirstOrDefault();
+				if (id != 0) {
+					Supporter(c, "support", id);
+				}
+				return new Obj { { "user_deck_list", SupportDecks(c) } };
+			});
+			On("GetAutoSupportDeck", c => new Obj { { "quest_deck_list", new List<object> { c.User.Base["support_user_card_id"] } } });
+			On("GetAutoSupportDeckFromIds", c => new Obj { { "quest_deck_list", new List<object> { c.User.Base["support_user_card_id"] } } });
+		}
+
+		static Obj CardLists(Call c)
+		{
+			return new Obj {
+				{ "user_card_limit", CardMax(c) }, { "user_deck_list", c.User.Decks },
+				{ "user_card_list", c.User.Cards.Select(x => (object)c.State.CardDetail(c.User, x)).ToList() }
+			};
+		}
+
+		static int CardMax(Call c)
+		{
+			return c.User.Settings.ContainsKey("card_max") ? Convert.ToInt32(c.User.Settings["card_max"]) : Convert.ToInt32(c.State.Section("server")["card_max"]);
+		}
+
+		static bool InUse(User user, long userCardId)
+		{
+			return user.Decks.Any(d => Convert.ToInt64(d["user_card_id"]) == userCardId)
+				|| new[] { "leader_user_card_id", "support_user_card_id", "gvg_support_user_card_id" }.Any(k => Convert.ToInt64(user.Base[k]) == userCardId);
+		}
+
+		static Obj Leader(Call c, long userCardId)
+		{
+			var card = c.User.Card(userCardId);
+			if (card == null) {
+				return Rescode(1);
+			}
+			c.User.Base["leader_user_card_id"] = userCardId;
+			c.User.Base["leader_card_id"] = card["card_id"];
+			return new Obj { { "leader_card_id", card["card_id"] } };
+		}
+
+		static Obj Supporter(Call c, string kind, long userCardId)
+		{
+			var card = c.User.Card(userCardId);
+			if (card == null) {
+				return Rescode(1);
+			}
+			c.User.Base[kind + "_user_card_id"] = userCardId;
+			c.User.Base[kind + "_card_id"] = card["card_id"];
+			return new Obj { { "support_card_id", card["card_id"] } };
+		}
+
+		static Obj Compose(Call c, int afterLevel)
+		{
+			var user = c.User;
+			var card = user.Card(c.Long("user_card_id"));
+			if (card == null) {
+				return Rescode(1);
+			}
+			int maxLevel = Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(card["card_id"]))["max_level"]);
+			int level = Convert.ToInt32(card["level"]), exp = Convert.ToInt32(card["exp"]);
+			var target = c.State.List("exp_tbl").Cast<Obj>().FirstOrDefault(r => Convert.ToInt32(r["lv"]) == (afterLevel > 0 ? afterLevel : level + 1));
+			if (target == null || Convert.ToInt32(target["lv"]) > maxLevel || Convert.ToInt32(target["lv"]) <= level) {
+				return Rescode(3);
+			}
+			int cost = Convert.ToInt32(target["total"]) - exp;
+			if (user.Get("money") < cost) {
+				return Rescode(2);
+			}
+			user.Add("money", -cost);
+			card["exp"] = target["total"];
+			card["level"] = c.State.CardLevel(Convert.ToInt32(target["total"]), maxLevel);
+			return With(CardLists(c), "money", user.Get("money"));
+		}
+
+		static List<object> Items(Call c)
+		{
+			return c.State.List("items").Cast<Obj>().Select(i => (object)With(i, "count", c.User.Item(Convert.ToInt32(i["item_id"])))).ToList();
+		}
+
+		static List<object> SupportDecks(Call c)
+		{
+			var card = c.User.Card(Convert.ToInt64(c.User.Base["support_user_card_id"]));
+			var deck = new Obj { { "support_card_list", card == null ? new List<object>() : One(c.State.CardDetail(c.User, card)) } };
+			return One(deck);
+		}
 	}
 }
