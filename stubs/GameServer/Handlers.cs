@@ -76,7 +76,14 @@ namespace GameServer
 				return Error("TRANSITION", "Not logged in", "Title");
 			}
 			var reply = Shape(call.Method);
-			foreach (var p in handler(call)) {
+			Obj result;
+			try {
+				result = handler(call);
+			} catch (Exception e) {
+				Console.WriteLine(e);
+				return Error("RELOAD", call.Method + ": " + e.Message, null);
+			}
+			foreach (var p in result) {
 				reply[p.Key] = p.Value;
 			}
 			return reply;

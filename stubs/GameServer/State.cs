@@ -160,9 +160,10 @@ namespace GameServer
 			}
 			detail["user_id"] = user.Id;
 			int level = Convert.ToInt32(card["level"]), maxLevel = Math.Max(2, Convert.ToInt32(master["max_level"]));
-			foreach (var stat in new[] { "hp", "attack", "defense" }) {
-				int low = Convert.ToInt32(master["base_" + stat]), high = Convert.ToInt32(master["max_" + stat]);
-				detail["last_" + stat.Substring(0, stat == "hp" ? 2 : 3)] = low + (high - low) * (level - 1) / (maxLevel - 1);
+			foreach (var stat in new[] { "hp:hp", "attack:atk", "defense:def" }) {
+				string[] names = stat.Split(':');
+				int low = Convert.ToInt32(master["base_" + names[0]]), high = Convert.ToInt32(master["max_" + names[0]]);
+				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1);
 			}
 			detail["upgrade_skill"] = new List<object>();
 			return detail;
