@@ -113,6 +113,12 @@ namespace GameServer
 
 		static List<object> One(Obj item) { return new List<object> { item }; }
 
+		// A copy without the server's own fields.
+		static Obj Without(Obj source, params string[] keys)
+		{
+			return source.Where(p => !keys.Contains(p.Key)).ToDictionary(p => p.Key, p => Json.Copy(p.Value));
+		}
+
 		static Obj With(Obj source, params object[] pairs)
 		{
 			var result = (Obj)Json.Copy(source);

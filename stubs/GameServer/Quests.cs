@@ -76,7 +76,7 @@ namespace GameServer
 
 		static Obj City(Obj city)
 		{
-			return city.Where(p => p.Key != "stages").ToDictionary(p => p.Key, p => p.Value);
+			return Without(city, "stages");
 		}
 
 		// A city is open when its first quest is.
@@ -116,8 +116,7 @@ namespace GameServer
 		// A quest as the client's DbResQuest reads it (the server's own fields left out).
 		static object QuestRow(Obj quest)
 		{
-			var server = new[] { "money", "drop_card_id", "enemy_card_ids", "boss_card_id", "card_exp", "reward" };
-			return quest.Where(p => !server.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value);
+			return Without(quest, "money", "drop_card_id", "enemy_card_ids", "boss_card_id", "card_exp", "reward");
 		}
 
 		static Obj Supporter(Call c, User user)
