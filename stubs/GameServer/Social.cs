@@ -182,6 +182,19 @@ namespace GameServer
 				"GetGvgTodaySchedule", "GetGvgMonthRanking", "GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetGvgSupportAnswer",
 				"GetUserTrophyList", "GetTrophyStamp", "GetUserEmblemList", "GetOtherUserEmblemList", "UpdateNewUserEmblem", "GetStampList", "UpdateNewStamp", "GetChatBalloon",
 				"GetUserBadgeList", "GetGardenTop", "DuelGetTop", "DuelGetHistory", "DuelGetEventHistory", "DuelGetMyDeckAttack", "GetTowerTop", "GetTowerEnemy", "GetTowerTreasure");
+			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
+			// badges and abilities no player holds: their actions are refused.
+			foreach (var none in new[] { "StartRaidQuest", "ClearRaidQuest", "UpdateRaidResult", "SendHelpForRaid", "StartMusouQuest", "ClearMusouQuest",
+				"StartGvgQuest", "ClearGvgQuestEx", "SetGvgDeck", "GvgUpdateDeck", "GvgUpdateSupportDeck", "CheerForGvg", "UseGvgSkill",
+				"DuelStartQuest", "DuelProcessQuest", "DuelClearQuest", "DuelChangeEnemy", "DuelReceiveKeepReward", "DuelRestDp", "DuelSetDeckAttack",
+				"DuelSetDeckDefense", "DuelUpdateDeckAttack", "DuelUpdateSupportDeck", "SparringStartQuest", "SparringClearQuest", "ConfirmSparring",
+				"CancelSparring", "ViewResultSparring", "SendSparringChat", "TowerStartQuest", "TowerProcessQuest", "TowerClearQuest", "ChangeTowerEnemy",
+				"SetTowerAllUnitRecovery", "SetTowerDeckAttack", "SetTowerDeckRecommend", "AddGardenMana", "UpgradeMana", "UseSmeltingItem", "UseQuestSkipItem",
+				"EquipBadge", "EquipBadgeMulti", "PayoutBadge", "UpdateBadgeLock", "GetBadgeCompositionItem", "CompositionBadge",
+				"EquipAbility", "GetCompositionAbility", "CompositionAbility" }) {
+				On(none, c => Rescode(1));
+			}
+			Empty("GvgGetSupportDeck");
 			foreach (var refused in new[] { "AnswerScout", "SetGvgTournamentJoin", "AnswerForGvgSupport", "GetUserTrophyReward", "GetUserTrophyRewardAll", "SetUserEmblem" }) {
 				On(refused, c => Rescode(1));
 			}
