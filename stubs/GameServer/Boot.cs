@@ -29,7 +29,7 @@ namespace GameServer
 			On("Login", Login);
 			On("GetLayoutXml", c => {
 				string name = c.Str("xml_name");
-				string file = Path.Combine(AppContext.BaseDirectory, "layout", name.Replace("..", string.Empty));
+				string file = Path.Combine(Program.LayoutDir, name.Replace("..", string.Empty));
 				if (!File.Exists(file)) {
 					return new Obj { { "rescode", 1 }, { "xml_name", name } };
 				}

@@ -26,7 +26,7 @@ namespace GameServer
 		public static State State;
 		static readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 		static readonly object gate = new object();
-		static string layoutDir;
+		public static string LayoutDir;
 
 		public static int Main(string[] args)
 		{
@@ -42,7 +42,7 @@ namespace GameServer
 			string dir = Setting("--data", "GAMESERVER_DATA", AppContext.BaseDirectory);
 			State = new State(Path.Combine(dir, "data.json"));
 			State.ClientVersion = int.Parse(Setting("--client-version", "GAMESERVER_CLIENT_VERSION", State.ClientVersion.ToString()));
-			layoutDir = Path.Combine(dir, "layout");
+			LayoutDir = Path.Combine(dir, "layout");
 			Handlers.Register();
 
 			var listener = new HttpListener();
@@ -96,7 +96,7 @@ namespace GameServer
 			}
 			int layout = path.IndexOf("/layout/");
 			if (layout >= 0) {
-				string file = Path.Combine(layoutDir, path.Substring(layout + 8).Replace("..", string.Empty));
+				string file = Path.Combine(LayoutDir, path.Substring(layout + 8).Replace("..", string.Empty));
 				return File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
 			}
 			if (path.Contains("webview_html")) {

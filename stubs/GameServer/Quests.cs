@@ -161,7 +161,7 @@ namespace GameServer
 			}
 			user.Quest = new Obj { { "quest_id", quest["id"] }, { "deck", deck.Select(x => x["user_card_id"]).ToList() }, { "support_id", c.Long("support_id") } };
 			var drop = c.State.MasterCard(Convert.ToInt32(quest["drop_card_id"]));
-			string dir = Path.Combine(AppContext.BaseDirectory, "layout", "Battle");
+			string dir = Path.Combine(Program.LayoutDir, "Battle");
 			return new Obj {
 				{ "map_xml", File.ReadAllText(Path.Combine(dir, (string)quest["map_xml"])) },
 				{ "formation_xml", File.ReadAllText(Path.Combine(dir, (string)quest["formation_xml"])) },
