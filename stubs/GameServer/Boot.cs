@@ -114,7 +114,13 @@ namespace GameServer
 			// Profile and settings.
 			On("GetProfile", c => {
 				var target = c.Long("target_user_id") == 0 ? c.User : c.State.FindUser(c.Long("target_user_id"));
-				return target == null ? Rescode(1) : new Obj { { "user_profile", One(Profile(c, target)) } };
+				if (target == null) {
+					return Rescode(1);
+				}
+				return new Obj {
+					{ "profile", One(Profile(c, target)) }, { "is_friend", c.User.Friends.Contains(target.Id) ? 1 : 0 }, { "is_favorite", c.User.Favorites.Contains(target.Id) ? 1 : 0 },
+					{ "is_blocked", Blocked(c.User).Contains(target.Id) ? 1 : 0 }, { "is_friend_requested", c.User.RequestsOut.Contains(target.Id) ? 1 : 0 }
+				};
 			});
 			On("SetUserProfile", c => Set(c, "profile", c.Str("profile")));
 			On("SetGvgMessage", c => Set(c, "gvg_message", c.Str("gvg_message")));
@@ -208,6 +214,8 @@ namespace GameServer
 					}
 				}
 			}
+			// Combat power: the stats of all the player's units added up.
+			profile["all_unit_combat"] = user.Cards.Select(x => c.State.CardDetail(user, x)).Sum(d => Convert.ToInt32(d["last_hp"]) + Convert.ToInt32(d["last_atk"]) + Convert.ToInt32(d["last_def"]));
 			profile["is_friend"] = c.User.Friends.Contains(user.Id) ? 1 : 0;
 			profile["is_favorite"] = c.User.Favorites.Contains(user.Id) ? 1 : 0;
 			return profile;
