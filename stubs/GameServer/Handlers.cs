@@ -75,6 +75,9 @@ namespace GameServer
 			if (call.User == null && !open.Contains(call.Method)) {
 				return Error("TRANSITION", "Not logged in", "Title");
 			}
+			if (call.User != null) {
+				call.State.Recover(call.User);
+			}
 			var reply = Shape(call.Method);
 			Obj result;
 			try {

@@ -169,6 +169,23 @@ namespace GameServer
 			return detail;
 		}
 
+		// Stamina ("hp") comes back over time: one point each "hp_minutes" of data.json, up to max_hp.
+		public void Recover(User user)
+		{
+			object last;
+			if (!user.Settings.TryGetValue("hp_time", out last)) {
+				user.Settings["hp_time"] = DateTime.UtcNow;
+				return;
+			}
+			double minutes = Convert.ToDouble(Section("server")["hp_minutes"]);
+			int points = (int)((DateTime.UtcNow - (DateTime)last).TotalMinutes / minutes);
+			if (points > 0) {
+				double hp = Convert.ToDouble(user.Base["hp"]), max = Convert.ToDouble(user.Base["max_hp"]);
+				user.Base["hp"] = hp >= max ? hp : Math.Min(max, hp + points);
+				user.Settings["hp_time"] = ((DateTime)last).AddMinutes(points * minutes);
+			}
+		}
+
 		// Card level from its exp, by the card exp table (total exp needed for each level).
 		public int CardLevel(int exp, int maxLevel)
 		{
