@@ -1,5 +1,4 @@
 using UnityEngine;
-using TableViewExtend;
 
 public class BasicPost : CellBase
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using CalreTo.LordeNo;
 using System;
-using Xft;
 
 public partial class BattleManager_Script : MonoBehaviour {
 	/// <summary>最大ウェーブの数から総討伐数を求める</summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Miscs;
-using UnitBase;
 using System;
 using LitJson.CalreTo;
 

@@ -3,7 +3,6 @@ using System;
 using Ionic.Zlib;
 using Ionic.Crc;
 using Ionic.Zip;
-using AssetBundles;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using System.Security.Cryptography;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson.CalreTo;
-using NTA;
 using Ionic.Zip;
 
 public partial class BattleRoot : MonoBehaviour

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Ionic.Zip;
-using DeviceKit;
-using UI.Dialog;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
 

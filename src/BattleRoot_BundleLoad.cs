@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
-using UI.Dialog;
 using Ionic.Zip;
 
 public partial class BattleRoot : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LitJson.CalreTo;
-using UsedCard;
 
 /// <summary>
 /// Window that shows up to five box prize units in fixed slots, with a reset that asks to confirm

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using Utage;
 
 /// <summary>
 /// Shows a friend-request result, then on confirm fades to white and leaves the battle.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utage;
 
 // バトル
 public class BtnMenu : MonoBehaviour

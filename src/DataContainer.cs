@@ -9,7 +9,6 @@ using System.Collections;
 using LitJson.CalreTo;
 using System.Security.Cryptography;
 using Ionic.Zip;
-using GameDatas;
 using LotoMenuDataContainers;
 
 public static class dataContainer

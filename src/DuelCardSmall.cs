@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Master;
 using LitJson.CalreTo;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SHGameLogic;
 
 public class DuelEventDefenceResult : PopupStackable
 {

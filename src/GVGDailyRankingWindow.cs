@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CalreTo;
 using LitJson.CalreTo;
 using CalreTo.LordeNo;
-using CalreTo.LordeNo.UI;
 
 /// <summary>
 /// Popup with the top four clans of today's clan battle ranking. The four rows open clan details,

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System;
 using LitJson;
 using CalreTo;
-using CallbackDefs;
 
-using DankCommunication;
 
 public class GVGMenuMonthRanking : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using IfDataTable;
 using CalreTo.LordeNo;
 
 public class GuildCalendarWindow : PopupStackable

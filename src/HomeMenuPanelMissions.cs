@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 using UnityEngine;
-using XUnity.Common.Constant;
-using XUnity.Common.Framework;
 using CalreTo.LordeNo;
 
 

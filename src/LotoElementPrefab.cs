@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using SerializeExtension;
 using System;
 using UnityEngine;
 using LitJson;

@@ -3,7 +3,6 @@ using System;
 using LitJson;
 using LitJson.CalreTo;
 using Ionic.Zip;
-using DownLoaderUtil;
 using System.Collections.Generic;
 using CalreTo;
 using CalreTo.LordeNo;

@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using CalreTo.RpcoderClient;
 using CalreTo;
 using CalreTo.LordeNo;
-using CalreTo.LordeNo.ClientWrapper;
 
 /// <summary>
 /// Menu listing the medal draws, one node per medal type. It reports ready only after both the node

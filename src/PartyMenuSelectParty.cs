@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Password;
-using ConstValue;
 using CalreTo.LordeNo;
 using LitJson;
-using CalreTo.SummonSystem;
 
 /// <summary>
 /// Menu listing the nine deck nodes; Begin fetches support decks from the server before the menu

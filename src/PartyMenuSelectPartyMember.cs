@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using Password;
-using mainMenu;
-using ConstValue;
-using CalreTo.SummonSystem;
 using CalreTo.LordeNo;
 using LitJson;
 

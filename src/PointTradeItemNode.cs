@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using CalreTo.LordeNo;
-using CalreTo.Utility;
 using LitJson.CalreTo;
 using System;
 

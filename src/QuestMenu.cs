@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using CalreTo.LordeNo;
-using CalreTo.LordeNo.Caching;
 using LitJson.CalreTo;
 using System.Xml;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using CommonRender.System;
-using CommonRender;
 
 public class QuestMenuEvent : MenuBaseSingleton<QuestMenuEvent>
 {

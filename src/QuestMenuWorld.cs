@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonAssetBundle;
 
 //クエスト選択画面
 public class QuestMenuWorld : MenuBaseSingleton<QuestMenuWorld>

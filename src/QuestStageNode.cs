@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonAssetBundle;
 
 //!ノードの管理
 public class QuestStageNode : MonoBehaviour 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using LitJson.CalreTo;
-using UsedCard;
 
 /// <summary>
 /// Popup that shows base and evolved unit info, switched with a fade, and offers pick or reject.

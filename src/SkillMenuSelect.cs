@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utage;
 
 // スキル
 public class SkillMenuSelect : MonoBehaviour

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
-using MyUtil;
 
 
 /// <summary>

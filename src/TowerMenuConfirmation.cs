@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using LitJson;
 using LitJson.CalreTo;
-using Network.Request;
-using Network;
 
 public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using CalreTo.LordeNo;
-using CalreTo.Charabook;
-using CalreTo.Quest;
 
 /// <summary>
 /// Party selection menu for tower mode; Start and Update are empty.

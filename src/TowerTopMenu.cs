@@ -1,6 +1,4 @@
-using CalreTo.EntityH;
 using CalreTo.LordeNo;
-using CalreTo.LordeNo.Entity;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GameDataEnum;
 
 public partial class UnitBase : MonoBehaviour, IArmyParam
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using SaveDataCore;
 using System;
 
 public class UnitListForEquip : MonoBehaviour

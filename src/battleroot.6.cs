@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson.CalreTo;
-using LitJson.CalreTo.BattleRequest;
-using RootController;
 
 public partial class BattleRoot : MonoBehaviour {
 
