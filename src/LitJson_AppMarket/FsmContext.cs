@@ -1,13 +1,12 @@
 namespace LitJson_AppMarket
 {
     /// <summary>
-    /// Plain state record passed between the JSON reader's state steps, together with its lexer.
+    /// Plain state record passed between the JSON reader's state steps (its lexer is LitJson's own, internal to the package).
     /// </summary>
     internal class FsmContext
     {
         public bool Return;
         public int NextState;
-        public Lexer L;
         public int StateStack;
     }
 }
