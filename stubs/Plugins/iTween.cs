@@ -126,11 +126,14 @@ public class iTween : MonoBehaviour {
 	float Progress { get { float p = mTime > 0f ? Mathf.Clamp01(mElapsed / mTime) : 1f; return mReverse ? 1f - p : p; } }
 
 	object ValueAt (float p) {
-		if (mValueFrom is Vector3 || mValueTo is Vector3) return Vector3.Lerp((Vector3)mValueFrom, (Vector3)mValueTo, p);
-		if (mValueFrom is Vector2 || mValueTo is Vector2) return Vector2.Lerp((Vector2)mValueFrom, (Vector2)mValueTo, p);
+		if (mValueFrom is Vector3 || mValueTo is Vector3) return Lerp((Vector3)mValueFrom, (Vector3)mValueTo, p);
+		if (mValueFrom is Vector2 || mValueTo is Vector2) return (Vector2)Lerp((Vector2)mValueFrom, (Vector2)mValueTo, p);
 		if (mValueFrom is Color || mValueTo is Color) return Color.Lerp((Color)mValueFrom, (Color)mValueTo, p);
-		return Mathf.Lerp(Convert.ToSingle(mValueFrom), Convert.ToSingle(mValueTo), p);
+		float f0 = Convert.ToSingle(mValueFrom);
+		return f0 + (Convert.ToSingle(mValueTo) - f0) * p;
 	}
+
+	static Vector3 Lerp (Vector3 from, Vector3 to, float p) { return from + (to - from) * p; }
 
 	void Step (float p) {
 		switch (mKind) {
@@ -147,10 +150,10 @@ public class iTween : MonoBehaviour {
 		default:
 			if (mPath != null && mPath.Length > 1) {
 				float f = p * (mPath.Length - 1);
-				int i = Mathf.Min(Mathf.FloorToInt(f), mPath.Length - 2);
-				Apply(Vector3.Lerp(mPath[i], mPath[i + 1], f - i));
+				int i = Mathf.Min((int)f, mPath.Length - 2);
+				Apply(Lerp(mPath[i], mPath[i + 1], f - i));
 			} else {
-				Apply(Vector3.Lerp(mFrom, mTo, p));
+				Apply(Lerp(mFrom, mTo, p));
 			}
 			break;
 		}

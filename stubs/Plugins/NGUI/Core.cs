@@ -128,3 +128,18 @@ public static class NGUITools {
 		return null;
 	}
 }
+
+/// <summary>Interpolation and rounding for the NGUI stand-ins.</summary>
+public static class NGUIMath {
+	public static float Lerp (float from, float to, float factor) {
+		return from + (to - from) * Mathf.Clamp01(factor);
+	}
+
+	public static Vector3 Lerp (Vector3 from, Vector3 to, float factor) {
+		return from + (to - from) * Mathf.Clamp01(factor);
+	}
+
+	public static float Round (float value) {
+		return (float)System.Math.Round(value);
+	}
+}

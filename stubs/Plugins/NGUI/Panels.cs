@@ -67,7 +67,7 @@ public class UIScrollView : MonoBehaviour {
 	/// <summary>False until the content bounds are measured; cleared to measure them again.</summary>
 	public bool calculatedBounds = false;
 	UIProgressBar mHorizontal, mVertical;
-	Bounds mBounds;
+	Vector3 mMin, mMax;
 	UIPanel mPanel;
 	bool mIgnoreCallbacks;
 	EventDelegate mOnScrollBar;
@@ -88,23 +88,23 @@ public class UIScrollView : MonoBehaviour {
 		return bar;
 	}
 
-	/// <summary>Bounds of the widgets under this object, in this object's space.</summary>
-	public Bounds bounds {
-		get {
-			if (!calculatedBounds) {
-				calculatedBounds = true;
-				mBounds = new Bounds(Vector3.zero, Vector3.zero);
-				bool first = true;
-				foreach (UIWidget w in GetComponentsInChildren<UIWidget>(false)) {
-					foreach (Vector3 c in w.localCorners) {
-						Vector3 p = transform.InverseTransformPoint(w.transform.TransformPoint(c));
-						if (first) { mBounds = new Bounds(p, Vector3.zero); first = false; }
-						else mBounds.Encapsulate(p);
-					}
+	/// <summary>Lower and upper corner of the box around the widgets under this object, in this object's space.</summary>
+	void GetBounds (out Vector3 min, out Vector3 max) {
+		if (!calculatedBounds) {
+			calculatedBounds = true;
+			bool first = true;
+			mMin = mMax = Vector3.zero;
+			foreach (UIWidget w in GetComponentsInChildren<UIWidget>(false)) {
+				foreach (Vector3 c in w.localCorners) {
+					Vector3 p = transform.InverseTransformPoint(w.transform.TransformPoint(c));
+					mMin = first ? p : new Vector3(Mathf.Min(mMin.x, p.x), Mathf.Min(mMin.y, p.y), Mathf.Min(mMin.z, p.z));
+					mMax = first ? p : new Vector3(Mathf.Max(mMax.x, p.x), Mathf.Max(mMax.y, p.y), Mathf.Max(mMax.z, p.z));
+					first = false;
 				}
 			}
-			return mBounds;
 		}
+		min = mMin;
+		max = mMax;
 	}
 
 	public void InvalidateBounds () { calculatedBounds = false; }
@@ -126,7 +126,7 @@ public class UIScrollView : MonoBehaviour {
 	/// <summary>Brings content that has left the view back inside it; returns whether anything had to move.</summary>
 	public bool RestrictWithinBounds (bool instant) {
 		Vector3 offset = AlignOffset(false);
-		if (offset.sqrMagnitude < 0.1f) return false;
+		if (offset.magnitude < 0.3f) return false;
 		if (instant || dragEffect != DragEffect.MomentumAndSpring) MoveRelative(offset);
 		else SpringPanel.Begin(panel.gameObject, transform.localPosition + offset, 13f);
 		return true;
@@ -135,17 +135,18 @@ public class UIScrollView : MonoBehaviour {
 	// Content smaller than the view (or any content when align is set) is put at contentPivot;
 	// larger content is only pulled in so that it covers the view.
 	Vector3 AlignOffset (bool align) {
-		Bounds b = bounds;
+		Vector3 min, max;
+		GetBounds(out min, out max);
 		Vector3[] c = panel != null ? panel.localCorners : new Vector3[] { Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero };
 		Vector2 pv = PivotOffset(contentPivot);
 		Vector3 offset = Vector3.zero;
-		if (canMoveHorizontally) offset.x = AxisOffset(c[0].x, c[2].x, b.min.x, b.max.x, pv.x, align);
-		if (canMoveVertically) offset.y = AxisOffset(c[0].y, c[2].y, b.min.y, b.max.y, pv.y, align);
+		if (canMoveHorizontally) offset.x = AxisOffset(c[0].x, c[2].x, min.x, max.x, pv.x, align);
+		if (canMoveVertically) offset.y = AxisOffset(c[0].y, c[2].y, min.y, max.y, pv.y, align);
 		return offset;
 	}
 
 	static float AxisOffset (float viewMin, float viewMax, float min, float max, float pivot, bool align) {
-		if (align || max - min < viewMax - viewMin) return Mathf.Lerp(viewMin, viewMax, pivot) - Mathf.Lerp(min, max, pivot);
+		if (align || max - min < viewMax - viewMin) return NGUIMath.Lerp(viewMin, viewMax, pivot) - NGUIMath.Lerp(min, max, pivot);
 		if (min > viewMin) return viewMin - min;
 		if (max < viewMax) return viewMax - max;
 		return 0f;
@@ -159,19 +160,21 @@ public class UIScrollView : MonoBehaviour {
 	/// <summary>Scroll amount along each axis, 0 at the left/top end of the content and 1 at the other.</summary>
 	Vector2 dragAmount {
 		get {
-			Bounds b = bounds;
+			Vector3 min, max;
+			GetBounds(out min, out max);
 			Vector3[] c = panel.localCorners;
-			float sx = b.size.x - (c[2].x - c[0].x), sy = b.size.y - (c[2].y - c[0].y);
-			return new Vector2(sx > 0f ? (c[0].x - b.min.x) / sx : 0f, sy > 0f ? (b.max.y - c[2].y) / sy : 0f);
+			float sx = (max.x - min.x) - (c[2].x - c[0].x), sy = (max.y - min.y) - (c[2].y - c[0].y);
+			return new Vector2(sx > 0f ? (c[0].x - min.x) / sx : 0f, sy > 0f ? (max.y - c[2].y) / sy : 0f);
 		}
 	}
 
 	public void SetDragAmount (float x, float y) {
-		Bounds b = bounds;
+		Vector3 min, max;
+		GetBounds(out min, out max);
 		Vector3[] c = panel.localCorners;
 		Vector3 offset = Vector3.zero;
-		if (canMoveHorizontally) offset.x = c[0].x - Mathf.Lerp(b.min.x, b.max.x - (c[2].x - c[0].x), x);
-		if (canMoveVertically) offset.y = c[2].y - Mathf.Lerp(b.max.y, b.min.y + (c[2].y - c[0].y), y);
+		if (canMoveHorizontally) offset.x = c[0].x - NGUIMath.Lerp(min.x, max.x - (c[2].x - c[0].x), x);
+		if (canMoveVertically) offset.y = c[2].y - NGUIMath.Lerp(max.y, min.y + (c[2].y - c[0].y), y);
 		mIgnoreCallbacks = true;
 		MoveRelative(offset);
 		mIgnoreCallbacks = false;
@@ -217,8 +220,8 @@ public class SpringPanel : MonoBehaviour {
 
 	void Update () {
 		Vector3 before = transform.localPosition;
-		Vector3 after = Vector3.Lerp(before, target, Mathf.Clamp01(strength * Time.deltaTime));
-		bool done = (after - target).sqrMagnitude < 0.01f;
+		Vector3 after = NGUIMath.Lerp(before, target, Mathf.Clamp01(strength * Time.deltaTime));
+		bool done = (after - target).magnitude < 0.1f;
 		if (done) after = target;
 		transform.localPosition = after;
 		UIPanel panel = GetComponent<UIPanel>();
@@ -298,7 +301,7 @@ public class UIGrid : MonoBehaviour {
 		if (arrangement == Arrangement.Vertical) { int tmp = maxX; maxX = maxY; maxY = tmp; }
 		int i = (int)pivot;
 		float px = (i % 3) * 0.5f, py = 1f - (i / 3) * 0.5f;
-		float dx = Mathf.Lerp(0f, maxX * cellWidth, px), dy = Mathf.Lerp(-maxY * cellHeight, 0f, py);
+		float dx = NGUIMath.Lerp(0f, maxX * cellWidth, px), dy = NGUIMath.Lerp(-maxY * cellHeight, 0f, py);
 		foreach (Transform t in list) t.localPosition = new Vector3(t.localPosition.x - dx, t.localPosition.y - dy, t.localPosition.z);
 	}
 }
@@ -363,7 +366,7 @@ public class UICenterOnChild : MonoBehaviour {
 
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
-	void Start () { Recenter(); }
+	void OnEnable () { Recenter(); }
 
 	public void Recenter () {
 		UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
@@ -373,7 +376,7 @@ public class UICenterOnChild : MonoBehaviour {
 		float min = float.MaxValue;
 		foreach (Transform t in transform) {
 			if (!t.gameObject.activeInHierarchy) continue;
-			float d = (t.position - center).sqrMagnitude;
+			float d = (t.position - center).magnitude;
 			if (d < min) { min = d; closest = t; }
 		}
 		CenterOn(panel, closest);

@@ -105,7 +105,7 @@ public class TweenAlpha : UITweener {
 
 	public float value { get { return rect != null ? rect.alpha : 1f; } set { if (rect != null) rect.alpha = value; } }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
+	protected override void OnUpdate (float factor, bool isFinished) { value = NGUIMath.Lerp(from, to, factor); }
 
 	public static TweenAlpha Begin (GameObject go, float duration, float alpha) {
 		TweenAlpha comp = Begin<TweenAlpha>(go, duration);
@@ -122,7 +122,7 @@ public class TweenScale : UITweener {
 
 	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = Vector3.Lerp(from, to, factor); }
+	protected override void OnUpdate (float factor, bool isFinished) { value = NGUIMath.Lerp(from, to, factor); }
 
 	public static TweenScale Begin (GameObject go, float duration, Vector3 scale) {
 		TweenScale comp = Begin<TweenScale>(go, duration);
@@ -139,7 +139,7 @@ public class TweenPosition : UITweener {
 
 	public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = Vector3.Lerp(from, to, factor); }
+	protected override void OnUpdate (float factor, bool isFinished) { value = NGUIMath.Lerp(from, to, factor); }
 
 	public static TweenPosition Begin (GameObject go, float duration, Vector3 pos) {
 		TweenPosition comp = Begin<TweenPosition>(go, duration);

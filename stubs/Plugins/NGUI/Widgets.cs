@@ -57,7 +57,7 @@ public abstract class UIRect : MonoBehaviour {
 		if (tr != null) { min = tr.localCorners[0]; max = tr.localCorners[2]; }
 		min = ToParentSpace(a.target.TransformPoint(min));
 		max = ToParentSpace(a.target.TransformPoint(max));
-		edge = horizontal ? Mathf.Lerp(min.x, max.x, a.relative) : Mathf.Lerp(min.y, max.y, a.relative);
+		edge = horizontal ? NGUIMath.Lerp(min.x, max.x, a.relative) : NGUIMath.Lerp(min.y, max.y, a.relative);
 		edge += a.absolute;
 		return true;
 	}
@@ -125,8 +125,8 @@ public class UIWidget : UIRect {
 	public override void SetRect (float x, float y, float width, float height) {
 		Vector2 po = pivotOffset;
 		Vector3 pos = transform.localPosition;
-		pos.x = Mathf.Round(x + po.x * width);
-		pos.y = Mathf.Round(y + po.y * height);
+		pos.x = NGUIMath.Round(x + po.x * width);
+		pos.y = NGUIMath.Round(y + po.y * height);
 		transform.localPosition = pos;
 		SetDimensions(Mathf.RoundToInt(width), Mathf.RoundToInt(height));
 	}
@@ -145,8 +145,8 @@ public class UIWidget : UIRect {
 
 	public virtual void MakePixelPerfect () {
 		Vector3 pos = transform.localPosition;
-		pos.x = Mathf.Round(pos.x);
-		pos.y = Mathf.Round(pos.y);
+		pos.x = NGUIMath.Round(pos.x);
+		pos.y = NGUIMath.Round(pos.y);
 		transform.localPosition = pos;
 	}
 }
