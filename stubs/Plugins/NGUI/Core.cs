@@ -12,15 +12,10 @@ public class EventDelegate {
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 	Callback mCallback;
-	public bool oneShot = false;
 
 	public EventDelegate () { }
 	public EventDelegate (Callback call) { mCallback = call; }
 	public EventDelegate (MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
-
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-	public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
 	/// <summary>Runs the delegate, or the target's parameterless method of that name (any access level).</summary>
 	public bool Execute () {
@@ -40,23 +35,14 @@ public class EventDelegate {
 		return false;
 	}
 
-	/// <summary>Runs every delegate of the list in order; one-shot ones are removed.</summary>
+	/// <summary>Runs every delegate of the list in order.</summary>
 	public static void Execute (List<EventDelegate> list) {
 		if (list == null) return;
-		foreach (EventDelegate del in list.ToArray()) {
-			if (del == null) continue;
-			del.Execute();
-			if (del.oneShot) list.Remove(del);
-		}
+		foreach (EventDelegate del in list.ToArray()) if (del != null) del.Execute();
 	}
 
 	public static EventDelegate Add (List<EventDelegate> list, Callback callback) {
-		return Add(list, callback, false);
-	}
-
-	public static EventDelegate Add (List<EventDelegate> list, Callback callback, bool oneShot) {
 		EventDelegate del = new EventDelegate(callback);
-		del.oneShot = oneShot;
 		list.Add(del);
 		return del;
 	}

@@ -19,12 +19,11 @@ public class UIPanel : UIRect {
 	public Vector2 clipSoftness = new Vector2(4f, 4f);
 
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-	public bool hasClipping { get { return clipping != UIDrawCall.Clipping.None; } }
 
 	/// <summary>The visible rect in local space: the clip region moved by the clip offset, or the screen.</summary>
 	public Vector4 finalClipRegion {
 		get {
-			if (!hasClipping) return new Vector4(0f, 0f, Screen.width, Screen.height);
+			if (clipping == UIDrawCall.Clipping.None) return new Vector4(0f, 0f, Screen.width, Screen.height);
 			return new Vector4(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, baseClipRegion.z, baseClipRegion.w);
 		}
 	}
@@ -138,7 +137,7 @@ public class UIScrollView : MonoBehaviour {
 		Vector3 min, max;
 		GetBounds(out min, out max);
 		Vector3[] c = panel != null ? panel.localCorners : new Vector3[] { Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero };
-		Vector2 pv = PivotOffset(contentPivot);
+		Vector2 pv = UIWidget.PivotOffset(contentPivot);
 		Vector3 offset = Vector3.zero;
 		if (canMoveHorizontally) offset.x = AxisOffset(c[0].x, c[2].x, min.x, max.x, pv.x, align);
 		if (canMoveVertically) offset.y = AxisOffset(c[0].y, c[2].y, min.y, max.y, pv.y, align);
@@ -152,11 +151,6 @@ public class UIScrollView : MonoBehaviour {
 		return 0f;
 	}
 
-	static Vector2 PivotOffset (UIWidget.Pivot pivot) {
-		int i = (int)pivot;
-		return new Vector2((i % 3) * 0.5f, 1f - (i / 3) * 0.5f);
-	}
-
 	/// <summary>Scroll amount along each axis, 0 at the left/top end of the content and 1 at the other.</summary>
 	Vector2 dragAmount {
 		get {
@@ -168,7 +162,7 @@ public class UIScrollView : MonoBehaviour {
 		}
 	}
 
-	public void SetDragAmount (float x, float y) {
+	void SetDragAmount (float x, float y) {
 		Vector3 min, max;
 		GetBounds(out min, out max);
 		Vector3[] c = panel.localCorners;
@@ -299,9 +293,8 @@ public class UIGrid : MonoBehaviour {
 		if (pivot == UIWidget.Pivot.TopLeft) return;
 		// The block of cells is shifted so that its pivot point sits at this object's origin.
 		if (arrangement == Arrangement.Vertical) { int tmp = maxX; maxX = maxY; maxY = tmp; }
-		int i = (int)pivot;
-		float px = (i % 3) * 0.5f, py = 1f - (i / 3) * 0.5f;
-		float dx = NGUIMath.Lerp(0f, maxX * cellWidth, px), dy = NGUIMath.Lerp(-maxY * cellHeight, 0f, py);
+		Vector2 po = UIWidget.PivotOffset(pivot);
+		float dx = NGUIMath.Lerp(0f, maxX * cellWidth, po.x), dy = NGUIMath.Lerp(-maxY * cellHeight, 0f, po.y);
 		foreach (Transform t in list) t.localPosition = new Vector3(t.localPosition.x - dx, t.localPosition.y - dy, t.localPosition.z);
 	}
 }

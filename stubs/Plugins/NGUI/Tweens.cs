@@ -1,5 +1,5 @@
 // Stand-in for NGUI's tweens: UITweener moves a value from 'from' to 'to' over 'duration' (after 'delay') in the
-// frame loop, once, looping or ping-ponging, then runs onFinished and eventReceiver's callWhenFinished.
+// frame loop, once, looping or ping-ponging, and then runs onFinished.
 // TweenAlpha, TweenScale, TweenPosition and TweenColor drive a widget's/panel's alpha, the local scale,
 // the local position and a widget's colour.
 using System.Collections.Generic;
@@ -13,15 +13,10 @@ public abstract class UITweener : MonoBehaviour {
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 	bool mStarted;
 	float mDelayLeft;
 	float mFactor;
 	float mDirection = 1f;
-
-	/// <summary>0 at 'from', 1 at 'to'.</summary>
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	float amountPerDelta { get { return duration > 0f ? mDirection / duration : mDirection * 1000f; } }
 
@@ -48,7 +43,6 @@ public abstract class UITweener : MonoBehaviour {
 			Sample(mFactor, true);
 			enabled = false;
 			EventDelegate.Execute(onFinished);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		} else {
 			Sample(mFactor, false);
 		}

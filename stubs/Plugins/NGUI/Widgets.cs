@@ -93,17 +93,15 @@ public class UIWidget : UIRect {
 	public int height { get { return mHeight; } set { mHeight = Mathf.Max(value, minHeight); if (autoResizeBoxCollider) ResizeCollider(); } }
 	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
-	/// <summary>Where the pivot sits inside the rect, from (0,0) bottom-left to (1,1) top-right.</summary>
-	public Vector2 pivotOffset {
-		get {
-			int i = (int)mPivot;
-			return new Vector2((i % 3) * 0.5f, 1f - (i / 3) * 0.5f);
-		}
+	/// <summary>Where a pivot sits inside a rect, from (0,0) bottom-left to (1,1) top-right.</summary>
+	internal static Vector2 PivotOffset (Pivot pivot) {
+		int i = (int)pivot;
+		return new Vector2((i % 3) * 0.5f, 1f - (i / 3) * 0.5f);
 	}
 
 	public override Vector3[] localCorners {
 		get {
-			Vector2 po = pivotOffset;
+			Vector2 po = PivotOffset(mPivot);
 			float x0 = -po.x * mWidth, y0 = -po.y * mHeight, x1 = x0 + mWidth, y1 = y0 + mHeight;
 			return new Vector3[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
 		}
@@ -123,7 +121,7 @@ public class UIWidget : UIRect {
 	}
 
 	public override void SetRect (float x, float y, float width, float height) {
-		Vector2 po = pivotOffset;
+		Vector2 po = PivotOffset(mPivot);
 		Vector3 pos = transform.localPosition;
 		pos.x = NGUIMath.Round(x + po.x * width);
 		pos.y = NGUIMath.Round(y + po.y * height);
@@ -226,7 +224,6 @@ public class UILabel : UIWidget {
 		NGUIText.spacingY = spacingY;
 		NGUIText.finalLineHeight = fontSize + spacingY;
 		NGUIText.rectWidth = overflowMethod == Overflow.ResizeFreely ? 1000000 : width;
-		NGUIText.rectHeight = overflowMethod == Overflow.ResizeFreely || overflowMethod == Overflow.ResizeHeight ? 1000000 : height;
 	}
 
 	/// <summary>Labels that resize with their text take the printed size.</summary>
@@ -266,7 +263,6 @@ public static class NGUIText {
 	public static int spacingY = 0;
 	public static float finalLineHeight = 16f;
 	public static int rectWidth = 1000000;
-	public static int rectHeight = 1000000;
 
 	public static Vector2 CalculatePrintedSize (string text) {
 		if (string.IsNullOrEmpty(text)) return Vector2.zero;
