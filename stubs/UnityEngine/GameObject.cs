@@ -33,7 +33,7 @@ namespace UnityEngine
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_active; } }
-		public bool activeInHierarchy { get { return m_active && (m_transform.m_parent == null || m_transform.m_parent.m_go.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return m_active && (m_transform.m_parent is null || m_transform.m_parent.m_go.activeInHierarchy); } }
 
 		public void SetActive(bool value) {
 			if (m_active == value) return;
@@ -107,7 +107,7 @@ namespace UnityEngine
 				var t = go.m_transform;
 				int i = parts.Length - 2;
 				for (; i >= 0; i--) { t = t.m_parent; if (t == null || t.m_go.m_name != parts[i]) break; }
-				if (i < 0 && (!name.StartsWith("/") || t.m_parent == null)) return go;
+				if (i < 0 && (!name.StartsWith("/") || t.m_parent is null)) return go;
 			}
 			return null;
 		}

@@ -54,6 +54,9 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
 		public static void Tap(Vector2 screenPosition) { Input.taps.Add(screenPosition); }
 
+		// The device pauses or resumes the app: OnApplicationPause(paused) to the active behaviours.
+		public static void Pause(bool paused) { Loop.Broadcast("OnApplicationPause", paused); }
+
 		// The active objects of the scene, and one of them by name.
 		public static List<GameObject> ActiveObjects() { return Loop.objects.FindAll(go => Object.Alive(go) && go.activeInHierarchy); }
 		public static GameObject FindActive(string name) { return Loop.objects.Find(go => Object.Alive(go) && go.activeInHierarchy && go.m_name == name); }

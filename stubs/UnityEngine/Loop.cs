@@ -87,18 +87,24 @@ namespace UnityEngine
 			if (obj is GameObject go) {
 				foreach (var t in go.transform.m_children.ToArray()) DestroyNow(t.m_go);
 				foreach (var c in go.m_components.ToArray()) DestroyNow(c);
-				go.transform.m_parent?.m_children.Remove(go.transform);
+				if (go.transform.m_parent is not null) RemoveRef(go.transform.m_parent.m_children, go.transform);
 				go.destroyed = true;
-				objects.Remove(go);
+				RemoveRef(objects, go);
 			} else if (obj is Component c) {
 				if (c.m_go.inScene) {
 					Disable(c, true);
 					if (c.awoken && c is MonoBehaviour b) Send(b, "OnDestroy", null);
 				}
 				c.destroyed = true;
-				if (!(c is Transform)) c.m_go.m_components.Remove(c);
-				if (c is MonoBehaviour mb) { behaviours.Remove(mb); invokes.RemoveAll(i => i.owner == (object)mb); }
+				if (!(c is Transform)) RemoveRef(c.m_go.m_components, c);
+				if (c is MonoBehaviour mb) { RemoveRef(behaviours, mb); invokes.RemoveAll(i => i.owner == (object)mb); }
 			} else obj.destroyed = true;
+		}
+
+		// By reference: a destroyed object equals null and every other destroyed object.
+		internal static void RemoveRef<T>(List<T> list, T item) where T : class {
+			int i = list.FindIndex(x => ReferenceEquals(x, item));
+			if (i >= 0) list.RemoveAt(i);
 		}
 
 		// Coroutines: run at once to the first yield, then resumed each frame when what they wait for is done.
@@ -160,7 +166,7 @@ namespace UnityEngine
 			Call("Update", b => b.started);
 			foreach (var i in invokes.ToArray()) {
 				if (i.at > Time.time || !invokes.Contains(i)) continue;
-				if (i.repeat >= 0) i.at += Math.Max(i.repeat, 0.0001f); else invokes.Remove(i);
+				if (i.repeat >= 0) i.at += Math.Max(i.repeat, 0.0001f); else RemoveRef(invokes, i);
 				if (Object.Alive(i.owner)) Send(i.owner, i.method, null);
 			}
 			RunCoroutines(false);

@@ -15,10 +15,10 @@ namespace UnityEngine
 			set {
 				if (m_enabled == value) return;
 				m_enabled = value;
-				if (m_go != null && m_go.inScene && m_go.activeInHierarchy) Loop.EnabledChanged(this);
+				if (m_go is not null && m_go.inScene && m_go.activeInHierarchy) Loop.EnabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_enabled && m_go != null && m_go.activeInHierarchy; } }
+		public bool isActiveAndEnabled { get { return m_enabled && m_go is not null && m_go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour

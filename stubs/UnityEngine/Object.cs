@@ -15,8 +15,8 @@ namespace UnityEngine
 		[NonSerialized] readonly int id = ++nextId;
 
 		public string name {
-			get { return this is Component c ? (c.m_go != null ? c.m_go.m_name : m_name) : m_name; }
-			set { if (this is Component c && c.m_go != null) c.m_go.m_name = value; else m_name = value; }
+			get { return this is Component c ? (c.m_go is not null ? c.m_go.m_name : m_name) : m_name; }
+			set { if (this is Component c && c.m_go is not null) c.m_go.m_name = value; else m_name = value; }
 		}
 
 		public int GetInstanceID() { return id; }
@@ -82,7 +82,9 @@ namespace UnityEngine
 			t.m_pos = s.m_pos; t.m_rot = s.m_rot; t.m_scale = s.m_scale;
 			foreach (var c in src.m_components) {
 				if (c is Transform || c.destroyed) continue;
-				map[c] = go.AddComponent(c.GetType(), false);
+				var copy = go.AddComponent(c.GetType(), false);
+				if (c is Behaviour b) ((Behaviour)copy).m_enabled = b.m_enabled;
+				map[c] = copy;
 			}
 			foreach (var child in s.m_children.ToArray()) {
 				var cc = CopyTree(child.m_go, map);

@@ -62,7 +62,7 @@ namespace UnityEngine.SceneManagement
 			var e = pending; var op = pendingOp;
 			pending = null; pendingOp = null;
 			foreach (var go in Loop.objects.ToArray())
-				if (Object.Alive(go) && go.transform.m_parent == null && !go.keep) Loop.DestroyNow(go);
+				if (Object.Alive(go) && go.transform.m_parent is null && !go.keep) Loop.DestroyNow(go);
 			active = e;
 			Build(e.build);
 			if (op != null) op.done = true;
@@ -74,7 +74,7 @@ namespace UnityEngine.SceneManagement
 			Loop.hold++;
 			try { build(); } catch (Exception ex) { Debug.LogException(ex); }
 			finally { Loop.hold--; }
-			var made = Loop.objects.GetRange(first, Loop.objects.Count - first).FindAll(go => go.transform.m_parent == null);
+			var made = Loop.objects.GetRange(first, Loop.objects.Count - first).FindAll(go => go.transform.m_parent is null);
 			foreach (var go in made) Serial.Fill(go);
 			foreach (var go in made) if (Object.Alive(go) && go.activeInHierarchy) Loop.Awaken(go);
 		}

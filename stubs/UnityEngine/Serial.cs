@@ -18,7 +18,7 @@ namespace UnityEngine
 		static IEnumerable<FieldInfo> SerializedFields(Type type, bool all) {
 			for (var t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(Fields)) {
-					if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) continue;
 					bool standIn = StandIn(f.DeclaringType);
 					if (!all && standIn) continue;
 					if (standIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
@@ -36,7 +36,13 @@ namespace UnityEngine
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-				|| t.IsValueType || (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t));
+				|| t.IsValueType || Plain(t);
+		}
+
+		// A [Serializable] plain class that Unity serializes inline.
+		static bool Plain(Type t) {
+			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
+				&& !typeof(IEnumerable).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		static object Copy(object v, Dictionary<object, object> map, int depth) {
@@ -57,7 +63,7 @@ namespace UnityEngine
 				foreach (DictionaryEntry e in d) n[e.Key] = Copy(e.Value, map, depth);
 				return n;
 			}
-			if (v.GetType().IsSerializable && !(v is Delegate) && depth < 8 && v.GetType().GetConstructor(Type.EmptyTypes) != null) {
+			if (Plain(v.GetType()) && depth < 8) {
 				var n = Activator.CreateInstance(v.GetType());
 				foreach (var f in SerializedFields(v.GetType(), true)) f.SetValue(n, Copy(f.GetValue(v), map, depth + 1));
 				return n;
@@ -95,8 +101,7 @@ namespace UnityEngine
 					var o = (Object)Activator.CreateInstance(t);
 					o.m_name = f.Name;
 					v = o;
-				} else if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)
-					&& !typeof(IEnumerable).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) {
+				} else if (Plain(t)) {
 					v = Activator.CreateInstance(t);
 					Fill(v, owner, path);
 				}

@@ -17,20 +17,20 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public Transform root { get { var t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
+		public Transform root { get { var t = this; while (t.m_parent is not null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) {
-			if (p == m_parent) return;
+			if (ReferenceEquals(p, m_parent)) return;
 			Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
 			bool was = m_go.activeInHierarchy;
-			m_parent?.m_children.Remove(this);
+			if (m_parent is not null) Loop.RemoveRef(m_parent.m_children, this);
 			m_parent = p;
 			p?.m_children.Add(this);
-			if (worldPositionStays) { position = pos; rotation = rot; m_scale = p == null ? scale : Divide(scale, p.lossyScale); }
+			if (worldPositionStays) { position = pos; rotation = rot; m_scale = p is null ? scale : Divide(scale, p.lossyScale); }
 			if (was != m_go.activeInHierarchy) Loop.ActiveChanged(m_go, !was);
 		}
 		public void DetachChildren() { foreach (var c in m_children.ToArray()) c.SetParent(null, true); }
@@ -52,22 +52,22 @@ namespace UnityEngine
 		public Vector3 localScale { get { return m_scale; } set { m_scale = value; } }
 		public Vector3 localEulerAngles { get { return m_rot.eulerAngles; } set { m_rot = Quaternion.Euler(value); } }
 		public Vector3 position {
-			get { return m_parent == null ? m_pos : m_parent.TransformPoint(m_pos); }
-			set { m_pos = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+			get { return m_parent is null ? m_pos : m_parent.TransformPoint(m_pos); }
+			set { m_pos = m_parent is null ? value : m_parent.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation {
-			get { return m_parent == null ? m_rot : m_parent.rotation * m_rot; }
-			set { m_rot = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
+			get { return m_parent is null ? m_rot : m_parent.rotation * m_rot; }
+			set { m_rot = m_parent is null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale); } }
+		public Vector3 lossyScale { get { return m_parent is null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale); } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			var v = m_pos + m_rot * Vector3.Scale(m_scale, p);
-			return m_parent == null ? v : m_parent.TransformPoint(v);
+			return m_parent is null ? v : m_parent.TransformPoint(v);
 		}
 		public Vector3 InverseTransformPoint(Vector3 p) {
-			var v = m_parent == null ? p : m_parent.InverseTransformPoint(p);
+			var v = m_parent is null ? p : m_parent.InverseTransformPoint(p);
 			return Divide(Quaternion.Inverse(m_rot) * (v - m_pos), m_scale);
 		}
 		public void Rotate(Vector3 eulers) { m_rot = m_rot * Quaternion.Euler(eulers); }
