@@ -44,36 +44,32 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 		public Vector2 deltaPosition;
 	}
 
-	// A key the host presses is down (and held) in the next frame and up in the frame after; a tap is a touch that
-	// begins in the next frame and ends in the frame after.
+	// A key the host presses is released (GetKeyUp) in the next frame; a tap is a touch that begins in the next frame
+	// and ends in the frame after.
 	public static class Input
 	{
 		internal static readonly List<KeyCode> pressed = new List<KeyCode>();
 		internal static readonly List<Vector2> taps = new List<Vector2>();
-		static readonly List<KeyCode> down = new List<KeyCode>(), held = new List<KeyCode>(), up = new List<KeyCode>();
+		static readonly List<KeyCode> up = new List<KeyCode>();
 		static readonly List<Touch> touches = new List<Touch>(), ending = new List<Touch>();
 
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static void ResetInputAxes() { down.Clear(); held.Clear(); up.Clear(); }
+		public static void ResetInputAxes() { up.Clear(); }
 
 		internal static void BeginFrame() {
-			up.Clear(); up.AddRange(held); held.Clear(); down.Clear();
-			down.AddRange(pressed); held.AddRange(pressed); pressed.Clear();
+			up.Clear(); up.AddRange(pressed); pressed.Clear();
 			touches.Clear(); touches.AddRange(ending); ending.Clear();
 			foreach (var p in taps) {
-				touches.Add(new Touch { fingerId = touches.Count, position = p, phase = TouchPhase.Began });
-				ending.Add(new Touch { fingerId = touches.Count - 1, position = p, phase = TouchPhase.Ended });
+				touches.Add(new Touch { position = p, phase = TouchPhase.Began });
+				ending.Add(new Touch { position = p, phase = TouchPhase.Ended });
 				mousePosition = p;
 			}
 			taps.Clear();

@@ -47,8 +47,7 @@ namespace UnityEngine
 		internal Component AddComponent(Type type, bool required) {
 			if (required)
 				foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (var t in new[] { r.m_Type0, r.m_Type1 })
-						if (t != null && GetComponent(t) == null) AddComponent(t);
+					if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_go = this;
 			m_components.Add(c);
@@ -67,11 +66,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(this, l, includeInactive, true); return l.ToArray(); }
-		public T GetComponentInParent<T>() {
-			for (var t = m_transform; t != null; t = t.m_parent)
-				if (t.m_go.activeInHierarchy) { var c = t.m_go.GetComponent<T>(); if (c != null) return c; }
-			return default(T);
-		}
 
 		static void Collect<T>(GameObject go, List<T> into, bool includeInactive, bool deep) {
 			if (!includeInactive && !go.activeInHierarchy) return;
@@ -88,16 +82,11 @@ namespace UnityEngine
 				if (c is MonoBehaviour b && Alive(b) && Loop.Send(b, methodName, value)) got = true;
 			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) {
+		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			if (!activeInHierarchy) return;
 			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 			foreach (var child in m_transform.m_children.ToArray()) child.m_go.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		// GameObject.Find: an active object in the scene by name, or by path ("a/b", "/root/b").
 		public static GameObject Find(string name) {
@@ -133,14 +122,9 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return m_go.tag == t; }
 		public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_go.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_go.BroadcastMessage(methodName, parameter, options); }
 	}
 }

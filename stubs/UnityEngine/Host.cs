@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static void Frames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) Frame(); }
 		public static bool QuitRequested { get { return Application.quitRequested; } }
 
-		// Input for the next frame: a key press (down, then up a frame later) or a tap at a screen position.
+		// Input for the next frame: a key press (GetKeyUp) or a tap at a screen position (a touch that begins, then ends).
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
 		public static void Tap(Vector2 screenPosition) { Input.taps.Add(screenPosition); }
 

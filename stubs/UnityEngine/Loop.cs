@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static bool template;  // true: new objects are templates (prefabs), outside the scene
 		static float fixedTime;
 
-		internal class Invocation { internal MonoBehaviour owner; internal string method; internal float at, repeat; }
+		internal class Invocation { internal MonoBehaviour owner; internal string method; internal float at; }
 
 		// Messages: a method of the component's class or a base class, public or private, found by name.
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
@@ -166,7 +166,7 @@ namespace UnityEngine
 			Call("Update", b => b.started);
 			foreach (var i in invokes.ToArray()) {
 				if (i.at > Time.time || !invokes.Contains(i)) continue;
-				if (i.repeat >= 0) i.at += Math.Max(i.repeat, 0.0001f); else RemoveRef(invokes, i);
+				RemoveRef(invokes, i);
 				if (Object.Alive(i.owner)) Send(i.owner, i.method, null);
 			}
 			RunCoroutines(false);

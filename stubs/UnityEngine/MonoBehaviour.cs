@@ -38,11 +38,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Loop.StopCoroutines(this, c => c.method == methodName); }
 		public void StopAllCoroutines() { Loop.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
-		public void CancelInvoke() { Loop.invokes.RemoveAll(i => i.owner == (object)this); }
-		public void CancelInvoke(string methodName) { Loop.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Loop.invokes.Exists(i => i.owner == (object)this && i.method == methodName); }
+		public void Invoke(string methodName, float time) { Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, at = Time.time + time }); }
 	}
 
 	public class YieldInstruction { }

@@ -1,5 +1,5 @@
 // Stands in for Unity's Object: the base of every engine object, with Unity's null rules (a destroyed object equals null),
-// Instantiate (copies a whole object tree), Destroy (at the end of the frame), DontDestroyOnLoad and FindObjectOfType.
+// Instantiate (copies a whole object tree), Destroy (at the end of the frame) and DontDestroyOnLoad.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -106,20 +106,6 @@ namespace UnityEngine
 			if (go == null) return;
 			if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
 			go.keep = true;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { var all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-		public static Object[] FindObjectsOfType(Type type) {
-			var found = new List<Object>();
-			foreach (var go in Loop.objects) {
-				if (!Alive(go) || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (var c in go.m_components)
-					if (Alive(c) && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
-			}
-			return found.ToArray();
 		}
 	}
 }

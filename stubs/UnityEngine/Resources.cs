@@ -85,9 +85,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal byte[] data;
 		public Object mainAsset { get { return LoadAsset(m_name, typeof(GameObject)); } }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle { data = binary }; }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type) {
 			if (type == typeof(TextAsset)) return new TextAsset { m_name = name, m_bytes = data ?? new byte[0] };
 			return Resources.Blank(type, name);

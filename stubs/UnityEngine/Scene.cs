@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal SceneEntry entry;
 		public string name { get { return entry?.name ?? ""; } }
-		public int buildIndex { get { return entry?.index ?? -1; } }
 	}
 
 	internal class SceneEntry { internal string name; internal int index; internal Action build; }

@@ -9,15 +9,13 @@ namespace UnityEngine
 		static readonly Stopwatch clock = Stopwatch.StartNew();
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float fixedDeltaTime = 0.02f;
+		internal static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 
 		internal static void Advance(float step) {
 			frameCount++;
-			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
 		}

@@ -62,7 +62,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_parent is null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale); } }
 
-		public Vector3 TransformPoint(Vector3 p) {
+		internal Vector3 TransformPoint(Vector3 p) {
 			var v = m_pos + m_rot * Vector3.Scale(m_scale, p);
 			return m_parent is null ? v : m_parent.TransformPoint(v);
 		}
