@@ -1,5 +1,5 @@
 // Stands in for Unity's Object: the base of every engine object, with Unity's null rules (a destroyed object equals null),
-// Instantiate (copies a whole object tree), Destroy (at the end of the frame), DontDestroyOnLoad and FindObjectOfType.
+// Instantiate (copies a whole object tree), Destroy (at the end of the frame) and DontDestroyOnLoad.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,8 +15,8 @@ namespace UnityEngine
 		[NonSerialized] readonly int id = ++nextId;
 
 		public string name {
-			get { return this is Component c ? (c.m_go != null ? c.m_go.m_name : m_name) : m_name; }
-			set { if (this is Component c && c.m_go != null) c.m_go.m_name = value; else m_name = value; }
+			get { return this is Component c ? (c.m_go is not null ? c.m_go.m_name : m_name) : m_name; }
+			set { if (this is Component c && c.m_go is not null) c.m_go.m_name = value; else m_name = value; }
 		}
 
 		public int GetInstanceID() { return id; }
@@ -82,7 +82,9 @@ namespace UnityEngine
 			t.m_pos = s.m_pos; t.m_rot = s.m_rot; t.m_scale = s.m_scale;
 			foreach (var c in src.m_components) {
 				if (c is Transform || c.destroyed) continue;
-				map[c] = go.AddComponent(c.GetType(), false);
+				var copy = go.AddComponent(c.GetType(), false);
+				if (c is Behaviour b) ((Behaviour)copy).m_enabled = b.m_enabled;
+				map[c] = copy;
 			}
 			foreach (var child in s.m_children.ToArray()) {
 				var cc = CopyTree(child.m_go, map);
@@ -104,20 +106,6 @@ namespace UnityEngine
 			if (go == null) return;
 			if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
 			go.keep = true;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { var all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-		public static Object[] FindObjectsOfType(Type type) {
-			var found = new List<Object>();
-			foreach (var go in Loop.objects) {
-				if (!Alive(go) || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (var c in go.m_components)
-					if (Alive(c) && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
-			}
-			return found.ToArray();
 		}
 	}
 }
