@@ -115,7 +115,7 @@ public static class NGUITools {
 	}
 }
 
-/// <summary>Interpolation and rounding for the NGUI stand-ins.</summary>
+/// <summary>Interpolation, rounding and local-to-world points for the NGUI stand-ins.</summary>
 public static class NGUIMath {
 	public static float Lerp (float from, float to, float factor) {
 		return from + (to - from) * Mathf.Clamp01(factor);
@@ -127,5 +127,11 @@ public static class NGUIMath {
 
 	public static float Round (float value) {
 		return (float)System.Math.Round(value);
+	}
+
+	/// <summary>A point of t's local space in world space.</summary>
+	public static Vector3 TransformPoint (Transform t, Vector3 p) {
+		for (; t != null; t = t.parent) p = t.localPosition + t.localRotation * Vector3.Scale(t.localScale, p);
+		return p;
 	}
 }

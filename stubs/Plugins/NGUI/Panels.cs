@@ -95,7 +95,7 @@ public class UIScrollView : MonoBehaviour {
 			mMin = mMax = Vector3.zero;
 			foreach (UIWidget w in GetComponentsInChildren<UIWidget>(false)) {
 				foreach (Vector3 c in w.localCorners) {
-					Vector3 p = transform.InverseTransformPoint(w.transform.TransformPoint(c));
+					Vector3 p = transform.InverseTransformPoint(NGUIMath.TransformPoint(w.transform, c));
 					mMin = first ? p : new Vector3(Mathf.Min(mMin.x, p.x), Mathf.Min(mMin.y, p.y), Mathf.Min(mMin.z, p.z));
 					mMax = first ? p : new Vector3(Mathf.Max(mMax.x, p.x), Mathf.Max(mMax.y, p.y), Mathf.Max(mMax.z, p.z));
 					first = false;
@@ -334,7 +334,7 @@ public class UIWrapContent : MonoBehaviour {
 		UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
 		if (panel == null || mChildren.Count == 0) return;
 		Vector3[] c = panel.localCorners;
-		Vector3 center = transform.InverseTransformPoint(panel.transform.TransformPoint((c[0] + c[2]) * 0.5f));
+		Vector3 center = transform.InverseTransformPoint(NGUIMath.TransformPoint(panel.transform, (c[0] + c[2]) * 0.5f));
 		float extents = itemSize * mChildren.Count * 0.5f;
 		bool h = horizontal;
 		foreach (Transform t in mChildren) {
@@ -382,7 +382,7 @@ public class UICenterOnChild : MonoBehaviour {
 
 	static Vector3 PanelCenter (UIPanel panel) {
 		Vector3[] c = panel.localCorners;
-		return panel.transform.TransformPoint((c[0] + c[2]) * 0.5f);
+		return NGUIMath.TransformPoint(panel.transform, (c[0] + c[2]) * 0.5f);
 	}
 
 	void CenterOn (UIPanel panel, Transform target) {

@@ -21,7 +21,8 @@ public abstract class UITweener : MonoBehaviour {
 	float amountPerDelta { get { return duration > 0f ? mDirection / duration : mDirection * 1000f; } }
 
 	void Update () {
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		// The host's frame step is the frame's unscaled time.
+		float delta = ignoreTimeScale ? Host.FrameStep : Time.deltaTime;
 		if (!mStarted) {
 			mStarted = true;
 			mDelayLeft = delay;

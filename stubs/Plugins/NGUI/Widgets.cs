@@ -55,8 +55,8 @@ public abstract class UIRect : MonoBehaviour {
 		UIRect tr = a.target.GetComponent<UIRect>();
 		Vector3 min = Vector3.zero, max = Vector3.zero;
 		if (tr != null) { min = tr.localCorners[0]; max = tr.localCorners[2]; }
-		min = ToParentSpace(a.target.TransformPoint(min));
-		max = ToParentSpace(a.target.TransformPoint(max));
+		min = ToParentSpace(NGUIMath.TransformPoint(a.target, min));
+		max = ToParentSpace(NGUIMath.TransformPoint(a.target, max));
 		edge = horizontal ? NGUIMath.Lerp(min.x, max.x, a.relative) : NGUIMath.Lerp(min.y, max.y, a.relative);
 		edge += a.absolute;
 		return true;
