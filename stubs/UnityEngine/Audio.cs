@@ -11,8 +11,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, playOnAwake = true, mute;
+		public float volume = 1f;
+		public bool loop, playOnAwake = true;
 		[NonSerialized] float end = float.MinValue;
 		public bool isPlaying { get { return clip != null && (Time.time < end || loop && end > float.MinValue); } }
 		public void Play() { end = clip == null ? float.MinValue : Time.time + clip.length; }

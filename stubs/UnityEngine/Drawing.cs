@@ -134,7 +134,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, depth;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture;

@@ -8,11 +8,8 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
-		internal float m_progress;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : m_progress; } }
 		public bool allowSceneActivation = true;
-		public int priority;
 	}
 }
 
@@ -37,7 +34,7 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) { Queue(Entry(e => e.name == sceneName, sceneName), null); }
 		public static void LoadScene(int sceneBuildIndex) { Queue(Entry(e => e.index == sceneBuildIndex, "#" + sceneBuildIndex), null); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) {
-			var op = new AsyncOperation { m_progress = 0.9f };
+			var op = new AsyncOperation();
 			var e = Entry(x => x.name == sceneName, sceneName);
 			if (e == null) return null;
 			Queue(e, op);
