@@ -34,7 +34,9 @@ namespace UnityEngine
 				var text = Text(path);
 				if (text != null || type == typeof(TextAsset)) return text;
 			}
-			return Blank(type, Path.GetFileName(path));
+			var blank = Blank(type, Path.GetFileName(path));
+			if (blank is GameObject || blank is Component) built[path] = blank as GameObject ?? ((Component)blank).gameObject;
+			return blank;
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
