@@ -178,7 +178,7 @@ namespace UnityEngine
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		internal static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		internal static float Clamp01(float v) { return Clamp(v, 0, 1); }
+		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 	}
 
 	public static class Random
