@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static ThreadPriority backgroundLoadingPriority = ThreadPriority.BelowNormal;
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); quitRequested = true; }
+		public static void Quit() { Debug.Log("Application.Quit"); PlayerPrefs.Save(); quitRequested = true; }
 	}
 
 	public static class Screen
