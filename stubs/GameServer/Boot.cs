@@ -89,7 +89,7 @@ namespace GameServer
 
 			// Home.
 			On("GetMyPage", c => new Obj {
-				{ "user_base", One(c.User.Base) }, { "first_login_data", One(new Obj { { "is_first_login", 0 } }) },
+				{ "user_base", One(c.User.Base) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
 				{ "gvg_info", One(new Obj()) }, { "limit_list", new List<object>() }, { "url_list", new List<object>() }
 			});
@@ -150,6 +150,7 @@ namespace GameServer
 			var user = c.State.FindUser(c.Str("account_id"));
 			if (user != null) {
 				c.Session.User = user;
+				LoginDay(c, user);
 			}
 			var data = c.State.Data;
 			return new Obj {

@@ -51,6 +51,7 @@ namespace GameServer
 			RegisterQuests();
 			RegisterShop();
 			RegisterSocial();
+			RegisterEvents();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }

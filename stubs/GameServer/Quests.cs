@@ -64,7 +64,7 @@ namespace GameServer
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
 			Empty("GetDailyQuestTop", "GetEventDailyQuestTop", "GetHeroUpgradeQuestTop", "GetStoryEventTop", "GetStoryEventTop2", "GetEventCollaboTop",
-				"GetEventRoundOneTop", "GetEventExtraTop", "GetEventList", "GetCardQuestList", "GetCardQuest", "GetSmeltingTop", "GetRaidPrologue", "GetRaidTop", "GetMusouTop", "GetMission",
+				"GetEventRoundOneTop", "GetEventExtraTop", "GetEventList", "GetCardQuestList", "GetCardQuest", "GetSmeltingTop", "GetRaidPrologue", "GetRaidTop", "GetMusouTop",
 				"GetQuestSkipItem", "GetSpCardList", "GetSpSupporterList");
 			// Stamina for jewels outside the quests of this server's data (raid and musou points) answer as RestHp does.
 			On("RestBp", c => table["RestHp"](c));
@@ -204,6 +204,7 @@ namespace GameServer
 			int questId = Convert.ToInt32(quest["id"]);
 			bool first = !user.Cleared.ContainsKey(questId);
 			user.Cleared[questId] = (first ? 0 : user.Cleared[questId]) + 1;
+			user.Count("clear");
 			int exp = Convert.ToInt32(quest["exp"]), cardExp = Convert.ToInt32(quest["card_exp"]);
 			c.State.AddUserExp(user, exp);
 			user.Add("money", Convert.ToInt32(quest["money"]));

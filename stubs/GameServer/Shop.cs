@@ -98,42 +98,48 @@ namespace GameServer
 		// Presents: gold (0), orb (1), a card (2), an item (4), jewels (5), medals (6).
 		static Obj Receive(Call c, List<Obj> presents)
 		{
-			var user = c.User;
 			var results = new List<object>();
 			foreach (var present in presents) {
-				int amount = Convert.ToInt32(present["amount"]);
-				var result = new Obj { { "rescode", 0 }, { "get_cards", new List<object>() }, { "get_ability", new List<object>() } };
-				switch (Convert.ToInt32(present["contents_type"])) {
-				case 1:
-					user.Add("orb", amount);
-					result["get_orb"] = amount;
-					break;
-				case 2:
-					for (int i = 0; i < amount; i++) {
-						((List<object>)result["get_cards"]).Add(c.State.CardDetail(user, c.State.AddCard(user, Convert.ToInt32(present["card_id"]))));
-					}
-					break;
-				case 4:
-					user.AddItem(Convert.ToInt32(present["item_id"]), amount);
-					result["get_item"] = With(c.State.Find("items", "item_id", Convert.ToInt32(present["item_id"])) ?? new Obj(), "count", amount);
-					break;
-				case 5:
-					user.Add("juel", amount);
-					result["get_juel"] = amount;
-					break;
-				case 6:
-					user.Add("medal", amount);
-					result["get_medal"] = amount;
-					break;
-				default:
-					user.Add("money", amount);
-					result["get_money"] = amount;
-					break;
-				}
-				user.Presents.Remove(present);
-				results.Add(result);
+				results.Add(Grant(c, present));
+				c.User.Presents.Remove(present);
 			}
-			return new Obj { { "rescode", presents.Count == 0 ? 1 : 0 }, { "recv_list", results }, { "present_list", user.Presents }, { "user_base", One(user.Base) } };
+			return new Obj { { "rescode", presents.Count == 0 ? 1 : 0 }, { "recv_list", results }, { "present_list", c.User.Presents }, { "user_base", One(c.User.Base) } };
+		}
+
+		// Gives the player what a present (or any reward of its form) holds.
+		static Obj Grant(Call c, Obj present)
+		{
+			var user = c.User;
+			int amount = Convert.ToInt32(present["amount"]);
+			var result = new Obj { { "rescode", 0 }, { "get_cards", new List<object>() }, { "get_ability", new List<object>() } };
+			switch (Convert.ToInt32(present["contents_type"])) {
+			case 1:
+				user.Add("orb", amount);
+				result["get_orb"] = amount;
+				break;
+			case 2:
+				for (int i = 0; i < amount; i++) {
+					((List<object>)result["get_cards"]).Add(c.State.CardDetail(user, c.State.AddCard(user, Convert.ToInt32(present["card_id"]))));
+				}
+				break;
+			case 4:
+				user.AddItem(Convert.ToInt32(present["item_id"]), amount);
+				result["get_item"] = With(c.State.Find("items", "item_id", Convert.ToInt32(present["item_id"])) ?? new Obj(), "count", amount);
+				break;
+			case 5:
+				user.Add("juel", amount);
+				result["get_juel"] = amount;
+				break;
+			case 6:
+				user.Add("medal", amount);
+				result["get_medal"] = amount;
+				break;
+			default:
+				user.Add("money", amount);
+				result["get_money"] = amount;
+				break;
+			}
+			return result;
 		}
 
 		// A gacha draw: the gacha's price in its currency ("juel", "money" or "gacha_point" of the player's base),
@@ -169,6 +175,7 @@ namespace GameServer
 				}
 				cards.Add(c.State.CardDetail(c.User, c.State.AddCard(c.User, lineup[i])));
 			}
+			c.User.Count("draw", count);
 			return cards;
 		}
 	}

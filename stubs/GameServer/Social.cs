@@ -180,7 +180,7 @@ namespace GameServer
 			});
 			Empty("GetScoutClanList", "GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetRecruitUserList", "GetScoutUserList",
 				"GetGvgTodaySchedule", "GetGvgMonthRanking", "GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetGvgSupportAnswer",
-				"GetUserTrophyList", "GetTrophyStamp", "GetUserEmblemList", "GetOtherUserEmblemList", "UpdateNewUserEmblem", "GetStampList", "UpdateNewStamp", "GetChatBalloon",
+				"GetStampList", "UpdateNewStamp", "GetChatBalloon",
 				"GetUserBadgeList", "GetGardenTop", "DuelGetTop", "DuelGetHistory", "DuelGetEventHistory", "DuelGetMyDeckAttack", "GetTowerTop", "GetTowerEnemy", "GetTowerTreasure");
 			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
 			// badges and abilities no player holds: their actions are refused.
@@ -195,7 +195,7 @@ namespace GameServer
 				On(none, c => Rescode(1));
 			}
 			Empty("GvgGetSupportDeck");
-			foreach (var refused in new[] { "AnswerScout", "SetGvgTournamentJoin", "AnswerForGvgSupport", "GetUserTrophyReward", "GetUserTrophyRewardAll", "SetUserEmblem" }) {
+			foreach (var refused in new[] { "AnswerScout", "SetGvgTournamentJoin", "AnswerForGvgSupport" }) {
 				On(refused, c => Rescode(1));
 			}
 

@@ -25,6 +25,9 @@ namespace GameServer
 		public List<Obj> Messages = new List<Obj>();
 		public Obj Quest;
 		public Obj Settings = new Obj();
+		public Dictionary<string, int> Counts = new Dictionary<string, int>();
+		public List<Obj> Badges = new List<Obj>();
+		public List<Obj> Abilities = new List<Obj>();
 		public long NextCardId;
 
 		public long Id { get { return Convert.ToInt64(Base["user_id"]); } }
@@ -34,6 +37,20 @@ namespace GameServer
 		public int Item(int itemId) { int n; return Items.TryGetValue(itemId, out n) ? n : 0; }
 		public void AddItem(int itemId, int amount) { Items[itemId] = Item(itemId) + amount; }
 		public Obj Card(long userCardId) { return Cards.FirstOrDefault(c => Convert.ToInt64(c["user_card_id"]) == userCardId); }
+		public Obj Badge(long userBadgeId) { return Badges.FirstOrDefault(b => Convert.ToInt64(b["user_badge_id"]) == userBadgeId); }
+
+		// What the player has done (login days, quest clears, gacha units, wins, ...), in total and for the day.
+		public void Count(string name, int amount = 1)
+		{
+			foreach (var key in new[] { name, name + "@" + DateTime.Today.ToString("yyyy-MM-dd") }) {
+				Counts[key] = (Counts.TryGetValue(key, out int n) ? n : 0) + amount;
+			}
+		}
+
+		public int Counter(string name, bool today)
+		{
+			return Counts.TryGetValue(today ? name + "@" + DateTime.Today.ToString("yyyy-MM-dd") : name, out int n) ? n : 0;
+		}
 	}
 
 	public class State
