@@ -119,7 +119,8 @@ namespace GameServer
 				}
 				return new Obj {
 					{ "profile", One(Profile(c, target)) }, { "is_friend", c.User.Friends.Contains(target.Id) ? 1 : 0 }, { "is_favorite", c.User.Favorites.Contains(target.Id) ? 1 : 0 },
-					{ "is_blocked", Blocked(c.User).Contains(target.Id) ? 1 : 0 }, { "is_friend_requested", c.User.RequestsOut.Contains(target.Id) ? 1 : 0 }
+					{ "is_blocked", Blocked(c.User).Contains(target.Id) ? 1 : 0 }, { "is_friend_requested", c.User.RequestsOut.Contains(target.Id) ? 1 : 0 },
+					{ "clan", One(Clan(target) == null ? new Obj { { "clan_id", 0L }, { "leader_user_id", 0L } } : ClanRow(c, Clan(target))) }, { "ability", One(LeaderAbility(target)) }
 				};
 			});
 			On("SetUserProfile", c => Set(c, "profile", c.Str("profile")));
@@ -201,6 +202,13 @@ namespace GameServer
 			}
 			c.User.Base[key] = list;
 			return new Obj();
+		}
+
+		// The ability the leader unit wears (card_ability_id -1: none), which profiles show.
+		static Obj LeaderAbility(User user)
+		{
+			return user.Abilities.FirstOrDefault(a => Convert.ToInt64(a["user_card_id"]) == Convert.ToInt64(user.Base["leader_user_card_id"]))
+				?? new Obj { { "card_ability_id", -1 }, { "user_card_id", -1L }, { "root_id", -1 } };
 		}
 
 		// Another player as profiles, friend lists and supporter lists show them: the base with the leader card.

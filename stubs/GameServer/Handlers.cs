@@ -52,6 +52,7 @@ namespace GameServer
 			RegisterShop();
 			RegisterSocial();
 			RegisterEvents();
+			RegisterGear();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }
@@ -123,13 +124,6 @@ namespace GameServer
 			return source.Where(p => !keys.Contains(p.Key)).ToDictionary(p => p.Key, p => Json.Copy(p.Value));
 		}
 
-		static Obj With(Obj source, params object[] pairs)
-		{
-			var result = (Obj)Json.Copy(source);
-			for (int i = 0; i + 1 < pairs.Length; i += 2) {
-				result[(string)pairs[i]] = pairs[i + 1];
-			}
-			return result;
-		}
+		static Obj With(Obj source, params object[] pairs) { return State.With(source, pairs); }
 	}
 }

@@ -171,8 +171,14 @@ namespace GameServer
 				{ "quest_enemy_list", State.Ints(quest["enemy_card_ids"]).Select(id => (object)Enemy(c, id, Convert.ToInt32(quest["lv"]))).ToList() },
 				{ "quest_boss_list", Convert.ToInt32(quest["boss_card_id"]) == 0 ? new List<object>() : One(Enemy(c, Convert.ToInt32(quest["boss_card_id"]), Convert.ToInt32(quest["lv"]) + 2)) },
 				{ "quest_get_card_list", drop == null ? new List<object>() : One(drop) },
-				{ "user_base", One(user.Base) }
+				{ "user_base", One(user.Base) }, { "clan_equip_list", One(ClanEquip()) }
 			};
+		}
+
+		// The guild skills a battle is fought with (ClanEquipBattleContainer): none.
+		static Obj ClanEquip()
+		{
+			return Enumerable.Range(0, 5).ToDictionary(i => "equip_id" + i + "_val", i => (object)0);
 		}
 
 		// A card in battle (UserBattleCardContainer): its detail with the movement the battle reads.

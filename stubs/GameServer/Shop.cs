@@ -83,7 +83,6 @@ namespace GameServer
 			foreach (var payment in new[] { "PaymentAndroid", "PaymentIOS", "PaymentAndroidRakuten" }) {
 				On(payment, c => new Obj { { "rescode", 3 }, { "juel", c.User.Get("juel") }, { "is_item", 0 } });
 			}
-			On("BuyBadgeMax", c => Rescode(1));
 			On("BuyFriendMax", c => {
 				int cost = Convert.ToInt32(c.State.Section("server")["extend_card_juel"]);
 				if (c.User.Get("juel") < cost) {

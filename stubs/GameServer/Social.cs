@@ -74,7 +74,7 @@ namespace GameServer
 			On("GetLeaderCardDetail", c => {
 				var other = c.State.FindUser(c.Long("target_user_id"));
 				var card = other == null ? null : other.Card(Convert.ToInt64(other.Base["leader_user_card_id"]));
-				return card == null ? Rescode(1) : new Obj { { "leader_card_detail", One(c.State.CardDetail(other, card)) } };
+				return card == null ? Rescode(1) : new Obj { { "leader_card_detail", One(c.State.CardDetail(other, card)) }, { "ability", One(LeaderAbility(other)) } };
 			});
 
 			// Messages between players.
@@ -181,7 +181,7 @@ namespace GameServer
 			Empty("GetScoutClanList", "GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetRecruitUserList", "GetScoutUserList",
 				"GetGvgTodaySchedule", "GetGvgMonthRanking", "GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetGvgSupportAnswer",
 				"GetStampList", "UpdateNewStamp", "GetChatBalloon",
-				"GetUserBadgeList", "GetGardenTop", "DuelGetTop", "DuelGetHistory", "DuelGetEventHistory", "DuelGetMyDeckAttack", "GetTowerTop", "GetTowerEnemy", "GetTowerTreasure");
+				"DuelGetTop", "DuelGetHistory", "DuelGetEventHistory", "DuelGetMyDeckAttack", "GetTowerTop", "GetTowerEnemy", "GetTowerTreasure");
 			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
 			// badges and abilities no player holds: their actions are refused.
 			foreach (var none in new[] { "StartRaidQuest", "ClearRaidQuest", "UpdateRaidResult", "SendHelpForRaid", "StartMusouQuest", "ClearMusouQuest",
@@ -189,9 +189,8 @@ namespace GameServer
 				"DuelStartQuest", "DuelProcessQuest", "DuelClearQuest", "DuelChangeEnemy", "DuelReceiveKeepReward", "DuelRestDp", "DuelSetDeckAttack",
 				"DuelSetDeckDefense", "DuelUpdateDeckAttack", "DuelUpdateSupportDeck", "SparringStartQuest", "SparringClearQuest", "ConfirmSparring",
 				"CancelSparring", "ViewResultSparring", "SendSparringChat", "TowerStartQuest", "TowerProcessQuest", "TowerClearQuest", "ChangeTowerEnemy",
-				"SetTowerAllUnitRecovery", "SetTowerDeckAttack", "SetTowerDeckRecommend", "AddGardenMana", "UpgradeMana", "UseSmeltingItem", "UseQuestSkipItem",
-				"EquipBadge", "EquipBadgeMulti", "PayoutBadge", "UpdateBadgeLock", "GetBadgeCompositionItem", "CompositionBadge",
-				"EquipAbility", "GetCompositionAbility", "CompositionAbility" }) {
+				"SetTowerAllUnitRecovery", "SetTowerDeckAttack", "SetTowerDeckRecommend", "UpgradeMana", "UseSmeltingItem", "UseQuestSkipItem",
+				}) {
 				On(none, c => Rescode(1));
 			}
 			Empty("GvgGetSupportDeck");

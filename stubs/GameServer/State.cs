@@ -99,6 +99,15 @@ namespace GameServer
 
 		public Obj MasterCard(int cardId) { return Find("cards", "card_id", cardId); }
 
+		public static Obj With(Obj source, params object[] pairs)
+		{
+			var result = (Obj)Json.Copy(source);
+			for (int i = 0; i + 1 < pairs.Length; i += 2) {
+				result[(string)pairs[i]] = pairs[i + 1];
+			}
+			return result;
+		}
+
 		public static List<int> Ints(object value)
 		{
 			if (value is List<object> list) {
@@ -144,6 +153,13 @@ namespace GameServer
 			foreach (Obj present in List("presents")) {
 				AddPresent(user, present);
 			}
+			// The artifacts and abilities a player starts with (the abilities at their first level).
+			foreach (Obj badge in List("badges")) {
+				user.Badges.Add(With(badge, "user_badge_id", user.NextCardId++));
+			}
+			foreach (Obj ability in List("abilities").Cast<Obj>().Where(a => Convert.ToInt32(a["ability_level"]) == 0)) {
+				user.Abilities.Add(With(ability, "card_ability_id", user.Id * 100 + Convert.ToInt32(ability["root_id"]), "user_card_id", -1L, "exp", 0, "get_date_ut", DateTimeOffset.UtcNow.ToUnixTimeSeconds(), "state", 0));
+			}
 			Users.Add(user);
 			return user;
 		}
@@ -183,6 +199,13 @@ namespace GameServer
 				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1);
 			}
 			detail["upgrade_skill"] = new List<object>();
+			// The artifacts worn, slot by slot (-1 an empty slot).
+			for (int pos = 0; pos < 5; pos++) {
+				var badge = user.Badges.FirstOrDefault(b => Convert.ToInt64(b["user_card_id"]) == Convert.ToInt64(card["user_card_id"]) && Convert.ToInt32(b["position"]) == pos);
+				detail["badge_pos" + pos + "_id"] = badge == null ? -1 : Convert.ToInt32(badge["badge_id"]);
+				detail["badge_pos" + pos + "_rarity"] = badge == null ? 0 : badge["rarity"];
+				detail["badge_id" + pos + "_power"] = badge == null ? 0.0 : badge["power"];
+			}
 			return detail;
 		}
 

@@ -128,7 +128,6 @@ namespace GameServer
 				return new Obj { { "all_card_num", c.State.List("cards").Count }, { "zukan_card_list", seen.Select(id => (object)With(c.State.MasterCard(id), "level", 1)).ToList() } };
 			});
 			On("GetUserItemList", c => new Obj { { "user_item_list", Items(c) } });
-			On("GetAbilityList", c => new Obj { { "ability_list", new List<object>() } });
 			// Support decks: the unit each player lends (the supporter).
 			On("GetSupportDeck", c => new Obj { { "user_deck_list", SupportDecks(c) } });
 			On("UpdateSupportDeck", c => {
