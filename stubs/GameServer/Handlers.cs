@@ -53,6 +53,7 @@ namespace GameServer
 			RegisterSocial();
 			RegisterEvents();
 			RegisterGear();
+			RegisterGacha();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }

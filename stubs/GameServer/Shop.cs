@@ -19,7 +19,7 @@ namespace GameServer
 			On("ReceivePresentAll", c => Receive(c, c.User.Presents.ToList()));
 
 			On("GetGachaListEx", c => new Obj {
-				{ "gacha_list", c.State.List("gachas").Cast<Obj>().Select(g => (object)Without(g, "lineup", "weights", "currency", "draws", "item_id")).ToList() },
+				{ "gacha_list", c.State.List("gachas").Cast<Obj>().Select(g => (object)Without(g, "lineup", "weights", "currency", "draws", "item_id", "rule")).ToList() },
 				{ "gacha_point", c.User.Get("gacha_point") }, { "user_base", One(c.User.Base) }
 			});
 			On("GetGachaLineup", c => {
@@ -35,7 +35,7 @@ namespace GameServer
 				var card = c.State.AddCard(c.User, lineup[RandomNumberGenerator.GetInt32(lineup.Count)]);
 				return new Obj { { "gacha_card_list", One(c.State.CardDetail(c.User, card)) }, { "user_deck_list", c.User.Decks } };
 			});
-			// A gacha paid with an item (the gacha ticket of data.json).
+			// A gacha paid with an item (the gacha ticket, the medals of data.json).
 			On("RunItemGacha", c => {
 				var gacha = c.State.List("gachas").Cast<Obj>().FirstOrDefault(g => g.ContainsKey("item_id") && Convert.ToInt32(g["item_id"]) == c.Int("item_id"));
 				int amount = Math.Max(1, c.Int("amount"));
@@ -43,11 +43,9 @@ namespace GameServer
 					return Rescode(1);
 				}
 				c.User.AddItem(c.Int("item_id"), -amount);
-				return new Obj { { "gacha_card_list", Draw(c, gacha, amount) }, { "user_base", One(c.User.Base) }, { "user_item_list", Items(c) } };
+				return new Obj { { "gacha_card_list", Draw(c, gacha, Pick(c, gacha, amount)) }, { "user_base", One(c.User.Base) }, { "user_item_list", Items(c) } };
 			});
-			Empty("GetStepUp", "BoxGachaGetUnitList", "BoxGachaReset", "GetSelectGachaLineup", "SelectGachaGetUnitList", "SelectGachaSetUnitList",
-				"GetSelectMedalGachaLineup", "SelectMedalGachaSetUnitList", "GetScratchList", "ResetScratch", "SetScratchedPos", "GetFortune",
-				"GetTowerShopItemList", "GetDuelShopItemList", "GetDuelEventShopList", "GetStoryEvent2ShopList", "GetDifficultEventShopList");
+			Empty("GetTowerShopItemList", "GetDuelShopItemList", "GetDuelEventShopList", "GetStoryEvent2ShopList", "GetDifficultEventShopList");
 
 			// Exchange shop: items for medals.
 			On("GetShopItemList", c => new Obj { { "shop_item_list", c.State.List("shop") } });
@@ -142,7 +140,8 @@ namespace GameServer
 		}
 
 		// A gacha draw: the gacha's price in its currency ("juel", "money" or "gacha_point" of the player's base),
-		// then "draws" cards by the weights of its lineup; each draw gives one gacha point.
+		// then "draws" cards (by the weights of its lineup, or as its special kind picks them, Gacha.cs); each draw
+		// gives one gacha point.
 		static Obj RunGacha(Call c)
 		{
 			var gacha = c.State.Find("gachas", "gacha_id", c.Int("gacha_id"));
@@ -155,27 +154,23 @@ namespace GameServer
 			if (c.User.Get(currency) < cost) {
 				return Rescode(2);
 			}
-			c.User.Add(currency, -cost);
 			int draws = Convert.ToInt32(gacha["draws"]) * amount;
-			var cards = Draw(c, gacha, draws);
+			var picks = Pick(c, gacha, draws);
+			// A box or pool that cannot give the draws: rescode 4 (the client reloads the gacha list).
+			if (picks == null) {
+				return Rescode(4);
+			}
+			c.User.Add(currency, -cost);
 			c.User.Add("gacha_point", draws);
-			return new Obj { { "gacha_card_list", cards }, { "user_base", One(c.User.Base) }, { "add_gacha_point", draws }, { "present_list", c.User.Presents } };
+			var reply = new Obj { { "gacha_card_list", Draw(c, gacha, picks) }, { "user_base", One(c.User.Base) }, { "add_gacha_point", draws }, { "present_list", c.User.Presents } };
+			AfterDraw(c, gacha, draws, reply);
+			return reply;
 		}
 
-		static List<object> Draw(Call c, Obj gacha, int count)
+		static List<object> Draw(Call c, Obj gacha, List<int> cardIds)
 		{
-			var lineup = State.Ints(gacha["lineup"]);
-			var weights = State.Ints(gacha["weights"]);
-			var cards = new List<object>();
-			for (int n = 0; n < count; n++) {
-				int roll = RandomNumberGenerator.GetInt32(weights.Sum()), i = 0;
-				while (roll >= weights[i]) {
-					roll -= weights[i++];
-				}
-				cards.Add(c.State.CardDetail(c.User, c.State.AddCard(c.User, lineup[i])));
-			}
-			c.User.Count("draw", count);
-			return cards;
+			c.User.Count("draw", cardIds.Count);
+			return cardIds.Select(id => (object)c.State.CardDetail(c.User, c.State.AddCard(c.User, id))).ToList();
 		}
 	}
 }
