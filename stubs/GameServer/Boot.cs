@@ -91,7 +91,8 @@ namespace GameServer
 			On("GetMyPage", c => new Obj {
 				{ "user_base", One(c.User.Base) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
-				{ "gvg_info", One(new Obj()) }, { "limit_list", new List<object>() }, { "url_list", new List<object>() }
+				{ "gvg_info", One(new Obj()) }, { "limit_list", new List<object>() }, { "url_list", new List<object>() },
+				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }
 			});
 			On("GetUserLimitList", c => new Obj());
 			On("GetAndroidAchievedList", c => new Obj { { "achieved_list", new List<object>() } });

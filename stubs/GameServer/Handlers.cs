@@ -54,6 +54,7 @@ namespace GameServer
 			RegisterEvents();
 			RegisterGear();
 			RegisterGacha();
+			RegisterModes();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }

@@ -14,7 +14,7 @@ namespace GameServer
 	{
 		static void RegisterQuests()
 		{
-			On("GetQuestListCompress", c => new Obj { { "questlist", One(new Obj { { "country", c.State.Section("world")["country"] }, { "area", Cities(c).Where(city => CityOpen(c, city)).Select(city => (object)new Obj { { "area", City(city) }, { "quest", Stages(c, city) } }).ToList() } }) }, { "user_base", One(c.User.Base) } });
+			On("GetQuestListCompress", c => new Obj { { "questlist", One(new Obj { { "country", c.State.Section("world")["country"] }, { "area", Cities(c).Where(city => CityOpen(c, city)).Select(city => (object)new Obj { { "area", City(city) }, { "quest", Stages(c, city) } }).ToList() } }) }, { "user_base", One(c.User.Base) }, { "raid_info", One(RaidInfo(c)) } });
 			On("GetNormalQuestList", c => new Obj { { "user_base", One(c.User.Base) } });
 			On("GetWorldCity", c => new Obj {
 				{ "user_base", One(c.User.Base) },
@@ -31,8 +31,8 @@ namespace GameServer
 			On("GetQuestSupporterList", c => new Obj { { "support_user_list", c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).OrderBy(u => c.User.Friends.Contains(u.Id) ? 0 : 1).Select(u => (object)Supporter(c, u)).ToList() } });
 			On("GetGvgQuestSupporterList", c => new Obj { { "support_user_list", new List<object>() } });
 			On("StartQuest", StartQuest);
-			On("ProcessQuest2", c => c.User.Quest == null ? Rescode(1) : new Obj());
-			On("ProcessQuest", c => c.User.Quest == null ? Rescode(1) : new Obj());
+			On("ProcessQuest2", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());
+			On("ProcessQuest", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());
 			On("ClearQuest", ClearQuest);
 			// Defeat: the quest ends with nothing gained (the stamina stays spent).
 			On("GameOver", c => {
@@ -64,11 +64,8 @@ namespace GameServer
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
 			Empty("GetDailyQuestTop", "GetEventDailyQuestTop", "GetHeroUpgradeQuestTop", "GetStoryEventTop", "GetStoryEventTop2", "GetEventCollaboTop",
-				"GetEventRoundOneTop", "GetEventExtraTop", "GetEventList", "GetCardQuestList", "GetCardQuest", "GetSmeltingTop", "GetRaidPrologue", "GetRaidTop", "GetMusouTop",
+				"GetEventRoundOneTop", "GetEventExtraTop", "GetEventList", "GetCardQuestList", "GetCardQuest", "GetSmeltingTop",
 				"GetQuestSkipItem", "GetSpCardList", "GetSpSupporterList");
-			// Stamina for jewels outside the quests of this server's data (raid and musou points) answer as RestHp does.
-			On("RestBp", c => table["RestHp"](c));
-			On("RestTp", c => table["RestHp"](c));
 		}
 
 		static IEnumerable<Obj> Cities(Call c) { return ((List<object>)c.State.Section("world")["cities"]).Cast<Obj>(); }
@@ -86,9 +83,13 @@ namespace GameServer
 			return first != null && Open(c, first);
 		}
 
+		// The quests of an event (event_id) are open while the event is; the others one after another.
 		static bool Open(Call c, Obj quest)
 		{
-			var quests = Quests(c).ToList();
+			if (Convert.ToInt32(quest["event_id"]) != 0) {
+				return true;
+			}
+			var quests = Quests(c).Where(q => Convert.ToInt32(q["event_id"]) == 0).ToList();
 			int index = quests.IndexOf(quest);
 			return index <= 0 || c.User.Cleared.ContainsKey(Convert.ToInt32(quests[index - 1]["id"]));
 		}
@@ -145,7 +146,8 @@ namespace GameServer
 		{
 			var user = c.User;
 			var quest = Quests(c).FirstOrDefault(q => Convert.ToInt32(q["id"]) == c.Int("quest_id"));
-			if (quest == null || !Open(c, quest)) {
+			// The world's quests and the events' (category 6 at most); the modes' battles start with their own calls.
+			if (quest == null || !Open(c, quest) || Convert.ToInt32(quest["category"]) > 6) {
 				return Rescode(1);
 			}
 			int cost = Convert.ToInt32(quest["cost"]);
@@ -153,14 +155,22 @@ namespace GameServer
 				return Rescode(2);
 			}
 			user.Base["hp"] = Convert.ToDouble(user.Base["hp"]) - cost;
-			var deck = user.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == c.Int("deck")).OrderBy(d => Convert.ToInt32(d["pos"])).Select(d => user.Card(Convert.ToInt64(d["user_card_id"]))).Where(x => x != null).ToList();
-			var supporter = c.State.FindUser(c.Long("support_id"));
+			var drop = c.State.MasterCard(Convert.ToInt32(quest["drop_card_id"]));
+			return With(Battle(c, quest, c.Int("deck"), c.Long("support_id"), "quest"), "quest_get_card_list", drop == null ? new List<object>() : One(drop));
+		}
+
+		// A battle's start (the quests' and the modes'): the deck and supporter, the map, the enemies of the quest; the
+		// player's battle (User.Quest) remembers its kind and quest until its clear.
+		static Obj Battle(Call c, Obj quest, int deckId, long supportId, string kind)
+		{
+			var user = c.User;
+			var deck = user.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == deckId).OrderBy(d => Convert.ToInt32(d["pos"])).Select(d => user.Card(Convert.ToInt64(d["user_card_id"]))).Where(x => x != null).ToList();
+			var supporter = c.State.FindUser(supportId);
 			var battle = deck.Select(x => (object)Battler(c.State.CardDetail(user, x))).ToList();
 			if (supporter != null && supporter.Cards.Count > 0) {
 				battle.Add(Battler(c.State.CardDetail(supporter, supporter.Card(Convert.ToInt64(supporter.Base["support_user_card_id"])) ?? supporter.Cards[0])));
 			}
-			user.Quest = new Obj { { "quest_id", quest["id"] }, { "deck", deck.Select(x => x["user_card_id"]).ToList() }, { "support_id", c.Long("support_id") } };
-			var drop = c.State.MasterCard(Convert.ToInt32(quest["drop_card_id"]));
+			user.Quest = new Obj { { "kind", kind }, { "quest_id", quest["id"] }, { "deck", deck.Select(x => x["user_card_id"]).ToList() }, { "support_id", supportId } };
 			string dir = Path.Combine(Program.LayoutDir, "Battle");
 			return new Obj {
 				{ "map_xml", File.ReadAllText(Path.Combine(dir, (string)quest["map_xml"])) },
@@ -170,9 +180,18 @@ namespace GameServer
 				{ "quest_deck_list", deck.Select(x => x["user_card_id"]).ToList() },
 				{ "quest_enemy_list", State.Ints(quest["enemy_card_ids"]).Select(id => (object)Enemy(c, id, Convert.ToInt32(quest["lv"]))).ToList() },
 				{ "quest_boss_list", Convert.ToInt32(quest["boss_card_id"]) == 0 ? new List<object>() : One(Enemy(c, Convert.ToInt32(quest["boss_card_id"]), Convert.ToInt32(quest["lv"]) + 2)) },
-				{ "quest_get_card_list", drop == null ? new List<object>() : One(drop) },
 				{ "user_base", One(user.Base) }, { "clan_equip_list", One(ClanEquip()) }
 			};
+		}
+
+		// The battle the player is in, if it is of this kind (and of this quest, when given).
+		static Obj InBattle(Call c, string kind, int questId = 0)
+		{
+			var quest = c.User.Quest;
+			if (quest == null || (string)quest["kind"] != kind || (questId != 0 && Convert.ToInt32(quest["quest_id"]) != questId)) {
+				return null;
+			}
+			return Quests(c).First(q => Convert.ToInt32(q["id"]) == Convert.ToInt32(quest["quest_id"]));
 		}
 
 		// The guild skills a battle is fought with (ClanEquipBattleContainer): none.
@@ -199,18 +218,29 @@ namespace GameServer
 				"moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "hpBarOffset", 0.0, "auto_skills", new List<object>());
 		}
 
-		// Clear: the quest's exp to the player (rank up fills the stamina) and to each deck unit, its money, its drop card.
+		// Clear: the quest's exp and money (Win), its drop card, the story after it the first time.
 		static Obj ClearQuest(Call c)
 		{
 			var user = c.User;
-			if (user.Quest == null || Convert.ToInt32(user.Quest["quest_id"]) != c.Int("quest_id")) {
+			var quest = InBattle(c, "quest", c.Int("quest_id"));
+			if (quest == null) {
 				return Rescode(1);
 			}
-			var quest = Quests(c).First(q => Convert.ToInt32(q["id"]) == c.Int("quest_id"));
 			int questId = Convert.ToInt32(quest["id"]);
 			bool first = !user.Cleared.ContainsKey(questId);
 			user.Cleared[questId] = (first ? 0 : user.Cleared[questId]) + 1;
 			user.Count("clear");
+			if (Convert.ToInt32(quest["drop_card_id"]) != 0) {
+				c.State.AddCard(user, Convert.ToInt32(quest["drop_card_id"]));
+			}
+			string novel = (string)quest["novel_after"];
+			return With(Win(c, quest), "novel", first && novel != string.Empty, "novel_id", novel, "is_encount_raid", RaidEncounter(c) ? 1 : 0);
+		}
+
+		// A battle won: the quest's exp to the player (rank up fills the stamina) and to each unit of the deck, its money.
+		static Obj Win(Call c, Obj quest)
+		{
+			var user = c.User;
 			int exp = Convert.ToInt32(quest["exp"]), cardExp = Convert.ToInt32(quest["card_exp"]);
 			c.State.AddUserExp(user, exp);
 			user.Add("money", Convert.ToInt32(quest["money"]));
@@ -226,12 +256,8 @@ namespace GameServer
 				card["level"] = c.State.CardLevel(Convert.ToInt32(card["exp"]), maxLevel);
 				levelUps.Add(new Obj { { "user_card_id", id }, { "prev_exp", before }, { "get_exp", cardExp }, { "after_lv", card["level"] }, { "max_lv", maxLevel }, { "favorite_reward_list", new List<object>() } });
 			}
-			if (Convert.ToInt32(quest["drop_card_id"]) != 0) {
-				c.State.AddCard(user, Convert.ToInt32(quest["drop_card_id"]));
-			}
 			user.Quest = null;
-			string novel = (string)quest["novel_after"];
-			return With(CardLists(c), "user_base", One(user.Base), "novel", first && novel != string.Empty, "novel_id", novel,
+			return With(CardLists(c), "user_base", One(user.Base),
 				"lv_up_user", One(new Obj { { "get_exp", exp }, { "after_lv", user.Get("rank") }, { "before_friend_max", user.Get("friend_count_max") }, { "after_friend_max", user.Get("friend_count_max") } }),
 				"lv_up_card_list", levelUps, "lv_up_deck_list", levelUps.Select(x => ((Obj)x)["user_card_id"]).ToList());
 		}

@@ -184,8 +184,7 @@ namespace GameServer
 				"DuelGetTop", "DuelGetHistory", "DuelGetEventHistory", "DuelGetMyDeckAttack", "GetTowerTop", "GetTowerEnemy", "GetTowerTreasure");
 			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
 			// badges and abilities no player holds: their actions are refused.
-			foreach (var none in new[] { "StartRaidQuest", "ClearRaidQuest", "UpdateRaidResult", "SendHelpForRaid", "StartMusouQuest", "ClearMusouQuest",
-				"StartGvgQuest", "ClearGvgQuestEx", "SetGvgDeck", "GvgUpdateDeck", "GvgUpdateSupportDeck", "CheerForGvg", "UseGvgSkill",
+			foreach (var none in new[] { "StartGvgQuest", "ClearGvgQuestEx", "SetGvgDeck", "GvgUpdateDeck", "GvgUpdateSupportDeck", "CheerForGvg", "UseGvgSkill",
 				"DuelStartQuest", "DuelProcessQuest", "DuelClearQuest", "DuelChangeEnemy", "DuelReceiveKeepReward", "DuelRestDp", "DuelSetDeckAttack",
 				"DuelSetDeckDefense", "DuelUpdateDeckAttack", "DuelUpdateSupportDeck", "SparringStartQuest", "SparringClearQuest", "ConfirmSparring",
 				"CancelSparring", "ViewResultSparring", "SendSparringChat", "TowerStartQuest", "TowerProcessQuest", "TowerClearQuest", "ChangeTowerEnemy",
