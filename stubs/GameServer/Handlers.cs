@@ -55,6 +55,7 @@ namespace GameServer
 			RegisterGear();
 			RegisterGacha();
 			RegisterModes();
+			RegisterVersus();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }

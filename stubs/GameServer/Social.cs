@@ -180,16 +180,11 @@ namespace GameServer
 			});
 			Empty("GetScoutClanList", "GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetRecruitUserList", "GetScoutUserList",
 				"GetGvgTodaySchedule", "GetGvgMonthRanking", "GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetGvgSupportAnswer",
-				"GetStampList", "UpdateNewStamp", "GetChatBalloon",
-				"DuelGetTop", "DuelGetHistory", "DuelGetEventHistory", "DuelGetMyDeckAttack", "GetTowerTop", "GetTowerEnemy", "GetTowerTreasure");
+				"GetStampList", "UpdateNewStamp", "GetChatBalloon");
 			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
 			// badges and abilities no player holds: their actions are refused.
 			foreach (var none in new[] { "StartGvgQuest", "ClearGvgQuestEx", "SetGvgDeck", "GvgUpdateDeck", "GvgUpdateSupportDeck", "CheerForGvg", "UseGvgSkill",
-				"DuelStartQuest", "DuelProcessQuest", "DuelClearQuest", "DuelChangeEnemy", "DuelReceiveKeepReward", "DuelRestDp", "DuelSetDeckAttack",
-				"DuelSetDeckDefense", "DuelUpdateDeckAttack", "DuelUpdateSupportDeck", "SparringStartQuest", "SparringClearQuest", "ConfirmSparring",
-				"CancelSparring", "ViewResultSparring", "SendSparringChat", "TowerStartQuest", "TowerProcessQuest", "TowerClearQuest", "ChangeTowerEnemy",
-				"SetTowerAllUnitRecovery", "SetTowerDeckAttack", "SetTowerDeckRecommend", "UpgradeMana", "UseSmeltingItem", "UseQuestSkipItem",
-				}) {
+				"DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseSmeltingItem", "UseQuestSkipItem" }) {
 				On(none, c => Rescode(1));
 			}
 			Empty("GvgGetSupportDeck");

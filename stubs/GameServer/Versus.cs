@@ -1,0 +1,464 @@
+// Stand-in of the game server: the modes fought against other players' units. Tower: floor after floor of cells
+// (battle, treasure, boss) against the other players' decks; units lost stay down until recovered; each floor cleared
+// feeds the garden's mana. Duel: a ladder of ranks among the players, a win over a better rank takes it; DP for each
+// duel, an hourly keep reward of duel tickets, the history of both sides. Sparring: a duel with no rank at stake.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	using Obj = Dictionary<string, object>;
+
+	public static partial class Handlers
+	{
+		static readonly List<long> duelRanks = new List<long>();
+
+		static void RegisterVersus()
+		{
+			On("GetTowerTop", c => {
+				var tower = c.State.Section("tower");
+				var state = Tower(c);
+				int step = Convert.ToInt32(state["now_step"]);
+				var grids = State.Ints(tower["grids"]);
+				return new Obj {
+					{ "event_date", tower["event_date"] }, { "event_url_reward", string.Empty }, { "event_url_help", string.Empty },
+					{ "self", One(TowerSelf(c)) }, { "map_detail", One(new Obj { { "map_level", step }, { "map_condetion", 0 }, { "is_clear", 0 } }) },
+					{ "grid_list", grids.Select((type, i) => (object)new Obj {
+						{ "x", 0 }, { "y", 0 }, { "img", string.Empty }, { "grid_num", i + 1 }, { "grid_type", type }, { "treasure_type", type == 1 || type == 3 ? type : 0 },
+						{ "reward_list", Treasure(c, type) }
+					}).ToList() }
+				};
+			});
+			On("GetTowerEnemy", c => new Obj { { "enemy_detail", One(TowerEnemy(c)) } });
+			On("ChangeTowerEnemy", c => {
+				int cost = Convert.ToInt32(c.State.Section("tower")["change_money"]);
+				if (c.User.Get("money") < cost) {
+					return Rescode(1);
+				}
+				c.User.Add("money", -cost);
+				var state = Tower(c);
+				state["enemy_index"] = Convert.ToInt32(state["enemy_index"]) + 1;
+				state.Remove("enemy_hp");
+				return new Obj { { "user_money", c.User.Get("money") }, { "enemy_detail", One(TowerEnemy(c)) } };
+			});
+			// A treasure cell: its rewards to the player, then the next cell.
+			On("GetTowerTreasure", c => {
+				var state = Tower(c);
+				int type = TowerCell(c);
+				if (type != 1 && type != 3) {
+					return Rescode(1);
+				}
+				var rewards = Treasure(c, type);
+				foreach (Obj reward in rewards) {
+					Grant(c, reward);
+				}
+				TowerNext(c);
+				return new Obj { { "user_base", One(c.User.Base) }, { "reward_list", rewards } };
+			});
+			// The units lost come back for jewels (or by themselves after "recovery_minutes").
+			On("SetTowerAllUnitRecovery", c => {
+				int cost = Convert.ToInt32(TowerSelf(c)["need_recovery_juel"]);
+				if (cost == 0 || c.User.Get("juel") < cost) {
+					return Rescode(1);
+				}
+				c.User.Add("juel", -cost);
+				((Obj)Tower(c)["dead"]).Clear();
+				return With(Without(TowerSelf(c), "now_step", "now_grid", "alive_card_num_max", "garden_mana", "special_card_list"), "user_base", One(c.User.Base));
+			});
+			On("SetTowerDeckAttack", c => {
+				var deck = (List<object>)Tower(c)["deck"];
+				if ((c.Long("user_card_id") != -1 && c.User.Card(c.Long("user_card_id")) == null) || c.Int("pos") < 0 || c.Int("pos") > 3) {
+					return Rescode(1);
+				}
+				for (int i = 0; i < 4; i++) {
+					if (Convert.ToInt64(deck[i]) == c.Long("user_card_id")) {
+						deck[i] = -1L;
+					}
+				}
+				deck[c.Int("pos")] = c.Long("user_card_id");
+				return new Obj { { "deck_list", TowerSelf(c)["deck_list"] } };
+			});
+			// The four strongest units still standing.
+			On("SetTowerDeckRecommend", c => {
+				var dead = (Obj)Tower(c)["dead"];
+				var best = c.User.Cards.Where(x => !dead.ContainsKey(x["user_card_id"].ToString())).OrderByDescending(x => Power(c, c.User, x)).Take(4).Select(x => (object)Convert.ToInt64(x["user_card_id"])).ToList();
+				Tower(c)["deck"] = best.Concat(Enumerable.Repeat((object)(-1L), 4 - best.Count)).ToList();
+				return new Obj { { "deck_list", TowerSelf(c)["deck_list"] } };
+			});
+			On("TowerStartQuest", c => {
+				int type = TowerCell(c);
+				var enemy = TowerEnemy(c);
+				if ((type != 0 && type != 2) || Convert.ToInt64(enemy["user_id"]) != c.Long("target_user_id")) {
+					return Rescode(1);
+				}
+				var state = Tower(c);
+				var dead = (Obj)state["dead"];
+				var ids = ((List<object>)state["deck"]).Select(Convert.ToInt64).Where(id => id != -1 && !dead.ContainsKey(id.ToString())).ToList();
+				if (ids.Count == 0) {
+					return Rescode(1010);
+				}
+				var quest = Quests(c).First(q => Convert.ToInt32(q["id"]) == Convert.ToInt32(c.State.Section("tower")["quest_id"]));
+				var enemies = ((List<object>)enemy["deck_list"]).Cast<Obj>().Select(d => (object)With(Enemy(c, Convert.ToInt32(((Obj)d["card_param"])["card_id"]), Convert.ToInt32(((Obj)d["card_param"])["level"])), "current_hp", d["hp"])).ToList();
+				return With(VersusBattle(c, quest, ids, "tower", c.Long("target_user_id")), "quest_enemy_list", enemies, "duel_xml", One((Obj)c.State.Section("tower")["param"]));
+			});
+			On("TowerProcessQuest", c => InBattle(c, "tower") == null ? Rescode(1) : new Obj());
+			// A win moves on a cell (past the boss, to the next floor); a loss leaves the enemy's units as hurt as they are
+			// (card_hp) and the player's units of the battle down.
+			On("TowerClearQuest", c => {
+				var quest = InBattle(c, "tower");
+				if (quest == null) {
+					return Rescode(1);
+				}
+				var state = Tower(c);
+				var enemy = TowerEnemy(c);
+				var cards = ((List<object>)enemy["deck_list"]).Cast<Obj>().Select(d => (object)Enemy(c, Convert.ToInt32(((Obj)d["card_param"])["card_id"]), Convert.ToInt32(((Obj)d["card_param"])["level"]))).ToList();
+				bool win = c.Int("result") == 1;
+				if (win) {
+					state.Remove("enemy_hp");
+					TowerNext(c);
+					c.User.Count("tower");
+				} else {
+					state["enemy_hp"] = c.Ints("card_hp").Cast<object>().ToList();
+					foreach (long id in (List<object>)c.User.Quest["deck"]) {
+						((Obj)state["dead"])[id.ToString()] = DateTime.UtcNow;
+					}
+				}
+				c.User.Quest = null;
+				return new Obj { { "tower_quest_result", One(new Obj { { "result", win ? 1 : 0 }, { "enemy_card_list", cards } }) } };
+			});
+
+			On("DuelGetTop", c => new Obj {
+				{ "self", One(DuelSelf(c)) }, { "matching", One(Matching(c)) }, { "event_info", One(new Obj { { "is_event", false } }) }, { "user_deck_list", SupportDecks(c) }
+			});
+			On("DuelChangeEnemy", c => {
+				c.User.Settings["duel_shift"] = (c.User.Settings.ContainsKey("duel_shift") ? Convert.ToInt32(c.User.Settings["duel_shift"]) : 0) + 1;
+				return new Obj { { "matching", One(Matching(c)) } };
+			});
+			On("DuelGetMyDeckAttack", c => new Obj { { "battle_card_list", AttackDeck(c) } });
+			On("DuelSetDeckAttack", c => new Obj { { "battle_card_list", AttackDeck(c) } });
+			On("DuelUpdateDeckAttack", c => {
+				var deck = DuelDeck(c);
+				if ((c.Long("user_card_id") != -1 && c.User.Card(c.Long("user_card_id")) == null) || c.Int("pos") < 0 || c.Int("pos") > 3) {
+					return Rescode(1);
+				}
+				for (int i = 0; i < 4; i++) {
+					if (Convert.ToInt64(deck[i]) == c.Long("user_card_id")) {
+						deck[i] = -1L;
+					}
+				}
+				deck[c.Int("pos")] = c.Long("user_card_id");
+				return new Obj();
+			});
+			// The deck the player defends with (its party number).
+			On("DuelSetDeckDefense", c => {
+				c.User.Base["duel_deck_no"] = c.Int("deck_id");
+				return new Obj();
+			});
+			// A duel costs one DP; 1002: not enough DP.
+			On("DuelStartQuest", c => {
+				var duel = c.State.Section("duel");
+				var target = c.State.FindUser(c.Long("target_user_id"));
+				var ids = c.Ints("card_ids").Where(id => id != -1).Select(id => (long)id).ToList();
+				if (target == null || target == c.User || ids.Count == 0 || ids.Any(id => c.User.Card(id) == null)) {
+					return Rescode(1000);
+				}
+				double dp = Points(c, "duel_dp", Convert.ToInt32(duel["dp_max"]), Convert.ToDouble(duel["dp_minutes"]));
+				if (dp < 1) {
+					return Rescode(1002);
+				}
+				c.User.Settings["duel_dp"] = dp - 1;
+				return DuelBattle(c, target, ids, "duel");
+			});
+			On("DuelProcessQuest", c => InBattle(c, "duel") == null ? Rescode(1) : new Obj());
+			On("DuelClearQuest", c => {
+				var target = InBattle(c, "duel") == null ? null : c.State.FindUser(Convert.ToInt64(c.User.Quest["support_id"]));
+				if (target == null) {
+					return Rescode(1);
+				}
+				bool win = c.Int("result") == 1;
+				int before = DuelRank(c.User), theirs = DuelRank(target);
+				if (win && theirs < before) {
+					duelRanks[before - 1] = target.Id;
+					duelRanks[theirs - 1] = c.User.Id;
+				}
+				int after = DuelRank(c.User), best = Math.Min(after, c.User.Settings.ContainsKey("duel_best") ? Convert.ToInt32(c.User.Settings["duel_best"]) : int.MaxValue);
+				bool record = !c.User.Settings.ContainsKey("duel_best") || after < Convert.ToInt32(c.User.Settings["duel_best"]);
+				c.User.Settings["duel_best"] = best;
+				var reward = (Obj)c.State.Section("duel")["win_reward"];
+				if (win) {
+					c.User.Count("duel");
+					Grant(c, reward);
+				}
+				DuelHistory(c, c.User, target, win, false, before - after);
+				DuelHistory(c, target, c.User, !win, true, after - before);
+				c.User.Quest = null;
+				return new Obj { { "duel_quest_result", One(DuelResult(win, before - after, after, best, record, win ? reward : null)) } };
+			});
+			On("DuelGetHistory", c => new Obj { { "duel_history_list", History(c.User) } });
+			On("DuelGetEventHistory", c => new Obj { { "duel_history_list", new List<object>() } });
+			// DP back to its max: free once a day, else for jewels.
+			On("DuelRestDp", c => {
+				var duel = c.State.Section("duel");
+				bool free = FreeRests(c, "duel", Convert.ToInt32(duel["free_rest"])) > 0;
+				int cost = Convert.ToInt32(duel["rest_juel"]);
+				if (!free && c.User.Get("juel") < cost) {
+					return Rescode(1);
+				}
+				if (free) {
+					c.User.Count("duel_rest");
+				} else {
+					c.User.Add("juel", -cost);
+				}
+				c.User.Settings["duel_dp"] = Convert.ToDouble(duel["dp_max"]);
+				var self = DuelSelf(c);
+				return new Obj { { "dp", self["dp"] }, { "dp_max", self["max_dp"] }, { "num_free_rest", self["num_free_rest"] }, { "free_rest_reset_time", self["free_rest_reset_time"] }, { "juel", c.User.Get("juel") } };
+			});
+			// The duel tickets kept since the last receipt (keep_num an hour, a day at most).
+			On("DuelReceiveKeepReward", c => {
+				int stock = Convert.ToInt32(DuelSelf(c)["stock_num"]);
+				c.User.Add("d_ticket", stock);
+				c.User.Settings["duel_keep_time"] = DateTime.UtcNow;
+				return new Obj { { "get_num", stock }, { "get_juel_num", 0 } };
+			});
+
+			On("SparringStartQuest", c => {
+				var target = c.State.FindUser(c.Long("target_user_id"));
+				var ids = c.Ints("card_ids").Where(id => id != -1).Select(id => (long)id).ToList();
+				if (target == null || target == c.User || ids.Count == 0 || ids.Any(id => c.User.Card(id) == null)) {
+					return Rescode(1000);
+				}
+				return DuelBattle(c, target, ids, "sparring");
+			});
+			On("SparringClearQuest", c => {
+				if (InBattle(c, "sparring") == null) {
+					return Rescode(1);
+				}
+				c.User.Quest = null;
+				return new Obj { { "duel_quest_result", One(DuelResult(c.Int("result") == 1, 0, DuelRank(c.User), DuelRank(c.User), false, null)) }, { "chat_list", Chat(c) }, { "chat_count", Chat(c).Count } };
+			});
+		}
+
+		static int Power(Call c, User user, Obj card)
+		{
+			var detail = c.State.CardDetail(user, card);
+			return Convert.ToInt32(detail["last_hp"]) + Convert.ToInt32(detail["last_atk"]) + Convert.ToInt32(detail["last_def"]);
+		}
+
+		// A battle against another player's units: the player's chosen units, the other's as the enemies.
+		static Obj VersusBattle(Call c, Obj quest, List<long> ids, string kind, long targetId)
+		{
+			var user = c.User;
+			var cards = ids.Select(id => user.Card(id)).ToList();
+			var reply = Battle(c, quest, -1, 0, kind);
+			user.Quest["deck"] = ids.Cast<object>().ToList();
+			user.Quest["support_id"] = targetId;
+			return With(reply, "quest_card_list", cards.Select(x => (object)Battler(c.State.CardDetail(user, x))).ToList(), "quest_deck_list", ids.Cast<object>().ToList(),
+				"enemy_clan_equip_list", One(ClanEquip()), "battle_message", new List<object>());
+		}
+
+		static Obj DuelBattle(Call c, User target, List<long> ids, string kind)
+		{
+			var quest = Quests(c).First(q => Convert.ToInt32(q["id"]) == Convert.ToInt32(c.State.Section("duel")["quest_id"]));
+			var enemies = Defenders(target).Select(x => (object)Enemy(c, Convert.ToInt32(x["card_id"]), Convert.ToInt32(x["level"]))).ToList();
+			return With(VersusBattle(c, quest, ids, kind, target.Id), "quest_enemy_list", enemies, "duel_xml", One((Obj)c.State.Section("duel")["param"]));
+		}
+
+		// The units a player defends with: its defence party, else its first.
+		static List<Obj> Defenders(User user)
+		{
+			int deckNo = user.Get("duel_deck_no");
+			var deck = user.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == deckNo).ToList();
+			if (deck.Count == 0) {
+				deck = user.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == 0).ToList();
+			}
+			var cards = deck.OrderBy(d => Convert.ToInt32(d["pos"])).Select(d => user.Card(Convert.ToInt64(d["user_card_id"]))).Where(x => x != null).Take(4).ToList();
+			return cards.Count > 0 ? cards : user.Cards.Take(4).ToList();
+		}
+
+		// The tower of a player: its floor and cell, its party, its units down, the enemy of the floor.
+		static Obj Tower(Call c)
+		{
+			if (!c.User.Settings.ContainsKey("tower")) {
+				var first = Defenders(c.User).Select(x => (object)Convert.ToInt64(x["user_card_id"])).ToList();
+				c.User.Settings["tower"] = new Obj {
+					{ "now_step", 1 }, { "now_grid", 1 }, { "enemy_index", 0 }, { "dead", new Obj() },
+					{ "deck", first.Concat(Enumerable.Repeat((object)(-1L), 4 - first.Count)).ToList() }
+				};
+			}
+			var state = (Obj)c.User.Settings["tower"];
+			var dead = (Obj)state["dead"];
+			double minutes = Convert.ToDouble(c.State.Section("tower")["recovery_minutes"]);
+			foreach (var key in dead.Keys.ToList().Where(k => (DateTime.UtcNow - (DateTime)dead[k]).TotalMinutes >= minutes)) {
+				dead.Remove(key);
+			}
+			return state;
+		}
+
+		static int TowerCell(Call c)
+		{
+			var grids = State.Ints(c.State.Section("tower")["grids"]);
+			int grid = Convert.ToInt32(Tower(c)["now_grid"]);
+			return grid <= grids.Count ? grids[grid - 1] : -1;
+		}
+
+		// The next cell; past the last, the next floor, with the floor's mana to the garden.
+		static void TowerNext(Call c)
+		{
+			var state = Tower(c);
+			state["now_grid"] = Convert.ToInt32(state["now_grid"]) + 1;
+			if (Convert.ToInt32(state["now_grid"]) > State.Ints(c.State.Section("tower")["grids"]).Count) {
+				state["now_step"] = Convert.ToInt32(state["now_step"]) + 1;
+				state["now_grid"] = 1;
+				state["enemy_index"] = Convert.ToInt32(state["enemy_index"]) + 1;
+				var mana = (Obj)Garden(c, "mana")[0];
+				mana["mana_count"] = Convert.ToInt32(mana["mana_count"]) + Convert.ToInt32(c.State.Section("tower")["floor_mana"]);
+			}
+		}
+
+		static List<object> Treasure(Call c, int type)
+		{
+			object rewards;
+			return ((Obj)c.State.Section("tower")["treasures"]).TryGetValue(type.ToString(), out rewards) ? (List<object>)Json.Copy(rewards) : new List<object>();
+		}
+
+		static Obj TowerSelf(Call c)
+		{
+			var state = Tower(c);
+			var dead = (Obj)state["dead"];
+			var deck = ((List<object>)state["deck"]).Select(Convert.ToInt64).ToList();
+			double minutes = Convert.ToDouble(c.State.Section("tower")["recovery_minutes"]);
+			long wait = dead.Count == 0 ? 0 : (long)dead.Values.Max(t => ((DateTime)t).AddMinutes(minutes) - DateTime.UtcNow).TotalSeconds;
+			return new Obj {
+				{ "now_step", state["now_step"] }, { "now_grid", state["now_grid"] }, { "need_recovery_time", wait }, { "need_recovery_juel", dead.Count == 0 ? 0 : c.State.Section("tower")["recovery_juel"] },
+				{ "need_recovery_juel_time", wait }, { "bonus_attack_num", 0 }, { "alive_card_num", c.User.Cards.Count(x => !dead.ContainsKey(x["user_card_id"].ToString())) },
+				{ "alive_card_num_max", c.User.Cards.Count },
+				{ "deck_list", deck.Select((id, pos) => (object)TowerDeck(c, c.User, id, pos, dead.ContainsKey(id.ToString()) ? 0 : -1)).ToList() },
+				{ "dead_card_list", dead.Keys.Select(k => (object)new Obj { { "user_card_id", long.Parse(k) }, { "hp", 0 } }).ToList() },
+				{ "garden_mana", Garden(c, "mana") }, { "special_card_list", new Obj { { "is_view", 0 }, { "gacha_id", 0 }, { "special_value1", 0 }, { "special_value2", 0 } } }
+			};
+		}
+
+		// A unit of a tower party (hp -1: its full hp).
+		static Obj TowerDeck(Call c, User user, long userCardId, int pos, int hp)
+		{
+			var card = user.Card(userCardId);
+			var detail = card == null ? null : c.State.CardDetail(user, card);
+			return new Obj { { "pos", pos }, { "hp", detail == null ? 0 : hp < 0 ? detail["last_hp"] : hp }, { "card_param", detail } };
+		}
+
+		// The enemy of the floor: another player (the next one after a change or a floor), with its units' hp left.
+		static Obj TowerEnemy(Call c)
+		{
+			var state = Tower(c);
+			var others = c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).ToList();
+			var other = others[Convert.ToInt32(state["enemy_index"]) % others.Count];
+			var cards = Defenders(other);
+			var hp = state.ContainsKey("enemy_hp") ? State.Ints(state["enemy_hp"]) : null;
+			var leader = other.Card(Convert.ToInt64(other.Base["leader_user_card_id"])) ?? other.Cards[0];
+			var master = c.State.MasterCard(Convert.ToInt32(leader["card_id"]));
+			return new Obj {
+				{ "user_id", other.Id }, { "name", other.Name }, { "total_status", cards.Sum(x => Power(c, other, x)) }, { "leader_card_id", leader["card_id"] }, { "upgrade_level", 0 },
+				{ "army_type", master["army_type"] }, { "element_type", master["elementType"] },
+				{ "deck_list", cards.Select((x, pos) => (object)TowerDeck(c, other, Convert.ToInt64(x["user_card_id"]), pos, hp != null && pos < hp.Count ? hp[pos] : -1)).ToList() }
+			};
+		}
+
+		// The duel ranks: the players in order, each new one at the end.
+		static int DuelRank(User user)
+		{
+			foreach (var player in Program.State.Users.Where(u => !duelRanks.Contains(u.Id))) {
+				duelRanks.Add(player.Id);
+			}
+			return duelRanks.IndexOf(user.Id) + 1;
+		}
+
+		static List<long> DuelDeck(Call c)
+		{
+			if (!c.User.Settings.ContainsKey("duel_deck")) {
+				var first = Defenders(c.User).Select(x => Convert.ToInt64(x["user_card_id"])).ToList();
+				c.User.Settings["duel_deck"] = first.Concat(Enumerable.Repeat(-1L, 4 - first.Count)).ToList();
+			}
+			return (List<long>)c.User.Settings["duel_deck"];
+		}
+
+		// The units the player attacks with, as the duel screens read them (deck_pos their slot).
+		static List<object> AttackDeck(Call c)
+		{
+			return DuelDeck(c).Select((id, pos) => new { id, pos }).Where(x => c.User.Card(x.id) != null)
+				.Select(x => (object)new Obj { { "card_param", With(c.State.CardDetail(c.User, c.User.Card(x.id)), "deck_pos", x.pos) }, { "support_card_list", new List<object>() } }).ToList();
+		}
+
+		static Obj DuelSelf(Call c)
+		{
+			var duel = c.State.Section("duel");
+			int max = Convert.ToInt32(duel["dp_max"]);
+			var times = PointTimes(c, "duel_dp", max, Convert.ToDouble(duel["dp_minutes"]));
+			var keep = (Obj)duel["keep_reward"];
+			if (!c.User.Settings.ContainsKey("duel_keep_time")) {
+				c.User.Settings["duel_keep_time"] = DateTime.UtcNow;
+			}
+			int hours = (int)Math.Min(24, (DateTime.UtcNow - (DateTime)c.User.Settings["duel_keep_time"]).TotalHours);
+			int rank = DuelRank(c.User);
+			return new Obj {
+				{ "rank", rank }, { "reward_name", keep["name"] }, { "reward_type", "ticket" }, { "keep_num", keep["amount"] }, { "stock_num", hours * Convert.ToInt32(keep["amount"]) },
+				{ "keep_juel_num", 0 }, { "stock_juel_num", 0 }, { "stock_message", string.Empty }, { "dp", (int)Points(c, "duel_dp", max, Convert.ToDouble(duel["dp_minutes"])) },
+				{ "deck_no", c.User.Get("duel_deck_no") }, { "max_dp", max }, { "dp_recovery_time", times[0] }, { "max_dp_recovery_time", times[1] },
+				{ "num_free_rest", FreeRests(c, "duel", Convert.ToInt32(duel["free_rest"])) }, { "free_rest_reset_time", Unix(DateTime.Today.AddDays(1)) }, { "dp_rest_item_num", 0 },
+				{ "duel_max_reward", DuelResult(false, 0, rank, rank, false, null) }, { "card_param", AttackDeck(c) }
+			};
+		}
+
+		// The opponents: the players ranked above (strong) and the others, in an order DuelChangeEnemy turns.
+		static Obj Matching(Call c)
+		{
+			int rank = DuelRank(c.User);
+			var others = c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).ToList();
+			int shift = c.User.Settings.ContainsKey("duel_shift") ? Convert.ToInt32(c.User.Settings["duel_shift"]) : 0;
+			others = others.Skip(shift % others.Count).Concat(others.Take(shift % others.Count)).ToList();
+			return new Obj {
+				{ "strong_enemy_list", others.Where(u => DuelRank(u) < rank).Select(u => (object)Duelist(c, u)).ToList() },
+				{ "other_enemy_list", others.Where(u => DuelRank(u) > rank).Select(u => (object)Duelist(c, u)).ToList() },
+				{ "limit_change", 0 }, { "limit_lock", 0L }
+			};
+		}
+
+		static Obj Duelist(Call c, User user)
+		{
+			var cards = Defenders(user);
+			var leader = user.Card(Convert.ToInt64(user.Base["leader_user_card_id"])) ?? user.Cards[0];
+			var master = c.State.MasterCard(Convert.ToInt32(leader["card_id"]));
+			return new Obj {
+				{ "user_id", user.Id }, { "duel_rank", DuelRank(user) }, { "duel_max_rank", DuelRank(user) }, { "user_rank", user.Get("rank") }, { "name", user.Name },
+				{ "clan_id", user.Base["clan_id"] }, { "clan_name", user.Base["clan_name"] }, { "leader_card_id", leader["card_id"] }, { "army_type", master["army_type"] },
+				{ "elementType", master["elementType"] }, { "upgrade_level", 0 }, { "deck_id", user.Get("duel_deck_no") }, { "deck_total_status", cards.Sum(x => Power(c, user, x)) },
+				{ "card_param", cards.Select((x, pos) => (object)new Obj {
+					{ "user_id", user.Id }, { "deck_id", user.Get("duel_deck_no") }, { "pos", pos }, { "user_card_id", x["user_card_id"] }, { "is_active", 1 }, { "card", c.State.CardDetail(user, x) }
+				}).ToList() }
+			};
+		}
+
+		static Obj DuelResult(bool win, int up, int rank, int best, bool record, Obj reward)
+		{
+			return new Obj {
+				{ "is_event", false }, { "up_rank", Math.Max(0, up) }, { "current_rank", rank }, { "best_rank", best }, { "new_record", record }, { "get_reward", reward != null },
+				{ "reward", reward == null ? new List<object>() : One(reward) }, { "reward_str", reward == null ? string.Empty : reward["name"] + "×" + reward["amount"] },
+				{ "event_base_point", 0 }, { "event_time_bonus", 0 }, { "event_total_point", 0 }
+			};
+		}
+
+		static void DuelHistory(Call c, User user, User enemy, bool win, bool defence, int rankUp)
+		{
+			if (!user.Settings.ContainsKey("duel_history")) {
+				user.Settings["duel_history"] = new List<object>();
+			}
+			var history = (List<object>)user.Settings["duel_history"];
+			history.Insert(0, new Obj {
+				{ "duel_history_id", (long)history.Count + 1 }, { "is_win", win ? 1 : 0 }, { "is_defence", defence ? 1 : 0 }, { "rank_up", rankUp },
+				{ "dueled_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "enemy_user", Duelist(c, enemy) }
+			});
+		}
+
+		static List<object> History(User user) { return user.Settings.ContainsKey("duel_history") ? (List<object>)user.Settings["duel_history"] : new List<object>(); }
+	}
+}
