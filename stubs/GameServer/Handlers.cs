@@ -56,6 +56,7 @@ namespace GameServer
 			RegisterGacha();
 			RegisterModes();
 			RegisterVersus();
+			RegisterEventQuests();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }

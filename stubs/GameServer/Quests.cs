@@ -14,7 +14,8 @@ namespace GameServer
 	{
 		static void RegisterQuests()
 		{
-			On("GetQuestListCompress", c => new Obj { { "questlist", One(new Obj { { "country", c.State.Section("world")["country"] }, { "area", Cities(c).Where(city => CityOpen(c, city)).Select(city => (object)new Obj { { "area", City(city) }, { "quest", Stages(c, city) } }).ToList() } }) }, { "user_base", One(c.User.Base) }, { "raid_info", One(RaidInfo(c)) } });
+			On("GetQuestListCompress", c => new Obj { { "questlist", One(new Obj { { "country", c.State.Section("world")["country"] }, { "area", Cities(c).Where(city => CityOpen(c, city)).Select(city => (object)new Obj { { "area", City(city) }, { "quest", Stages(c, city) } }).ToList() } }) }, { "user_base", One(c.User.Base) }, { "raid_info", One(RaidInfo(c)) },
+				{ "dailylist", Events(c, 1) }, { "storylist", Events(c, 3) }, { "droplist", Events(c, 5) }, { "splist", Events(c, 101) } });
 			On("GetNormalQuestList", c => new Obj { { "user_base", One(c.User.Base) } });
 			On("GetWorldCity", c => new Obj {
 				{ "user_base", One(c.User.Base) },
@@ -63,8 +64,7 @@ namespace GameServer
 					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"] } } }).ToList() }
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
-			Empty("GetDailyQuestTop", "GetEventDailyQuestTop", "GetHeroUpgradeQuestTop", "GetStoryEventTop", "GetStoryEventTop2", "GetEventCollaboTop",
-				"GetEventRoundOneTop", "GetEventExtraTop", "GetEventList", "GetCardQuestList", "GetCardQuest", "GetSmeltingTop",
+			Empty("GetEventExtraTop", "GetEventList",
 				"GetQuestSkipItem", "GetSpCardList", "GetSpSupporterList");
 		}
 
@@ -117,7 +117,7 @@ namespace GameServer
 		// A quest as the client's DbResQuest reads it (the server's own fields left out).
 		static object QuestRow(Obj quest)
 		{
-			return Without(quest, "money", "drop_card_id", "enemy_card_ids", "boss_card_id", "card_exp", "reward");
+			return Without(quest, "money", "drop_card_id", "enemy_card_ids", "boss_card_id", "card_exp", "reward", "mode");
 		}
 
 		static Obj Supporter(Call c, User user)
@@ -146,8 +146,8 @@ namespace GameServer
 		{
 			var user = c.User;
 			var quest = Quests(c).FirstOrDefault(q => Convert.ToInt32(q["id"]) == c.Int("quest_id"));
-			// The world's quests and the events' (category 6 at most); the modes' battles start with their own calls.
-			if (quest == null || !Open(c, quest) || Convert.ToInt32(quest["category"]) > 6) {
+			// The world's quests and the events'; the modes' battles ("mode") start with their own calls.
+			if (quest == null || !Open(c, quest) || quest.ContainsKey("mode")) {
 				return Rescode(1);
 			}
 			int cost = Convert.ToInt32(quest["cost"]);
@@ -230,6 +230,7 @@ namespace GameServer
 			bool first = !user.Cleared.ContainsKey(questId);
 			user.Cleared[questId] = (first ? 0 : user.Cleared[questId]) + 1;
 			user.Count("clear");
+			EventPoints(c, quest);
 			if (Convert.ToInt32(quest["drop_card_id"]) != 0) {
 				c.State.AddCard(user, Convert.ToInt32(quest["drop_card_id"]));
 			}

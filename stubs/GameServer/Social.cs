@@ -184,7 +184,7 @@ namespace GameServer
 			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
 			// badges and abilities no player holds: their actions are refused.
 			foreach (var none in new[] { "StartGvgQuest", "ClearGvgQuestEx", "SetGvgDeck", "GvgUpdateDeck", "GvgUpdateSupportDeck", "CheerForGvg", "UseGvgSkill",
-				"DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseSmeltingItem", "UseQuestSkipItem" }) {
+				"DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseQuestSkipItem" }) {
 				On(none, c => Rescode(1));
 			}
 			Empty("GvgGetSupportDeck");
