@@ -57,6 +57,7 @@ namespace GameServer
 			RegisterModes();
 			RegisterVersus();
 			RegisterEventQuests();
+			RegisterGvg();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }

@@ -113,7 +113,17 @@ namespace GameServer
 			// Guilds: made by a player, joined from the recruiting list, left by removing oneself.
 			On("GetClan", c => {
 				var clan = Clan(c.User);
-				return clan == null ? Rescode(1) : new Obj { { "clan", One(ClanRow(c, clan)) }, { "member_list", Members(c, clan).Select(m => (object)Member(c, clan, m)).ToList() } };
+				if (clan == null) {
+					return Rescode(1);
+				}
+				// The war's state beside the guild: its points toward the next reward, no tournament.
+				var next = ((List<object>)c.State.Section("gvg")["point_rewards"]).Cast<Obj>().FirstOrDefault(r => Convert.ToInt32(r["point"]) > GvgPoint(clan));
+				return new Obj {
+					{ "clan", One(ClanRow(c, clan)) }, { "member_list", Members(c, clan).Select(m => (object)Member(c, clan, m)).ToList() }, { "gvg_info", One(new Obj { { "is_event", 1 } }) },
+					{ "gvg_event_info", One(new Obj { { "current_point", GvgPoint(clan) }, { "next_point", next == null ? 0 : next["point"] }, { "next_reward", next == null ? null : next["reward"] } }) },
+					{ "gvg_tournament_info", One(new Obj { { "is_join", 0 }, { "rank", 0 }, { "state", 0 }, { "eff_state", 0 }, { "url_info", string.Empty }, { "url_ranking", string.Empty }, { "url_tournamen", string.Empty }, { "date_info", string.Empty } }) },
+					{ "gvg_state_info", One(GvgState(c)) }
+				};
 			});
 			On("CreateClan", c => {
 				if (Clan(c.User) != null || c.Str("name").Trim().Length == 0) {
@@ -129,7 +139,7 @@ namespace GameServer
 			On("GetClanMember", c => Clan(c.User) == null ? Rescode(1) : new Obj { { "member_list", Members(c, Clan(c.User)).Select(m => (object)Member(c, Clan(c.User), m)).ToList() } });
 			On("GetClanInfo", c => {
 				var clan = clans.FirstOrDefault(x => Convert.ToInt64(x["clan_id"]) == c.Long("clan_id")) ?? Clan(c.User);
-				return clan == null ? Rescode(1) : new Obj { { "clan_info", One(ClanRow(c, clan)) } };
+				return clan == null ? Rescode(1) : new Obj { { "clan_info", One(ClanInfo(c, clan)) } };
 			});
 			On("GetRecruitClanList", c => new Obj { { "clan_list", clans.Where(x => c.Str("clan_name").Length == 0 || ((string)x["name"]).Contains(c.Str("clan_name"))).Select(x => (object)ClanRow(c, x)).ToList() } });
 			On("AddRecruitUser", c => {
@@ -179,16 +189,13 @@ namespace GameServer
 				return new Obj();
 			});
 			Empty("GetScoutClanList", "GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetRecruitUserList", "GetScoutUserList",
-				"GetGvgTodaySchedule", "GetGvgMonthRanking", "GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetGvgSupportAnswer",
-				"GetStampList", "UpdateNewStamp", "GetChatBalloon");
+				"GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetStampList", "UpdateNewStamp", "GetChatBalloon");
 			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
 			// badges and abilities no player holds: their actions are refused.
-			foreach (var none in new[] { "StartGvgQuest", "ClearGvgQuestEx", "SetGvgDeck", "GvgUpdateDeck", "GvgUpdateSupportDeck", "CheerForGvg", "UseGvgSkill",
-				"DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseQuestSkipItem" }) {
+			foreach (var none in new[] { "CheerForGvg", "UseGvgSkill", "DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseQuestSkipItem" }) {
 				On(none, c => Rescode(1));
 			}
-			Empty("GvgGetSupportDeck");
-			foreach (var refused in new[] { "AnswerScout", "SetGvgTournamentJoin", "AnswerForGvgSupport" }) {
+			foreach (var refused in new[] { "AnswerScout", "SetGvgTournamentJoin" }) {
 				On(refused, c => Rescode(1));
 			}
 
