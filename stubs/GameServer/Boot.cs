@@ -35,10 +35,10 @@ namespace GameServer
 				}
 				return new Obj { { "xml_name", name }, { "xml_data", File.ReadAllText(file) } };
 			});
-			// Bundle CRCs: none, as no bundle is served (the art is missing).
-			On("GetDownloadUrlListEx", c => new Obj { { "url_list", new List<object>() } });
-			On("GetDownloadUrlList", c => new Obj { { "url_list", new List<object>() } });
-			On("GetFirstDownloadUrlList", c => new Obj { { "url_list", new List<object>() } });
+			// The bundles with their CRCs ("bundles" of data.json: all, and those the tutorial downloads first).
+			On("GetDownloadUrlListEx", c => new Obj { { "url_list", Bundles(c, "all") } });
+			On("GetDownloadUrlList", c => new Obj { { "url_list", Bundles(c, "all") } });
+			On("GetFirstDownloadUrlList", c => new Obj { { "url_list", Bundles(c, "first") } });
 
 			// Tutorial: pick a leader from the lineup (the first card of the selection), then register.
 			On("GetTutorialGachaLineup", c => new Obj { { "gacha_list", Cards(c.State, Tutorial(c, "lineup")) } });
@@ -91,7 +91,7 @@ namespace GameServer
 			On("GetMyPage", c => new Obj {
 				{ "user_base", One(c.User.Base) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
-				{ "gvg_info", One(new Obj()) }, { "limit_list", new List<object>() }, { "url_list", new List<object>() },
+				{ "gvg_info", One(new Obj()) }, { "limit_list", new List<object>() }, { "url_list", Bundles(c, "all") },
 				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }
 			});
 			On("GetUserLimitList", c => new Obj());
@@ -176,6 +176,13 @@ namespace GameServer
 				return 1;
 			}
 			return ((List<object>)server["ng_words"]).Cast<string>().Any(w => name.Contains(w)) ? 2 : 0;
+		}
+
+		// The bundle paths as url_list (UrlContainer): the CRC, as digits, of the bundle served, blank as the art is
+		// missing: 0.
+		static List<object> Bundles(Call c, string key)
+		{
+			return ((List<object>)c.State.Section("bundles")[key]).Select(path => (object)new Obj { { "url", path }, { "crc", "0" } }).ToList();
 		}
 
 		static List<int> Tutorial(Call c, string key)
