@@ -129,7 +129,15 @@ namespace GameServer
 			On("SetIconNavi", c => Set(c, "icon_navi_id", c.Int("icon_navi_id")));
 			On("SetBattleSpeed", c => Set(c, "battle_speed", c.Int("value")));
 			On("SetMessageLimit", c => Set(c, "message_limit_" + c.Int("push_type"), c.Int("flag")));
-			On("SetNotification", c => Set(c, "notification_" + c.Int("push_type"), c.Int("flag")));
+			// Push notices by kind (push_type 0 to 7), in the player's own settings.
+			On("SetNotification", c => {
+				var kinds = new[] { "master", "clan", "hp", "explore", "message", "guild_welcome", "guild_apply", "midnight" };
+				if (c.Int("push_type") < 0 || c.Int("push_type") >= kinds.Length) {
+					return Rescode(1);
+				}
+				UserSetting(c.User)["is_push_type_" + kinds[c.Int("push_type")]] = c.Int("flag");
+				return new Obj { { "user_setting", One(UserSetting(c.User)) } };
+			});
 			On("SendFlag", c => Set(c, "flag_" + c.Int("flag_type"), c.Int("flag")));
 			On("SetUserVisited", c => {
 				if (!c.User.Visited.Contains(c.Str("visited_key"))) {
@@ -137,7 +145,19 @@ namespace GameServer
 				}
 				return new Obj();
 			});
-			Empty("GetTotalStatusRanking", "GetCampaignList", "UseSerialCode", "GetIosAchievedList");
+			// The players by the combat power of all their units, the beginners among them, and the duel ranks.
+			On("GetTotalStatusRanking", c => {
+				var players = c.State.Users.Where(u => u.Cards.Count > 0).Select(u => Profile(c, u)).OrderByDescending(p => Convert.ToInt32(p["all_unit_combat"])).ToList();
+				var beginners = players.Where(p => Convert.ToInt32(p["is_beginner"]) == 1).ToList();
+				var self = players.First(p => Convert.ToInt64(p["user_id"]) == c.User.Id);
+				return new Obj {
+					{ "ranking_self", One(With(self, "ranking_total", players.IndexOf(self) + 1, "ranking_beginner", beginners.IndexOf(self) + 1, "ranking_duel", DuelRank(c.User))) },
+					{ "ranking_list_total", players.Select((p, i) => (object)With(p, "ranking", i + 1)).ToList() },
+					{ "ranking_list_beginner", beginners.Select((p, i) => (object)With(p, "ranking", i + 1)).ToList() },
+					{ "ranking_list_duel", c.State.Users.Where(u => u.Cards.Count > 0).OrderBy(DuelRank).Select(u => (object)With(Profile(c, u), "ranking", DuelRank(u), "max_ranking", DuelRank(u))).ToList() }
+				};
+			});
+			Empty("GetCampaignList", "UseSerialCode", "GetIosAchievedList");
 			// Account transfer: the id and password are the player's own, set with SetUserChangePass.
 			On("GetUserChangeId", c => new Obj { { "change_id", c.User.Base["disp_id"].ToString() } });
 			On("SetUserChangePass", c => Set(c, "change_pass", c.Str("pass")));
@@ -161,9 +181,18 @@ namespace GameServer
 				{ "chat_room_id", 0L }, { "chat_room_type", 0 }, { "chat_room_name", string.Empty },
 				{ "first_login_data", One(new Obj { { "is_first_login", 0 } }) },
 				{ "exp_tbl", data["exp_tbl"] }, { "user_exp_tbl", data["user_exp_tbl"] }, { "novel_char", data["novel_char"] },
-				{ "user_setting", One((Obj)data["user_setting"]) },
+				{ "user_setting", One(user == null ? (Obj)data["user_setting"] : UserSetting(user)) },
 				{ "visited_list", user == null ? new List<string>() : user.Visited }
 			};
+		}
+
+		// The player's settings (UserSettingContainer), from data.json's on first use.
+		static Obj UserSetting(User user)
+		{
+			if (!user.Settings.ContainsKey("user_setting")) {
+				user.Settings["user_setting"] = Json.Copy(Program.State.Data["user_setting"]);
+			}
+			return (Obj)user.Settings["user_setting"];
 		}
 
 		// The name rules the client's entry screen leaves to the server: not blank, not too long, no word of the

@@ -189,7 +189,7 @@ namespace GameServer
 				return new Obj();
 			});
 			Empty("GetScoutClanList", "GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetRecruitUserList", "GetScoutUserList",
-				"GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetStampList", "UpdateNewStamp", "GetChatBalloon");
+				"GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetStampList", "UpdateNewStamp");
 			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
 			// badges and abilities no player holds: their actions are refused.
 			foreach (var none in new[] { "CheerForGvg", "UseGvgSkill", "DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseQuestSkipItem" }) {
@@ -213,6 +213,11 @@ namespace GameServer
 				return new Obj { { "chat_list", Chat(c) }, { "chat_count", Chat(c).Count } };
 			});
 			On("GetChatRoom", c => new Obj { { "chat_list", new List<object>() } });
+			// The latest message of the player's room, shown over the menu ([null]: none).
+			On("GetChatBalloon", c => {
+				var last = Chat(c).Cast<Obj>().LastOrDefault();
+				return new Obj { { "balloon", new List<object> { last == null ? null : new Obj { { "name", last["name"] }, { "message", last["message"] }, { "date", last["date"] }, { "type", last["chat_type"] } } } } };
+			});
 		}
 
 		static HashSet<long> Blocked(User user)
