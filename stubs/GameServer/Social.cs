@@ -190,8 +190,8 @@ namespace GameServer
 			});
 			Empty("GetScoutClanList", "GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetRecruitUserList", "GetScoutUserList",
 				"GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetStampList", "UpdateNewStamp");
-			// The events and modes this server's data has none of (raid, musou, guild war, duel, sparring, tower, garden) and the
-			// badges and abilities no player holds: their actions are refused.
+			// Actions this server has no content for (war cheers and skills, the duel supporter, the sparring of the chat, mana
+			// upgrades, quest skip items): refused.
 			foreach (var none in new[] { "CheerForGvg", "UseGvgSkill", "DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseQuestSkipItem" }) {
 				On(none, c => Rescode(1));
 			}
