@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using Ionic.Zip;
+using LitJson.CalreTo;
 namespace CalreTo.LordeNo
 {
 	public static partial class JsonExtensions
@@ -11,7 +12,7 @@ namespace CalreTo.LordeNo
 		/// literal text "null", so callers can always log or concatenate the result without a null
 		/// check.
 		/// </summary>
-		public static string ToJson(this global::ReadNewsResponse item)
+		public static string ToJson(this ReadNewsResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -22,7 +23,7 @@ namespace CalreTo.LordeNo
 		/// a JSON object, including null, arrays and plain values, yields null rather than an
 		/// exception. This reply carries no fields, so any JSON object produces an empty instance.
 		/// </summary>
-		public static global::ReadNewsResponse Create(this global::LitJson.JsonData jsonData, global::ReadNewsResponse dummy)
+		public static ReadNewsResponse Create(this global::LitJson.JsonData jsonData, ReadNewsResponse dummy)
 		{
 			// Every Create in this class starts with this guard. Callers must treat a null result
 			// as "reply was not an object". Do not confuse it with a reply whose fields are all
@@ -32,11 +33,11 @@ namespace CalreTo.LordeNo
 			}
 			
 			// No keys are read, so extra keys in the reply are ignored.
-			return new global::ReadNewsResponse () {
+			return new ReadNewsResponse () {
 			};
 		}
 		
-		public static string ToJson(this global::GetPaymentItemListRakutenResponse item)
+		public static string ToJson(this GetPaymentItemListRakutenResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -47,21 +48,21 @@ namespace CalreTo.LordeNo
 		/// JsonMapper into the typed element list. Callers must therefore handle null and empty
 		/// lists separately.
 		/// </summary>
-		public static global::GetPaymentItemListRakutenResponse Create(this global::LitJson.JsonData jsonData, global::GetPaymentItemListRakutenResponse dummy)
+		public static GetPaymentItemListRakutenResponse Create(this global::LitJson.JsonData jsonData, GetPaymentItemListRakutenResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetPaymentItemListRakutenResponse () {
+			return new GetPaymentItemListRakutenResponse () {
 				// The sub-tree is serialized and reparsed because JsonMapper.ToObject works from
 				// text here. The whole list is converted in one call, so a bad element fails the
 				// whole field rather than being skipped.
-				PaymentItemList = jsonData.ContainsKey ("payment_item_list") ? global::LitJson.JsonMapper.ToObject<List<global::PaymentItemContainer>> (jsonData ["payment_item_list"].ToJson ()) : null,
+				PaymentItemList = jsonData.ContainsKey ("payment_item_list") ? global::LitJson.JsonMapper.ToObject<List<PaymentItemContainer>> (jsonData ["payment_item_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::PaymentAndroidRakutenResponse item)
+		public static string ToJson(this PaymentAndroidRakutenResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -71,13 +72,13 @@ namespace CalreTo.LordeNo
 		/// type. The cast only succeeds when the stored value already has that exact type, so the
 		/// server's numeric types must match these casts.
 		/// </summary>
-		public static global::PaymentAndroidRakutenResponse Create(this global::LitJson.JsonData jsonData, global::PaymentAndroidRakutenResponse dummy)
+		public static PaymentAndroidRakutenResponse Create(this global::LitJson.JsonData jsonData, PaymentAndroidRakutenResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::PaymentAndroidRakutenResponse () {
+			return new PaymentAndroidRakutenResponse () {
 				// The order of the initializer entries is the order in which keys are read.
 				// Entries do not depend on each other, so they can be reordered safely.
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
@@ -85,39 +86,39 @@ namespace CalreTo.LordeNo
 			};
 		}
 		
-		public static string ToJson(this global::GetSpCardListResponse item)
+		public static string ToJson(this GetSpCardListResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::GetSpCardListResponse Create(this global::LitJson.JsonData jsonData, global::GetSpCardListResponse dummy)
+		public static GetSpCardListResponse Create(this global::LitJson.JsonData jsonData, GetSpCardListResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetSpCardListResponse () {
-				SpCardList = jsonData.ContainsKey ("sp_card_list") ? global::LitJson.JsonMapper.ToObject<List<global::UserDetailCardContainer>> (jsonData ["sp_card_list"].ToJson ()) : null,
+			return new GetSpCardListResponse () {
+				SpCardList = jsonData.ContainsKey ("sp_card_list") ? global::LitJson.JsonMapper.ToObject<List<UserDetailCardContainer>> (jsonData ["sp_card_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetSpSupporterListResponse item)
+		public static string ToJson(this GetSpSupporterListResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::GetSpSupporterListResponse Create(this global::LitJson.JsonData jsonData, global::GetSpSupporterListResponse dummy)
+		public static GetSpSupporterListResponse Create(this global::LitJson.JsonData jsonData, GetSpSupporterListResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetSpSupporterListResponse () {
-				SupportUserList = jsonData.ContainsKey ("support_user_list") ? global::LitJson.JsonMapper.ToObject<List<global::SupportUserListContainer>> (jsonData ["support_user_list"].ToJson ()) : null,
+			return new GetSpSupporterListResponse () {
+				SupportUserList = jsonData.ContainsKey ("support_user_list") ? global::LitJson.JsonMapper.ToObject<List<SupportUserListContainer>> (jsonData ["support_user_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetEventRoundOneTopResponse item)
+		public static string ToJson(this GetEventRoundOneTopResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -126,20 +127,20 @@ namespace CalreTo.LordeNo
 		/// Three independent lists come from one reply. Any one of them may be absent and stay null
 		/// while the others are filled.
 		/// </summary>
-		public static global::GetEventRoundOneTopResponse Create(this global::LitJson.JsonData jsonData, global::GetEventRoundOneTopResponse dummy)
+		public static GetEventRoundOneTopResponse Create(this global::LitJson.JsonData jsonData, GetEventRoundOneTopResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetEventRoundOneTopResponse () {
-				EventQuestList = jsonData.ContainsKey ("event_quest_list") ? global::LitJson.JsonMapper.ToObject<List<global::EventQuestContainer>> (jsonData ["event_quest_list"].ToJson ()) : null,
-				SupportUserList = jsonData.ContainsKey ("support_user_list") ? global::LitJson.JsonMapper.ToObject<List<global::SupportUserListContainer>> (jsonData ["support_user_list"].ToJson ()) : null,
-				SpCardList = jsonData.ContainsKey ("sp_card_list") ? global::LitJson.JsonMapper.ToObject<List<global::UserDetailCardContainer>> (jsonData ["sp_card_list"].ToJson ()) : null,
+			return new GetEventRoundOneTopResponse () {
+				EventQuestList = jsonData.ContainsKey ("event_quest_list") ? global::LitJson.JsonMapper.ToObject<List<EventQuestContainer>> (jsonData ["event_quest_list"].ToJson ()) : null,
+				SupportUserList = jsonData.ContainsKey ("support_user_list") ? global::LitJson.JsonMapper.ToObject<List<SupportUserListContainer>> (jsonData ["support_user_list"].ToJson ()) : null,
+				SpCardList = jsonData.ContainsKey ("sp_card_list") ? global::LitJson.JsonMapper.ToObject<List<UserDetailCardContainer>> (jsonData ["sp_card_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetAndroidAchievedListResponse item)
+		public static string ToJson(this GetAndroidAchievedListResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -148,34 +149,34 @@ namespace CalreTo.LordeNo
 		/// The Android and iOS achievement replies share the key "achieved_list" and the element
 		/// type AchievedContainer, so a change to one mapping likely belongs in the other too.
 		/// </summary>
-		public static global::GetAndroidAchievedListResponse Create(this global::LitJson.JsonData jsonData, global::GetAndroidAchievedListResponse dummy)
+		public static GetAndroidAchievedListResponse Create(this global::LitJson.JsonData jsonData, GetAndroidAchievedListResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetAndroidAchievedListResponse () {
-				AchievedList = jsonData.ContainsKey ("achieved_list") ? global::LitJson.JsonMapper.ToObject<List<global::AchievedContainer>> (jsonData ["achieved_list"].ToJson ()) : null,
+			return new GetAndroidAchievedListResponse () {
+				AchievedList = jsonData.ContainsKey ("achieved_list") ? global::LitJson.JsonMapper.ToObject<List<AchievedContainer>> (jsonData ["achieved_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetIosAchievedListResponse item)
+		public static string ToJson(this GetIosAchievedListResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::GetIosAchievedListResponse Create(this global::LitJson.JsonData jsonData, global::GetIosAchievedListResponse dummy)
+		public static GetIosAchievedListResponse Create(this global::LitJson.JsonData jsonData, GetIosAchievedListResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetIosAchievedListResponse () {
-				AchievedList = jsonData.ContainsKey ("achieved_list") ? global::LitJson.JsonMapper.ToObject<List<global::AchievedContainer>> (jsonData ["achieved_list"].ToJson ()) : null,
+			return new GetIosAchievedListResponse () {
+				AchievedList = jsonData.ContainsKey ("achieved_list") ? global::LitJson.JsonMapper.ToObject<List<AchievedContainer>> (jsonData ["achieved_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetEventCollaboTopResponse item)
+		public static string ToJson(this GetEventCollaboTopResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -184,70 +185,70 @@ namespace CalreTo.LordeNo
 		/// The start and end times are read as long, unlike the int fields elsewhere. The stored
 		/// values must therefore be 64-bit for the casts to succeed.
 		/// </summary>
-		public static global::GetEventCollaboTopResponse Create(this global::LitJson.JsonData jsonData, global::GetEventCollaboTopResponse dummy)
+		public static GetEventCollaboTopResponse Create(this global::LitJson.JsonData jsonData, GetEventCollaboTopResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetEventCollaboTopResponse () {
-				EventGroupList = jsonData.ContainsKey ("event_group_list") ? global::LitJson.JsonMapper.ToObject<List<global::EventQuestGroupContainer>> (jsonData ["event_group_list"].ToJson ()) : null,
+			return new GetEventCollaboTopResponse () {
+				EventGroupList = jsonData.ContainsKey ("event_group_list") ? global::LitJson.JsonMapper.ToObject<List<EventQuestGroupContainer>> (jsonData ["event_group_list"].ToJson ()) : null,
 				StartDateUt = (long)jsonData.GetValueOrDefault("start_date_ut"),
 				EndDateUt = (long)jsonData.GetValueOrDefault("end_date_ut"),
 			};
 		}
 		
-		public static string ToJson(this global::CheckDeviceTokenResponse item)
+		public static string ToJson(this CheckDeviceTokenResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::CheckDeviceTokenResponse Create(this global::LitJson.JsonData jsonData, global::CheckDeviceTokenResponse dummy)
+		public static CheckDeviceTokenResponse Create(this global::LitJson.JsonData jsonData, CheckDeviceTokenResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::CheckDeviceTokenResponse () {
+			return new CheckDeviceTokenResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				Result = (int)jsonData.GetValueOrDefault("result"),
 			};
 		}
 		
-		public static string ToJson(this global::DeleteMessageAllResponse item)
+		public static string ToJson(this DeleteMessageAllResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DeleteMessageAllResponse Create(this global::LitJson.JsonData jsonData, global::DeleteMessageAllResponse dummy)
+		public static DeleteMessageAllResponse Create(this global::LitJson.JsonData jsonData, DeleteMessageAllResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DeleteMessageAllResponse () {
+			return new DeleteMessageAllResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				Messagelist = jsonData.ContainsKey ("messagelist") ? global::LitJson.JsonMapper.ToObject<List<global::MessageContainer>> (jsonData ["messagelist"].ToJson ()) : null,
+				Messagelist = jsonData.ContainsKey ("messagelist") ? global::LitJson.JsonMapper.ToObject<List<MessageContainer>> (jsonData ["messagelist"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::SetMessageStatusResponse item)
+		public static string ToJson(this SetMessageStatusResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::SetMessageStatusResponse Create(this global::LitJson.JsonData jsonData, global::SetMessageStatusResponse dummy)
+		public static SetMessageStatusResponse Create(this global::LitJson.JsonData jsonData, SetMessageStatusResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::SetMessageStatusResponse () {
+			return new SetMessageStatusResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 			};
 		}
 		
-		public static string ToJson(this global::GetTotalStatusRankingResponse item)
+		public static string ToJson(this GetTotalStatusRankingResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -256,22 +257,22 @@ namespace CalreTo.LordeNo
 		/// Each ranking section maps to its own container type. A key missing from the reply leaves
 		/// only that section null, and the rest still parse.
 		/// </summary>
-		public static global::GetTotalStatusRankingResponse Create(this global::LitJson.JsonData jsonData, global::GetTotalStatusRankingResponse dummy)
+		public static GetTotalStatusRankingResponse Create(this global::LitJson.JsonData jsonData, GetTotalStatusRankingResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetTotalStatusRankingResponse () {
+			return new GetTotalStatusRankingResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				RankingSelf = jsonData.ContainsKey ("ranking_self") ? global::LitJson.JsonMapper.ToObject<List<global::TotalStatusRankingSelfContainer>> (jsonData ["ranking_self"].ToJson ()) : null,
-				RankingListTotal = jsonData.ContainsKey ("ranking_list_total") ? global::LitJson.JsonMapper.ToObject<List<global::TotalStatusRankingContainer>> (jsonData ["ranking_list_total"].ToJson ()) : null,
-				RankingListBeginner = jsonData.ContainsKey ("ranking_list_beginner") ? global::LitJson.JsonMapper.ToObject<List<global::TotalStatusBeginnerRankingContainer>> (jsonData ["ranking_list_beginner"].ToJson ()) : null,
-				RankingListDuel = jsonData.ContainsKey ("ranking_list_duel") ? global::LitJson.JsonMapper.ToObject<List<global::DuelRankingContainer>> (jsonData ["ranking_list_duel"].ToJson ()) : null,
+				RankingSelf = jsonData.ContainsKey ("ranking_self") ? global::LitJson.JsonMapper.ToObject<List<TotalStatusRankingSelfContainer>> (jsonData ["ranking_self"].ToJson ()) : null,
+				RankingListTotal = jsonData.ContainsKey ("ranking_list_total") ? global::LitJson.JsonMapper.ToObject<List<TotalStatusRankingContainer>> (jsonData ["ranking_list_total"].ToJson ()) : null,
+				RankingListBeginner = jsonData.ContainsKey ("ranking_list_beginner") ? global::LitJson.JsonMapper.ToObject<List<TotalStatusBeginnerRankingContainer>> (jsonData ["ranking_list_beginner"].ToJson ()) : null,
+				RankingListDuel = jsonData.ContainsKey ("ranking_list_duel") ? global::LitJson.JsonMapper.ToObject<List<DuelRankingContainer>> (jsonData ["ranking_list_duel"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelGetTopResponse item)
+		public static string ToJson(this DuelGetTopResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -280,89 +281,89 @@ namespace CalreTo.LordeNo
 		/// "self", "matching" and "event_info" are all mapped as lists. The server must send arrays
 		/// under these keys, even when only one entry is expected.
 		/// </summary>
-		public static global::DuelGetTopResponse Create(this global::LitJson.JsonData jsonData, global::DuelGetTopResponse dummy)
+		public static DuelGetTopResponse Create(this global::LitJson.JsonData jsonData, DuelGetTopResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelGetTopResponse () {
-				Self = jsonData.ContainsKey ("self") ? global::LitJson.JsonMapper.ToObject<List<global::DuelTopSelfContainer>> (jsonData ["self"].ToJson ()) : null,
-				Matching = jsonData.ContainsKey ("matching") ? global::LitJson.JsonMapper.ToObject<List<global::DuelTopMatchingContainer>> (jsonData ["matching"].ToJson ()) : null,
-				EventInfo = jsonData.ContainsKey ("event_info") ? global::LitJson.JsonMapper.ToObject<List<global::DuelEventContainer>> (jsonData ["event_info"].ToJson ()) : null,
-				UserDeckList = jsonData.ContainsKey ("user_deck_list") ? global::LitJson.JsonMapper.ToObject<List<global::SupportDeckContainer>> (jsonData ["user_deck_list"].ToJson ()) : null,
+			return new DuelGetTopResponse () {
+				Self = jsonData.ContainsKey ("self") ? global::LitJson.JsonMapper.ToObject<List<DuelTopSelfContainer>> (jsonData ["self"].ToJson ()) : null,
+				Matching = jsonData.ContainsKey ("matching") ? global::LitJson.JsonMapper.ToObject<List<DuelTopMatchingContainer>> (jsonData ["matching"].ToJson ()) : null,
+				EventInfo = jsonData.ContainsKey ("event_info") ? global::LitJson.JsonMapper.ToObject<List<DuelEventContainer>> (jsonData ["event_info"].ToJson ()) : null,
+				UserDeckList = jsonData.ContainsKey ("user_deck_list") ? global::LitJson.JsonMapper.ToObject<List<SupportDeckContainer>> (jsonData ["user_deck_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelChangeEnemyResponse item)
+		public static string ToJson(this DuelChangeEnemyResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelChangeEnemyResponse Create(this global::LitJson.JsonData jsonData, global::DuelChangeEnemyResponse dummy)
+		public static DuelChangeEnemyResponse Create(this global::LitJson.JsonData jsonData, DuelChangeEnemyResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelChangeEnemyResponse () {
-				Matching = jsonData.ContainsKey ("matching") ? global::LitJson.JsonMapper.ToObject<List<global::DuelTopMatchingContainer>> (jsonData ["matching"].ToJson ()) : null,
+			return new DuelChangeEnemyResponse () {
+				Matching = jsonData.ContainsKey ("matching") ? global::LitJson.JsonMapper.ToObject<List<DuelTopMatchingContainer>> (jsonData ["matching"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelReceiveKeepRewardResponse item)
+		public static string ToJson(this DuelReceiveKeepRewardResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelReceiveKeepRewardResponse Create(this global::LitJson.JsonData jsonData, global::DuelReceiveKeepRewardResponse dummy)
+		public static DuelReceiveKeepRewardResponse Create(this global::LitJson.JsonData jsonData, DuelReceiveKeepRewardResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelReceiveKeepRewardResponse () {
+			return new DuelReceiveKeepRewardResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				GetNum = (int)jsonData.GetValueOrDefault("get_num"),
 				GetJuelNum = (int)jsonData.GetValueOrDefault("get_juel_num"),
 			};
 		}
 		
-		public static string ToJson(this global::DuelGetHistoryResponse item)
+		public static string ToJson(this DuelGetHistoryResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelGetHistoryResponse Create(this global::LitJson.JsonData jsonData, global::DuelGetHistoryResponse dummy)
+		public static DuelGetHistoryResponse Create(this global::LitJson.JsonData jsonData, DuelGetHistoryResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelGetHistoryResponse () {
+			return new DuelGetHistoryResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				DuelHistoryList = jsonData.ContainsKey ("duel_history_list") ? global::LitJson.JsonMapper.ToObject<List<global::DuelHistoryContainer>> (jsonData ["duel_history_list"].ToJson ()) : null,
+				DuelHistoryList = jsonData.ContainsKey ("duel_history_list") ? global::LitJson.JsonMapper.ToObject<List<DuelHistoryContainer>> (jsonData ["duel_history_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelGetEventHistoryResponse item)
+		public static string ToJson(this DuelGetEventHistoryResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelGetEventHistoryResponse Create(this global::LitJson.JsonData jsonData, global::DuelGetEventHistoryResponse dummy)
+		public static DuelGetEventHistoryResponse Create(this global::LitJson.JsonData jsonData, DuelGetEventHistoryResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelGetEventHistoryResponse () {
+			return new DuelGetEventHistoryResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				DuelHistoryList = jsonData.ContainsKey ("duel_history_list") ? global::LitJson.JsonMapper.ToObject<List<global::EventDuelHistoryContainer>> (jsonData ["duel_history_list"].ToJson ()) : null,
+				DuelHistoryList = jsonData.ContainsKey ("duel_history_list") ? global::LitJson.JsonMapper.ToObject<List<EventDuelHistoryContainer>> (jsonData ["duel_history_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelRestDpResponse item)
+		public static string ToJson(this DuelRestDpResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -371,13 +372,13 @@ namespace CalreTo.LordeNo
 		/// This reply mixes int counters with one long time value. Each cast must match the type
 		/// the value was stored as.
 		/// </summary>
-		public static global::DuelRestDpResponse Create(this global::LitJson.JsonData jsonData, global::DuelRestDpResponse dummy)
+		public static DuelRestDpResponse Create(this global::LitJson.JsonData jsonData, DuelRestDpResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelRestDpResponse () {
+			return new DuelRestDpResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				Dp = (int)jsonData.GetValueOrDefault("dp"),
 				DpMax = (int)jsonData.GetValueOrDefault("dp_max"),
@@ -387,7 +388,7 @@ namespace CalreTo.LordeNo
 			};
 		}
 		
-		public static string ToJson(this global::DuelStartQuestResponse item)
+		public static string ToJson(this DuelStartQuestResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -397,64 +398,64 @@ namespace CalreTo.LordeNo
 		/// while list fields use the ContainsKey pattern. A null string and a null list therefore
 		/// arise in different ways, and both must be expected by battle setup code.
 		/// </summary>
-		public static global::DuelStartQuestResponse Create(this global::LitJson.JsonData jsonData, global::DuelStartQuestResponse dummy)
+		public static DuelStartQuestResponse Create(this global::LitJson.JsonData jsonData, DuelStartQuestResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelStartQuestResponse () {
+			return new DuelStartQuestResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				Quest = jsonData.ContainsKey ("quest") ? global::LitJson.JsonMapper.ToObject<List<DbResQuest>> (jsonData ["quest"].ToJson ()) : null,
 				MapXml = (string)jsonData.GetValueOrDefault("map_xml"),
 				FormationXml = (string)jsonData.GetValueOrDefault("formation_xml"),
-				DuelXml = jsonData.ContainsKey ("duel_xml") ? global::LitJson.JsonMapper.ToObject<List<global::DuelParamContainer>> (jsonData ["duel_xml"].ToJson ()) : null,
-				QuestCardList = jsonData.ContainsKey ("quest_card_list") ? global::LitJson.JsonMapper.ToObject<List<global::UserBattleCardContainer>> (jsonData ["quest_card_list"].ToJson ()) : null,
+				DuelXml = jsonData.ContainsKey ("duel_xml") ? global::LitJson.JsonMapper.ToObject<List<DuelParamContainer>> (jsonData ["duel_xml"].ToJson ()) : null,
+				QuestCardList = jsonData.ContainsKey ("quest_card_list") ? global::LitJson.JsonMapper.ToObject<List<UserBattleCardContainer>> (jsonData ["quest_card_list"].ToJson ()) : null,
 				QuestDeckList = jsonData.ContainsKey ("quest_deck_list") ? global::LitJson.JsonMapper.ToObject<List<System.Int64>> (jsonData ["quest_deck_list"].ToJson ()) : null,
-				ClanEquipList = jsonData.ContainsKey ("clan_equip_list") ? global::LitJson.JsonMapper.ToObject<List<global::ClanEquipBattleContainer>> (jsonData ["clan_equip_list"].ToJson ()) : null,
-				EnemyClanEquipList = jsonData.ContainsKey ("enemy_clan_equip_list") ? global::LitJson.JsonMapper.ToObject<List<global::ClanEquipBattleContainer>> (jsonData ["enemy_clan_equip_list"].ToJson ()) : null,
-				QuestEnemyList = jsonData.ContainsKey ("quest_enemy_list") ? global::LitJson.JsonMapper.ToObject<List<global::EnemyContainer>> (jsonData ["quest_enemy_list"].ToJson ()) : null,
-				QuestBossList = jsonData.ContainsKey ("quest_boss_list") ? global::LitJson.JsonMapper.ToObject<List<global::BossContainer>> (jsonData ["quest_boss_list"].ToJson ()) : null,
-				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<global::UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
-				BattleMessage = jsonData.ContainsKey ("battle_message") ? global::LitJson.JsonMapper.ToObject<List<global::BattleMessageContainer>> (jsonData ["battle_message"].ToJson ()) : null,
+				ClanEquipList = jsonData.ContainsKey ("clan_equip_list") ? global::LitJson.JsonMapper.ToObject<List<ClanEquipBattleContainer>> (jsonData ["clan_equip_list"].ToJson ()) : null,
+				EnemyClanEquipList = jsonData.ContainsKey ("enemy_clan_equip_list") ? global::LitJson.JsonMapper.ToObject<List<ClanEquipBattleContainer>> (jsonData ["enemy_clan_equip_list"].ToJson ()) : null,
+				QuestEnemyList = jsonData.ContainsKey ("quest_enemy_list") ? global::LitJson.JsonMapper.ToObject<List<EnemyContainer>> (jsonData ["quest_enemy_list"].ToJson ()) : null,
+				QuestBossList = jsonData.ContainsKey ("quest_boss_list") ? global::LitJson.JsonMapper.ToObject<List<BossContainer>> (jsonData ["quest_boss_list"].ToJson ()) : null,
+				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
+				BattleMessage = jsonData.ContainsKey ("battle_message") ? global::LitJson.JsonMapper.ToObject<List<BattleMessageContainer>> (jsonData ["battle_message"].ToJson ()) : null,
 				CollaborationType = (int)jsonData.GetValueOrDefault("collaboration_type"),
 			};
 		}
 		
-		public static string ToJson(this global::DuelProcessQuestResponse item)
+		public static string ToJson(this DuelProcessQuestResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelProcessQuestResponse Create(this global::LitJson.JsonData jsonData, global::DuelProcessQuestResponse dummy)
+		public static DuelProcessQuestResponse Create(this global::LitJson.JsonData jsonData, DuelProcessQuestResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelProcessQuestResponse () {
+			return new DuelProcessQuestResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 			};
 		}
 		
-		public static string ToJson(this global::DuelClearQuestResponse item)
+		public static string ToJson(this DuelClearQuestResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelClearQuestResponse Create(this global::LitJson.JsonData jsonData, global::DuelClearQuestResponse dummy)
+		public static DuelClearQuestResponse Create(this global::LitJson.JsonData jsonData, DuelClearQuestResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelClearQuestResponse () {
+			return new DuelClearQuestResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				DuelQuestResult = jsonData.ContainsKey ("duel_quest_result") ? global::LitJson.JsonMapper.ToObject<List<global::DuelQuestResultContainer>> (jsonData ["duel_quest_result"].ToJson ()) : null,
+				DuelQuestResult = jsonData.ContainsKey ("duel_quest_result") ? global::LitJson.JsonMapper.ToObject<List<DuelQuestResultContainer>> (jsonData ["duel_quest_result"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelSetDeckDefenseResponse item)
+		public static string ToJson(this DuelSetDeckDefenseResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -463,84 +464,84 @@ namespace CalreTo.LordeNo
 		/// Several duel replies carry only rescode. Any other keys the server adds are silently
 		/// dropped until a property and a mapping line are added here.
 		/// </summary>
-		public static global::DuelSetDeckDefenseResponse Create(this global::LitJson.JsonData jsonData, global::DuelSetDeckDefenseResponse dummy)
+		public static DuelSetDeckDefenseResponse Create(this global::LitJson.JsonData jsonData, DuelSetDeckDefenseResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelSetDeckDefenseResponse () {
+			return new DuelSetDeckDefenseResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 			};
 		}
 		
-		public static string ToJson(this global::DuelSetDeckAttackResponse item)
+		public static string ToJson(this DuelSetDeckAttackResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelSetDeckAttackResponse Create(this global::LitJson.JsonData jsonData, global::DuelSetDeckAttackResponse dummy)
+		public static DuelSetDeckAttackResponse Create(this global::LitJson.JsonData jsonData, DuelSetDeckAttackResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelSetDeckAttackResponse () {
+			return new DuelSetDeckAttackResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				BattleCardList = jsonData.ContainsKey ("battle_card_list") ? global::LitJson.JsonMapper.ToObject<List<global::SupportDeckContainer>> (jsonData ["battle_card_list"].ToJson ()) : null,
+				BattleCardList = jsonData.ContainsKey ("battle_card_list") ? global::LitJson.JsonMapper.ToObject<List<SupportDeckContainer>> (jsonData ["battle_card_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelGetMyDeckAttackResponse item)
+		public static string ToJson(this DuelGetMyDeckAttackResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelGetMyDeckAttackResponse Create(this global::LitJson.JsonData jsonData, global::DuelGetMyDeckAttackResponse dummy)
+		public static DuelGetMyDeckAttackResponse Create(this global::LitJson.JsonData jsonData, DuelGetMyDeckAttackResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelGetMyDeckAttackResponse () {
-				BattleCardList = jsonData.ContainsKey ("battle_card_list") ? global::LitJson.JsonMapper.ToObject<List<global::SupportDeckContainer>> (jsonData ["battle_card_list"].ToJson ()) : null,
+			return new DuelGetMyDeckAttackResponse () {
+				BattleCardList = jsonData.ContainsKey ("battle_card_list") ? global::LitJson.JsonMapper.ToObject<List<SupportDeckContainer>> (jsonData ["battle_card_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::DuelUpdateDeckAttackResponse item)
+		public static string ToJson(this DuelUpdateDeckAttackResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelUpdateDeckAttackResponse Create(this global::LitJson.JsonData jsonData, global::DuelUpdateDeckAttackResponse dummy)
+		public static DuelUpdateDeckAttackResponse Create(this global::LitJson.JsonData jsonData, DuelUpdateDeckAttackResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelUpdateDeckAttackResponse () {
+			return new DuelUpdateDeckAttackResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 			};
 		}
 		
-		public static string ToJson(this global::DuelUpdateSupportDeckResponse item)
+		public static string ToJson(this DuelUpdateSupportDeckResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::DuelUpdateSupportDeckResponse Create(this global::LitJson.JsonData jsonData, global::DuelUpdateSupportDeckResponse dummy)
+		public static DuelUpdateSupportDeckResponse Create(this global::LitJson.JsonData jsonData, DuelUpdateSupportDeckResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::DuelUpdateSupportDeckResponse () {
+			return new DuelUpdateSupportDeckResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				UserDeckList = jsonData.ContainsKey ("user_deck_list") ? global::LitJson.JsonMapper.ToObject<List<global::SupportDeckContainer>> (jsonData ["user_deck_list"].ToJson ()) : null,
+				UserDeckList = jsonData.ContainsKey ("user_deck_list") ? global::LitJson.JsonMapper.ToObject<List<SupportDeckContainer>> (jsonData ["user_deck_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetDuelShopItemListResponse item)
+		public static string ToJson(this GetDuelShopItemListResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -548,57 +549,57 @@ namespace CalreTo.LordeNo
 		/// <summary>
 		/// The three shop lists are independent, and ShopSaleMode is read as a plain int.
 		/// </summary>
-		public static global::GetDuelShopItemListResponse Create(this global::LitJson.JsonData jsonData, global::GetDuelShopItemListResponse dummy)
+		public static GetDuelShopItemListResponse Create(this global::LitJson.JsonData jsonData, GetDuelShopItemListResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetDuelShopItemListResponse () {
+			return new GetDuelShopItemListResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				ShopItemList = jsonData.ContainsKey ("shop_item_list") ? global::LitJson.JsonMapper.ToObject<List<global::DuelShopItemContainer>> (jsonData ["shop_item_list"].ToJson ()) : null,
-				ShopMedalList = jsonData.ContainsKey ("shop_medal_list") ? global::LitJson.JsonMapper.ToObject<List<global::DuelShopMedalContainer>> (jsonData ["shop_medal_list"].ToJson ()) : null,
-				ShopCardList = jsonData.ContainsKey ("shop_card_list") ? global::LitJson.JsonMapper.ToObject<List<global::DuelShopCardContainer>> (jsonData ["shop_card_list"].ToJson ()) : null,
+				ShopItemList = jsonData.ContainsKey ("shop_item_list") ? global::LitJson.JsonMapper.ToObject<List<DuelShopItemContainer>> (jsonData ["shop_item_list"].ToJson ()) : null,
+				ShopMedalList = jsonData.ContainsKey ("shop_medal_list") ? global::LitJson.JsonMapper.ToObject<List<DuelShopMedalContainer>> (jsonData ["shop_medal_list"].ToJson ()) : null,
+				ShopCardList = jsonData.ContainsKey ("shop_card_list") ? global::LitJson.JsonMapper.ToObject<List<DuelShopCardContainer>> (jsonData ["shop_card_list"].ToJson ()) : null,
 				ShopSaleMode = (int)jsonData.GetValueOrDefault("shop_sale_mode"),
 			};
 		}
 		
-		public static string ToJson(this global::BuyDuelShopItemResponse item)
+		public static string ToJson(this BuyDuelShopItemResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::BuyDuelShopItemResponse Create(this global::LitJson.JsonData jsonData, global::BuyDuelShopItemResponse dummy)
+		public static BuyDuelShopItemResponse Create(this global::LitJson.JsonData jsonData, BuyDuelShopItemResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::BuyDuelShopItemResponse () {
+			return new BuyDuelShopItemResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<global::UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
+				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetDuelEventShopListResponse item)
+		public static string ToJson(this GetDuelEventShopListResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::GetDuelEventShopListResponse Create(this global::LitJson.JsonData jsonData, global::GetDuelEventShopListResponse dummy)
+		public static GetDuelEventShopListResponse Create(this global::LitJson.JsonData jsonData, GetDuelEventShopListResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetDuelEventShopListResponse () {
+			return new GetDuelEventShopListResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				Ticket = (int)jsonData.GetValueOrDefault("ticket"),
-				ShopItemList = jsonData.ContainsKey ("shop_item_list") ? global::LitJson.JsonMapper.ToObject<List<global::DuelEventShopContainer>> (jsonData ["shop_item_list"].ToJson ()) : null,
+				ShopItemList = jsonData.ContainsKey ("shop_item_list") ? global::LitJson.JsonMapper.ToObject<List<DuelEventShopContainer>> (jsonData ["shop_item_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::BuyDuelEventShopItemResponse item)
+		public static string ToJson(this BuyDuelEventShopItemResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -607,32 +608,32 @@ namespace CalreTo.LordeNo
 		/// The purchase reply repeats the ticket count and the shop list, so the shop can be
 		/// refreshed from it.
 		/// </summary>
-		public static global::BuyDuelEventShopItemResponse Create(this global::LitJson.JsonData jsonData, global::BuyDuelEventShopItemResponse dummy)
+		public static BuyDuelEventShopItemResponse Create(this global::LitJson.JsonData jsonData, BuyDuelEventShopItemResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::BuyDuelEventShopItemResponse () {
+			return new BuyDuelEventShopItemResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				Ticket = (int)jsonData.GetValueOrDefault("ticket"),
-				ShopItemList = jsonData.ContainsKey ("shop_item_list") ? global::LitJson.JsonMapper.ToObject<List<global::DuelEventShopContainer>> (jsonData ["shop_item_list"].ToJson ()) : null,
-				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<global::UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
+				ShopItemList = jsonData.ContainsKey ("shop_item_list") ? global::LitJson.JsonMapper.ToObject<List<DuelEventShopContainer>> (jsonData ["shop_item_list"].ToJson ()) : null,
+				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetQuestSkipItemResponse item)
+		public static string ToJson(this GetQuestSkipItemResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::GetQuestSkipItemResponse Create(this global::LitJson.JsonData jsonData, global::GetQuestSkipItemResponse dummy)
+		public static GetQuestSkipItemResponse Create(this global::LitJson.JsonData jsonData, GetQuestSkipItemResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetQuestSkipItemResponse () {
+			return new GetQuestSkipItemResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				Count = (int)jsonData.GetValueOrDefault("count"),
 				MaxCount = (int)jsonData.GetValueOrDefault("max_count"),
@@ -640,7 +641,7 @@ namespace CalreTo.LordeNo
 			};
 		}
 		
-		public static string ToJson(this global::UseQuestSkipItemResponse item)
+		public static string ToJson(this UseQuestSkipItemResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -649,23 +650,23 @@ namespace CalreTo.LordeNo
 		/// Quest skipping returns several independent lists. Each one is null when its key is
 		/// absent.
 		/// </summary>
-		public static global::UseQuestSkipItemResponse Create(this global::LitJson.JsonData jsonData, global::UseQuestSkipItemResponse dummy)
+		public static UseQuestSkipItemResponse Create(this global::LitJson.JsonData jsonData, UseQuestSkipItemResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::UseQuestSkipItemResponse () {
+			return new UseQuestSkipItemResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				Quest = jsonData.ContainsKey ("quest") ? global::LitJson.JsonMapper.ToObject<List<DbResQuest>> (jsonData ["quest"].ToJson ()) : null,
-				LvUpUser = jsonData.ContainsKey ("lv_up_user") ? global::LitJson.JsonMapper.ToObject<List<global::QuestLvUpUserContainer>> (jsonData ["lv_up_user"].ToJson ()) : null,
-				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<global::UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
-				SkipItem = jsonData.ContainsKey ("skip_item") ? global::LitJson.JsonMapper.ToObject<List<global::GetQuestSkipItemContainer>> (jsonData ["skip_item"].ToJson ()) : null,
-				SkipQuestList = jsonData.ContainsKey ("skip_quest_list") ? global::LitJson.JsonMapper.ToObject<List<global::SkipQuestContainer>> (jsonData ["skip_quest_list"].ToJson ()) : null,
+				LvUpUser = jsonData.ContainsKey ("lv_up_user") ? global::LitJson.JsonMapper.ToObject<List<QuestLvUpUserContainer>> (jsonData ["lv_up_user"].ToJson ()) : null,
+				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
+				SkipItem = jsonData.ContainsKey ("skip_item") ? global::LitJson.JsonMapper.ToObject<List<GetQuestSkipItemContainer>> (jsonData ["skip_item"].ToJson ()) : null,
+				SkipQuestList = jsonData.ContainsKey ("skip_quest_list") ? global::LitJson.JsonMapper.ToObject<List<SkipQuestContainer>> (jsonData ["skip_quest_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetTowerTopResponse item)
+		public static string ToJson(this GetTowerTopResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -674,59 +675,59 @@ namespace CalreTo.LordeNo
 		/// The three strings are taken as sent. The tower lists "self", "map_detail" and
 		/// "grid_list" must be arrays in the JSON.
 		/// </summary>
-		public static global::GetTowerTopResponse Create(this global::LitJson.JsonData jsonData, global::GetTowerTopResponse dummy)
+		public static GetTowerTopResponse Create(this global::LitJson.JsonData jsonData, GetTowerTopResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetTowerTopResponse () {
+			return new GetTowerTopResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				EventDate = (string)jsonData.GetValueOrDefault("event_date"),
 				EventUrlReward = (string)jsonData.GetValueOrDefault("event_url_reward"),
 				EventUrlHelp = (string)jsonData.GetValueOrDefault("event_url_help"),
-				Self = jsonData.ContainsKey ("self") ? global::LitJson.JsonMapper.ToObject<List<global::TowerSelfContainer>> (jsonData ["self"].ToJson ()) : null,
-				MapDetail = jsonData.ContainsKey ("map_detail") ? global::LitJson.JsonMapper.ToObject<List<global::TowerMapContainer>> (jsonData ["map_detail"].ToJson ()) : null,
-				GridList = jsonData.ContainsKey ("grid_list") ? global::LitJson.JsonMapper.ToObject<List<global::TowerGridListContainer>> (jsonData ["grid_list"].ToJson ()) : null,
+				Self = jsonData.ContainsKey ("self") ? global::LitJson.JsonMapper.ToObject<List<TowerSelfContainer>> (jsonData ["self"].ToJson ()) : null,
+				MapDetail = jsonData.ContainsKey ("map_detail") ? global::LitJson.JsonMapper.ToObject<List<TowerMapContainer>> (jsonData ["map_detail"].ToJson ()) : null,
+				GridList = jsonData.ContainsKey ("grid_list") ? global::LitJson.JsonMapper.ToObject<List<TowerGridListContainer>> (jsonData ["grid_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetTowerTreasureResponse item)
+		public static string ToJson(this GetTowerTreasureResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::GetTowerTreasureResponse Create(this global::LitJson.JsonData jsonData, global::GetTowerTreasureResponse dummy)
+		public static GetTowerTreasureResponse Create(this global::LitJson.JsonData jsonData, GetTowerTreasureResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetTowerTreasureResponse () {
+			return new GetTowerTreasureResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<global::UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
-				RewardList = jsonData.ContainsKey ("reward_list") ? global::LitJson.JsonMapper.ToObject<List<global::PresentContainer>> (jsonData ["reward_list"].ToJson ()) : null,
+				UserBase = jsonData.ContainsKey ("user_base") ? global::LitJson.JsonMapper.ToObject<List<UserBaseContainer>> (jsonData ["user_base"].ToJson ()) : null,
+				RewardList = jsonData.ContainsKey ("reward_list") ? global::LitJson.JsonMapper.ToObject<List<PresentContainer>> (jsonData ["reward_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::GetTowerEnemyResponse item)
+		public static string ToJson(this GetTowerEnemyResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::GetTowerEnemyResponse Create(this global::LitJson.JsonData jsonData, global::GetTowerEnemyResponse dummy)
+		public static GetTowerEnemyResponse Create(this global::LitJson.JsonData jsonData, GetTowerEnemyResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::GetTowerEnemyResponse () {
+			return new GetTowerEnemyResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				EnemyDetail = jsonData.ContainsKey ("enemy_detail") ? global::LitJson.JsonMapper.ToObject<List<global::TowerEnemyContainer>> (jsonData ["enemy_detail"].ToJson ()) : null,
+				EnemyDetail = jsonData.ContainsKey ("enemy_detail") ? global::LitJson.JsonMapper.ToObject<List<TowerEnemyContainer>> (jsonData ["enemy_detail"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::ChangeTowerEnemyResponse item)
+		public static string ToJson(this ChangeTowerEnemyResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
@@ -734,50 +735,50 @@ namespace CalreTo.LordeNo
 		/// <summary>
 		/// UserMoney is read as int, alongside the enemy list for the changed opponent.
 		/// </summary>
-		public static global::ChangeTowerEnemyResponse Create(this global::LitJson.JsonData jsonData, global::ChangeTowerEnemyResponse dummy)
+		public static ChangeTowerEnemyResponse Create(this global::LitJson.JsonData jsonData, ChangeTowerEnemyResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::ChangeTowerEnemyResponse () {
+			return new ChangeTowerEnemyResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
 				UserMoney = (int)jsonData.GetValueOrDefault("user_money"),
-				EnemyDetail = jsonData.ContainsKey ("enemy_detail") ? global::LitJson.JsonMapper.ToObject<List<global::TowerEnemyContainer>> (jsonData ["enemy_detail"].ToJson ()) : null,
+				EnemyDetail = jsonData.ContainsKey ("enemy_detail") ? global::LitJson.JsonMapper.ToObject<List<TowerEnemyContainer>> (jsonData ["enemy_detail"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::SetTowerDeckRecommendResponse item)
+		public static string ToJson(this SetTowerDeckRecommendResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::SetTowerDeckRecommendResponse Create(this global::LitJson.JsonData jsonData, global::SetTowerDeckRecommendResponse dummy)
+		public static SetTowerDeckRecommendResponse Create(this global::LitJson.JsonData jsonData, SetTowerDeckRecommendResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::SetTowerDeckRecommendResponse () {
+			return new SetTowerDeckRecommendResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				DeckList = jsonData.ContainsKey ("deck_list") ? global::LitJson.JsonMapper.ToObject<List<global::TowerDeckContainer>> (jsonData ["deck_list"].ToJson ()) : null,
+				DeckList = jsonData.ContainsKey ("deck_list") ? global::LitJson.JsonMapper.ToObject<List<TowerDeckContainer>> (jsonData ["deck_list"].ToJson ()) : null,
 			};
 		}
 		
-		public static string ToJson(this global::SetTowerDeckAttackResponse item)
+		public static string ToJson(this SetTowerDeckAttackResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}
 		
-		public static global::SetTowerDeckAttackResponse Create(this global::LitJson.JsonData jsonData, global::SetTowerDeckAttackResponse dummy)
+		public static SetTowerDeckAttackResponse Create(this global::LitJson.JsonData jsonData, SetTowerDeckAttackResponse dummy)
 		{
 			if (jsonData == null || !jsonData.IsObject) {
 				return null;
 			}
 			
-			return new global::SetTowerDeckAttackResponse () {
+			return new SetTowerDeckAttackResponse () {
 				Rescode = (int)jsonData.GetValueOrDefault("rescode"),
-				DeckList = jsonData.ContainsKey ("deck_list") ? global::LitJson.JsonMapper.ToObject<List<global::TowerDeckContainer>> (jsonData ["deck_list"].ToJson ()) : null,
+				DeckList = jsonData.ContainsKey ("deck_list") ? global::LitJson.JsonMapper.ToObject<List<TowerDeckContainer>> (jsonData ["deck_list"].ToJson ()) : null,
 			};
 		}
 		
@@ -785,7 +786,7 @@ namespace CalreTo.LordeNo
 		/// Only the text conversion is given for this reply. No Create overload for it appears in
 		/// this class.
 		/// </summary>
-		public static string ToJson(this global::SetTowerAllUnitRecoveryResponse item)
+		public static string ToJson(this SetTowerAllUnitRecoveryResponse item)
 		{
 			return item != null ? item.ToString () : "null";
 		}

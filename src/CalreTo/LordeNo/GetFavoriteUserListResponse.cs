@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+using LitJson.CalreTo;
+
+namespace CalreTo.LordeNo
+{
+	public class GetFavoriteUserListResponse
+	{
+		public List<UserListContainer> UserList { get; set; }
+
+		public override string ToString()
+		{
+			string[] fields = new string[]
+			{
+				"\"user_list\":[" + string.Join(",", UserList.Select(i => i.ToJson()).ToArray()) + "]"
+			};
+			return "{" + string.Join(",", fields) + "}";
+		}
+
+		public static GetFavoriteUserListResponse Parse(string json)
+		{
+			return Parse(JsonMapper.ToObject(json));
+		}
+
+		public static GetFavoriteUserListResponse Parse(JsonData jsonData)
+		{
+			return JsonExtensions.Create(jsonData, (GetFavoriteUserListResponse)null);
+		}
+	}
+}

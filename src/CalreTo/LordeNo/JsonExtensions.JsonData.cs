@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace CalreTo.LordeNo
+{
+	/// <summary>
+	/// The JsonData helpers that the Create overloads and Connecter read replies with.
+	/// </summary>
+	public static partial class JsonExtensions
+	{
+		/// <summary>
+		/// The value under key, or null when the key is absent or jsonData is not an object.
+		/// </summary>
+		public static JsonData GetValueOrDefault(this JsonData jsonData, string key)
+		{
+			JsonData value;
+			jsonData.TryGetValue(key, out value);
+			return value;
+		}
+
+		public static bool TryGetValue(this JsonData jsonData, string key, out JsonData value)
+		{
+			if (jsonData == null || !jsonData.IsObject || !jsonData.ContainsKey(key)) {
+				value = null;
+				return false;
+			}
+			value = jsonData[key];
+			return true;
+		}
+
+		/// <summary>
+		/// The argument is either a dummy (null) that picks the typed Create(JsonData, T) overload,
+		/// or a filler (JsonData data, T result) => { ... } that sets the fields of a new T.
+		/// Like the typed overloads, anything but a JSON object gives null.
+		/// </summary>
+		public static T Create<T>(this JsonData jsonData, object dummyOrFiller = null) where T : class, new()
+		{
+			var filler = dummyOrFiller as Action<JsonData, T>;
+			if (filler == null) {
+				var create = typeof(JsonExtensions).GetMethod("Create", new Type[] { typeof(JsonData), typeof(T) });
+				return (T)create.Invoke(null, new object[] { jsonData, null });
+			}
+			if (jsonData == null || !jsonData.IsObject) { return null; }
+			var result = new T();
+			filler(jsonData, result);
+			return result;
+		}
+
+		public static int CreateInt(this JsonData jsonData, string key)
+		{
+			return (int)jsonData.GetValueOrDefault(key);
+		}
+
+		/// <summary>
+		/// Each element of the array under key goes through parse; an absent key gives null.
+		/// </summary>
+		public static List<T> CreateList<T>(this JsonData jsonData, string key, Func<JsonData, T> parse)
+		{
+			JsonData array;
+			if (!jsonData.TryGetValue(key, out array) || array == null) { return null; }
+			var list = new List<T>();
+			for (int i = 0; i < array.Count; i++) {
+				list.Add(parse(array[i]));
+			}
+			return list;
+		}
+	}
+}

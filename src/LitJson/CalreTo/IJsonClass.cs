@@ -1,0 +1,7 @@
+namespace LitJson.CalreTo
+{
+	public interface IJsonClass
+	{
+		string ToJson();
+	}
+}
