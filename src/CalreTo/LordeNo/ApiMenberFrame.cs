@@ -4,7 +4,6 @@ namespace CalreTo.LordeNo
     using System.Linq;
     using LitJson;
     using LitJson.CalreTo;
-    using CalreTo.Common;
 
     // response template
 

@@ -8,10 +8,7 @@ using UnityEngine;
 using CalreTo.LordeNo;
 using Ionic.Zlib;
 using LitJson;
-using UnityConnecter;
-using CalreTo.LordeNo.server;
 using LitJson.CalreTo;
-using Calreto.Serial;
 
 namespace CalreTo.LordeNo {
     public partial class Connecter : ConnecterInterface, IResponseRaiser {

@@ -9,7 +9,6 @@ using System.IO;
 using LitJson;
 using UnityEngine;
 using System.Text;
-using System.Ext;
 using Ionic.Zlib;
 using System.Security;
 using LitJson.CalreTo;
@@ -358,8 +357,8 @@ namespace CalreTo.LordeNo
         public IEnumerator GetWorldCity(int worldChapterId
             , System.Action<GetWorldCityResponse> success
             , RpcoderErrorHandler error
-            , System.Action throwIfCancelRequested
-            , System.Action<float> reportProgress)
+            , System.Action throwIfCancelRequested = null
+            , System.Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)
@@ -472,8 +471,8 @@ namespace CalreTo.LordeNo
             , int worldCityId
             , System.Action<GetWorldAreaResponse> success
             , RpcoderErrorHandler error
-            , System.Action throwIfCancelRequested
-            , System.Action<float> reportProgress)
+            , System.Action throwIfCancelRequested = null
+            , System.Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)

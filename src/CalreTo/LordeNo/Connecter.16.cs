@@ -5,7 +5,6 @@ using System.IO;
 using LitJson;
 
 using UnityEngine;
-using UnityEngine.Networking;
 
 namespace CalreTo.LordeNo {
 	public partial class Connecter : ConnecterInterface, IResponseRaiser {

@@ -7,7 +7,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Json;
-using UnityEngine.Networking;
 using LitJson.CalreTo;
 
 ///<summary>オートで作成されたConnecterクラスです.</summary>

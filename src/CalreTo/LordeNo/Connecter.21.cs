@@ -7,7 +7,6 @@ namespace CalreTo.LordeNo
 	using System.Text;
 
 	using LitJson;
-	using Gluon.Service;
 	using LitJson.CalreTo;
 	using UnityEngine;
 
@@ -81,10 +80,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{
@@ -193,10 +192,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{
@@ -284,10 +283,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{
@@ -367,10 +366,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{
@@ -458,10 +457,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{
@@ -538,10 +537,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{
@@ -618,10 +617,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{
@@ -709,10 +708,10 @@ namespace CalreTo.LordeNo
 						DefaultErrorMessage + (Debug.isDebugBuild ?
 						"\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
 					});
-					this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-					this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-					this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-					this.dataContainer.saveDebugLog();
+					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+					dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+					dataContainer.saveDebugLog();
 				}
 				else
 				{

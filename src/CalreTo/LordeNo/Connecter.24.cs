@@ -7,10 +7,8 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using UnityEngine;
-using Ionic.Zip.Unity;
 using Ionic.Zip;
 using Ionic.Zlib;
-using SgpLib;
 using LitJson;
 using LitJson.CalreTo;
 

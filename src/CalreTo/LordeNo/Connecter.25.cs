@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using CalreTo.LordeNo;
-using Candlelight.Request;
 using UnityEngine;
 
 namespace CalreTo.LordeNo
@@ -27,7 +26,7 @@ namespace CalreTo.LordeNo
 			// An empty JsonData is sent as the body because this endpoint takes no parameters.
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			// Every tower request sets this to 1. The earlier 0 is never used.
 			cryptflag = 1;
@@ -162,7 +161,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/GetTowerTreasure");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -264,7 +263,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/GetTowerEnemy");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -366,7 +365,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/ChangeTowerEnemy");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -468,7 +467,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/SetTowerDeckRecommend");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -574,7 +573,7 @@ namespace CalreTo.LordeNo
 			args["user_card_id"] = userCardId;
 			args["pos"] = pos;
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -675,7 +674,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/SetTowerAllUnitRecovery");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -780,7 +779,7 @@ namespace CalreTo.LordeNo
 			args["target_user_id"] = targetUserId;
 			args["action"] = action;
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)

@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using Ionic.Zip.Unity;
 using Ionic.Zip;
 using Ionic.Zlib;
 
@@ -9,8 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using UnityEngine.Advertisements;
-using UnityEngine.Networking;
 
 using LitJson;
 using LitJson.CalreTo;

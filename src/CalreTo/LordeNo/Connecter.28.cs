@@ -31,7 +31,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/TutorialSetUserName";
-            this.dataContainer.addDebugLog("/TutorialSetUserName");
+            dataContainer.addDebugLog("/TutorialSetUserName");
 
             // 引数を設定
             var args = new JsonData();
@@ -59,7 +59,7 @@ namespace CalreTo.LordeNo
             // パースを開始
             ThreadUtil.runOnWorkerThread(() =>
             {
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("encText    : " + text);
                 }
@@ -71,7 +71,7 @@ namespace CalreTo.LordeNo
                     text = System.Text.Encoding.UTF8.GetString(buf);
                 }
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -92,10 +92,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/GetSelectMedalGachaLineup";
-            this.dataContainer.addDebugLog("/GetSelectMedalGachaLineup");
+            dataContainer.addDebugLog("/GetSelectMedalGachaLineup");
 
             // 引数を設定
             var args = new JsonData();
@@ -173,7 +173,7 @@ namespace CalreTo.LordeNo
                 }
                 zlibCipher = null;
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -194,10 +194,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {
@@ -232,7 +232,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/SelectGachaGetUnitList";
-            this.dataContainer.addDebugLog("/SelectGachaGetUnitList");
+            dataContainer.addDebugLog("/SelectGachaGetUnitList");
 
             // 引数を設定
             var args = new JsonData();
@@ -259,7 +259,7 @@ namespace CalreTo.LordeNo
             // パースを開始
             ThreadUtil.runOnWorkerThread(() =>
             {
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("encText    : " + text);
                 }
@@ -271,7 +271,7 @@ namespace CalreTo.LordeNo
                     text = System.Text.Encoding.UTF8.GetString(buf);
                 }
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -292,10 +292,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {
@@ -338,7 +338,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/SelectMedalGachaSetUnitList";
-            this.dataContainer.addDebugLog("/SelectMedalGachaSetUnitList");
+            dataContainer.addDebugLog("/SelectMedalGachaSetUnitList");
 
             // 引数を設定
             var args = new JsonData();
@@ -367,7 +367,7 @@ namespace CalreTo.LordeNo
             // パースを開始
             ThreadUtil.runOnWorkerThread(() =>
             {
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("encText    : " + text);
                 }
@@ -379,7 +379,7 @@ namespace CalreTo.LordeNo
                     text = System.Text.Encoding.UTF8.GetString(buf);
                 }
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -400,10 +400,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {
@@ -438,7 +438,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/SetGvgTournamentJoin";
-            this.dataContainer.addDebugLog("/SetGvgTournamentJoin");
+            dataContainer.addDebugLog("/SetGvgTournamentJoin");
 
             // 引数を設定
             var args = new JsonData();
@@ -465,7 +465,7 @@ namespace CalreTo.LordeNo
             // パースを開始
             ThreadUtil.runOnWorkerThread(() =>
             {
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("encText    : " + text);
                 }
@@ -477,7 +477,7 @@ namespace CalreTo.LordeNo
                     text = System.Text.Encoding.UTF8.GetString(buf);
                 }
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -498,10 +498,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {
@@ -532,7 +532,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/GetSmeltingTop";
-            this.dataContainer.addDebugLog("/GetSmeltingTop");
+            dataContainer.addDebugLog("/GetSmeltingTop");
 
             // 引数を設定
             var args = new JsonData();
@@ -558,7 +558,7 @@ namespace CalreTo.LordeNo
             // パースを開始
             ThreadUtil.runOnWorkerThread(() =>
             {
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("encText    : " + text);
                 }
@@ -570,7 +570,7 @@ namespace CalreTo.LordeNo
                     text = System.Text.Encoding.UTF8.GetString(buf);
                 }
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -591,10 +591,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {
@@ -637,7 +637,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/UseSmeltingItem";
-            this.dataContainer.addDebugLog("/UseSmeltingItem");
+            dataContainer.addDebugLog("/UseSmeltingItem");
 
             // 引数を設定
             var args = new JsonData();
@@ -682,7 +682,7 @@ namespace CalreTo.LordeNo
                 }
                 zlibCipher = null;
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -703,10 +703,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {
@@ -741,7 +741,7 @@ namespace CalreTo.LordeNo
 
             // 送信
             var path = "/DoFavorite";
-            this.dataContainer.addDebugLog("/DoFavorite");
+            dataContainer.addDebugLog("/DoFavorite");
 
             // 引数を設定
             var args = new JsonData();
@@ -784,7 +784,7 @@ namespace CalreTo.LordeNo
                 }
                 zlibCipher = null;
 
-                if (this.dataContainer.EnableVerboseDebugLog)
+                if (dataContainer.EnableVerboseDebugLog)
                 {
                     UnityEngine.Debug.Log("text      : " + text);
                 }
@@ -805,10 +805,10 @@ namespace CalreTo.LordeNo
                               , errorWWW);
                     });
 
-                    this.dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
-                    this.dataContainer.addDebugLog("UID=" + this.dataContainer.UserID);
-                    this.dataContainer.addDebugLog("PUB_KEY=" + this.dataContainer.EncodedPublicKey);
-                    this.dataContainer.saveDebugLog();
+                    dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
+                    dataContainer.addDebugLog("UID=" + dataContainer.UserID);
+                    dataContainer.addDebugLog("PUB_KEY=" + dataContainer.EncodedPublicKey);
+                    dataContainer.saveDebugLog();
                 }
                 else
                 {

@@ -6,19 +6,10 @@ using System.Collections.Generic;
 using System.Text;
 using LitJson;
 using LitJson.CalreTo;
-using UnityEngine.Purchasing;
 using System.Linq;
 using System.IO;
-using UnityEngine.Networking;
-using UnityEngine.Analytics;
 using Ionic.Zlib;
 
-using CalreTo.LordeNo.Interfaces;
-using CalreTo.LordeNo.Constant;
-using CalreTo.LordeNo.QuestUtil;
-using CalreTo.LordeNo.Module.Util;
-using Shared.Response.Error;
-using Mission.Main.Response;
 
 namespace CalreTo.LordeNo
 {

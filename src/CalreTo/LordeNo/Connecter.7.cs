@@ -5,7 +5,6 @@ namespace CalreTo.LordeNo {
 	using LitJson;
 	using LitJson.CalreTo;
 	using SHA256 = System.Security.Cryptography.SHA256;
-	using CalreTo.UnityWebUtil;
 
 	public partial class Connecter: ConnecterInterface, IResponseRaiser {
 		public IEnumerator SendMessage(IEnumerable<string> targetIds, string message, System.Action<SendMessageResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {

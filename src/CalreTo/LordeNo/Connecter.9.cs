@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DI.Model;
 using UnityEngine;
 using System;
 using System.Linq;
@@ -10,7 +9,6 @@ using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using LitJson.CalreTo;
-using UnityEngine.Networking;
 using Ionic.Zlib;
 using System.IO;
 

@@ -35,7 +35,7 @@ public partial class Connecter {
 		}
 		
 		if(reportProgress!=null) reportProgress(1f);
-		ThreadUtil.runOnWorkerThread(_=>{
+		ThreadUtil.runOnWorkerThread(()=>{
 				//暗号化を戻す
 
 				if(dataContainer.EnableVerboseDebugLog){
@@ -52,7 +52,7 @@ public partial class Connecter {
 
 				if(error==null)error=ErrorHandler;
 				if(errorWWW!=null){
-					ThreadUtil.runOnMainThread(__=>{
+					ThreadUtil.runOnMainThread(()=>{
 						UnityEngine.Debug.Log("errorText : "+errorWWW.error);
 						error(TIMEOUT,
 

@@ -36,7 +36,7 @@ public partial class Connecter {
 		}
 		
 		if(reportProgress!=null) reportProgress(1f);
-		ThreadUtil.runOnWorkerThread(_=>{
+		ThreadUtil.runOnWorkerThread(()=>{
 
 {
 	byte[] encssSource = null;
@@ -60,7 +60,7 @@ public partial class Connecter {
 
 				if(error==null)error=ErrorHandler;
 				if(errorWWW!=null){
-					ThreadUtil.runOnMainThread(__=>{
+					ThreadUtil.runOnMainThread(()=>{
 						UnityEngine.Debug.Log("errorText : "+errorWWW.error);
 						error(TIMEOUT,
 

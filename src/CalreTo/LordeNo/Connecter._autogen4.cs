@@ -29,7 +29,7 @@ public partial class Connecter {
 		}
 		
 		if(reportProgress!=null) reportProgress(1f);
-		ThreadUtil.runOnWorkerThread(_=>{
+		ThreadUtil.runOnWorkerThread(()=>{
 
 {
 	byte[] encssSource = null;
@@ -53,7 +53,7 @@ public partial class Connecter {
 
 				if(error==null)error=ErrorHandler;
 				if(errorWWW!=null){
-					ThreadUtil.runOnMainThread(__=>{
+					ThreadUtil.runOnMainThread(()=>{
 						UnityEngine.Debug.Log("errorText : "+errorWWW.error);
 						error(TIMEOUT,
 

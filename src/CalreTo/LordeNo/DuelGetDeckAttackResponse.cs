@@ -13,7 +13,7 @@ namespace CalreTo.LordeNo
 		}
 
 		public int Rescode { get; set; }
-		public List<CalreTo.UserDetailCardContainer> BattleCardList { get; set; }
+		public List<LitJson.CalreTo.UserDetailCardContainer> BattleCardList { get; set; }
 
 		public override string ToString()
 		{

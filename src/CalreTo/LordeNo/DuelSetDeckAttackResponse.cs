@@ -18,7 +18,7 @@ namespace CalreTo.LordeNo
         /// </summary>
         public override String ToString() {
             String[] elements = {
-                "\"rescode\":" + LitJson.JsonExtensions.ToJson(this.Rescode),
+                "\"rescode\":" + JsonExtensions.ToJson(this.Rescode),
                 "\"battle_card_list\":[" + String.Join(",", this.BattleCardList.Select<SupportDeckContainer, string>(i => i.ToJson()).ToArray()) + "]"
             };
             return "{" + String.Join(",", elements) + "}";
@@ -29,7 +29,7 @@ namespace CalreTo.LordeNo
         }
 
         public static DuelSetDeckAttackResponse Parse(LitJson.JsonData jsonData) {
-            return LitJson.JsonExtensions.Create(jsonData, (DuelSetDeckAttackResponse)null);
+            return JsonExtensions.Create(jsonData, (DuelSetDeckAttackResponse)null);
         }
 
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ConstValue;
 using System.Linq;
 
 namespace CalreTo.LordeNo

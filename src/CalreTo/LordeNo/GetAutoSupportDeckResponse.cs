@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using LitJson;
-using CalreTo.LordeNo.Serialization;
 
 namespace CalreTo.LordeNo
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 using Ionic.Zlib;
-using GameDataEx;
-using GameDataEx.DataContainers;
 
 
 namespace CalreTo.LordeNo

@@ -3,8 +3,6 @@ using System.Linq;
 using LitJson;
 using LitJson.CalreTo;
 using CalreTo;
-using CalreTo.Extensions.JsonDataExtensions;
-using CalreTo.Models;
 
 namespace CalreTo.LordeNo
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
+using LitJson.CalreTo;
 using UnityEngine;
 
 namespace CalreTo.LordeNo

@@ -5,7 +5,8 @@ using LitJson;
 namespace CalreTo.LordeNo
 {
 	/// <summary>
-	/// The JsonData helpers that the Create overloads and Connecter read replies with.
+	/// The helpers that the Create overloads, the containers and Connecter call besides those of
+	/// JsonExtensions.cs: reading replies and writing request lists.
 	/// </summary>
 	public static partial class JsonExtensions
 	{
@@ -64,6 +65,23 @@ namespace CalreTo.LordeNo
 				list.Add(parse(array[i]));
 			}
 			return list;
+		}
+
+		/// <summary>
+		/// Each item goes to the array as it is, so it must be a value JsonData can hold (int,
+		/// long, double, bool, string).
+		/// </summary>
+		public static JsonData ToJsonData<T>(this IEnumerable<T> list)
+		{
+			return list.ToJsonData(null);
+		}
+
+		/// <summary>
+		/// A null text is written as defaultValue instead of the literal null.
+		/// </summary>
+		public static string ToJson(this string item, string defaultValue)
+		{
+			return ToJson(item ?? defaultValue);
 		}
 	}
 }

@@ -27,13 +27,7 @@ namespace CalreTo.LordeNo
         }
         public static SetUserVisitedResponse Parse(JsonData jsonData)
         {
-            // Both keys are read unconditionally, so the JSON must contain rescode and
-            // visited_list.
-            return jsonData.Create(() => new SetUserVisitedResponse 
-            {
-                Rescode = jsonData["rescode"].ToInt(),
-                VisitedList = jsonData["visited_list"].Map(x => x.ToString()).ToList(),
-            });
+            return JsonExtensions.Create(jsonData, (SetUserVisitedResponse)null);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using CalreTo;
-using CalreTo.LordeNo.UI;
 
 namespace CalreTo.LordeNo
 {

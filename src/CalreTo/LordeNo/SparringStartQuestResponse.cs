@@ -38,20 +38,20 @@ namespace CalreTo.LordeNo
         /// </summary>
         public override String ToString() {
             String[] elements = {
-                "\"rescode\":" + LitJson.JsonExtensions.ToJson(this.Rescode),
+                "\"rescode\":" + JsonExtensions.ToJson(this.Rescode),
                 "\"quest\":[" + String.Join(",", this.Quest.Select<DbResQuest, string>(i => i.ToJson()).ToArray()) + "]",
-                "\"map_xml\":" + LitJson.JsonExtensions.ToJson(this.MapXml),
-                "\"formation_xml\":" + LitJson.JsonExtensions.ToJson(this.FormationXml),
+                "\"map_xml\":" + JsonExtensions.ToJson(this.MapXml),
+                "\"formation_xml\":" + JsonExtensions.ToJson(this.FormationXml),
                 "\"duel_xml\":[" + String.Join(",", this.DuelXml.Select<DuelParamContainer, string>(i => i.ToJson()).ToArray()) + "]",
                 "\"quest_card_list\":[" + String.Join(",", this.QuestCardList.Select<UserBattleCardContainer, string>(i => i.ToJson()).ToArray()) + "]",
-                "\"quest_deck_list\":[" + String.Join(",", this.QuestDeckList.Select<Int64, string>(i => LitJson.JsonExtensions.ToJson(i.ToString())).ToArray()) + "]",
+                "\"quest_deck_list\":[" + String.Join(",", this.QuestDeckList.Select<Int64, string>(i => JsonExtensions.ToJson(i.ToString())).ToArray()) + "]",
                 "\"clan_equip_list\":[" + String.Join(",", this.ClanEquipList.Select<ClanEquipBattleContainer, string>(i => i.ToJson()).ToArray()) + "]",
                 "\"enemy_clan_equip_list\":[" + String.Join(",", this.EnemyClanEquipList.Select<ClanEquipBattleContainer, string>(i => i.ToJson()).ToArray()) + "]",
                 "\"quest_enemy_list\":[" + String.Join(",", this.QuestEnemyList.Select<EnemyContainer, string>(i => i.ToJson()).ToArray()) + "]",
                 "\"quest_boss_list\":[" + String.Join(",", this.QuestBossList.Select<BossContainer, string>(i => i.ToJson()).ToArray()) + "]",
                 "\"user_base\":[" + String.Join(",", this.UserBase.Select<UserBaseContainer, string>(i => i.ToJson()).ToArray()) + "]",
                 "\"battle_message\":[" + String.Join(",", this.BattleMessage.Select<BattleMessageContainer, string>(i => i.ToJson()).ToArray()) + "]",
-                "\"collaboration_type\":" + LitJson.JsonExtensions.ToJson(this.CollaborationType)
+                "\"collaboration_type\":" + JsonExtensions.ToJson(this.CollaborationType)
             };
             return "{" + String.Join(",", elements) + "}";
         }
@@ -64,7 +64,7 @@ namespace CalreTo.LordeNo
         /// The typed null argument only picks which type Create builds.
         /// </summary>
         public static SparringStartQuestResponse Parse(LitJson.JsonData jsonData) {
-            return LitJson.JsonExtensions.Create(jsonData, (SparringStartQuestResponse)null);
+            return JsonExtensions.Create(jsonData, (SparringStartQuestResponse)null);
         }
 
     }

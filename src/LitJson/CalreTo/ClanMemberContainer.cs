@@ -6,7 +6,7 @@ namespace LitJson.CalreTo
     /// <summary>
     /// Guild member record; LitJson maps these fields by name.
     /// </summary>
-    public class ClanMemberContainer : UserListContainer
+    public partial class ClanMemberContainer : UserListContainer
     {
         public Int32 job_id;
         public Int32 cont_point;

@@ -21,6 +21,10 @@ namespace LitJson.CalreTo {
 		public long end_date;
 		public string webview_url;
 		
+		public static DifficultEventInfoContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<DifficultEventInfoContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() {
 			return JsonMapper.ToJson(this);
 		}

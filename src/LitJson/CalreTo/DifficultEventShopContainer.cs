@@ -23,6 +23,10 @@ namespace LitJson.CalreTo {
 		new public int my_item_amount;
 		public int buy_count;
 		
+		public static DifficultEventShopContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<DifficultEventShopContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() {
 			return JsonMapper.ToJson(this);
 		}

@@ -10,6 +10,10 @@ namespace LitJson.CalreTo {
 		public int status;
 		public int disp_level;
 		
+		public static DifficultQuestContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<DifficultQuestContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() {
 			return JsonMapper.ToJson(this);
 		}

@@ -13,6 +13,10 @@ namespace LitJson.CalreTo {
 		public UserDetailCardContainer[] user_card_list;
 		public UserDeckContainer[] user_deck_list;
 		
+		public static DifficultQuestResultContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<DifficultQuestResultContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() {
 			return JsonMapper.ToJson(this);
 		}

@@ -30,6 +30,10 @@ namespace LitJson.CalreTo {
 		public StoryEvent2DropContainer[] quest_story_drop_list;
 		public int collaboration_type;
 		
+		public static DifficultQuestStartContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<DifficultQuestStartContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() {
 			return JsonMapper.ToJson(this);
 		}

@@ -19,6 +19,10 @@ namespace LitJson.CalreTo {
 		public UserBaseContainer user_base;
 		public UserBaseContainer partner_user_base;
 		
+		public static DifficultRoomInfoContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<DifficultRoomInfoContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() {
 			return JsonMapper.ToJson(this);
 		}

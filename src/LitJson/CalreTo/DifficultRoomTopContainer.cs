@@ -11,6 +11,10 @@ namespace LitJson.CalreTo {
 		public UserBaseContainer user_base;
 		public UserBaseContainer partner_user_base;
 		
+		public static DifficultRoomTopContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<DifficultRoomTopContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() {
 			return JsonMapper.ToJson(this);
 		}

@@ -19,7 +19,7 @@ namespace LitJson.CalreTo
 
 		public string ToJson()
 		{
-			return this.ToJsonOrg();
+			return JsonMapper.ToJson(this);
 		}
     }
 }

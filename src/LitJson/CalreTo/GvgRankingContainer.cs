@@ -29,7 +29,7 @@ namespace LitJson.CalreTo
 
 		public string ToJson()
 		{
-			return this.ToJsonOrg();
+			return JsonMapper.ToJson(this);
 		}
     }
 }

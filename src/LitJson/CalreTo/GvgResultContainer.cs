@@ -109,7 +109,7 @@ namespace LitJson.CalreTo
 		/// </summary>
 		public string ToJson()
 		{
-			return this.ToJsonOrg();
+			return JsonMapper.ToJson(this);
 		}
     }
 }

@@ -54,7 +54,7 @@ namespace LitJson.CalreTo
 
         public string ToJson()
         {
-            return this.ToJsonOrg();
+            return JsonMapper.ToJson(this);
         }
 
     }

@@ -105,11 +105,7 @@ namespace LitJson.CalreTo
 		/// before filling its fields.
 		/// </summary>
 		public LoginDataContainer () { }
-		/// <summary>
-		/// Serializes through System.ToJson, a member of a class named System in this namespace; it
-		/// is not the .NET System namespace, which has no ToJson.
-		/// </summary>
-		public string ToJson () { return System.ToJson (this); }
+		public string ToJson () { return JsonMapper.ToJson (this); }
 	}
 	/// <summary>
 	/// CBログインボーナスグループ
@@ -148,7 +144,7 @@ namespace LitJson.CalreTo
 		/// </summary>
 		public PresentContainer[] rewards;
 		public LimitedCampaignContainer () { }
-		public string ToJson () { return System.ToJson (this); }
+		public string ToJson () { return JsonMapper.ToJson (this); }
 	}
 	/// <summary>
 	/// 限定ログインボーナスグループ

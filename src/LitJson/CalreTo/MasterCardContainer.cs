@@ -114,6 +114,11 @@ namespace LitJson.CalreTo
 		public int is_awake;
 		
 		public int is_get_ability_item;
+
+		public static MasterCardContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<MasterCardContainer>(jsonData.ToJson());
+		}
+
 		/// <summary>
 		/// This serializes every public field, including the derived class fields when called on a
 		/// subclass instance.

@@ -24,12 +24,9 @@ namespace LitJson.CalreTo
 		{
 		}
 
-		/// <summary>
-		/// Serializes through the generic extension, so field names here are the JSON keys.
-		/// </summary>
 		public string ToJson()
 		{
-			return this.ToJson<RaidFriendContainer>();
+			return JsonMapper.ToJson(this);
 		}
 	}
 }

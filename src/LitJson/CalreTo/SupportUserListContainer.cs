@@ -119,6 +119,10 @@ namespace LitJson.CalreTo
 		/// </summary>
 		public string leader_skill_summary;
 
+		public static SupportUserListContainer Parse(JsonData jsonData) {
+			return JsonMapper.ToObject<SupportUserListContainer>(jsonData.ToJson());
+		}
+
 		public string ToJson() { return LitJson.JsonMapper.ToJson(this); }
 
 	}

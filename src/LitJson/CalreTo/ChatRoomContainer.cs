@@ -1,0 +1,15 @@
+namespace LitJson.CalreTo
+{
+	public class ChatRoomContainer
+	{
+		public string room_name;
+		public string room_info;
+		public int type;
+		public long time_ago;
+
+		public string ToJson()
+		{
+			return JsonMapper.ToJson(this);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace LitJson.CalreTo
+{
+	public class EvolutionContainer
+	{
+		public string ToJson()
+		{
+			return JsonMapper.ToJson(this);
+		}
+	}
+}
