@@ -27,7 +27,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -86,7 +88,9 @@ namespace CalreTo.LordeNo
 			string encText = null;
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -147,7 +151,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -209,7 +215,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -269,7 +277,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -332,7 +342,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -397,7 +409,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -459,7 +473,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 
@@ -521,7 +537,9 @@ namespace CalreTo.LordeNo
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress,cryptflag , x => encText = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if (reportProgress != null) reportProgress (1.0f);
 

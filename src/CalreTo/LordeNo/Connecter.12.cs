@@ -24,13 +24,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -79,13 +81,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -134,13 +138,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -188,13 +194,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -243,13 +251,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -297,13 +307,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -352,13 +364,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -409,13 +423,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -463,13 +479,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {

@@ -30,7 +30,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -93,7 +95,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -162,7 +166,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -225,7 +231,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -293,7 +301,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -361,7 +371,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -425,7 +437,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -488,7 +502,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);

@@ -39,7 +39,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -114,7 +116,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -186,7 +190,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -249,7 +255,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -308,7 +316,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -371,7 +381,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -432,7 +444,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -508,7 +522,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);

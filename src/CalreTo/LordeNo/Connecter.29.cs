@@ -77,10 +77,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);
@@ -158,10 +160,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);
@@ -243,10 +247,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);
@@ -314,10 +320,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);
@@ -379,10 +387,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);
@@ -448,10 +458,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);
@@ -511,10 +523,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);
@@ -592,10 +606,12 @@ namespace CalreTo.LordeNo
 			// POST
 			cryptflag = 1;
             // Post Data
-            yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+            foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
                 (x) => { retText = x; },
                 (x) => { errorWWW = x; }
-            );
+            )) {
+                yield return x;
+            }
 
             if (reportProgress != null) {
                 reportProgress(1f);

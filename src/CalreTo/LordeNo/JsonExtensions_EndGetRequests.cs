@@ -698,7 +698,7 @@ namespace CalreTo.LordeNo
 				FriendPoint = (int)jsonData.GetValueOrDefault("friend_point"),
 				GachaLimit = (int)jsonData.GetValueOrDefault("gacha_limit"),
 				PresentList = jsonData.ContainsKey("present_list") ? JsonMapper.ToObject<List<PresentContainer>>(jsonData["present_list"].ToJson()) : null,
-				ScratchInfo = jsonData.ContainsKey("scratch_info") ? JsonMapper.ToObject<List<ScratchGachaContainer>>(jsonData["scratch_info"].ToJson()) : null,
+				ScratchInfo = jsonData.ContainsKey("scratch_info") ? JsonMapper.ToObject<List<LitJson.CalreTo.ScratchGachaContainer>>(jsonData["scratch_info"].ToJson()) : null,
 				StepupInfo = jsonData.ContainsKey("stepup_info") ? JsonMapper.ToObject<List<StepUpGachaContainer>>(jsonData["stepup_info"].ToJson()) : null,
 				AddGachaPoint = (int)jsonData.GetValueOrDefault("add_gacha_point"),
 			};

@@ -13,7 +13,7 @@ namespace CalreTo.LordeNo
 		public int FriendPoint { get; set; }
 		public int GachaLimit { get; set; }
 		public List<PresentContainer> PresentList { get; set; }
-		public List<ScratchGachaContainer> ScratchInfo { get; set; }
+		public List<LitJson.CalreTo.ScratchGachaContainer> ScratchInfo { get; set; }
 		public List<StepUpGachaContainer> StepupInfo { get; set; }
 		public int AddGachaPoint { get; set; }
 
