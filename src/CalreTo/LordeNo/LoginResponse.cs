@@ -14,6 +14,16 @@ namespace CalreTo.LordeNo
 	public class LoginResponse
 	{
 		/// <summary>
+		/// Values of Rescode: 1 and 3 reject the account (ServerConnect shows the same popup for both).
+		/// </summary>
+		public enum ResultCode
+		{
+			NO_ERROR = 0,
+			INVALID_ACCOUNTID = 1,
+			INVALID_ACCOUNT = 3,
+		}
+
+		/// <summary>
 		/// 応答結果.
 		/// </summary>
 		public int Rescode { get; set; }

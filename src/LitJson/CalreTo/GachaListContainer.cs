@@ -5,6 +5,14 @@ namespace LitJson.CalreTo
 	/// </summary>
 	public class GachaListContainer {
 		/// <summary>
+		/// Values of gacha_type (the same as GachaSceneManager.GachaType).
+		/// </summary>
+		public enum GachaType {
+			FRIEND = 1,
+			CHANCE = 2,
+		}
+
+		/// <summary>
 		/// Field names match the server's JSON keys, which LitJson maps by name, so renaming one
 		/// breaks parsing.
 		/// </summary>

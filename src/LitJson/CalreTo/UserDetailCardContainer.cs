@@ -6,6 +6,14 @@ namespace LitJson.CalreTo
     public class UserDetailCardContainer : MasterCardContainer
     {
         /// <summary>
+        /// Values of g_state that the draw result screens test by name.
+        /// </summary>
+        public enum LotoState
+        {
+            Forced = 2,
+        }
+
+        /// <summary>
         /// User Card ID, unique only to current user.
         /// </summary>
         public long user_card_id;

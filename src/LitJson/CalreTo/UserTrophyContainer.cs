@@ -5,7 +5,7 @@ namespace LitJson.CalreTo{
   /// One trophy entry. norm is the target, value is the progress, and is_get_reward equal to 1 also
   /// counts toward a badge.
   /// </summary>
-  public class UserTrophyContainer
+  public class UserTrophyContainer : IJsonClass
   {
     public int record_id;
     /// <summary>
@@ -34,5 +34,7 @@ namespace LitJson.CalreTo{
     public int monthly_limit_date;
 
     public string ToJson(){ return ( ( IJsonClass )this ).ToJson ();}
+
+    string IJsonClass.ToJson(){ return JsonMapper.ToJson(this); }
   }
 }
