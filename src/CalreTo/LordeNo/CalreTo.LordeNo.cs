@@ -85,7 +85,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator SetIconCardId(int iconCardId, Action<SetIconCardIdResponse> success) {
 			return SetIconCardId(iconCardId, success, null, null, null);
 		}
-		public IEnumerator SetIconCardId(int iconCardId, Action<SetIconCardIdResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+		public IEnumerator SetIconCardId(int iconCardId, Action<SetIconCardIdResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 			if (reportProgress != null) {
 				reportProgress(0);
 			}
@@ -289,7 +289,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator GetGachaListEx(int clientVer, Action<GetGachaListExResponse> success) {
 			return GetGachaListEx(clientVer, success, null, null, null);
 		}
-		public IEnumerator GetGachaListEx(int clientVer, Action<GetGachaListExResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+		public IEnumerator GetGachaListEx(int clientVer, Action<GetGachaListExResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 			if (reportProgress != null) {
 				reportProgress(0);
 			}
@@ -357,7 +357,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator GetGachaLineup(int gachaId, Action<GetGachaLineupResponse> success) {
 			return GetGachaLineup(gachaId, success, null, null, null);
 		}
-		public IEnumerator GetGachaLineup(int gachaId, Action<GetGachaLineupResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+		public IEnumerator GetGachaLineup(int gachaId, Action<GetGachaLineupResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 			if (reportProgress != null) {
 				reportProgress(0);
 			}

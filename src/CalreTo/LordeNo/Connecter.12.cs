@@ -185,7 +185,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator GetUserTrophyList(System.Action<GetUserTrophyListResponse> success) {
 			return GetUserTrophyList(success, null, null, null);
 		}
-		public IEnumerator GetUserTrophyList(System.Action<GetUserTrophyListResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {
+		public IEnumerator GetUserTrophyList(System.Action<GetUserTrophyListResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested = null, System.Action<float> reportProgress = null) {
 			if(reportProgress != null) reportProgress(0f);
 			var path = "/GetUserTrophyList";
 			dataContainer.addDebugLog(path);
@@ -411,7 +411,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator DoUserChange(string changeId, string pass, string deviceinfo, System.Action<DoUserChangeResponse> success) {
 			return DoUserChange(changeId, pass, deviceinfo, success, null, null, null);
 		}
-		public IEnumerator DoUserChange(string changeId, string pass, string deviceinfo, System.Action<DoUserChangeResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {
+		public IEnumerator DoUserChange(string changeId, string pass, string deviceinfo, System.Action<DoUserChangeResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested = null, System.Action<float> reportProgress = null) {
 			if(reportProgress != null) reportProgress(0f);
 			var path = "/DoUserChange";
 			dataContainer.addDebugLog(path);

@@ -430,7 +430,7 @@ namespace CalreTo.LordeNo {
 		}
 
 		public IEnumerator AnswerForGvgSupport(long chatId, Action<AnswerForGvgSupportResponse> success,
-			RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+			RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 			if (reportProgress != null)
 				reportProgress(0.0f);
 			// ディレクトリ(URL) ファイル名が格納される変数

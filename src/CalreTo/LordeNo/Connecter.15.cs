@@ -582,8 +582,8 @@ namespace CalreTo.LordeNo
 
         public IEnumerator GetHeroUpgradeQuestTop(System.Action<GetHeroUpgradeQuestTopResponse> success
             , RpcoderErrorHandler error
-            , System.Action throwIfCancelRequested
-            , System.Action<float> reportProgress)
+            , System.Action throwIfCancelRequested = null
+            , System.Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)
@@ -692,8 +692,8 @@ namespace CalreTo.LordeNo
         public IEnumerator GetDailyQuestTop(int week
             , System.Action<GetDailyQuestTopResponse> success
             , RpcoderErrorHandler error
-            , System.Action throwIfCancelRequested
-            , System.Action<float> reportProgress)
+            , System.Action throwIfCancelRequested = null
+            , System.Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)
@@ -802,8 +802,8 @@ namespace CalreTo.LordeNo
 
         public IEnumerator GetEventDailyQuestTop(System.Action<GetEventDailyQuestTopResponse> success
             , RpcoderErrorHandler error
-            , System.Action throwIfCancelRequested
-            , System.Action<float> reportProgress)
+            , System.Action throwIfCancelRequested = null
+            , System.Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)

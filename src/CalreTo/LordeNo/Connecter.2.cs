@@ -127,7 +127,7 @@ namespace CalreTo.LordeNo
 		{
 			return this.CheckClientVersion(clientVersion, devicetype, success, null, null, null);
 		}
-		public IEnumerator CheckClientVersion(int clientVersion, int devicetype, Action<CheckClientVersionResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator CheckClientVersion(int clientVersion, int devicetype, Action<CheckClientVersionResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) {
 				reportProgress(0.0f);
@@ -182,7 +182,7 @@ namespace CalreTo.LordeNo
 		{
 			return this.FirstAuth(encData, success, null, null, null);
 		}
-		public IEnumerator FirstAuth(string encData, Action<FirstAuthResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator FirstAuth(string encData, Action<FirstAuthResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) {
 				reportProgress(0.0f);
@@ -301,7 +301,7 @@ namespace CalreTo.LordeNo
 		{
 			return this.RunFirstGacha(success, null, null, null);
 		}
-		public IEnumerator RunFirstGacha(Action<RunFirstGachaResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator RunFirstGacha(Action<RunFirstGachaResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) {
 				reportProgress(0.0f);
@@ -363,7 +363,7 @@ namespace CalreTo.LordeNo
 		{
 			return this.Login(accountId, devicetype, deviceinfo, success, null, null, null);
 		}
-		public IEnumerator Login(string accountId, int devicetype, string deviceinfo, Action<LoginResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator Login(string accountId, int devicetype, string deviceinfo, Action<LoginResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) {
 				reportProgress(0.0f);

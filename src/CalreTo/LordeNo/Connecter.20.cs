@@ -157,7 +157,7 @@ dataContainer.saveDebugLog();
 			return GetFortune( gachaId , success , null , null , null );
 		}
 
-		public IEnumerator GetFortune( int gachaId , Action<GetFortuneResponse> success , RpcoderErrorHandler error , Action throwIfCancelRequested , Action<float> reportProgress ) {
+		public IEnumerator GetFortune( int gachaId , Action<GetFortuneResponse> success , RpcoderErrorHandler error , Action throwIfCancelRequested = null , Action<float> reportProgress = null ) {
             if( reportProgress != null ) reportProgress( 0.0f );
 
 			string path = "/GetFortune";

@@ -476,7 +476,7 @@ namespace CalreTo.LordeNo
 			Action<GetAndroidAchievedListResponse> success)
 		{ return GetAndroidAchievedList(success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
 		public IEnumerator GetAndroidAchievedList(
-			Action<GetAndroidAchievedListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+			Action<GetAndroidAchievedListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -638,7 +638,7 @@ namespace CalreTo.LordeNo
 		{ return GetEventCollaboTop(questEventId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
 		public IEnumerator GetEventCollaboTop(
 			int questEventId,
-			Action<GetEventCollaboTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+			Action<GetEventCollaboTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{

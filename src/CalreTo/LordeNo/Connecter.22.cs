@@ -410,8 +410,8 @@ namespace CalreTo.LordeNo
             int fromMainmenu,
             Action<DuelGetTopResponse> success,
             RpcoderErrorHandler error,
-            Action throwIfCancelRequested,
-            Action<float> reportProgress
+            Action throwIfCancelRequested = null,
+            Action<float> reportProgress = null
             
         ) {
 
@@ -505,8 +505,8 @@ namespace CalreTo.LordeNo
         public System.Collections.IEnumerator DuelChangeEnemy(
             Action<DuelChangeEnemyResponse> success,
             RpcoderErrorHandler error,
-            Action throwIfCancelRequested,
-            Action<float> reportProgress
+            Action throwIfCancelRequested = null,
+            Action<float> reportProgress = null
             
         ) {
 
@@ -693,8 +693,8 @@ namespace CalreTo.LordeNo
         public System.Collections.IEnumerator DuelGetHistory(
             Action<DuelGetHistoryResponse> success,
             RpcoderErrorHandler error,
-            Action throwIfCancelRequested,
-            Action<float> reportProgress
+            Action throwIfCancelRequested = null,
+            Action<float> reportProgress = null
             
         ) {
 

@@ -14,7 +14,7 @@ namespace CalreTo.LordeNo
 	public partial class Connecter : ConnecterInterface, IResponseRaiser
 	{
 
-		public IEnumerator DuelGetEventHistory (Action<DuelGetEventHistoryResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator DuelGetEventHistory (Action<DuelGetEventHistoryResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) reportProgress (0f);
 
@@ -150,7 +150,7 @@ namespace CalreTo.LordeNo
 			return DuelStartQuest (targetUserId, targetUserRank, userRank, action, cardIds, isEvent, success, null, null, null);
 		}
 
-		public IEnumerator DuelStartQuest (long targetUserId, int targetUserRank, int userRank, int action, IEnumerable<string> cardIds, bool isEvent, Action<DuelStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator DuelStartQuest (long targetUserId, int targetUserRank, int userRank, int action, IEnumerable<string> cardIds, bool isEvent, Action<DuelStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) reportProgress (0f);
 
@@ -493,7 +493,7 @@ namespace CalreTo.LordeNo
 			return DuelGetMyDeckAttack (success, null, null, null);
 		}
 
-		public IEnumerator DuelGetMyDeckAttack (Action<DuelGetMyDeckAttackResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator DuelGetMyDeckAttack (Action<DuelGetMyDeckAttackResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) reportProgress (0f);
 

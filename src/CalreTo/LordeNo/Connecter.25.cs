@@ -13,7 +13,7 @@ namespace CalreTo.LordeNo
 		/// <summary>
 		/// Loads the tower overview. The request takes no arguments, so args is an empty JsonData.
 		/// </summary>
-		public IEnumerator GetTowerTop(Action<GetTowerTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator GetTowerTop(Action<GetTowerTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			// Progress is reported as 0 at the start and 1 after the download. Values in between
 			// come from PostTextFromWww.
@@ -151,7 +151,7 @@ namespace CalreTo.LordeNo
 		/// Fetches tower treasure. It follows the same request, decode and dispatch steps as
 		/// GetTowerTop.
 		/// </summary>
-		public IEnumerator GetTowerTreasure(Action<GetTowerTreasureResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator GetTowerTreasure(Action<GetTowerTreasureResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -253,7 +253,7 @@ namespace CalreTo.LordeNo
 		/// Fetches the tower opponents. It follows the same pipeline as GetTowerTop, with no
 		/// arguments.
 		/// </summary>
-		public IEnumerator GetTowerEnemy(Action<GetTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator GetTowerEnemy(Action<GetTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -355,7 +355,7 @@ namespace CalreTo.LordeNo
 		/// Asks the server to change the current tower opponent. The new opponent arrives in
 		/// ChangeTowerEnemyResponse.
 		/// </summary>
-		public IEnumerator ChangeTowerEnemy(Action<ChangeTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator ChangeTowerEnemy(Action<ChangeTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -766,7 +766,7 @@ namespace CalreTo.LordeNo
 		/// Starts a tower quest against targetUserId. action is passed through unchanged as an int
 		/// code.
 		/// </summary>
-		public IEnumerator TowerStartQuest(long targetUserId, int action, Action<TowerStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator TowerStartQuest(long targetUserId, int action, Action<TowerStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{

@@ -592,7 +592,7 @@ namespace CalreTo.LordeNo
 		/// </summary>
 		public IEnumerator GetSelectGachaLineup(int gachaId,
 											Action<GetSelectGachaLineupResponse> success, 
-											RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+											RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if(reportProgress != null) reportProgress(0f);
 
@@ -815,7 +815,7 @@ namespace CalreTo.LordeNo
 											IEnumerable<string> cardIds,
 											bool isWrite,
 											Action<SelectGachaSetUnitListResponse> success, 
-											RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+											RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if(reportProgress != null) reportProgress(0f);
 

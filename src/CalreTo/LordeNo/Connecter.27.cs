@@ -16,7 +16,7 @@ namespace CalreTo.LordeNo
 {
 public partial class Connecter : ConnecterInterface, IResponseRaiser {
 
-	public IEnumerator SparringStartQuest(long targetUserId, long chatId, IEnumerable<string> cardIds, Action<SparringStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator SparringStartQuest(long targetUserId, long chatId, IEnumerable<string> cardIds, Action<SparringStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/SparringStartQuest";
 		dataContainer.addDebugLog("/SparringStartQuest");

@@ -23,8 +23,8 @@ namespace CalreTo.LordeNo
         public IEnumerator TutorialSetUserName(string accountId, string name
                                                , System.Action<TutorialSetUserNameResponse> success
                                                , RpcoderErrorHandler error
-                                               , System.Action throwIfCancelRequested
-                                               , System.Action<float> reportProgress)
+                                               , System.Action throwIfCancelRequested = null
+                                               , System.Action<float> reportProgress = null)
         {
             if (reportProgress != null)
                 reportProgress(0F);
@@ -122,8 +122,8 @@ namespace CalreTo.LordeNo
         public IEnumerator GetSelectMedalGachaLineup(int gachaId
                                                      , System.Action<GetSelectMedalGachaLineupResponse> success
                                                      , RpcoderErrorHandler error
-                                                     , System.Action throwIfCancelRequested
-                                                     , System.Action<float> reportProgress)
+                                                     , System.Action throwIfCancelRequested = null
+                                                     , System.Action<float> reportProgress = null)
         {
             if (reportProgress != null)
                 reportProgress(0F);
@@ -330,8 +330,8 @@ namespace CalreTo.LordeNo
                                                        , bool isWrite
                                                        , System.Action<SelectMedalGachaSetUnitListResponse> success
                                                        , RpcoderErrorHandler error
-                                                       , System.Action throwIfCancelRequested
-                                                       , System.Action<float> reportProgress)
+                                                       , System.Action throwIfCancelRequested = null
+                                                       , System.Action<float> reportProgress = null)
         {
             if (reportProgress != null)
                 reportProgress(0F);
@@ -524,8 +524,8 @@ namespace CalreTo.LordeNo
         /// <summary> /GetSmeltingTop</summary>
         public IEnumerator GetSmeltingTop(System.Action<GetSmeltingTopResponse> success
                                           , RpcoderErrorHandler error
-                                          , System.Action throwIfCancelRequested
-                                          , System.Action<float> reportProgress)
+                                          , System.Action throwIfCancelRequested = null
+                                          , System.Action<float> reportProgress = null)
         {
             if (reportProgress != null)
                 reportProgress(0F);

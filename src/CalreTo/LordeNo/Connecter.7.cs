@@ -283,7 +283,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator GetPresentList(System.Action<GetPresentListResponse> success) {
 			return GetPresentList(success, null, null, null);
 		}
-		public IEnumerator GetPresentList(System.Action<GetPresentListResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {
+		public IEnumerator GetPresentList(System.Action<GetPresentListResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested = null, System.Action<float> reportProgress = null) {
 			if (reportProgress != null) {
 				reportProgress(0);
 			}
@@ -336,7 +336,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator ReceivePresent(IEnumerable<string> targetIds, System.Action<ReceivePresentResponse> success) {
 			return ReceivePresent(targetIds, success, null, null, null);
 		}
-		public IEnumerator ReceivePresent(IEnumerable<string> targetIds, System.Action<ReceivePresentResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {
+		public IEnumerator ReceivePresent(IEnumerable<string> targetIds, System.Action<ReceivePresentResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested = null, System.Action<float> reportProgress = null) {
 			if (reportProgress != null) {
 				reportProgress(0);
 			}
@@ -443,7 +443,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator ReceivePresentMulti(int numRecv, int isRecvCard, System.Action<ReceivePresentMultiResponse> success) {
 			return ReceivePresentMulti(numRecv, isRecvCard, success, null, null, null);
 		}
-		public IEnumerator ReceivePresentMulti(int numRecv, int isRecvCard, System.Action<ReceivePresentMultiResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {
+		public IEnumerator ReceivePresentMulti(int numRecv, int isRecvCard, System.Action<ReceivePresentMultiResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested = null, System.Action<float> reportProgress = null) {
 			if (reportProgress != null) {
 				reportProgress(0);
 			}

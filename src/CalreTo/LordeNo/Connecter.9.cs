@@ -16,7 +16,7 @@ namespace CalreTo.LordeNo
 {
 	public partial class Connecter : ConnecterInterface, IResponseRaiser {
 
-        public IEnumerator GetUpgradeInfo(string userCardId, Action<GetUpgradeInfoResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator GetUpgradeInfo(string userCardId, Action<GetUpgradeInfoResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)
@@ -90,7 +90,7 @@ namespace CalreTo.LordeNo
             return UpgradeCard(userCardId, success, null, null, null);
         }
 
-        public IEnumerator UpgradeCard(string userCardId, Action<UpgradeCardResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator UpgradeCard(string userCardId, Action<UpgradeCardResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)

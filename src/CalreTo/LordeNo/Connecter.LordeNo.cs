@@ -99,7 +99,7 @@ namespace CalreTo.LordeNo
 		}
 
 		public IEnumerator SendHelpForRaid(int isOnlyClan , Action<SendHelpForRaidResponse> success, RpcoderErrorHandler error,
-			Action throwIfCancelRequested, Action<float> reportProgress)
+			Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) {
 				reportProgress (0f);
@@ -179,7 +179,7 @@ namespace CalreTo.LordeNo
 		}
 
 		public IEnumerator UpdateRaidResult(int raidId , long ownerUserId , int bossSeqId , Action<UpdateRaidResultResponse> success, RpcoderErrorHandler error,
-			Action throwIfCancelRequested, Action<float> reportProgress)
+			Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) {
 				reportProgress (0f);
@@ -258,7 +258,7 @@ namespace CalreTo.LordeNo
 		}
 
 		public IEnumerator RestTp(Action<RestTpResponse> success, RpcoderErrorHandler error,
-			Action throwIfCancelRequested, Action<float> reportProgress)
+			Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null) {
 				reportProgress (0f);

@@ -13,7 +13,7 @@ namespace CalreTo.LordeNo
 {
     public partial class Connecter : ConnecterInterface, IResponseRaiser
     {
-        public IEnumerator GetCardEvoInfo(int cardId, Action<GetCardEvoInfoResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator GetCardEvoInfo(int cardId, Action<GetCardEvoInfoResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
             if (reportProgress != null)
             {
@@ -90,7 +90,7 @@ namespace CalreTo.LordeNo
             return BoxGachaGetUnitList(gachaId, success, null, null, null);
         }
 
-        public IEnumerator BoxGachaGetUnitList(int gachaId, Action<BoxGachaGetUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator BoxGachaGetUnitList(int gachaId, Action<BoxGachaGetUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
             if (reportProgress != null)
             {
@@ -167,7 +167,7 @@ namespace CalreTo.LordeNo
             return BoxGachaReset(gachaId, success, null, null, null);
         }
 
-        public IEnumerator BoxGachaReset(int gachaId, Action<BoxGachaResetResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator BoxGachaReset(int gachaId, Action<BoxGachaResetResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
             if (reportProgress != null)
             {

@@ -323,10 +323,10 @@ public class DuelDPButton: MonoBehaviour {
 						}
 		
 						return;
-					}),
+					},
 					PopupError.GetHandler(()=>{rest(popup);}),
 					()=>{},
-					WaitIcon.Progress
+					WaitIcon.Progress)
 				);
 			return;
 		};
