@@ -24,13 +24,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -79,13 +81,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -134,13 +138,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -179,7 +185,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator GetUserTrophyList(System.Action<GetUserTrophyListResponse> success) {
 			return GetUserTrophyList(success, null, null, null);
 		}
-		public IEnumerator GetUserTrophyList(System.Action<GetUserTrophyListResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {
+		public IEnumerator GetUserTrophyList(System.Action<GetUserTrophyListResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested = null, System.Action<float> reportProgress = null) {
 			if(reportProgress != null) reportProgress(0f);
 			var path = "/GetUserTrophyList";
 			dataContainer.addDebugLog(path);
@@ -188,13 +194,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -243,13 +251,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -297,13 +307,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -352,13 +364,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -397,7 +411,7 @@ namespace CalreTo.LordeNo {
 		public IEnumerator DoUserChange(string changeId, string pass, string deviceinfo, System.Action<DoUserChangeResponse> success) {
 			return DoUserChange(changeId, pass, deviceinfo, success, null, null, null);
 		}
-		public IEnumerator DoUserChange(string changeId, string pass, string deviceinfo, System.Action<DoUserChangeResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested, System.Action<float> reportProgress) {
+		public IEnumerator DoUserChange(string changeId, string pass, string deviceinfo, System.Action<DoUserChangeResponse> success, RpcoderErrorHandler error, System.Action throwIfCancelRequested = null, System.Action<float> reportProgress = null) {
 			if(reportProgress != null) reportProgress(0f);
 			var path = "/DoUserChange";
 			dataContainer.addDebugLog(path);
@@ -409,13 +423,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {
@@ -463,13 +479,15 @@ namespace CalreTo.LordeNo {
 			ApiWwwError errorWWW = null;
 			int cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,
 				(x) => {
 				text = x;
 			},
 			(x) => {
 				errorWWW = x;
-			});
+			})) {
+				yield return x;
+			}
 			if(reportProgress != null) reportProgress(1f);
 
 			ThreadUtil.runOnWorkerThread(() => {

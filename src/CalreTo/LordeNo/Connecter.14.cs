@@ -8,10 +8,7 @@ using UnityEngine;
 using CalreTo.LordeNo;
 using Ionic.Zlib;
 using LitJson;
-using UnityConnecter;
-using CalreTo.LordeNo.server;
 using LitJson.CalreTo;
-using Calreto.Serial;
 
 namespace CalreTo.LordeNo {
     public partial class Connecter : ConnecterInterface, IResponseRaiser {
@@ -433,7 +430,7 @@ namespace CalreTo.LordeNo {
 		}
 
 		public IEnumerator AnswerForGvgSupport(long chatId, Action<AnswerForGvgSupportResponse> success,
-			RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+			RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 			if (reportProgress != null)
 				reportProgress(0.0f);
 			// ディレクトリ(URL) ファイル名が格納される変数

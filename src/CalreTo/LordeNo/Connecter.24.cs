@@ -7,10 +7,8 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using UnityEngine;
-using Ionic.Zip.Unity;
 using Ionic.Zip;
 using Ionic.Zlib;
-using SgpLib;
 using LitJson;
 using LitJson.CalreTo;
 
@@ -41,7 +39,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -116,7 +116,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -188,7 +190,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -251,7 +255,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -310,7 +316,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -373,7 +381,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -434,7 +444,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);
@@ -510,7 +522,9 @@ namespace CalreTo.LordeNo {
 				//cryptflagを変更
 				cryptflag = 1;
 				
-				yield return PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x);
+				foreach (var x in PostTextFromWww( BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag,(x) => text = x, (x) => errorWWW = x)) {
+					yield return x;
+				}
 				
 				
 				if( reportProgress != null ) reportProgress(1);

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using CalreTo.LordeNo;
-using Candlelight.Request;
 using UnityEngine;
 
 namespace CalreTo.LordeNo
@@ -14,7 +13,7 @@ namespace CalreTo.LordeNo
 		/// <summary>
 		/// Loads the tower overview. The request takes no arguments, so args is an empty JsonData.
 		/// </summary>
-		public IEnumerator GetTowerTop(Action<GetTowerTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator GetTowerTop(Action<GetTowerTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			// Progress is reported as 0 at the start and 1 after the download. Values in between
 			// come from PostTextFromWww.
@@ -27,7 +26,7 @@ namespace CalreTo.LordeNo
 			// An empty JsonData is sent as the body because this endpoint takes no parameters.
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			// Every tower request sets this to 1. The earlier 0 is never used.
 			cryptflag = 1;
@@ -152,7 +151,7 @@ namespace CalreTo.LordeNo
 		/// Fetches tower treasure. It follows the same request, decode and dispatch steps as
 		/// GetTowerTop.
 		/// </summary>
-		public IEnumerator GetTowerTreasure(Action<GetTowerTreasureResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator GetTowerTreasure(Action<GetTowerTreasureResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -162,7 +161,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/GetTowerTreasure");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -254,7 +253,7 @@ namespace CalreTo.LordeNo
 		/// Fetches the tower opponents. It follows the same pipeline as GetTowerTop, with no
 		/// arguments.
 		/// </summary>
-		public IEnumerator GetTowerEnemy(Action<GetTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator GetTowerEnemy(Action<GetTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -264,7 +263,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/GetTowerEnemy");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -356,7 +355,7 @@ namespace CalreTo.LordeNo
 		/// Asks the server to change the current tower opponent. The new opponent arrives in
 		/// ChangeTowerEnemyResponse.
 		/// </summary>
-		public IEnumerator ChangeTowerEnemy(Action<ChangeTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator ChangeTowerEnemy(Action<ChangeTowerEnemyResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -366,7 +365,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/ChangeTowerEnemy");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -468,7 +467,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/SetTowerDeckRecommend");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -574,7 +573,7 @@ namespace CalreTo.LordeNo
 			args["user_card_id"] = userCardId;
 			args["pos"] = pos;
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -675,7 +674,7 @@ namespace CalreTo.LordeNo
 			dataContainer.addDebugLog("/SetTowerAllUnitRecovery");
 			global::LitJson.JsonData args = new global::LitJson.JsonData();
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)
@@ -767,7 +766,7 @@ namespace CalreTo.LordeNo
 		/// Starts a tower quest against targetUserId. action is passed through unchanged as an int
 		/// code.
 		/// </summary>
-		public IEnumerator TowerStartQuest(long targetUserId, int action, Action<TowerStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator TowerStartQuest(long targetUserId, int action, Action<TowerStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{
@@ -780,7 +779,7 @@ namespace CalreTo.LordeNo
 			args["target_user_id"] = targetUserId;
 			args["action"] = action;
 			global::System.String text = null;
-			global::Candlelight.Request.ApiWwwError errorWWW = null;
+			global::ApiWwwError errorWWW = null;
 			global::System.Int32 cryptflag = 0;
 			cryptflag = 1;
 			global::System.Collections.IEnumerable w = PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, delegate(string x)

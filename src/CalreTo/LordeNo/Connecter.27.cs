@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using Ionic.Zip.Unity;
 using Ionic.Zip;
 using Ionic.Zlib;
 
@@ -9,8 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using UnityEngine.Advertisements;
-using UnityEngine.Networking;
 
 using LitJson;
 using LitJson.CalreTo;
@@ -19,7 +16,7 @@ namespace CalreTo.LordeNo
 {
 public partial class Connecter : ConnecterInterface, IResponseRaiser {
 
-	public IEnumerator SparringStartQuest(long targetUserId, long chatId, IEnumerable<string> cardIds, Action<SparringStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator SparringStartQuest(long targetUserId, long chatId, IEnumerable<string> cardIds, Action<SparringStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/SparringStartQuest";
 		dataContainer.addDebugLog("/SparringStartQuest");
