@@ -366,17 +366,6 @@ public partial class BattleManager_Script : MonoBehaviour
 	private const int				SUMMON_UNIT_WID_MAX = 4;
 	private const int				SUMMON_UNIT_HEI_MAX = 3;
 
-	/// <summary>
-	/// The loading state of GvG units, kept in mGvGuState.
-	/// </summary>
-	private enum GVG_U_STATE
-	{
-		kLOADING
-		,
-		kWAIT
-		,
-		kLOADED
-	}
 
 	private BattleManager_Script.GVG_U_STATE mGvGuState;
 	private AssetBundleObjects	m_AssetBundleObjects;

@@ -5,7 +5,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public class UnitBase : MonoBehaviour, IArmyParam 
+public partial class UnitBase : MonoBehaviour, IArmyParam 
 {   
     //-------------------------------------------------------
     // [Sec.1 Enum & Struct and sub class...]
@@ -32,6 +32,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 		eSTATE_CHARM_WAIT   =  14,		// 魅了中
 		eSTATE_MINERALIZATION_WAIT = 15,// 石化中、硬化中
 		eSTATE_GAME_END     =  16,		// 戦闘終了、勝利ポーズ
+		eSTATE_ACTIVE_WAIT  =  17,		// HP0でアクティブスキル待機中
 	}
 
     //EX重複防止用
@@ -158,33 +159,10 @@ public class UnitBase : MonoBehaviour, IArmyParam
     //-------------------------------------------------------
     // [Sec.2 Constant...]
     //-------------------------------------------------------
-    #region
-    protected const float REVERSAL_ANGLE       = 180.0f; // 逆向き状態
-    protected const float KNOCK_BACK_UNIT_VAL  = 30.0f;
-
-    private const float ADD_ICON_Y = -40.0f;
-    /// <summary>
-    /// This is used everywhere as the factor that turns a percentage into a rate. For example, an
-    /// argument of 25 gives 0.25.
-    /// </summary>
-    private const float COLOR_A_MIN = 0.01f;
-    #endregion
 
     //-------------------------------------------------------
     // [Sec.3 Field & Property...]
     //-------------------------------------------------------
-    //シーンが切り替わっても影響を受けない様に修正
-    protected BattleManager_Script mBattleManager = null;
-    protected bool mPlayerFlag = false;
-    public GameObject[] mExSkillObjectGvg = null;//ExスキルアイコンGVG用
-
-    protected List<ExSkill> mGrantExSkill = null;
-
-    /// <summary>
-    /// This is half of Constant_Define.DEFAULT_ACTIVESKILL_USE_FRAME, truncated to an int. The GVG
-    /// skills multiply it by their threshold argument and compare the result with mTime.
-    /// </summary>
-    protected readonly int EX_SKILL_TIME_RATE = (int)(Constant_Define.DEFAULT_ACTIVESKILL_USE_FRAME / 2);
 
     //-------------------------------------------------------
     // [Sec.4 Delegate...]

@@ -86,13 +86,6 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	/*
 	 * ユニットが使えるスキルに関して
 	 */
-	public class ExSkill
-	{
-		public GameObject obj = null;
-		public bool use = false;
-		public float time = 0;
-		public int nId = 0;
-	}
 	protected List<ExSkill> mExSkill = new List<ExSkill>();
 	protected List<ExSkill> mGrantExSkill = new List<ExSkill>();
 
@@ -350,7 +343,6 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	 * 2)行動を取った際の評価値
 	 * 
 	*/
-	public enum eUNIT_STATE { eNON, eIDLE, eMOVE, eATTACK, ePUSH, eVIEW, eDEATH, eUNIT_HIT, eFADE_OUT, ePAIR, eBIT_ATTACK ,eRual ,eSpecial ,eSuicide };
 	public enum eMOVE_TYPE { eNON, eTAPMOVE_NOMORE,eTAPMOVE_HIT,eTOUCHMOVE,eFORCEMOVE,eEATMOVE,eSKILLMOVE};
 	protected eUNIT_STATE mUnitState;
 	protected eUNIT_STATE mBeforeState;
