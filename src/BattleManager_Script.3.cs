@@ -134,7 +134,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		//	GvGの救助タイミング
 		if(mGvGModeFlag || mMatchlessModeFlag)
 		{
-			if(!mBattleSkillFlag && mBattleResult == BATTLE_RESULT_RESULT.NOT_YET)
+			if(!mBattleSkillFlag && mBattleResult == eRESULT_TYPE.eNO_RESULT)
 			{
 				CheckUnitLoad();
 			}
@@ -351,7 +351,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		// that wave's target. A target of 0 marks the last wave, so it never advances past it.
 		if(mBattleStartTimeFlag && !mBattleContinueFlag &&
 		   !mBattleSkillFlag &&
-		   mBattleResult == BATTLE_RESULT_RESULT.NOT_YET &&
+		   mBattleResult == eRESULT_TYPE.eNO_RESULT &&
 		   mNextWaveEnemy[mNowWave] != 0 &&
 		   mNextWaveEnemy[mNowWave] == mCountCrushing)
 		{
@@ -369,7 +369,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		//	次のWAVEに進むタイミングだったら
 		if(mBattleStartTimeFlag && !mBattleContinueFlag &&
 		   !mBattleSkillFlag &&
-		   mBattleResult == BATTLE_RESULT_RESULT.NOT_YET &&
+		   mBattleResult == eRESULT_TYPE.eNO_RESULT &&
 		   mNextWaveEnemy[mNowWave] != 0 &&
 		   mBattleWaveUpdateTime <= mTimeManager.GetFloatTime())
 		{
@@ -1302,8 +1302,8 @@ public partial class BattleManager_Script : MonoBehaviour
 	{
 		int nRes = 0;
 
-		Vector2 limLeftBottom = mTileMap.GetPostRaceLimited(TILE_MAP.POST_RACE.LEFT_BOTTOM);
-		Vector2 limRightTop = mTileMap.GetPostRaceLimited(TILE_MAP.POST_RACE.RIGHT_TOP);
+		Vector2 limLeftBottom = mTileMap.GetPostRaceLimited(TileMap.MAP_POSITION.MAP_P_LEFT_DOWN);
+		Vector2 limRightTop = mTileMap.GetPostRaceLimited(TileMap.MAP_POSITION.MAP_P_RIGHT_UP);
 
 		if(limLeftBottom.x > posX)
 		{ return nRes; }

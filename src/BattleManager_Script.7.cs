@@ -21,7 +21,7 @@ public partial class BattleManager_Script : MonoBehaviour
 	void CheckDuelLose()
 	{
 		if( mBattlePauseFlag == false &&
-			GetQuestResultType() == enQUEST_RESULT_TYPE.NON )
+			GetQuestResultType() == eRESULT_TYPE.eNO_RESULT )
 		{
 			if( mBattleContinueFlag == false )
 			{
@@ -77,7 +77,7 @@ public partial class BattleManager_Script : MonoBehaviour
 					GetGameSceneEffect().DrawGameOver();
 
 					SetGameOverInitFlag( false );
-					GetAudioManager().PlaySe( (int)enGAME_SE_ID.LOSE );
+					GetAudioManager().PlaySe( (int)eSE_TYPE.eSE_GAME_OVER );
 					
 					// Duel mode sends the result order through the duel path; tower mode and any
 					// other mode go through the tower path.
@@ -174,7 +174,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		// Same guards as the duel loss check, but here only the timer ends the battle, not the
 		// loss of every unit.
 		if( mBattlePauseFlag == false &&
-			GetQuestResultType() == enQUEST_RESULT_TYPE.NON )
+			GetQuestResultType() == eRESULT_TYPE.eNO_RESULT )
 		{
 			if( mBattleContinueFlag == false )
 			{
@@ -211,7 +211,7 @@ public partial class BattleManager_Script : MonoBehaviour
 					GetGameSceneEffect().DrawGameOver();
 
 					SetGameOverInitFlag( false );
-					GetAudioManager().PlaySe( (int)enGAME_SE_ID.LOSE );
+					GetAudioManager().PlaySe( (int)eSE_TYPE.eSE_GAME_OVER );
 					// The argument false passes this time-up to the GvG result order as a loss.
 					SetGvGClearOrder( false );
 				}

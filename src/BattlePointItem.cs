@@ -841,7 +841,7 @@ public class BattlePointItem : MonoBehaviour
 				mBattleManager.GetYuniScoreManager().AddScore( mPoint );
 				if (bEffect == true)
 				{
-					mBattleManager.GetEffectManager().OneShotUIParticle( (int)SceneBattle.ParticleUIData_TABLE.TOUTATU_E, mTargetScreenYuniPos.x, mTargetScreenYuniPos.y, false );
+					mBattleManager.GetEffectManager().OneShotUIParticle( (int)EffectManager_Script.eParticleList.eEfcItemKona, mTargetScreenYuniPos.x, mTargetScreenYuniPos.y, false );
 				}
 				//Obi
 				mYuniObiParticleSystem.Clear();
@@ -851,7 +851,7 @@ public class BattlePointItem : MonoBehaviour
 				mBattleManager.GetGjScoreManager().AddScore( mPoint );
 				if (bEffect == true)
 				{
-					mBattleManager.GetEffectManager().OneShotUIParticle( (int)SceneBattle.ParticleUIData_TABLE.TOUTATU_E,mTargetScreenGjPos.x, mTargetScreenGjPos.y, false );
+					mBattleManager.GetEffectManager().OneShotUIParticle( (int)EffectManager_Script.eParticleList.eEfcItemKona,mTargetScreenGjPos.x, mTargetScreenGjPos.y, false );
 				}
 				//Obi
 				mGjObiParticleSystem.Clear();
@@ -864,7 +864,7 @@ public class BattlePointItem : MonoBehaviour
 				mBattleManager.SetDropBadgeIndex( mPoint, true );
 				if (bEffect == true)
 				{
-					mBattleManager.GetEffectManager().OneShotUIParticle( (int)SceneBattle.ParticleUIData_TABLE.TOUTATU_E, mTargetScreenBadgePos.x, mTargetScreenBadgePos.y, false );
+					mBattleManager.GetEffectManager().OneShotUIParticle( (int)EffectManager_Script.eParticleList.eEfcItemKona, mTargetScreenBadgePos.x, mTargetScreenBadgePos.y, false );
 				}
 
 				//Obi
@@ -879,7 +879,7 @@ public class BattlePointItem : MonoBehaviour
 				mBattleManager.SetDropItemIndex( mPoint, true );
 				if (bEffect == true)
 				{
-					mBattleManager.GetEffectManager().OneShotUIParticle( (int)SceneBattle.ParticleUIData_TABLE.TOUTATU_E, mTargetScreenItemPos.x, mTargetScreenItemPos.y, false );
+					mBattleManager.GetEffectManager().OneShotUIParticle( (int)EffectManager_Script.eParticleList.eEfcItemKona, mTargetScreenItemPos.x, mTargetScreenItemPos.y, false );
 				}
 				//Obi
 				if(mItemObiParticleSystem[mRarity] != null)
@@ -895,13 +895,13 @@ public class BattlePointItem : MonoBehaviour
 
 				if (bEffect == true)
 				{
-					mBattleManager.GetEffectManager().OneShotUIParticle( (int)SceneBattle.ParticleUIData_TABLE.TOUTATU_E, mTargetScreenSpPos.x, mTargetScreenSpPos.y, false );
+					mBattleManager.GetEffectManager().OneShotUIParticle( (int)EffectManager_Script.eParticleList.eEfcItemKona, mTargetScreenSpPos.x, mTargetScreenSpPos.y, false );
 				}
 				//Obi
 				mSpObiParticleSystem.Clear();
 				break;
 		}
-		mBattleManager.GetAudioManager().PlaySe( (int)SceneBattle.BATTLE_SE.BATTLE_SE_PICK_UP );
+		mBattleManager.GetAudioManager().PlaySe( (int)eSE_TYPE.eSE_SCORE_UP1 );
 
 		// オブジェクト非アクティブに
 		this.mYuniObject.SetActive( false );

@@ -29,7 +29,7 @@ public class BtnMenu : MonoBehaviour
         // Acts on release, and only if the pointer is still over the button, so dragging off
         // cancels. It is ignored during continue, the skill menu, skill production, before
         // start-up finishes, or once a quest result exists.
-        if (!mBattleManager.GetContinueFlag() && !mBattleManager.GetGameSkillMenuFlag() && !mBattleManager.GetGameSkillFlag() && mBattleManager.IsGameStartInitEnd() && mBattleManager.GetQuestResultType() == BattleManager_Script.QuestResultType.NONE && !pressed&&CheckOnButton())
+        if (!mBattleManager.GetContinueFlag() && !mBattleManager.GetGameSkillMenuFlag() && !mBattleManager.GetGameSkillFlag() && mBattleManager.IsGameStartInitEnd() && mBattleManager.GetQuestResultType() == eRESULT_TYPE.eNO_RESULT && !pressed&&CheckOnButton())
         {
             mBattleManager.GetAudioManager().PlaySe(13);
             mBattleManager.SetGamePauseFlag(true);
@@ -74,7 +74,7 @@ public class BtnMenu : MonoBehaviour
             return;
         }
         // Unlike the press path, Escape also requires the game not to be paused already.
-        if (!mBattleManager.GetContinueFlag() && !mBattleManager.GetGameSkillMenuFlag() && !mBattleManager.GetGameSkillFlag() && !mBattleManager.GetGamePauseFlag() && mBattleManager.IsGameStartInitEnd() && mBattleManager.GetQuestResultType() == BattleManager_Script.QuestResultType.NONE)
+        if (!mBattleManager.GetContinueFlag() && !mBattleManager.GetGameSkillMenuFlag() && !mBattleManager.GetGameSkillFlag() && !mBattleManager.GetGamePauseFlag() && mBattleManager.IsGameStartInitEnd() && mBattleManager.GetQuestResultType() == eRESULT_TYPE.eNO_RESULT)
         {
             mBattleManager.GetAudioManager().PlaySe(13);
             mBattleManager.SetGamePauseFlag(true);

@@ -170,7 +170,7 @@ public class GeneralUnit : MonoBehaviour, IGeneralParam
 		mGeneralState = eGENERAL_STATE.eSTATE_WAIT;
 
 		mAnimRightFlag = true;
-		mMapLimitRD = mBattleManager.GetTileMap().GetPostRaceLimited( TileMap_Script.eTILE_MAP_INFO.eDOWN | TileMap_Script.eTILE_MAP_INFO.eRIGHT );
+		mMapLimitRD = mBattleManager.GetTileMap().GetPostRaceLimited( TileMap.MAP_POSITION.MAP_P_RIGHT_DOWN );
 		mGeneralAnim.PlayAnim( eGENERAL_ANIMATION_STATE.eSTATE_GENERAL_WAIT );
 
 		mBaseRecoveryPos[0] = new Vector2( 0.0f , 1.0f );
@@ -215,7 +215,7 @@ public class GeneralUnit : MonoBehaviour, IGeneralParam
 			}
 		}
 		else if( ( mBattleManager.GetSubjugationFlag() == true ) &&
-		( mBattleManager.GetTimerManager().IsTimeEnd() == true ) && ( mBattleManager.GetContinueFlag() == false ) && ( mBattleManager.GetQuestResultType() == Quest.eRESULT_TYPE.eRESULT_NONE ) ){ 
+		( mBattleManager.GetTimerManager().IsTimeEnd() == true ) && ( mBattleManager.GetContinueFlag() == false ) && ( mBattleManager.GetQuestResultType() == eRESULT_TYPE.eNO_RESULT ) ){ 
 			mBattleManager.SetGameQuickFlag( false );
 			mBattleManager.ContinueSelectWait();
 			mBattleManager.GetGameSceneEffect().SetActive( true );
@@ -329,7 +329,7 @@ public class GeneralUnit : MonoBehaviour, IGeneralParam
 		// Game over is raised only once. The continue flag and the result type both block a repeat
 		// after ContinueSelectWait or after a result has been set.
 		if( ( mGeneralParamData.paramHp <= 0 ) &&
-			( mBattleManager.GetContinueFlag() == false ) && ( mBattleManager.GetQuestResultType() == Quest.eRESULT_TYPE.eRESULT_NONE ) ){ 
+			( mBattleManager.GetContinueFlag() == false ) && ( mBattleManager.GetQuestResultType() == eRESULT_TYPE.eNO_RESULT ) ){ 
 			mBattleManager.SetGameQuickFlag( false );
 			mBattleManager.ContinueSelectWait();
 			mBattleManager.GetGameSceneEffect().SetActive( true );

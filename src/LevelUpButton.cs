@@ -229,7 +229,7 @@ public class LevelUpButton : MonoBehaviour
         }
         // Uses the same gating as the pause menu: it acts on release over the button and only
         // while normal play is running.
-        if (!mBattleManager.GetContinueFlag() && !mBattleManager.GetGameSkillMenuFlag() && !mBattleManager.GetGameSkillFlag() && mBattleManager.IsGameStartInitEnd() && mBattleManager.GetQuestResultType() == BattleManager_Script.QuestResultType.NONE && !pressed && CheckOnButton())
+        if (!mBattleManager.GetContinueFlag() && !mBattleManager.GetGameSkillMenuFlag() && !mBattleManager.GetGameSkillFlag() && mBattleManager.IsGameStartInitEnd() && mBattleManager.GetQuestResultType() == eRESULT_TYPE.eNO_RESULT && !pressed && CheckOnButton())
         {
             if (mBattleManager.GetArenaModeFlag() || mBattleManager.GetTowerModeFlag())
             {

@@ -149,7 +149,7 @@ public class PlayerCard : MonoBehaviour
   {
     bool flag = true;
     // While input is blocked, the full-gauge sound and wave are held back.
-    if (this.mBattleManager.GetGameSkillFlag() || this.mBattleManager.GetGamePauseFlag() || this.mBattleManager.GetContinueFlag() || this.mBattleManager.GetQuestResultType() != eQuestResultType.NONE)
+    if (this.mBattleManager.GetGameSkillFlag() || this.mBattleManager.GetGamePauseFlag() || this.mBattleManager.GetContinueFlag() || this.mBattleManager.GetQuestResultType() != eRESULT_TYPE.eNO_RESULT)
       flag = false;
     int hp = this.mBattleManager.GetPlayerUnit(this.mCardID).GetHp();
     int maxHp = this.mBattleManager.GetPlayerUnit(this.mCardID).GetMaxHp();
@@ -338,7 +338,7 @@ public class PlayerCard : MonoBehaviour
       this.mColor.b = 0.5f;
     }
     // A unit with ex skill 21 that was not granted cannot be summoned again once its HP is 0.
-    if (this.mBattleManager.GetPlayerUnit(this.mCardID).CheckExSkill((eEXSKILL_TYPE) 21) && !this.mBattleManager.GetPlayerUnit(this.mCardID).CheckGrantExSkill((eEXSKILL_TYPE) 21) && hp <= 0)
+    if (this.mBattleManager.GetPlayerUnit(this.mCardID).CheckExSkill(21) && !this.mBattleManager.GetPlayerUnit(this.mCardID).CheckGrantExSkill(21) && hp <= 0)
     {
       this.mNotSummonObj.SetActive(true);
       this.mBoxCollider.enabled = false;
@@ -378,7 +378,7 @@ public class PlayerCard : MonoBehaviour
   {
     // Acts on release, and only if the pointer is still over this card's collider, so sliding off
     // cancels the tap.
-    if (this.mBattleManager.IsTutorialFlag() || this.mBattleManager.GetContinueFlag() || (this.mBattleManager.GetGameSkillMenuFlag() || this.mBattleManager.GetGameSkillFlag()) || (!this.mBattleManager.IsGameStartInitEnd() || this.mBattleManager.GetQuestResultType() != eQuestResultType.NONE || (pressed || !this.CheckOnButton())))
+    if (this.mBattleManager.IsTutorialFlag() || this.mBattleManager.GetContinueFlag() || (this.mBattleManager.GetGameSkillMenuFlag() || this.mBattleManager.GetGameSkillFlag()) || (!this.mBattleManager.IsGameStartInitEnd() || this.mBattleManager.GetQuestResultType() != eRESULT_TYPE.eNO_RESULT || (pressed || !this.CheckOnButton())))
       return;
     if (!this.mBattleManager.IsSummonUnit(this.mCardID))
     {

@@ -673,7 +673,7 @@ public class PlayerUnit : UnitBase
 				{
 					OneShotAbility();
 					mBattleManager.AddCrushingUnitCount();
-					mBattleManager.GetEffectManager().OneShotParticle( (int)BattleEffectManager.eEFFECT_MODE.eSUMMON_MAGIC, this.transform.localPosition.x + mArmyParamData.paramSummonEffOffsetX, this.transform.localPosition.y + mArmyParamData.paramSummonEffOffsetY );
+					mBattleManager.GetEffectManager().OneShotParticle( (int)EffectManager_Script.eParticleList.eEfcUnitBurest, this.transform.localPosition.x + mArmyParamData.paramSummonEffOffsetX, this.transform.localPosition.y + mArmyParamData.paramSummonEffOffsetY );
 					if( mGvGUnitFlag == false )
 					{
 						mBattleManager.SetUnitWait( mUnitID );
@@ -691,7 +691,7 @@ public class PlayerUnit : UnitBase
 					mUnitHpBar.SetActive(false);
 					mUnitHitEnable		= false;
 					SetFadeOut();
-					mBattleManager.GetAudioManager().PlaySe( (int)AudioController.eSE_ID.eSE_SUMMON );
+					mBattleManager.GetAudioManager().PlaySe( (int)eSE_TYPE.eSE_UNIT_DEAD );
 					mSummonActive		= false;
 
 					// 回復地形から出た時の処理
@@ -1321,7 +1321,7 @@ public class PlayerUnit : UnitBase
 				// マップの端 - 80 より先に進んだらクリアする
 				if( mMapLimitRD.x - 80f <= checkX )
 				{
-					if( mBattleManager.GetQuestResultType() == MissionConditionData.eMISSION_TYPE.eNO_DAMAGE )
+					if( mBattleManager.GetQuestResultType() == eRESULT_TYPE.eNO_RESULT )
 					{
 						mBattleManager.SetBattleClear( true );
 					}
@@ -1421,7 +1421,7 @@ public class PlayerUnit : UnitBase
 		mBeforePosY						= this.transform.localPosition.y;
 
 		// 召喚エフェクト
-		mBattleManager.GetEffectManager().OneShotParticle( (int)BattleEffectManager.eEFFECT_MODE.eSUMMON_UNIT, this.transform.localPosition.x + mArmyParamData.paramSummonEffOffsetX, this.transform.localPosition.y + mArmyParamData.paramSummonEffOffsetY );
+		mBattleManager.GetEffectManager().OneShotParticle( (int)EffectManager_Script.eParticleList.eEfcUnitSummon, this.transform.localPosition.x + mArmyParamData.paramSummonEffOffsetX, this.transform.localPosition.y + mArmyParamData.paramSummonEffOffsetY );
 		// Stays in NONE until the game-start flag is set, then moves to WAIT.
 		mUnitState						= eUNIT_STATE.eSTATE_NONE;
 
@@ -1460,7 +1460,7 @@ public class PlayerUnit : UnitBase
 		mUnitAnim.PlayAnim( eANIMATION_STATE.eSTATE_WAIT, mPosVec );
 		if( mArenaMode == false )
 		{
-			mBattleManager.GetAudioManager().PlaySe( (int)AudioController.eSE_ID.eSE_SUMMON_UNIT );
+			mBattleManager.GetAudioManager().PlaySe( (int)eSE_TYPE.eSE_UNIT_SUMMON );
 		}
 		mSummonActive					= true;
 		ColorReset();
@@ -1810,11 +1810,11 @@ public class PlayerUnit : UnitBase
 							nVal						-= ( mArmyParamData.paramHp - mParamMaxHp );
 							
 							mArmyParamData.paramHp		= mParamMaxHp;
-							mBattleManager.GetAudioManager().PlaySe( (int)AudioController.eSE_ID.eSE_PLAYER_OVERRECOVERY );
+							mBattleManager.GetAudioManager().PlaySe( (int)eSE_TYPE.eSE_UNIT_REVORERY_NOW );
 						}
 						else
 						{
-							mBattleManager.GetAudioManager().PlaySe( (int)AudioController.eSE_ID.eSE_PLAYER_RECOVERY );
+							mBattleManager.GetAudioManager().PlaySe( (int)eSE_TYPE.eSE_UNIT_RECOVERY );
 						}
 
 						// ダメージ表現

@@ -22,6 +22,17 @@ public class TileMap : MonoBehaviour
 	int									mTileTipHeight;
 	float								mTileTipHalfHeightMargin;
 
+	/// <summary>
+	/// Corners of the battle area, the indexes GetPostRaceLimited takes (bit 1 right, bit 2 down).
+	/// </summary>
+	public static class MAP_POSITION
+	{
+		public const int MAP_P_LEFT_UP = 0;
+		public const int MAP_P_RIGHT_UP = 1;
+		public const int MAP_P_LEFT_DOWN = 2;
+		public const int MAP_P_RIGHT_DOWN = 3;
+	}
+
 	Vector2[]							mPostRaceLimited = new Vector2[4];
 	public int GetMapWidth()
 	{

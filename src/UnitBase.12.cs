@@ -35,6 +35,17 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		eSTATE_ACTIVE_WAIT  =  17,		// HP0でアクティブスキル待機中
 	}
 
+	/// <summary>
+	/// Effects of other unit versions that no skill of this client grants; they read the empty
+	/// slot 0 of the additional-effect flags, which never turns on.
+	/// </summary>
+	public enum eAdditionalEffectID
+	{
+		AVOID = eADDITIONAL_SKILL_TYPE.eSKILL_NON,
+		AVOIDEX = eADDITIONAL_SKILL_TYPE.eSKILL_NON,
+		HP_BUFFER01 = eADDITIONAL_SKILL_TYPE.eSKILL_NON,
+	}
+
     //EX重複防止用
     protected class IconInfo
     {
@@ -242,7 +253,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.MOVE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_RUNAWAY)
             {
                 // The bonus is added only while this unit's HP is zero or below. The product is
                 // truncated to an int before it is added, so the result moves in whole steps.
@@ -272,7 +283,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             // This checks the same MOVE_UP skill as GetExSkillMove, but Arg4 gives the
             // attack-speed rate where Arg3 gives the movement rate.
-            if (skill == (int)ExSkillDefine.Skill.MOVE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_RUNAWAY)
             {
                 if (GetHp() <= 0)
                 {
@@ -288,7 +299,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
     public int GetGvgBarrier(int _damage)
     {
 
-        ExSkill[] bar = GetGrantExSkill((int)ExSkillDefine.Skill.GVG_BARRIER);
+        ExSkill[] bar = GetGrantExSkill(ServerConst.EXSKILL_TYPE_GVG_BARRIER);
         if (bar == null)
         {
             return _damage;
@@ -303,7 +314,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
         {
             // Empty player slots come back null and are skipped. Enemy slots are not checked for
             // null.
-            for (int i = 0; i < Constant_Define.MAX_UNIT_NUM; i++)
+            for (int i = 0; i < (int)ePLAYER_BASE.MAX_PLAYER_FORMATION; i++)
             {
                 UnitBase unit = mBattleManager.GetPlayerUnit(i);
                 if (unit == null)
@@ -378,7 +389,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_STATUS_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_POWER_UP)
             {
                 // Each matching entry restarts from the input value, so only the last active
                 // GVG_STATUS_UP entry decides the result. The bonuses are not added together.
@@ -410,7 +421,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_STATUS_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_POWER_UP)
             {
                 // This works the same way as the attack version: the last matching entry wins, and
                 // Arg2 gives the movement rate.
@@ -439,7 +450,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_STATUS_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_POWER_UP)
             {
                 // This works the same way as the attack version: the last matching entry wins, and
                 // Arg3 gives the attack-speed rate.
@@ -468,7 +479,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_DEFENSE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_DEFFENSE_UP)
             {
                 ret = _def;
 
@@ -497,7 +508,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_CRITICAL_DAMAGE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_CRITICAL_UP)
             {
                 ret = _damage;
 

@@ -549,9 +549,9 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 				// ダメージ描画
 				if ( effect && mArmyParamData.paramHp > 0 ){
 					if ( mPlayerFlag ){
-						mBattleManager.GetEffectManager().OneShotParticle( (int)EffectManager.EFFECT_TYPE.BATTLE_HIT3, transform.localPosition.x+mArmyParamData.paramHitEffOffsetX, transform.localPosition.y+mArmyParamData.paramHitEffOffsetY );
+						mBattleManager.GetEffectManager().OneShotParticle( (int)EffectManager_Script.eParticleList.eEfcUnitHit, transform.localPosition.x+mArmyParamData.paramHitEffOffsetX, transform.localPosition.y+mArmyParamData.paramHitEffOffsetY );
 					} else {
-						mBattleManager.GetEffectManager().OneShotParticle( (int)EffectManager.EFFECT_TYPE.BATTLE_HIT2, transform.localPosition.x+mArmyParamData.paramHitEffOffsetX, transform.localPosition.y+mArmyParamData.paramHitEffOffsetY );
+						mBattleManager.GetEffectManager().OneShotParticle( (int)EffectManager_Script.eParticleList.eEfcEnemyHit, transform.localPosition.x+mArmyParamData.paramHitEffOffsetX, transform.localPosition.y+mArmyParamData.paramHitEffOffsetY );
 					}
 				}
 				// The damage animation only starts from the wait state, so it never cuts into an

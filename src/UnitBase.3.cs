@@ -9,7 +9,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam {
 	{
 		// While charm is granted, the unit holds the wait animation until mTime exceeds both mArg3
 		// and mArg4 scaled by EX_SKILL_TIME_RATE; only the first granted entry is checked.
-		UnitBase.ExSkill[] _rEx_Skill = GetGrantExSkill(cExSkill.TYPE_07_CHARM);
+		UnitBase.ExSkill[] _rEx_Skill = GetGrantExSkill(ServerConst.EXSKILL_TYPE_ENCHANT_CHARM);
 		if (_rEx_Skill != null && 0 < _rEx_Skill.Length)
 		{
             // Either threshold still ahead of mTime keeps the charm phase active; once mTime
@@ -40,7 +40,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam {
     {
         // Petrification uses only mArg2 as its duration threshold, again read from the first
         // granted entry.
-        UnitBase.ExSkill[] _rEx_Skill = GetGrantExSkill(cExSkill.TYPE_32_MINERALIZATION);
+        UnitBase.ExSkill[] _rEx_Skill = GetGrantExSkill(ServerConst.EXSKILL_TYPE_MINERALIZATION);
         if (_rEx_Skill != null && 0 < _rEx_Skill.Length)
         {
             if (_rEx_Skill[0].mArg2 * EX_SKILL_TIME_RATE > _rEx_Skill[0].mTime)

@@ -8,6 +8,17 @@ using UnityEngine;
 public class UnitDamage : MonoBehaviour
 {
 	/// <summary>
+	/// The nVal codes of SetDamage.
+	/// </summary>
+	public enum eDAMAGE_MODE
+	{
+		NORMAL = 0,
+		HEAL = 2,
+		POISON = 4,
+		MISS = 5,
+	}
+
+	/// <summary>
 	/// Needs at least 14 entries, each with a SpriteRenderer. Indices 0–6 are the first slot and
 	/// 7–13 the second. Index 0 of each slot is the ones digit.
 	/// </summary>

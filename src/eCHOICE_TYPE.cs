@@ -7,5 +7,12 @@ public enum eCHOICE_TYPE
 	eGENERAL,
 	eBOSS,
 
-	eCHOICE_NUM
+	eCHOICE_NUM,
+
+	/// <summary>
+	/// Other names of eSOLDIER (a unit target) used by the unit code.
+	/// </summary>
+	eUNIT = eSOLDIER,
+	ePLAYERUNIT = eSOLDIER,
+	eNONE = eSOLDIER,
 };

@@ -31,8 +31,54 @@ public enum eDAMAGE_TYPE
 	e4BULLET_EX_DAMAGE,
 	eTWIN_SHOT_DAMAGE,
 	eTWIN_MULTI_DAMAGE,
+
 	/// <summary>
-	/// A count, not a damage kind; with 27 kinds above it, it is 27.
+	/// Multi-way kinds the server data of this client does not use; the code only sizes the
+	/// bullet pool by them (BattleManager_Script, TileMap), reading the pairs as ranges.
 	/// </summary>
-	eDAMAGE_NUM
+	eTWIN_DAMAGE,
+	eTHREE_WAY_DAMAGE,
+	eTRIPLE_DAMAGE,
+	eSEXAG_DAMAGE,
+	eOCT_DAMAGE,
+	eLINE_2_DAMAGE,
+	eLINE_5_DAMAGE,
+
+	/// <summary>
+	/// A count, not a damage kind; it equals the number of kinds above it.
+	/// </summary>
+	eDAMAGE_NUM,
+
+	/// <summary>
+	/// Other names of the kinds above. Burst kinds keep their value as the shot count (2 to 5);
+	/// 9-11 are the bit kinds and 17-20 the short bullet kinds, which BattleRoot keeps short range
+	/// for units that are not archers or wizards.
+	/// </summary>
+	eDOUBLE_DAMAGE = e2BURST_DAMAGE,
+	eQUAD_DAMAGE = e4BURST_DAMAGE,
+	e2_ATTACK_DAMAGE = e2BURST_DAMAGE,
+	e5_ATTACK_DAMAGE = e5BURST_DAMAGE,
+	eBIT_SHOT_DAMAGE1 = eBIT_RAPID_DAMAGE,
+	eBIT_SHOT_DAMAGE2 = eBIT_MIDDLE_DAMAGE,
+	eBIT_SHOT_DAMAGE3 = eBIT_SLOW_DAMAGE,
+	eTWIN_LASER = eBIT_RAPID_DAMAGE,
+	eBEAM_DAMAGE = eBIT_SLOW_DAMAGE,
+	eYOHEI = eBIT_RAPID_DAMAGE,
+	eSYUURIKEN = eBIT_SLOW_DAMAGE,
+	eGUARD = eBIT_RAPID_DAMAGE,
+	eGUIDANCE = eBIT_SLOW_DAMAGE,
+	eNIHITOKIRI = eSHORT_B1_DAMAGE,
+	eUNKOWN5 = eSHORT_B4_DAMAGE,
+	eLEVITATION = eSHORT_B1_DAMAGE,
+	eFALL = eSHORT_B4_DAMAGE,
+	eINERTIA_DAMAGE = eLONG_1B_DAMAGE,
+	eSIEGE_DAMAGE = eLONG_4B_DAMAGE,
+	eRANGE_DAMAGE = eTWIN_DAMAGE,
+	eLINE_DAMAGE = eTHREE_WAY_DAMAGE,
+	eCROSS_DAMAGE = eTRIPLE_DAMAGE,
+	eTRIPPLE_DAMAGE = eSEXAG_DAMAGE,
+	eWIDE_LINE_DAMAGE = eOCT_DAMAGE,
+	eX_DAMAGE = eOCT_DAMAGE,
+	eSIDE0_DAMAGE = eLINE_2_DAMAGE,
+	eALL_DAMAGE = eLINE_5_DAMAGE,
 };

@@ -12,4 +12,9 @@ public enum eELEMENT_TYPE
 	eNONE,
 
 	eELEMENT_NUM,
+
+	/// <summary>
+	/// Other name of eRED (the leader skill rows and ALL_COLOR read it in eRED's place).
+	/// </summary>
+	eLEAVES = eRED,
 };

@@ -30,5 +30,10 @@ public enum eRANGE_TYPE
 	/// <summary>
 	/// Count of range types, 21; keep it last.
 	/// </summary>
-	eTYPE_NUM
+	eTYPE_NUM,
+
+	/// <summary>
+	/// Other name of eTYPE_ALL (the whole screen).
+	/// </summary>
+	eTYPE_SINGLE = eTYPE_ALL,
 };

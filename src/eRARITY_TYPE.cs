@@ -11,5 +11,18 @@ public enum eRARITY_TYPE
 	eLR,
 	eUR,
 
+	/// <summary>
+	/// Short names of the same rarities. Every rarity below eFIX gets doppel copies for its skill.
+	/// </summary>
+	N = eN,
+	R = eR,
+	HR = eHR,
+	SR = eSR,
+	SSR = eSSR,
+	LR = eLR,
+	UR = eUR,
+
 	eRARITY_NUM,
+	MAX = eRARITY_NUM,
+	eFIX = eRARITY_NUM,
 };

@@ -8,4 +8,10 @@ public enum eRESULT_TYPE
 	eFAILURE,
 
 	eRESULT_NUM,
+
+	/// <summary>
+	/// Other names of eNO_RESULT.
+	/// </summary>
+	eNONE = eNO_RESULT,
+	eNON = eNO_RESULT,
 };

@@ -1,0 +1,53 @@
+/// <summary>
+/// Leader skill target codes (leader_skill_target), as BattleRoot.MatchesLeaderSkillTarget reads
+/// them: 1 every unit, 2-9 one army, 10-14 one element, then from 16 one row of six per element
+/// (red, blue, green, yellow, purple) whose entries are the armies 0-5.
+/// </summary>
+public enum eLEADER_ARMY_TYYPE
+{
+	ALL_TROOPS = 1,
+	ALL_INFAN,
+	ALL_LANCER,
+	ALL_ARCHER,
+	ALL_KNIGHT,
+	ALL_WIZARD,
+	ALL_BERSERKER,
+	ALL_AERIAL,
+	ALL_EVOLVE,
+	ALL_COLOR,
+	ALL_BLUE,
+	ALL_GREEN,
+	ALL_YELLOW,
+	ALL_PURPLE,
+
+	INFAN_COLOR = 16,
+	INFAN_BLUE,
+	INFAN_GREEN,
+	INFAN_YELLOW,
+	INFAN_PURPLE,
+	INFAN_ALL,
+	LANCER_COLOR,
+	LANCER_BLUE,
+	LANCER_GREEN,
+	LANCER_YELLOW,
+	LANCER_PURPLE,
+	LANCER_ALL,
+	ARCHER_COLOR,
+	ARCHER_BLUE,
+	ARCHER_GREEN,
+	ARCHER_YELLOW,
+	ARCHER_PURPLE,
+	ARCHER_ALL,
+	KNIGHT_COLOR,
+	KNIGHT_BLUE,
+	KNIGHT_GREEN,
+	KNIGHT_YELLOW,
+	KNIGHT_PURPLE,
+	KNIGHT_ALL,
+	WIZARD_COLOR,
+	WIZARD_BLUE,
+	WIZARD_GREEN,
+	WIZARD_YELLOW,
+	WIZARD_PURPLE,
+	WIZARD_ALL,
+};
