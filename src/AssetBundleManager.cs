@@ -158,7 +158,7 @@ public class AssetBundleManager : MonoBehaviour
 	/// <param name="names">Namesは外部からアクセスがあるパッケージ（prefabのGameObject名とは違います）名です。null時は自動作成されます。</param>
 	/// <param name="cache">クライアント上にキャッシュしておくかいなかを指定します。</param>
 	/// <param name="loadOnly">load完了後にすぐ解放させるかを指定します。</param>
-	public int Load(string url, string[] names, bool cache=false, bool loadOnly=false)
+	public int Load(string url, string[] names = null, bool cache=false, bool loadOnly=false)
 	{
 		// Without a hash entry, crc stays 0 and no crc query is added to the URL.
 		uint crc = 0;

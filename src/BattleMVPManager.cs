@@ -153,7 +153,7 @@ public class BattleMVPManager : MonoBehaviour {
                 EnemyUnit[] enemys = battleManager.GetEnemyUnits();
                 for (int i = 0 ; i < 5 ; i++) {
                     // Only enemies of ALLY job type are ranked here.
-                    if (enemys[i] != null && enemys[i].GetJobType()==EnemyBase.EnemyJobType.ALLY && enemys[i].mTotalDamage >= 0) {
+                    if (enemys[i] != null && enemys[i].GetJobType()==eENEMY_JOB_TYPE.eENEMY_JOB_ATTACKER && enemys[i].mTotalDamage >= 0) {
                         if (maxDamege < enemys[i].mTotalDamage ) {
                             maxDamege = enemys[i].mTotalDamage;
                         }

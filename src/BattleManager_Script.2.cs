@@ -12,7 +12,7 @@ public partial class BattleManager_Script : MonoBehaviour
 	{
 		
 		Debug.Log("=====================CHAT================================");
-		Debug.Log(Global.dataContainer.GvgGetSupportAnswerChatId);
+		Debug.Log(dataContainer.GvgGetSupportAnswerChatId);
 		Debug.Log("=====================CHAT================================");
 		
 		//---------------------------------------------------------
@@ -488,9 +488,9 @@ public partial class BattleManager_Script : MonoBehaviour
 			// from the help member list. The same index is used in mClanArmyParam, so both lists
 			// must be in the same order.
 			if( mGvGModeFlag ){
-				lClanMemberNum		= Global.dataContainer.ClanMemberCardList.Length;
+				lClanMemberNum		= dataContainer.ClanMemberCardList.Length;
 			} else if( mMatchlessModeFlag ){
-				lClanMemberNum		= Global.dataContainer.MusouHelpMemberList.Length;
+				lClanMemberNum		= dataContainer.MusouHelpMemberList.Length;
 			}
 			
 			
@@ -542,10 +542,10 @@ public partial class BattleManager_Script : MonoBehaviour
 				mPlayerUnit[mCountPlayer].SetID( mCountPlayer );
 				mPlayerUnit[mCountPlayer].SetGvGUnitFlag( true );
 				if( mGvGModeFlag ){
-					mPlayerUnit[mCountPlayer].SetGvGUnitName( Global.dataContainer.ClanMemberCardList[lPlayerCount].user_name );
+					mPlayerUnit[mCountPlayer].SetGvGUnitName( dataContainer.ClanMemberCardList[lPlayerCount].user_name );
 					mPlayerUnit[mCountPlayer].SummonWait();
-					int lTimeID = Global.dataContainer.ClanMemberCardList[lPlayerCount].level;
-					float lActiveTime = Global.dataContainer.ClanMemberCardList[lPlayerCount].help_time;
+					int lTimeID = dataContainer.ClanMemberCardList[lPlayerCount].level;
+					float lActiveTime = dataContainer.ClanMemberCardList[lPlayerCount].help_time;
 					// All three level bands pass the same help_time, so the level has no effect on
 					// the active time here.
 					if( lTimeID < 20 ){
@@ -556,16 +556,16 @@ public partial class BattleManager_Script : MonoBehaviour
 						mPlayerUnit[mCountPlayer].SetGvGActiveTime( lActiveTime );
 					}
 					Debug.Log("============CLAN_MENBER==============");
-					Debug.Log("name = " + Global.dataContainer.ClanMemberCardList[lPlayerCount].user_name);
+					Debug.Log("name = " + dataContainer.ClanMemberCardList[lPlayerCount].user_name);
 					Debug.Log("UnitID = " + mCountPlayer);
 					Debug.Log("============CLAN_MENBER==============");
 				} else if( mMatchlessModeFlag ){
 					mPlayerUnit[mCountPlayer].SetKillerUnitFlag( mBattleRoot.mKillerHelpUnitFlag[lPlayerCount] );
 					mPlayerUnit[mCountPlayer].SetKillerRate( mBattleRoot.mKillerHelpAtkRate[lPlayerCount] );
-					mPlayerUnit[mCountPlayer].SetGvGUnitName( Global.dataContainer.MusouHelpMemberList[lPlayerCount].user_name );
+					mPlayerUnit[mCountPlayer].SetGvGUnitName( dataContainer.MusouHelpMemberList[lPlayerCount].user_name );
 					mPlayerUnit[mCountPlayer].SummonWait();
-					int lTimeID = Global.dataContainer.MusouHelpMemberList[lPlayerCount].level;
-					float lActiveTime = Global.dataContainer.MusouHelpMemberList[lPlayerCount].help_time;
+					int lTimeID = dataContainer.MusouHelpMemberList[lPlayerCount].level;
+					float lActiveTime = dataContainer.MusouHelpMemberList[lPlayerCount].help_time;
 					if( lTimeID < 20 ){
 						mPlayerUnit[mCountPlayer].SetGvGActiveTime( lActiveTime );
 					} else if( lTimeID < 40 ){
@@ -574,7 +574,7 @@ public partial class BattleManager_Script : MonoBehaviour
 						mPlayerUnit[mCountPlayer].SetGvGActiveTime( lActiveTime );
 					}
 					Debug.Log("============HELP_MENBER==============");
-					Debug.Log("name = " + Global.dataContainer.MusouHelpMemberList[lPlayerCount].user_name);
+					Debug.Log("name = " + dataContainer.MusouHelpMemberList[lPlayerCount].user_name);
 					Debug.Log("UnitID = " + mCountPlayer);
 					Debug.Log("============HELP_MENBER==============");
 					// In wave mode every helper is marked as already answered and queued to summon
@@ -686,7 +686,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		//---------------------------- 
 		// チュートリアル
 		//----------------------------
-		if( Global.Get_TutorialPhase() == Global.TUTORIAL_STATE.BATTLE || Global.dataContainer.QuestInfo.category == 999 ){
+		if( Global.Get_TutorialPhase() == Global.TUTORIAL_STATE.BATTLE || dataContainer.QuestInfo.category == 999 ){
 			mBattleTutorialFlag = true;
 			mBattleTutorialVer2Flag = false;
 
@@ -754,7 +754,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		if( mSubjugationFlag || mArenaModeFlag || mTowerModeFlag || mGvgBossModeFlag ){
 		
 			// Timed modes count down from the quest time limit instead of counting up.
-			mTimeManager.SetMaxTime( Global.dataContainer.QuestInfo.timelimit );
+			mTimeManager.SetMaxTime( dataContainer.QuestInfo.timelimit );
 			mTimeManager.SetReverseFlag( true );
 		
 		}
@@ -778,7 +778,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		SetSkillSkipFlag( ( MyPageData.m_BattleSkillEffect || MyPageData.m_CutEffect ) );
 		
 		//チュートリアルに関してはここで上書き
-		if( Global.Get_TutorialPhase() == Global.TUTORIAL_STATE.BATTLE || Global.dataContainer.QuestInfo.category == 999 ){
+		if( Global.Get_TutorialPhase() == Global.TUTORIAL_STATE.BATTLE || dataContainer.QuestInfo.category == 999 ){
 			SetGameManualFlag( false );
 			SetGameQuickFlag( false );
 			SetSkillSkipFlag( false );
@@ -807,7 +807,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			mArenaHpBar.SetPlayerMaxHp( mPlayerHp );
 			mArenaHpBar.SetEnemyMaxHp( mEnemyHp );
 			
-			mArenaHpBar.SetPlayerName( Global.dataContainer.UserBase.name );
+			mArenaHpBar.SetPlayerName( dataContainer.UserBase.name );
 			// The enemy bar shows the name of the first enemy unit, so mGvGEnemyUnitName must have
 			// at least one entry in arena and tower.
 			mArenaHpBar.SetEnemyName( mBattleRoot.mGvGEnemyUnitName[0] );

@@ -837,13 +837,13 @@ public partial class BattleManager_Script : MonoBehaviour {
 		WaitIcon.Go(0f);
 		mConnectWaitFlag = true;		// 通信終了待ち設定
 		mStartConnectFlag = false;		// 通信終了フラグ設定
-		this.dataContainer.Cm.setTask( this.dataContainer.Con.ProcessQuest2( this.dataContainer.StorySkip,(processQuestRes) => 
+		dataContainer.Cm.setTask( dataContainer.Con.ProcessQuest2( dataContainer.StorySkip,(processQuestRes) => 
 		                                                                    {
 			if( processQuestRes.Rescode == 0 )
 			{
 				mStartConnectFlag = true;		// 通信終了フラグ解除
 				mConnectWaitFlag = false;		// 通信終了待ち解除
-				this.dataContainer.Cm.finish();
+				dataContainer.Cm.finish();
 				WaitIcon.Stop();
 			}
 			else
@@ -852,7 +852,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 			}
 			
 			// The story skip is set to -1 on success and on server error alike.
-			this.dataContainer.StorySkip = -1;	// スキップは終了
+			dataContainer.StorySkip = -1;	// スキップは終了
 		},CreateErrorWindow( this.SetStartOrder,mBattleRoot.gameObject ),()=>{},WaitIcon.Progress) );
 	}
 
@@ -878,13 +878,13 @@ public partial class BattleManager_Script : MonoBehaviour {
 		WaitIcon.Go(0f);
 		mConnectWaitFlag = true;		// 通信終了待ち設定
 		mStartConnectFlag = false;		// 通信終了フラグ設定
-		this.dataContainer.Cm.setTask( this.dataContainer.Con.DuelProcessQuest((DuelProcessQuestRes) => 
+		dataContainer.Cm.setTask( dataContainer.Con.DuelProcessQuest((DuelProcessQuestRes) => 
 		                                                                      {
 			if( DuelProcessQuestRes.Rescode == 0 )
 			{
 				mStartConnectFlag = true;		// 通信終了フラグ解除
 				mConnectWaitFlag = false;		// 通信終了待ち解除
-				this.dataContainer.Cm.finish();
+				dataContainer.Cm.finish();
 				WaitIcon.Stop();
 			}
 			else
@@ -907,13 +907,13 @@ public partial class BattleManager_Script : MonoBehaviour {
 		WaitIcon.Go(0f);
 		mConnectWaitFlag = true;		// 通信終了待ち設定
 		mStartConnectFlag = false;		// 通信終了フラグ設定
-		this.dataContainer.Cm.setTask( this.dataContainer.Con.TowerProcessQuest((TowerProcessQuestRes) => 
+		dataContainer.Cm.setTask( dataContainer.Con.TowerProcessQuest((TowerProcessQuestRes) => 
 	    {
 			if( TowerProcessQuestRes.Rescode == 0 )
 			{
 				mStartConnectFlag = true;		// 通信終了フラグ解除
 				mConnectWaitFlag = false;		// 通信終了待ち解除
-				this.dataContainer.Cm.finish();
+				dataContainer.Cm.finish();
 				WaitIcon.Stop();
 			}
 			else
@@ -958,7 +958,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 		// メソッド設定
 		mConnectWaitFlag = true;		// 通信終了待ち設定
 		mClearConnectFlag = false;		// 通信終了フラグ設定
-		this.dataContainer.Cm.setTask( this.dataContainer.Con.ClearQuest(dataContainer.QuestInfo.id,
+		dataContainer.Cm.setTask( dataContainer.Con.ClearQuest(dataContainer.QuestInfo.id,
 		                                                                 mTimeManager.GetIntTime(),
 		                                                                 (int)mCountRecordEnemy[0],(int)mCountRecordEnemy[1],
 		                                                                 (int)mCountRecordEnemy[2],mCountSkillCrushingEnemy,
@@ -1121,7 +1121,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 				// 状態を切り替える
 				mClearConnectFlag = true;
 				mConnectWaitFlag = false;
-				this.dataContainer.Cm.finish();
+				dataContainer.Cm.finish();
 				WaitIcon.Stop();
 
 				// レベル情報を送るが基本的にここからは結果は受け取らない
@@ -1221,7 +1221,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 		
 		// バトル突入演出再生からの通信なので、ここから状態が戻るのはない
 		mGvgJuelDamage = ( ( nGvgJuelDamage > 0 ) && !_dead );
-		this.dataContainer.Cm.setTask( this.dataContainer.Con.ClearGvgQuestEx
+		dataContainer.Cm.setTask( dataContainer.Con.ClearGvgQuestEx
 		                              (mTimeManager.GetIntTime(), mGvGDamage, nGvgJuelDamage, (ClearGvgQuestExRes) => 
 		{
 			if( ClearGvgQuestExRes.Rescode == 0 )
@@ -1277,7 +1277,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 				// 通信が終わったらフラグを書き換える
 				mClearConnectFlag = true;
 				mConnectWaitFlag = false;
-				this.dataContainer.Cm.finish();
+				dataContainer.Cm.finish();
 				WaitIcon.Stop();
 				
 				// 絶対に通信が成功するであろうタイミングなのでレベル情報のみ送る

@@ -12,26 +12,26 @@ public partial class BattleManager_Script: MonoBehaviour {
     this.mRaidConnectOrderFlag = true;
     // Seconds left on the quest time limit; the server receives 0 instead of a negative value when
     // the limit has already passed.
-    int num = this.dataContainer.QuestInfo.timelimit - this.mTimeManager.GetIntTime();
+    int num = dataContainer.QuestInfo.timelimit - this.mTimeManager.GetIntTime();
     if (num <= 0) {
       num = 0;
     }
-    this.dataContainer.Cm.setTask(this.dataContainer.Con.ClearRaidQuest(num, (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mRaidDamage, (System.Action<ClearRaidQuestResponse>) (ClearRaidQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.ClearRaidQuest(num, (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mRaidDamage, (System.Action<ClearRaidQuestResponse>) (ClearRaidQuestRes =>
     {
       if (ClearRaidQuestRes.Rescode == 0) {
-        this.dataContainer.RaidRescode = ClearRaidQuestRes.RaidRescode;
-        this.mBeforeUserExp = this.dataContainer.UserBase.exp;
+        dataContainer.RaidRescode = ClearRaidQuestRes.RaidRescode;
+        this.mBeforeUserExp = dataContainer.UserBase.exp;
         this.mAfterUserExp = ClearRaidQuestRes.UserBase[0].exp;
-        this.mBeforUserLv = this.dataContainer.UserBase.rank;
+        this.mBeforUserLv = dataContainer.UserBase.rank;
         this.mAfterUserLv = ClearRaidQuestRes.UserBase[0].rank;
         this._RankEventCall();
         // Gauge fill is progress within the current level: (exp - total of previous level) /
         // (total of this level - total of previous level). With totals 100 and 250 and exp 175 the
         // rate is 75 / 150 = 0.5. Index rank - 1 needs rank of at least 1, and index rank needs a
         // table row beyond the current rank.
-        int total = this.dataContainer.UserExpTbl[this.mBeforUserLv - 1].total;
+        int total = dataContainer.UserExpTbl[this.mBeforUserLv - 1].total;
         int num1 = this.mBeforeUserExp - total;
-        int num2 = this.dataContainer.UserExpTbl[this.mBeforUserLv].total - total;
+        int num2 = dataContainer.UserExpTbl[this.mBeforUserLv].total - total;
         // Exp sitting exactly on the level boundary, or below it, shows an empty gauge instead of
         // a zero or negative fraction.
         if (num1 > 0) {
@@ -41,9 +41,9 @@ public partial class BattleManager_Script: MonoBehaviour {
         }
         // Same gauge rule applied to the state after the clear, so the result screen can animate
         // from the before rate to the after rate.
-        int total2 = this.dataContainer.UserExpTbl[this.mAfterUserLv - 1].total;
+        int total2 = dataContainer.UserExpTbl[this.mAfterUserLv - 1].total;
         int num3 = this.mAfterUserExp - total2;
-        int num4 = this.dataContainer.UserExpTbl[this.mAfterUserLv].total - total2;
+        int num4 = dataContainer.UserExpTbl[this.mAfterUserLv].total - total2;
         if (num3 > 0) {
           this.mAfterUserGageRate = (float) num3 / (float) num4;
         } else {
@@ -51,7 +51,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         }
         // Level gain is taken from the server rank minus the locally stored rank, so this must run
         // before SetUserBase overwrites the local user data.
-        this.mLevelUpVal = ClearRaidQuestRes.UserBase[0].rank - this.dataContainer.UserBase.rank;
+        this.mLevelUpVal = ClearRaidQuestRes.UserBase[0].rank - dataContainer.UserBase.rank;
         if (this.mLevelUpVal > 0) {
           this.mLevelUpFlag = true;
         }
@@ -62,18 +62,18 @@ public partial class BattleManager_Script: MonoBehaviour {
         }
         // Keeps the pre-clear user data for the result screen; it is captured before SetUserBase
         // replaces it.
-        this.mBeforeUserBase = this.dataContainer.UserBase;
+        this.mBeforeUserBase = dataContainer.UserBase;
         // LvUpCardList and QuestCardList are packed with no gaps, while deck slots 0-3 can be
         // empty. index moves only for filled slots, so with slots 0 and 2 filled, slot 2 reads
         // entry 1.
         int index = 0;
         for (int index2 = 0; index2 < 4; ++index2) {
-          if (this.dataContainer.GetUserDeckCard(this.dataContainer.QuestActiveDeckID, index2) != null) {
+          if (dataContainer.GetUserDeckCard(dataContainer.QuestActiveDeckID, index2) != null) {
             this.mBeforeExp[index2] = ClearRaidQuestRes.LvUpCardList[index].prev_exp;
             this.mAfterExp[index2] = this.mBeforeExp[index2] + ClearRaidQuestRes.LvUpCardList[index].get_exp;
-            this.mBeforeCardLv[index2] = this.dataContainer.QuestCardList[index].level;
+            this.mBeforeCardLv[index2] = dataContainer.QuestCardList[index].level;
             this.mAfterCardLv[index2] = ClearRaidQuestRes.LvUpCardList[index].after_lv;
-            this.mCardMaxLv[index2] = this.dataContainer.QuestCardList[index].max_level;
+            this.mCardMaxLv[index2] = dataContainer.QuestCardList[index].max_level;
             // An after_lv of 0 is treated as "no level change", so the before level is kept and
             // the ExpTbl lookups below never use index -1.
             if (this.mAfterCardLv[index2] == 0) {
@@ -81,17 +81,17 @@ public partial class BattleManager_Script: MonoBehaviour {
             }
             // Card gauges use ExpTbl with the same (exp - previous total) / level span formula as
             // the user gauge.
-            int total3 = this.dataContainer.ExpTbl[this.mBeforeCardLv[index2] - 1].total;
+            int total3 = dataContainer.ExpTbl[this.mBeforeCardLv[index2] - 1].total;
             int num5 = this.mBeforeExp[index2] - total3;
-            int num6 = this.dataContainer.ExpTbl[this.mBeforeCardLv[index2]].total - total3;
+            int num6 = dataContainer.ExpTbl[this.mBeforeCardLv[index2]].total - total3;
             if (num5 > 0) {
               this.mBeforeGageRate[index2] = (float) num5 / (float) num6;
             } else {
               this.mBeforeGageRate[index2] = 0.0f;
             }
-            int total4 = this.dataContainer.ExpTbl[this.mAfterCardLv[index2] - 1].total;
+            int total4 = dataContainer.ExpTbl[this.mAfterCardLv[index2] - 1].total;
             int num7 = this.mAfterExp[index2] - total4;
-            int num8 = this.dataContainer.ExpTbl[this.mAfterCardLv[index2]].total - total4;
+            int num8 = dataContainer.ExpTbl[this.mAfterCardLv[index2]].total - total4;
             if (num7 > 0) {
               this.mAfterGageRate[index2] = (float) num7 / (float) num8;
             } else {
@@ -104,13 +104,13 @@ public partial class BattleManager_Script: MonoBehaviour {
         this.mAfterFriendNum = ClearRaidQuestRes.LvUpUser[0].after_friend_max;
         // Local user, card and deck data are replaced only after every before value above has been
         // read from them.
-        this.dataContainer.SetUserBase(ClearRaidQuestRes.UserBase[0]);
-        this.dataContainer.UserCardList = ClearRaidQuestRes.UserCardList.ToArray();
-        this.dataContainer.UserDeckList = ClearRaidQuestRes.UserDeckList.ToArray();
-        this.dataContainer.UpdateUserDeck(this.dataContainer.UserDeckList);
+        dataContainer.SetUserBase(ClearRaidQuestRes.UserBase[0]);
+        dataContainer.UserCardList = ClearRaidQuestRes.UserCardList.ToArray();
+        dataContainer.UserDeckList = ClearRaidQuestRes.UserDeckList.ToArray();
+        dataContainer.UpdateUserDeck(dataContainer.UserDeckList);
         this.mClearConnectFlag = true;
         this.mConnectWaitFlag = false;
-        this.dataContainer.Cm.finish();
+        dataContainer.Cm.finish();
         WaitIcon.Stop();
         // Each successful clear leads straight into sending the battle record; false keeps the
         // standard wait icon instead of the darkened one.
@@ -131,7 +131,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     this.mMatchlessConnectOrderFlag = true;
     // The endless mode sends elapsed time, not time remaining, together with the client kill
     // counts; the server's counts then replace them.
-    this.dataContainer.Cm.setTask(this.dataContainer.Con.ClearMusouQuest(this.mTimeManager.GetIntTime(), (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mMatKill, this.mMatRKill, (System.Action<ClearMusouQuestResponse>) (ClearMusouQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.ClearMusouQuest(this.mTimeManager.GetIntTime(), (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mMatKill, this.mMatRKill, (System.Action<ClearMusouQuestResponse>) (ClearMusouQuestRes =>
     {
       if (ClearMusouQuestRes.Rescode == 0) {
         // Endless mode never shows a time bonus, so values left by an earlier clear are reset
@@ -144,14 +144,14 @@ public partial class BattleManager_Script: MonoBehaviour {
         this.mMatStage = ClearMusouQuestRes.StageBonus;
         // The total shown is the plain sum, for example 30 kills + 5 rare + 10 stage = 45.
         this.mMatKillAll = this.mMatKill + this.mMatRKill + this.mMatStage;
-        this.mBeforeUserBase = this.dataContainer.UserBase;
-        this.dataContainer.SetUserBase(ClearMusouQuestRes.UserBase[0]);
-        this.dataContainer.UserCardList = ClearMusouQuestRes.UserCardList.ToArray();
-        this.dataContainer.UserDeckList = ClearMusouQuestRes.UserDeckList.ToArray();
-        this.dataContainer.UpdateUserDeck(this.dataContainer.UserDeckList);
+        this.mBeforeUserBase = dataContainer.UserBase;
+        dataContainer.SetUserBase(ClearMusouQuestRes.UserBase[0]);
+        dataContainer.UserCardList = ClearMusouQuestRes.UserCardList.ToArray();
+        dataContainer.UserDeckList = ClearMusouQuestRes.UserDeckList.ToArray();
+        dataContainer.UpdateUserDeck(dataContainer.UserDeckList);
         this.mClearConnectFlag = true;
         this.mConnectWaitFlag = false;
-        this.dataContainer.Cm.finish();
+        dataContainer.Cm.finish();
         WaitIcon.Stop();
         this.SetRecordOrder(false);
       } else
@@ -179,7 +179,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     }
     if (this.mBattleResult == eRESULT_TYPE.eSUCCESS)
       num2 = 1;
-    if (!this.dataContainer.IsSparring) {
+    if (!dataContainer.IsSparring) {
       // Per-card damage (array1) and death flag (array2) are sent as strings, in the order of
       // DuelTopSelf.card_param rather than the order of the battle units. Slots that get no match
       // stay "0".
@@ -203,11 +203,11 @@ public partial class BattleManager_Script: MonoBehaviour {
           // Image IDs can be negative, so they are matched by absolute value against card_id.
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < this.dataContainer.DuelTopSelf.card_param.Length; ++index2) {
+          for (int index2 = 0; index2 < dataContainer.DuelTopSelf.card_param.Length; ++index2) {
             // card_param must have no more than four entries, because index2 writes into
             // four-element arrays.
-            if (this.dataContainer.DuelTopSelf.card_param[index2] != null && this.dataContainer.DuelTopSelf.card_param[index2].card_param.card_id > 0) {
-              if (this.dataContainer.DuelTopSelf.card_param[index2].card_param.card_id == imageId) {
+            if (dataContainer.DuelTopSelf.card_param[index2] != null && dataContainer.DuelTopSelf.card_param[index2].card_param.card_id > 0) {
+              if (dataContainer.DuelTopSelf.card_param[index2].card_param.card_id == imageId) {
                 array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
                 array2[index2] = !this.mPlayerUnit[index1].IsDeath() ? "0" : "1";
               }
@@ -236,10 +236,10 @@ public partial class BattleManager_Script: MonoBehaviour {
           int imageId = this.mEnemyUnit[index1].GetImageID();
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < this.dataContainer.QuestEnemyList.Length; ++index2) {
-            if (this.dataContainer.QuestEnemyList[index2] != null && this.dataContainer.QuestEnemyList[index2].card_id > 0)
+          for (int index2 = 0; index2 < dataContainer.QuestEnemyList.Length; ++index2) {
+            if (dataContainer.QuestEnemyList[index2] != null && dataContainer.QuestEnemyList[index2].card_id > 0)
             {
-              if (this.dataContainer.QuestEnemyList[index2].card_id == imageId) {
+              if (dataContainer.QuestEnemyList[index2].card_id == imageId) {
                 array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
                 array4[index2] = !this.mEnemyUnit[index1].IsDeath() ? "0" : "1";
               }
@@ -249,24 +249,24 @@ public partial class BattleManager_Script: MonoBehaviour {
       }
       // The argument order is win, power, then player deaths, enemy deaths, player damage, enemy
       // damage; this does not match the order the arrays were built in.
-      this.dataContainer.Cm.setTask(this.dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array2, (IEnumerable<string>) array4, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<DuelClearQuestResponse>) (ClearDuelQuestRes =>
+      dataContainer.Cm.setTask(dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array2, (IEnumerable<string>) array4, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<DuelClearQuestResponse>) (ClearDuelQuestRes =>
       {
         if (ClearDuelQuestRes.Rescode == 0) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
           this.mDuelCurrentRank = ClearDuelQuestRes.DuelQuestResult[0].current_rank;
           this.mDuelBestRank = ClearDuelQuestRes.DuelQuestResult[0].best_rank;
           this.mDuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
-          this.dataContainer.DuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
-          this.dataContainer.DuelGetReward = ClearDuelQuestRes.DuelQuestResult[0].get_reward;
-          this.dataContainer.DuelReward = ClearDuelQuestRes.DuelQuestResult[0].reward;
-          this.dataContainer.DuelRewardString = ClearDuelQuestRes.DuelQuestResult[0].reward_str;
+          dataContainer.DuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
+          dataContainer.DuelGetReward = ClearDuelQuestRes.DuelQuestResult[0].get_reward;
+          dataContainer.DuelReward = ClearDuelQuestRes.DuelQuestResult[0].reward;
+          dataContainer.DuelRewardString = ClearDuelQuestRes.DuelQuestResult[0].reward_str;
           this.mClearConnectFlag = true;
           this.mConnectWaitFlag = false;
           this.mDuelEventPoint = ClearDuelQuestRes.DuelQuestResult[0].event_base_point;
           this.mDuelEventTimeBonus = ClearDuelQuestRes.DuelQuestResult[0].event_time_bonus;
           this.mDuelEventAllPoint = this.mDuelEventPoint + this.mDuelEventTimeBonus;
           this.mDuelEventTotalPoint = ClearDuelQuestRes.DuelQuestResult[0].event_total_point;
-          this.dataContainer.Cm.finish();
+          dataContainer.Cm.finish();
           WaitIcon.Stop();
           this.SetRecordOrder(false);
         } else {
@@ -321,8 +321,8 @@ public partial class BattleManager_Script: MonoBehaviour {
           int imageId = this.mPlayerUnit[index1].GetImageID();
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < this.dataContainer.SparringDeck.Length; ++index2) {
-            if (this.dataContainer.SparringDeck[index2] != null && this.dataContainer.SparringDeck[index2].card_param.card_id == imageId)
+          for (int index2 = 0; index2 < dataContainer.SparringDeck.Length; ++index2) {
+            if (dataContainer.SparringDeck[index2] != null && dataContainer.SparringDeck[index2].card_param.card_id == imageId)
               array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
           }
         }
@@ -347,28 +347,28 @@ public partial class BattleManager_Script: MonoBehaviour {
           int imageId = this.mEnemyUnit[index1].GetImageID();
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < this.dataContainer.QuestEnemyList.Length; ++index2) {
-            if (this.dataContainer.QuestEnemyList[index2] != null && this.dataContainer.QuestEnemyList[index2].card_id == imageId)
+          for (int index2 = 0; index2 < dataContainer.QuestEnemyList.Length; ++index2) {
+            if (dataContainer.QuestEnemyList[index2] != null && dataContainer.QuestEnemyList[index2].card_id == imageId)
               array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
           }
         }
       }
       // The sparring response is read into the same duel result fields, so the result screen is
       // shared with duels.
-      this.dataContainer.Cm.setTask(this.dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<SparringClearQuestResponse>) (ClearDuelQuestRes =>
+      dataContainer.Cm.setTask(dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<SparringClearQuestResponse>) (ClearDuelQuestRes =>
       {
         if (ClearDuelQuestRes.Rescode == 0) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
           this.mDuelCurrentRank = ClearDuelQuestRes.DuelQuestResult[0].current_rank;
           this.mDuelBestRank = ClearDuelQuestRes.DuelQuestResult[0].best_rank;
           this.mDuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
-          this.dataContainer.DuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
-          this.dataContainer.DuelGetReward = ClearDuelQuestRes.DuelQuestResult[0].get_reward;
-          this.dataContainer.DuelReward = ClearDuelQuestRes.DuelQuestResult[0].reward;
-          this.dataContainer.DuelRewardString = ClearDuelQuestRes.DuelQuestResult[0].reward_str;
+          dataContainer.DuelNewRecord = ClearDuelQuestRes.DuelQuestResult[0].new_record;
+          dataContainer.DuelGetReward = ClearDuelQuestRes.DuelQuestResult[0].get_reward;
+          dataContainer.DuelReward = ClearDuelQuestRes.DuelQuestResult[0].reward;
+          dataContainer.DuelRewardString = ClearDuelQuestRes.DuelQuestResult[0].reward_str;
           this.mClearConnectFlag = true;
           this.mConnectWaitFlag = false;
-          this.dataContainer.Cm.finish();
+          dataContainer.Cm.finish();
           WaitIcon.Stop();
           this.SetRecordOrder(false);
         } else {
@@ -427,17 +427,17 @@ public partial class BattleManager_Script: MonoBehaviour {
         if (imageId < 0)
           imageId *= -1;
         for (int index2 = 0; index2 < 4; ++index2) {
-          if (this.dataContainer.TowerEnemy.deck_list[index2].card_param != null && this.dataContainer.TowerEnemy.deck_list[index2].card_param.card_id == imageId)
+          if (dataContainer.TowerEnemy.deck_list[index2].card_param != null && dataContainer.TowerEnemy.deck_list[index2].card_param.card_id == imageId)
             array1[index2] = this.mEnemyUnit[index1].GetHp().ToString();
         }
       }
     }
-    this.dataContainer.Cm.setTask(this.dataContainer.Con.TowerClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (System.Action<TowerClearQuestResponse>) (ClearQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.TowerClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (System.Action<TowerClearQuestResponse>) (ClearQuestRes =>
     {
       if (ClearQuestRes.Rescode == 0) {
         this.mClearConnectFlag = true;
         this.mConnectWaitFlag = false;
-        this.dataContainer.Cm.finish();
+        dataContainer.Cm.finish();
         WaitIcon.Stop();
         this.SetRecordOrder(false);
       } else {
@@ -519,12 +519,12 @@ public partial class BattleManager_Script: MonoBehaviour {
     arr[59] = this.mCountRecordEnemy[29].ToString();
     // The retry lambda captures bBlack, so a retry uses the same icon style as the first attempt.
     System.Action action = new System.Action(()=>SetRecordOrder(bBlack));
-    this.dataContainer.Cm.setTask(this.dataContainer.Con.SendQuestRecord((IEnumerable<string>) arr, (System.Action<SendQuestRecordResponse>) (RecordRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.SendQuestRecord((IEnumerable<string>) arr, (System.Action<SendQuestRecordResponse>) (RecordRes =>
     {
       if (RecordRes.Rescode == 0) {
         this.mRecordConnectFlag = true;
         this.mConnectWaitFlag = false;
-        this.dataContainer.Cm.finish();
+        dataContainer.Cm.finish();
         WaitIcon.Stop();
       } else
         this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
@@ -536,20 +536,20 @@ public partial class BattleManager_Script: MonoBehaviour {
     WaitIcon.Go(0.8f);
     this.mConnectWaitFlag = true;
     this.mContinueConnectFlag = false;
-    this.dataContainer.Cm.setTask(this.dataContainer.Con.ContinueQuest(this.dataContainer.QuestInfo.id, (System.Action<ContinueQuestResponse>) (continueRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.ContinueQuest(dataContainer.QuestInfo.id, (System.Action<ContinueQuestResponse>) (continueRes =>
     {
       if (continueRes.Rescode == 0) {
-        this.dataContainer.UserBase.juel = continueRes.Juel;
+        dataContainer.UserBase.juel = continueRes.Juel;
         this.mShopUse = false;
         this.mContinueConnectFlag = true;
         this.mConnectWaitFlag = false;
-        this.dataContainer.Cm.finish();
+        dataContainer.Cm.finish();
         WaitIcon.Stop();
       } else if (continueRes.Rescode == 2) {
         this.mShopUse = true;
         this.mContinueConnectFlag = true;
         this.mConnectWaitFlag = false;
-        this.dataContainer.Cm.finish();
+        dataContainer.Cm.finish();
         WaitIcon.Stop();
       } else
         this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
@@ -566,9 +566,9 @@ public partial class BattleManager_Script: MonoBehaviour {
     this.mFriendConnectFlag = false;
     string[] strArray = new string[1]
     {
-      this.dataContainer.SupportUser.user_id.ToString()
+      dataContainer.SupportUser.user_id.ToString()
     };
-    this.dataContainer.Cm.setTask(this.dataContainer.Con.FriendRequest((IEnumerable<string>) strArray, (System.Action<FriendRequestResponse>) (friendRequestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.FriendRequest((IEnumerable<string>) strArray, (System.Action<FriendRequestResponse>) (friendRequestRes =>
     {
       // Completion is flagged for every response code. Codes 3, 4 and 9 map to error views 0-2,
       // and any other code, success included, passes -1.
@@ -582,7 +582,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         this.mFriendSelectObj.GetComponent<FriendSelect>().FriendErrorDraw(2);
       else
         this.mFriendSelectObj.GetComponent<FriendSelect>().FriendErrorDraw(-1);
-      this.dataContainer.Cm.finish();
+      dataContainer.Cm.finish();
       WaitIcon.Stop();
     }), this.CreateErrorFriendWindow(new System.Action(this.SetFriendOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
   }
@@ -614,17 +614,17 @@ public partial class BattleManager_Script: MonoBehaviour {
   private void CheckRescue() {
     this.mRescueConnectWaitFlag = true;
     // long.Parse throws if GvgGetSupportAnswerChatId is null or not numeric.
-    long num = long.Parse(this.dataContainer.GvgGetSupportAnswerChatId);
+    long num = long.Parse(dataContainer.GvgGetSupportAnswerChatId);
     string from_date = "1970-01-01 00:00:00";
-    this.dataContainer.Cm.setTask(this.dataContainer.Con.GetGvgSupportAnswer(num, from_date, (System.Action<GetGvgSupportAnswerResponse>) (GetGvgSupportAnswerRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.GetGvgSupportAnswer(num, from_date, (System.Action<GetGvgSupportAnswerResponse>) (GetGvgSupportAnswerRes =>
     {
       if (GetGvgSupportAnswerRes != null)
       {
         for (int index1 = 0; index1 < GetGvgSupportAnswerRes.UserIdList.Count; ++index1)
         {
-          for (int index2 = 0; index2 < this.dataContainer.ClanMemberCardList.Length; ++index2)
+          for (int index2 = 0; index2 < dataContainer.ClanMemberCardList.Length; ++index2)
           {
-            if (GetGvgSupportAnswerRes.UserIdList[index1].user_id == this.dataContainer.ClanMemberCardList[index2].user_id && !this.mGvGAnserList[index2])
+            if (GetGvgSupportAnswerRes.UserIdList[index1].user_id == dataContainer.ClanMemberCardList[index2].user_id && !this.mGvGAnserList[index2])
             {
               this.mGvGAnserList[index2] = true;
               // Summon entries store the member index offset by 5, so member 0 is stored as 5.
@@ -639,7 +639,7 @@ public partial class BattleManager_Script: MonoBehaviour {
       // The wait flag is cleared even on a null response, so polling can continue. No error
       // handler is passed to this request.
       this.mRescueConnectWaitFlag = false;
-      this.dataContainer.Cm.finish();
+      dataContainer.Cm.finish();
     })));
   }
 
@@ -663,8 +663,8 @@ public partial class BattleManager_Script: MonoBehaviour {
           x2.close();
           CommonUIRoot.Instance.isError = false;
           this.mAlertFlag = false;
-          if (this.dataContainer.Cm != null)
-            this.dataContainer.Cm.Clear();
+          if (dataContainer.Cm != null)
+            dataContainer.Cm.Clear();
           // The bool cast uses Unity's object check, so an already destroyed object is skipped as
           // well as a null one.
           if ((bool) ((Object) destroy_obj))

@@ -51,14 +51,14 @@ public partial class BattleManager_Script : MonoBehaviour
 						BattleData.NextSceneName = "MyPage";
 						SceneManager.LoadScene("BattleEndScene");
 					}
-				}).setErrorPop(f: true).open();
+				}).setErrorPop(true).open();
 			}).addButton(PopupButton.typeYes, delegate(PopupMessage popup_message)
 			{
 				popup_message.close();
 				CommonUIRoot.Instance.isError = false;
 				mAlertFlag = false;
 				retry_act();
-			}).setErrorPop(f: true).open();
+			}).setErrorPop(true).open();
 		};
 		return rpcoderErrorHandler;
 	}
@@ -91,7 +91,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			BattleData.StoryEndFlag = false;
 			BattleData.NextSceneName = "Title";
 			SceneManager.LoadScene("BattleEndScene");
-		}).setErrorPop(f: true).open();
+		}).setErrorPop(true).open();
 	}
 
 	/// <summary>
@@ -127,7 +127,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			BattleData.StoryEndFlag = false;
 			BattleData.NextSceneName = "MyPage";
 			SceneManager.LoadScene("BattleEndScene");
-		}).setErrorPop(f: true).open();
+		}).setErrorPop(true).open();
 	}
 
 	/// <summary>
@@ -157,7 +157,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			BattleData.StoryEndFlag = false;
 			BattleData.NextSceneName = "MyPage";
 			SceneManager.LoadScene("BattleEndScene");
-		}).setErrorPop(f: true).open();
+		}).setErrorPop(true).open();
 	}
 
 	/// <summary>
@@ -547,7 +547,7 @@ public partial class BattleManager_Script : MonoBehaviour
 
 	public void SetClearOnlyEffect()
 	{
-		mGameSceneEffect.SetActive(value: true);
+		mGameSceneEffect.SetActive(true);
 		mClearBackObj.SetActive(value: true);
 		mGameSceneEffect.DrawClear();
 		mAudioManager.PlayBgm(2);

@@ -95,6 +95,22 @@ public partial class BattleRoot : MonoBehaviour
 
 	// duel sprite
 	public Sprite[] mDuelSprite;
+	/// <summary>
+	/// Index of each sprite in mDuelSprite (the BCData DuelSpriteData list).
+	/// </summary>
+	public enum enDUEL_SPR_ID
+	{
+		AUTO_OFF = 0,
+		AUTO_ON,
+		RESULT_BACK,
+		RESULT_OBJ_01,
+		RESULT_OBJ_02,
+		UNKNOWN_03,
+		RESULT_OBJ_04,
+		UNKNOWN_05,
+		UNKNOWN_06,
+		RESULT_DOOR,
+	}
 
 	// fever max
 	public GameObject mFavoMaxObj;

@@ -406,9 +406,9 @@ public class BattleTutorialMix : MonoBehaviour {
 				
 				for (int cnt = 0; cnt < mBattleManager.GetEnemyCount(); cnt++)
 				{
-					Vector2 	temp = mBattleManager.GetEnemyUnit(cnt).GetNowPosition();
-					temp.x -= 250.0f;
-					mBattleManager.GetEnemyUnit(cnt).SetNowPosition(temp);
+					Vector2 	enemyPos = mBattleManager.GetEnemyUnit(cnt).GetNowPosition();
+					enemyPos.x -= 250.0f;
+					mBattleManager.GetEnemyUnit(cnt).SetNowPosition(enemyPos);
 				}
 				
 				EnemyAutoStart();

@@ -1543,8 +1543,8 @@ public class BossUnit : MonoBehaviour, IBossParam
         {
             if( miss || mAdditionalTypeFlag[ (int)eADDITIONAL_SKILL_TYPE.eSKILL_AC_DARKNESS ] )
             {
-				if(nVal != (int)UnitDamage.eDAMAGE_MODE.HEAL){
-					nVal = (int)UnitDamage.eDAMAGE_MODE.MISS;
+				if(nVal != BattleAffinityVal.AFFINITY_HEAL){
+					nVal = BattleAffinityVal.AFFINITY_MISS;
 	                critical = false;
 	                set = 0;
 				}
@@ -1558,7 +1558,7 @@ public class BossUnit : MonoBehaviour, IBossParam
 		    mUnitDamage.SetDamage( set, critical, nVal, bRand );
 
 		    // ダメージ計測（回復は除く）
-		    if (nVal != (int)UnitDamage.eDAMAGE_MODE.HEAL)
+		    if (nVal != BattleAffinityVal.AFFINITY_HEAL)
 		    {
 				mBattleManager.SetRecordMaxDamage( set );
 		    }
@@ -2901,7 +2901,7 @@ public class BossUnit : MonoBehaviour, IBossParam
                     else
                     {
                         mBattleManager.GetPlayerUnit(nID).SetAtkUnitID(-1);
-                        mBattleManager.GetPlayerUnit(nID).SetDamageVal( 0, false, (int)UnitDamage.eDAMAGE_MODE.NORMAL, false, true, true, false);		
+                        mBattleManager.GetPlayerUnit(nID).SetDamageVal( 0, false, BattleAffinityVal.AFFINITY_NORMAL, false, true, true, false);		
                     }
                 }
             }
@@ -3730,11 +3730,11 @@ public class BossUnit : MonoBehaviour, IBossParam
 
                 if( mBattleManager.GetGameSkillFlag() )
                 {
-                    SetSkillAddDamageVal( mBattleManager.GetPlayerUnit( mAtkUnitID ), mAdditionalVal[nPos], false, (int)UnitDamage.eDAMAGE_MODE.POISON );
+                    SetSkillAddDamageVal( mBattleManager.GetPlayerUnit( mAtkUnitID ), mAdditionalVal[nPos], false, BattleAffinityVal.AFFINITY_POISON );
                 }else{
                 	SetDamage( mBattleManager.GetPlayerUnit( mAtkUnitID ), mAdditionalVal[nPos], false);
                 }
-                SetDamageVal(mAdditionalVal[nPos], false, (int)UnitDamage.eDAMAGE_MODE.POISON, false, false, true);
+                SetDamageVal(mAdditionalVal[nPos], false, BattleAffinityVal.AFFINITY_POISON, false, false, true);
                 SetPoisonColor();
                 break;
 
@@ -3849,7 +3849,7 @@ public class BossUnit : MonoBehaviour, IBossParam
                                 {
                                     mAtkUnitID = mPoisonAtkUnitID;
                                     SetDamage( mBattleManager.GetPlayerUnit( mAtkUnitID ), mAdditionalVal[j], false);
-                                    SetDamageVal(mAdditionalVal[j], false, (int)UnitDamage.eDAMAGE_MODE.POISON, false, false, true);
+                                    SetDamageVal(mAdditionalVal[j], false, BattleAffinityVal.AFFINITY_POISON, false, false, true);
                                     SetPoisonColor();
                                 }
                             }

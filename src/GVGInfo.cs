@@ -12,4 +12,10 @@ internal struct GVGInfo
     public static readonly float ENEMY_JUEL_PSO_Y = 85.0f;
     // 敵ジュエルのエネミーID
     public static readonly int ENEMY_IMAGEID = 9996;
+
+    // ギルド戦のEXスキル種別。回復を止めるEXスキルはこのクライアントに無いので「無し」のID
+    public static class EXSKILL_TYPE
+    {
+        public const int EXSKILL_NO_RECOVER = ServerConst.EXSKILL_TYPE_NON;
+    }
 }

@@ -188,7 +188,7 @@ public class GeneralUnit : MonoBehaviour, IGeneralParam
 
 	private void Start()
 	{
-		mUnitHpBar.SetInitHpData( mGeneralParamData.paramHp , UnitHpBar_Script.eHP_TYPE.ePLAYER_HP );
+		mUnitHpBar.SetInitHpData( mGeneralParamData.paramHp , UnitHpBar_Script.eHP_TYPE.ePLAYER_HP , (int)eELEMENT_TYPE.eNONE );
 	}
 
 	private void FixedUpdate()

@@ -146,7 +146,7 @@ public class GuildBattleNode : MonoBehaviour {
 		// enemy otherwise.
 		if (gvd_map.clan_id == -1) {
 			state = Type.Neutral;
-		} else if (gvd_map.clan_id == DataContainer.dataContainer.ClanTop.clan_id) {
+		} else if (gvd_map.clan_id == dataContainer.ClanTop.clan_id) {
 			state = Type.Ally;
 		}
 		// 砦かどうか
@@ -310,7 +310,7 @@ public class GuildBattleNode : MonoBehaviour {
 			if (m_PrevMapData.clan_id == -1) {
 				org_state = Type.Neutral;
 			}
-			else if (m_PrevMapData.clan_id == DataContainer.dataContainer.ClanTop.clan_id) {
+			else if (m_PrevMapData.clan_id == dataContainer.ClanTop.clan_id) {
 				org_state = Type.Ally;
 			} else {
 				org_state = Type.Enemy;

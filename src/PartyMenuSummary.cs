@@ -62,10 +62,10 @@ public class PartyMenuSummary : MenuBaseSingleton<PartyMenuSummary>
 
         // A random summary voice only plays when the voice scene changes to the unit list and the
         // flag is set. Otherwise the flag is set so the next entry can play one.
-        if (LitJson.CalreTo.DataContainer.instance.m_VoiceScene != GameConst.UNIT_LIST &&
-            LitJson.CalreTo.DataContainer.instance.m_isPanelMissionTurtrial)
+        if (dataContainer.m_VoiceScene != GameConst.UNIT_LIST &&
+            dataContainer.m_isPanelMissionTurtrial)
         {
-            LitJson.CalreTo.DataContainer.instance.m_VoiceScene = GameConst.UNIT_LIST;
+            dataContainer.m_VoiceScene = GameConst.UNIT_LIST;
             // Random.Range with ints excludes the upper bound, so the +1 makes SUMMARY2 one of the
             // possible picks.
             m_VoiceID = (CommonAudio.VOICE)Random.Range((int)CommonAudio.VOICE.SUMMARY1, (int)CommonAudio.VOICE.SUMMARY2+1);
@@ -86,7 +86,7 @@ public class PartyMenuSummary : MenuBaseSingleton<PartyMenuSummary>
             // TITLE_CALL marks "no voice"; IsBeginEnd skips playback for it.
             m_VoiceID = CommonAudio.VOICE.TITLE_CALL;
             m_isNaviVoice = true;
-            LitJson.CalreTo.DataContainer.instance.m_isPanelMissionTurtrial = true;
+            dataContainer.m_isPanelMissionTurtrial = true;
         }
 
         MenuStatusBar.GetInstance().DisableBar();

@@ -175,9 +175,9 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
 
         // ExpTbl[n-1].total is the total exp for level n, and the cost is that total minus the
         // card's exp. Example: total 500 with exp 320 costs 180. Out-of-range levels cost 0.
-        if (m_Level - 1 < LitJson.CalreTo.DataContainer.instance.ExpTbl.Length){
+        if (m_Level - 1 < dataContainer.ExpTbl.Length){
             if (m_Level > m_CardData.level){
-                needMoney = LitJson.CalreTo.DataContainer.instance.ExpTbl[m_Level - 1].total - m_CardData.exp;
+                needMoney = dataContainer.ExpTbl[m_Level - 1].total - m_CardData.exp;
             }
         }
 
@@ -204,8 +204,8 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
         composition_card = () =>
         {
             WaitIcon.Go(0.8f);
-            LitJson.CalreTo.DataContainer.instance.Cm.setTask(
-                LitJson.CalreTo.DataContainer.instance.Con.CompositionCardEx(
+            dataContainer.Cm.setTask(
+                dataContainer.Con.CompositionCardEx(
                 UserCardId.ToString(), money.ToString(), before_level, after_level,
                 (CalreTo.LordeNo.CompositionCardExResponse compositionCardExRes) =>
                 {
@@ -214,13 +214,13 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
 
                     if (compositionCardExRes.Rescode == 0){
 
-                        LitJson.CalreTo.DataContainer.instance.UserBase.money = compositionCardExRes.Money;
-                        LitJson.CalreTo.DataContainer.instance.UserCardList = compositionCardExRes.UserCardList.ToArray();
-                        LitJson.CalreTo.DataContainer.instance.UserDeckList = compositionCardExRes.UserDeckList.ToArray();
-                        LitJson.CalreTo.DataContainer.instance.UpdateUserDeck(LitJson.CalreTo.DataContainer.instance.UserDeckList);
+                        dataContainer.UserBase.money = compositionCardExRes.Money;
+                        dataContainer.UserCardList = compositionCardExRes.UserCardList.ToArray();
+                        dataContainer.UserDeckList = compositionCardExRes.UserDeckList.ToArray();
+                        dataContainer.UpdateUserDeck(dataContainer.UserDeckList);
 
                         // The card is fetched again because UserCardList was just replaced.
-                        m_CardData = LitJson.CalreTo.DataContainer.instance.getUserCardContainer(UserCardId);
+                        m_CardData = dataContainer.getUserCardContainer(UserCardId);
                         if (m_CardData != null){
                             m_pow_anim = true;
                             mission_tutorial_flg = true;
@@ -253,7 +253,7 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
                             .open();
                     }
 
-                    LitJson.CalreTo.DataContainer.instance.Cm.finish();
+                    dataContainer.Cm.finish();
 
                 }, PopupError.GetHandler(composition_card), () =>
                 {
@@ -312,8 +312,8 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
     
     private void UpdateLabel(){
         // With a missing or short exp table the labels keep their old values.
-        if (LitJson.CalreTo.DataContainer.instance.ExpTbl == null ||
-            LitJson.CalreTo.DataContainer.instance.ExpTbl.Length < ExpTableMin) {
+        if (dataContainer.ExpTbl == null ||
+            dataContainer.ExpTbl.Length < ExpTableMin) {
             return;
         }
 
@@ -328,7 +328,7 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
         next_parameter.TryGetValue("defence", out m_NextDef);
 
         m_NextLevelUni = GetNeedMoney();
-        m_HandUni = LitJson.CalreTo.DataContainer.instance.UserBase.money;
+        m_HandUni = dataContainer.UserBase.money;
         m_Labels[0].text = m_HandUni.ToString();
         m_Labels[1].text = m_NextLevelUni.ToString();
         if (m_NextLevelUni > m_HandUni)
@@ -359,7 +359,7 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
             && m_Level > 0 && m_Level < m_CardData.max_level)
         {
             // The gap between the table totals for the next level and the target level.
-            mgq = LitJson.CalreTo.DataContainer.instance.ExpTbl[m_Level].total - LitJson.CalreTo.DataContainer.instance.ExpTbl[m_Level - 1].total;
+            mgq = dataContainer.ExpTbl[m_Level].total - dataContainer.ExpTbl[m_Level - 1].total;
             m_Labels[13].gameObject.SetActive(true);
             m_Labels[13].text = "次のレベルまで " + mgq.ToString();
         }
@@ -374,10 +374,10 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
     {
         m_Sprites[0].spriteName = MyPageData.GetAreaElementIconName(m_CardData.elementType);
 
-        if (m_Level - 1 < LitJson.CalreTo.DataContainer.instance.ExpTbl.Length 
-            && m_CardData.level - 1 < LitJson.CalreTo.DataContainer.instance.ExpTbl.Length)
+        if (m_Level - 1 < dataContainer.ExpTbl.Length 
+            && m_CardData.level - 1 < dataContainer.ExpTbl.Length)
         {
-            int next_need_exp = LitJson.CalreTo.DataContainer.instance.ExpTbl[m_Level - 1].total - LitJson.CalreTo.DataContainer.instance.ExpTbl[m_CardData.level - 1].total;
+            int next_need_exp = dataContainer.ExpTbl[m_Level - 1].total - dataContainer.ExpTbl[m_CardData.level - 1].total;
             // While the target equals the current level the gauge shows progress as a fraction.
             // Any higher target fills the whole gauge.
             if (m_Level == m_CardData.level)

@@ -88,7 +88,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
     // holds a card and 0 when it is empty.
     Action<long> action = (Action<long>) (card_pos =>
     {
-      UserDetailCardContainer userDeckCard = this.dataContainer.GetUserDeckCard(-1, (int) card_pos);
+      UserDetailCardContainer userDeckCard = dataContainer.GetUserDeckCard(-1, (int) card_pos);
       int num = 3;
       if (userDeckCard == null)
         num = 0;
@@ -103,8 +103,8 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
     this.m_Clicks["SkillViewButton"].m_Action = (Action) (() =>
     {
       CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-      UserDetailCardContainer userDeckCard = this.dataContainer.GetUserDeckCard(-1, 0);
-      SupportUserListContainer supportUser = this.dataContainer.SupportUser;
+      UserDetailCardContainer userDeckCard = dataContainer.GetUserDeckCard(-1, 0);
+      SupportUserListContainer supportUser = dataContainer.SupportUser;
       string title = string.Empty;
       // Default text for non-friends; the partner skill is shown only when is_friend equals 1.
       string summary = "フレンド以外はパートナースキルが有効になりません。";
@@ -237,67 +237,67 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
 
   private void QuestStart()
   {
-    int id = this.dataContainer.getCurrentEventQuestRank().id;
+    int id = dataContainer.getCurrentEventQuestRank().id;
     // -1 selects the event party so the server and battle use it instead of a saved deck.
-    this.dataContainer.QuestActiveDeckID = -1;
-    long user_id = this.dataContainer.SupportUser.user_id;
+    dataContainer.QuestActiveDeckID = -1;
+    long user_id = dataContainer.SupportUser.user_id;
     Action startQuest = null;
     startQuest = (Action) (() =>
     {
-      Debug.Log((object) string.Format("Start StoryQuest: quest_id ={0} deck_index ={1}", (object) id, (object) this.dataContainer.QuestActiveDeckID));
+      Debug.Log((object) string.Format("Start StoryQuest: quest_id ={0} deck_index ={1}", (object) id, (object) dataContainer.QuestActiveDeckID));
       WaitIcon.Go(0.8f);
-      this.dataContainer.Cm.setTask(this.dataContainer.Con.StartQuest(id, 0, user_id.ToString(), 0, (Action<StartQuestResponse>) (getStartQuestResponse =>
+      dataContainer.Cm.setTask(dataContainer.Con.StartQuest(id, 0, user_id.ToString(), 0, (Action<StartQuestResponse>) (getStartQuestResponse =>
       {
         WaitIcon.Stop();
         if (getStartQuestResponse.Rescode == 0)
         {
           // Only the first quest, clan equip and user base entries are used; these lines assume
           // each list holds at least one entry.
-          this.dataContainer.QuestInfo = getStartQuestResponse.Quest[0];
-          this.dataContainer.MapXml = getStartQuestResponse.MapXml;
-          this.dataContainer.FormationXml = getStartQuestResponse.FormationXml;
-          this.dataContainer.QuestCardList = getStartQuestResponse.QuestCardList.ToArray();
-          this.dataContainer.QuestDeckList = getStartQuestResponse.QuestDeckList.ToArray();
-          this.dataContainer.ClanEquipBattle = getStartQuestResponse.ClanEquipList[0];
-          this.dataContainer.QuestEnemyList = getStartQuestResponse.QuestEnemyList.ToArray();
-          this.dataContainer.QuestBossList = getStartQuestResponse.QuestBossList.ToArray();
-          this.dataContainer.GetExp = getStartQuestResponse.GetExp;
-          this.dataContainer.GetMoney = getStartQuestResponse.GetMoney;
-          this.dataContainer.GetAp = getStartQuestResponse.GetAp;
-          this.dataContainer.GetJuel = getStartQuestResponse.GetJuel;
-          this.dataContainer.GetOrb = getStartQuestResponse.GetOrb;
-          this.dataContainer.GetTicket = getStartQuestResponse.GetTicket;
-          this.dataContainer.QuestItemList = getStartQuestResponse.QuestItemList.ToArray();
-          this.dataContainer.QuestBadgeList = getStartQuestResponse.QuestBadgeList.ToArray();
-          this.dataContainer.QuestGetCardList = getStartQuestResponse.QuestGetCardList.ToArray();
-          this.dataContainer.CollaborationType = getStartQuestResponse.CollaborationType;
+          dataContainer.QuestInfo = getStartQuestResponse.Quest[0];
+          dataContainer.MapXml = getStartQuestResponse.MapXml;
+          dataContainer.FormationXml = getStartQuestResponse.FormationXml;
+          dataContainer.QuestCardList = getStartQuestResponse.QuestCardList.ToArray();
+          dataContainer.QuestDeckList = getStartQuestResponse.QuestDeckList.ToArray();
+          dataContainer.ClanEquipBattle = getStartQuestResponse.ClanEquipList[0];
+          dataContainer.QuestEnemyList = getStartQuestResponse.QuestEnemyList.ToArray();
+          dataContainer.QuestBossList = getStartQuestResponse.QuestBossList.ToArray();
+          dataContainer.GetExp = getStartQuestResponse.GetExp;
+          dataContainer.GetMoney = getStartQuestResponse.GetMoney;
+          dataContainer.GetAp = getStartQuestResponse.GetAp;
+          dataContainer.GetJuel = getStartQuestResponse.GetJuel;
+          dataContainer.GetOrb = getStartQuestResponse.GetOrb;
+          dataContainer.GetTicket = getStartQuestResponse.GetTicket;
+          dataContainer.QuestItemList = getStartQuestResponse.QuestItemList.ToArray();
+          dataContainer.QuestBadgeList = getStartQuestResponse.QuestBadgeList.ToArray();
+          dataContainer.QuestGetCardList = getStartQuestResponse.QuestGetCardList.ToArray();
+          dataContainer.CollaborationType = getStartQuestResponse.CollaborationType;
           // Clearing the support list forces a fresh fetch for the next quest.
-          this.dataContainer.NewStoryQuestDrop = (int[]) null;
-          Debug.Log((object) ("Recv Deck ID = " + (object) this.dataContainer.QuestActiveDeckID));
-          this.dataContainer.SetUserBase(getStartQuestResponse.UserBase[0]);
-          this.dataContainer.SupportUserList = (List<SupportUserListContainer>) null;
-          QuestDataContainer questDataContainer = this.dataContainer.getCurrentEventQuestData();
+          dataContainer.NewStoryQuestDrop = (int[]) null;
+          Debug.Log((object) ("Recv Deck ID = " + (object) dataContainer.QuestActiveDeckID));
+          dataContainer.SetUserBase(getStartQuestResponse.UserBase[0]);
+          dataContainer.SupportUserList = (List<SupportUserListContainer>) null;
+          QuestDataContainer questDataContainer = dataContainer.getCurrentEventQuestData();
           MyPageData.m_LastPage = MyPageData.LastPage.Round1Quest;
           bool flag = true;
           if (questDataContainer != null)
             flag = Array.TrueForAll<bool>(questDataContainer.disp_clear, (Predicate<bool>) (x => !x));
           if (flag)
           {
-            string novelPrev = this.dataContainer.QuestInfo.novel_prev;
+            string novelPrev = dataContainer.QuestInfo.novel_prev;
             // "0.0" means no opening story, so the battle loads directly; a closing story still
             // sets StoryEndFlag.
             if (novelPrev.CompareTo("0.0") == 0)
             {
-              if (this.dataContainer.QuestInfo.novel_after.CompareTo("0.0") != 0)
+              if (dataContainer.QuestInfo.novel_after.CompareTo("0.0") != 0)
                 BattleData.StoryEndFlag = true;
               flag = false;
             }
           }
           // -1 is kept on the battle path; 0 is set only when the story scene will play.
-          this.dataContainer.StorySkip = -1;
+          dataContainer.StorySkip = -1;
           if (flag)
           {
-            this.dataContainer.StorySkip = 0;
+            dataContainer.StorySkip = 0;
             MainMenu.GetInstance().ChangeSceneFade("Story");
           }
           else
@@ -316,7 +316,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
             text = "ボスのデータの取得に失敗しました。";
           else if (getStartQuestResponse.Rescode == 11)
           {
-            text = "アーティファクトの所持数が、\n上限を超えているため、\n売却して" + this.dataContainer.UserBase.badge_count_max.ToString() + "個以下にして下さい。";
+            text = "アーティファクトの所持数が、\n上限を超えているため、\n売却して" + dataContainer.UserBase.badge_count_max.ToString() + "個以下にして下さい。";
             action1 = (Action<PopupMessage>) (x =>
             {
               MyPageTransControl.Instance.Trans("ArtifactMenu");
@@ -335,7 +335,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
           new PopupMessage.Builder().setText(text).addButton(PopupButton.typeOk, action1).open();
         }
         // Always runs after success or error so the connection manager can take its next task.
-        this.dataContainer.Cm.finish();
+        dataContainer.Cm.finish();
       }), PopupError.GetHandler(), (Action) (() => {}), new Action<float>(WaitIcon.Progress)));
     });
     startQuest();

@@ -153,6 +153,23 @@ public class ResultMenu : MonoBehaviour
     public GameObject mChangePointObj;
     public UISprite mPlusMinusSprite;
     public UI2DSprite[] mDuelSprite;
+    /// <summary>
+    /// Index of each duel result sprite in mDuelSprite.
+    /// </summary>
+    public enum enSPR_ID
+    {
+        BACK = 0,
+        OBJ_01,
+        OBJ_02,
+        OBJ_03,
+        OBJ_04,
+        OBJ_05,
+        OBJ_06,
+        OBJ_07,
+        OBJ_08,
+        OBJ_09,
+        DOOR_01,
+    }
 
     private Vector3 vChangePos = new Vector3();
     private Vector3 vNowPos = new Vector3();

@@ -79,8 +79,8 @@ public class RoundGvgSelectParty : MenuBaseSingleton<RoundGvgSelectParty> {
 		m_Panel.clipOffset = new Vector2(0,m_Panel.clipOffset.y);
 		m_Panel.transform.localPosition = new Vector3(0,m_Panel.transform.localPosition.y, m_Panel.transform.localPosition.z);
 
-		LitJson.CalreTo.DataContainer.instance.SupportEditType = (int)GameConst.SupportEditType.Round;
-		LitJson.CalreTo.DataContainer.instance.SupportEditIndex = 0;
+		dataContainer.SupportEditType = (int)GameConst.SupportEditType.Round;
+		dataContainer.SupportEditIndex = 0;
 		
 	}
 	
@@ -121,7 +121,7 @@ public class RoundGvgSelectParty : MenuBaseSingleton<RoundGvgSelectParty> {
 			}
 		};
 
-		MyHelpMessage.text = LitJson.CalreTo.DataContainer.instance.MyHelpMessageContainer.PartyEdit;
+		MyHelpMessage.text = dataContainer.MyHelpMessageContainer.PartyEdit;
 
 		//--------------------
 		//	通信
@@ -131,13 +131,13 @@ public class RoundGvgSelectParty : MenuBaseSingleton<RoundGvgSelectParty> {
 		act = () =>
 		{
 			WaitIcon.Go(0.8f);
-			LitJson.CalreTo.DataContainer.instance.Cm.setTask(LitJson.CalreTo.DataContainer.instance.Con.GvgGetSupportDeck(
+			dataContainer.Cm.setTask(dataContainer.Con.GvgGetSupportDeck(
 				(CalreTo.LordeNo.GvgGetSupportDeckResponse Res) =>
 				{
 					WaitIcon.Stop();
 					if( Res.Rescode == 0 ) {
-						LitJson.CalreTo.DataContainer.instance.SupportDeckList = Res.UserDeckList;
-						LitJson.CalreTo.DataContainer.instance.UpdateGvgRoundUserDeck(LitJson.CalreTo.DataContainer.instance.SupportDeckList.ToArray());
+						dataContainer.SupportDeckList = Res.UserDeckList;
+						dataContainer.UpdateGvgRoundUserDeck(dataContainer.SupportDeckList.ToArray());
 						
 						// A response that arrives after End has run updates the data but does not
 						// rebuild or show the menu.
@@ -172,7 +172,7 @@ public class RoundGvgSelectParty : MenuBaseSingleton<RoundGvgSelectParty> {
 		// Stores the centred deck with the offset added so InitDeckList can restore the same top
 		// deck. Example: deck 1 is stored as 201.
 		TopDeckIndex = deckorder.DeckIndex + RoundDeckOffset;
-		LitJson.CalreTo.DataContainer.instance.QuestActiveDeckID = deckorder.DeckIndex;
+		dataContainer.QuestActiveDeckID = deckorder.DeckIndex;
 		m_Center.onCenter = null;
 	}
 	

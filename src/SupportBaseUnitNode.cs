@@ -81,8 +81,8 @@ public class SupportBaseUnitNode : CardSmall {
 		m_TypeIconSprite.gameObject.SetActive(true);
 		m_TypeIconSprite.spriteName = MyPageData.GetArmyIconName(m_Param.army_type);
 
-		Debug.Log(" mypagedata last page " + CalreTo.dataContainer.QuestTypeID);
-		Debug.Log(" data container isStory " + CalreTo.dataContainer.IsStoryQuest);
+		Debug.Log(" mypagedata last page " + dataContainer.QuestTypeID);
+		Debug.Log(" data container isStory " + dataContainer.IsStoryQuest);
 
 		SetStarIcon(m_Param.rarity);
 

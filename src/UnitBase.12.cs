@@ -81,7 +81,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
         public ExSkill(int skill, int effect, int army, int element,
             int arg1, int arg2, int arg3, int arg4, int arg5,
-            int arg6, int arg7, int arg8, int arg9, int arg10, int time)
+            int arg6, int arg7, int arg8, int arg9, int arg10, int time = 0)
         {
             this.mSkill = skill;
             this.mEffect = effect;

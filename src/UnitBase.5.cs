@@ -370,7 +370,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 									// 無効ならスタンを付与しない
 									if(nullFlag == false)
 									{
-										mBattleManager.GetEnemyUnit(mTargetUnitID).SetAdditionalParam(eADDITIONAL_SKILL_TYPE.eSKILL_AC_PARALYSIS, (float)dataContainer.TrooperParam.paralysis_time);
+										mBattleManager.GetEnemyUnit(mTargetUnitID).SetAdditionalParam(eADDITIONAL_SKILL_TYPE.eSKILL_AC_PARALYSIS, dataContainer.TrooperParam.paralysis_time);
 									}
 								}
 							}
@@ -545,7 +545,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 									// 無効ならスタンを付与しない
 									if(nullFlag == false)
 									{
-										mBattleManager.GetPlayerUnit(mTargetUnitID).SetAdditionalParam(eADDITIONAL_SKILL_TYPE.eSKILL_AC_PARALYSIS, (float)dataContainer.TrooperParam.paralysis_time);
+										mBattleManager.GetPlayerUnit(mTargetUnitID).SetAdditionalParam(eADDITIONAL_SKILL_TYPE.eSKILL_AC_PARALYSIS, dataContainer.TrooperParam.paralysis_time);
 									}
 								}
 							}

@@ -527,7 +527,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 					{
 						if (!(playerUnit == null) && !playerUnit.IsDeath())
 						{
-							playerUnit.SetAdditionalParam((eADDITIONAL_SKILL_TYPE)k, 0, 0f, -1, 0, -1, bNow: false, bCheck: true);
+							playerUnit.SetAdditionalParam((eADDITIONAL_SKILL_TYPE)k, 0, 0f, -1, 0, -1, bNoChack: true, bIcon: false);
 						}
 					}
 				}
@@ -538,7 +538,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 					{
 						if (!(enemyUnit == null) && !enemyUnit.IsDeath())
 						{
-							enemyUnit.SetAdditionalParam((eADDITIONAL_SKILL_TYPE)k, 0, 0f, -1, 0, -1, bNow: false, bCheck: true);
+							enemyUnit.SetAdditionalParam((eADDITIONAL_SKILL_TYPE)k, 0, 0f, -1, 0, -1, bNoChack: true, bIcon: false);
 						}
 					}
 				}
@@ -950,11 +950,11 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 				if (mSkillRange)
 				{
 					mUnitTarget.SetPosition(base.transform.localPosition.x, base.transform.localPosition.y);
-					mUnitTarget.SetActive(state: true);
+					mUnitTarget.SetActive(true);
 				}
 				else
 				{
-					mUnitTarget.SetActive(state: false);
+					mUnitTarget.SetActive(false);
 				}
 			}
 		}
@@ -971,11 +971,11 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			if (set)
 			{
 				mUnitTarget.SetPosition(base.transform.localPosition.x, base.transform.localPosition.y);
-				mUnitTarget.SetActive(state: true);
+				mUnitTarget.SetActive(true);
 			}
 			else
 			{
-				mUnitTarget.SetActive(state: false);
+				mUnitTarget.SetActive(false);
 			}
 		}
 	}

@@ -8,14 +8,11 @@ using UnityEngine;
 public class UnitDamage : MonoBehaviour
 {
 	/// <summary>
-	/// The nVal codes of SetDamage.
+	/// The nVal codes of SetDamage (BattleAffinityVal).
 	/// </summary>
 	public enum eDAMAGE_MODE
 	{
-		NORMAL = 0,
-		HEAL = 2,
-		POISON = 4,
-		MISS = 5,
+		HEAL = BattleAffinityVal.AFFINITY_HEAL,
 	}
 
 	/// <summary>

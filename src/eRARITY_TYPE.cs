@@ -12,7 +12,7 @@ public enum eRARITY_TYPE
 	eUR,
 
 	/// <summary>
-	/// Short names of the same rarities. Every rarity below eFIX gets doppel copies for its skill.
+	/// Short names of the same rarities.
 	/// </summary>
 	N = eN,
 	R = eR,
@@ -24,5 +24,10 @@ public enum eRARITY_TYPE
 
 	eRARITY_NUM,
 	MAX = eRARITY_NUM,
-	eFIX = eRARITY_NUM,
+
+	/// <summary>
+	/// Rarities below eFIX (N to SR) show doppel copies during their skill; SkillProductionManager
+	/// tests the same bound as 4.
+	/// </summary>
+	eFIX = eSSR,
 };
