@@ -229,7 +229,7 @@ public class Bullet_Script : MonoBehaviour
 				continue;
 			}
 			bool bArmy = nArmyTarget != -1 && (int)cUnit.GetArmyType() == nArmyTarget;
-			float fDist = ( cUnit.GetNowPosition() - vPos ).sqrMagnitude;
+			float fDist = ( cUnit.GetNowPosition() - vPos ).magnitude;
 			if( ( bArmy && !bBestArmy ) || ( bArmy == bBestArmy && fDist < fBest ) )
 			{
 				fBest = fDist;
@@ -258,7 +258,7 @@ public class Bullet_Script : MonoBehaviour
 				continue;
 			}
 			Vector2 vTarget = bPlayer ? mBattleManager.GetBossUnit( nID ).GetNowPosition() : mBattleManager.GetGeneralUnit( nID ).GetNowPosition();
-			float fDist = ( vTarget - vPos ).sqrMagnitude;
+			float fDist = ( vTarget - vPos ).magnitude;
 			if( fDist < fBest )
 			{
 				fBest = fDist;
