@@ -346,9 +346,9 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 						t = 0;
 					}
 					MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(t, user_card_id, 
-						quit:delegate() {
+						delegate() {
 							MyPageTransControl.Instance.Back();
-						}, exchange:null, shopFlag:0));
+						}, null, 0));
 				};
 
 				m_UserCardIndex = new int[dataContainer.UserCardList.Length];
@@ -465,9 +465,9 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 				t = 0;
 			}
 			MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(t, user_card_id, 
-				quit:delegate() {
+				delegate() {
 					MyPageTransControl.Instance.Back();
-				}, exchange:null, shopFlag:0));
+				}, null, 0));
 		};
 
 		m_UserCardIndex = new int[dataContainer.UserCardList.Length];
@@ -1061,9 +1061,9 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 				t = 0;
 			}
 			MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(t, user_card_id, 
-				quit:delegate() {
+				delegate() {
 					MyPageTransControl.Instance.Back();
-				}, exchange:null, shopFlag:0));
+				}, null, 0));
 		};
 
 		for (var i = 0; i < m_Partys.Count; i++) {

@@ -120,6 +120,57 @@ public static class MyPageData
     public const int SortTypeSpeedNew = 30;      // 速度(新算出)
 
 	/// <summary>
+	/// Names of the sort types above that the list screens use; the values are the SortType
+	/// constants, so saved settings keep their meaning.
+	/// </summary>
+	public enum SortType
+	{
+		RARE = SortTypeRare,
+		LEVEL = SortTypeLevel,
+		HP = SortTypeHp,
+		ATK = SortTypeAtk,
+		DEF = SortTypeDef,
+		CTFC = SortTypeCri,
+		SHOT_TIMING = SortTypeSpeed,
+		EVOLVE = SortTypeEvo,
+		SP = SortTypeSp,
+		GET_DATE = SortTypeGetDate,
+		NUMBER = SortTypeCardNo,
+		Sort_Rarity = SortTypeRare,
+		Sort_Level = SortTypeLevel,
+		Sort_Element = SortTypeElement,
+		Sort_Class = SortTypeArmy,
+		Sort_HP = SortTypeHp,
+		Sort_Attack = SortTypeAtk,
+		Sort_Defense = SortTypeDef,
+		Sort_Critical = SortTypeCri,
+		Sort_Criticalratio = SortTypeRange,
+		Sort_Attackspeed = SortTypeSpeed,
+		Sort_Evolution = SortTypeEvo,
+		Sort_SP = SortTypeSp,
+	}
+
+	/// <summary>
+	/// The card binder's sorts by the new stat calculation.
+	/// </summary>
+	public enum SortNewBinder
+	{
+		Sort_New_HP = SortTypeHpNew,
+		Sort_New_Atk = SortTypeAtkNew,
+		Sort_New_Def = SortTypeDefNew,
+		Sort_New_Cri = SortTypeCriNew,
+		Sort_New_Speed = SortTypeSpeedNew,
+	}
+
+	/// <summary>
+	/// Card source of the unit status page (UnitStatusParam.ListType_*): BABY is an owned unit.
+	/// </summary>
+	public enum TYPE
+	{
+		BABY = UnitStatusParam.ListType_GetMyUnit,
+	}
+
+	/// <summary>
 	/// Holds one of the SortType constants; each list keeps its own sort type and direction.
 	/// </summary>
 	public static int m_UserCardListSortType = SortTypeGetDate;

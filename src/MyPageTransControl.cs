@@ -22,7 +22,14 @@ public class MyPageTransControl {
         public UserDetailCardContainer MyDummy;
         public int status;
 
-        public UNIT_STATUS_INFO(int type, long index, Action act , UserDetailCardContainer user, int status = 0) {
+        /// <summary>
+        /// Card source for a unit opened from the gacha gallery (an owned unit).
+        /// </summary>
+        public static class GalleryType {
+            public const int LOTO = UnitStatusParam.ListType_GetMyUnit;
+        }
+
+        public UNIT_STATUS_INFO(int type, long index, Action act , UserDetailCardContainer user = null, int status = 0) {
             this.MyType = type;
             this.MyIndex = index;
             this.MyRet = act;
@@ -30,6 +37,14 @@ public class MyPageTransControl {
             this.status = status;
         }
     };
+
+    /// <summary>
+    /// Modes of the unit status page: an owned unit shown without its evolution (the card source
+    /// UnitStatusParam.ListType_GetMyUnit).
+    /// </summary>
+    public enum UNIT_STATUS_MODE {
+        UNIT_STATUS_MODE_BASIC_STATUS_NO_EVOLUTION = UnitStatusParam.ListType_GetMyUnit,
+    }
 
     /// <summary>
     /// Argument for "PartySelectMemberMenu": the deck to open and the member slot inside it.

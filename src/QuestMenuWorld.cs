@@ -302,7 +302,7 @@ public class QuestMenuWorld : MenuBaseSingleton<QuestMenuWorld>
                 // excludes its upper bound, so QUEST_ENTRY2 can be chosen.
                 m_VoiceID = (CommonAudio.VOICE)Random.Range((int)CommonAudio.VOICE.QUEST_ENTRY1, (int)CommonAudio.VOICE.QUEST_ENTRY2 + 1);
 
-                if (MyPageData.m_Navi != GameDefine.NAVIID.NONE)
+                if (MyPageData.m_Navi != NaviChrAudio.NavigatorCharacters.None)
                 {
                     // m_isNaviLoad becomes true only when the navi voice has loaded, so IsBeginEnd
                     // waits until then.
@@ -452,7 +452,7 @@ public class QuestMenuWorld : MenuBaseSingleton<QuestMenuWorld>
         {
             if (m_VoiceID != CommonAudio.VOICE.NONE)
             {
-                if (MyPageData.m_Navi != GameDefine.NAVIID.NONE)
+                if (MyPageData.m_Navi != NaviChrAudio.NavigatorCharacters.None)
                 {
                     // A new voice starts only if none has been started or the last one has
                     // finished, which prevents overlapping playback.
@@ -499,7 +499,7 @@ public class QuestMenuWorld : MenuBaseSingleton<QuestMenuWorld>
 	//終了
 	public override void End()
     {
-        if (MyPageData.m_Navi == GameDefine.NAVIID.NONE)
+        if (MyPageData.m_Navi == NaviChrAudio.NavigatorCharacters.None)
         {
             // The stop call is chosen by navi state, which must match the player that started the
             // voice in IsBeginEnd.
