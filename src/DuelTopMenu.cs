@@ -290,7 +290,7 @@ public class DuelTopMenu : MenuBaseSingleton<DuelTopMenu> {
 				
 				dataContainer.Cm.setTask(dataContainer.Con.DuelReceiveKeepReward((res) => {
 					WaitIcon.Stop();
-					if(res.Rescode == (int)PacketStruct.DuelReceiveKeepRewardRescode.RESCODE_SUCCESS)
+					if(res.Rescode == ResponseCode.SUCCESS)
 					{
 						// The ticket entry is always sent; the jewel-fragment entry is added only
 						// when some fragments were received.

@@ -30,6 +30,35 @@ public class Global
 
     public static string MaintenaceMessage { get { return dataContainer.MaintenaceMessage; } set { dataContainer.MaintenaceMessage = value; } }
 
+    // カードのレアリティ・兵種・属性（サーバ値。eRARITY_TYPE・eARMY_TYPE・eELEMENT_TYPEと同じ）
+    public enum Rarity
+    {
+        N = eRARITY_TYPE.eN,
+        R = eRARITY_TYPE.eR,
+        HR = eRARITY_TYPE.eHR,
+        SR = eRARITY_TYPE.eSR,
+        SSR = eRARITY_TYPE.eSSR,
+        LR = eRARITY_TYPE.eLR,
+        UR = eRARITY_TYPE.eUR,
+    }
+    public enum Army
+    {
+        Fencer = eARMY_TYPE.eINFANTRY,
+        Lancer = eARMY_TYPE.eLANCER,
+        Archer = eARMY_TYPE.eARCHER,
+        Trooper = eARMY_TYPE.eKNIGHT,
+        Sorcerer = eARMY_TYPE.eWIZARD,
+        Berserker = eARMY_TYPE.eBERSERKER,
+    }
+    public enum ElementType
+    {
+        Fire = eELEMENT_TYPE.eRED,
+        Water = eELEMENT_TYPE.eBLUE,
+        Wind = eELEMENT_TYPE.eGREEN,
+        Light = eELEMENT_TYPE.eYELLOW,
+        Darkness = eELEMENT_TYPE.ePURPLE,
+    }
+
     /// <summary>
     /// MAX_TEXT equals the length of the matching message array, which is 6 here and 5 for
     /// AFTER3D_NOTI.

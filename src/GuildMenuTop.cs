@@ -461,7 +461,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
 
           WaitIcon.Stop();
 
-          if ( getClanRes.Rescode == LitJson.CalreTo.ResponseCode.SUCCESS )
+          if ( getClanRes.Rescode == ResponseCode.SUCCESS )
           {
               // Each list is read at index 0 without a length check. The server is expected to
               // send at least one entry in each.
@@ -501,14 +501,14 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
 
               } );
           }
-          else if ( getClanRes.Rescode == LitJson.CalreTo.ResponseCode.RESOURCE_UPDATE )
+          else if ( getClanRes.Rescode == ResponseCode.RESOURCE_UPDATE )
           {
               // A resource update returns to the home scene. A server update below returns to the
               // title scene.
               string str = "新しい配信データがあります。\nロードするためにホームに戻ります。";
               new PopupMessage.Builder().setText( str ).addButton( PopupButton.typeOk , ( PopupMessage x ) => { x.close(); MainMenu.GetInstance().ChangeSceneFade( "MyPage" ); } ).setErrorPop( true ).open();
           }
-          else if ( getClanRes.Rescode == LitJson.CalreTo.ResponseCode.SERVER_UPDATE )
+          else if ( getClanRes.Rescode == ResponseCode.SERVER_UPDATE )
           {
               string str = "新しい配信データがあります。\nロードするためにタイトルに戻ります。";
               new PopupMessage.Builder().setText( str ).addButton( PopupButton.typeOk , ( PopupMessage x ) => { x.close(); MainMenu.GetInstance().ChangeSceneFade( "Title" ); } ).setErrorPop( true ).open();
@@ -959,7 +959,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
       dataContainer.Cm.setTask( dataContainer.Con.GetLayoutXml( "GuildTop.xml" , ( GetLayoutXmlRes ) => {
           dataContainer.Cm.finish();
 
-          if ( GetLayoutXmlRes.Rescode == LitJson.CalreTo.ResponseCode.SUCCESS )
+          if ( GetLayoutXmlRes.Rescode == ResponseCode.SUCCESS )
           {
               DecompressSwitching( GetLayoutXmlRes.XmlData );
 

@@ -77,7 +77,7 @@ public class LotoMenuFortune : MenuBaseSingleton<LotoMenuFortune>
 				dataContainer.Cm.finish();
 				WaitIcon.Stop();
 
-				if (res.Rescode == (int)ResultCode.SUCCESS) {
+				if (res.Rescode == ResponseCode.SUCCESS) {
 					dataContainer.UserCardList = res.GachaCardList.ToArray();
 					dataContainer.UserDeckList = res.UserDeckList.ToArray();
 					dataContainer.UpdateUserDeck(dataContainer.UserDeckList);

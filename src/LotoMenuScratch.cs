@@ -248,7 +248,7 @@ public class LotoMenuScratch : MenuBaseSingleton<LotoMenuScratch> {
 
 		dataContainer.Cm.setTask(dataContainer.Con.GetScratchList(m_Scratch10GachaList.gacha_id, (getScratchListRes) =>
 		{
-			if (getScratchListRes.Rescode == CalreTo.LordeNo.ResponseCode.SUCCESS)
+			if (getScratchListRes.Rescode == ResponseCode.SUCCESS)
 			{
 				dataContainer.ScratchPannelList = getScratchListRes.ScratchPannelList;
 				dataContainer.ScratchNum = getScratchListRes.NextScratchNum;
@@ -629,10 +629,10 @@ public class LotoMenuScratch : MenuBaseSingleton<LotoMenuScratch> {
 		dataContainer.Cm.setTask(dataContainer.Con.GetLayoutXml("Loto/ScratchGacha.txt", (CalreTo.LordeNo.GetLayoutXmlResponse res) =>
 		{
 			WaitIcon.Stop();
-			CalreTo.LordeNo.ResponseCode rescode = res.Rescode;
+			int rescode = res.Rescode;
 			switch (rescode)
 			{
-			case CalreTo.LordeNo.ResponseCode.SUCCESS:
+			case ResponseCode.SUCCESS:
 				//正常終了
 				MyGachaInfoContainer = LitJson.JsonMapper.ToObject<List<ScratchGachaContainer>>(res.XmlData).Find(x => x.KeyID == m_StartGachaId);
 				if (MyGachaInfoContainer == null){

@@ -79,7 +79,7 @@ public class LotoMenuSelect : MenuBaseSingleton<LotoMenuSelect>
 				dataContainer.Cm.finish();
 				WaitIcon.Stop();
 
-				if (res.Rescode == (int)ResultCode.SUCCESS) {
+				if (res.Rescode == ResponseCode.SUCCESS) {
 					dataContainer.UserCardList = res.GachaCardList.ToArray();
 					dataContainer.UserDeckList = res.UserDeckList.ToArray();
 					dataContainer.UpdateUserDeck(dataContainer.UserDeckList);

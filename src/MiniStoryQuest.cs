@@ -568,7 +568,7 @@ public class MiniStoryQuest : MenuBaseSingleton<MiniStoryQuest>
 			// The reward counts as received only if the first clear flag is set and a real present
 			// exists, meaning not null and present_id not -1.
 			param.m_GotReward = page_data.m_Quest.quest[i].disp_clear[0] && page_data.m_Present != null && page_data.m_Present.present_id != -1;
-			param.m_Element = (ElementType)page_data.m_Quest.eventdata.element;
+			param.m_Element = page_data.m_Quest.eventdata.element;
 			param.m_IsNew = page_data.m_Quest.quest[i].disp_new;
 			param.m_IsClear = page_data.m_Quest.quest[i].disp_clear[0];
             // i is copied into its own variable so each button's closure keeps its own quest

@@ -107,7 +107,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                 popup.close();
                 WaitIcon.Stop();
 
-                if(ResRestBp.Rescode == (int)RespnseRescode.SUCCESS)
+                if(ResRestBp.Rescode == ResponseCode.SUCCESS)
                 {
                     dataContainer.MusouInfo.num_free_rest = ResRestBp.NumFreeRest;
                     dataContainer.MusouInfo.free_rest_reset_time = ResRestBp.FreeRestResetTime;
@@ -135,11 +135,11 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                                         })
                                         .open();
                 }
-                else if(ResRestBp.Rescode == (int)RespnseRescode.CANCEL_BP_MAX_OR_OVER)
+                else if(ResRestBp.Rescode == ResponseCode.CANCEL_BP_MAX_OR_OVER)
                 {
                     check_mes("BPが回復しているため、\nキャンセルされました。");
                 }
-                else if(ResRestBp.Rescode == (int)RespnseRescode.CANCEL_BP_END_EVENT)
+                else if(ResRestBp.Rescode == ResponseCode.CANCEL_BP_END_EVENT)
                 {
                     check_mes("イベントが終了しているため、\nキャンセルされました。");
                 }
@@ -274,7 +274,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
             dataContainer.Cm.setTask(dataContainer.Con.GetLayoutXml("MusouQuest.xml", delegate (GetLayoutXmlResponse GetLayoutXmlRes)
             {
                 dataContainer.Cm.finish();
-                if (GetLayoutXmlRes.Rescode == (int)RespnseRescode.SUCCESS)
+                if (GetLayoutXmlRes.Rescode == ResponseCode.SUCCESS)
                 {
                     // XMLを解析して、LocalAssetを生成する
                     DecompressSwitching(GetLayoutXmlRes.XmlData);
@@ -451,7 +451,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
             dataContainer.Cm.finish();
             WaitIcon.Stop();
 
-            if (getMusouTopRes.Rescode == (int)RespnseRescode.SUCCESS)
+            if (getMusouTopRes.Rescode == ResponseCode.SUCCESS)
             {
                 m_MusouTopParam = new MusouTopParam();
                 m_MusouTopParam.KillCount = getMusouTopRes.KillCount;

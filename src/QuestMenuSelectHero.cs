@@ -122,7 +122,7 @@ public class QuestMenuSelectHero : MenuBaseSingleton<QuestMenuSelectHero>
 					// new task instead of stacking onto this one.
 					dataContainer.Cm.finish();
 
-					if (res.Rescode == (int)CalreTo.RESCODE.SUCCESS)
+					if (res.Rescode == ResponseCode.SUCCESS)
 					{
 						var all = res.QuestList.ToArray();
 						// A quest counts as running while its story id has not passed the maximum,

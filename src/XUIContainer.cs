@@ -28,7 +28,9 @@ public class XUIElement : Dictionary<string, object>
 		BEGIN,
 		WAIT,
 		SUCCESS,
-		ERROR
+		ERROR,
+		// 登録直後（生成時の既定値）
+		REGISTERED = CREATE,
 	}
 
     public GameObject	GameObject;
