@@ -15,6 +15,27 @@ public class BackGroundManager : MonoBehaviour
 	private static BackGroundManager _implemented;
 
 	/// <summary>
+	/// 背景ID（MyObjectListの並び：0 マイページ、1 ギルド、2 召喚、3 決闘）の画面側の名前
+	/// </summary>
+	public static class BG
+	{
+		public const int MYPAGE_COMMON = 0;
+		public const int SHOP_MENU = 2;
+	}
+	public static class BGType
+	{
+		public const int DUEL = 3;
+	}
+	public static class BackgroundType
+	{
+		public const int MyPage_Quest = 0;
+	}
+	public static class BgLabelType
+	{
+		public const int MyRoom = 0;
+	}
+
+	/// <summary>
 	/// 利用するためのListInterface.
 	/// 影響を受けるのは インスペクターで調整する
 	/// </summary>

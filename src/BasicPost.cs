@@ -1,7 +1,7 @@
 using UnityEngine;
 using TableViewExtend;
 
-public class BasicPost : CellBase
+public class BasicPost : TableViewExtend.CellBase
 {
 	public enum FaceSide
 	{

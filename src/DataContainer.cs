@@ -272,6 +272,7 @@ public static class dataContainer
 	public static int QuestDataSelectId = 0;
 	public static int QuestRankSelectId = 0;
 	public static int QuestActiveDeckID = 0;
+	public const int DECK_CARD_MAX = 4;		// デッキ1つのカード枚数
 	public static int QuestExSelect = 0;
 	public static int DailySelectId = -1; // デイリークエスト用
 	public static int DailySelectDifficulty = 0;

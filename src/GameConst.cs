@@ -7,6 +7,15 @@ using UnityEngine;
 /// </summary>
 public static class GameConst
 {
+	/// <summary>
+	/// Which deck the support editor saves (dataContainer.SupportEditType): 0 normal, 1 duel, 2 the
+	/// guild battle round decks.
+	/// </summary>
+	public enum SupportEditType
+	{
+		Round = 2,
+	}
+
 	#region struct
 
 	/// <summary>

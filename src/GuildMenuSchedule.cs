@@ -336,7 +336,7 @@ public class GuildMenuSchedule : MenuBaseSingleton<GuildMenuSchedule>
     {
         gameObject.SetActive(true);
         MenuFrame.SetTitlePlate(MenuFrame.TitlePlateType.Schedule);
-        BackGroundManager.SetBG(Y1world.BGType.MYPAGE);
+        BackGroundManager.SetBG(BackGroundManager.BG.MYPAGE_COMMON);
         //常時マイページ画面 なので ローディングアイコンを非表示にする
         WaitIcon.Stop();
 

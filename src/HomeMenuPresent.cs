@@ -61,7 +61,7 @@ public class HomeMenuPresent : MenuBaseSingleton<HomeMenuPresent>
     {
         return MenuBaseSingleton<HomeMenuPresent>.GetInstance( "Prefabs/MyPage/Home/PresentMenu" );
     }
-    public override MenuManagerBase Manager
+    public new MenuManagerBase Manager
     {
         get { return HomeMenuManager.GetInstance(); }
     }

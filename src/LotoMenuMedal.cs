@@ -338,7 +338,7 @@ public class LotoMenuMedal : MenuBaseSingleton<LotoMenuMedal>
             dataContainer.UserBase.money = prev_money;
             Action loto_result_load = new Action(() =>
             {
-                FadeManager.Instance.Set(CalreTo.FadeManager.FadeColor.WHITE);
+                FadeManager.Instance.Set(FadeManager.FadeColor.WHITE);
                 FadeManager.Instance.Wait(false);
                 MyPageTransControl.Instance.Trans("LotoAnimMenu",
                 new MyPageTransControl.LOTO_ANIM_INFO(
@@ -364,7 +364,7 @@ public class LotoMenuMedal : MenuBaseSingleton<LotoMenuMedal>
         {
             Action loto_result_load = new Action(() =>
             {
-                FadeManager.Instance.Set(CalreTo.FadeManager.FadeColor.WHITE);
+                FadeManager.Instance.Set(FadeManager.FadeColor.WHITE);
                 FadeManager.Instance.Wait(false);
                 GachaEffectWindow.OnLastaAnimEnd = delegate
                 {

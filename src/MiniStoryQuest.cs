@@ -579,7 +579,7 @@ public class MiniStoryQuest : MenuBaseSingleton<MiniStoryQuest>
                 dataContainer.EventQuestSelectId = page_data.m_Quest.quest[index].quest[0].id;
                 dataContainer.EventQuestDataSelectId = index;
                 dataContainer.CurrentEventQuest = page_data.m_Quest;
-                dataContainer.QuestTypeID = DataContainer.QuestType.MiniStory;
+                dataContainer.QuestTypeID = dataContainer.QuestType.MiniStory;
                 MyPageTransControl.Instance.Trans("QuestFriendMenu", null);
             };
             node.Set(param, act, m_Atlas, gameObject);

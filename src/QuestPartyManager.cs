@@ -38,6 +38,16 @@ public class QuestPartyManager : MonoBehaviour
     /// Duel, Tower and FriendBattle fill only the four own-unit slots and skip the helper; every
     /// other mode also fills slot 4 from the support user.
     /// </summary>
+    /// <summary>
+    /// dataContainer.QuestActiveDeckID of the battles that use their own deck (the deck numbers
+    /// GetUserDeckCard reads: 100 duel, 102 friend battle).
+    /// </summary>
+    public enum QuestActiveDeckType
+    {
+        Duel = 100,
+        FriendBattle = 102,
+    }
+
     public void Initialize(QuestPartyManager.Mode mode = QuestPartyManager.Mode.Normal, Action<int> act = null)
     {
         this.m_Mode = mode;

@@ -8,6 +8,14 @@ namespace MyPage
     /// </summary>
     public class UserAward
     {
+        /// <summary>
+        /// Draw depth passed to Load by the home top menu, the same as the other emblem screens.
+        /// </summary>
+        public static class LoadingType
+        {
+            public const int TOP = 5;
+        }
+
         private const string ImageNameBase = "a_user";
         private const string LocalPath = "Assets/AssetBundle/Award/User/";
         private const string ServerPath = "Award/User/";
