@@ -688,7 +688,7 @@ public class DuelTopMenu : MenuBaseSingleton<DuelTopMenu> {
 				m_DuelFaceIcon[i].Click = () =>
 				{
 					CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-					DuelStatusInfoWindow.Open(new BaseEnemyStatus(matching[idx]),m_DuelAtlas);
+					DuelStatusInfoWindow.Open(new BaseOpponentStatusWindow.BaseEnemyStatus(matching[idx]),m_DuelAtlas);
 				};
 			}
 			else

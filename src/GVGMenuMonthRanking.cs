@@ -325,7 +325,7 @@ public class GVGMenuMonthRanking : MonoBehaviour
 
             WaitIcon.Go(0.8f);
             dataContainer.Cm.setTask( dataContainer.Con.GetClanInfo( rank_data.clan_id,
-                ( LordeNo.GetClanInfoResponse GvgClanRes ) =>
+                ( CalreTo.LordeNo.GetClanInfoResponse GvgClanRes ) =>
                 {
                     dataContainer.Cm.finish();
                     WaitIcon.Stop();

@@ -5,6 +5,7 @@ using System;
 using System.Xml;
 using MyPage;
 using LitJson.CalreTo;
+using BaseMonoBehaviour = UnityEngine.MonoBehaviour;
 
 /// <summary>
 /// Guild home screen menu. Data arrives in stages: guild data, then layout XML, then background and

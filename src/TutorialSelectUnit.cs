@@ -219,7 +219,7 @@ public class TutorialSelectUnit : MonoBehaviour
         // Cleared first so _Load can treat null as "reply not yet received".
         MySelectLineupList = null;
         dataContainer.Cm.setTask(
-           dataContainer.Con.GetTutorialGachaLineup((LordeNo.GetTutorialGachaLineupResponse res) =>
+           dataContainer.Con.GetTutorialGachaLineup((CalreTo.LordeNo.GetTutorialGachaLineupResponse res) =>
            {
                dataContainer.Cm.finish();
                // On failure the error handler retries this same request, so the field stays null
@@ -234,7 +234,7 @@ public class TutorialSelectUnit : MonoBehaviour
     {
         MySelectList = null;
         dataContainer.Cm.setTask(
-           dataContainer.Con.TutorialGachaGetUnitList((LordeNo.TutorialGachaGetUnitListResponse res) =>
+           dataContainer.Con.TutorialGachaGetUnitList((CalreTo.LordeNo.TutorialGachaGetUnitListResponse res) =>
            {
                dataContainer.Cm.finish();
                // A non-zero result code leaves MySelectList null, so _Load keeps waiting after the
@@ -272,12 +272,12 @@ public class TutorialSelectUnit : MonoBehaviour
         // Only cards whose rarity value is 4 are offered, split into one list per army; the tab
         // order in FILTER_ARMY is not the order of the ARMY values.
         List<GachaDetailCardContainer> r5List = MySelectLineupList.FindAll(x => x.rarity == 4);
-        MyR5FencerLineupList = r5List.FindAll(x => x.army_type == ARMY.INBALANCE);
-        MyR5SorcererLineupList = r5List.FindAll(x => x.army_type == ARMY.PRIMAL);
-        MyR5LancerLineupList = r5List.FindAll(x => x.army_type == ARMY.EXCALIBUR);
-        MyR5BarserkerLineupList = r5List.FindAll(x => x.army_type == ARMY.GHOST);
-        MyR5TrooperLineupList = r5List.FindAll(x => x.army_type == ARMY.ABSTRACT);
-        MyR5ArcherLineupList = r5List.FindAll(x => x.army_type == ARMY.INFINITY);
+        MyR5FencerLineupList = r5List.FindAll(x => x.army_type == (int)eARMY_TYPE.eINFANTRY);
+        MyR5SorcererLineupList = r5List.FindAll(x => x.army_type == (int)eARMY_TYPE.eWIZARD);
+        MyR5LancerLineupList = r5List.FindAll(x => x.army_type == (int)eARMY_TYPE.eLANCER);
+        MyR5BarserkerLineupList = r5List.FindAll(x => x.army_type == (int)eARMY_TYPE.eBERSERKER);
+        MyR5TrooperLineupList = r5List.FindAll(x => x.army_type == (int)eARMY_TYPE.eKNIGHT);
+        MyR5ArcherLineupList = r5List.FindAll(x => x.army_type == (int)eARMY_TYPE.eARCHER);
 
         RenewMySelect();
 
@@ -470,7 +470,7 @@ public class TutorialSelectUnit : MonoBehaviour
        {
            LoadingIcon.Instance.ON();
            dataContainer.Cm.setTask(dataContainer.Con.GetCardEvoInfo(id,
-            (LordeNo.GetCardEvoInfoResponse res) =>
+            (CalreTo.LordeNo.GetCardEvoInfoResponse res) =>
             {
                 LoadingIcon.Instance.OFF();
                 dataContainer.Cm.finish();
@@ -506,7 +506,7 @@ public class TutorialSelectUnit : MonoBehaviour
         MySelectList = null;
         dataContainer.Cm.setTask(
            dataContainer.Con.TutorialGachaSetDefaultUnitList(cardIdList,
-           (LordeNo.TutorialGachaSetDefaultUnitListResponse res) =>
+           (CalreTo.LordeNo.TutorialGachaSetDefaultUnitListResponse res) =>
            {
                LoadingIcon.Instance.OFF();
                dataContainer.Cm.finish();
@@ -536,7 +536,7 @@ public class TutorialSelectUnit : MonoBehaviour
         MySelectList = null;
         dataContainer.Cm.setTask(
            dataContainer.Con.TutorialRegistUser(cardIdList, dataContainer.Devicetype, dataContainer.Deviceinfo,
-           (LordeNo.TutorialRegistUserResponse res) =>
+           (CalreTo.LordeNo.TutorialRegistUserResponse res) =>
            {
                LoadingIcon.Instance.OFF();
                dataContainer.Cm.finish();

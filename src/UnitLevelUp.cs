@@ -608,7 +608,7 @@ public class UnitLevelUp : MonoBehaviour
 	
 	void SetCardDetail( int nCutInID, int nDataID )
 	{
-		foreach( UserCard card in dataContainer.UserCardList )
+		foreach( LitJson.CalreTo.UserDetailCardContainer card in dataContainer.UserCardList )
 		{
 			// Find the owned card that matches this quest card. The before stats use the quest
 			// card's level, and the after stats use the current level. A missing key leaves the
@@ -936,7 +936,7 @@ public class UnitLevelUp : MonoBehaviour
 		// FAVO_MAX marks the cap shown in the popup. The labels here hard-code the same 10.
 		bool IsMax = (mLevelNext[ nDataID ] >= FAVO_MAX);
 		
-		foreach( UserCard card in dataContainer.UserCardList )
+		foreach( LitJson.CalreTo.UserDetailCardContainer card in dataContainer.UserCardList )
 		{
 			if( dataContainer.QuestCardList[nDataID].user_card_id == card.user_card_id )
 			{

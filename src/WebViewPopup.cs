@@ -27,7 +27,7 @@ public class WebViewPopup : PopupBase
             public int y;
             public int rot;
 
-            public CloseButtonInfo(int x , int y , int rot )
+            public CloseButtonInfo(int x , int y , int rot = 0 )
             {
                 this.x = x;
                 this.y = y;
