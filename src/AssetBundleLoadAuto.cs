@@ -119,7 +119,7 @@ public class AssetBundleLoadAuto : MonoBehaviour
 			if(m_CompleteAction != null){
 				// Only the first asset in the bundle is passed on. Any other assets in it are
 				// ignored.
-				m_CompleteAction((UnityEngine.Object)m_LoadAssetBundle.Object[0].asset);
+				m_CompleteAction(m_LoadAssetBundle.Object[0].asset);
 				
 				//ロード完了したアセットバンドルをアンロードする
 				Global.assetBundleManager.Unload(m_LoadAssetBundleNo);

@@ -15,7 +15,7 @@ public class AssetBundleObject
     /// <summary>
     /// Stores the given object as it is, with no null check or type check.
     /// </summary>
-    public AssetBundleObject(object obj)
+    public AssetBundleObject(UnityEngine.Object obj)
     {
         asset = obj;
     }
@@ -24,5 +24,5 @@ public class AssetBundleObject
     /// Gets the asset from the asset bundle.
     /// </summary>
     /// <value>The asset.</value>
-    public object asset { get; private set; }
+    public UnityEngine.Object asset { get; private set; }
 }

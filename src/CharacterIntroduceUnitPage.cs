@@ -11,9 +11,7 @@ public class CharacterIntroduceUnitPage : MonoBehaviour {
 	public void Set( int unitNo, string name ) {
 		// 絵
 		MyUnitImage.Load(
-			Global.GetMImageUrl(unitNo, 0),
-			null
-		);
+			Global.GetMImageUrl(unitNo, 0));
 		// 説明文
 		MyFlavorSprite.spriteName = name;
 	}

@@ -50,7 +50,7 @@ public class DispatchTop : MenuBaseSingleton<DispatchTop>
 	public override void Begin()
 	{
 		gameObject.SetActive(true);
-		MyStoryChrLoader.Load("Story/Chr/chr001",null);
+		MyStoryChrLoader.Load("Story/Chr/chr001");
 		MyStoryChrLoader.hasFaceNo = 0;
 		BackGroundManager.SetBG(1);
 		GetSearchList( MyReload );

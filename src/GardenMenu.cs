@@ -208,7 +208,7 @@ public class GardenMenu : MenuBaseSingleton<GardenMenu>
 
 	private void LoadAssetBundleData()
 	{
-		m_GardenWoodAtlas.Load(START_GARDEN_DIR + GARDEN_WOOD, null);
+		m_GardenWoodAtlas.Load(START_GARDEN_DIR + GARDEN_WOOD);
 
 		Action<UnityEngine.Object> set_lvup_event_anim = (UnityEngine.Object obj) => 
 		{

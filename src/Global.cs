@@ -311,7 +311,7 @@ public class Global
         return path;
     }
 
-    public static string GetMImageUrl(int card_id, int upgrade_level)
+    public static string GetMImageUrl(int card_id, int upgrade_level = 0)
     {
         string id = card_id.ToString("D4");
         string path = "CardImage/M/tx_chr_m_" + id;
@@ -322,7 +322,7 @@ public class Global
         return path;
     }
 
-    public static string GetSImageUrl(int card_id, int upgrade_level)
+    public static string GetSImageUrl(int card_id, int upgrade_level = 0)
     {
         string id = card_id.ToString("D4");
         string path = "CardImage/S/tx_chr_s_" + id;

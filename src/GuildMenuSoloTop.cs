@@ -161,7 +161,7 @@ public class GuildMenuSoloTop: MenuBaseSingleton<GuildMenuSoloTop>
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
 			AssetBundleLoadObject	load_object = obj.GetComponent< AssetBundleLoadObject >();
-			load_object.Load( no_guild_page.InfoPath, null );
+			load_object.Load( no_guild_page.InfoPath );
 			if ( firstObj == true )
 			{
 				MyStartPage = obj;

@@ -203,8 +203,8 @@ public class LotoKillerPrefab : MonoBehaviour
 
         MyLoaderManager.Move();
 
-        MyRareAtlasLoad.Load(MyKillerGachaContainer.AtlasPath, null);
-        MyRareBGLoad.Load(MyKillerGachaContainer.BGPath, null);
+        MyRareAtlasLoad.Load(MyKillerGachaContainer.AtlasPath);
+        MyRareBGLoad.Load(MyKillerGachaContainer.BGPath);
 
         while (!isAssetLoad)
         {

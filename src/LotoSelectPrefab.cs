@@ -400,8 +400,8 @@ public class LotoSelectPrefab : MonoBehaviour {
 		}
 		
 		MyLoaderManager.Move();
-		this.MySelectAtlasLoad.Load(this.MySelectGachaContainer.AtlasPath,null);
-		this.MySelectBGLoad.Load(this.MySelectGachaContainer.BGPath,null);
+		this.MySelectAtlasLoad.Load(this.MySelectGachaContainer.AtlasPath);
+		this.MySelectBGLoad.Load(this.MySelectGachaContainer.BGPath);
 		while(!isAssetLoad) {
 			yield return null;}
 		

@@ -411,8 +411,8 @@ public class LotoStepUpPrefab : MonoBehaviour
 		} while(MyState == STATE.CONNECT);
 
 		MyLoaderManager.Move();
-		MyStepUpAtlasLoad.Load(null);
-		MyStepUpBGLoad.Load(null);
+		MyStepUpAtlasLoad.Load();
+		MyStepUpBGLoad.Load();
 
 		while(isAssetLoad == false)
 		{
@@ -424,7 +424,7 @@ public class LotoStepUpPrefab : MonoBehaviour
 		if(MyStepUpGachaAnimControl == null)
 		{
 			MyStepUpMaterLoad.hasParent = FrontmostCamera.instance.popupRoot.gameObject;
-			MyStepUpMaterLoad.Load(null);
+			MyStepUpMaterLoad.Load();
 			
 			do
 			{
@@ -456,7 +456,7 @@ public class LotoStepUpPrefab : MonoBehaviour
 				if(MyBeforeContainer.step == i)
 				{
 					Global.SetActiveCompletion(MyStage1StepOnLoads[i].hasParent, true);
-					MyStage1StepOnLoads[i].Load(null);
+					MyStage1StepOnLoads[i].Load();
 					_tempLoadList.Add(MyStage1StepOnLoads[i]);
 				}
 				else
@@ -498,7 +498,7 @@ public class LotoStepUpPrefab : MonoBehaviour
 				if(MyBeforeContainer.step == i)
 				{
 					Global.SetActiveCompletion(MyStage2StepOnLoads[i].hasParent, true);
-					MyStage2StepOnLoads[i].Load(null);
+					MyStage2StepOnLoads[i].Load();
 					_tempLoadList.Add(MyStage2StepOnLoads[i]);
 				}
 				else
@@ -517,7 +517,7 @@ public class LotoStepUpPrefab : MonoBehaviour
 		{
 			Global.SetActiveCompletion(MyMaterDefaultObject, false);
 			Global.SetActiveCompletion(MyMaterMaxLoad.gameObject, true);
-			MyMaterMaxLoad.Load(null);
+			MyMaterMaxLoad.Load();
 			_tempLoadList.Add(MyMaterMaxLoad);
 		}
 		else

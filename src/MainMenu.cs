@@ -1014,7 +1014,7 @@ public class MainMenu : MonoBehaviour
 
 		MenuFrame.SetTitlePlate(MenuFrame.TitlePlateType.Home);
 
-		MyTopFrameLoader.Load("TopFrame/asset_c_frame0", null);
+		MyTopFrameLoader.Load("TopFrame/asset_c_frame0");
 
 		MyPageTransControl.Instance.MyMainMenu = this;
 

@@ -19,7 +19,7 @@ public class SuperDailyBanner : MonoBehaviour {
 				this.MyObjectLoader.hasParent.SetActive(true);
 			}
 			this.MyObjectLoader.gameObject.SetActive(true);
-			this.MyObjectLoader.Load(name, null);
+			this.MyObjectLoader.Load(name);
 			this.MyBannerSprite.gameObject.SetActive(false);
 		} else {
 			if (this.MyObjectLoader.hasParent != null) {

@@ -183,7 +183,7 @@ public class SuperDailyQuestMenu : MenuBaseSingleton<SuperDailyQuestMenu> {
 			string name = dataContainer.CurrentEventQuest.quest[0].ext_bundle_url[n];
 			if (!string.IsNullOrEmpty(name)) {
 				if (name.IndexOf("/") >= 0) {
-					MyCampaignLoader.Load(name, null);
+					MyCampaignLoader.Load(name);
 				} else {
 					MyCampaignTitle.spriteName = name;
 					MyCampaign = true;
