@@ -80,7 +80,7 @@ public class MyPageTransControl {
         public long MyRankId;
         public Action MyReturnAct;
 
-        public GVG_RANKING_INFO(long id, Action ret) {
+        public GVG_RANKING_INFO(long id, Action ret = null) {
             this.MyRankId = id;
             this.MyReturnAct = ret;
         }

@@ -59,7 +59,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
 
   private void AtlasLoad(Action next_)
   {
-    AssetBundleLoadAuto.GetInstance((DataContainer) null).LoadStartDefaultRetry("Event/Round1/Round1Atlas", (Action<UnityEngine.Object>) (asset =>
+    AssetBundleLoadAuto.GetInstance((Transform) null).LoadStartDefaultRetry("Event/Round1/Round1Atlas", (Action<UnityEngine.Object>) (asset =>
     {
       // The load finishes asynchronously; the screen may already be destroyed by then, and
       // touching it would fail.
