@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class BasicPost : CellBase
+public class BasicPost : TableViewExtend.CellBase
 {
 	public enum FaceSide
 	{
