@@ -80,7 +80,7 @@ namespace CalreTo.LordeNo{
 		public IEnumerator GetCardQuestList(Action<GetCardQuestListResponse> success) {
 			return GetCardQuestList(success, null, null, null);
 		}
-		public IEnumerator GetCardQuestList(Action<GetCardQuestListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress){
+		public IEnumerator GetCardQuestList(Action<GetCardQuestListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null){
 			if(reportProgress != null){
 				reportProgress(0f);
 			}

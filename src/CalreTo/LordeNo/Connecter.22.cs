@@ -599,8 +599,8 @@ namespace CalreTo.LordeNo
         public System.Collections.IEnumerator DuelReceiveKeepReward(
             Action<DuelReceiveKeepRewardResponse> success,
             RpcoderErrorHandler error,
-            Action throwIfCancelRequested,
-            Action<float> reportProgress
+            Action throwIfCancelRequested = null,
+            Action<float> reportProgress = null
             
         ) {
 

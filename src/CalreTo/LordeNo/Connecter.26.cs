@@ -705,7 +705,7 @@ namespace CalreTo.LordeNo
 		/// </summary>
 		public IEnumerator SelectGachaGetUnitList(int gachaId,
 											Action<SelectGachaGetUnitListResponse> success, 
-											RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+											RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if(reportProgress != null) reportProgress(0f);
 

@@ -203,7 +203,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return GetTutorialGachaLineup(success, null, null, null);
 	}
 
-	public IEnumerator GetTutorialGachaLineup(Action<GetTutorialGachaLineupResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator GetTutorialGachaLineup(Action<GetTutorialGachaLineupResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/GetTutorialGachaLineup";
 		dataContainer.addDebugLog("/GetTutorialGachaLineup");
@@ -249,7 +249,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return TutorialGachaGetUnitList(success, null, null, null);
 	}
 
-	public IEnumerator TutorialGachaGetUnitList(Action<TutorialGachaGetUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator TutorialGachaGetUnitList(Action<TutorialGachaGetUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/TutorialGachaGetUnitList";
 		dataContainer.addDebugLog("/TutorialGachaGetUnitList");
@@ -288,7 +288,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return TutorialGachaSetDefaultUnitList(cardIds, success, null, null, null);
 	}
 
-	public IEnumerator TutorialGachaSetDefaultUnitList(IEnumerable<string> cardIds, Action<TutorialGachaSetDefaultUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator TutorialGachaSetDefaultUnitList(IEnumerable<string> cardIds, Action<TutorialGachaSetDefaultUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/TutorialGachaSetDefaultUnitList";
 		dataContainer.addDebugLog("/TutorialGachaSetDefaultUnitList");
@@ -328,7 +328,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return TutorialRegistUser(cardIds, devicetype, deviceinfo, success, null, null, null);
 	}
 
-	public IEnumerator TutorialRegistUser(IEnumerable<string> cardIds, int devicetype, string deviceinfo, Action<TutorialRegistUserResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator TutorialRegistUser(IEnumerable<string> cardIds, int devicetype, string deviceinfo, Action<TutorialRegistUserResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/TutorialRegistUser";
 		dataContainer.addDebugLog("/TutorialRegistUser");

@@ -8,7 +8,7 @@ namespace CalreTo.LordeNo
 {
 	public partial class Connecter : ConnecterInterface, IResponseRaiser
 	{
-		public IEnumerator RunItemGacha(int itemId, int amount, Action<RunItemGachaResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+		public IEnumerator RunItemGacha(int itemId, int amount, Action<RunItemGachaResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
 			if (reportProgress != null)
 			{

@@ -392,7 +392,7 @@ namespace CalreTo.LordeNo
         {
             return GetGPShopItemList(success, null, null, null);
         }
-        public IEnumerator GetGPShopItemList(Action<GetGPShopItemListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator GetGPShopItemList(Action<GetGPShopItemListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
             if (reportProgress != null)
             {
