@@ -139,6 +139,12 @@ public class PointTradeBar : MonoBehaviour
         this.shopButton.m_Action = action;
     }
 
+    public void SetPointOnly()
+    {
+        ((Component) this.returnButton).gameObject.SetActive(false);
+        ((Component) this.shopButton).gameObject.SetActive(false);
+    }
+
     public void SetViewType(int type)
     {
         // Out-of-range types leave the buttons, sprite and positions untouched; a negative type
