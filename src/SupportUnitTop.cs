@@ -141,7 +141,7 @@ public class SupportUnitTop : MenuBaseSingleton<SupportUnitTop>
 			HelpPagePopup instance = HelpPagePopup.Instance.GetComponent<HelpPagePopup>();
 			instance.Open(HelpPagePopup.GetHelpPageFile(key), key);
 		};
-		MenuFrame.SetActiveHelpButton(flag: true, helpAct);
+		MenuFrame.SetActiveHelpButton(true, helpAct);
 		if (HelpPagePopup.isHelpPage(key) && Array.IndexOf(dataContainer.VisitedList, key) == -1)
 		{
 			helpAct();
@@ -256,7 +256,7 @@ public class SupportUnitTop : MenuBaseSingleton<SupportUnitTop>
 			{
 				SupportBaseUnitNode component2 = center_obj.GetComponent<SupportBaseUnitNode>();
 				SupportBaseUnitNode component3 = m_BaseCard.transform.parent.GetChild(m_Index).GetComponent<SupportBaseUnitNode>();
-				component3.SetStatus(_status: false);
+				component3.SetStatus(false);
 				if (component2 != null)
 				{
 					m_SelectIdx = 0;
