@@ -629,8 +629,8 @@ namespace CalreTo.LordeNo
                                            , int amount
                                            , System.Action<UseSmeltingItemResponse> success
                                            , RpcoderErrorHandler error
-                                           , System.Action throwIfCancelRequested
-                                           , System.Action<float> reportProgress)
+                                           , System.Action throwIfCancelRequested = null
+                                           , System.Action<float> reportProgress = null)
         {
             if (reportProgress != null)
                 reportProgress(0F);
