@@ -457,10 +457,10 @@ public class LotoElementPrefab : MonoBehaviour
             run_gacha_response();
        });
 
-        LoadingIcon.Instance.ON(handler: null);
+        LoadingIcon.Instance.ON(null);
 
         // ガチャ実行
-        MyPageConnectAPI.RunGacha.Request(gacha_id: container.gacha_id, amount: amount, func: run_gacha_ex);
+        MyPageConnectAPI.RunGacha.Request(container.gacha_id, amount, run_gacha_ex);
     }
 
     /// <summary>

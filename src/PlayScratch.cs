@@ -246,7 +246,7 @@ public class PlayScratch : MonoBehaviour
   {
     int gacha_id = -1;
 
-    List<LitJson.CalreTo.GachaListContainer> gacha_list = dataContainer.GachaList;
+    LitJson.CalreTo.GachaListContainer[] gacha_list = dataContainer.GachaList;
 
     //送る　スクラッチガチャを引く
     foreach( LitJson.CalreTo.GachaListContainer container in gacha_list )

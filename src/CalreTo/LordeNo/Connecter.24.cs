@@ -235,8 +235,8 @@ namespace CalreTo.LordeNo {
 			, int amount
 ,			Action<BuyDuelShopItemResponse> success
 			, RpcoderErrorHandler error
-			, Action throwIfCancelRequested
-			, Action<float> reportProgress
+			, Action throwIfCancelRequested = null
+			, Action<float> reportProgress = null
 			) {
 
 			if( reportProgress != null ) reportProgress(0);

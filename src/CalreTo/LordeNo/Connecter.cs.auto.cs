@@ -316,7 +316,7 @@ namespace CalreTo.LordeNo
         {
             return BuyTowerShopItem(shopId, amount, success, null, null, null);
         }
-        public IEnumerator BuyTowerShopItem(int shopId, int amount, Action<BuyTowerShopItemResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator BuyTowerShopItem(int shopId, int amount, Action<BuyTowerShopItemResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
             if (reportProgress != null)
             {
@@ -466,7 +466,7 @@ namespace CalreTo.LordeNo
         {
             return BuyGPShopItem(shopId, amount, success, null, null, null);
         }
-        public IEnumerator BuyGPShopItem(int shopId, int amount, Action<BuyGPShopItemResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator BuyGPShopItem(int shopId, int amount, Action<BuyGPShopItemResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
             if (reportProgress != null)
             {
