@@ -129,7 +129,7 @@ public class DispatchCancelWindow : PopupStackable
 	{
 		// m_EndTime is in server time and is converted before the subtraction; a remaining time of
 		// zero or less returns false, which ends the coroutine.
-		TimeSpan m_LimitTime = Global.STime2CTime(m_EndTime);
+		DateTime m_LimitTime = Global.STime2CTime(m_EndTime);
 		TimeSpan lot = m_LimitTime.Subtract(Global.ServerTime());
 		if (lot.Ticks > 0) {
 			// Only hours, minutes and seconds are shown, so days drop out: 1 day 2 h 3 m 4 s shows

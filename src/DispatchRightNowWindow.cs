@@ -110,7 +110,7 @@ public class DispatchRightNowWindow : PopupStackable
 	
 	bool SetTimeData()
 	{
-		TimeSpan m_LimitTime = Global.STime2CTime(m_EndTime);
+		DateTime m_LimitTime = Global.STime2CTime(m_EndTime);
 		TimeSpan lot = m_LimitTime.Subtract(Global.ServerTime());
 		if (lot.Ticks > 0) {
 			m_Labels["label_Time"].text = string.Format("{0:00}:{1:00}:{2:00}",lot.Hours, lot.Minutes, lot.Seconds );

@@ -1019,12 +1019,12 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 				if (DeckPos == i) {
 					continue;
 				}
-				if(dataContainer.DuelTopSelf.card_param[i].card_param == dataContainer.UserCardList[m_UserCardIndex[j]]) {
+				if(dataContainer.DuelTopSelf.card_param[i].card_param.user_card_id == dataContainer.UserCardList[m_UserCardIndex[j]].user_card_id) {
 					break;
 				}
 			}
 			if(i == dataContainer.DECK_CARD_MAX) {
-				dataContainer.DuelTopSelf.card_param[DeckPos].card_param = dataContainer.UserCardList[m_UserCardIndex[j]];
+				dataContainer.DuelTopSelf.card_param[DeckPos].card_param = LitJson.JsonMapper.ToObject<UserDeckCardContainer>(dataContainer.UserCardList[m_UserCardIndex[j]].ToJson());
 				break;
 			}
 		}
@@ -1036,12 +1036,12 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 					if (DeckPos == i) {
 						continue;
 					}
-					if(dataContainer.DuelTopSelf.card_param[i].card_param == dataContainer.UserCardList[m_UserCardIndex[j]]) {
+					if(dataContainer.DuelTopSelf.card_param[i].card_param.user_card_id == dataContainer.UserCardList[m_UserCardIndex[j]].user_card_id) {
 						break;
 					}
 				}
 				if(i == dataContainer.DECK_CARD_MAX) {
-					dataContainer.DuelTopSelf.card_param[DeckPos].card_param = dataContainer.UserCardList[m_UserCardIndex[j]];
+					dataContainer.DuelTopSelf.card_param[DeckPos].card_param = LitJson.JsonMapper.ToObject<UserDeckCardContainer>(dataContainer.UserCardList[m_UserCardIndex[j]].ToJson());
 				}
 			}
 		}

@@ -516,7 +516,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
           }
           else
           {
-              PopupError.Open( handler: null, act: null );
+              PopupError.Open();
           }
           TopNews.close();
       }, PopupError.GetHandler( get_clan ), () => {} , WaitIcon.Progress ) );
@@ -621,7 +621,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
                 if( ((BaseMonoBehaviour)this) as BaseMonoBehaviour != null && ( ((BaseMonoBehaviour)this) as BaseMonoBehaviour ).gameObject != null ) 
                 { 
                     WaitIcon.Stop();
-                    PopupError.Open( handler: assetBundleObjects, act: () => {load(url);});
+                    PopupError.Open( obj: assetBundleObjects, retry: () => {load(url);});
 
                     assetBundleObjects = null;
                 }

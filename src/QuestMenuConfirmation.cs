@@ -77,7 +77,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
 			var manager = GetCenterManager();
-			var leader_card = dataContainer.GetUserDeckCard(manager.m_DeckIndex);
+			var leader_card = dataContainer.GetUserDeckCard(manager.m_DeckIndex, 0);
 			var support_user = dataContainer.SupportUser;
 			string s_name = string.Empty;
 			string s_summary = "フレンド以外はパートナースキルが有効になりません。";

@@ -130,7 +130,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                                         .addButton(PopupButton.typeOk, delegate (PopupMessage x)
                                         {
                                             x.close();
-                                            m_BPButton.Set(dataContainer.MusouInfo, CountRemainTime: dataContainer.BPLastGetTime);
+                                            m_BPButton.Set(dataContainer.MusouInfo, m_Atlas, dataContainer.BPLastGetTime);
                                             m_BPButton.UpdateView(false);
                                         })
                                         .open();
@@ -469,7 +469,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                 dataContainer.BPLastGetTime = Time.realtimeSinceStartup;
 
                 m_GameParam = new GameParam();
-                m_BPButton.Set(dataContainer.MusouInfo, CountRemainTime: dataContainer.BPLastGetTime);
+                m_BPButton.Set(dataContainer.MusouInfo, m_Atlas, dataContainer.BPLastGetTime);
                 dataContainer.SetUserBase(getMusouTopRes.UserBase[0]);
 
                 Debug.Log("boss list is " + m_MusouTopParam.BossList.Count);
@@ -952,13 +952,13 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                     {
                         node.transform.localPosition = new Vector3(0.0f, -268.0f, 0.0f);
                     }
-                    node.SetDLLL(m_Atlas, quest_data, Collieder: node_callback);
+                    node.SetDLLL(m_Atlas, quest_data, click: node_callback);
                 }
                 else
                 {
                     // Nodes are stacked 114 px apart: index 0 at 0, index 2 at -228.
                     node.transform.localPosition = new Vector3(0.0f, -114.0f * i, 0.0f);
-                    node.Set(m_Atlas, quest_data, Collieder: node_callback);
+                    node.Set(m_Atlas, quest_data, click: node_callback);
                 }
                 m_MusouNode.Add(node);
             }

@@ -127,7 +127,7 @@ public class QuestStartMiniStory : MenuBaseSingleton<QuestStartMiniStory>
 				gameObject.name = gameObject.name.Replace("(Clone)", string.Empty);
 				init_gameobject(gameObject);
 			}
-		}, async: false, WaitProgressState: true);
+		}, false, true);
 	}
 
 	public override void Initialize()

@@ -272,10 +272,10 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
           dataContainer.QuestGetCardList = getStartQuestResponse.QuestGetCardList.ToArray();
           dataContainer.CollaborationType = getStartQuestResponse.CollaborationType;
           // Clearing the support list forces a fresh fetch for the next quest.
-          dataContainer.NewStoryQuestDrop = (int[]) null;
+          dataContainer.NewStoryQuestDrop = null;
           Debug.Log((object) ("Recv Deck ID = " + (object) dataContainer.QuestActiveDeckID));
           dataContainer.SetUserBase(getStartQuestResponse.UserBase[0]);
-          dataContainer.SupportUserList = (List<SupportUserListContainer>) null;
+          dataContainer.SupportUserList = null;
           QuestDataContainer questDataContainer = dataContainer.getCurrentEventQuestData();
           MyPageData.m_LastPage = MyPageData.LastPage.Round1Quest;
           bool flag = true;

@@ -512,8 +512,8 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 		state.SetFullMode(new WebViewPopup.InitialState.CloseButtonInfo((int)(Screen.width * 0.9f), 60, 0));
 		state.SetFullModeAction(
 			new WebViewPopup.InitialState.FullModeAction(
-					() => { Global.SetActiveCompletion((MainMenu.GetInstance() as MenuBase).hasRoot, false); },
-					() => { Global.SetActiveCompletion((MainMenu.GetInstance() as MenuBase).hasRoot, true); }
+					() => { Global.SetActiveCompletion(MainMenu.GetInstance().hasRoot, false); },
+					() => { Global.SetActiveCompletion(MainMenu.GetInstance().hasRoot, true); }
 				));
 		MyWebViewObject.GetComponent<WebViewPopup>().Opening(state);
 	}
