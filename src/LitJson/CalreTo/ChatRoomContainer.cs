@@ -2,6 +2,8 @@ namespace LitJson.CalreTo
 {
 	public class ChatRoomContainer
 	{
+		public long room_id;
+		public long owner_user_id;
 		public string room_name;
 		public string room_info;
 		public int type;
