@@ -1,6 +1,6 @@
 namespace LitJson.CalreTo
 {
-	public class ClanRecruitUserListContainer
+	public class ClanRecruitUserListContainer : UserListContainer
 	{
 		public string ToJson()
 		{

@@ -1,6 +1,6 @@
 namespace LitJson.CalreTo
 {
-	public class ClanScoutUserListContainer
+	public class ClanScoutUserListContainer : UserListContainer
 	{
 		public string ToJson()
 		{
