@@ -122,8 +122,9 @@ public class GuildMenuBattle : MenuBaseSingleton<GuildMenuBattle>
 		dataContainer.UserBase.ap = res.Ap;
 		dataContainer.UserBase.max_ap = res.MaxAp;
 		dataContainer.GvgBoostSp = res.BoostSp;
-		dataContainer.AttackApStr = res.AttackApStr.ToArray();
-		dataContainer.AttackAp = res.AttackAp.ToArray();
+		// 開催時間外の応答には攻撃に必要なAPもマップもない
+		if (res.AttackApStr != null) dataContainer.AttackApStr = res.AttackApStr.ToArray();
+		if (res.AttackAp != null) dataContainer.AttackAp = res.AttackAp.ToArray();
 		if (res.GvgStateInfo != null && res.GvgStateInfo.Count > 0) dataContainer.GvgStateInfo = res.GvgStateInfo[0];
 		if (res.GvgSkillInfo != null && res.GvgSkillInfo.Count > 0) dataContainer.GvgSkillInfo = res.GvgSkillInfo[0];
 		m_EndTime = Global.ServerTime().AddSeconds(res.GvgRestTime);
