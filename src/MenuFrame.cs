@@ -574,7 +574,7 @@ public class MenuFrame : MonoBehaviour
 		GameObject sceneUIRoot = GameObject.Find("SceneUIRoot");
 		if ( sceneUIRoot != null)
 		{
-			UIPanel uIPanel = sceneUIRoot.GetComponent<UIPanel>();
+			UIPanel uIPanel = sceneUIRoot.GetComponent("UIPanel")as UIPanel;
 			if (uIPanel != null)
 			{
 				width  = uIPanel.width;

@@ -61,6 +61,10 @@ namespace UnityEngine
 			foreach (var c in m_components) if (Alive(c) && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
+		public Component GetComponent(string type) {
+			foreach (var c in m_components) if (Alive(c) && c.GetType().Name == type) return c;
+			return null;
+		}
 		public T[] GetComponents<T>() { var l = new List<T>(); Collect(this, l, true, false); return l.ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
