@@ -369,7 +369,7 @@ public class EvolutionWindow : MonoBehaviour
 					        m_AudioManager.mVoiceClip[0] = voice.GetComponent<AudioSource>().clip;
 					        start_voice_func = () =>
 					        {
-						        m_AudioManager.PlayVoice();
+						        m_AudioManager.PlayVoice(0);
 					        };
 					        //止めてもいいけど止めなくてもいい
 					        global::Global.assetBundleManager.Unload(voice_load_no);

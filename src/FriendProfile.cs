@@ -436,11 +436,11 @@ public class FriendProfile : MenuBaseSingleton<FriendProfile> {
 			// for this user.
 			dataContainer.IsGetAbility = true;
 			var arg = new MyPageTransControl.UNIT_STATUS_INFO(
-				type:           0,
-				userID:         dataContainer.Profile.user_id,
-				closeProc:      () => { MyPageTransControl.Instance.Back(); },
-				closeMsg:       null,
-				paramMergeType: 0
+				0,
+				dataContainer.Profile.user_id,
+				() => { MyPageTransControl.Instance.Back(); },
+				null,
+				0
 			);
 			MyPageTransControl.Instance.Trans("UnitStatusParam", arg);
 		};
