@@ -217,8 +217,8 @@ namespace CalreTo.LordeNo
             string statusId,
             Action<SetMessageStatusResponse> success,
             RpcoderErrorHandler error,
-            Action throwIfCancelRequested,
-            Action<float> reportProgress
+            Action throwIfCancelRequested = null,
+            Action<float> reportProgress = null
             
         ) {
 
