@@ -6,9 +6,9 @@ using LitJson.CalreTo;
 
 /// <summary>
 /// メッセージボックス.
-/// Lists the messages received or sent, one page at a time (GetMessage). Tapping a message reads it
-/// (ReadMessage) and shows it with a delete button (DeleteMessage); received messages can be
-/// protected from deletion through each row's lock icons.
+/// Lists the messages received or sent, one page at a time (GetMessage). Tapping a message shows it
+/// with a delete button (DeleteMessage), marking a received one read (ReadMessage); received
+/// messages can be protected from deletion through each row's lock icons.
 /// </summary>
 public class HomeMenuPost : MenuBaseSingleton<HomeMenuPost>
 {
@@ -189,11 +189,15 @@ public class HomeMenuPost : MenuBaseSingleton<HomeMenuPost>
 	}
 
 	/// <summary>
-	/// Marks the message read, then shows it; a message that is not protected can be deleted there.
+	/// A received message is marked read first.
 	/// </summary>
 	private void ReadMessage(MessageContainer mes, HomeMessageNode node)
 	{
 		CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
+		if (m_Type != ServerConst.MESSAGELIST_TYPE_RECEIVE) {
+			ShowMessage(mes);
+			return;
+		}
 		Action read_message = null;
 		read_message = () => {
 			WaitIcon.Go(0.8f);
@@ -205,16 +209,7 @@ public class HomeMenuPost : MenuBaseSingleton<HomeMenuPost>
 					WaitIcon.Stop();
 					mes.is_new = 0;
 					node.SetNewIcon(false);
-
-					var b = new PopupMessage.Builder().setText("[000000]" + mes.title);
-					if (mes.status != 1 && mes.status != 5) {
-						b.addButton(PopupButton.typeDelete, x => {
-							x.close();
-							DeleteMessage(mes);
-						});
-					}
-					b.addButton(PopupButton.typeClose, null);
-					b.open();
+					ShowMessage(mes);
 				},
 				PopupError.GetHandler(read_message),
 				() => {},
@@ -222,6 +217,22 @@ public class HomeMenuPost : MenuBaseSingleton<HomeMenuPost>
 			));
 		};
 		read_message();
+	}
+
+	/// <summary>
+	/// A message that is not protected can be deleted from here.
+	/// </summary>
+	private void ShowMessage(MessageContainer mes)
+	{
+		var b = new PopupMessage.Builder().setText("[000000]" + mes.title);
+		if (mes.status != 1 && mes.status != 5) {
+			b.addButton(PopupButton.typeDelete, x => {
+				x.close();
+				DeleteMessage(mes);
+			});
+		}
+		b.addButton(PopupButton.typeClose, null);
+		b.open();
 	}
 
 	private void DeleteMessage(MessageContainer mes)
