@@ -346,9 +346,9 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 						t = 0;
 					}
 					MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(t, user_card_id, 
-						quit:delegate() {
+						delegate() {
 							MyPageTransControl.Instance.Back();
-						}, exchange:null, shopFlag:0));
+						}, null, 0));
 				};
 
 				m_UserCardIndex = new int[dataContainer.UserCardList.Length];
@@ -465,9 +465,9 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 				t = 0;
 			}
 			MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(t, user_card_id, 
-				quit:delegate() {
+				delegate() {
 					MyPageTransControl.Instance.Back();
-				}, exchange:null, shopFlag:0));
+				}, null, 0));
 		};
 
 		m_UserCardIndex = new int[dataContainer.UserCardList.Length];
@@ -1019,12 +1019,12 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 				if (DeckPos == i) {
 					continue;
 				}
-				if(dataContainer.DuelTopSelf.card_param[i].card_param == dataContainer.UserCardList[m_UserCardIndex[j]]) {
+				if(dataContainer.DuelTopSelf.card_param[i].card_param.user_card_id == dataContainer.UserCardList[m_UserCardIndex[j]].user_card_id) {
 					break;
 				}
 			}
 			if(i == dataContainer.DECK_CARD_MAX) {
-				dataContainer.DuelTopSelf.card_param[DeckPos].card_param = dataContainer.UserCardList[m_UserCardIndex[j]];
+				dataContainer.DuelTopSelf.card_param[DeckPos].card_param = LitJson.JsonMapper.ToObject<UserDeckCardContainer>(dataContainer.UserCardList[m_UserCardIndex[j]].ToJson());
 				break;
 			}
 		}
@@ -1036,12 +1036,12 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 					if (DeckPos == i) {
 						continue;
 					}
-					if(dataContainer.DuelTopSelf.card_param[i].card_param == dataContainer.UserCardList[m_UserCardIndex[j]]) {
+					if(dataContainer.DuelTopSelf.card_param[i].card_param.user_card_id == dataContainer.UserCardList[m_UserCardIndex[j]].user_card_id) {
 						break;
 					}
 				}
 				if(i == dataContainer.DECK_CARD_MAX) {
-					dataContainer.DuelTopSelf.card_param[DeckPos].card_param = dataContainer.UserCardList[m_UserCardIndex[j]];
+					dataContainer.DuelTopSelf.card_param[DeckPos].card_param = LitJson.JsonMapper.ToObject<UserDeckCardContainer>(dataContainer.UserCardList[m_UserCardIndex[j]].ToJson());
 				}
 			}
 		}
@@ -1061,9 +1061,9 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 				t = 0;
 			}
 			MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(t, user_card_id, 
-				quit:delegate() {
+				delegate() {
 					MyPageTransControl.Instance.Back();
-				}, exchange:null, shopFlag:0));
+				}, null, 0));
 		};
 
 		for (var i = 0; i < m_Partys.Count; i++) {

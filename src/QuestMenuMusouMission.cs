@@ -107,7 +107,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                 popup.close();
                 WaitIcon.Stop();
 
-                if(ResRestBp.Rescode == (int)RespnseRescode.SUCCESS)
+                if(ResRestBp.Rescode == ResponseCode.SUCCESS)
                 {
                     dataContainer.MusouInfo.num_free_rest = ResRestBp.NumFreeRest;
                     dataContainer.MusouInfo.free_rest_reset_time = ResRestBp.FreeRestResetTime;
@@ -130,16 +130,16 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                                         .addButton(PopupButton.typeOk, delegate (PopupMessage x)
                                         {
                                             x.close();
-                                            m_BPButton.Set(dataContainer.MusouInfo, CountRemainTime: dataContainer.BPLastGetTime);
+                                            m_BPButton.Set(dataContainer.MusouInfo, m_Atlas, dataContainer.BPLastGetTime);
                                             m_BPButton.UpdateView(false);
                                         })
                                         .open();
                 }
-                else if(ResRestBp.Rescode == (int)RespnseRescode.CANCEL_BP_MAX_OR_OVER)
+                else if(ResRestBp.Rescode == ResponseCode.CANCEL_BP_MAX_OR_OVER)
                 {
                     check_mes("BPが回復しているため、\nキャンセルされました。");
                 }
-                else if(ResRestBp.Rescode == (int)RespnseRescode.CANCEL_BP_END_EVENT)
+                else if(ResRestBp.Rescode == ResponseCode.CANCEL_BP_END_EVENT)
                 {
                     check_mes("イベントが終了しているため、\nキャンセルされました。");
                 }
@@ -274,7 +274,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
             dataContainer.Cm.setTask(dataContainer.Con.GetLayoutXml("MusouQuest.xml", delegate (GetLayoutXmlResponse GetLayoutXmlRes)
             {
                 dataContainer.Cm.finish();
-                if (GetLayoutXmlRes.Rescode == (int)RespnseRescode.SUCCESS)
+                if (GetLayoutXmlRes.Rescode == ResponseCode.SUCCESS)
                 {
                     // XMLを解析して、LocalAssetを生成する
                     DecompressSwitching(GetLayoutXmlRes.XmlData);
@@ -451,7 +451,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
             dataContainer.Cm.finish();
             WaitIcon.Stop();
 
-            if (getMusouTopRes.Rescode == (int)RespnseRescode.SUCCESS)
+            if (getMusouTopRes.Rescode == ResponseCode.SUCCESS)
             {
                 m_MusouTopParam = new MusouTopParam();
                 m_MusouTopParam.KillCount = getMusouTopRes.KillCount;
@@ -469,7 +469,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                 dataContainer.BPLastGetTime = Time.realtimeSinceStartup;
 
                 m_GameParam = new GameParam();
-                m_BPButton.Set(dataContainer.MusouInfo, CountRemainTime: dataContainer.BPLastGetTime);
+                m_BPButton.Set(dataContainer.MusouInfo, m_Atlas, dataContainer.BPLastGetTime);
                 dataContainer.SetUserBase(getMusouTopRes.UserBase[0]);
 
                 Debug.Log("boss list is " + m_MusouTopParam.BossList.Count);
@@ -952,13 +952,13 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                     {
                         node.transform.localPosition = new Vector3(0.0f, -268.0f, 0.0f);
                     }
-                    node.SetDLLL(m_Atlas, quest_data, Collieder: node_callback);
+                    node.SetDLLL(m_Atlas, quest_data, click: node_callback);
                 }
                 else
                 {
                     // Nodes are stacked 114 px apart: index 0 at 0, index 2 at -228.
                     node.transform.localPosition = new Vector3(0.0f, -114.0f * i, 0.0f);
-                    node.Set(m_Atlas, quest_data, Collieder: node_callback);
+                    node.Set(m_Atlas, quest_data, click: node_callback);
                 }
                 m_MusouNode.Add(node);
             }

@@ -5,7 +5,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public class UnitBase : MonoBehaviour, IArmyParam 
+public partial class UnitBase : MonoBehaviour, IArmyParam 
 {   
     //-------------------------------------------------------
     // [Sec.1 Enum & Struct and sub class...]
@@ -32,6 +32,18 @@ public class UnitBase : MonoBehaviour, IArmyParam
 		eSTATE_CHARM_WAIT   =  14,		// 魅了中
 		eSTATE_MINERALIZATION_WAIT = 15,// 石化中、硬化中
 		eSTATE_GAME_END     =  16,		// 戦闘終了、勝利ポーズ
+		eSTATE_ACTIVE_WAIT  =  17,		// HP0でアクティブスキル待機中
+	}
+
+	/// <summary>
+	/// Effects of other unit versions that no skill of this client grants; they read the empty
+	/// slot 0 of the additional-effect flags, which never turns on.
+	/// </summary>
+	public enum eAdditionalEffectID
+	{
+		AVOID = eADDITIONAL_SKILL_TYPE.eSKILL_NON,
+		AVOIDEX = eADDITIONAL_SKILL_TYPE.eSKILL_NON,
+		HP_BUFFER01 = eADDITIONAL_SKILL_TYPE.eSKILL_NON,
 	}
 
     //EX重複防止用
@@ -69,7 +81,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
         public ExSkill(int skill, int effect, int army, int element,
             int arg1, int arg2, int arg3, int arg4, int arg5,
-            int arg6, int arg7, int arg8, int arg9, int arg10, int time)
+            int arg6, int arg7, int arg8, int arg9, int arg10, int time = 0)
         {
             this.mSkill = skill;
             this.mEffect = effect;
@@ -158,33 +170,10 @@ public class UnitBase : MonoBehaviour, IArmyParam
     //-------------------------------------------------------
     // [Sec.2 Constant...]
     //-------------------------------------------------------
-    #region
-    protected const float REVERSAL_ANGLE       = 180.0f; // 逆向き状態
-    protected const float KNOCK_BACK_UNIT_VAL  = 30.0f;
-
-    private const float ADD_ICON_Y = -40.0f;
-    /// <summary>
-    /// This is used everywhere as the factor that turns a percentage into a rate. For example, an
-    /// argument of 25 gives 0.25.
-    /// </summary>
-    private const float COLOR_A_MIN = 0.01f;
-    #endregion
 
     //-------------------------------------------------------
     // [Sec.3 Field & Property...]
     //-------------------------------------------------------
-    //シーンが切り替わっても影響を受けない様に修正
-    protected BattleManager_Script mBattleManager = null;
-    protected bool mPlayerFlag = false;
-    public GameObject[] mExSkillObjectGvg = null;//ExスキルアイコンGVG用
-
-    protected List<ExSkill> mGrantExSkill = null;
-
-    /// <summary>
-    /// This is half of Constant_Define.DEFAULT_ACTIVESKILL_USE_FRAME, truncated to an int. The GVG
-    /// skills multiply it by their threshold argument and compare the result with mTime.
-    /// </summary>
-    protected readonly int EX_SKILL_TIME_RATE = (int)(Constant_Define.DEFAULT_ACTIVESKILL_USE_FRAME / 2);
 
     //-------------------------------------------------------
     // [Sec.4 Delegate...]
@@ -264,7 +253,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.MOVE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_RUNAWAY)
             {
                 // The bonus is added only while this unit's HP is zero or below. The product is
                 // truncated to an int before it is added, so the result moves in whole steps.
@@ -294,7 +283,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
             // This checks the same MOVE_UP skill as GetExSkillMove, but Arg4 gives the
             // attack-speed rate where Arg3 gives the movement rate.
-            if (skill == (int)ExSkillDefine.Skill.MOVE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_RUNAWAY)
             {
                 if (GetHp() <= 0)
                 {
@@ -310,7 +299,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
     public int GetGvgBarrier(int _damage)
     {
 
-        ExSkill[] bar = GetGrantExSkill((int)ExSkillDefine.Skill.GVG_BARRIER);
+        ExSkill[] bar = GetGrantExSkill(ServerConst.EXSKILL_TYPE_GVG_BARRIER);
         if (bar == null)
         {
             return _damage;
@@ -325,7 +314,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
         {
             // Empty player slots come back null and are skipped. Enemy slots are not checked for
             // null.
-            for (int i = 0; i < Constant_Define.MAX_UNIT_NUM; i++)
+            for (int i = 0; i < (int)ePLAYER_BASE.MAX_PLAYER_FORMATION; i++)
             {
                 UnitBase unit = mBattleManager.GetPlayerUnit(i);
                 if (unit == null)
@@ -400,7 +389,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_STATUS_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_POWER_UP)
             {
                 // Each matching entry restarts from the input value, so only the last active
                 // GVG_STATUS_UP entry decides the result. The bonuses are not added together.
@@ -432,7 +421,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_STATUS_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_POWER_UP)
             {
                 // This works the same way as the attack version: the last matching entry wins, and
                 // Arg2 gives the movement rate.
@@ -461,7 +450,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_STATUS_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_POWER_UP)
             {
                 // This works the same way as the attack version: the last matching entry wins, and
                 // Arg3 gives the attack-speed rate.
@@ -490,7 +479,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_DEFENSE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_DEFFENSE_UP)
             {
                 ret = _def;
 
@@ -519,7 +508,7 @@ public class UnitBase : MonoBehaviour, IArmyParam
 
             int skill = mGrantExSkill[i].mSkill;
 
-            if (skill == (int)ExSkillDefine.Skill.GVG_CRITICAL_DAMAGE_UP)
+            if (skill == ServerConst.EXSKILL_TYPE_GVG_CRITICAL_UP)
             {
                 ret = _damage;
 

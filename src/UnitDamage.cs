@@ -8,6 +8,14 @@ using UnityEngine;
 public class UnitDamage : MonoBehaviour
 {
 	/// <summary>
+	/// The nVal codes of SetDamage (BattleAffinityVal).
+	/// </summary>
+	public enum eDAMAGE_MODE
+	{
+		HEAL = BattleAffinityVal.AFFINITY_HEAL,
+	}
+
+	/// <summary>
 	/// Needs at least 14 entries, each with a SpriteRenderer. Indices 0–6 are the first slot and
 	/// 7–13 the second. Index 0 of each slot is the ones digit.
 	/// </summary>

@@ -7,7 +7,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Json;
-using UnityEngine.Networking;
 using LitJson.CalreTo;
 
 ///<summary>オートで作成されたConnecterクラスです.</summary>
@@ -31,7 +30,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -79,7 +80,7 @@ namespace CalreTo.LordeNo{
 		public IEnumerator GetCardQuestList(Action<GetCardQuestListResponse> success) {
 			return GetCardQuestList(success, null, null, null);
 		}
-		public IEnumerator GetCardQuestList(Action<GetCardQuestListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress){
+		public IEnumerator GetCardQuestList(Action<GetCardQuestListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null){
 			if(reportProgress != null){
 				reportProgress(0f);
 			}
@@ -94,7 +95,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -163,7 +166,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -226,7 +231,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -294,7 +301,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -362,7 +371,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -426,7 +437,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);
@@ -489,7 +502,9 @@ namespace CalreTo.LordeNo{
 
 			var cryptflag = 0;
 			cryptflag = 1;
-			yield return PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x);
+			foreach (var x in PostTextFromWww(BaseUrl + path, args, throwIfCancelRequested, reportProgress, cryptflag, x => text = x, x => errorWWW = x)) {
+				yield return x;
+			}
 
 			if(reportProgress != null){
 				reportProgress(1f);

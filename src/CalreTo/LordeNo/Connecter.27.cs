@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using Ionic.Zip.Unity;
 using Ionic.Zip;
 using Ionic.Zlib;
 
@@ -9,8 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using UnityEngine.Advertisements;
-using UnityEngine.Networking;
 
 using LitJson;
 using LitJson.CalreTo;
@@ -19,7 +16,7 @@ namespace CalreTo.LordeNo
 {
 public partial class Connecter : ConnecterInterface, IResponseRaiser {
 
-	public IEnumerator SparringStartQuest(long targetUserId, long chatId, IEnumerable<string> cardIds, Action<SparringStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator SparringStartQuest(long targetUserId, long chatId, IEnumerable<string> cardIds, Action<SparringStartQuestResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/SparringStartQuest";
 		dataContainer.addDebugLog("/SparringStartQuest");
@@ -206,7 +203,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return GetTutorialGachaLineup(success, null, null, null);
 	}
 
-	public IEnumerator GetTutorialGachaLineup(Action<GetTutorialGachaLineupResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator GetTutorialGachaLineup(Action<GetTutorialGachaLineupResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/GetTutorialGachaLineup";
 		dataContainer.addDebugLog("/GetTutorialGachaLineup");
@@ -252,7 +249,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return TutorialGachaGetUnitList(success, null, null, null);
 	}
 
-	public IEnumerator TutorialGachaGetUnitList(Action<TutorialGachaGetUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator TutorialGachaGetUnitList(Action<TutorialGachaGetUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/TutorialGachaGetUnitList";
 		dataContainer.addDebugLog("/TutorialGachaGetUnitList");
@@ -291,7 +288,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return TutorialGachaSetDefaultUnitList(cardIds, success, null, null, null);
 	}
 
-	public IEnumerator TutorialGachaSetDefaultUnitList(IEnumerable<string> cardIds, Action<TutorialGachaSetDefaultUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator TutorialGachaSetDefaultUnitList(IEnumerable<string> cardIds, Action<TutorialGachaSetDefaultUnitListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/TutorialGachaSetDefaultUnitList";
 		dataContainer.addDebugLog("/TutorialGachaSetDefaultUnitList");
@@ -331,7 +328,7 @@ public partial class Connecter : ConnecterInterface, IResponseRaiser {
 		return TutorialRegistUser(cardIds, devicetype, deviceinfo, success, null, null, null);
 	}
 
-	public IEnumerator TutorialRegistUser(IEnumerable<string> cardIds, int devicetype, string deviceinfo, Action<TutorialRegistUserResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress) {
+	public IEnumerator TutorialRegistUser(IEnumerable<string> cardIds, int devicetype, string deviceinfo, Action<TutorialRegistUserResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null) {
 		if (reportProgress != null) { reportProgress(0f); }
 		string path = "/TutorialRegistUser";
 		dataContainer.addDebugLog("/TutorialRegistUser");

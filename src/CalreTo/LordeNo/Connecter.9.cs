@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DI.Model;
 using UnityEngine;
 using System;
 using System.Linq;
@@ -10,7 +9,6 @@ using System.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using LitJson.CalreTo;
-using UnityEngine.Networking;
 using Ionic.Zlib;
 using System.IO;
 
@@ -18,7 +16,7 @@ namespace CalreTo.LordeNo
 {
 	public partial class Connecter : ConnecterInterface, IResponseRaiser {
 
-        public IEnumerator GetUpgradeInfo(string userCardId, Action<GetUpgradeInfoResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator GetUpgradeInfo(string userCardId, Action<GetUpgradeInfoResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)
@@ -92,7 +90,7 @@ namespace CalreTo.LordeNo
             return UpgradeCard(userCardId, success, null, null, null);
         }
 
-        public IEnumerator UpgradeCard(string userCardId, Action<UpgradeCardResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
+        public IEnumerator UpgradeCard(string userCardId, Action<UpgradeCardResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
         {
 
             if (reportProgress != null)

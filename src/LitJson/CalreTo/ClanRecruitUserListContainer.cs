@@ -1,0 +1,10 @@
+namespace LitJson.CalreTo
+{
+	public class ClanRecruitUserListContainer : UserListContainer
+	{
+		public string ToJson()
+		{
+			return JsonMapper.ToJson(this);
+		}
+	}
+}
