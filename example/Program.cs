@@ -1,0 +1,163 @@
+// The host's part of the start, which Unity does on the device: before scene 0 it points the client's server addresses
+// at the game server stand-in and puts Application's folders under a run directory, registers the scene table
+// (Scenes.cs), then runs the frame loop and delivers the player's input typed on standard input.
+//
+//   dotnet run --project example [-- --server http://127.0.0.1:PORT] [--run DIR] [--frames N | --script FILE]
+//
+// Settings (option or environment): --server / GAME_SERVER, the address of a running game server stand-in (without it the
+// stand-in is started here, on a free loopback port); --run / GAME_RUN_DIR, the run directory (./run); --frames N runs N
+// frames and prints the screen; --script FILE runs the commands of the file in turn (for tests and CI).
+// Commands: tap NAME, type NAME TEXT, screen, wait FRAMES, quit.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string server = Setting(args, "--server", "GAME_SERVER") ?? StartServer();
+		Start(server, Setting(args, "--run", "GAME_RUN_DIR") ?? "run");
+		string frames = Setting(args, "--frames", "GAME_FRAMES");
+		string script = Setting(args, "--script", "GAME_SCRIPT");
+		if (frames != null) {
+			Host.Frames(int.Parse(frames));
+			Command("screen");
+		} else if (script != null) {
+			foreach (string line in File.ReadAllLines(script)) {
+				if (!Command(line)) break;
+			}
+		} else {
+			Interactive();
+		}
+		return 0;
+	}
+
+	static string Setting(string[] args, string option, string env)
+	{
+		int i = Array.IndexOf(args, option);
+		return i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable(env);
+	}
+
+	// The game server stand-in in this process, on a free loopback port; its address.
+	static string serverAddress;
+	public static string StartServer()
+	{
+		if (serverAddress != null) return serverAddress;
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		new Thread(() => GameServer.Program.Main(new[] { "--port", port.ToString() })) { IsBackground = true }.Start();
+		for (int i = 0; i < 100; i++) {
+			try {
+				using (new TcpClient("127.0.0.1", port)) break;
+			} catch (SocketException) {
+				Thread.Sleep(100);
+			}
+		}
+		return serverAddress = "http://127.0.0.1:" + port;
+	}
+
+	// Before scene 0: the client's addresses on the server stand-in (the host names the code writes as literals go there
+	// too), Application's folders under the run directory, the game's Resources, the scene table; then scene 0 is loaded
+	// at the end of the next frame. Frames keep real time: the game times its network waits in real seconds.
+	public static void Start(string server, string runDir)
+	{
+		server = server.TrimEnd('/');
+		Host.SetRunDirectory(runDir);
+		Host.RealTime = true;
+		Host.SetServer(server);
+		// The game's src/Resources, copied beside the assembly.
+		foreach (string dir in new[] { "Resources", "src/Resources" }) Host.AddResourcesFolder(Path.Combine(AppContext.BaseDirectory, dir));
+		dataContainer.BaseURL = server;
+		dataContainer.serverUrl = server + dataContainer.ASSETBUNDLE_ANDROID;
+		dataContainer.layoutUrl = server + dataContainer.LAYOUT_ANDROID;
+		dataContainer.InfoURL = server + "/";
+		dataContainer.XUIResourceURL = server;
+		Scenes.Register();
+		SceneManager.LoadScene(0);
+	}
+
+	// The frame loop; the lines typed on standard input are read by a thread and run between frames.
+	static void Interactive()
+	{
+		var typed = new ConcurrentQueue<string>();
+		new Thread(() => {
+			string line;
+			while ((line = Console.ReadLine()) != null) typed.Enqueue(line);
+			typed.Enqueue("quit");
+		}) { IsBackground = true }.Start();
+		while (!Host.QuitRequested) {
+			while (typed.TryDequeue(out string line)) {
+				if (!Command(line)) return;
+			}
+			Host.Frame();
+		}
+	}
+
+	// One command; false ends the run.
+	public static bool Command(string line)
+	{
+		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string rest = words.Length > 1 ? words[1] : "";
+		switch (words[0]) {
+		case "quit":
+			return false;
+		case "screen":
+			Console.Write(Screen());
+			break;
+		case "wait":
+			Host.Frames(int.Parse(rest));
+			break;
+		case "tap":
+			if (!UICamera.Tap(Host.FindActive(rest))) Console.WriteLine("no active object " + rest);
+			break;
+		case "type":
+			string[] nameText = rest.Split(' ', 2);
+			UIInput input = Host.FindActive(nameText[0])?.GetComponentInChildren<UIInput>();
+			if (input == null) {
+				Console.WriteLine("no active input " + nameText[0]);
+				break;
+			}
+			// Typing changes the value (onChange), the return key hands it on (onSubmit).
+			input.value = nameText.Length > 1 ? nameText[1] : "";
+			input.Submit();
+			break;
+		default:
+			Console.WriteLine("commands: tap NAME, type NAME TEXT, screen, wait FRAMES, quit");
+			break;
+		}
+		return !Host.QuitRequested;
+	}
+
+	// What the player sees: the scene, and the active objects by hierarchy with their labels' text and sprites' names.
+	public static string Screen()
+	{
+		var text = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
+		foreach (GameObject go in Host.ActiveObjects()) {
+			if (go.transform.parent == null) Print(go.transform, 1, text);
+		}
+		return text.ToString();
+	}
+
+	static void Print(Transform t, int depth, StringBuilder text)
+	{
+		text.Append(' ', depth * 2).Append(t.name);
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null && label.text != "") text.Append("  \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) text.Append("  [").Append(sprite.spriteName).Append(']');
+		text.Append('\n');
+		foreach (Transform child in t) {
+			if (child.gameObject.activeSelf) Print(child, depth + 1, text);
+		}
+	}
+}
