@@ -7,7 +7,7 @@
 // Settings (option or environment): --server / GAME_SERVER, the address of a running game server stand-in (without it the
 // stand-in is started here, on a free loopback port); --run / GAME_RUN_DIR, the run directory (./run); --frames N runs N
 // frames and prints the screen; --script FILE runs the commands of the file in turn (for tests and CI).
-// Commands: tap NAME, type NAME TEXT, screen, wait FRAMES, quit.
+// Commands: tap NAME (an object's name, or a text or sprite it shows), type NAME TEXT, screen, wait FRAMES, quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -118,7 +118,7 @@ public static class Program
 			Host.Frames(int.Parse(rest));
 			break;
 		case "tap":
-			if (!UICamera.Tap(Host.FindActive(rest))) Console.WriteLine("no active object " + rest);
+			if (!UICamera.Tap(Find(rest))) Console.WriteLine("no active object " + rest);
 			break;
 		case "type":
 			string[] nameText = rest.Split(' ', 2);
@@ -136,6 +136,26 @@ public static class Program
 			break;
 		}
 		return !Host.QuitRequested;
+	}
+
+	// The active object of that name, or else the first one showing that text or sprite, itself or on a child (a popup's
+	// button shows its label as a sprite of a child).
+	static GameObject Find(string name)
+	{
+		GameObject found = Host.FindActive(name);
+		if (found != null) return found;
+		foreach (GameObject go in Host.ActiveObjects()) {
+			if (Shows(go, name)) return go;
+			foreach (Transform child in go.transform) {
+				if (child.gameObject.activeSelf && Shows(child.gameObject, name)) return go;
+			}
+		}
+		return null;
+	}
+
+	static bool Shows(GameObject go, string text)
+	{
+		return go.GetComponent<UILabel>()?.text == text || go.GetComponent<UISprite>()?.spriteName == text;
 	}
 
 	// What the player sees: the scene, and the active objects by hierarchy with their labels' text and sprites' names.
