@@ -5,7 +5,8 @@
 //   dotnet run --project example [-- --server http://127.0.0.1:PORT] [--run DIR] [--frames N | --script FILE]
 //
 // Settings (option or environment): --server / GAME_SERVER, the address of a running game server stand-in (without it the
-// stand-in is started here, on a free loopback port); --run / GAME_RUN_DIR, the run directory (./run); --frames N runs N
+// stand-in is started here, on a free loopback port, with a new state); --run / GAME_RUN_DIR, the run directory that holds
+// the device's data (a new one in the temp folder: a new install, as the started server knows no player); --frames N runs N
 // frames and prints the screen; --script FILE runs the commands of the file in turn (for tests and CI).
 // Commands: tap NAME (an object's name, or a text or sprite it shows), type NAME TEXT, screen, wait FRAMES, quit.
 using System;
@@ -23,7 +24,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string server = Setting(args, "--server", "GAME_SERVER") ?? StartServer();
-		Start(server, Setting(args, "--run", "GAME_RUN_DIR") ?? "run");
+		Start(server, Setting(args, "--run", "GAME_RUN_DIR") ?? Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N")));
 		string frames = Setting(args, "--frames", "GAME_FRAMES");
 		string script = Setting(args, "--script", "GAME_SCRIPT");
 		if (frames != null) {
