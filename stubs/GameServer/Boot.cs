@@ -121,7 +121,7 @@ namespace GameServer
 				return new Obj {
 					{ "profile", One(Profile(c, target)) }, { "is_friend", c.User.Friends.Contains(target.Id) ? 1 : 0 }, { "is_favorite", c.User.Favorites.Contains(target.Id) ? 1 : 0 },
 					{ "is_blocked", Blocked(c.User).Contains(target.Id) ? 1 : 0 }, { "is_friend_requested", c.User.RequestsOut.Contains(target.Id) ? 1 : 0 },
-					{ "clan", One(Clan(target) == null ? new Obj { { "clan_id", 0L }, { "leader_user_id", 0L } } : ClanRow(c, Clan(target))) }, { "ability", One(LeaderAbility(target)) }
+					{ "clan", One(Clan(target) == null ? new Obj { { "clan_id", -1L }, { "leader_user_id", 0L } } : ClanRow(c, Clan(target))) }, { "ability", One(LeaderAbility(target)) }
 				};
 			});
 			On("SetUserProfile", c => Set(c, "profile", c.Str("profile")));
@@ -157,7 +157,7 @@ namespace GameServer
 					{ "ranking_list_duel", c.State.Users.Where(u => u.Cards.Count > 0).OrderBy(DuelRank).Select(u => (object)With(Profile(c, u), "ranking", DuelRank(u), "max_ranking", DuelRank(u))).ToList() }
 				};
 			});
-			Empty("GetCampaignList", "UseSerialCode", "GetIosAchievedList");
+			Empty("GetCampaignList", "GetIosAchievedList");
 			// Account transfer: the id and password are the player's own, set with SetUserChangePass.
 			On("GetUserChangeId", c => new Obj { { "change_id", c.User.Base["disp_id"].ToString() } });
 			On("SetUserChangePass", c => Set(c, "change_pass", c.Str("pass")));
@@ -175,10 +175,12 @@ namespace GameServer
 				LoginDay(c, user);
 			}
 			var data = c.State.Data;
+			// The chat room the player was last in (-1: none, or it is gone).
+			var room = user == null || !user.Settings.ContainsKey("chat_room") ? null : rooms.FirstOrDefault(r => Convert.ToInt64(r["room_id"]) == Convert.ToInt64(user.Settings["chat_room"]));
 			return new Obj {
 				{ "rescode", user == null ? 1 : 0 },
 				{ "best_support_user_name", string.Empty }, { "support_count", 0 }, { "support_fp", 0 },
-				{ "chat_room_id", 0L }, { "chat_room_type", 0 }, { "chat_room_name", string.Empty },
+				{ "chat_room_id", room == null ? -1L : room["room_id"] }, { "chat_room_type", room == null ? 0 : room["type"] }, { "chat_room_name", room == null ? string.Empty : room["room_name"] },
 				{ "first_login_data", One(new Obj { { "is_first_login", 0 } }) },
 				{ "exp_tbl", data["exp_tbl"] }, { "user_exp_tbl", data["user_exp_tbl"] }, { "novel_char", data["novel_char"] },
 				{ "user_setting", One(user == null ? (Obj)data["user_setting"] : UserSetting(user)) },

@@ -109,10 +109,19 @@ namespace GameServer
 			};
 		}
 
-		// A quest of an event with points: the points to the player, each reward reached to the present box.
+		// A quest of an event with points: the points to the player, each reward reached to the present box; the drops of
+		// the second story event.
 		static void EventPoints(Call c, Obj quest)
 		{
 			var ev = c.State.List("events").Cast<Obj>().FirstOrDefault(e => Convert.ToInt32(((Obj)e["eventdata"])["questlist_event_id"]) == Convert.ToInt32(quest["event_id"]));
+			// The second story event's quests drop its items, the price of its exchange shop (Shop.cs).
+			var story2 = c.State.Section("story_event2");
+			if (Convert.ToInt32(story2["event_id"]) == Convert.ToInt32(quest["event_id"])) {
+				var drops = State.Ints(story2["drop_items"]);
+				for (int i = 0; i < drops.Count; i++) {
+					c.User.AddItem(drops[i], State.Ints(story2["drop_amounts"])[i]);
+				}
+			}
 			if (ev == null || !ev.ContainsKey("points")) {
 				return;
 			}

@@ -70,6 +70,8 @@ namespace GameServer
 				var target = c.State.FindUser(Convert.ToInt64(enemy["master_user_id"]));
 				var quest = Quests(c).First(q => Convert.ToInt32(q["id"]) == Convert.ToInt32(gvg["quest_id"]));
 				var reply = Battle(c, quest, c.Int("deck"), c.Long("support_id"), "gvg");
+				c.User.Quest["element_id"] = c.Long("element_id");
+				c.User.Quest["action"] = c.Int("action");
 				return With(reply, "gvg_rescode", 0, "quest_enemy_list", Defenders(target).Select(x => (object)Enemy(c, Convert.ToInt32(x["card_id"]), Convert.ToInt32(x["level"]))).ToList(),
 					"clan_member_card_list", new List<object>(), "enemy_clan_equip_list", One(ClanEquip()), "battle_message", new List<object>(), "chat_id", 0L,
 					"gvg_state_info", One(GvgState(c)), "gvg_adjust_param", One((Obj)gvg["param"]));
@@ -188,7 +190,7 @@ namespace GameServer
 		{
 			var card = c.State.MasterCard(Convert.ToInt32(user.Base["leader_card_id"])) ?? new Obj { { "elementType", 0 }, { "army_type", 0 } };
 			return new Obj {
-				{ "ranking", rank }, { "point", point.ToString() }, { "clan_id", clan == null ? 0L : clan["clan_id"] }, { "clan_name", clan == null ? string.Empty : clan["name"] },
+				{ "ranking", rank }, { "point", point.ToString() }, { "clan_id", clan == null ? -1L : clan["clan_id"] }, { "clan_name", clan == null ? string.Empty : clan["name"] },
 				{ "user_id", user.Id }, { "name", user.Name }, { "leader_card_id", user.Base["leader_card_id"] }, { "elementType", card["elementType"] }, { "army_type", card["army_type"] }, { "upgrade_level", 0 }
 			};
 		}

@@ -58,6 +58,7 @@ namespace GameServer
 			RegisterVersus();
 			RegisterEventQuests();
 			RegisterGvg();
+			RegisterGuild();
 		}
 
 		static void On(string method, Func<Call, Obj> handler) { table[method] = handler; }

@@ -64,8 +64,45 @@ namespace GameServer
 					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"] } } }).ToList() }
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
-			Empty("GetEventExtraTop", "GetEventList",
-				"GetQuestSkipItem", "GetSpCardList", "GetSpSupporterList");
+			Empty("GetEventExtraTop", "GetEventList", "GetSpCardList", "GetSpSupporterList");
+			// Skipping a cleared quest with skip items ("quest_skip" of data.json: the item, how many a skip needs, how many
+			// a player may hold): each skip costs the quest's stamina and gives its exp and money. GetQuestSkipItem answers
+			// 2 when the player holds none, 1 when more than the most.
+			On("GetQuestSkipItem", c => {
+				var skip = SkipItem(c);
+				int count = Convert.ToInt32(skip["count"]);
+				return With(skip, "rescode", count == 0 ? 2 : count > Convert.ToInt32(skip["max_count"]) ? 1 : 0);
+			});
+			On("UseQuestSkipItem", c => {
+				var user = c.User;
+				var quest = Quests(c).FirstOrDefault(q => Convert.ToInt32(q["id"]) == c.Int("quest_id"));
+				var rule = c.State.Section("quest_skip");
+				int times = c.Int("use_num"), item = Convert.ToInt32(rule["item_id"]), need = Convert.ToInt32(rule["need"]) * times;
+				if (quest == null || quest.ContainsKey("mode") || !user.Cleared.ContainsKey(Convert.ToInt32(quest["id"])) || times <= 0 || user.Item(item) < need
+					|| Convert.ToDouble(user.Base["hp"]) < Convert.ToInt32(quest["cost"]) * times) {
+					return Rescode(1);
+				}
+				user.AddItem(item, -need);
+				user.Base["hp"] = Convert.ToDouble(user.Base["hp"]) - Convert.ToInt32(quest["cost"]) * times;
+				for (int i = 0; i < times; i++) {
+					c.State.AddUserExp(user, Convert.ToInt32(quest["exp"]));
+					user.Add("money", Convert.ToInt32(quest["money"]));
+					user.Cleared[Convert.ToInt32(quest["id"])]++;
+					user.Count("clear");
+					EventPoints(c, quest);
+				}
+				return new Obj {
+					{ "quest", One((Obj)QuestRow(quest)) }, { "user_base", One(user.Base) }, { "skip_item", One(SkipItem(c)) },
+					{ "skip_quest_list", Enumerable.Range(0, times).Select(i => (object)new Obj()).ToList() },
+					{ "lv_up_user", One(new Obj { { "get_exp", Convert.ToInt32(quest["exp"]) * times }, { "after_lv", user.Get("rank") }, { "before_friend_max", user.Get("friend_count_max") }, { "after_friend_max", user.Get("friend_count_max") } }) }
+				};
+			});
+		}
+
+		static Obj SkipItem(Call c)
+		{
+			var rule = c.State.Section("quest_skip");
+			return new Obj { { "count", c.User.Item(Convert.ToInt32(rule["item_id"])) }, { "max_count", rule["max"] }, { "need_count", rule["need"] } };
 		}
 
 		static IEnumerable<Obj> Cities(Call c) { return ((List<object>)c.State.Section("world")["cities"]).Cast<Obj>(); }

@@ -11,6 +11,7 @@ namespace GameServer
 	{
 		static readonly List<Obj> clans = new List<Obj>();
 		static readonly List<Obj> chats = new List<Obj>();
+		static readonly List<Obj> rooms = new List<Obj>();
 
 		static void RegisterSocial()
 		{
@@ -19,12 +20,22 @@ namespace GameServer
 			On("GetBlacklistUserList", c => new Obj { { "user_list", UserList(c, Blocked(c.User)) } });
 			On("GetFriendRequest", c => new Obj { { "user_list", UserList(c, c.User.RequestsIn) } });
 			On("GetFriendTargetRequest", c => new Obj { { "user_list", UserList(c, c.User.RequestsOut) } });
-			// A request waits for the other player's answer (AnswerFriendRequest with answer 1 accepts it).
+			// A request waits for the other player's answer (AnswerFriendRequest with answer 1 accepts it). The rescodes are
+			// the client's FRIEND_REQUEST_ERROR_*: 3/4 a friend list full, 6 blocked by the other, 7/9 too many requests
+			// waiting, 8 already friends, 10 already asked, 11 the other is blocked.
 			On("FriendRequest", c => {
 				foreach (long id in c.Ints("to_user_ids").Select(i => (long)i)) {
 					var other = c.State.FindUser(id);
-					if (other == null || other == c.User || c.User.Friends.Contains(id) || c.User.Friends.Count >= c.User.Get("friend_count_max")) {
-						return Rescode(1);
+					int refused = other == null || other == c.User ? 1 : FriendRefused(c.User, other);
+					if (refused == 0 && c.User.RequestsOut.Contains(id)) {
+						refused = 10;
+					} else if (refused == 0 && c.User.RequestsOut.Count >= FriendRequestMax) {
+						refused = 7;
+					} else if (refused == 0 && other.RequestsIn.Count >= FriendRequestMax) {
+						refused = 9;
+					}
+					if (refused != 0) {
+						return Rescode(refused);
 					}
 					c.User.RequestsOut.Add(id);
 					other.RequestsIn.Add(c.User.Id);
@@ -33,9 +44,14 @@ namespace GameServer
 			});
 			On("AnswerFriendRequest", c => {
 				var other = c.State.FindUser(c.Long("target_id"));
-				if (other == null || !c.User.RequestsIn.Remove(other.Id)) {
+				if (other == null || !c.User.RequestsIn.Contains(other.Id)) {
 					return Rescode(1);
 				}
+				int refused = c.Int("answer") == 1 ? FriendRefused(c.User, other) : 0;
+				if (refused != 0) {
+					return Rescode(refused);
+				}
+				c.User.RequestsIn.Remove(other.Id);
 				other.RequestsOut.Remove(c.User.Id);
 				if (c.Int("answer") == 1) {
 					c.User.Friends.Add(other.Id);
@@ -67,9 +83,10 @@ namespace GameServer
 				var other = c.State.Users.FirstOrDefault(u => u.Base["disp_id"].ToString() == c.Str("disp_id"));
 				return other == null ? Rescode(1) : new Obj { { "profile", One(Profile(c, other)) } };
 			});
-			On("AddFavoriteUser", c => Mark(c, c.User.Favorites, true));
+			// Favourites and blocks: 2 at the client's limit (100), a friend can't be blocked (3).
+			On("AddFavoriteUser", c => c.User.Favorites.Count >= ListLimit ? Rescode(2) : Mark(c, c.User.Favorites, true));
 			On("RemoveFavoriteUser", c => Mark(c, c.User.Favorites, false));
-			On("AddBlacklistUser", c => Mark(c, Blocked(c.User), true));
+			On("AddBlacklistUser", c => c.User.Friends.Contains(c.Long("target_user_id")) ? Rescode(3) : Blocked(c.User).Count >= ListLimit ? Rescode(2) : Mark(c, Blocked(c.User), true));
 			On("RemoveBlacklistUser", c => Mark(c, Blocked(c.User), false));
 			On("GetLeaderCardDetail", c => {
 				var other = c.State.FindUser(c.Long("target_user_id"));
@@ -77,11 +94,12 @@ namespace GameServer
 				return card == null ? Rescode(1) : new Obj { { "leader_card_detail", One(c.State.CardDetail(other, card)) }, { "ability", One(LeaderAbility(other)) } };
 			});
 
-			// Messages between players.
-			On("GetMessage", c => new Obj { { "hasnext", 0 }, { "messagelist", c.User.Messages } });
+			// Messages between players: each player's box of received and of sent ones ("type" receive / send), ten a page,
+			// the newest first. A protected message (status 1 or 5) is kept when deleting.
+			On("GetMessage", c => MessagePage(c, c.Str("type"), c.Int("page_num")));
 			On("SendMessage", c => {
 				var targets = c.Ints("target_ids").Select(id => c.State.FindUser(id)).ToList();
-				if (targets.Count == 0 || targets.Any(t => t == null)) {
+				if (targets.Count == 0 || targets.Any(t => t == null || t == c.User) || c.Str("message").Trim().Length == 0) {
 					return Rescode(1);
 				}
 				foreach (var target in targets) {
@@ -91,7 +109,7 @@ namespace GameServer
 			});
 			On("SendMessageToGuildMember", c => {
 				var clan = Clan(c.User);
-				if (clan == null) {
+				if (clan == null || c.Str("message").Trim().Length == 0) {
 					return Rescode(1);
 				}
 				foreach (var member in Members(c, clan).Where(m => m != c.User)) {
@@ -99,18 +117,22 @@ namespace GameServer
 				}
 				return new Obj();
 			});
-			On("ReadMessage", c => SetMessage(c, c.Long("message_id"), m => m["is_read"] = 1));
-			On("SetMessageStatus", c => SetMessage(c, c.Long("message_id"), m => m["status_id"] = c.Int("status_id")));
+			On("ReadMessage", c => SetMessage(c, c.Long("message_id"), m => m["is_new"] = 0));
+			On("SetMessageStatus", c => SetMessage(c, c.Long("message_id"), m => m["status"] = c.Int("status_id")));
 			On("DeleteMessage", c => {
-				c.User.Messages.RemoveAll(m => Convert.ToInt64(m["message_id"]) == c.Long("message_id"));
-				return new Obj { { "messagelist", c.User.Messages } };
+				var message = c.User.Messages.FirstOrDefault(m => Convert.ToInt64(m["message_id"]) == c.Long("message_id"));
+				if (message == null || Protected(message)) {
+					return Rescode(1);
+				}
+				c.User.Messages.Remove(message);
+				return MessagePage(c, c.Str("type"), c.Int("page_num"));
 			});
 			On("DeleteMessageAll", c => {
-				c.User.Messages.Clear();
-				return new Obj { { "messagelist", c.User.Messages } };
+				c.User.Messages.RemoveAll(m => !Protected(m));
+				return MessagePage(c, MessageReceive, 1);
 			});
 
-			// Guilds: made by a player, joined from the recruiting list, left by removing oneself.
+			// Guilds: made by a player, joined from the recruiting list or a scout (Guild.cs), left by removing oneself.
 			On("GetClan", c => {
 				var clan = Clan(c.User);
 				if (clan == null) {
@@ -118,9 +140,14 @@ namespace GameServer
 				}
 				// The war's state beside the guild: its points toward the next reward, no tournament.
 				var next = ((List<object>)c.State.Section("gvg")["point_rewards"]).Cast<Obj>().FirstOrDefault(r => Convert.ToInt32(r["point"]) > GvgPoint(clan));
+				// No war fought before (map_id -1: no result to show), the plain top (no banner, the guild's memo as its message).
 				return new Obj {
-					{ "clan", One(ClanRow(c, clan)) }, { "member_list", Members(c, clan).Select(m => (object)Member(c, clan, m)).ToList() }, { "gvg_info", One(new Obj { { "is_event", 1 } }) },
-					{ "gvg_event_info", One(new Obj { { "current_point", GvgPoint(clan) }, { "next_point", next == null ? 0 : next["point"] }, { "next_reward", next == null ? null : next["reward"] } }) },
+					{ "clan", One(ClanRow(c, clan)) }, { "member_list", MemberRows(c, clan) }, { "gvg_info", One(new Obj { { "is_event", 1 } }) },
+					{ "equip_list", ClanEquips(c, clan) }, { "gj_amount", c.User.Get("orb") }, { "gvg_result", One(new Obj { { "map_id", -1L }, { "prev_position", -1 } }) },
+					{ "layout_clan", One(new Obj { { "bg_bundle_url", string.Empty }, { "gvg_btn_bundle_url", string.Empty }, { "gvg_webview_url", string.Empty },
+						{ "clan_message", new Obj { { "image_id", 0 }, { "message", clan["memo"] } } } }) },
+					{ "gvg_event_info", One(new Obj { { "current_point", GvgPoint(clan) }, { "next_point", next == null ? 0 : next["point"] }, { "next_reward", next == null ? null : next["reward"] },
+						{ "day_param", new Obj { { "up_element", -1 }, { "down_element", -1 }, { "up_value", 0.0 }, { "down_value", 0.0 } } } }) },
 					{ "gvg_tournament_info", One(new Obj { { "is_join", 0 }, { "rank", 0 }, { "state", 0 }, { "eff_state", 0 }, { "url_info", string.Empty }, { "url_ranking", string.Empty }, { "url_tournamen", string.Empty }, { "date_info", string.Empty } }) },
 					{ "gvg_state_info", One(GvgState(c)) }
 				};
@@ -136,36 +163,31 @@ namespace GameServer
 				return new Obj { { "clan", One(ClanRow(c, clan)) } };
 			});
 			On("GetClanBase", c => Clan(c.User) == null ? Rescode(1) : new Obj { { "clan_base", One(ClanRow(c, Clan(c.User))) } });
-			On("GetClanMember", c => Clan(c.User) == null ? Rescode(1) : new Obj { { "member_list", Members(c, Clan(c.User)).Select(m => (object)Member(c, Clan(c.User), m)).ToList() } });
+			On("GetClanMember", c => Clan(c.User) == null ? Rescode(1) : new Obj { { "member_list", MemberRows(c, Clan(c.User)) } });
 			On("GetClanInfo", c => {
 				var clan = clans.FirstOrDefault(x => Convert.ToInt64(x["clan_id"]) == c.Long("clan_id")) ?? Clan(c.User);
 				return clan == null ? Rescode(1) : new Obj { { "clan_info", One(ClanInfo(c, clan)) } };
 			});
 			On("GetRecruitClanList", c => new Obj { { "clan_list", clans.Where(x => c.Str("clan_name").Length == 0 || ((string)x["name"]).Contains(c.Str("clan_name"))).Select(x => (object)ClanRow(c, x)).ToList() } });
-			On("AddRecruitUser", c => {
-				var clan = clans.FirstOrDefault(x => Convert.ToInt64(x["clan_id"]) == c.Long("clan_id"));
-				if (clan == null || Clan(c.User) != null) {
-					return Rescode(1);
-				}
-				((List<object>)clan["members"]).Add(c.User.Id);
-				Join(c.User, clan, false);
-				return new Obj();
-			});
+			// A member leaves (or is expelled by the master, or by a sub master when a plain member); a master leaving hands the
+			// guild to the next member, the last one ends it.
 			On("RemoveClanMember", c => {
 				var clan = Clan(c.User);
 				var target = c.State.FindUser(c.Long("target_user_id"));
-				bool master = clan != null && Convert.ToInt64(clan["master_user_id"]) == c.User.Id;
-				if (clan == null || target == null || Clan(target) != clan || (target != c.User && !master)) {
+				if (clan == null || target == null || Clan(target) != clan || (target != c.User && JobOf(clan, c.User) <= JobOf(clan, target))) {
 					return Rescode(1);
 				}
-				((List<object>)clan["members"]).Remove(target.Id);
-				target.Base["clan_id"] = 0L;
+				MemberIds(clan).Remove(target.Id);
+				GuildOf(clan).Jobs.Remove(target.Id);
+				target.Base["clan_id"] = -1L;
 				target.Base["clan_name"] = string.Empty;
 				target.Base["is_clan_master"] = 0;
-				if (((List<object>)clan["members"]).Count == 0) {
+				if (MemberIds(clan).Count == 0) {
 					clans.Remove(clan);
+				} else if (Convert.ToInt64(clan["master_user_id"]) == target.Id) {
+					SetMaster(clan, c.State.FindUser(Convert.ToInt64(MemberIds(clan)[0])));
 				}
-				return new Obj { { "member_list", Members(c, clan).Select(m => (object)Member(c, clan, m)).ToList() } };
+				return new Obj { { "member_list", MemberRows(c, clan) } };
 			});
 			foreach (var field in new[] { "Name:name", "Profile:profile", "Plan:plan", "Memo:memo", "AddLimit:add_limit", "BattleSchedule:schedule" }) {
 				string[] names = field.Split(':');
@@ -178,7 +200,6 @@ namespace GameServer
 					return new Obj();
 				});
 			}
-			On("UpdateClanMemberJob", c => Clan(c.User) == null ? Rescode(1) : new Obj());
 			On("UpdateClanMemberDefender", c => Clan(c.User) == null ? Rescode(1) : new Obj());
 			On("SetClanEmblem", c => {
 				var clan = Clan(c.User);
@@ -188,35 +209,87 @@ namespace GameServer
 				clan["clan_emblem_id"] = c.Int("clan_emblem_id");
 				return new Obj();
 			});
-			Empty("GetScoutClanList", "GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetRecruitUserList", "GetScoutUserList",
-				"GetGvgRankingHistory", "GetGvgTopEx", "GetGvgTopPre", "GetStampList", "UpdateNewStamp");
-			// Actions this server has no content for (war cheers and skills, the duel supporter, the sparring of the chat, mana
-			// upgrades, quest skip items): refused.
-			foreach (var none in new[] { "CheerForGvg", "UseGvgSkill", "DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "UseQuestSkipItem" }) {
+			Empty("GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetGvgRankingHistory");
+			// Actions this server has no content for (war skills, the duel supporter, the sparring of the chat, mana upgrades,
+			// the war's tournament): refused.
+			foreach (var none in new[] { "UseGvgSkill", "DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "SetGvgTournamentJoin" }) {
 				On(none, c => Rescode(1));
 			}
-			foreach (var refused in new[] { "AnswerScout", "SetGvgTournamentJoin" }) {
-				On(refused, c => Rescode(1));
-			}
 
-			// Chat: one room for all the players (a guild's own room when the player has one).
-			On("GetChatList", c => new Obj { { "chat_list", Chat(c) }, { "chat_count", Chat(c).Count } });
+			// Chat: a log for each place (chat_type 0: a chat room by room_id; 1 the guild's chat, 2 its calls for help, 3 its
+			// battle log, by the guild's id), read a page at a time around a chat_id (chat_get_type, TableViewExtend) and
+			// newest first but for the pages after an id. Rescode 5: the room is gone.
+			On("GetChatList", c => {
+				if (!ChatPlace(c)) {
+					return Rescode(c.Int("chat_type") == 0 ? 5 : 1);
+				}
+				if (c.Int("chat_type") == 0) {
+					c.User.Settings["chat_room"] = c.Long("room_id");
+				}
+				var list = Page(ChatLog(c).Cast<Obj>(), "chat_id", c.Int("chat_get_type"), c.Long("chat_id"), c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
+				return new Obj { { "chat_list", list }, { "chat_count", list.Count }, { "flg_new_stamp", Stamps(c).Any(x => Convert.ToInt32(x["is_new"]) == 1) } };
+			});
 			On("SendChat", c => {
-				if (c.Str("message").Trim().Length == 0 && c.Int("stamp_id") == 0) {
+				var stamp = Stamps(c).FirstOrDefault(x => Convert.ToInt32(x["stamp_id"]) == c.Int("stamp_id") && Convert.ToInt32(x["stamp_id"]) > 0);
+				if (!ChatPlace(c)) {
+					return Rescode(c.Int("chat_type") == 0 ? 5 : 1);
+				}
+				if ((c.Str("message").Trim().Length == 0 && stamp == null) || (stamp != null && Convert.ToInt32(stamp["exp"]) < Convert.ToInt32(stamp["norm"]))) {
 					return new Obj { { "rescode", 1 }, { "error_msg", string.Empty } };
 				}
+				if (stamp != null) {
+					var used = StampsUsed(c.User);
+					used.Remove(Convert.ToInt32(stamp["stamp_id"]));
+					used.Insert(0, Convert.ToInt32(stamp["stamp_id"]));
+				}
+				c.User.Count("chat");
 				chats.Add(new Obj {
-					{ "chat_id", (long)(chats.Count + 1) }, { "user_id", c.User.Id }, { "name", c.User.Name }, { "leader_card_id", c.User.Base["leader_card_id"] },
-					{ "message", c.Str("message") }, { "date", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "chat_type", c.Int("chat_type") },
-					{ "room", Clan(c.User) == null ? 0L : Convert.ToInt64(Clan(c.User)["clan_id"]) }
+					{ "chat_id", (long)(chats.Count + 1) }, { "user_id", c.User.Id }, { "message", stamp == null ? c.Str("message") : string.Empty }, { "date", DateTime.Now },
+					{ "chat_type", c.Int("chat_type") }, { "room", c.Long("room_id") }, { "stamp_name", stamp == null ? string.Empty : stamp["image_name"] }
 				});
-				return new Obj { { "chat_list", Chat(c) }, { "chat_count", Chat(c).Count } };
+				var list = Page(ChatLog(c).Cast<Obj>(), "chat_id", 0, 0, c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
+				return new Obj { { "chat_list", list }, { "chat_count", list.Count } };
 			});
-			On("GetChatRoom", c => new Obj { { "chat_list", new List<object>() } });
-			// The latest message of the player's room, shown over the menu ([null]: none).
+			// Chat rooms: made by any player (type 0-3: talk, friends, questions, requests), listed by the types asked for and
+			// a keyword, deleted by their owner.
+			On("GetChatRoom", c => {
+				var types = new[] { "icon_talk", "icon_friend", "icon_question", "icon_request" }.Select((key, type) => c.Args.ContainsKey(key) && Convert.ToBoolean(c.Args[key]) ? type : -1).ToList();
+				var found = rooms.Where(r => types.Contains(Convert.ToInt32(r["type"])) && (c.Str("keyword").Length == 0 || ((string)r["room_name"] + (string)r["room_info"]).Contains(c.Str("keyword"))));
+				return new Obj { { "chat_list", Page(found, "room_id", c.Int("chat_get_type"), c.Long("room_id"), c.Int("limit")).Select(RoomRow).ToList() } };
+			});
+			On("CreateChatRoom", c => {
+				if (c.Str("name").Trim().Length == 0 || c.Int("type") < 0 || c.Int("type") > 3) {
+					return new Obj { { "rescode", 1 }, { "error_msg", "ルーム名を入力してください。" } };
+				}
+				var room = new Obj { { "room_id", (long)(rooms.Count == 0 ? 1 : Convert.ToInt64(rooms.Last()["room_id"]) + 1) }, { "owner_user_id", c.User.Id }, { "room_name", c.Str("name").Trim() },
+					{ "room_info", c.Str("info") }, { "type", c.Int("type") }, { "date", DateTime.Now } };
+				rooms.Add(room);
+				return new Obj { { "room", One((Obj)RoomRow(room)) } };
+			});
+			On("DeleteChatRoom", c => {
+				var room = rooms.FirstOrDefault(r => Convert.ToInt64(r["room_id"]) == c.Long("room_id"));
+				if (room == null || Convert.ToInt64(room["owner_user_id"]) != c.User.Id) {
+					return Rescode(1);
+				}
+				rooms.Remove(room);
+				return new Obj();
+			});
+			// Stamps ("stamps" of data.json): a stamp is the player's once the count it names reaches its norm; is_new until
+			// seen (UpdateNewStamp); used_num its place among the ones last sent (-1: never sent).
+			On("GetStampList", c => new Obj { { "stamp_list", Stamps(c).Cast<object>().ToList() } });
+			On("UpdateNewStamp", c => {
+				if (!Stamps(c).Any(x => Convert.ToInt32(x["stamp_id"]) == c.Int("stamp_id"))) {
+					return Rescode(1);
+				}
+				StampsSeen(c.User).Add(c.Int("stamp_id"));
+				return new Obj();
+			});
+			// The latest message of the player's guild chat, shown over the menu ([null]: none).
 			On("GetChatBalloon", c => {
-				var last = Chat(c).Cast<Obj>().LastOrDefault();
-				return new Obj { { "balloon", new List<object> { last == null ? null : new Obj { { "name", last["name"] }, { "message", last["message"] }, { "date", last["date"] }, { "type", last["chat_type"] } } } } };
+				var clan = Clan(c.User);
+				var last = clan == null ? null : chats.LastOrDefault(x => Convert.ToInt32(x["chat_type"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"]));
+				return new Obj { { "balloon", new List<object> { last == null ? null : new Obj { { "name", c.State.FindUser(Convert.ToInt64(last["user_id"])).Name }, { "message", last["message"] },
+					{ "date", ((DateTime)last["date"]).ToString("yyyy-MM-dd HH:mm:ss") }, { "type", last["chat_type"] } } } } };
 			});
 		}
 
@@ -229,6 +302,24 @@ namespace GameServer
 		}
 
 		static void CountFriends(User user) { user.Base["friend_count"] = user.Friends.Count; }
+
+		// The client's FRIEND_REQUEST_MAX, FAVORITE_USER_LIMIT and BLACKLIST_USER_LIMIT.
+		const int FriendRequestMax = 30, ListLimit = 100;
+
+		// Why two players can't become friends (0: they can).
+		static int FriendRefused(User user, User other)
+		{
+			if (user.Friends.Contains(other.Id)) {
+				return 8;
+			}
+			if (Blocked(other).Contains(user.Id)) {
+				return 6;
+			}
+			if (Blocked(user).Contains(other.Id)) {
+				return 11;
+			}
+			return user.Friends.Count >= user.Get("friend_count_max") ? 3 : other.Friends.Count >= other.Get("friend_count_max") ? 4 : 0;
+		}
 
 		static Obj Mark(Call c, HashSet<long> set, bool add)
 		{
@@ -245,12 +336,41 @@ namespace GameServer
 			return ids.Select(id => c.State.FindUser(id)).Where(u => u != null && u.Cards.Count > 0).Select(u => (object)Supporter(c, u)).ToList();
 		}
 
+		const string MessageReceive = "receive";
+		const int MessagesPerPage = 10;
+		static long nextMessageId = 1;
+
+		// A message goes to the target's received box and the sender's sent box (message_type 0: a player's message).
 		static void Send(Call c, User target, string text)
 		{
-			target.Messages.Add(new Obj {
-				{ "message_id", (long)(target.Messages.Count + 1) }, { "user_id", c.User.Id }, { "name", c.User.Name }, { "leader_card_id", c.User.Base["leader_card_id"] },
-				{ "message", text }, { "date", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "is_read", 0 }, { "status_id", 0 }
-			});
+			foreach (var (owner, other, box) in new[] { (target, c.User, MessageReceive), (c.User, target, "send") }) {
+				owner.Messages.Add(new Obj {
+					{ "message_id", nextMessageId++ }, { "box", box }, { "other_id", other.Id }, { "message_type", 0 }, { "title", text },
+					{ "status", 0 }, { "is_new", box == MessageReceive ? 1 : 0 }, { "date", DateTime.UtcNow }
+				});
+			}
+		}
+
+		static bool Protected(Obj message) { return Convert.ToInt32(message["status"]) == 1 || Convert.ToInt32(message["status"]) == 5; }
+
+		// A page of a box as MessageContainer rows, the other player's leader card on each.
+		static Obj MessagePage(Call c, string box, int page)
+		{
+			var messages = c.User.Messages.Where(m => (string)m["box"] == (box == "send" ? "send" : MessageReceive)).Reverse().ToList();
+			page = Math.Max(1, page);
+			var rows = messages.Skip((page - 1) * MessagesPerPage).Take(MessagesPerPage).Select(m => {
+				var other = c.State.FindUser(Convert.ToInt64(m["other_id"]));
+				var card = LeaderCard(c, other);
+				return (object)With(Without(m, "box", "other_id", "date"), "time_ago", (long)(DateTime.UtcNow - (DateTime)m["date"]).TotalSeconds,
+					"leader_card_id", other.Base["leader_card_id"], "elementType", card["elementType"], "army_type", card["army_type"], "upgrade_level", other.Base["upgrade_level"]);
+			}).ToList();
+			return new Obj { { "messagelist", rows }, { "hasnext", messages.Count > page * MessagesPerPage ? 1 : 0 } };
+		}
+
+		// The master card of a player's leader (its element and army show on faces).
+		static Obj LeaderCard(Call c, User user)
+		{
+			return c.State.MasterCard(Convert.ToInt32(user.Base["leader_card_id"])) ?? new Obj { { "elementType", 0 }, { "army_type", 0 } };
 		}
 
 		static Obj SetMessage(Call c, long id, Action<Obj> change)
@@ -273,37 +393,126 @@ namespace GameServer
 			return ((List<object>)clan["members"]).Select(id => c.State.FindUser(Convert.ToInt64(id))).Where(u => u != null);
 		}
 
+		// A player joins (the master: makes) a guild; their applications and scouts elsewhere end.
 		static void Join(User user, Obj clan, bool master)
 		{
+			if (!MemberIds(clan).Contains(user.Id)) {
+				MemberIds(clan).Add(user.Id);
+			}
+			foreach (var other in clans) {
+				GuildOf(other).Applicants.Remove(user.Id);
+				GuildOf(other).Scouted.Remove(user.Id);
+			}
+			user.Settings.Remove("scout_plan");
 			user.Base["clan_id"] = clan["clan_id"];
 			user.Base["clan_name"] = clan["name"];
-			user.Base["is_clan_master"] = master ? 1 : 0;
+			user.Base["is_clan_master"] = master ? JobMaster : JobMember;
 		}
 
 		static Obj ClanRow(Call c, Obj clan)
 		{
 			var master = c.State.FindUser(Convert.ToInt64(clan["master_user_id"]));
+			var card = LeaderCard(c, master);
 			var row = Without(clan, "members");
-			row["member_count"] = ((List<object>)clan["members"]).Count;
+			row["member_count"] = MemberIds(clan).Count;
 			row["leader_user_id"] = master.Id;
 			row["leader_user_name"] = master.Name;
 			row["leader_card_id"] = master.Base["leader_card_id"];
 			row["master_card_id"] = master.Base["leader_card_id"];
+			row["master_card_army"] = card["army_type"];
+			row["master_card_element"] = card["elementType"];
 			return row;
 		}
 
+		// A member as ClanMemberContainer reads it: the player's row with the job, the orbs given, the combat power.
 		static Obj Member(Call c, Obj clan, User user)
 		{
-			return new Obj {
-				{ "user_id", user.Id }, { "job_id", Convert.ToInt64(clan["master_user_id"]) == user.Id ? 1 : 0 }, { "card_id", user.Base["leader_card_id"] },
-				{ "rank", user.Base["rank"] }, { "name", user.Name }, { "time_ago", 0L }
-			};
+			return With(Supporter(c, user), "job_id", JobOf(clan, user), "total_equip_point", GuildOf(clan).Given.TryGetValue(user.Id, out int given) ? given : 0,
+				"total_battle_param", user.Cards.Sum(x => Power(c, user, x)), "time_ago", 0L, "is_defender", 0);
 		}
 
-		static List<object> Chat(Call c)
+		// Whether the player may read and write the place asked for: a room that exists, or the player's own guild.
+		static bool ChatPlace(Call c)
 		{
-			long room = Clan(c.User) == null ? 0L : Convert.ToInt64(Clan(c.User)["clan_id"]);
-			return chats.Where(x => Convert.ToInt64(x["room"]) == room && !Blocked(c.User).Contains(Convert.ToInt64(x["user_id"]))).Cast<object>().ToList();
+			if (c.Int("chat_type") == 0) {
+				return rooms.Any(r => Convert.ToInt64(r["room_id"]) == c.Long("room_id"));
+			}
+			return Clan(c.User) != null && Convert.ToInt64(Clan(c.User)["clan_id"]) == c.Long("room_id");
+		}
+
+		static List<object> ChatLog(Call c)
+		{
+			return chats.Where(x => Convert.ToInt32(x["chat_type"]) == c.Int("chat_type") && Convert.ToInt64(x["room"]) == c.Long("room_id") && !Blocked(c.User).Contains(Convert.ToInt64(x["user_id"])))
+				.Cast<object>().ToList();
+		}
+
+		// The player's guild chat, newest first.
+		static List<object> GuildChat(Call c)
+		{
+			var clan = Clan(c.User);
+			return chats.Where(x => clan != null && Convert.ToInt32(x["chat_type"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"])).Reverse().Select(x => (object)ChatRow(c, x)).ToList();
+		}
+
+		// A page of a list by id (TableViewExtend's get types): 0 the newest, 1 (3) older than the id (or from it), newest
+		// first; 2 (4) newer than the id (or from it), oldest first.
+		static IEnumerable<Obj> Page(IEnumerable<Obj> items, string key, int getType, long id, int limit)
+		{
+			var sorted = items.OrderBy(x => Convert.ToInt64(x[key])).ToList();
+			switch (getType) {
+			case 1:
+			case 3:
+				sorted = sorted.Where(x => getType == 1 ? Convert.ToInt64(x[key]) < id : Convert.ToInt64(x[key]) <= id).Reverse().ToList();
+				break;
+			case 2:
+			case 4:
+				sorted = sorted.Where(x => getType == 2 ? Convert.ToInt64(x[key]) > id : Convert.ToInt64(x[key]) >= id).ToList();
+				break;
+			default:
+				sorted.Reverse();
+				break;
+			}
+			return sorted.Take(limit > 0 ? limit : int.MaxValue);
+		}
+
+		// A chat as ChatContainer reads it, with its writer's name and leader card.
+		static Obj ChatRow(Call c, Obj chat)
+		{
+			var user = c.State.FindUser(Convert.ToInt64(chat["user_id"]));
+			var card = LeaderCard(c, user);
+			return With(Without(chat, "room", "date"), "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
+				"leader_card_army_type", card["army_type"], "upgrade_level", user.Base["upgrade_level"], "date", ((DateTime)chat["date"]).ToString("yyyy-MM-dd HH:mm:ss"),
+				"time_ago", (long)(DateTime.Now - (DateTime)chat["date"]).TotalSeconds);
+		}
+
+		static object RoomRow(Obj room)
+		{
+			return With(Without(room, "date"), "time_ago", (long)(DateTime.Now - (DateTime)room["date"]).TotalSeconds);
+		}
+
+		static List<int> StampsUsed(User user)
+		{
+			if (!user.Settings.ContainsKey("stamps_used")) {
+				user.Settings["stamps_used"] = new List<int>();
+			}
+			return (List<int>)user.Settings["stamps_used"];
+		}
+
+		static HashSet<int> StampsSeen(User user)
+		{
+			if (!user.Settings.ContainsKey("stamps_seen")) {
+				user.Settings["stamps_seen"] = new HashSet<int>();
+			}
+			return (HashSet<int>)user.Settings["stamps_seen"];
+		}
+
+		// The stamps as UserStampContainer reads them, for this player.
+		static List<Obj> Stamps(Call c)
+		{
+			var used = StampsUsed(c.User);
+			return c.State.List("stamps").Cast<Obj>().Select(x => {
+				int id = Convert.ToInt32(x["stamp_id"]), norm = Convert.ToInt32(x["norm"]), exp = Math.Min(norm, c.User.Counter((string)x["count"], false));
+				return With(Without(x, "count"), "exp", exp, "is_favorite", 0, "is_new", exp >= norm && !StampsSeen(c.User).Contains(id) ? 1 : 0, "used_num", used.IndexOf(id));
+			}).ToList();
 		}
 	}
 }

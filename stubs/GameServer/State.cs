@@ -168,7 +168,8 @@ namespace GameServer
 		{
 			var card = new Obj {
 				{ "user_card_id", user.NextCardId++ }, { "card_id", cardId }, { "level", 1 }, { "exp", 0 }, { "awake", 0 }, { "protect", 0 },
-				{ "get_date", DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "favorite_lv", 1 }, { "favorite_exp", 0 }, { "is_disp", 1 }
+				{ "get_date", DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "favorite_lv", 1 }, { "favorite_exp", 0 }, { "is_disp", 1 },
+				{ "seed_hp", 0 }, { "seed_atk", 0 }, { "seed_def", 0 }
 			};
 			user.Cards.Add(card);
 			return card;
@@ -183,7 +184,7 @@ namespace GameServer
 		}
 
 		// A user card as the client's UserDetailCardContainer reads it: the master card with the player's own fields,
-		// and the stats at its level (base at level 1 rising to max at max_level).
+		// and the stats at its level (base at level 1 rising to max at max_level) with the seeds given.
 		public Obj CardDetail(User user, Obj card)
 		{
 			var master = MasterCard(Convert.ToInt32(card["card_id"]));
@@ -196,7 +197,7 @@ namespace GameServer
 			foreach (var stat in new[] { "hp:hp", "attack:atk", "defense:def" }) {
 				string[] names = stat.Split(':');
 				int low = Convert.ToInt32(master["base_" + names[0]]), high = Convert.ToInt32(master["max_" + names[0]]);
-				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1);
+				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1) + Convert.ToInt32(card["seed_" + names[1]]);
 			}
 			detail["upgrade_skill"] = new List<object>();
 			// The artifacts worn, slot by slot (-1 an empty slot).

@@ -86,7 +86,7 @@ namespace GameServer
 				card["exp"] = 0;
 				return With(CardLists(c), "money", user.Get("money"), "result_card_list", One(c.State.CardDetail(user, card)), "user_item_list", Items(c));
 			});
-			// Upgrade (sublimation): one upgrade level for the card, paid with the upgrade item of data.json.
+			// Upgrade (sublimation): one upgrade level for the card, paid with the two materials of data.json's "upgrade".
 			On("GetUpgradeInfo", c => {
 				var card = c.User.Card(c.Long("user_card_id"));
 				if (card == null) {
@@ -94,22 +94,23 @@ namespace GameServer
 				}
 				var after = c.State.CardDetail(c.User, card);
 				after["upgrade_level"] = Convert.ToInt32(card.ContainsKey("upgrade_level") ? card["upgrade_level"] : 0) + 1;
-				var rule = c.State.Section("upgrade");
 				return new Obj {
 					{ "upgrade_after_card", One(after) }, { "user_item_list", Items(c) },
-					{ "upgrade_info", One(new Obj { { "item_id", rule["item_id"] }, { "num", rule["num"] }, { "max_upgrade_level", rule["max_level"] } }) }
+					{ "upgrade_info", One(With(Without(c.State.Section("upgrade"), "max_level"), "base_id", card["card_id"])) }
 				};
 			});
 			On("UpgradeCard", c => {
 				var user = c.User;
 				var card = user.Card(c.Long("user_card_id"));
 				var rule = c.State.Section("upgrade");
-				int item = Convert.ToInt32(rule["item_id"]), num = Convert.ToInt32(rule["num"]);
 				int level = card != null && card.ContainsKey("upgrade_level") ? Convert.ToInt32(card["upgrade_level"]) : 0;
-				if (card == null || level >= Convert.ToInt32(rule["max_level"]) || user.Item(item) < num) {
+				var materials = new[] { 1, 2 }.Select(i => (item: Convert.ToInt32(rule["material" + i]), num: Convert.ToInt32(rule["neednum" + i]))).ToList();
+				if (card == null || level >= Convert.ToInt32(rule["max_level"]) || materials.Any(m => user.Item(m.item) < m.num)) {
 					return Rescode(1);
 				}
-				user.AddItem(item, -num);
+				foreach (var m in materials) {
+					user.AddItem(m.item, -m.num);
+				}
 				card["upgrade_level"] = level + 1;
 				return With(CardLists(c), "result_card_list", One(c.State.CardDetail(user, card)), "user_item_list", Items(c));
 			});
@@ -128,6 +129,32 @@ namespace GameServer
 				return new Obj { { "all_card_num", c.State.List("cards").Count }, { "zukan_card_list", seen.Select(id => (object)With(c.State.MasterCard(id), "level", 1)).ToList() } };
 			});
 			On("GetUserItemList", c => new Obj { { "user_item_list", Items(c) } });
+			// Items used on a unit: a seed (29 HP, 30 attack, 31 defense) adds one to that stat's seed up to the card's seed_max;
+			// an awakening piece (16-21 for the rarities 2-7) one awakening up to awake_max, for a unit that can awaken.
+			On("UseSeedItem", c => {
+				var card = c.User.Card(c.Long("user_card_id"));
+				int amount = Math.Max(1, c.Int("amount"));
+				string stat = c.Int("item_id") == 29 ? "seed_hp" : c.Int("item_id") == 30 ? "seed_atk" : c.Int("item_id") == 31 ? "seed_def" : null;
+				if (card == null || stat == null || c.User.Item(c.Int("item_id")) < amount
+					|| Convert.ToInt32(card[stat]) + amount > Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(card["card_id"]))["seed_max"])) {
+					return Rescode(1);
+				}
+				c.User.AddItem(c.Int("item_id"), -amount);
+				card[stat] = Convert.ToInt32(card[stat]) + amount;
+				return new Obj { { "user_item_list", Items(c) }, { "user_card_list", CardLists(c)["user_card_list"] } };
+			});
+			On("UseAwakeItem", c => {
+				var card = c.User.Card(c.Long("user_card_id"));
+				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
+				int amount = Math.Max(1, c.Int("amount"));
+				if (master == null || Convert.ToInt32(master["is_awake"]) == 0 || c.Int("item_id") != Convert.ToInt32(master["rarity"]) + 14 || c.User.Item(c.Int("item_id")) < amount
+					|| Convert.ToInt32(card["awake"]) + amount > Convert.ToInt32(master["awake_max"])) {
+					return Rescode(1);
+				}
+				c.User.AddItem(c.Int("item_id"), -amount);
+				card["awake"] = Convert.ToInt32(card["awake"]) + amount;
+				return new Obj { { "user_item_list", Items(c) }, { "user_card_list", CardLists(c)["user_card_list"] } };
+			});
 			// Support decks: the unit each player lends (the supporter).
 			On("GetSupportDeck", c => new Obj { { "user_deck_list", SupportDecks(c) } });
 			On("UpdateSupportDeck", c => {

@@ -189,6 +189,7 @@ namespace GameServer
 				if (win) {
 					c.User.Count("duel");
 					Grant(c, reward);
+					c.User.Settings["duel_event_ticket"] = DuelEventTicket(c.User) + Convert.ToInt32(c.State.Section("duel")["event_ticket"]);
 				}
 				DuelHistory(c, c.User, target, win, false, before - after);
 				DuelHistory(c, target, c.User, !win, true, after - before);
@@ -235,7 +236,7 @@ namespace GameServer
 					return Rescode(1);
 				}
 				c.User.Quest = null;
-				return new Obj { { "duel_quest_result", One(DuelResult(c.Int("result") == 1, 0, DuelRank(c.User), DuelRank(c.User), false, null)) }, { "chat_list", Chat(c) }, { "chat_count", Chat(c).Count } };
+				return new Obj { { "duel_quest_result", One(DuelResult(c.Int("result") == 1, 0, DuelRank(c.User), DuelRank(c.User), false, null)) }, { "chat_list", GuildChat(c) }, { "chat_count", GuildChat(c).Count } };
 			});
 		}
 
