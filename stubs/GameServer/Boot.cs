@@ -143,7 +143,7 @@ namespace GameServer
 				if (!c.User.Visited.Contains(c.Str("visited_key"))) {
 					c.User.Visited.Add(c.Str("visited_key"));
 				}
-				return new Obj();
+				return new Obj { { "visited_list", c.User.Visited } };
 			});
 			// The players by the combat power of all their units, the beginners among them, and the duel ranks.
 			On("GetTotalStatusRanking", c => {
@@ -163,7 +163,7 @@ namespace GameServer
 			On("SetUserChangePass", c => Set(c, "change_pass", c.Str("pass")));
 			On("DoUserChange", c => {
 				var user = c.State.Users.FirstOrDefault(u => u.Base["disp_id"].ToString() == c.Str("change_id") && u.Settings.ContainsKey("change_pass") && (string)u.Settings["change_pass"] == c.Str("pass"));
-				return user == null ? Rescode(1) : new Obj { { "account_id", user.AccountId } };
+				return user == null ? Rescode(1) : new Obj { { "account_id", Convert.ToInt64(user.AccountId) } };
 			});
 		}
 

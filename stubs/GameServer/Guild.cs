@@ -1,7 +1,7 @@
 // Stand-in of the game server: the ways into a guild besides making one (applying to it, answered by its master and sub
 // masters when it approves its members; players waiting for a scout, invited by a guild and answering), the members'
-// jobs, the guild's facilities fed with the members' orbs, another guild's members, and the war's battle screen (its
-// map, the members attacking, the cheer that boosts the members' attacks of the round).
+// jobs, the guild's facilities fed with the members' orbs, another guild's members, the guild's emblems, and the war's
+// battle screen (its map, the members attacking, the cheer that boosts the members' attacks of the round).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +20,7 @@ namespace GameServer
 		public Dictionary<int, int> EquipExp = new Dictionary<int, int>();
 		public Dictionary<long, int> Given = new Dictionary<long, int>();
 		public HashSet<string> Cheers = new HashSet<string>();
+		public HashSet<int> EmblemsRead = new HashSet<int>();
 	}
 
 	public static partial class Handlers
@@ -144,6 +145,31 @@ namespace GameServer
 				return new Obj { { "equip_list", ClanEquips(c, clan) }, { "gj_amount", c.User.Get("orb") } };
 			});
 
+			// Emblems: the players' emblems of data.json, a guild's earned when its members' counts together reach them; the
+			// master and sub masters choose the guild's.
+			On("GetClanEmblemList", c => {
+				var clan = Clan(c.User);
+				return clan == null ? Rescode(1) : With(ClanEmblems(c, clan, true), "is_edit", JobOf(clan, c.User) == JobMember ? 0 : 1);
+			});
+			On("GetOtherClanEmblemList", c => ClanById(c.Long("clan_id")) == null ? Rescode(1) : ClanEmblems(c, ClanById(c.Long("clan_id")), false));
+			On("SetClanEmblem", c => {
+				var clan = Clan(c.User);
+				var rows = clan == null ? new List<object>() : (List<object>)ClanEmblems(c, clan, false)["clan_normal_emblem_list"];
+				var emblem = rows.Cast<Obj>().FirstOrDefault(e => Convert.ToInt32(e["clan_emblem_id"]) == c.Int("clan_emblem_id"));
+				if (emblem == null || JobOf(clan, c.User) == JobMember || Convert.ToInt32(emblem["exp"]) < Convert.ToInt32(emblem["next_exp"])) {
+					return Rescode(1);
+				}
+				clan["clan_emblem_id"] = c.Int("clan_emblem_id");
+				return new Obj { { "clan_emblem_id", clan["clan_emblem_id"] } };
+			});
+			On("UpdateNewClanEmblem", c => {
+				if (Clan(c.User) == null) {
+					return Rescode(1);
+				}
+				GuildOf(Clan(c.User)).EmblemsRead.UnionWith(c.Ints("clan_emblem_ids"));
+				return new Obj();
+			});
+
 			// The war's battle screen: the members of both guilds in a battle of the war, the map of the round (gvg_status
 			// 0 during a round, 1 between rounds), the AP an attack needs (normal, easy, hard), and the cheers.
 			On("GetGvgTopPre", c => {
@@ -235,6 +261,24 @@ namespace GameServer
 				int exp = guild.EquipExp.TryGetValue(id, out int x) ? x : 0, lv = Math.Min(max, 1 + exp / need);
 				return (object)With(Without(e, "value"), "lv", lv, "exp", lv >= max ? need : exp % need, "value", Convert.ToDouble(e["value"]) * lv);
 			}).ToList();
+		}
+
+		static Obj ClanEmblems(Call c, Obj clan, bool own)
+		{
+			var members = Members(c, clan).ToList();
+			var rows = c.State.List("emblems").Cast<Obj>().Select(e => {
+				int exp = Math.Min(Convert.ToInt32(e["next_exp"]), members.Sum(m => m.Counter((string)e["counter"], false)));
+				bool earned = exp >= Convert.ToInt32(e["next_exp"]);
+				return (special: Convert.ToInt32(e["event"]) == 1, row: (object)With(Without(e, "counter", "event", "user_emblem_id"), "clan_emblem_id", e["emblem_id"], "exp", exp,
+					"is_new", own && earned && !GuildOf(clan).EmblemsRead.Contains(Convert.ToInt32(e["emblem_id"])) ? 1 : 0));
+			}).ToList();
+			var normal = rows.Where(e => !e.special).Select(e => e.row).ToList();
+			var special = rows.Where(e => e.special).Select(e => e.row).ToList();
+			return new Obj {
+				{ "clan_normal_emblem_list", normal }, { "clan_event_emblem_list", special }, { "clan_emblem_id", clan["clan_emblem_id"] }, { "is_event", 0 },
+				{ "clan_normal_emblem_new_num", normal.Count(e => Convert.ToInt32(((Obj)e)["is_new"]) == 1) }, { "clan_event_emblem_new_num", special.Count(e => Convert.ToInt32(((Obj)e)["is_new"]) == 1) },
+				{ "clan_emblem_effect", One(new Obj { { "emblem_effect_all_type", new List<object>() }, { "emblem_effect_limited_type", new List<object>() } }) }
+			};
 		}
 
 		static int Cheers(Call c, Obj clan)

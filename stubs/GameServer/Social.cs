@@ -148,9 +148,18 @@ namespace GameServer
 						{ "clan_message", new Obj { { "image_id", 0 }, { "message", clan["memo"] } } } }) },
 					{ "gvg_event_info", One(new Obj { { "current_point", GvgPoint(clan) }, { "next_point", next == null ? 0 : next["point"] }, { "next_reward", next == null ? null : next["reward"] },
 						{ "day_param", new Obj { { "up_element", -1 }, { "down_element", -1 }, { "up_value", 0.0 }, { "down_value", 0.0 } } } }) },
-					{ "gvg_tournament_info", One(new Obj { { "is_join", 0 }, { "rank", 0 }, { "state", 0 }, { "eff_state", 0 }, { "url_info", string.Empty }, { "url_ranking", string.Empty }, { "url_tournamen", string.Empty }, { "date_info", string.Empty } }) },
+					{ "gvg_tournament_info", One(new Obj { { "is_join", clan.ContainsKey("tournament_join") ? clan["tournament_join"] : 0 }, { "rank", 0 }, { "state", 0 }, { "eff_state", 0 }, { "url_info", string.Empty }, { "url_ranking", string.Empty }, { "url_tournamen", string.Empty }, { "date_info", string.Empty } }) },
 					{ "gvg_state_info", One(GvgState(c)) }
 				};
+			});
+			// The master enters the guild in the war's tournament (flag 1) or takes it out (0).
+			On("SetGvgTournamentJoin", c => {
+				var clan = Clan(c.User);
+				if (clan == null || JobOf(clan, c.User) != JobMaster) {
+					return Rescode(1);
+				}
+				clan["tournament_join"] = c.Int("flag") == 1 ? 1 : 0;
+				return new Obj();
 			});
 			On("CreateClan", c => {
 				if (Clan(c.User) != null || c.Str("name").Trim().Length == 0) {
@@ -201,18 +210,9 @@ namespace GameServer
 				});
 			}
 			On("UpdateClanMemberDefender", c => Clan(c.User) == null ? Rescode(1) : new Obj());
-			On("SetClanEmblem", c => {
-				var clan = Clan(c.User);
-				if (clan == null) {
-					return Rescode(1);
-				}
-				clan["clan_emblem_id"] = c.Int("clan_emblem_id");
-				return new Obj();
-			});
-			Empty("GetClanEmblemList", "GetOtherClanEmblemList", "UpdateNewClanEmblem", "GetGvgRankingHistory");
-			// Actions this server has no content for (war skills, the duel supporter, the sparring of the chat, mana upgrades,
-			// the war's tournament): refused.
-			foreach (var none in new[] { "UseGvgSkill", "DuelUpdateSupportDeck", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana", "SetGvgTournamentJoin" }) {
+			Empty("GetGvgRankingHistory");
+			// Actions this server has no content for (war skills, the sparring of the guild chat, mana upgrades): refused.
+			foreach (var none in new[] { "UseGvgSkill", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana" }) {
 				On(none, c => Rescode(1));
 			}
 
@@ -413,7 +413,7 @@ namespace GameServer
 		{
 			var master = c.State.FindUser(Convert.ToInt64(clan["master_user_id"]));
 			var card = LeaderCard(c, master);
-			var row = Without(clan, "members");
+			var row = Without(clan, "members", "tournament_join");
 			row["member_count"] = MemberIds(clan).Count;
 			row["leader_user_id"] = master.Id;
 			row["leader_user_name"] = master.Name;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 
 namespace GameServer
 {
@@ -126,7 +127,8 @@ namespace GameServer
 		public User NewUser(List<int> cardIds, string name)
 		{
 			long id = nextUserId++;
-			var user = new User { AccountId = Program.RandomKey(16), NextCardId = id * 1000 };
+			// The account id is digits: the client reads it as a number after an account transfer (DoUserChange).
+			var user = new User { AccountId = (1 + RandomNumberGenerator.GetInt32(9)) + RandomNumberGenerator.GetInt32(100000000).ToString("D8") + RandomNumberGenerator.GetInt32(10000000).ToString("D7"), NextCardId = id * 1000 };
 			user.Base = (Obj)Json.Copy(Data["new_user"]);
 			user.Base["user_id"] = id;
 			user.Base["disp_id"] = 100000000 + id;

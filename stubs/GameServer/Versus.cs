@@ -150,6 +150,15 @@ namespace GameServer
 				deck[c.Int("pos")] = c.Long("user_card_id");
 				return new Obj();
 			});
+			// The units supporting an attacking unit (by its slot): any of the player's units but that one.
+			On("DuelUpdateSupportDeck", c => {
+				var ids = c.Ints("user_card_ids").Select(id => (long)id).Where(id => id != -1).ToList();
+				if (c.Int("pos") < 0 || c.Int("pos") > 3 || ids.Any(id => c.User.Card(id) == null || DuelDeck(c)[c.Int("pos")] == id)) {
+					return Rescode(1);
+				}
+				DuelSupport(c)[c.Int("pos")] = ids;
+				return new Obj { { "user_deck_list", AttackDeck(c) } };
+			});
 			// The deck the player defends with (its party number).
 			On("DuelSetDeckDefense", c => {
 				c.User.Base["duel_deck_no"] = c.Int("deck_id");
@@ -387,7 +396,16 @@ namespace GameServer
 		static List<object> AttackDeck(Call c)
 		{
 			return DuelDeck(c).Select((id, pos) => new { id, pos }).Where(x => c.User.Card(x.id) != null)
-				.Select(x => (object)new Obj { { "card_param", With(c.State.CardDetail(c.User, c.User.Card(x.id)), "deck_pos", x.pos) }, { "support_card_list", new List<object>() } }).ToList();
+				.Select(x => (object)new Obj { { "card_param", With(c.State.CardDetail(c.User, c.User.Card(x.id)), "deck_pos", x.pos) },
+					{ "support_card_list", (DuelSupport(c).TryGetValue(x.pos, out var ids) ? ids : new List<long>()).Where(id => c.User.Card(id) != null).Select(id => (object)c.State.CardDetail(c.User, c.User.Card(id))).ToList() } }).ToList();
+		}
+
+		static Dictionary<int, List<long>> DuelSupport(Call c)
+		{
+			if (!c.User.Settings.ContainsKey("duel_support")) {
+				c.User.Settings["duel_support"] = new Dictionary<int, List<long>>();
+			}
+			return (Dictionary<int, List<long>>)c.User.Settings["duel_support"];
 		}
 
 		static Obj DuelSelf(Call c)
