@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 
 namespace GameServer
 {
@@ -126,7 +127,8 @@ namespace GameServer
 		public User NewUser(List<int> cardIds, string name)
 		{
 			long id = nextUserId++;
-			var user = new User { AccountId = Program.RandomKey(16), NextCardId = id * 1000 };
+			// The account id is digits: the client reads it as a number after an account transfer (DoUserChange).
+			var user = new User { AccountId = (1 + RandomNumberGenerator.GetInt32(9)) + RandomNumberGenerator.GetInt32(100000000).ToString("D8") + RandomNumberGenerator.GetInt32(10000000).ToString("D7"), NextCardId = id * 1000 };
 			user.Base = (Obj)Json.Copy(Data["new_user"]);
 			user.Base["user_id"] = id;
 			user.Base["disp_id"] = 100000000 + id;
@@ -168,7 +170,8 @@ namespace GameServer
 		{
 			var card = new Obj {
 				{ "user_card_id", user.NextCardId++ }, { "card_id", cardId }, { "level", 1 }, { "exp", 0 }, { "awake", 0 }, { "protect", 0 },
-				{ "get_date", DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "favorite_lv", 1 }, { "favorite_exp", 0 }, { "is_disp", 1 }
+				{ "get_date", DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "favorite_lv", 1 }, { "favorite_exp", 0 }, { "is_disp", 1 },
+				{ "seed_hp", 0 }, { "seed_atk", 0 }, { "seed_def", 0 }
 			};
 			user.Cards.Add(card);
 			return card;
@@ -183,7 +186,7 @@ namespace GameServer
 		}
 
 		// A user card as the client's UserDetailCardContainer reads it: the master card with the player's own fields,
-		// and the stats at its level (base at level 1 rising to max at max_level).
+		// and the stats at its level (base at level 1 rising to max at max_level) with the seeds given.
 		public Obj CardDetail(User user, Obj card)
 		{
 			var master = MasterCard(Convert.ToInt32(card["card_id"]));
@@ -196,7 +199,7 @@ namespace GameServer
 			foreach (var stat in new[] { "hp:hp", "attack:atk", "defense:def" }) {
 				string[] names = stat.Split(':');
 				int low = Convert.ToInt32(master["base_" + names[0]]), high = Convert.ToInt32(master["max_" + names[0]]);
-				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1);
+				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1) + Convert.ToInt32(card["seed_" + names[1]]);
 			}
 			detail["upgrade_skill"] = new List<object>();
 			// The artifacts worn, slot by slot (-1 an empty slot).
