@@ -171,7 +171,7 @@ namespace GameServer
 				Join(c.User, clan, true);
 				return new Obj { { "clan", One(ClanRow(c, clan)) } };
 			});
-			On("GetClanBase", c => Clan(c.User) == null ? Rescode(1) : new Obj { { "clan_base", One(ClanRow(c, Clan(c.User))) } });
+			On("GetClanBase", c => new Obj { { "clan_base", One(Clan(c.User) == null ? new Obj { { "clan_id", -1L } } : ClanRow(c, Clan(c.User))) } });
 			On("GetClanMember", c => Clan(c.User) == null ? Rescode(1) : new Obj { { "member_list", MemberRows(c, Clan(c.User)) } });
 			On("GetClanInfo", c => {
 				var clan = clans.FirstOrDefault(x => Convert.ToInt64(x["clan_id"]) == c.Long("clan_id")) ?? Clan(c.User);
