@@ -1,0 +1,87 @@
+// The melee hit of the battle (UnitBase.BattleTypeShortDistance, reached from BattleTarget as a unit's battle state does):
+// a player unit strikes an enemy unit when its attack animation raises event A. Damage = attack x the attacker's rate
+// for the target's element x its rate for the target's army x 0.1, less defence x 0.05, at least 1, plus a random part
+// from attack/64 to attack/32 (0 below attack 32; no critical at paramCritical 0).
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+	static void Set(object o, string field, object value) { o.GetType().GetField(field, Members).SetValue(o, value); }
+
+	static GameObject Made(string name, Transform parent, params Type[] components)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		foreach (var t in components) go.AddComponent(t);
+		return go;
+	}
+
+	// A unit as BattleManager_Script makes one: the object, its character (animator) as a child, then the first set-up.
+	static T Unit<T>(BattleManager_Script bm, bool player, sArmyParam param) where T : UnitBase
+	{
+		var go = Made(typeof(T).Name, bm.transform, typeof(T));
+		Made("Chara", go.transform, typeof(Animator), typeof(SpriteRenderer), typeof(UnitBaseAnim));
+		var unit = go.GetComponent<T>();
+		unit.SetUnitFirstInit(bm, player);
+		unit.SetArmyParam(param);
+		unit.SetID(0);
+		return unit;
+	}
+
+	// Attack 30 at 2.0 against green, 0.8 against blue and 1.5 against infantry; defence 20 takes 1 off. The target has
+	// HP 2: the hit is its last, so no hit effect is drawn (the effects come with the battle's data).
+	[Theory]
+	[InlineData(eELEMENT_TYPE.eGREEN, -6)]	// 2 - (30 x 2.0 x 1.5 x 0.1 - 1 = 8)
+	[InlineData(eELEMENT_TYPE.eBLUE, 0)]	// 2 - (30 x 0.8 x 1.5 x 0.1 - 1 = 2.6 -> 2)
+	public void AMeleeHitDealsAttackTimesTheAffinityOfTheTargetsElementAndArmyLessDefence(eELEMENT_TYPE targetElement, int hpAfter)
+	{
+		// The battle's start (BattleRoot) makes empty trooper and lancer parameters where the server gave none.
+		dataContainer.TrooperParam ??= new TrooperParameter();
+		dataContainer.LancerParam ??= new LancerParameter();
+		var root = new GameObject("BattleManager");
+		root.SetActive(false);
+		var bm = root.AddComponent<BattleManager_Script>();
+		bm.mWaitPanelSp = Made("WaitPanel", root.transform, typeof(UISprite)).GetComponent<UISprite>();
+		bm.tPanelMain = root.transform;	// the units and their parts go under it
+		bm.mUIPanelObj = root;
+		if (Global.assetBundleManager == null) root.AddComponent<AssetBundleManager>();	// kept from start-up on the device
+		root.SetActive(true);
+		// The common objects that BattleManager_Script.Start takes from the battle's data (the icon's animator left out:
+		// a blank one has no Animator beside it).
+		foreach (var (field, type) in new[] { ("mIconObj", typeof(UnitIcon_Script)), ("mHpBarObj", typeof(UnitHpBar_Script)),
+				("mDamageObj", typeof(UnitDamage)), ("mBulletObj", typeof(Bullet_Script)), ("mTargetObj", typeof(UnitSkillTarget)),
+				("mElementObj", typeof(UnitElementIcon)), ("mNameObj", typeof(UnitUserName)), ("mEffectObj", typeof(UnitSkillMaxEffect)),
+				("mHealObj", typeof(UnitHealEffect)) }) {
+			var common = Made(field, root.transform, type);
+			if (type != typeof(UnitIcon_Script)) Host.FillSerializedFields(common);
+			Set(bm, field, common);
+		}
+		var damage = bm.GetDamageObj().GetComponent<UnitDamage>();	// two numbers of seven digits, sprites 0..60
+		damage.mDamageValObj = new GameObject[14];
+		for (int i = 0; i < 14; i++) damage.mDamageValObj[i] = Made("Digit", damage.transform, typeof(SpriteRenderer));
+		damage.mSpriteImage = new Sprite[61];
+
+		var attacker = Unit<PlayerUnit>(bm, true, new sArmyParam { paramHp = 100, paramAttack = 30, paramAttackSpeed = 1f,
+			paramAttackType = eATTACK_TYPE.eSHORT_ATTACK, paramElementType = eELEMENT_TYPE.eRED,
+			paramElementGreen = 2.0f, paramElementBlue = 0.8f, paramArmySoldier = 1.5f });
+		var target = Unit<EnemyUnit>(bm, false, new sArmyParam { paramHp = 2, paramDefense = 20,
+			paramElementType = targetElement, paramArmyType = eARMY_TYPE.eINFANTRY });
+		bm.GetPlayerUnits()[0] = attacker;
+		bm.SetEnemyUnit(0, target);
+		Set(attacker, "mTargetUnitID", 0);
+
+		// Within its attack interval (1 s) the unit starts no new swing but takes the hit event of its attack animation.
+		attacker.GetComponentInChildren<UnitBaseAnim>().OnEventA();
+		typeof(UnitBase).GetMethod("BattleTarget", Members).Invoke(attacker, null);
+		Assert.Equal(hpAfter, target.GetHp());
+
+		root.SetActive(false);	// the units' Start (which needs the battle map) is not run in the destroying frame
+		UnityEngine.Object.Destroy(root);
+		Host.Frame();
+	}
+}
