@@ -11,13 +11,14 @@ namespace CalreTo.LordeNo
 	public static partial class JsonExtensions
 	{
 		/// <summary>
-		/// The value under key, or null when the key is absent or jsonData is not an object.
+		/// The value under key, for the Create overloads' cast to their field's type; a key the reply
+		/// leaves out gives that type's default (0, false, null), so it does not throw there.
 		/// </summary>
-		public static JsonData GetValueOrDefault(this JsonData jsonData, string key)
+		public static JsonValue GetValueOrDefault(this JsonData jsonData, string key)
 		{
 			JsonData value;
 			jsonData.TryGetValue(key, out value);
-			return value;
+			return new JsonValue(value);
 		}
 
 		public static bool TryGetValue(this JsonData jsonData, string key, out JsonData value)
@@ -83,5 +84,18 @@ namespace CalreTo.LordeNo
 		{
 			return ToJson(item ?? defaultValue);
 		}
+	}
+
+	/// <summary>
+	/// A value read by GetValueOrDefault: cast to int, long, bool or string; absent, the type's default.
+	/// </summary>
+	public struct JsonValue
+	{
+		readonly JsonData value;
+		public JsonValue(JsonData value) { this.value = value; }
+		public static explicit operator int(JsonValue v) { return v.value == null ? 0 : (int)v.value; }
+		public static explicit operator long(JsonValue v) { return v.value == null ? 0 : (long)v.value; }
+		public static explicit operator bool(JsonValue v) { return v.value != null && (bool)v.value; }
+		public static explicit operator string(JsonValue v) { return v.value == null ? null : (string)v.value; }
 	}
 }
