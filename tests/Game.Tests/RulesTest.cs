@@ -120,7 +120,7 @@ public sealed class Loopback : IDisposable
 	public readonly string Url;
 	public string Key = "";
 	public Func<string, string, string> Answer = (path, json) => null;
-	public readonly List<(string path, string json, string session)> Requests = new List<(string, string, string)>();
+	public readonly List<(string path, string json, string session, string token)> Requests = new List<(string, string, string, string)>();
 
 	public Loopback()
 	{
@@ -143,10 +143,10 @@ public sealed class Loopback : IDisposable
 			string form = new StreamReader(ctx.Request.InputStream).ReadToEnd(), json = null, reply = null;
 			if (form.Contains("body=")) {
 				byte[] body = Convert.FromBase64String(WebUtility.UrlDecode(form.Substring(form.IndexOf("body=") + 5)));
-				if (ctx.Request.Headers["cryptflag"] == "1") RC4Util.Cipher(ref body, Key + ctx.Request.Headers["token"]);
+				if (ctx.Request.Headers["cryptflag"] == "1") body = Cipher(body, Key + ctx.Request.Headers["token"]);
 				json = Encoding.UTF8.GetString(body);
 			}
-			lock (Requests) Requests.Add((ctx.Request.Url.PathAndQuery, json, ctx.Request.Headers["session_id"]));
+			lock (Requests) Requests.Add((ctx.Request.Url.PathAndQuery, json, ctx.Request.Headers["session_id"], ctx.Request.Headers["token"]));
 			try { reply = Answer(ctx.Request.Url.AbsolutePath, json); } catch { }
 			if (reply == null) ctx.Response.StatusCode = 500;
 			else ctx.Response.OutputStream.Write(Encoding.UTF8.GetBytes(reply));
@@ -158,9 +158,27 @@ public sealed class Loopback : IDisposable
 
 	public string Rc4(string json)
 	{
-		byte[] bytes = Encoding.UTF8.GetBytes(json);
-		RC4Util.Cipher(ref bytes, Key);
-		return Convert.ToBase64String(bytes);
+		return Convert.ToBase64String(Cipher(Encoding.UTF8.GetBytes(json), Key));
+	}
+
+	// RC4 written out here, so that the client's RC4Util is checked against another implementation.
+	static byte[] Cipher(byte[] data, string key)
+	{
+		var k = Encoding.UTF8.GetBytes(key);
+		var s = new byte[256];
+		for (int i = 0; i < 256; i++) s[i] = (byte)i;
+		for (int i = 0, j = 0; i < 256 && k.Length > 0; i++) {
+			j = (j + s[i] + k[i % k.Length]) & 255;
+			(s[i], s[j]) = (s[j], s[i]);
+		}
+		var o = new byte[data.Length];
+		for (int n = 0, i = 0, j = 0; n < data.Length; n++) {
+			i = (i + 1) & 255;
+			j = (j + s[i]) & 255;
+			(s[i], s[j]) = (s[j], s[i]);
+			o[n] = (byte)(data[n] ^ s[(s[i] + s[j]) & 255]);
+		}
+		return o;
 	}
 
 	public static string Zlib(string json)
