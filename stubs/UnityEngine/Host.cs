@@ -50,6 +50,9 @@ namespace UnityEngine
 		public static void Frames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) Frame(); }
 		public static bool QuitRequested { get { return Application.quitRequested; } }
 
+		// The app ends as quitting it would (every object destroyed, preferences saved); the next scene 0 starts afresh.
+		public static void End() { Loop.End(); PlayerPrefs.Save(); Application.quitRequested = false; }
+
 		// Input for the next frame: a key press (GetKeyUp) or a tap at a screen position (a touch that begins, then ends).
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
 		public static void Tap(Vector2 screenPosition) { Input.taps.Add(screenPosition); }

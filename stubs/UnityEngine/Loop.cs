@@ -177,6 +177,14 @@ namespace UnityEngine
 			SceneManagement.SceneManager.EndOfFrame();
 		}
 
+		// The app ends: OnApplicationQuit to the active behaviours, then every object goes, kept ones too (OnDestroy).
+		internal static void End() {
+			Broadcast("OnApplicationQuit", null);
+			foreach (var go in objects.ToArray()) if (Object.Alive(go) && go.transform.m_parent is null) DestroyNow(go);
+			coroutines.Clear(); invokes.Clear(); destroys.Clear();
+			SceneManagement.SceneManager.End();
+		}
+
 		internal static void Broadcast(string message, object arg) {
 			foreach (var b in behaviours.ToArray()) if (Object.Alive(b) && b.m_go.activeInHierarchy) Send(b, message, arg);
 		}

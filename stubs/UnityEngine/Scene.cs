@@ -64,15 +64,20 @@ namespace UnityEngine.SceneManagement
 			if (op != null) op.done = true;
 		}
 
-		// Builds objects with their messages held, fills their serialized fields, then wakes the active ones.
+		// Builds objects and fills their serialized fields with their messages held, then wakes the active ones.
 		internal static void Build(Action build) {
 			int first = Loop.objects.Count;
+			List<GameObject> made;
 			Loop.hold++;
-			try { build(); } catch (Exception ex) { Debug.LogException(ex); }
-			finally { Loop.hold--; }
-			var made = Loop.objects.GetRange(first, Loop.objects.Count - first).FindAll(go => go.transform.m_parent is null);
-			foreach (var go in made) Serial.Fill(go);
+			try {
+				try { build(); } catch (Exception ex) { Debug.LogException(ex); }
+				made = Loop.objects.GetRange(first, Loop.objects.Count - first).FindAll(go => go.transform.m_parent is null);
+				foreach (var go in made) Serial.Fill(go);
+			} finally { Loop.hold--; }
 			foreach (var go in made) if (Object.Alive(go) && go.activeInHierarchy) Loop.Awaken(go);
 		}
+
+		// The app ends: no scene, nothing pending.
+		internal static void End() { active = pending = null; pendingOp = null; }
 	}
 }
