@@ -37,7 +37,7 @@ namespace UnityEngine
 		public string text { get { return done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 		public Dictionary<string, string> responseHeaders { get { return done ? m_headers : new Dictionary<string, string>(); } }
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-		public AssetBundle assetBundle { get { return done && m_error == null ? new AssetBundle { data = m_bytes, m_name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) } : null; } }
+		public AssetBundle assetBundle { get { return done && m_error == null ? new AssetBundle { data = m_bytes, m_name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath), path = new Uri(url).AbsolutePath } : null; } }
 		public override bool keepWaiting { get { return !done; } }
 		public void Dispose() { if (!done) cancel.Cancel(); }
 

@@ -47,6 +47,19 @@ namespace UnityEngine
 			return built[path] = Template(build);
 		}
 
+		// The host's prefab for a bundle: the longest key registered that begins the bundle's path (the url's, without its
+		// extension) below one of its folders: "Prologue/PrList" for that bundle, "Story/Chr/chr" for a family of bundles.
+		internal static GameObject BundlePrefab(string path) {
+			path = Path.ChangeExtension(path.TrimStart('/'), null);
+			string best = null;
+			for (int i = 0; ; i = path.IndexOf('/', i) + 1) {
+				foreach (var key in prefabs.Keys)
+					if (string.CompareOrdinal(path, i, key, 0, key.Length) == 0 && (best == null || key.Length > best.Length)) best = key;
+				if (path.IndexOf('/', i) < 0) break;
+			}
+			return best == null ? null : Prefab(best);
+		}
+
 		// Builds a prefab: objects outside the scene, messages held, serialized fields filled.
 		internal static GameObject Template(Func<GameObject> build) {
 			bool was = Loop.template;
@@ -82,13 +95,18 @@ namespace UnityEngine
 		}
 	}
 
-	// A bundle keeps the server's bytes; the art in it is blank, named after the asset asked for.
+	// A bundle keeps the server's bytes; its objects are the host's prefab for the bundle (Resources.BundlePrefab), the
+	// rest of the art in it is blank, named after the asset asked for.
 	public class AssetBundle : Object
 	{
 		[NonSerialized] internal byte[] data;
+		[NonSerialized] internal string path = "";
 		public Object mainAsset { get { return LoadAsset(m_name, typeof(GameObject)); } }
 		public Object LoadAsset(string name, Type type) {
 			if (type == typeof(TextAsset)) return new TextAsset { m_name = name, m_bytes = data ?? new byte[0] };
+			var prefab = Resources.BundlePrefab(path);
+			if (prefab != null && type.IsAssignableFrom(typeof(GameObject))) return prefab;
+			if (prefab != null && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
 			return Resources.Blank(type, name);
 		}
 		public Object[] LoadAllAssets() { return new[] { mainAsset }; }

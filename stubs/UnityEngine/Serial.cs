@@ -72,11 +72,19 @@ namespace UnityEngine
 		}
 
 		// Fill: null GameObject/component fields get a blank child object named after the field (with a component of the
-		// field's type), assets a blank one, strings "", arrays and lists empty, [Serializable] classes a new instance.
+		// field's type), assets a blank one, strings "", arrays and lists empty, [Serializable] classes a new instance. A
+		// component field of a type that the owner's object or one above it holds points at that one, as a scene's objects
+		// point at their managers.
 		internal static void Fill(GameObject go) {
 			var children = go.transform.m_children.ToArray();
 			foreach (var c in go.m_components.ToArray()) Fill(c, c.m_go, new List<Type>());
 			foreach (var t in children) Fill(t.m_go);
+		}
+
+		static Component Above(GameObject go, Type type) {
+			for (var t = go.transform; t is not null; t = t.m_parent)
+				if (t.m_go.GetComponent(type) is Component c) return c;
+			return null;
 		}
 
 		static void Fill(object target, GameObject owner, List<Type> path) {
@@ -89,6 +97,7 @@ namespace UnityEngine
 				if (t == typeof(string)) v = "";
 				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
+				else if (typeof(Component).IsAssignableFrom(t) && Above(owner, t) is Component up && up != target) v = up;
 				else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform)) {
 					var go = new GameObject(f.Name);
 					go.transform.SetParent(owner.transform, false);
