@@ -76,7 +76,7 @@ public static class Program
 		Host.RealTime = true;
 		Host.SetServer(server);
 		// The game's src/Resources, copied beside the assembly.
-		foreach (string dir in new[] { "Resources", "src/Resources" }) Host.AddResourcesFolder(Path.Combine(AppContext.BaseDirectory, dir));
+		Host.AddResourcesFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
 		dataContainer.BaseURL = server;
 		dataContainer.serverUrl = server + dataContainer.ASSETBUNDLE_ANDROID;
 		dataContainer.layoutUrl = server + dataContainer.LAYOUT_ANDROID;
