@@ -86,6 +86,12 @@ public partial class BattleManager_Script : MonoBehaviour
 			dataContainer.Cm.update();
 		}
 
+		// Once the start call has answered, the wait panel fades out and the start effect plays.
+		if(!mBattleStartInitEndFlag && CheckSubWaitAlpha())
+		{
+			SetBattleStartInitEnd();
+		}
+
 		if(!mSkillSeLoadFlag && mStartConnectFlag)
 		{
 			mBattleRoot.LoadBundleSeUpdate();
