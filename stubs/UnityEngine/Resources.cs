@@ -48,7 +48,8 @@ namespace UnityEngine
 		}
 
 		// The host's prefab for a bundle: the longest key registered that begins the bundle's path (the url's, without its
-		// extension) below one of its folders: "Prologue/PrList" for that bundle, "Story/Chr/chr" for a family of bundles.
+		// extension) below one of its folders: "Prologue/PrList" for that bundle, "Story/Chr/chr" for a family of bundles;
+		// its art is blank.
 		internal static GameObject BundlePrefab(string path) {
 			path = Path.ChangeExtension(path.TrimStart('/'), null);
 			string best = null;
@@ -57,7 +58,9 @@ namespace UnityEngine
 					if (string.CompareOrdinal(path, i, key, 0, key.Length) == 0 && (best == null || key.Length > best.Length)) best = key;
 				if (path.IndexOf('/', i) < 0) break;
 			}
-			return best == null ? null : Prefab(best);
+			var go = best == null ? null : Prefab(best);
+			if (go != null) Serial.Art(go);
+			return go;
 		}
 
 		// Builds a prefab: objects outside the scene, messages held, serialized fields filled.

@@ -74,11 +74,25 @@ namespace UnityEngine
 		// Fill: null GameObject/component fields get a blank child object named after the field (with a component of the
 		// field's type), assets a blank one, strings "", arrays and lists empty, [Serializable] classes a new instance. A
 		// component field of a type that the owner's object or one above it holds points at that one, as a scene's objects
-		// point at their managers.
+		// point at their managers; in a prefab, a field of the type of a manager of the scene (the game's behaviour the scene
+		// holds one of) stays empty: a prefab can't point into a scene, the code hands its copies the scene's one.
 		internal static void Fill(GameObject go) {
 			var children = go.transform.m_children.ToArray();
 			foreach (var c in go.m_components.ToArray()) Fill(c, c.m_go, new List<Type>());
 			foreach (var t in children) Fill(t.m_go);
+		}
+
+		// Blank art (textures, sprites, clips) for the empty art fields of the components of a tree from a bundle, whose
+		// art is missing here.
+		internal static void Art(GameObject go) {
+			foreach (var c in go.GetComponentsInChildren<Component>(true))
+				foreach (var f in SerializedFields(c.GetType(), true)) {
+					if (f.GetValue(c) != null) continue;
+					var t = f.FieldType;
+					if (t == typeof(Texture) || t == typeof(Texture2D)) f.SetValue(c, new Texture2D(2, 2) { m_name = f.Name });
+					else if (t == typeof(Sprite)) f.SetValue(c, Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero));
+					else if (t == typeof(AudioClip)) f.SetValue(c, new AudioClip { m_name = f.Name });
+				}
 		}
 
 		static Component Above(GameObject go, Type type) {
@@ -98,6 +112,7 @@ namespace UnityEngine
 				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
 				else if (typeof(Component).IsAssignableFrom(t) && Above(owner, t) is Component up && up != target) v = up;
+				else if (Loop.template && typeof(MonoBehaviour).IsAssignableFrom(t) && !StandIn(t) && Loop.behaviours.FindAll(b => Object.Alive(b) && t.IsInstanceOfType(b)).Count == 1) continue;
 				else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform)) {
 					var go = new GameObject(f.Name);
 					go.transform.SetParent(owner.transform, false);
