@@ -141,7 +141,7 @@ public static class Program
 
 	// The active object of that name, or else the first one showing that text or sprite, itself or on a child (a popup's
 	// button shows its label as a sprite of a child).
-	static GameObject Find(string name)
+	public static GameObject Find(string name)
 	{
 		GameObject found = Host.FindActive(name);
 		if (found != null) return found;
