@@ -74,8 +74,7 @@ namespace UnityEngine
 		// Fill: null GameObject/component fields get a blank child object named after the field (with a component of the
 		// field's type), assets a blank one, strings "", arrays and lists empty, [Serializable] classes a new instance. A
 		// field of a game component's type that the owner's object or one above it holds points at that one, as a scene's
-		// objects point at their managers; in a prefab, a field of the type of a manager of the scene (the game's behaviour the scene
-		// holds one of) stays empty: a prefab can't point into a scene, the code hands its copies the scene's one.
+		// objects point at their managers.
 		internal static void Fill(GameObject go) {
 			var children = go.transform.m_children.ToArray();
 			foreach (var c in go.m_components.ToArray()) Fill(c, c.m_go, new List<Type>());
@@ -112,7 +111,6 @@ namespace UnityEngine
 				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
 				else if (typeof(Component).IsAssignableFrom(t) && !StandIn(t) && Above(owner, t) is Component up && up != target) v = up;
-				else if (Loop.template && typeof(MonoBehaviour).IsAssignableFrom(t) && !StandIn(t) && Loop.behaviours.FindAll(b => Object.Alive(b) && t.IsInstanceOfType(b)).Count == 1) continue;
 				else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform)) {
 					var go = new GameObject(f.Name);
 					go.transform.SetParent(owner.transform, false);
