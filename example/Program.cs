@@ -76,7 +76,7 @@ public static class Program
 		Host.RealTime = true;
 		Host.SetServer(server);
 		// The game's src/Resources, copied beside the assembly.
-		foreach (string dir in new[] { "Resources", "src/Resources" }) Host.AddResourcesFolder(Path.Combine(AppContext.BaseDirectory, dir));
+		Host.AddResourcesFolder(Path.Combine(AppContext.BaseDirectory, "Resources"));
 		dataContainer.BaseURL = server;
 		dataContainer.serverUrl = server + dataContainer.ASSETBUNDLE_ANDROID;
 		dataContainer.layoutUrl = server + dataContainer.LAYOUT_ANDROID;
@@ -141,7 +141,7 @@ public static class Program
 
 	// The active object of that name, or else the first one showing that text or sprite, itself or on a child (a popup's
 	// button shows its label as a sprite of a child).
-	static GameObject Find(string name)
+	public static GameObject Find(string name)
 	{
 		GameObject found = Host.FindActive(name);
 		if (found != null) return found;
