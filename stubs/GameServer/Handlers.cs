@@ -35,11 +35,11 @@ namespace GameServer
 	public static partial class Handlers
 	{
 		static readonly Dictionary<string, Func<Call, Obj>> table = new Dictionary<string, Func<Call, Obj>>();
-		// The calls answered before a player is logged in (the others need one).
+		// The calls answered before a player is logged in (the others need one); the tutorial's first stories come before the account.
 		static readonly HashSet<string> open = new HashSet<string> {
 			"CheckClientVersion", "FirstAuth", "Login", "GetLayoutXml", "GetDownloadUrlListEx", "GetFirstDownloadUrlList", "GetDownloadUrlList",
 			"GetTutorialGachaLineup", "TutorialGachaGetUnitList", "GetCardEvoInfo", "TutorialGachaSetDefaultUnitList", "TutorialRegistUser",
-			"TutorialSetUserName", "CheckUserName", "DoUserChange", "RegistUser"
+			"TutorialSetUserName", "CheckUserName", "DoUserChange", "RegistUser", "GetNovel"
 		};
 
 		public static int Count { get { return table.Count; } }
