@@ -33,14 +33,15 @@ namespace UnityEngine
 		// Fills the serialized fields of an object tree made by hand, as for scenes and prefabs.
 		public static void FillSerializedFields(GameObject go) { Serial.Fill(go); }
 
-		// Frames: the clock advances by 1/targetFrameRate (30 when unset) each frame; in real-time mode a frame also
-		// waits until that much real time has passed.
+		// Frames: the clock advances by 1/targetFrameRate (30 when unset) each frame; in real-time mode, or while a
+		// request is in flight (so that the game's network timeouts stay real), a frame also waits until that much real
+		// time has passed.
 		public static bool RealTime;
 		public static float FrameStep { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); } }
 		static readonly Stopwatch pace = Stopwatch.StartNew();
 		public static void Frame() {
 			float step = FrameStep;
-			if (RealTime) {
+			if (RealTime || WWW.inFlight > 0) {
 				double wait = step - pace.Elapsed.TotalSeconds;
 				if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
 				pace.Restart();
@@ -50,8 +51,12 @@ namespace UnityEngine
 		public static void Frames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) Frame(); }
 		public static bool QuitRequested { get { return Application.quitRequested; } }
 
-		// The app ends as quitting it would (every object destroyed, preferences saved); the next scene 0 starts afresh.
-		public static void End() { Loop.End(); PlayerPrefs.Save(); Application.quitRequested = false; }
+		// The app ends as quitting it would (every object destroyed, preferences saved, its memory freed so that no weak
+		// reference still finds its objects); the next scene 0 starts afresh.
+		public static void End() {
+			Loop.End(); PlayerPrefs.Save(); Application.quitRequested = false;
+			GC.Collect(); GC.WaitForPendingFinalizers(); GC.Collect();
+		}
 
 		// Input for the next frame: a key press (GetKeyUp) or a tap at a screen position (a touch that begins, then ends).
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }

@@ -16,6 +16,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 		internal static string server;
+		internal static int inFlight;
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		volatile float m_progress;
@@ -26,6 +27,7 @@ namespace UnityEngine
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
 			this.url = url;
+			Interlocked.Increment(ref inFlight);
 			Task.Run(() => Fetch(url, postData, headers));
 		}
 
@@ -89,7 +91,7 @@ namespace UnityEngine
 			} catch (Exception e) {
 				m_error = e is OperationCanceledException ? "Request aborted" : file ? "Couldn't open file " + url
 					: "Cannot connect to destination host" + (e.Message.Contains("loopback") ? " (" + e.Message + ")" : "");
-			} finally { done = true; }
+			} finally { done = true; Interlocked.Decrement(ref inFlight); }
 		}
 	}
 

@@ -51,23 +51,23 @@ public class StartTests : IDisposable
 
 	// A new player goes through the tutorial as a player does, tapping what each screen waits for until the next one is
 	// shown: the title, the terms, the stories, the battle (its tutorial skipped), the starting units (the account is
-	// registered, its key kept), the name; then the login takes the player to MyPage. Frames don't wait for real time here
-	// (a frame still takes a millisecond, so the game's network waits stay longer than the loopback server's answers).
+	// registered, its key kept), the name; then the login takes the player to MyPage. Once the title is shown, frames
+	// don't wait for real time (but still do while a request is in flight, so the game's network waits stay real).
 	[Fact]
 	public void ANewPlayersTutorialEndsLoggedInOnMyPage()
 	{
 		Program.Start(Program.StartServer(), Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")));
-		Host.RealTime = false;
 		var steps = new (string tap, string next)[] {
 			("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？"),
 			("mSkipBtn", "StoryNextButton"), ("StoryNextButton", "DecisionButton"), ("DecisionButton", "tx_c1_btn_ok"),
 			("tx_c1_btn_ok", "StoryNextButton"), ("StoryNextButton", "NameInput"), ("NameInput", "Enter"), ("Enter", "Button_Yes"),
 			("Button_Yes", "MyPage"),
 		};
-		Assert.True(Run(() => Program.Find("TitleBG") != null, 900));
+		Assert.True(Run(() => Program.Find("TitleBG") != null, 900), string.Join(" > ", scenes));
+		Host.RealTime = false;
 		foreach (var (tap, next) in steps) {
 			string command = tap == "NameInput" ? "type NameInput ユウキ" : "tap " + tap;
-			Assert.True(Run(() => (Time.frameCount % 15 != 0 || Program.Command(command)) && (SceneManager.GetActiveScene().name == next || Program.Find(next) != null), 3000), command + ": " + string.Join(" > ", scenes));
+			Assert.True(Run(() => (Time.frameCount % 15 != 0 || Program.Command(command)) && (SceneManager.GetActiveScene().name == next || Program.Find(next) != null), 10000), command + ": " + string.Join(" > ", scenes) + "\n" + Program.Screen());
 		}
 		Assert.Equal(new[] { "Tutorial_SelectUnit", "Tutorial", "Story", "Tutorial", "Tutorial_NameEntry", "Tutorial", "Tutorial_Login", "MyPage" }, scenes.Skip(scenes.IndexOf("Tutorial_SelectUnit")));
 		Assert.NotEqual("", PlayerPrefs.GetString("pkey", ""));

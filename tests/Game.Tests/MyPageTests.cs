@@ -1,0 +1,50 @@
+// A returning player's MyPage as the start example runs it: the game server stand-in in this process knows the player,
+// the run directory holds the player's account key, the title logs in and MyPage opens; a page is then opened through
+// MyPageTransControl.Trans and shows what the server answered. The run starts afresh and ends (Host.End), whichever
+// test ran before or runs after.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MyPageTests
+{
+	static bool Run(Func<bool> until, int limit)
+	{
+		for (int i = 0; i < limit; i++) {
+			Host.Frame();
+			if (until()) return true;
+		}
+		return false;
+	}
+
+	static bool Shows(string name, string text)
+	{
+		return Host.ActiveObjects().Exists(go => go.name == name && go.GetComponent<UILabel>()?.text == text);
+	}
+
+	[Fact]
+	public void TheFriendListShowsTheFriendsTheServerSends()
+	{
+		string server = Program.StartServer();
+		GameServer.State state = GameServer.Program.State;
+		GameServer.User player = state.NewUser(new List<int> { 1001 }, "Player"), friend = state.NewUser(new List<int> { 1101 }, "Friend");
+		player.Friends.Add(friend.Id);
+		friend.Friends.Add(player.Id);
+		Host.End();
+		try {
+			Program.Start(server, Path.Combine(Path.GetTempPath(), "mypage-" + Guid.NewGuid().ToString("N")));
+			PlayerPrefs.SetString("pkey", player.AccountId);
+			Assert.True(Run(() => Host.FindActive("TitleBG") != null && Host.FindActive("ServerConnect").GetComponent<ServerConnect>().isCheckClient(), 900));
+			Assert.True(UICamera.Tap(Host.FindActive("TitleBG")));
+			Assert.True(Run(() => MainMenu.GetInstance() != null && MainMenu.GetInstance().isBackAction, 1500));
+
+			MyPageTransControl.Instance.Trans("FriendListMenu");
+			Assert.True(Run(() => Shows("NameValue", "Friend"), 300));
+			Assert.True(Shows("m_UserCount", "1/20"));
+		} finally {
+			Host.End();
+		}
+	}
+}
