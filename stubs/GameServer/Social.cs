@@ -216,9 +216,10 @@ namespace GameServer
 				On(none, c => Rescode(1));
 			}
 
-			// Chat: a log for each place (chat_type 0: a chat room by room_id; 1 the guild's chat, 2 its calls for help, 3 its
-			// battle log, by the guild's id), read a page at a time around a chat_id (chat_get_type, TableViewExtend) and
-			// newest first but for the pages after an id. Rescode 5: the room is gone.
+			// Chat: a log for each place (the request's chat_type, kept as "place": 0 a chat room by room_id; 1 the guild's
+			// chat, 2 its calls for help, 3 its battle log, by the guild's id), read a page at a time around a chat_id
+			// (chat_get_type, TableViewExtend) and newest first but for the pages after an id. Rescode 5: the room is gone.
+			// A post's own chat_type is its kind as BasicPost shows it: 0 a line (1-4 the sparring posts).
 			On("GetChatList", c => {
 				if (!ChatPlace(c)) {
 					return Rescode(c.Int("chat_type") == 0 ? 5 : 1);
@@ -226,7 +227,7 @@ namespace GameServer
 				if (c.Int("chat_type") == 0) {
 					c.User.Settings["chat_room"] = c.Long("room_id");
 				}
-				var list = Page(ChatLog(c).Cast<Obj>(), "chat_id", c.Int("chat_get_type"), c.Long("chat_id"), c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
+				var list = Page(ChatLog(c, c.Int("chat_type"), c.Long("room_id")), "chat_id", c.Int("chat_get_type"), c.Long("chat_id"), c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
 				return new Obj { { "chat_list", list }, { "chat_count", list.Count }, { "flg_new_stamp", Stamps(c).Any(x => Convert.ToInt32(x["is_new"]) == 1) } };
 			});
 			On("SendChat", c => {
@@ -242,13 +243,8 @@ namespace GameServer
 					used.Remove(Convert.ToInt32(stamp["stamp_id"]));
 					used.Insert(0, Convert.ToInt32(stamp["stamp_id"]));
 				}
-				c.User.Count("chat");
-				chats.Add(new Obj {
-					{ "chat_id", (long)(chats.Count + 1) }, { "user_id", c.User.Id }, { "message", stamp == null ? c.Str("message") : string.Empty }, { "date", DateTime.Now },
-					{ "chat_type", c.Int("chat_type") }, { "room", c.Long("room_id") }, { "stamp_name", stamp == null ? string.Empty : stamp["image_name"] }
-				});
-				var list = Page(ChatLog(c).Cast<Obj>(), "chat_id", 0, 0, c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
-				return new Obj { { "chat_list", list }, { "chat_count", list.Count } };
+				Post(c, c.Int("chat_type"), c.Long("room_id"), 0, stamp == null ? c.Str("message") : string.Empty, stamp == null ? string.Empty : stamp["image_name"]);
+				return ChatPage(c, c.Int("chat_type"), c.Long("room_id"));
 			});
 			// Chat rooms: made by any player (type 0-3: talk, friends, questions, requests), listed by the types asked for and
 			// a keyword, deleted by their owner.
@@ -287,9 +283,9 @@ namespace GameServer
 			// The latest message of the player's guild chat, shown over the menu ([null]: none).
 			On("GetChatBalloon", c => {
 				var clan = Clan(c.User);
-				var last = clan == null ? null : chats.LastOrDefault(x => Convert.ToInt32(x["chat_type"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"]));
+				var last = clan == null ? null : chats.LastOrDefault(x => Convert.ToInt32(x["place"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"]));
 				return new Obj { { "balloon", new List<object> { last == null ? null : new Obj { { "name", c.State.FindUser(Convert.ToInt64(last["user_id"])).Name }, { "message", last["message"] },
-					{ "date", ((DateTime)last["date"]).ToString("yyyy-MM-dd HH:mm:ss") }, { "type", last["chat_type"] } } } } };
+					{ "date", ((DateTime)last["date"]).ToString("yyyy-MM-dd HH:mm:ss") }, { "type", last["place"] } } } } };
 			});
 		}
 
@@ -440,17 +436,37 @@ namespace GameServer
 			return Clan(c.User) != null && Convert.ToInt64(Clan(c.User)["clan_id"]) == c.Long("room_id");
 		}
 
-		static List<object> ChatLog(Call c)
+		static IEnumerable<Obj> ChatLog(Call c, int place, long room)
 		{
-			return chats.Where(x => Convert.ToInt32(x["chat_type"]) == c.Int("chat_type") && Convert.ToInt64(x["room"]) == c.Long("room_id") && !Blocked(c.User).Contains(Convert.ToInt64(x["user_id"])))
-				.Cast<object>().ToList();
+			return chats.Where(x => Convert.ToInt32(x["place"]) == place && Convert.ToInt64(x["room"]) == room && !Blocked(c.User).Contains(Convert.ToInt64(x["user_id"])));
+		}
+
+		static long nextChatId = 1;
+
+		// A post of the player (chat_type: its kind) to a place's log.
+		static Obj Post(Call c, int place, long room, int type, string message, object stamp)
+		{
+			c.User.Count("chat");
+			var chat = new Obj {
+				{ "chat_id", nextChatId++ }, { "user_id", c.User.Id }, { "message", message }, { "date", DateTime.Now }, { "place", place }, { "room", room },
+				{ "chat_type", type }, { "stamp_name", stamp }
+			};
+			chats.Add(chat);
+			return chat;
+		}
+
+		// The reply to a post: the newest page of the place's log.
+		static Obj ChatPage(Call c, int place, long room)
+		{
+			var list = Page(ChatLog(c, place, room), "chat_id", 0, 0, c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
+			return new Obj { { "chat_list", list }, { "chat_count", list.Count } };
 		}
 
 		// The player's guild chat, newest first.
 		static List<object> GuildChat(Call c)
 		{
 			var clan = Clan(c.User);
-			return chats.Where(x => clan != null && Convert.ToInt32(x["chat_type"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"])).Reverse().Select(x => (object)ChatRow(c, x)).ToList();
+			return chats.Where(x => clan != null && Convert.ToInt32(x["place"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"])).Reverse().Select(x => (object)ChatRow(c, x)).ToList();
 		}
 
 		// A page of a list by id (TableViewExtend's get types): 0 the newest, 1 (3) older than the id (or from it), newest
@@ -479,7 +495,7 @@ namespace GameServer
 		{
 			var user = c.State.FindUser(Convert.ToInt64(chat["user_id"]));
 			var card = LeaderCard(c, user);
-			return With(Without(chat, "room", "date"), "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
+			return With(Without(chat, "room", "date", "place"), "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
 				"leader_card_army_type", card["army_type"], "upgrade_level", user.Base["upgrade_level"], "date", ((DateTime)chat["date"]).ToString("yyyy-MM-dd HH:mm:ss"),
 				"time_ago", (long)(DateTime.Now - (DateTime)chat["date"]).TotalSeconds);
 		}
