@@ -211,15 +211,15 @@ namespace GameServer
 			}
 			On("UpdateClanMemberDefender", c => Clan(c.User) == null ? Rescode(1) : new Obj());
 			Empty("GetGvgRankingHistory");
-			// Actions this server has no content for (war skills, the sparring of the guild chat, mana upgrades): refused.
-			foreach (var none in new[] { "UseGvgSkill", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana" }) {
+			// Actions this server has no content for (war skills, mana upgrades): refused.
+			foreach (var none in new[] { "UseGvgSkill", "UpgradeMana" }) {
 				On(none, c => Rescode(1));
 			}
 
 			// Chat: a log for each place (the request's chat_type, kept as "place": 0 a chat room by room_id; 1 the guild's
 			// chat, 2 its calls for help, 3 its battle log, by the guild's id), read a page at a time around a chat_id
 			// (chat_get_type, TableViewExtend) and newest first but for the pages after an id. Rescode 5: the room is gone.
-			// A post's own chat_type is its kind as BasicPost shows it: 0 a line (1-4 the sparring posts).
+			// A post's own chat_type is its kind as BasicPost shows it: 0 a line, 1-4 a sparring post (Versus.cs).
 			On("GetChatList", c => {
 				if (!ChatPlace(c)) {
 					return Rescode(c.Int("chat_type") == 0 ? 5 : 1);
@@ -490,12 +490,13 @@ namespace GameServer
 			return sorted.Take(limit > 0 ? limit : int.MaxValue);
 		}
 
-		// A chat as ChatContainer reads it, with its writer's name and leader card.
+		// A chat as ChatContainer reads it, with its writer's name and leader card (a sparring challenge being fought: 2).
 		static Obj ChatRow(Call c, Obj chat)
 		{
 			var user = c.State.FindUser(Convert.ToInt64(chat["user_id"]));
 			var card = LeaderCard(c, user);
-			return With(Without(chat, "room", "date", "place"), "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
+			bool fought = Convert.ToInt32(chat["chat_type"]) == SparringOpen && c.State.Users.Any(u => Sparring(u, chat));
+			return With(Without(chat, "room", "date", "place", "result"), "chat_type", fought ? SparringFought : chat["chat_type"], "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
 				"leader_card_army_type", card["army_type"], "upgrade_level", user.Base["upgrade_level"], "date", ((DateTime)chat["date"]).ToString("yyyy-MM-dd HH:mm:ss"),
 				"time_ago", (long)(DateTime.Now - (DateTime)chat["date"]).TotalSeconds);
 		}

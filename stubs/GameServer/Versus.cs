@@ -1,7 +1,8 @@
 // Stand-in of the game server: the modes fought against other players' units. Tower: floor after floor of cells
 // (battle, treasure, boss) against the other players' decks; units lost stay down until recovered; each floor cleared
 // feeds the garden's mana. Duel: a ladder of ranks among the players, a win over a better rank takes it; DP for each
-// duel, an hourly keep reward of duel tickets, the history of both sides. Sparring: a duel with no rank at stake.
+// duel, an hourly keep reward of duel tickets, the history of both sides. Sparring: a duel with no rank at stake, against
+// the defence party of a guild member who posted a challenge in the guild chat; the post then shows the result.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -232,21 +233,102 @@ namespace GameServer
 				return new Obj { { "get_num", stock }, { "get_juel_num", 0 } };
 			});
 
+			// Sparring: a member posts a challenge to the guild chat (its chat_type 1, one open at a time: rescode 2), seeing
+			// first the party that will defend it (ConfirmSparring), and may withdraw it while no one fights it. Another
+			// member fights it once (2 while fought: 1005 to the others; 1103 when it is gone or fought); the post then
+			// holds the result (3 the attacker won, 4 the defender), shown by ViewResultSparring.
+			On("ConfirmSparring", c => {
+				var deck = Opponent(c, c.User, null);
+				var list = (List<object>)deck["deck_list"];
+				while (list.Count < 4) {
+					list.Add(TowerDeck(c, c.User, -1, list.Count, 0));
+				}
+				return new Obj { { "default_msg", SparringMessage }, { "deck", One(deck) } };
+			});
+			On("SendSparringChat", c => {
+				var clan = Clan(c.User);
+				if (clan == null || c.Str("message").Trim().Length == 0) {
+					return Rescode(1);
+				}
+				long room = Convert.ToInt64(clan["clan_id"]);
+				if (ChatLog(c, 1, room).Any(x => Convert.ToInt64(x["user_id"]) == c.User.Id && Convert.ToInt32(x["chat_type"]) == SparringOpen)) {
+					return Rescode(2);
+				}
+				Post(c, 1, room, SparringOpen, c.Str("message"), string.Empty);
+				return ChatPage(c, 1, room);
+			});
+			On("CancelSparring", c => {
+				var post = SparringPost(c, c.Long("chat_id"));
+				if (post == null || Convert.ToInt64(post["user_id"]) != c.User.Id || Convert.ToInt32(post["chat_type"]) != SparringOpen || c.State.Users.Any(u => Sparring(u, post))) {
+					return Rescode(1);
+				}
+				chats.Remove(post);
+				return new Obj();
+			});
 			On("SparringStartQuest", c => {
 				var target = c.State.FindUser(c.Long("target_user_id"));
 				var ids = c.Ints("card_ids").Where(id => id != -1).Select(id => (long)id).ToList();
 				if (target == null || target == c.User || ids.Count == 0 || ids.Any(id => c.User.Card(id) == null)) {
 					return Rescode(1000);
 				}
-				return DuelBattle(c, target, ids, "sparring");
+				var post = SparringPost(c, c.Long("chat_id"));
+				if (post == null || Convert.ToInt64(post["user_id"]) != target.Id || Convert.ToInt32(post["chat_type"]) != SparringOpen) {
+					return Rescode(1103);
+				}
+				if (c.State.Users.Any(u => u != c.User && Sparring(u, post))) {
+					return Rescode(1005);
+				}
+				var reply = DuelBattle(c, target, ids, "sparring");
+				c.User.Quest["chat_id"] = post["chat_id"];
+				c.User.Quest["slots"] = c.Ints("card_ids").Cast<object>().ToList();
+				return reply;
 			});
+			// The damage of each unit comes by slot: the attacker's by its party's slot (unit_damage), the defender's by its
+			// place among the enemies (enemy_damage).
 			On("SparringClearQuest", c => {
 				if (InBattle(c, "sparring") == null) {
 					return Rescode(1);
 				}
+				var post = chats.FirstOrDefault(x => Convert.ToInt64(x["chat_id"]) == Convert.ToInt64(c.User.Quest["chat_id"]));
+				var target = c.State.FindUser(Convert.ToInt64(c.User.Quest["support_id"]));
+				bool win = c.Int("result") == 1;
+				if (post != null && target != null && Convert.ToInt32(post["chat_type"]) == SparringOpen) {
+					var attackers = State.Ints(c.User.Quest["slots"]).Select((id, slot) => (card: c.User.Card(id), slot)).Where(x => x.card != null).ToList();
+					var defenders = Defenders(target);
+					var unitDamage = c.Ints("unit_damage");
+					var enemyDamage = c.Ints("enemy_damage");
+					post["chat_type"] = win ? 3 : 4;
+					post["message"] = "【攻撃】" + c.User.Name + "\n【防衛】" + target.Name;
+					post["result"] = new Obj {
+						{ "deck", defenders.Select(x => (object)c.State.CardDetail(target, x)).ToList() },
+						{ "damage", defenders.Select((x, i) => (object)(i < enemyDamage.Count ? enemyDamage[i] : 0)).ToList() },
+						{ "enemy_deck", attackers.Select(x => (object)c.State.CardDetail(c.User, x.card)).ToList() },
+						{ "enemy_damage", attackers.Select(x => (object)(x.slot < unitDamage.Count ? unitDamage[x.slot] : 0)).ToList() }
+					};
+				}
 				c.User.Quest = null;
-				return new Obj { { "duel_quest_result", One(DuelResult(c.Int("result") == 1, 0, DuelRank(c.User), DuelRank(c.User), false, null)) }, { "chat_list", GuildChat(c) }, { "chat_count", GuildChat(c).Count } };
+				return new Obj { { "duel_quest_result", One(DuelResult(win, 0, DuelRank(c.User), DuelRank(c.User), false, null)) }, { "chat_list", GuildChat(c) }, { "chat_count", GuildChat(c).Count } };
 			});
+			On("ViewResultSparring", c => {
+				var post = SparringPost(c, c.Long("chat_id"));
+				return post == null || !post.ContainsKey("result") ? Rescode(1) : (Obj)Json.Copy(post["result"]);
+			});
+		}
+
+		const int SparringOpen = 1, SparringFought = 2;
+		const string SparringMessage = "手合わせお願いします！";
+
+		// A sparring post of the player's guild chat.
+		static Obj SparringPost(Call c, long chatId)
+		{
+			var clan = Clan(c.User);
+			return clan == null ? null : ChatLog(c, 1, Convert.ToInt64(clan["clan_id"])).FirstOrDefault(x => Convert.ToInt64(x["chat_id"]) == chatId && Convert.ToInt32(x["chat_type"]) != 0);
+		}
+
+		// Whether the player is fighting this sparring post.
+		static bool Sparring(User user, Obj post)
+		{
+			return user.Quest != null && (string)user.Quest["kind"] == "sparring" && user.Quest.ContainsKey("chat_id") && Convert.ToInt64(user.Quest["chat_id"]) == Convert.ToInt64(post["chat_id"]);
 		}
 
 		static int Power(Call c, User user, Obj card)
@@ -363,8 +445,13 @@ namespace GameServer
 			var state = Tower(c);
 			var others = c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).ToList();
 			var other = others[Convert.ToInt32(state["enemy_index"]) % others.Count];
+			return Opponent(c, other, state.ContainsKey("enemy_hp") ? State.Ints(state["enemy_hp"]) : null);
+		}
+
+		// A player's defence party as TowerEnemyContainer reads it (hp: its units' hp left, null their full hp).
+		static Obj Opponent(Call c, User other, List<int> hp)
+		{
 			var cards = Defenders(other);
-			var hp = state.ContainsKey("enemy_hp") ? State.Ints(state["enemy_hp"]) : null;
 			var leader = other.Card(Convert.ToInt64(other.Base["leader_user_card_id"])) ?? other.Cards[0];
 			var master = c.State.MasterCard(Convert.ToInt32(leader["card_id"]));
 			return new Obj {
