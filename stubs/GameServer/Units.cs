@@ -158,10 +158,10 @@ namespace GameServer
 			// Support decks: the unit each player lends (the supporter).
 			On("GetSupportDeck", c => new Obj { { "user_deck_list", SupportDecks(c) } });
 			On("UpdateSupportDeck", c => {
-				var id = c.Ints("user_card_ids").FirstOrDefault();
-				if (id != 0) {
-					Supporter(c, "support", id);
+				if (!c.User.Settings.ContainsKey("support_deck")) {
+					c.User.Settings["support_deck"] = new Obj();
 				}
+				((Obj)c.User.Settings["support_deck"])[c.Int("deck_id") + ":" + c.Int("pos")] = c.Ints("user_card_ids").Where(id => id != 0).Select(id => (long)id).ToList();
 				return new Obj { { "user_deck_list", SupportDecks(c) } };
 			});
 			On("GetAutoSupportDeck", c => new Obj { { "quest_deck_list", new List<object> { c.User.Base["support_user_card_id"] } } });
@@ -237,11 +237,15 @@ namespace GameServer
 			return c.State.List("items").Cast<Obj>().Select(i => (object)With(i, "count", c.User.Item(Convert.ToInt32(i["item_id"])))).ToList();
 		}
 
+		// Each party member with the units set to support it (UpdateSupportDeck's, kept by "deck:pos").
 		static List<object> SupportDecks(Call c)
 		{
-			var card = c.User.Card(Convert.ToInt64(c.User.Base["support_user_card_id"]));
-			var deck = new Obj { { "support_card_list", card == null ? new List<object>() : One(c.State.CardDetail(c.User, card)) } };
-			return One(deck);
+			var supports = c.User.Settings.TryGetValue("support_deck", out object kept) ? (Obj)kept : new Obj();
+			return c.User.Decks.Where(d => c.User.Card(Convert.ToInt64(d["user_card_id"])) != null).Select(d => (object)new Obj {
+				{ "card_param", With(c.State.CardDetail(c.User, c.User.Card(Convert.ToInt64(d["user_card_id"]))), "deck_id", d["deck_id"], "deck_pos", d["pos"]) },
+				{ "support_card_list", (supports.TryGetValue(d["deck_id"] + ":" + d["pos"], out object ids) ? (List<long>)ids : new List<long>())
+					.Select(id => c.User.Card(id)).Where(x => x != null).Select(x => (object)c.State.CardDetail(c.User, x)).ToList() }
+			}).ToList();
 		}
 	}
 }
