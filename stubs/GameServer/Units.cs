@@ -17,11 +17,12 @@ namespace GameServer
 				var user = c.User;
 				long userCardId = c.Long("user_card_id");
 				int deckId = c.Int("deck_id"), pos = c.Int("pos");
-				if (userCardId != 0 && user.Card(userCardId) == null) {
+				// A user_card_id of -1 (or 0) empties the place.
+				if (userCardId > 0 && user.Card(userCardId) == null) {
 					return Rescode(1);
 				}
 				user.Decks.RemoveAll(d => Convert.ToInt32(d["deck_id"]) == deckId && (Convert.ToInt32(d["pos"]) == pos || Convert.ToInt64(d["user_card_id"]) == userCardId));
-				if (userCardId != 0) {
+				if (userCardId > 0) {
 					bool active = user.Decks.Any(d => Convert.ToInt32(d["deck_id"]) == deckId && Convert.ToInt32(d["is_active"]) == 1) || !user.Decks.Any();
 					user.Decks.Add(new Obj { { "user_id", user.Id }, { "deck_id", deckId }, { "pos", pos }, { "user_card_id", userCardId }, { "is_active", active ? 1 : 0 } });
 				}
