@@ -129,7 +129,7 @@ namespace GameServer
 			});
 
 			On("DuelGetTop", c => new Obj {
-				{ "self", One(DuelSelf(c)) }, { "matching", One(Matching(c)) }, { "event_info", One(new Obj { { "is_event", false } }) }, { "user_deck_list", SupportDecks(c) }
+				{ "self", One(DuelSelf(c)) }, { "matching", One(Matching(c)) }, { "event_info", One(new Obj { { "is_event", false } }) }, { "user_deck_list", DefenceDeck(c) }
 			});
 			On("DuelChangeEnemy", c => {
 				c.User.Settings["duel_shift"] = (c.User.Settings.ContainsKey("duel_shift") ? Convert.ToInt32(c.User.Settings["duel_shift"]) : 0) + 1;
@@ -400,6 +400,15 @@ namespace GameServer
 					{ "support_card_list", (DuelSupport(c).TryGetValue(x.pos, out var ids) ? ids : new List<long>()).Where(id => c.User.Card(id) != null).Select(id => (object)c.State.CardDetail(c.User, c.User.Card(id))).ToList() } }).ToList();
 		}
 
+		// The party the player defends with, as the duel top reads it (deck_id the party number, deck_pos the slot).
+		static List<object> DefenceDeck(Call c)
+		{
+			int deckNo = c.User.Get("duel_deck_no");
+			return c.User.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == deckNo && c.User.Card(Convert.ToInt64(d["user_card_id"])) != null)
+				.Select(d => (object)new Obj { { "card_param", With(c.State.CardDetail(c.User, c.User.Card(Convert.ToInt64(d["user_card_id"]))), "deck_id", deckNo, "deck_pos", d["pos"]) },
+					{ "support_card_list", new List<object>() } }).ToList();
+		}
+
 		static Dictionary<int, List<long>> DuelSupport(Call c)
 		{
 			if (!c.User.Settings.ContainsKey("duel_support")) {
@@ -436,10 +445,16 @@ namespace GameServer
 			int shift = c.User.Settings.ContainsKey("duel_shift") ? Convert.ToInt32(c.User.Settings["duel_shift"]) : 0;
 			others = others.Skip(shift % others.Count).Concat(others.Take(shift % others.Count)).ToList();
 			return new Obj {
-				{ "strong_enemy_list", others.Where(u => DuelRank(u) < rank).Select(u => (object)Duelist(c, u)).ToList() },
-				{ "other_enemy_list", others.Where(u => DuelRank(u) > rank).Select(u => (object)Duelist(c, u)).ToList() },
-				{ "limit_change", 0 }, { "limit_lock", 0L }
+				{ "strong_enemy_list", Opponents(others.Where(u => DuelRank(u) < rank).Select(u => (object)Duelist(c, u)).ToList()) },
+				{ "other_enemy_list", Opponents(others.Where(u => DuelRank(u) > rank).Select(u => (object)Duelist(c, u)).ToList()) },
+				{ "limit_change", Math.Max(0, Convert.ToInt32(c.State.Section("duel")["change_limit"]) - shift) }, { "limit_lock", 0L }
 			};
+		}
+
+		// A list of opponents the client reads from its first entry: one null entry when there is none.
+		static List<object> Opponents(List<object> list)
+		{
+			return list.Count > 0 ? list : new List<object> { null };
 		}
 
 		static Obj Duelist(Call c, User user)
