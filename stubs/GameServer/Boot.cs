@@ -91,7 +91,7 @@ namespace GameServer
 			On("GetMyPage", c => new Obj {
 				{ "user_base", One(c.User.Base) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
-				{ "gvg_info", One(new Obj()) }, { "limit_list", new List<object>() }, { "url_list", Bundles(c, "all") },
+				{ "gvg_info", One(GvgInfo(c, Clan(c.User), 0)) }, { "limit_list", new List<object>() }, { "url_list", Bundles(c, "all") },
 				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }, { "duel_event_info", One(new Obj { { "is_event", false } }) }
 			});
 			On("GetUserLimitList", c => new Obj());

@@ -142,7 +142,7 @@ namespace GameServer
 				var next = ((List<object>)c.State.Section("gvg")["point_rewards"]).Cast<Obj>().FirstOrDefault(r => Convert.ToInt32(r["point"]) > GvgPoint(clan));
 				// No war fought before (map_id -1: no result to show), the plain top (no banner, the guild's memo as its message).
 				return new Obj {
-					{ "clan", One(ClanRow(c, clan)) }, { "member_list", MemberRows(c, clan) }, { "gvg_info", One(new Obj { { "is_event", 1 } }) },
+					{ "clan", One(ClanRow(c, clan)) }, { "member_list", MemberRows(c, clan) }, { "gvg_info", One(GvgInfo(c, clan, 1)) },
 					{ "equip_list", ClanEquips(c, clan) }, { "gj_amount", c.User.Get("orb") }, { "gvg_result", One(new Obj { { "map_id", -1L }, { "prev_position", -1 } }) },
 					{ "layout_clan", One(new Obj { { "bg_bundle_url", string.Empty }, { "gvg_btn_bundle_url", string.Empty }, { "gvg_webview_url", string.Empty },
 						{ "clan_message", new Obj { { "image_id", 0 }, { "message", clan["memo"] } } } }) },
@@ -429,6 +429,18 @@ namespace GameServer
 		{
 			return With(Supporter(c, user), "job_id", JobOf(clan, user), "total_equip_point", GuildOf(clan).Given.TryGetValue(user.Id, out int given) ? given : 0,
 				"total_battle_param", user.Cards.Sum(x => Power(c, user, x)), "time_ago", 0L, "is_defender", 0);
+		}
+
+		// The war's rounds of the day as GvgInfoContainer reads them: whether the guild fights in each (it has a rival), and
+		// each one's start and end in ms from now.
+		static Obj GvgInfo(Call c, Obj clan, int isEvent)
+		{
+			var rounds = ((List<object>)c.State.Section("gvg")["rounds"]).Cast<List<object>>().ToList();
+			Func<object, object> fromNow = time => (long)(DateTime.Today.Add(TimeSpan.Parse((string)time)) - DateTime.Now).TotalMilliseconds;
+			return new Obj {
+				{ "is_event", isEvent }, { "gvg_join_flag", rounds.Select(r => (object)(clan != null && Rival(clan) != null ? 1 : 0)).ToList() },
+				{ "gvg_time_start", rounds.Select(r => fromNow(r[0])).ToList() }, { "gvg_time_end", rounds.Select(r => fromNow(r[1])).ToList() }
+			};
 		}
 
 		// Whether the player may read and write the place asked for: a room that exists, or the player's own guild.
