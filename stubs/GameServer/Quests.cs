@@ -1,6 +1,6 @@
 // Stand-in of the game server: the world map, its quests (supporters, start, battle, clear, drops) and the stories.
-// A quest is open when the quest before it (in data.json order) is cleared; each costs stamina ("hp") and gives
-// exp, money and its drop card when cleared.
+// A stage of the world holds one quest for each difficulty (easy, normal, hard); a stage's quests are open when the easy
+// quest of the stage before it is cleared; each costs stamina ("hp") and gives exp, money and its drop card when cleared.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -120,15 +120,15 @@ namespace GameServer
 			return first != null && Open(c, first);
 		}
 
-		// The quests of an event (event_id) are open while the event is; the others one after another.
+		// The quests of an event (event_id) are open while the event is; the world's stage after stage.
 		static bool Open(Call c, Obj quest)
 		{
 			if (Convert.ToInt32(quest["event_id"]) != 0) {
 				return true;
 			}
-			var quests = Quests(c).Where(q => Convert.ToInt32(q["event_id"]) == 0).ToList();
-			int index = quests.IndexOf(quest);
-			return index <= 0 || c.User.Cleared.ContainsKey(Convert.ToInt32(quests[index - 1]["id"]));
+			var stages = Cities(c).SelectMany(city => (List<object>)city["stages"]).Select(stage => State.Ints(((Obj)stage)["quests"])).ToList();
+			int index = stages.FindIndex(stage => stage.Contains(Convert.ToInt32(quest["id"])));
+			return index <= 0 || c.User.Cleared.ContainsKey(stages[index - 1][0]);
 		}
 
 		// The stages of a city (QuestDataContainer): the open quests of each, with their clear marks.

@@ -237,11 +237,14 @@ namespace GameServer
 			return c.State.List("items").Cast<Obj>().Select(i => (object)With(i, "count", c.User.Item(Convert.ToInt32(i["item_id"])))).ToList();
 		}
 
+		// The support decks (SupportDeckContainer): each unit of the player's decks at its deck and place, with the units
+		// that support it (none kept).
 		static List<object> SupportDecks(Call c)
 		{
-			var card = c.User.Card(Convert.ToInt64(c.User.Base["support_user_card_id"]));
-			var deck = new Obj { { "support_card_list", card == null ? new List<object>() : One(c.State.CardDetail(c.User, card)) } };
-			return One(deck);
+			return c.User.Decks.Where(d => c.User.Card(Convert.ToInt64(d["user_card_id"])) != null).Select(d => (object)new Obj {
+				{ "card_param", With(c.State.CardDetail(c.User, c.User.Card(Convert.ToInt64(d["user_card_id"]))), "deck_id", d["deck_id"], "deck_pos", d["pos"]) },
+				{ "support_card_list", new List<object>() }
+			}).ToList();
 		}
 	}
 }
