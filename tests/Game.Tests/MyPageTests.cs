@@ -10,7 +10,7 @@ using Xunit;
 
 public class MyPageTests
 {
-	static bool Run(Func<bool> until, int limit)
+	internal static bool Run(Func<bool> until, int limit)
 	{
 		for (int i = 0; i < limit; i++) {
 			Host.Frame();
@@ -19,19 +19,18 @@ public class MyPageTests
 		return false;
 	}
 
-	static bool Shows(string name, string text)
+	internal static bool Shows(string name, string text)
 	{
 		return Host.ActiveObjects().Exists(go => go.name == name && go.GetComponent<UILabel>()?.text == text);
 	}
 
-	[Fact]
-	public void TheFriendListShowsTheFriendsTheServerSends()
+	// The player (seeded with one unit by the test's call before the title logs in) reaches MyPage; then the test runs.
+	internal static void OnMyPage(Action<GameServer.State, GameServer.User> seed, Action test)
 	{
 		string server = Program.StartServer();
 		GameServer.State state = GameServer.Program.State;
-		GameServer.User player = state.NewUser(new List<int> { 1001 }, "Player"), friend = state.NewUser(new List<int> { 1101 }, "Friend");
-		player.Friends.Add(friend.Id);
-		friend.Friends.Add(player.Id);
+		GameServer.User player = state.NewUser(new List<int> { 1001 }, "Player");
+		seed(state, player);
 		Host.End();
 		try {
 			Program.Start(server, Path.Combine(Path.GetTempPath(), "mypage-" + Guid.NewGuid().ToString("N")));
@@ -39,12 +38,23 @@ public class MyPageTests
 			Assert.True(Run(() => Host.FindActive("TitleBG") != null && Host.FindActive("ServerConnect").GetComponent<ServerConnect>().isCheckClient(), 900));
 			Assert.True(UICamera.Tap(Host.FindActive("TitleBG")));
 			Assert.True(Run(() => MainMenu.GetInstance() != null && MainMenu.GetInstance().isBackAction, 1500));
-
-			MyPageTransControl.Instance.Trans("FriendListMenu");
-			Assert.True(Run(() => Shows("NameValue", "Friend"), 300));
-			Assert.True(Shows("m_UserCount", "1/20"));
+			test();
 		} finally {
 			Host.End();
 		}
+	}
+
+	[Fact]
+	public void TheFriendListShowsTheFriendsTheServerSends()
+	{
+		OnMyPage((state, player) => {
+			GameServer.User friend = state.NewUser(new List<int> { 1101 }, "Friend");
+			player.Friends.Add(friend.Id);
+			friend.Friends.Add(player.Id);
+		}, () => {
+			MyPageTransControl.Instance.Trans("FriendListMenu");
+			Assert.True(Run(() => Shows("NameValue", "Friend"), 300));
+			Assert.True(Shows("m_UserCount", "1/20"));
+		});
 	}
 }
