@@ -255,11 +255,13 @@ namespace GameServer
 			return Convert.ToInt32(detail["last_hp"]) + Convert.ToInt32(detail["last_atk"]) + Convert.ToInt32(detail["last_def"]);
 		}
 
-		// A battle against another player's units: the player's chosen units, the other's as the enemies.
+		// A battle against another player's units: the player's chosen units and its own supporter in the fifth place (the
+		// client's battle always has one there), the other's as the enemies.
 		static Obj VersusBattle(Call c, Obj quest, List<long> ids, string kind, long targetId)
 		{
 			var user = c.User;
 			var cards = ids.Select(id => user.Card(id)).ToList();
+			cards.Add(user.Card(Convert.ToInt64(user.Base["support_user_card_id"])) ?? cards[0]);
 			var reply = Battle(c, quest, -1, 0, kind);
 			user.Quest["deck"] = ids.Cast<object>().ToList();
 			user.Quest["support_id"] = targetId;
