@@ -256,7 +256,7 @@ namespace GameServer
 		}
 
 		// A battle against another player's units: the player's chosen units and its own supporter in the fifth place (the
-		// client's battle always has one there), the other's as the enemies.
+		// client's battle always has one there), the other's as the enemies; the start's messages of both sides' leaders.
 		static Obj VersusBattle(Call c, Obj quest, List<long> ids, string kind, long targetId)
 		{
 			var user = c.User;
@@ -266,7 +266,8 @@ namespace GameServer
 			user.Quest["deck"] = ids.Cast<object>().ToList();
 			user.Quest["support_id"] = targetId;
 			return With(reply, "quest_card_list", cards.Select(x => (object)Battler(c.State.CardDetail(user, x))).ToList(), "quest_deck_list", ids.Cast<object>().ToList(),
-				"enemy_clan_equip_list", One(ClanEquip()), "battle_message", new List<object>());
+				"enemy_clan_equip_list", One(ClanEquip()), "battle_message", new[] { user, c.State.FindUser(targetId) ?? user }.Select(u => (object)new Obj {
+					{ "name", u.Name }, { "message", string.Empty }, { "leader_card_id", u.Base["leader_card_id"].ToString() }, { "upgrade_level", 0 } }).ToList());
 		}
 
 		static Obj DuelBattle(Call c, User target, List<long> ids, string kind)
