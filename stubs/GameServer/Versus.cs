@@ -337,16 +337,19 @@ namespace GameServer
 			return Convert.ToInt32(detail["last_hp"]) + Convert.ToInt32(detail["last_atk"]) + Convert.ToInt32(detail["last_def"]);
 		}
 
-		// A battle against another player's units: the player's chosen units, the other's as the enemies.
+		// A battle against another player's units: the player's chosen units and its own supporter in the fifth place (the
+		// client's battle always has one there), the other's as the enemies; the start's messages of both sides' leaders.
 		static Obj VersusBattle(Call c, Obj quest, List<long> ids, string kind, long targetId)
 		{
 			var user = c.User;
 			var cards = ids.Select(id => user.Card(id)).ToList();
+			cards.Add(user.Card(Convert.ToInt64(user.Base["support_user_card_id"])) ?? cards[0]);
 			var reply = Battle(c, quest, -1, 0, kind);
 			user.Quest["deck"] = ids.Cast<object>().ToList();
 			user.Quest["support_id"] = targetId;
 			return With(reply, "quest_card_list", cards.Select(x => (object)Battler(c.State.CardDetail(user, x))).ToList(), "quest_deck_list", ids.Cast<object>().ToList(),
-				"enemy_clan_equip_list", One(ClanEquip()), "battle_message", new List<object>());
+				"enemy_clan_equip_list", One(ClanEquip()), "battle_message", new[] { user, c.State.FindUser(targetId) ?? user }.Select(u => (object)new Obj {
+					{ "name", u.Name }, { "message", string.Empty }, { "leader_card_id", u.Base["leader_card_id"].ToString() }, { "upgrade_level", 0 } }).ToList());
 		}
 
 		static Obj DuelBattle(Call c, User target, List<long> ids, string kind)
