@@ -1,0 +1,78 @@
+// MyPage's chat and guild jobs as a player does them: on a returning player's MyPage (MyPageTests.OnMyPage) the day's
+// news is tapped away, then the page is opened and used; what the screen shows and what the server holds are checked.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ChatGuildTests
+{
+	// The player has logged in today already (no login bonus over the page); the news that covers MyPage on the first
+	// start of a device is tapped away, leaving the bottom bar.
+	static void OnHome(Action<GameServer.State, GameServer.User> seed, Action test)
+	{
+		MyPageTests.OnMyPage((state, player) => {
+			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
+			seed(state, player);
+		}, () => {
+			Assert.True(MyPageTests.Run(() => Host.FindActive("TopNews") != null, 300));
+			Program.Command("tap TopNews");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MainMenuButtons") != null && Idle(), 100));
+			test();
+		});
+	}
+
+	// The page is open and waits for the player: the menu idle, no loading icon over it.
+	static bool Idle()
+	{
+		return MainMenu.GetInstance().isBackAction && Host.FindActive("LoadingIcon") == null;
+	}
+
+	static bool ShowsLine(string name, string text)
+	{
+		return Host.ActiveObjects().Exists(go => go.name == name && go.GetComponent<UILabel>() != null && go.GetComponent<UILabel>().text.EndsWith("]" + text));
+	}
+
+	[Fact]
+	public void ALineSentToTheGuildChatShowsInItsList()
+	{
+		GameServer.User member = null;
+		OnHome((state, player) => {
+			member = player;
+			// The player made a guild before (the server's own call), its chat still empty.
+			var made = GameServer.Handlers.Handle(new GameServer.Call("CreateClan", new Dictionary<string, object> { { "name", "Talkers" }, { "profile", "" }, { "plan", 0 } },
+				new GameServer.Session { User = player }, null));
+			Assert.Equal(0, Convert.ToInt32(made["rescode"]));
+		}, () => {
+			MyPageTransControl.Instance.Trans("GuildChatMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_inputChat") != null && Idle(), 100));
+			Program.Command("type m_inputChat Hello guild");
+			Program.Command("tap m_buttonSendChat");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "Hello guild"), 30));
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => ShowsLine("m_Labels2", "Hello guild"), 150));
+			Assert.True(MyPageTests.Shows("m_Labels1", "Player"));
+			Assert.Equal(1, member.Counter("chat", false));
+		});
+	}
+
+	[Fact]
+	public void APlayerWithoutAGuildMakesOneAndLandsOnItsTop()
+	{
+		GameServer.User maker = null;
+		OnHome((state, player) => maker = player, () => {
+			Program.Command("tap GuildButton");
+			// The page is ready when its info pages show (the buttons work from then on).
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Page1") != null && Idle(), 100));
+			Program.Command("tap MakeButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_ClickActions5") != null && Idle(), 100));
+			Program.Command("tap m_ClickActions5");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_InputText") != null, 30));
+			Program.Command("type m_InputText Wolves");
+			Program.Command("tap tx_c_btn_decide_on");
+			Program.Command("tap m_ClickActions7");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("GuildName", "Wolves"), 150));
+			Assert.Equal("Wolves", maker.Base["clan_name"]);
+		});
+	}
+}
