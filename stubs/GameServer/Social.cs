@@ -165,8 +165,8 @@ namespace GameServer
 				if (Clan(c.User) != null || c.Str("name").Trim().Length == 0) {
 					return Rescode(1);
 				}
-				var clan = new Obj { { "clan_id", (long)(clans.Count + 1) }, { "name", c.Str("name").Trim() }, { "profile", c.Str("profile") }, { "memo", string.Empty }, { "plan", c.Int("plan") },
-					{ "schedule", 0 }, { "add_limit", 0 }, { "clan_emblem_id", 0 }, { "master_user_id", c.User.Id }, { "members", new List<object> { c.User.Id } } };
+				var clan = new Obj { { "clan_id", (long)(clans.Count + 1) }, { "name", c.Str("name").Trim() }, { "profile", c.Str("summary") }, { "memo", string.Empty }, { "plan", c.Int("style_id") },
+					{ "schedule", 0 }, { "add_limit", c.Int("limit") }, { "clan_emblem_id", 0 }, { "master_user_id", c.User.Id }, { "members", new List<object> { c.User.Id } } };
 				clans.Add(clan);
 				Join(c.User, clan, true);
 				return new Obj { { "clan", One(ClanRow(c, clan)) } };
