@@ -14,7 +14,17 @@ namespace GameServer
 		static void RegisterShop()
 		{
 			On("GetPresentList", c => new Obj { { "present_list", c.User.Presents } });
-			On("ReceivePresent", c => Receive(c, c.User.Presents.Where(p => c.Ints("target_ids").Contains(Convert.ToInt32(p["present_id"]))).ToList()));
+			// Present -1 is the panel missions' tutorial gift, which the client lists itself while that tutorial runs: two
+			// awakening pieces (item 19), given once (asked again, it is taken as received).
+			On("ReceivePresent", c => {
+				var presents = c.User.Presents.Where(p => c.Ints("target_ids").Contains(Convert.ToInt32(p["present_id"]))).ToList();
+				bool tutorial = c.Ints("target_ids").Contains(-1);
+				if (tutorial && c.User.Counter("tutorial_present", false) == 0) {
+					c.User.Count("tutorial_present");
+					presents.Add(new Obj { { "present_id", -1 }, { "contents_type", 4 }, { "item_id", 19 }, { "amount", 2 } });
+				}
+				return tutorial ? With(Receive(c, presents), "rescode", 0) : Receive(c, presents);
+			});
 			On("ReceivePresentMulti", c => Receive(c, c.User.Presents.Where(p => c.Int("is_recv_card") == 1 || Convert.ToInt32(p["contents_type"]) != 2).Take(c.Int("num_recv") > 0 ? c.Int("num_recv") : int.MaxValue).ToList()));
 			On("ReceivePresentAll", c => Receive(c, c.User.Presents.ToList()));
 			// Serial codes ("serial_codes" of data.json): once a player, their presents to the present box. 1: no such code,
@@ -237,12 +247,13 @@ namespace GameServer
 			return new Obj { { "rescode", presents.Count == 0 ? 1 : 0 }, { "recv_list", results }, { "present_list", c.User.Presents }, { "user_base", One(c.User.Base) } };
 		}
 
-		// Gives the player what a present (or any reward of its form) holds.
+		// Gives the player what a present (or any reward of its form) holds. No "get_ability": no ability opens here, and the
+		// client reads the first of a list that is sent.
 		static Obj Grant(Call c, Obj present)
 		{
 			var user = c.User;
 			int amount = Convert.ToInt32(present["amount"]);
-			var result = new Obj { { "rescode", 0 }, { "get_cards", new List<object>() }, { "get_ability", new List<object>() } };
+			var result = new Obj { { "rescode", 0 }, { "get_cards", new List<object>() } };
 			switch (Convert.ToInt32(present["contents_type"])) {
 			case 1:
 				user.Add("orb", amount);
