@@ -142,7 +142,7 @@ namespace GameServer
 				var next = ((List<object>)c.State.Section("gvg")["point_rewards"]).Cast<Obj>().FirstOrDefault(r => Convert.ToInt32(r["point"]) > GvgPoint(clan));
 				// No war fought before (map_id -1: no result to show), the plain top (no banner, the guild's memo as its message).
 				return new Obj {
-					{ "clan", One(ClanRow(c, clan)) }, { "member_list", MemberRows(c, clan) }, { "gvg_info", One(new Obj { { "is_event", 1 } }) },
+					{ "clan", One(ClanRow(c, clan)) }, { "member_list", MemberRows(c, clan) }, { "gvg_info", One(GvgInfo(c, clan, 1)) },
 					{ "equip_list", ClanEquips(c, clan) }, { "gj_amount", c.User.Get("orb") }, { "gvg_result", One(new Obj { { "map_id", -1L }, { "prev_position", -1 } }) },
 					{ "layout_clan", One(new Obj { { "bg_bundle_url", string.Empty }, { "gvg_btn_bundle_url", string.Empty }, { "gvg_webview_url", string.Empty },
 						{ "clan_message", new Obj { { "image_id", 0 }, { "message", clan["memo"] } } } }) },
@@ -211,14 +211,15 @@ namespace GameServer
 			}
 			On("UpdateClanMemberDefender", c => Clan(c.User) == null ? Rescode(1) : new Obj());
 			Empty("GetGvgRankingHistory");
-			// Actions this server has no content for (war skills, the sparring of the guild chat, mana upgrades): refused.
-			foreach (var none in new[] { "UseGvgSkill", "ConfirmSparring", "CancelSparring", "ViewResultSparring", "SendSparringChat", "UpgradeMana" }) {
+			// Actions this server has no content for (war skills, mana upgrades): refused.
+			foreach (var none in new[] { "UseGvgSkill", "UpgradeMana" }) {
 				On(none, c => Rescode(1));
 			}
 
-			// Chat: a log for each place (chat_type 0: a chat room by room_id; 1 the guild's chat, 2 its calls for help, 3 its
-			// battle log, by the guild's id), read a page at a time around a chat_id (chat_get_type, TableViewExtend) and
-			// newest first but for the pages after an id. Rescode 5: the room is gone.
+			// Chat: a log for each place (the request's chat_type, kept as "place": 0 a chat room by room_id; 1 the guild's
+			// chat, 2 its calls for help, 3 its battle log, by the guild's id), read a page at a time around a chat_id
+			// (chat_get_type, TableViewExtend) and newest first but for the pages after an id. Rescode 5: the room is gone.
+			// A post's own chat_type is its kind as BasicPost shows it: 0 a line, 1-4 a sparring post (Versus.cs).
 			On("GetChatList", c => {
 				if (!ChatPlace(c)) {
 					return Rescode(c.Int("chat_type") == 0 ? 5 : 1);
@@ -226,7 +227,7 @@ namespace GameServer
 				if (c.Int("chat_type") == 0) {
 					c.User.Settings["chat_room"] = c.Long("room_id");
 				}
-				var list = Page(ChatLog(c).Cast<Obj>(), "chat_id", c.Int("chat_get_type"), c.Long("chat_id"), c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
+				var list = Page(ChatLog(c, c.Int("chat_type"), c.Long("room_id")), "chat_id", c.Int("chat_get_type"), c.Long("chat_id"), c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
 				return new Obj { { "chat_list", list }, { "chat_count", list.Count }, { "flg_new_stamp", Stamps(c).Any(x => Convert.ToInt32(x["is_new"]) == 1) } };
 			});
 			On("SendChat", c => {
@@ -242,13 +243,8 @@ namespace GameServer
 					used.Remove(Convert.ToInt32(stamp["stamp_id"]));
 					used.Insert(0, Convert.ToInt32(stamp["stamp_id"]));
 				}
-				c.User.Count("chat");
-				chats.Add(new Obj {
-					{ "chat_id", (long)(chats.Count + 1) }, { "user_id", c.User.Id }, { "message", stamp == null ? c.Str("message") : string.Empty }, { "date", DateTime.Now },
-					{ "chat_type", c.Int("chat_type") }, { "room", c.Long("room_id") }, { "stamp_name", stamp == null ? string.Empty : stamp["image_name"] }
-				});
-				var list = Page(ChatLog(c).Cast<Obj>(), "chat_id", 0, 0, c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
-				return new Obj { { "chat_list", list }, { "chat_count", list.Count } };
+				Post(c, c.Int("chat_type"), c.Long("room_id"), 0, stamp == null ? c.Str("message") : string.Empty, stamp == null ? string.Empty : stamp["image_name"]);
+				return ChatPage(c, c.Int("chat_type"), c.Long("room_id"));
 			});
 			// Chat rooms: made by any player (type 0-3: talk, friends, questions, requests), listed by the types asked for and
 			// a keyword, deleted by their owner.
@@ -287,9 +283,9 @@ namespace GameServer
 			// The latest message of the player's guild chat, shown over the menu ([null]: none).
 			On("GetChatBalloon", c => {
 				var clan = Clan(c.User);
-				var last = clan == null ? null : chats.LastOrDefault(x => Convert.ToInt32(x["chat_type"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"]));
+				var last = clan == null ? null : chats.LastOrDefault(x => Convert.ToInt32(x["place"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"]));
 				return new Obj { { "balloon", new List<object> { last == null ? null : new Obj { { "name", c.State.FindUser(Convert.ToInt64(last["user_id"])).Name }, { "message", last["message"] },
-					{ "date", ((DateTime)last["date"]).ToString("yyyy-MM-dd HH:mm:ss") }, { "type", last["chat_type"] } } } } };
+					{ "date", ((DateTime)last["date"]).ToString("yyyy-MM-dd HH:mm:ss") }, { "type", last["place"] } } } } };
 			});
 		}
 
@@ -431,6 +427,18 @@ namespace GameServer
 				"total_battle_param", user.Cards.Sum(x => Power(c, user, x)), "time_ago", 0L, "is_defender", 0);
 		}
 
+		// The war's rounds of the day as GvgInfoContainer reads them: whether the guild fights in each (it has a rival), and
+		// each one's start and end in ms from now.
+		static Obj GvgInfo(Call c, Obj clan, int isEvent)
+		{
+			var rounds = ((List<object>)c.State.Section("gvg")["rounds"]).Cast<List<object>>().ToList();
+			Func<object, object> fromNow = time => (long)(DateTime.Today.Add(TimeSpan.Parse((string)time)) - DateTime.Now).TotalMilliseconds;
+			return new Obj {
+				{ "is_event", isEvent }, { "gvg_join_flag", rounds.Select(r => (object)(clan != null && Rival(clan) != null ? 1 : 0)).ToList() },
+				{ "gvg_time_start", rounds.Select(r => fromNow(r[0])).ToList() }, { "gvg_time_end", rounds.Select(r => fromNow(r[1])).ToList() }
+			};
+		}
+
 		// Whether the player may read and write the place asked for: a room that exists, or the player's own guild.
 		static bool ChatPlace(Call c)
 		{
@@ -440,17 +448,37 @@ namespace GameServer
 			return Clan(c.User) != null && Convert.ToInt64(Clan(c.User)["clan_id"]) == c.Long("room_id");
 		}
 
-		static List<object> ChatLog(Call c)
+		static IEnumerable<Obj> ChatLog(Call c, int place, long room)
 		{
-			return chats.Where(x => Convert.ToInt32(x["chat_type"]) == c.Int("chat_type") && Convert.ToInt64(x["room"]) == c.Long("room_id") && !Blocked(c.User).Contains(Convert.ToInt64(x["user_id"])))
-				.Cast<object>().ToList();
+			return chats.Where(x => Convert.ToInt32(x["place"]) == place && Convert.ToInt64(x["room"]) == room && !Blocked(c.User).Contains(Convert.ToInt64(x["user_id"])));
+		}
+
+		static long nextChatId = 1;
+
+		// A post of the player (chat_type: its kind) to a place's log.
+		static Obj Post(Call c, int place, long room, int type, string message, object stamp)
+		{
+			c.User.Count("chat");
+			var chat = new Obj {
+				{ "chat_id", nextChatId++ }, { "user_id", c.User.Id }, { "message", message }, { "date", DateTime.Now }, { "place", place }, { "room", room },
+				{ "chat_type", type }, { "stamp_name", stamp }
+			};
+			chats.Add(chat);
+			return chat;
+		}
+
+		// The reply to a post: the newest page of the place's log.
+		static Obj ChatPage(Call c, int place, long room)
+		{
+			var list = Page(ChatLog(c, place, room), "chat_id", 0, 0, c.Int("limit")).Select(x => (object)ChatRow(c, x)).ToList();
+			return new Obj { { "chat_list", list }, { "chat_count", list.Count } };
 		}
 
 		// The player's guild chat, newest first.
 		static List<object> GuildChat(Call c)
 		{
 			var clan = Clan(c.User);
-			return chats.Where(x => clan != null && Convert.ToInt32(x["chat_type"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"])).Reverse().Select(x => (object)ChatRow(c, x)).ToList();
+			return chats.Where(x => clan != null && Convert.ToInt32(x["place"]) == 1 && Convert.ToInt64(x["room"]) == Convert.ToInt64(clan["clan_id"])).Reverse().Select(x => (object)ChatRow(c, x)).ToList();
 		}
 
 		// A page of a list by id (TableViewExtend's get types): 0 the newest, 1 (3) older than the id (or from it), newest
@@ -474,12 +502,13 @@ namespace GameServer
 			return sorted.Take(limit > 0 ? limit : int.MaxValue);
 		}
 
-		// A chat as ChatContainer reads it, with its writer's name and leader card.
+		// A chat as ChatContainer reads it, with its writer's name and leader card (a sparring challenge being fought: 2).
 		static Obj ChatRow(Call c, Obj chat)
 		{
 			var user = c.State.FindUser(Convert.ToInt64(chat["user_id"]));
 			var card = LeaderCard(c, user);
-			return With(Without(chat, "room", "date"), "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
+			bool fought = Convert.ToInt32(chat["chat_type"]) == SparringOpen && c.State.Users.Any(u => Sparring(u, chat));
+			return With(Without(chat, "room", "date", "place", "result"), "chat_type", fought ? SparringFought : chat["chat_type"], "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
 				"leader_card_army_type", card["army_type"], "upgrade_level", user.Base["upgrade_level"], "date", ((DateTime)chat["date"]).ToString("yyyy-MM-dd HH:mm:ss"),
 				"time_ago", (long)(DateTime.Now - (DateTime)chat["date"]).TotalSeconds);
 		}
