@@ -9,7 +9,7 @@ public class ChatGuildTests
 {
 	// The player has logged in today already (no login bonus over the page); the news that covers MyPage on the first
 	// start of a device is tapped away, leaving the bottom bar.
-	static void OnHome(Action<GameServer.State, GameServer.User> seed, Action test)
+	internal static void OnHome(Action<GameServer.State, GameServer.User> seed, Action test)
 	{
 		MyPageTests.OnMyPage((state, player) => {
 			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
