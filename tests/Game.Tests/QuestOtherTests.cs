@@ -37,11 +37,6 @@ public class QuestOtherTests
 		return node != null && UICamera.Tap(node.Find(button).gameObject);
 	}
 
-	// The page is open and waits for the player: the menu idle, no loading icon over it.
-	static bool Idle()
-	{
-		return MainMenu.GetInstance().isBackAction && Host.FindActive("LoadingIcon") == null;
-	}
 
 	// A battle card filled: its unit's job shows.
 	static bool JobShown(string card)
@@ -60,17 +55,17 @@ public class QuestOtherTests
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
 			double stamina = Convert.ToDouble(user.Base["hp"]);
 			Program.Command("tap QuestButton");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && Idle(), 150));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
 			Assert.True(UICamera.Tap(Host.FindActive("m_WorldImagePivot").transform.GetChild(0).Find("m_Click").gameObject));
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && Idle(), 150));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && ChatGuildTests.Idle(), 150));
 			Assert.True(TapBeside("はじまりの村", "m_Button"));
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Quest1Name", "村の外れ") && Idle(), 150));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Quest1Name", "村の外れ") && ChatGuildTests.Idle(), 150));
 			Assert.True(TapBeside("村の外れ", "Quest1"));
-			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestSupporterNode(Clone)") != null && Idle(), 150));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestSupporterNode(Clone)") != null && ChatGuildTests.Idle(), 150));
 			GameObject supporter = Host.FindActive("QuestSupporterNode(Clone)");
 			string supporterName = supporter.transform.Find("m_NameLabel").GetComponent<UILabel>().text;
 			Assert.True(UICamera.Tap(supporter.transform.Find("m_Click").gameObject));
-			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && Idle(), 150));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("tap QuestStartButton");
 
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("mStoryTextTop", "村の外れに魔物が現れた。"), 300));
