@@ -37,7 +37,6 @@ public class QuestOtherTests
 		return node != null && UICamera.Tap(node.Find(button).gameObject);
 	}
 
-
 	// A battle card filled: its unit's job shows.
 	static bool JobShown(string card)
 	{
