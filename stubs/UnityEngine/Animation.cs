@@ -1,12 +1,29 @@
 // Stands in for Unity's animation: Animator and Animation record the state the game plays and the triggers it sets;
-// with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on.
+// with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on. A
+// controller's clips (the art's, given by the host) name their states; the events of the playing state's clip are sent
+// to the animator's object as its time passes them, after the frame's Update.
 using System;
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-	public class RuntimeAnimatorController : Object { }
+	public class RuntimeAnimatorController : Object
+	{
+		public AnimationClip[] animationClips = new AnimationClip[0];
+	}
+
+	public class AnimationClip : Object
+	{
+		public AnimationEvent[] events = new AnimationEvent[0];
+	}
+
+	public sealed class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public int intParameter;
+	}
 
 	public class Animator : Behaviour
 	{
@@ -30,12 +47,33 @@ namespace UnityEngine
 		public void Play(string stateName) { Play(FullHash(stateName), -1, 0f); }
 		public void Play(string stateName, int layer, float normalizedTime) { Play(FullHash(stateName), layer, normalizedTime); }
 		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
-		public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; start = Time.time - normalizedTime; }
+		public void Play(int stateNameHash, int layer, float normalizedTime) {
+			state = stateNameHash; start = Time.time - normalizedTime; passed = normalizedTime; plays++;
+			if (!playing.Contains(this)) playing.Add(this);
+		}
 		public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
 		public void SetTrigger(string name) { triggers.Add(name); }
 		public void ResetTrigger(string name) { triggers.Remove(name); }
 		public void SetTime(double time) { start = Time.time - (float)time; }
 		public void Rebind() { state = 0; start = Time.time; triggers.Clear(); }
+		// The events of the state's clip between the time last passed and now, for the animators that play.
+		[NonSerialized] float passed;
+		[NonSerialized] int plays;
+		static readonly List<Animator> playing = new List<Animator>();
+		internal static void Advance() {
+			playing.RemoveAll(a => !Alive(a));
+			foreach (var a in playing.ToArray()) {
+				if (!a.m_enabled || !a.m_go.activeInHierarchy || a.runtimeAnimatorController == null) continue;
+				float now = (Time.time - a.start) * a.speed;
+				int play = a.plays;
+				foreach (var clip in a.runtimeAnimatorController.animationClips) {
+					if (FullHash(clip.name) != a.state) continue;
+					foreach (var e in clip.events)
+						if (a.plays == play && e.time >= a.passed && e.time < now) a.m_go.SendMessage(e.functionName, e.intParameter, SendMessageOptions.DontRequireReceiver);
+				}
+				if (a.plays == play && now > a.passed) a.passed = now;
+			}
+		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			return new AnimatorStateInfo { fullPathHash = state, normalizedTime = (Time.time - start) * speed, length = 1f };
 		}

@@ -170,6 +170,7 @@ namespace UnityEngine
 				if (Object.Alive(i.owner)) Send(i.owner, i.method, null);
 			}
 			RunCoroutines(false);
+			Animator.Advance();
 			Call("LateUpdate", b => b.started);
 			RunCoroutines(true);
 			foreach (var d in destroys.ToArray())
