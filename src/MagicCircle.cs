@@ -229,6 +229,9 @@ public class MagicCircle : MonoBehaviour {
 				}
 			}
 		}
+		// The view (the battle's panel) follows the line.
+		Transform panel = mBattleManager.GetPanelMainTransform();
+		panel.localPosition = new Vector3(-mLinePos.x, panel.localPosition.y, panel.localPosition.z);
 		//止まって入れば動く
 		EffectUpdate();
 		//アリーナの場合はいなくなるため、処理飛ばして消す

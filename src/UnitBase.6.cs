@@ -368,12 +368,12 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	}
 
 	/// <summary>
-	/// A unit counts as dead either when its state is death, or when it has no HP left while in
-	/// active-wait.
+	/// A unit counts as dead either when its state is death, or when it has no HP left and is not
+	/// in active-wait.
 	/// </summary>
 	public bool IsDeath()
 	{
-		if (GetHp() <= 0 && IsActiveWait())
+		if (GetHp() <= 0 && !IsActiveWait())
 		{
 			return true;
 		}
