@@ -1,0 +1,123 @@
+// Battles as a player fights them, from the page that starts them to their result: the battlefield touched to start,
+// units summoned by touching their cards, the battle's rules run on the units and enemies the server sent, the clear
+// call with what the battle counted, the result windows tapped through, then the battle's end scene and MyPage.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BattleFlowTests
+{
+	static bool TapBeside(string text, string button)
+	{
+		GameObject label = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == text);
+		Transform node = label?.transform.parent;
+		while (node != null && node.Find(button) == null) node = node.parent;
+		return node != null && UICamera.Tap(node.Find(button).gameObject);
+	}
+
+	// Quest 101 (world map, area, mission, supporter, start; its story read) to its battle scene, the battle ready.
+	static BattleManager_Script ToQuestBattle()
+	{
+		Program.Command("tap QuestButton");
+		Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
+		Assert.True(UICamera.Tap(Host.FindActive("m_WorldImagePivot").transform.GetChild(0).Find("m_Click").gameObject));
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && ChatGuildTests.Idle(), 150));
+		Assert.True(TapBeside("はじまりの村", "m_Button"));
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Quest1Name", "村の外れ") && ChatGuildTests.Idle(), 150));
+		Assert.True(TapBeside("村の外れ", "Quest1"));
+		Assert.True(MyPageTests.Run(() => Host.FindActive("QuestSupporterNode(Clone)") != null && ChatGuildTests.Idle(), 150));
+		Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
+		Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && ChatGuildTests.Idle(), 150));
+		Program.Command("tap QuestStartButton");
+		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
+		for (int i = 0; i < 20 && SceneManager.GetActiveScene().name == "Story"; i++) {
+			Program.Command("tap StoryNextButton");
+			MyPageTests.Run(() => false, 5);
+		}
+		return Battle();
+	}
+
+	// The battle of the scene, once its start call has answered.
+	static BattleManager_Script Battle()
+	{
+		BattleManager_Script battle = null;
+		Assert.True(MyPageTests.Run(() => (battle = Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>()) != null && battle.IsGameStartInitEnd(), 600));
+		return battle;
+	}
+
+	// A touch of the object as a finger gives it: touch 0 over it (the UI camera shows a unit a screen pixel, the screen's
+	// centre at 0), NGUI's press and release of it.
+	static void Touch(string name)
+	{
+		GameObject go = Host.FindActive(name);
+		Vector3 p = go.transform.position;
+		Host.Tap(new Vector2(p.x + Screen.width / 2f, p.y + Screen.height / 2f));
+		Host.Frame();
+		go.SendMessage("OnPress", true);
+		go.SendMessage("OnPress", false);
+		Host.Frame();
+	}
+
+	// A touch of the battlefield, away from the cards and buttons.
+	static void TouchField()
+	{
+		Host.Tap(new Vector2(700, 400));
+		Host.Frame();
+		Host.Frame();
+	}
+
+	// Frames (not waiting for real time) until the condition holds; the result windows are tapped on as they wait for a
+	// touch, a friend request to the supporter is declined.
+	static bool Play(Func<bool> until, int seconds)
+	{
+		Host.RealTime = false;
+		return MyPageTests.Run(() => {
+			if (Time.frameCount % 30 == 0) {
+				if (Host.FindActive("FriendNo") != null) Touch("FriendNo");
+				else if (Host.FindActive("mUnitLevelUpObj") != null || Host.FindActive("mResultMenuObj") != null || Host.FindActive("mClearBackObj") != null) TouchField();
+			}
+			return until();
+		}, seconds * 30);
+	}
+
+	// The text of a label inside a window.
+	static string Label(string window, string name)
+	{
+		return Host.FindActive(window)?.GetComponentsInChildren<UILabel>().FirstOrDefault(label => label.name == name)?.text;
+	}
+
+	// Quest 101 won: the first touch starts the battle, a touched card summons its unit for its cost, the units beat
+	// the enemies and reach the map's end; the clear call gives the quest's exp, money and drop card, which the result
+	// windows show, then the end scene leads back to MyPage.
+	[Fact]
+	public void AQuestBattleIsWonByTheUnitsSummonedFromItsCards()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			state.List("quests").Cast<Dictionary<string, object>>().First(q => Convert.ToInt32(q["id"]) == 101)["novel_after"] = "0.0";
+		}, () => {
+			int money = user.Get("money");
+			var battle = ToQuestBattle();
+			TouchField();
+			Assert.True(battle.GetGameStartFlag());
+			int sp = battle.GetCostCount(), cost = battle.GetArmyCost(0);
+			Assert.False(battle.IsSummonUnit(0));
+			Touch("Card0");
+			Assert.True(battle.IsSummonUnit(0));
+			Assert.Equal(sp - cost, battle.GetCostCount());
+
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
+			Assert.True(battle.GetEnemyUnit(0).IsDeath() && battle.GetEnemyUnit(1).IsDeath() && battle.IsGoalEnd());
+			Assert.True(Play(() => Label("mUnitLevelUpObj", "mUserExpLabel") == "+20", 30));
+			Assert.True(Play(() => Label("mResultMenuObj", "mGetYuniLabel2") == "+200", 30));
+			Assert.Equal("見習い兵", Label("mEventItemDetail", "mNameLabel"));
+			Assert.Equal(1, user.Cleared[101]);
+			Assert.Equal(money + 200, user.Get("money"));
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+		});
+	}
+}
