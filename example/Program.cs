@@ -8,7 +8,9 @@
 // stand-in is started here, on a free loopback port, with a new state); --run / GAME_RUN_DIR, the run directory that holds
 // the device's data (a new one in the temp folder: a new install, as the started server knows no player); --frames N runs N
 // frames and prints the screen; --script FILE runs the commands of the file in turn (for tests and CI).
-// Commands: tap NAME (an object's name, or a text or sprite it shows), type NAME TEXT, screen, wait FRAMES, quit.
+// Commands: tap NAME (an object's name, or a text or sprite it shows), touch NAME | touch X Y (a touch of the screen at an
+// object's place or a point), drag FROM TO [FRAMES] (a touch moved from one to the other), back (the back key), type NAME
+// TEXT, screen, wait FRAMES, quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -121,6 +123,41 @@ public static class Program
 		case "tap":
 			if (!UICamera.Tap(Find(rest))) Console.WriteLine("no active object " + rest);
 			break;
+		case "touch":
+			// Down in one frame, up in the next.
+			string[] place = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			int used = 0;
+			UICamera.aim = null;
+			if (!At(place.Length == 2 && float.TryParse(place[1], out _) ? place : new[] { rest }, ref used, out Vector2 point)) break;
+			Host.TouchDown(point);
+			Host.Frame();
+			Host.TouchUp();
+			Host.Frame();
+			break;
+		case "drag":
+			// Down in one frame, moved a step each frame, up in the frame after the last step.
+			string[] ends = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			int next = 0;
+			UICamera.aim = null;
+			if (!At(ends, ref next, out Vector2 from)) break;
+			GameObject aim = UICamera.aim;
+			if (!At(ends, ref next, out Vector2 to)) break;
+			UICamera.aim = aim;
+			int steps = next < ends.Length ? int.Parse(ends[next]) : 10;
+			Host.TouchDown(from);
+			Host.Frame();
+			for (int i = 1; i <= steps; i++) {
+				Host.TouchMove(from + (to - from) * ((float)i / steps));
+				Host.Frame();
+			}
+			Host.TouchUp();
+			Host.Frame();
+			break;
+		case "back":
+			// Android's back key, released in the next frame.
+			Host.PressKey(KeyCode.Escape);
+			Host.Frame();
+			break;
 		case "type":
 			string[] nameText = rest.Split(' ', 2);
 			UIInput input = Host.FindActive(nameText[0])?.GetComponentInChildren<UIInput>();
@@ -133,10 +170,31 @@ public static class Program
 			input.Submit();
 			break;
 		default:
-			Console.WriteLine("commands: tap NAME, type NAME TEXT, screen, wait FRAMES, quit");
+			Console.WriteLine("commands: tap NAME, touch NAME | touch X Y, drag FROM TO [FRAMES] (each NAME or X Y), back, type NAME TEXT, screen, wait FRAMES, quit");
 			break;
 		}
 		return !Host.QuitRequested;
+	}
+
+	// A place on the screen from words[next] on: a point (X Y, in pixels from the bottom left), or the place of an active
+	// object (its name), at which the touch is aimed (UICamera.aim); next moves past it.
+	static bool At(string[] words, ref int next, out Vector2 point)
+	{
+		point = Vector2.zero;
+		if (next + 1 < words.Length && float.TryParse(words[next], out float x) && float.TryParse(words[next + 1], out float y)) {
+			point = new Vector2(x, y);
+			next += 2;
+			return true;
+		}
+		GameObject go = next < words.Length ? Find(words[next]) : null;
+		if (go == null) {
+			Console.WriteLine("no active object " + (next < words.Length ? words[next] : ""));
+			return false;
+		}
+		next++;
+		UICamera.aim = go;
+		point = UICamera.ScreenPoint(go);
+		return true;
 	}
 
 	// The active object of that name, or else the first one showing that text or sprite, itself or on a child (a popup's

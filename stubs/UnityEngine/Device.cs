@@ -50,11 +50,16 @@ namespace UnityEngine
 	}
 
 	// A key the host presses is released (GetKeyUp) in the next frame; a tap is a touch that begins in the next frame
-	// and ends in the frame after.
+	// and ends in the frame after. The host's held touch is touch 0: it begins where it is put down, then each frame moves
+	// (Moved, by deltaPosition since the frame before) or stays (Stationary), and ends where it is lifted.
 	public static class Input
 	{
 		internal static readonly List<KeyCode> pressed = new List<KeyCode>();
 		internal static readonly List<Vector2> taps = new List<Vector2>();
+		internal static bool holding;
+		internal static Vector2 holdAt;
+		static bool held;
+		static Vector2 heldAt;
 		static readonly List<KeyCode> up = new List<KeyCode>();
 		static readonly List<Touch> touches = new List<Touch>(), ending = new List<Touch>();
 
@@ -67,6 +72,13 @@ namespace UnityEngine
 		internal static void BeginFrame() {
 			up.Clear(); up.AddRange(pressed); pressed.Clear();
 			touches.Clear(); touches.AddRange(ending); ending.Clear();
+			if (holding || held) {
+				var phase = !held ? TouchPhase.Began : !holding ? TouchPhase.Ended : holdAt != heldAt ? TouchPhase.Moved : TouchPhase.Stationary;
+				touches.Insert(0, new Touch { position = holdAt, phase = phase, deltaPosition = held ? holdAt - heldAt : Vector2.zero });
+				mousePosition = holdAt;
+				held = holding;
+				heldAt = holdAt;
+			}
 			foreach (var p in taps) {
 				touches.Add(new Touch { position = p, phase = TouchPhase.Began });
 				ending.Add(new Touch { position = p, phase = TouchPhase.Ended });

@@ -170,6 +170,11 @@ namespace UnityEngine
 			return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewport(position)); }
+		public Vector3 WorldToScreenPoint(Vector3 position) {
+			var v = WorldToViewportPoint(position);
+			var r = pixelRect;
+			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
+		}
 		public Ray ScreenPointToRay(Vector3 position) {
 			var v = ScreenToViewport(position);
 			if (orthographic) {

@@ -62,6 +62,12 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
 		public static void Tap(Vector2 screenPosition) { Input.taps.Add(screenPosition); }
 
+		// A touch held over frames (touch 0): put down at a screen position, moved to others, lifted; each frame sees where
+		// it is then.
+		public static void TouchDown(Vector2 screenPosition) { Input.holding = true; Input.holdAt = screenPosition; }
+		public static void TouchMove(Vector2 screenPosition) { Input.holdAt = screenPosition; }
+		public static void TouchUp() { Input.holding = false; }
+
 		// The device pauses or resumes the app: OnApplicationPause(paused) to the active behaviours.
 		public static void Pause(bool paused) { Loop.Broadcast("OnApplicationPause", paused); }
 

@@ -44,7 +44,7 @@ namespace UnityEngine
 	public struct Ray
 	{
 		public Vector3 origin, direction;
-		internal Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
 	public struct RaycastHit

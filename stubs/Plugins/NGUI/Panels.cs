@@ -69,12 +69,12 @@ public class UIScrollView : MonoBehaviour {
 	UIProgressBar mHorizontal, mVertical;
 	Vector3 mMin, mMax;
 	UIPanel mPanel;
-	bool mIgnoreCallbacks;
+	bool mIgnoreCallbacks, mPressed, mDragged;
+	Vector3 mLastPos;
 	EventDelegate mOnScrollBar;
 
 	public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
-	/// <summary>No drag input reaches the stand-in, so the content is never being dragged.</summary>
-	public bool isDragging { get { return false; } }
+	public bool isDragging { get { return mPressed && mDragged; } }
 	public UIProgressBar horizontalScrollBar { get { return mHorizontal; } set { mHorizontal = Hook(mHorizontal, value); } }
 	public UIProgressBar verticalScrollBar { get { return mVertical; } set { mVertical = Hook(mVertical, value); } }
 	bool canMoveHorizontally { get { return movement != Movement.Vertical; } }
@@ -198,6 +198,36 @@ public class UIScrollView : MonoBehaviour {
 
 	void OnScrollBar () {
 		if (!mIgnoreCallbacks) UpdatePosition();
+	}
+
+	/// <summary>A touch on the content (UIDragScrollView) begins or ends; at its end, content dragged out of the view
+	/// springs back (or jumps back, without a drag effect).</summary>
+	public void Press (bool pressed) {
+		mPressed = pressed;
+		mDragged = false;
+		if (pressed) {
+			DisableSpring();
+			mLastPos = DragPoint();
+		} else if (restrictWithinPanel && panel.clipping != UIDrawCall.Clipping.None) {
+			RestrictWithinBounds(dragEffect == DragEffect.None);
+		}
+	}
+
+	/// <summary>The touch moved: the content follows it along the directions it can move.</summary>
+	public void Drag () {
+		if (!mPressed) return;
+		mDragged = true;
+		Vector3 pos = DragPoint(), offset = pos - mLastPos;
+		mLastPos = pos;
+		if (!canMoveHorizontally) offset.x = 0f;
+		if (!canMoveVertically) offset.y = 0f;
+		offset.z = 0f;
+		MoveRelative(offset);
+	}
+
+	// The touch on the plane that the content moves in (its parent's).
+	Vector3 DragPoint () {
+		return transform.parent != null ? UICamera.ScreenToLocal(transform.parent, UICamera.lastTouchPosition) : (Vector3)UICamera.lastTouchPosition;
 	}
 
 	public void DisableSpring () {
@@ -401,7 +431,17 @@ public class UICenterOnChild : MonoBehaviour {
 	}
 }
 
-/// <summary>Marks an object whose drags scroll the given scroll view.</summary>
+/// <summary>Touches dragged on this object scroll the given scroll view (else the one above it).</summary>
 public class UIDragScrollView : MonoBehaviour {
 	public UIScrollView scrollView;
+
+	UIScrollView target { get { return scrollView != null ? scrollView : NGUITools.FindInParents<UIScrollView>(gameObject); } }
+
+	void OnPress (bool pressed) {
+		if (enabled && target != null) target.Press(pressed);
+	}
+
+	void OnDrag (Vector2 delta) {
+		if (enabled && target != null) target.Drag();
+	}
 }
