@@ -48,25 +48,10 @@ public class BattleFlowTests
 		return battle;
 	}
 
-	// A touch of the object as a finger gives it: touch 0 over it (the UI camera shows a unit a screen pixel, the screen's
-	// centre at 0), NGUI's press and release of it.
-	static void Touch(string name)
+	// A touch of the object, or of the battlefield away from the cards and buttons, as the example gives it.
+	static void Touch(string name = "700 400")
 	{
-		GameObject go = Host.FindActive(name);
-		Vector3 p = go.transform.position;
-		Host.Tap(new Vector2(p.x + Screen.width / 2f, p.y + Screen.height / 2f));
-		Host.Frame();
-		go.SendMessage("OnPress", true);
-		go.SendMessage("OnPress", false);
-		Host.Frame();
-	}
-
-	// A touch of the battlefield, away from the cards and buttons.
-	static void TouchField()
-	{
-		Host.Tap(new Vector2(700, 400));
-		Host.Frame();
-		Host.Frame();
+		Program.Command("touch " + name);
 	}
 
 	// Frames (not waiting for real time) until the condition holds; the result windows are tapped on as they wait for a
@@ -77,7 +62,7 @@ public class BattleFlowTests
 		return MyPageTests.Run(() => {
 			if (Time.frameCount % 30 == 0) {
 				if (Host.FindActive("FriendNo") != null) Touch("FriendNo");
-				else if (Host.FindActive("mUnitLevelUpObj") != null || Host.FindActive("mResultMenuObj") != null || Host.FindActive("mClearBackObj") != null) TouchField();
+				else if (Host.FindActive("mUnitLevelUpObj") != null || Host.FindActive("mResultMenuObj") != null || Host.FindActive("mClearBackObj") != null) Touch();
 			}
 			return until();
 		}, seconds * 30);
@@ -102,7 +87,7 @@ public class BattleFlowTests
 		}, () => {
 			int money = user.Get("money");
 			var battle = ToQuestBattle();
-			TouchField();
+			Touch();
 			Assert.True(battle.GetGameStartFlag());
 			int sp = battle.GetCostCount(), cost = battle.GetArmyCost(0);
 			Assert.False(battle.IsSummonUnit(0));
@@ -118,6 +103,30 @@ public class BattleFlowTests
 			Assert.Equal(1, user.Cleared[101]);
 			Assert.Equal(money + 200, user.Get("money"));
 			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+		});
+	}
+
+	// Quest 101 lost: its enemies (of a far higher level here) beat the summoned unit and the general; the continue
+	// offered for a jewel is refused, the server ends the quest (GameOver) and the end scene leads back to MyPage.
+	[Fact]
+	public void ALostQuestBattleOffersAContinueAndEndsOnRefusal()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			state.List("quests").Cast<Dictionary<string, object>>().First(q => Convert.ToInt32(q["id"]) == 101)["lv"] = 1000;
+		}, () => {
+			var battle = ToQuestBattle();
+			Touch();
+			Touch("Card0");
+			Assert.True(Play(() => Host.FindActive("ContinueNo") != null, 120));
+			Assert.True(battle.GetGeneralUnit(0).IsDeath());
+			Assert.Contains("ジュエル", Label("mContinueSelectObj", "mSpLabel"));
+			Assert.NotNull(user.Quest);
+			Touch("ContinueNo");
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+			Assert.Null(user.Quest);
+			Assert.False(user.Cleared.ContainsKey(101));
 		});
 	}
 }
