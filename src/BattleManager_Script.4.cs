@@ -687,6 +687,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 			// とりあえず言語移動はアリーナのみ
 			if( mArenaModeFlag == true || mTowerModeFlag == true )
 			{
+				SetBattleDuelInit();
 				mArenaMoveStart = true;
 			}
 		}

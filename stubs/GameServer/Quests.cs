@@ -237,11 +237,12 @@ namespace GameServer
 			return Enumerable.Range(0, 5).ToDictionary(i => "equip_id" + i + "_val", i => (object)0);
 		}
 
-		// A card in battle (UserBattleCardContainer): its detail with the movement the battle reads.
+		// A card in battle (UserBattleCardContainer): its detail with the movement the battle reads, and its skill (its
+		// points to charge, one hit on all of the other side).
 		static Obj Battler(Obj detail)
 		{
 			return With(detail, "moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "damage_rate", 1.0, "recovery_rate", 0.0,
-				"auto_skills", new List<object>());
+				"auto_skills", new List<object>(), "skill_cost", 100, "atk_count", 1, "eff_type", 2);
 		}
 
 		// An enemy (EnemyContainer / BossContainer) made from a master card at the quest's level.
@@ -252,7 +253,8 @@ namespace GameServer
 			return With(card, "id", cardId, "level", level, "name", card["card_name"], "disp_name", card["card_name"], "enemy_kind", 0,
 				"growth_hp", hp / 10, "growth_attack", atk / 10, "growth_defense", def / 10, "last_hp", hp + hp / 10 * (level - 1), "last_atk", atk + atk / 10 * (level - 1),
 				"last_def", def + def / 10 * (level - 1), "current_hp", hp + hp / 10 * (level - 1), "drop_money", 10 * level, "drop_sp", 0, "drop_orb", 0,
-				"moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "hpBarOffset", 0.0, "auto_skills", new List<object>());
+				"moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "hpBarOffset", 0.0, "auto_skills", new List<object>(),
+				"skill_cost", 100, "atk_count", 1, "eff_type", 2, "damage_rate", 1.0);
 		}
 
 		// Clear: the quest's exp and money (Win), its drop card, the story after it the first time.

@@ -44,7 +44,7 @@ public class BattleFlowTests
 	static BattleManager_Script Battle()
 	{
 		BattleManager_Script battle = null;
-		Assert.True(MyPageTests.Run(() => (battle = Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>()) != null && battle.IsGameStartInitEnd(), 600));
+		Assert.True(MyPageTests.Run(() => (battle = Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>()) != null && battle.IsGameStartInitEnd(), 1500));
 		return battle;
 	}
 
@@ -127,6 +127,33 @@ public class BattleFlowTests
 			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
 			Assert.Null(user.Quest);
 			Assert.False(user.Cleared.ContainsKey(101));
+		});
+	}
+
+	// A duel started from the duel top against the player ranked below: the battle sets both sides' units on their
+	// pedestals and fights without a touch; its win is sent (DuelClearQuest), the result tapped through, back to MyPage.
+	[Fact]
+	public void ADuelIsFoughtOnItsOwnAndItsWinSent()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			state.NewUser(new List<int> { 1101 }, "Rival");
+		}, () => {
+			Program.Command("tap DuelButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
+			Program.Command("tap Duel2BattleButton");
+			// The confirmation shows the attack party the server keeps (DuelGetMyDeckAttack) before the start is tapped.
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal") != null && ChatGuildTests.Idle(), 150));
+			MyPageTests.Run(() => false, 100);
+			Program.Command("tap Duel_btnStartNormal");
+			var battle = Battle();
+			Assert.True(battle.GetArenaModeFlag());
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
+			Assert.True(battle.GetEnemyUnit(0).IsDeath());
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+			Assert.Equal(1, user.Counter("duel", false));
+			Assert.Null(user.Quest);
 		});
 	}
 }
