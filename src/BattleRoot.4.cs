@@ -176,10 +176,8 @@ public partial class BattleRoot : MonoBehaviour
 		mPlayerArmyParam[nDataIndex].paramImageID = dataContainer.QuestCardList[nIndex].cardno;
 		mPlayerArmyParam[nDataIndex].bundleID = dataContainer.QuestCardList[nIndex].bundle_id;
 		mPlayerArmyParam[nDataIndex].upgradeLevel = dataContainer.QuestCardList[nIndex].upgrade_level;
-		// HP and attack are scaled by 50 for battle, while defense and critical are copied as they
-		// are. With last_hp of 1200, paramHp is 60000.
-		mPlayerArmyParam[nDataIndex].paramHp = dataContainer.QuestCardList[nIndex].last_hp * 50;
-		mPlayerArmyParam[nDataIndex].paramAttack = dataContainer.QuestCardList[nIndex].last_atk * 50;
+		mPlayerArmyParam[nDataIndex].paramHp = dataContainer.QuestCardList[nIndex].last_hp;
+		mPlayerArmyParam[nDataIndex].paramAttack = dataContainer.QuestCardList[nIndex].last_atk;
 		mPlayerArmyParam[nDataIndex].paramDefense = dataContainer.QuestCardList[nIndex].last_def;
 		mPlayerArmyParam[nDataIndex].paramCritical = dataContainer.QuestCardList[nIndex].critical;
 		mPlayerArmyParam[nDataIndex].paramBulletID = dataContainer.QuestCardList[nIndex].bulletID;

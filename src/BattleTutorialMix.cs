@@ -1042,14 +1042,14 @@ public class BattleTutorialMix : MonoBehaviour {
 		mHandWaitState = 0;
 		mP9Hand.transform.localPosition = mP9HandBasePos;
 		
-		// If several hit-enabled enemies have eBLUE element, the last one wins. If none do,
+		// If several hit-enabled enemies have eRED element, the last one wins. If none do,
 		// mHandEndPos and mLoackEnemyID keep their previous values, and mLoackEnemyID may still be
 		// -1 from Awake.
 		for( int cnt=0; cnt<mBattleManager.GetEnemyHitEnableCount(); cnt++ )
 		{
 			int	enID = mBattleManager.GetEnemyHitEnableID(cnt);
 			
-			if( mBattleManager.GetEnemyUnit(enID).GetElementType() == eELEMENT_TYPE.eBLUE )
+			if( mBattleManager.GetEnemyUnit(enID).GetElementType() == eELEMENT_TYPE.eRED )
 			{
 				mTargetRedEnemyID = enID;
 				

@@ -74,9 +74,9 @@ public class BattleFlowTests
 		return Host.FindActive(window)?.GetComponentsInChildren<UILabel>().FirstOrDefault(label => label.name == name)?.text;
 	}
 
-	// Quest 101 won: the first touch starts the battle, a touched card summons its unit for its cost, the units beat
-	// the enemies and reach the map's end; the clear call gives the quest's exp, money and drop card, which the result
-	// windows show, then the end scene leads back to MyPage.
+	// Quest 101 won: the first touch starts the battle, a touched card summons its unit for its cost, the player's unit
+	// and the supporter beat the enemies of both waves; the clear call gives the quest's exp, money and drop card, which
+	// the result windows show, then the end scene leads back to MyPage.
 	[Fact]
 	public void AQuestBattleIsWonByTheUnitsSummonedFromItsCards()
 	{
@@ -94,9 +94,11 @@ public class BattleFlowTests
 			Touch("Card0");
 			Assert.True(battle.IsSummonUnit(0));
 			Assert.Equal(sp - cost, battle.GetCostCount());
+			Touch("Card4");
+			Assert.True(battle.IsSummonUnit(4));
 
-			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
-			Assert.True(battle.GetEnemyUnit(0).IsDeath() && battle.GetEnemyUnit(1).IsDeath() && battle.IsGoalEnd());
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 240));
+			Assert.Equal(3, Enumerable.Range(0, battle.GetEnemyCount()).Count(i => battle.GetEnemyUnit(i).IsDeath()));
 			Assert.True(Play(() => Label("mUnitLevelUpObj", "mUserExpLabel") == "+20", 30));
 			Assert.True(Play(() => Label("mResultMenuObj", "mGetYuniLabel2") == "+200", 30));
 			Assert.Equal("見習い兵", Label("mEventItemDetail", "mNameLabel"));
@@ -155,5 +157,42 @@ public class BattleFlowTests
 			Assert.Equal(1, user.Counter("duel", false));
 			Assert.Null(user.Quest);
 		});
+	}
+
+	// A new player's tutorial battle played by touches: its pages turned by a touch of the screen, the four units of its
+	// page 3 summoned by touching the buttons over their cards, its first fight won by them; then a drag from the unit
+	// to the enemy it points at gives the order its page waits for.
+	[Fact]
+	public void TheTutorialBattleIsPlayedByTouches()
+	{
+		try {
+			Program.Start(Program.StartServer(), System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N")));
+			Assert.True(MyPageTests.Run(() => Program.Find("TitleBG") != null, 900));
+			Host.RealTime = false;
+			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "Battle") }) {
+				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && (SceneManager.GetActiveScene().name == next || Program.Find(next) != null), 10000));
+			}
+			BattleTutorialMix tutorial = null;
+			Assert.True(MyPageTests.Run(() => (tutorial = Host.ActiveObjects().Find(go => go.GetComponent<BattleTutorialMix>() != null)?.GetComponent<BattleTutorialMix>()) != null, 3000));
+			var battle = Battle();
+			var page = typeof(BattleTutorialMix).GetField("mState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			string Page() { return page.GetValue(tutorial).ToString(); }
+			bool Until(string state, Func<string> touch) {
+				return MyPageTests.Run(() => {
+					if (Page() == state) return true;
+					if (Time.frameCount % 20 == 0) Program.Command(touch());
+					return false;
+				}, 6000);
+			}
+			Assert.True(Until("eSTATE_PAGE3", () => "touch 700 400"));
+			Assert.True(Until("eSTATE_PAGE4", () => "touch " + Host.ActiveObjects().Find(go => go.GetComponent<TutorialButton>() != null).name));
+			Assert.True(Enumerable.Range(0, 5).All(i => battle.IsSummonUnit(i)));
+			Assert.True(Until("eSTATE_PAGE9", () => "touch 700 400"));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel7") != null, 100));
+			Program.Command("drag mP9UnitTapS mP9UnitTapE");
+			Assert.True(battle.GetPlayerUnit(0).IsSelect() || (bool)typeof(BattleTutorialMix).GetField("mTapSlideFlag", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial));
+		} finally {
+			Host.End();
+		}
 	}
 }
