@@ -32,7 +32,8 @@ namespace GameServer
 			On("GetQuestSupporterList", c => new Obj { { "support_user_list", c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).OrderBy(u => c.User.Friends.Contains(u.Id) ? 0 : 1).Select(u => (object)Supporter(c, u)).ToList() } });
 			On("GetGvgQuestSupporterList", c => new Obj { { "support_user_list", new List<object>() } });
 			On("StartQuest", StartQuest);
-			On("ProcessQuest2", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());
+			// The start of any battle but the duel's and the tower's (the quests', raid's, musou's, guild war's).
+			On("ProcessQuest2", c => c.User.Quest == null ? Rescode(1) : new Obj());
 			On("ProcessQuest", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());
 			On("ClearQuest", ClearQuest);
 			// Defeat: the quest ends with nothing gained (the stamina stays spent).

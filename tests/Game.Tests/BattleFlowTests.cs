@@ -21,6 +21,20 @@ public class BattleFlowTests
 	// Quest 101 (world map, area, mission, supporter, start; its story read) to its battle scene, the battle ready.
 	static BattleManager_Script ToQuestBattle()
 	{
+		ToConfirmation();
+		Program.Command("tap QuestStartButton");
+		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
+		for (int i = 0; i < 20 && SceneManager.GetActiveScene().name == "Story"; i++) {
+			Program.Command("tap StoryNextButton");
+			MyPageTests.Run(() => false, 5);
+		}
+		return Battle();
+	}
+
+	// The world map's first mission with a supporter, to its confirmation (the page that starts the quests' and the modes'
+	// battles).
+	static QuestMenuConfirmation ToConfirmation()
+	{
 		Program.Command("tap QuestButton");
 		Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
 		Assert.True(UICamera.Tap(Host.FindActive("m_WorldImagePivot").transform.GetChild(0).Find("m_Click").gameObject));
@@ -31,12 +45,16 @@ public class BattleFlowTests
 		Assert.True(MyPageTests.Run(() => Host.FindActive("QuestSupporterNode(Clone)") != null && ChatGuildTests.Idle(), 150));
 		Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
 		Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && ChatGuildTests.Idle(), 150));
-		Program.Command("tap QuestStartButton");
-		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
-		for (int i = 0; i < 20 && SceneManager.GetActiveScene().name == "Story"; i++) {
-			Program.Command("tap StoryNextButton");
-			MyPageTests.Run(() => false, 5);
-		}
+		return Host.ActiveObjects().Find(go => go.GetComponent<QuestMenuConfirmation>() != null).GetComponent<QuestMenuConfirmation>();
+	}
+
+	// A mode's battle started as its page starts it: its kind and entry set as the mode's page sets them before it opens
+	// the supporters and the confirmation, then the confirmation's start of that mode.
+	static BattleManager_Script ToModeBattle(Action setMode, string start, params object[] args)
+	{
+		var confirmation = ToConfirmation();
+		setMode();
+		typeof(QuestMenuConfirmation).GetMethod(start, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(confirmation, args);
 		return Battle();
 	}
 
@@ -155,6 +173,32 @@ public class BattleFlowTests
 			Assert.True(battle.GetEnemyUnit(0).IsDeath());
 			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
 			Assert.Equal(1, user.Counter("duel", false));
+			Assert.Null(user.Quest);
+		});
+	}
+
+	// A musou battle started as its page starts it (StartMusouQuest): its waves of enemies beaten, its kills sent
+	// (ClearMusouQuest) and counted toward the musou's rewards, back to MyPage.
+	[Fact]
+	public void AMusouBattleSendsItsKills()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			var quest = state.List("quests").Cast<Dictionary<string, object>>().First(q => Convert.ToInt32(q["id"]) == 320);
+			quest["novel_prev"] = quest["novel_after"] = "0.0";
+		}, () => {
+			var battle = ToModeBattle(() => { dataContainer.QuestTypeID = dataContainer.QuestType.Musou; dataContainer.CurrentMusouType = 1; }, "MusouQuestStart", 0);
+			Assert.True(battle.GetMatchlessModeFlag());
+			Touch();
+			Touch("Card0");
+			Touch("Card4");
+			Assert.True(battle.IsSummonUnit(0) && battle.IsSummonUnit(4));
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 240));
+			int kills = Enumerable.Range(0, battle.GetEnemyCount()).Count(i => battle.GetEnemyUnit(i).IsDeath());
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 60));
+			Assert.True(kills > 0);
+			Assert.Equal(kills, user.Counter("musou", false));
 			Assert.Null(user.Quest);
 		});
 	}
