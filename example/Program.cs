@@ -8,9 +8,9 @@
 // stand-in is started here, on a free loopback port, with a new state); --run / GAME_RUN_DIR, the run directory that holds
 // the device's data (a new one in the temp folder: a new install, as the started server knows no player); --frames N runs N
 // frames and prints the screen; --script FILE runs the commands of the file in turn (for tests and CI).
-// Commands: tap NAME (an object's name, or a text or sprite it shows), touch NAME | touch X Y (a touch of the screen at an
-// object's place or a point), drag FROM TO [FRAMES] (a touch moved from one to the other), back (the back key), type NAME
-// TEXT, screen, wait FRAMES, quit.
+// Commands: tap NAME (an object's name, PARENT/NAME, NAME#N the Nth, or a text or sprite it shows), touch NAME | touch X
+// Y (a touch of the screen at an object's place or a point), drag FROM TO [FRAMES] (a touch moved from one to the other),
+// back (the back key), type NAME TEXT, screen, wait FRAMES, quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -197,12 +197,21 @@ public static class Program
 		return true;
 	}
 
-	// The active object of that name, or else the first one showing that text or sprite, itself or on a child (a popup's
-	// button shows its label as a sprite of a child).
+	// The active object that NAME stands for: of that name, PARENT/NAME with the names of its parents above it, NAME#N the
+	// Nth of them (from 1) in the order they were made; or else the first one showing that text or sprite, itself or on a
+	// child (a popup's button shows its label as a sprite of a child).
 	public static GameObject Find(string name)
 	{
-		GameObject found = Host.FindActive(name);
-		if (found != null) return found;
+		string path = name;
+		int index = 1, hash = name.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int n)) {
+			path = name.Substring(0, hash);
+			index = n;
+		}
+		string[] names = path.Split('/');
+		foreach (GameObject go in Host.ActiveObjects()) {
+			if (Under(go.transform, names, names.Length - 1) && --index == 0) return go;
+		}
 		foreach (GameObject go in Host.ActiveObjects()) {
 			if (Shows(go, name)) return go;
 			foreach (Transform child in go.transform) {
@@ -210,6 +219,11 @@ public static class Program
 			}
 		}
 		return null;
+	}
+
+	static bool Under(Transform t, string[] names, int last)
+	{
+		return last < 0 || t != null && t.name == names[last] && Under(t.parent, names, last - 1);
 	}
 
 	static bool Shows(GameObject go, string text)

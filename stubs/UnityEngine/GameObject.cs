@@ -13,6 +13,7 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_active = true;
 		[NonSerialized] internal bool inScene;
 		[NonSerialized] internal bool keep;
+		[NonSerialized] internal bool asset;  // the blank of a prefab field (Serial.Fill), which copies of its owner leave out
 		[NonSerialized] Transform m_transform;
 		public int layer;
 		public string tag = "Untagged";

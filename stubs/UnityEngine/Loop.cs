@@ -80,6 +80,14 @@ namespace UnityEngine
 			if (deactivated && c is MonoBehaviour mb) StopCoroutines(mb, x => true);
 		}
 
+		// An object set under one outside the scene (a template) leaves the scene with its children: a template's part.
+		internal static void Leave(GameObject go) {
+			go.inScene = false;
+			RemoveRef(objects, go);
+			foreach (var c in go.m_components) if (c is MonoBehaviour b) RemoveRef(behaviours, b);
+			foreach (var t in go.transform.m_children) if (t.m_go.inScene) Leave(t.m_go);
+		}
+
 		// Destroy: queued to the end of the frame (or later with a delay).
 		internal static void QueueDestroy(Object obj, float delay) { destroys.Add((obj, delay > 0 ? Time.time + delay : float.MinValue)); }
 		internal static void DestroyNow(Object obj) {

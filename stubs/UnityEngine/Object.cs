@@ -87,6 +87,7 @@ namespace UnityEngine
 				map[c] = copy;
 			}
 			foreach (var child in s.m_children.ToArray()) {
+				if (child.m_go.asset) continue;
 				var cc = CopyTree(child.m_go, map);
 				cc.transform.SetParent(t, false);
 			}

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -72,7 +73,7 @@ namespace UnityEngine
 		}
 
 		// Fill: null GameObject/component fields get a blank child object named after the field (with a component of the
-		// field's type), assets a blank one, strings "", arrays and lists empty, [Serializable] classes a new instance. A
+		// field's type; outside the scene for a prefab's field), assets a blank one, strings "", arrays and lists empty, [Serializable] classes a new instance. A
 		// field of a game component's type that the owner's object or one above it holds points at that one, as a scene's
 		// objects point at their managers.
 		internal static void Fill(GameObject go) {
@@ -94,6 +95,14 @@ namespace UnityEngine
 				}
 		}
 
+		// A field for a prefab that the code copies, as its name says (m_Prefab, m_PagePrefab, m_PrefabCell, MyItemIconPrefabObject;
+		// not a component of a class named so, a loader or a parent): its blank stands for the asset Unity points it at, a
+		// template outside the scene (beside its owner, so that the host's table completes it), which copies of the owner
+		// leave out.
+		static bool ForPrefab(FieldInfo f) {
+			return Regex.IsMatch(f.Name, "^m_Prefab|Prefab(Object)?$|_prefab$") && !f.FieldType.Name.EndsWith("Prefab");
+		}
+
 		static Component Above(GameObject go, Type type) {
 			for (var t = go.transform; t is not null; t = t.m_parent)
 				if (t.m_go.GetComponent(type) is Component c) return c;
@@ -113,6 +122,7 @@ namespace UnityEngine
 				else if (typeof(Component).IsAssignableFrom(t) && !StandIn(t) && Above(owner, t) is Component up && up != target) v = up;
 				else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform)) {
 					var go = new GameObject(f.Name);
+					if (ForPrefab(f)) { go.asset = true; Loop.Leave(go); }
 					go.transform.SetParent(owner.transform, false);
 					if (t != typeof(GameObject)) { var c = go.AddComponent(t); Fill(c, go, path); v = c; } else v = go;
 				} else if (t == typeof(Transform)) {

@@ -30,6 +30,7 @@ namespace UnityEngine
 			if (m_parent is not null) Loop.RemoveRef(m_parent.m_children, this);
 			m_parent = p;
 			p?.m_children.Add(this);
+			if (p is not null && !p.m_go.inScene && m_go.inScene) Loop.Leave(m_go);
 			if (worldPositionStays) { position = pos; rotation = rot; m_scale = p is null ? scale : Divide(scale, p.lossyScale); }
 			if (was != m_go.activeInHierarchy) Loop.ActiveChanged(m_go, !was);
 		}

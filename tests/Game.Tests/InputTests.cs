@@ -37,4 +37,17 @@ public class InputTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel0").GetComponent<UILabel>().text.StartsWith("あなたは召喚した英雄に命令を出してください。"), 5));
 		});
 	}
+
+	// The world map's node is the first m_Click the player can tap: the map's node prefab (m_Prefab) is a template outside
+	// the scene, not an object of it; the tap opens the node's area.
+	[Fact]
+	public void ATapOnTheWorldMapsClickReachesItsNode()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap QuestButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
+			Program.Command("tap m_Click");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && ChatGuildTests.Idle(), 150));
+		});
+	}
 }
