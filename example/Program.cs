@@ -113,6 +113,8 @@ public static class Program
 		string rest = words.Length > 1 ? words[1] : "";
 		switch (words[0]) {
 		case "quit":
+			// The app ends as quitting it does (its objects gone, its preferences saved).
+			Host.End();
 			return false;
 		case "screen":
 			Console.Write(Screen());

@@ -50,4 +50,22 @@ public class InputTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && ChatGuildTests.Idle(), 150));
 		});
 	}
+
+	// A quit ends the app as quitting it does: the next start from the same run directory shows the player's ID on the
+	// title. The device has kept the player's name (as the tutorial's name entry leaves it), so the home's call (GetMyPage)
+	// keeps the ID in the preferences without saving them.
+	[Fact]
+	public void AfterAQuitTheNextStartShowsThePlayersIdOnTheTitle()
+	{
+		MyPageTests.OnMyPage((state, player) => { }, () => {
+			PlayerPrefs.SetString("userName", "Player");
+			PlayerPrefs.Save();
+			Assert.True(MyPageTests.Run(() => PlayerPrefs.GetString("dispID") != "", 300));
+			string id = PlayerPrefs.GetString("dispID");
+			string run = Path.GetDirectoryName(Application.persistentDataPath);
+			Assert.False(Program.Command("quit"));
+			Program.Start(Program.StartServer(), run);
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyIDLabel", "ID: " + id), 900));
+		});
+	}
 }
