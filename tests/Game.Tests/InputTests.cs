@@ -8,24 +8,32 @@ using Xunit;
 
 public class InputTests
 {
-	// A new player taps through the title, the terms and the first story into the tutorial battle, whose first page is
-	// shown; then the test runs.
-	static void InTutorialBattle(Action test)
+	// A new player's title (the game started afresh, its touch target shown); then the test runs, and the app ends.
+	static void OnTitle(Action test)
 	{
 		Host.End();
 		try {
 			Program.Start(Program.StartServer(), Path.Combine(Path.GetTempPath(), "input-" + Guid.NewGuid().ToString("N")));
 			Assert.True(MyPageTests.Run(() => Program.Find("TitleBG") != null, 900));
-			// From the title on, frames don't wait for real time (but do while a request is in flight).
-			Host.RealTime = false;
-			// Each tap is given again every half second until the next screen shows what it waits for.
-			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？") }) {
-				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && Program.Find(next) != null, 10000), tap);
-			}
 			test();
 		} finally {
 			Host.End();
 		}
+	}
+
+	// A new player taps through the title, the terms and the first story into the tutorial battle, whose first page is
+	// shown; then the test runs.
+	static void InTutorialBattle(Action test)
+	{
+		OnTitle(() => {
+			// From the title on, frames don't wait for real time (but do while a request is in flight). Each tap is given
+			// again every half second until the next screen shows what it waits for.
+			Host.RealTime = false;
+			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？") }) {
+				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && Program.Find(next) != null, 10000), tap);
+			}
+			test();
+		});
 	}
 
 	// The tutorial battle's pages wait for a touch of the screen (touch 0 beginning) to show their next line.
@@ -35,6 +43,18 @@ public class InputTests
 		InTutorialBattle(() => {
 			Program.Command("touch 100 100");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel0").GetComponent<UILabel>().text.StartsWith("あなたは召喚した英雄に命令を出してください。"), 5));
+		});
+	}
+
+	// The back key closes the web view that the title's news button opened (TitleRoot's back key action).
+	[Fact]
+	public void TheBackKeyClosesTheTitlesWebView()
+	{
+		OnTitle(() => {
+			Program.Command("tap InformationButton");
+			Assert.NotNull(Host.FindActive("WebViewPopup(Clone)"));
+			Program.Command("back");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") == null, 5));
 		});
 	}
 
