@@ -88,4 +88,21 @@ public class InputTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyIDLabel", "ID: " + id), 900));
 		});
 	}
+
+	// The settings page's BGM slider dragged from its middle 30 pixels right (of its 100) reads 0.8; leaving the page saves
+	// it in the preferences (OtherMenuSetting: the slider's value each frame, dataContainer.save on leaving).
+	[Fact]
+	public void ASoundSliderMovedByADragIsSaved()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap MenuButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Setting") != null && ChatGuildTests.Idle(), 100));
+			Program.Command("tap Setting");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Sliders0") != null && ChatGuildTests.Idle(), 100));
+			Program.Command("drag m_Sliders0 598 320");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_VolumeValues0", "80"), 5));
+			Program.Command("tap m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => PlayerPrefs.GetFloat("BGMVol") > 0.79f, 60));
+		});
+	}
 }
