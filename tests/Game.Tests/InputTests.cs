@@ -3,6 +3,7 @@
 // and index, and a quit; each through the game's own code to what it computes.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -103,6 +104,38 @@ public class InputTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_VolumeValues0", "80"), 5));
 			Program.Command("tap m_ReturnButton");
 			Assert.True(MyPageTests.Run(() => PlayerPrefs.GetFloat("BGMVol") > 0.79f, 60));
+		});
+	}
+
+	// The sale list shows the units around its scroll's place, five at its start; a drag on one of them scrolls it on to
+	// the sixth, which a tap puts up for sale and the sale sells (PayoutCard: the unit off the server, its price paid).
+	[Fact]
+	public void TheSaleListScrolledByADragShowsAndSellsItsSixthUnit()
+	{
+		GameServer.User seller = null;
+		ChatGuildTests.OnHome((state, player) => {
+			seller = player;
+			for (int i = 0; i < 6; i++) state.AddCard(player, 1101);
+		}, () => {
+			int money = seller.Get("money");
+			Program.Command("tap PartyButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("CardSmall(Clone)") != null && ChatGuildTests.Idle(), 200));
+			Program.Command("tap Sale");
+			Assert.True(MyPageTests.Run(() => Program.Find("CardSmall(Clone)#5") != null && ChatGuildTests.Idle(), 200));
+			MyPageTests.Run(() => false, 10);
+			Assert.Null(Program.Find("CardSmall(Clone)#6"));
+			Program.Command("drag CardSmall(Clone)#3 CardSmall(Clone)#1");
+			Assert.True(MyPageTests.Run(() => Program.Find("CardSmall(Clone)#6") != null, 30));
+			GameObject sixth = Program.Find("CardSmall(Clone)#6");
+			long unit = (long)typeof(CardSmall).GetField("UnitStatsuID", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sixth.GetComponent<CardSmall>());
+			Program.Command("tap CardSmall(Clone)#6");
+			Program.Command("tap SaleConfine");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") != null, 30));
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelTitle", "完了"), 30));
+			Program.Command("tap tx_c1_btn_clause");
+			Assert.True(MyPageTests.Run(() => seller.Card(unit) == null && ChatGuildTests.Idle(), 150));
+			Assert.True(seller.Get("money") > money);
 		});
 	}
 }
