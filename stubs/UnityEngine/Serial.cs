@@ -73,9 +73,9 @@ namespace UnityEngine
 		}
 
 		// Fill: null GameObject/component fields get a blank child object named after the field (with a component of the
-		// field's type; outside the scene for a prefab's field), assets a blank one, strings "", arrays and lists empty, [Serializable] classes a new instance. A
-		// field of a game component's type that the owner's object or one above it holds points at that one, as a scene's
-		// objects point at their managers.
+		// field's type; outside the scene for a prefab's field), assets a blank one, strings "", arrays and lists empty,
+		// [Serializable] classes a new instance. A field of a game component's type that the owner's object or one above it
+		// holds points at that one, as a scene's objects point at their managers.
 		internal static void Fill(GameObject go) {
 			var children = go.transform.m_children.ToArray();
 			foreach (var c in go.m_components.ToArray()) Fill(c, c.m_go, new List<Type>());
@@ -95,10 +95,10 @@ namespace UnityEngine
 				}
 		}
 
-		// A field for a prefab that the code copies, as its name says (m_Prefab, m_PagePrefab, m_PrefabCell, MyItemIconPrefabObject;
-		// not a component of a class named so, a loader or a parent): its blank stands for the asset Unity points it at, a
-		// template outside the scene (beside its owner, so that the host's table completes it), which copies of the owner
-		// leave out.
+		// A field for a prefab that the code copies, as its name says (m_Prefab, m_PagePrefab, m_PrefabCell,
+		// MyItemIconPrefabObject; not a component of a class named so, a loader or a parent): its blank stands for the asset
+		// Unity points it at, a template outside the scene (beside its owner, so that the host's table completes it), which
+		// copies of the owner leave out.
 		static bool ForPrefab(FieldInfo f) {
 			return Regex.IsMatch(f.Name, "^m_Prefab|Prefab(Object)?$|_prefab$") && !f.FieldType.Name.EndsWith("Prefab");
 		}

@@ -4,9 +4,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Each frame, touch 0 goes to the object whose collider lies under it through the camera that draws it: OnPress(true)
-/// when it begins (the object gets selected), OnDragStart and OnDrag(delta) once it has moved dragThreshold pixels, then
-/// OnPress(false), OnDragEnd after a drag, or OnClick when it ends over the object without a drag.</summary>
+/// <summary>Each frame, touch 0 goes to the object whose collider lies under it through the camera that draws it:
+/// OnPress(true) when it begins (the object gets selected), OnDragStart and OnDrag(delta) once it has moved dragThreshold
+/// pixels, then OnPress(false), and OnDragEnd after a drag or OnClick when it ends over the object without one.</summary>
 public class UICamera : MonoBehaviour {
 	public static Vector2 lastTouchPosition = Vector2.zero;
 	public static GameObject selectedObject;
@@ -55,7 +55,8 @@ public class UICamera : MonoBehaviour {
 	}
 
 	/// <summary>The object hit at a screen point: among the enabled colliders of the active objects that the ray of their
-	/// camera hits, the highest depth (panel depth, then widget depth); of equal ones the aimed object, else the last made.</summary>
+	/// camera hits, the highest depth (panel depth, then widget depth); of equal ones the aimed object, else the last
+	/// made.</summary>
 	public static GameObject Raycast (Vector2 screen) {
 		GameObject best = null;
 		int bestDepth = int.MinValue;
@@ -82,7 +83,8 @@ public class UICamera : MonoBehaviour {
 	public static Ray ScreenRay (GameObject go, Vector2 screen) {
 		Camera cam = CameraOf(go);
 		if (cam != null) return cam.ScreenPointToRay(screen);
-		return new Ray(new Vector3(screen.x - Screen.width * 0.5f, screen.y - Screen.height * 0.5f, -100000f), new Vector3(0f, 0f, 1f));
+		Vector3 origin = new Vector3(screen.x - Screen.width * 0.5f, screen.y - Screen.height * 0.5f, -100000f);
+		return new Ray(origin, new Vector3(0f, 0f, 1f));
 	}
 
 	/// <summary>Where a world point of go shows on the screen.</summary>

@@ -227,7 +227,8 @@ public class UIScrollView : MonoBehaviour {
 
 	// The touch on the plane that the content moves in (its parent's).
 	Vector3 DragPoint () {
-		return transform.parent != null ? UICamera.ScreenToLocal(transform.parent, UICamera.lastTouchPosition) : (Vector3)UICamera.lastTouchPosition;
+		Transform plane = transform.parent;
+		return plane != null ? UICamera.ScreenToLocal(plane, UICamera.lastTouchPosition) : (Vector3)UICamera.lastTouchPosition;
 	}
 
 	public void DisableSpring () {
