@@ -369,13 +369,12 @@ public class OtherMenuProfile : MenuBaseSingleton<OtherMenuProfile> {
 						// 正常
 						GetUserChangeIdRes => {
 							Debug.Log( "GetUserChangeId Complete.\n" );
-							// The change id is read but not passed on; the window opens with null.
 							string mChange_Id = GetUserChangeIdRes.ChangeId;
 							dataContainer.Cm.finish();
 							
 							WaitIcon.Stop();
 
-							InheritingInputWindow.Open(null);
+							InheritingInputWindow.Open(mChange_Id);
 						},
 						//! 汎用エラー.
 						PopupError.GetHandler( get_user_change_id ),
