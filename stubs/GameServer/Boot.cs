@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Hashing;
 using System.Linq;
 
 namespace GameServer
@@ -16,7 +17,7 @@ namespace GameServer
 			// 102 stops a client older than the server's version at the title ("update in the store").
 			On("CheckClientVersion", c => new Obj {
 				{ "rescode", c.Int("client_version") < c.State.ClientVersion ? 102 : 0 },
-				{ "storeurl", (string)c.State.Section("server")["store_url"] }
+				{ "storeurl", Program.Address + (string)c.State.Section("server")["store_url"] }
 			});
 			On("FirstAuth", c => {
 				var session = Program.NewSession();
@@ -48,9 +49,14 @@ namespace GameServer
 				}
 				return new Obj { { "select_card_list", Cards(c.State, c.Session.TutorialCards) } };
 			});
+			// The units the player chose (those of the lineup) are kept as the player's list.
 			On("TutorialGachaSetDefaultUnitList", c => {
-				c.Session.TutorialCards = Tutorial(c, "default");
-				return new Obj { { "select_card_list", Cards(c.State, c.Session.TutorialCards) } };
+				var chosen = c.Ints("card_ids").Where(Tutorial(c, "lineup").Concat(Tutorial(c, "default")).Contains).ToList();
+				if (chosen.Count == 0) {
+					return Rescode(1);
+				}
+				c.Session.TutorialCards = chosen;
+				return new Obj { { "select_card_list", Cards(c.State, chosen) } };
 			});
 			On("GetCardEvoInfo", c => {
 				var card = c.State.MasterCard(c.Int("card_id"));
@@ -158,11 +164,17 @@ namespace GameServer
 				};
 			});
 			Empty("GetCampaignList", "GetIosAchievedList");
-			// Account transfer: the id and password are the player's own, set with SetUserChangePass.
+			// Account transfer: the id and password are the player's own, set with SetUserChangePass, valid until its limit.
 			On("GetUserChangeId", c => new Obj { { "change_id", c.User.Base["disp_id"].ToString() } });
-			On("SetUserChangePass", c => Set(c, "change_pass", c.Str("pass")));
+			On("SetUserChangePass", c => {
+				var limit = DateTime.Now.AddDays(Convert.ToInt32(c.State.Section("server")["change_pass_days"]));
+				Set(c, "change_pass", c.Str("pass"));
+				Set(c, "change_limit", limit);
+				return new Obj { { "change_limit", limit.ToString("yyyy/MM/dd HH:mm") } };
+			});
 			On("DoUserChange", c => {
-				var user = c.State.Users.FirstOrDefault(u => u.Base["disp_id"].ToString() == c.Str("change_id") && u.Settings.ContainsKey("change_pass") && (string)u.Settings["change_pass"] == c.Str("pass"));
+				var user = c.State.Users.FirstOrDefault(u => u.Base["disp_id"].ToString() == c.Str("change_id") && u.Settings.ContainsKey("change_pass") && (string)u.Settings["change_pass"] == c.Str("pass")
+					&& (DateTime)u.Settings["change_limit"] > DateTime.Now);
 				return user == null ? Rescode(1) : new Obj { { "account_id", Convert.ToInt64(user.AccountId) } };
 			});
 		}
@@ -209,11 +221,16 @@ namespace GameServer
 			return ((List<object>)server["ng_words"]).Cast<string>().Any(w => name.Contains(w)) ? 2 : 0;
 		}
 
-		// The bundle paths as url_list (UrlContainer): the CRC, as digits, of the bundle served, blank as the art is
-		// missing: 0.
+		// The bundle paths as url_list (UrlContainer): the CRC-32, as digits, of the bundle served.
 		static List<object> Bundles(Call c, string key)
 		{
-			return ((List<object>)c.State.Section("bundles")[key]).Select(path => (object)new Obj { { "url", path }, { "crc", "0" } }).ToList();
+			return ((List<object>)c.State.Section("bundles")[key]).Select(path => (object)new Obj { { "url", path }, { "crc", Crc32.HashToUInt32(Bundle((string)path)).ToString() } }).ToList();
+		}
+
+		// The bundle served for a path: as the art is missing, a placeholder that holds the bundle's path.
+		public static byte[] Bundle(string path)
+		{
+			return System.Text.Encoding.UTF8.GetBytes(path);
 		}
 
 		static List<int> Tutorial(Call c, string key)

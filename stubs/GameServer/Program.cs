@@ -27,6 +27,9 @@ namespace GameServer
 		static readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 		static readonly object gate = new object();
 		public static string LayoutDir;
+		// The server's own address, and the message of the maintenance that metaInfo.json tells of (none: not in maintenance).
+		public static string Address;
+		public static string Maintenance;
 
 		public static int Main(string[] args)
 		{
@@ -43,10 +46,12 @@ namespace GameServer
 			State = new State(Path.Combine(dir, "data.json"));
 			State.ClientVersion = int.Parse(Setting("--client-version", "GAMESERVER_CLIENT_VERSION", State.ClientVersion.ToString()));
 			LayoutDir = Path.Combine(dir, "layout");
+			Maintenance = Setting("--maintenance", "GAMESERVER_MAINTENANCE", null);
 			Handlers.Register();
 
 			var listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			Address = "http://127.0.0.1:" + port;
+			listener.Prefixes.Add(Address + "/");
 			listener.Start();
 			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/ (client version " + State.ClientVersion + ", " + Handlers.Count + " calls)");
 			while (true) {
@@ -65,7 +70,7 @@ namespace GameServer
 				if (request.HttpMethod == "POST") {
 					reply = Encoding.UTF8.GetBytes(Post(request, path.Substring(path.LastIndexOf('/') + 1)));
 				} else {
-					reply = Get(path);
+					reply = Get(request.Url.PathAndQuery);
 				}
 				response.StatusCode = reply == null ? 404 : 200;
 			} catch (Exception e) {
@@ -81,18 +86,21 @@ namespace GameServer
 			response.Close();
 		}
 
-		// The plain GETs: server time, maintenance info, asset bundles (blank: the art is missing), layout files.
-		static byte[] Get(string path)
+		// The plain GETs: server time, maintenance info, asset bundles (placeholders: the art is missing), layout files.
+		static byte[] Get(string url)
 		{
-			Console.WriteLine("GET " + path);
+			Console.WriteLine("GET " + url);
+			string path = url.Split('?')[0];
 			if (path.EndsWith("/GetServerTime")) {
 				return Encoding.UTF8.GetBytes(DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
 			}
 			if (path.EndsWith("/metaInfo.json")) {
-				return Encoding.UTF8.GetBytes("{\"maintenance\":\"0\",\"message\":\"\"}");
+				return Encoding.UTF8.GetBytes(Json.Write(new Dictionary<string, object> { { "maintenance", string.IsNullOrEmpty(Maintenance) ? "0" : "1" }, { "message", Maintenance ?? string.Empty } }));
 			}
-			if (path.Contains("/AssetBundle/")) {
-				return new byte[0];
+			int bundle = path.IndexOf("/AssetBundle/");
+			if (bundle >= 0) {
+				string name = path.Substring(bundle + 13);
+				return Handlers.Bundle(Path.ChangeExtension(name.Substring(name.IndexOf('/') + 1), null));
 			}
 			int layout = path.IndexOf("/layout/");
 			if (layout >= 0) {
