@@ -119,7 +119,7 @@ namespace GameServer
 			});
 
 			// Garden: mana fed to a tree is its exp; "exp_per_level" times the level raises it, up to its max level (the
-			// mana left over is kept).
+			// mana left over is kept), and each level adds one to its effect.
 			On("GetGardenTop", c => new Obj { { "self", One(new Obj { { "GardenTrees", Garden(c, "trees") }, { "garden_mana", Garden(c, "mana") } }) } });
 			On("AddGardenMana", c => {
 				var tree = Garden(c, "trees").Cast<Obj>().FirstOrDefault(t => Convert.ToInt32(t["tree_id"]) == c.Int("tree_id"));
@@ -138,6 +138,7 @@ namespace GameServer
 					if (Convert.ToInt32(tree["next_exp"]) == 0) {
 						tree["tree_level"] = Convert.ToInt32(tree["tree_level"]) + 1;
 						tree["tree_effect_value"] = Convert.ToDouble(tree["tree_effect_value"]) + 1.0;
+						Effect(c, tree);
 						tree["next_exp"] = Convert.ToInt32(tree["tree_level"]) < Convert.ToInt32(tree["tree_max_level"]) ? perLevel * Convert.ToInt32(tree["tree_level"]) : 0;
 					}
 				}
@@ -202,6 +203,13 @@ namespace GameServer
 			return c.State.List("abilities").Cast<Obj>().Where(a => Convert.ToInt32(a["root_id"]) == Convert.ToInt32(ability["root_id"])).OrderBy(a => Convert.ToInt32(a["ability_level"])).ToList();
 		}
 
+		// A tree's effect told with its value (data.json's text of the tree holds its place).
+		static void Effect(Call c, Obj tree)
+		{
+			var text = (string)((List<object>)c.State.Section("garden")["trees"]).Cast<Obj>().First(t => Convert.ToInt32(t["tree_id"]) == Convert.ToInt32(tree["tree_id"]))["tree_effect_desc"];
+			tree["tree_effect_desc"] = string.Format(text, tree["tree_effect_value"]);
+		}
+
 		// The garden of a player (trees and mana), made from data.json on first use.
 		static List<object> Garden(Call c, string key)
 		{
@@ -212,6 +220,7 @@ namespace GameServer
 				}
 				foreach (Obj tree in (List<object>)c.User.Settings["garden_trees"]) {
 					tree["next_exp"] = Convert.ToInt32(garden["exp_per_level"]) * Convert.ToInt32(tree["tree_level"]);
+					Effect(c, tree);
 				}
 			}
 			return (List<object>)c.User.Settings["garden_" + key];

@@ -1,5 +1,6 @@
 // Stands in for Unity's animation: Animator and Animation record the state the game plays and the triggers it sets;
-// with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on.
+// with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on, and
+// then moves on where the host gave it an exit (Host.AnimatorExit).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -15,6 +16,7 @@ namespace UnityEngine
 		[NonSerialized] int state;
 		[NonSerialized] float start;
 		[NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
+		internal static readonly Dictionary<int, int> exits = new Dictionary<int, int>();
 
 		// A CRC-32 of the name, as a stable hash; "Base Layer." is put before plain state names for the full path.
 		public static int StringToHash(string name) {
@@ -37,6 +39,7 @@ namespace UnityEngine
 		public void SetTime(double time) { start = Time.time - (float)time; }
 		public void Rebind() { state = 0; start = Time.time; triggers.Clear(); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
+			while (speed > 0 && (Time.time - start) * speed >= 1f && exits.TryGetValue(state, out int next)) { state = next; start += 1f / speed; }
 			return new AnimatorStateInfo { fullPathHash = state, normalizedTime = (Time.time - start) * speed, length = 1f };
 		}
 	}

@@ -30,6 +30,9 @@ namespace UnityEngine
 		// Base address (e.g. http://127.0.0.1:5000) that receives every http(s) request for a host other than this machine.
 		public static void SetServer(string baseAddress) { WWW.server = baseAddress; }
 
+		// An exit of the animator controllers (their asset isn't here): a state that has played once goes on to the next.
+		public static void AnimatorExit(string from, string to) { Animator.exits[Animator.StringToHash("Base Layer." + from)] = Animator.StringToHash("Base Layer." + to); }
+
 		// Fills the serialized fields of an object tree made by hand, as for scenes and prefabs.
 		public static void FillSerializedFields(GameObject go) { Serial.Fill(go); }
 

@@ -8,9 +8,10 @@ public class UICamera : MonoBehaviour {
 	public static GameObject selectedObject;
 
 	/// <summary>A click on go: it gets selected (OnSelect), then receives OnPress(true), OnPress(false) and OnClick,
-	/// each sent to every component of the object. An inactive object cannot be hit; returns whether it was.</summary>
+	/// each sent to every component of the object. An inactive object, or one whose colliders are all off, cannot be hit;
+	/// returns whether it was.</summary>
 	public static bool Tap (GameObject go) {
-		if (go == null || !go.activeInHierarchy) return false;
+		if (go == null || !go.activeInHierarchy || go.GetComponents<Collider>() is var colliders && colliders.Length > 0 && System.Array.TrueForAll(colliders, c => !c.enabled)) return false;
 		if (selectedObject != go) {
 			if (selectedObject != null) selectedObject.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
 			selectedObject = go;

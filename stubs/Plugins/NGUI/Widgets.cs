@@ -162,7 +162,7 @@ public abstract class UIBasicSprite : UIWidget {
 
 public class UISprite : UIBasicSprite {
 	public UIAtlas atlas;
-	public string spriteName;
+	public string spriteName = "";
 
 	public UISpriteData GetAtlasSprite () {
 		return atlas != null ? atlas.GetSprite(spriteName) : null;

@@ -1,0 +1,121 @@
+// The unit jobs on a returning player's MyPage (ChatGuildTests.OnHome): support units, growth, sale, the unit's status and
+// what units wear and grow beside their level (artifacts, abilities, the garden), opened as the player does and used by
+// taps; what the screen shows and what the game server stand-in holds are checked.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PartyTests
+{
+	// A tap on the object of that name, then frames until the page waits for the player again.
+	static void Tap(string name)
+	{
+		Program.Command("tap " + name);
+		Assert.True(MyPageTests.Run(ChatGuildTests.Idle, 100));
+	}
+
+	// The button of the list node that shows the text (the node holding both).
+	static bool TapIn(string text, string button)
+	{
+		for (Transform node = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == text)?.transform; node != null; node = node.parent) {
+			Transform found = node.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == button && t.gameObject.activeInHierarchy);
+			if (found != null) return UICamera.Tap(found.gameObject);
+		}
+		return false;
+	}
+
+	[Fact]
+	public void AnArtifactIsWornLockedKeptFromSaleSoldAndStrengthened()
+	{
+		GameServer.User owner = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			state.AddCard(player, 1201);
+		}, () => {
+			MyPageTransControl.Instance.Trans("ArtifactMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("BadgeName", "力のアーティファクト") && ChatGuildTests.Idle(), 300));
+			var power = owner.Badges.First(b => (string)b["badge_name"] == "力のアーティファクト");
+			var life = owner.Badges.First(b => (string)b["badge_name"] == "命のアーティファクト");
+			// Worn: the artifact, then the mage's first slot.
+			Tap("Frame");
+			Assert.True(TapIn("魔術師ミオ", "Badge1Frame"));
+			Assert.True(MyPageTests.Run(() => Convert.ToInt64(power["user_card_id"]) == Convert.ToInt64(owner.Cards.Last()["user_card_id"]) && ChatGuildTests.Idle(), 100));
+			// Locked; worn, it can't be chosen for sale; another is sold for its price.
+			Tap("KeyIcon");
+			Tap("tx_c1_btn_yes");
+			Assert.Equal(1, Convert.ToInt32(power["protect"]));
+			Tap("tx_c1_btn_clause");
+			Assert.Equal("tx_c_lock", Host.FindActive("KeyIcon").GetComponent<UISprite>().spriteName);
+			Tap("SaleButton");
+			Assert.False(UICamera.Tap(Host.FindActive("Frame")));
+			Assert.True(MyPageTests.Shows("ShadowMessage", "装備中のため売却できません。"));
+			int money = owner.Get("money");
+			Tap("m_TabButton1");
+			Tap("Frame");
+			Tap("DoneButton");
+			Tap("tx_c1_btn_yes");
+			Assert.DoesNotContain(life, owner.Badges);
+			Assert.Equal(money + 300, owner.Get("money"));
+			Tap("tx_c1_btn_clause");
+			// Strengthened with one piece of its material; more room bought for a jewel.
+			Tap("PowerUpButton");
+			Tap("m_TabButton0");
+			Tap("Frame");
+			Tap("PlusButton");
+			Tap("ConfineButton");
+			Assert.Equal(3.5, Convert.ToDouble(power["power"]));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("BeforeParamLabel", "3.5"), 100));
+			Tap("ReturnButton");
+			int room = owner.Get("badge_count_max");
+			Tap("LimitOpenButton");
+			Tap("tx_c1_btn_yes");
+			Assert.Equal(room + 5, owner.Get("badge_count_max"));
+		});
+	}
+
+	[Fact]
+	public void AnAbilityIsWornByItsOwnUnitAndStrengthened()
+	{
+		GameServer.User owner = null;
+		ChatGuildTests.OnHome((state, player) => owner = player, () => {
+			MyPageTransControl.Instance.Trans("AbillityMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameLabel", "HPアップ") && ChatGuildTests.Idle(), 300));
+			var hp = owner.Abilities.First(a => (string)a["name"] == "HPアップ");
+			int crystals = owner.Item(27);
+			// The unit's own ability: only that unit is offered, and it wears it.
+			Assert.True(TapIn("HPアップ", "m_Action"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameValue", "剣士アレン") && ChatGuildTests.Idle(), 100));
+			Tap("m_ClickAbillityFrame");
+			Assert.Equal(Convert.ToInt64(owner.Cards[0]["user_card_id"]), Convert.ToInt64(hp["user_card_id"]));
+			// Strengthened with one crystal: the next level's text.
+			Tap("PowerUpButton");
+			Assert.True(TapIn("HPアップ", "m_Action"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("AfterLevelLabel", "Lv.1") && ChatGuildTests.Idle(), 100));
+			Tap("PlusButton");
+			Tap("ConfineButton");
+			Assert.Equal(1, Convert.ToInt32(hp["ability_level"]));
+			Assert.Equal(crystals - 1, owner.Item(27));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("BeforeInfoLabel", "HPが10%上がる。"), 150));
+		});
+	}
+
+	[Fact]
+	public void ManaGivenToATreeRaisesItsLevelAndEffect()
+	{
+		GameServer.User owner = null;
+		ChatGuildTests.OnHome((state, player) => owner = player, () => {
+			MyPageTransControl.Instance.Trans("GardenMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Summary", "ユニットのHPが1%上がる。") && ChatGuildTests.Idle(), 300));
+			Tap("m_ClickMana");
+			Tap("1000");
+			Tap("tx_c1_btn_yes");
+			Tap("tx_c1_btn_ok");
+			// 500 mana a level at level 1: level 2, and the rest kept toward level 3.
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Level", "【Lv.2】") && MyPageTests.Shows("m_Summary", "ユニットのHPが2%上がる。"), 100));
+			var mana = ((List<object>)owner.Settings["garden_mana"]).Cast<Dictionary<string, object>>().First();
+			Assert.Equal(2000, Convert.ToInt32(mana["mana_count"]));
+		});
+	}
+}
