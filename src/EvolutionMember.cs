@@ -76,7 +76,7 @@ public class EvolutionMember : MenuBaseSingleton<EvolutionMember>
 	}
 
 	/// <summary>
-	/// Fetches what the unit becomes; IsInitializeEnd holds the menu until the reply arrives.
+	/// Fetches the player's abilities, then what the unit becomes; IsInitializeEnd holds the menu until the replies arrive.
 	/// </summary>
 	public override void Initialize()
 	{
@@ -111,7 +111,19 @@ public class EvolutionMember : MenuBaseSingleton<EvolutionMember>
 					PopupError.GetHandler(get_info), () => {}, WaitIcon.Progress));
 			}
 		};
-		get_info();
+		// The evolution's show looks up the player's abilities for a unit that becomes rarity 6.
+		Action get_abilities = null;
+		get_abilities = () => {
+			WaitIcon.Go(0.8f);
+			dataContainer.Cm.setTask(dataContainer.Con.GetAbilityList(
+				(GetAbilityListResponse res) => {
+					dataContainer.Cm.finish();
+					dataContainer.UserAbilityList = res.AbilityList.ToArray();
+					get_info();
+				},
+				PopupError.GetHandler(get_abilities), () => {}, WaitIcon.Progress));
+		};
+		get_abilities();
 	}
 
 	public override bool IsInitializeEnd()

@@ -29,6 +29,7 @@ namespace GameServer
 		public Dictionary<string, int> Counts = new Dictionary<string, int>();
 		public List<Obj> Badges = new List<Obj>();
 		public List<Obj> Abilities = new List<Obj>();
+		public HashSet<int> Seen = new HashSet<int>();
 		public long NextCardId;
 
 		public long Id { get { return Convert.ToInt64(Base["user_id"]); } }
@@ -174,6 +175,7 @@ namespace GameServer
 				{ "seed_hp", 0 }, { "seed_atk", 0 }, { "seed_def", 0 }
 			};
 			user.Cards.Add(card);
+			user.Seen.Add(cardId);
 			return card;
 		}
 

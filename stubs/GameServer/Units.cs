@@ -63,7 +63,8 @@ namespace GameServer
 			// Power-up: money buys card exp up to the total of the level asked for (the card exp table).
 			On("CompositionCardEx", c => Compose(c, c.Int("after_lv")));
 			On("CompositionCard", c => Compose(c, 0));
-			// Evolution: the card becomes its evolved form at level 1, for the money of its sell price times ten.
+			// Evolution: a card at its max level becomes its evolved form at level 1, for the money of its sell price times
+			// ten (refused with the client's codes: 2 nothing to evolve into, 12 below the max level, 5 money short).
 			On("GetEvolutionInfo", c => {
 				var card = c.User.Card(c.Long("user_card_id"));
 				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
@@ -75,19 +76,24 @@ namespace GameServer
 				var card = user.Card(c.Long("user_card_id"));
 				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
 				if (master == null || c.State.MasterCard(Convert.ToInt32(master["evo_card_id"])) == null) {
-					return Rescode(1);
+					return Rescode(2);
+				}
+				if (Convert.ToInt32(card["level"]) < Convert.ToInt32(master["max_level"])) {
+					return Rescode(12);
 				}
 				int cost = Convert.ToInt32(master["sell_price"]) * 10;
 				if (user.Get("money") < cost) {
-					return Rescode(2);
+					return Rescode(5);
 				}
 				user.Add("money", -cost);
 				card["card_id"] = master["evo_card_id"];
+				user.Seen.Add(Convert.ToInt32(card["card_id"]));
 				card["level"] = 1;
 				card["exp"] = 0;
 				return With(CardLists(c), "money", user.Get("money"), "result_card_list", One(c.State.CardDetail(user, card)), "user_item_list", Items(c));
 			});
-			// Upgrade (sublimation): one upgrade level for the card, paid with the two materials of data.json's "upgrade".
+			// Upgrade (sublimation): one upgrade level for the card, up to its max_upgrade_level, paid with the two materials of
+			// data.json's "upgrade" (refused: 2 no such card, 3 at its max, 7 materials short).
 			On("GetUpgradeInfo", c => {
 				var card = c.User.Card(c.Long("user_card_id"));
 				if (card == null) {
@@ -97,7 +103,7 @@ namespace GameServer
 				after["upgrade_level"] = Convert.ToInt32(card.ContainsKey("upgrade_level") ? card["upgrade_level"] : 0) + 1;
 				return new Obj {
 					{ "upgrade_after_card", One(after) }, { "user_item_list", Items(c) },
-					{ "upgrade_info", One(With(Without(c.State.Section("upgrade"), "max_level"), "base_id", card["card_id"])) }
+					{ "upgrade_info", One(With(c.State.Section("upgrade"), "base_id", card["card_id"])) }
 				};
 			});
 			On("UpgradeCard", c => {
@@ -106,8 +112,15 @@ namespace GameServer
 				var rule = c.State.Section("upgrade");
 				int level = card != null && card.ContainsKey("upgrade_level") ? Convert.ToInt32(card["upgrade_level"]) : 0;
 				var materials = new[] { 1, 2 }.Select(i => (item: Convert.ToInt32(rule["material" + i]), num: Convert.ToInt32(rule["neednum" + i]))).ToList();
-				if (card == null || level >= Convert.ToInt32(rule["max_level"]) || materials.Any(m => user.Item(m.item) < m.num)) {
-					return Rescode(1);
+				if (card == null) {
+					return Rescode(2);
+				}
+				var master = c.State.MasterCard(Convert.ToInt32(card["card_id"]));
+				if (level >= (master.ContainsKey("max_upgrade_level") ? Convert.ToInt32(master["max_upgrade_level"]) : 0)) {
+					return Rescode(3);
+				}
+				if (materials.Any(m => user.Item(m.item) < m.num)) {
+					return Rescode(7);
 				}
 				foreach (var m in materials) {
 					user.AddItem(m.item, -m.num);
@@ -126,7 +139,7 @@ namespace GameServer
 			});
 			// The card book: every card the player has had.
 			On("GetZukanCardList", c => {
-				var seen = c.User.Cards.Select(x => Convert.ToInt32(x["card_id"])).Distinct();
+				var seen = c.User.Seen.Union(c.User.Cards.Select(x => Convert.ToInt32(x["card_id"]))).OrderBy(id => id);
 				return new Obj { { "all_card_num", c.State.List("cards").Count }, { "zukan_card_list", seen.Select(id => (object)With(c.State.MasterCard(id), "level", 1)).ToList() } };
 			});
 			On("GetUserItemList", c => new Obj { { "user_item_list", Items(c) } });

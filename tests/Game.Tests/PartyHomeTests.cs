@@ -14,7 +14,7 @@ public class PartyHomeTests
 	}
 
 	// The unit place of a party row in the party list (DeckNode0 the first party), or its unit in a card list.
-	static GameObject Child(string parent, int index)
+	internal static GameObject Child(string parent, int index)
 	{
 		Transform pivot = Host.FindActive(parent)?.transform.Find("m_CardPivot");
 		return pivot != null && pivot.childCount > index ? pivot.GetChild(index).gameObject : null;

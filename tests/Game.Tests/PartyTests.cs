@@ -26,6 +26,96 @@ public class PartyTests
 		return false;
 	}
 
+	// The unit of the card list that shows its level so ("1/30"), tapped.
+	static bool TapUnit(string level)
+	{
+		GameObject label = Host.ActiveObjects().Find(go => go.name == "m_Status1Line1ValueLabel" && go.GetComponent<UILabel>().text == level);
+		return label != null && UICamera.Tap(label.transform.parent.gameObject);
+	}
+
+	[Fact]
+	public void APowerUpPastTheGoldHeldIsRefusedWithoutACall()
+	{
+		GameServer.User owner = null;
+		long archer = 0;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			archer = Convert.ToInt64(state.AddCard(player, 1101)["user_card_id"]);
+			player.Base["money"] = 50;
+		}, () => {
+			MyPageTransControl.Instance.Trans("PartyPowerUpMenu");
+			Assert.True(MyPageTests.Run(() => PartyHomeTests.Child("CardList", 0) != null && ChatGuildTests.Idle(), 300));
+			Assert.True(UICamera.Tap(PartyHomeTests.Child("CardList", 0)));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels5", "弓兵リナ") && MyPageTests.Shows("m_Labels3", "2") && ChatGuildTests.Idle(), 100));
+			// Level 2 costs 20 of the 50 held, level 3 costs 80: the page goes there, but its OK button can't be hit.
+			Tap("m_Actions0");
+			Assert.True(MyPageTests.Shows("m_Labels3", "3"));
+			Assert.False(UICamera.Tap(Host.FindActive("m_Actions2")));
+			MyPageTests.Run(() => false, 30);
+			Assert.Equal(1, Convert.ToInt32(owner.Card(archer)["level"]));
+			Assert.Equal(50, owner.Get("money"));
+		});
+	}
+
+	[Fact]
+	public void AnEvolutionIsRefusedBelowTheMaxLevelAndMadeAtIt()
+	{
+		GameServer.User owner = null;
+		Dictionary<string, object> master = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			master = state.AddCard(player, 1002);
+			master["level"] = 50;
+		}, () => {
+			int money = owner.Get("money");
+			MyPageTransControl.Instance.Trans("PartyEvolutionMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Status1Line1ValueLabel") != null && ChatGuildTests.Idle(), 300));
+			// The swordsman at level 1 of 30: the server refuses, with the client's text for it.
+			Assert.True(TapUnit("1/30"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AfterLabel", "剣聖アレン") && ChatGuildTests.Idle(), 100));
+			Tap("m_EvolutionButton");
+			Tap("tx_c1_btn_yes");
+			Assert.True(MyPageTests.Shows("m_LabelText", "[ff0000]最大レベルに達していません。"));
+			Assert.Equal(1001, Convert.ToInt32(owner.Cards[0]["card_id"]));
+			Tap("tx_c1_btn_ok");
+			// The master swordsman at level 50 of 50 becomes the sword god at level 1, for ten times his price.
+			MyPageTransControl.Instance.Back();
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Status1Line1ValueLabel") != null && ChatGuildTests.Idle(), 300));
+			Assert.True(TapUnit("50/50"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AfterLabel", "剣神アレン") && ChatGuildTests.Idle(), 100));
+			Tap("m_EvolutionButton");
+			Tap("tx_c1_btn_yes");
+			Assert.Equal(1003, Convert.ToInt32(master["card_id"]));
+			Assert.Equal(1, Convert.ToInt32(master["level"]));
+			Assert.Equal(money - 8000, owner.Get("money"));
+		});
+	}
+
+	[Fact]
+	public void ASublimationOfARaritySixUnitSpendsItsMaterials()
+	{
+		GameServer.User owner = null;
+		Dictionary<string, object> god = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			god = state.AddCard(player, 1003);
+		}, () => {
+			int stones = owner.Item(1), orbs = owner.Item(5);
+			// The unit's status, from the party summary: its sublimation button, then the page of what it becomes.
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Status1Line1ValueLabel") != null && ChatGuildTests.Idle(), 300));
+			Assert.True(TapUnit("1/70"));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("p_btn_true") != null && ChatGuildTests.Idle(), 100));
+			Tap("p_btn_true");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AfterLabel", "剣神アレン\n真化値1") && ChatGuildTests.Idle(), 100));
+			Tap("m_EvolutionButton");
+			Tap("tx_c1_btn_yes");
+			Assert.Equal(1, Convert.ToInt32(god["upgrade_level"]));
+			Assert.Equal(stones - 3, owner.Item(1));
+			Assert.Equal(orbs - 1, owner.Item(5));
+		});
+	}
+
 	[Fact]
 	public void AnArtifactIsWornLockedKeptFromSaleSoldAndStrengthened()
 	{
