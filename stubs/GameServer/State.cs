@@ -204,6 +204,15 @@ namespace GameServer
 				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1) + Convert.ToInt32(card["seed_" + names[1]]);
 			}
 			detail["upgrade_skill"] = new List<object>();
+			// Support: a slot for each rarity above the first (up to five); what the unit adds to the one it supports, a tenth
+			// of its stats and 1% of its element, twice as much to a unit of its own army.
+			detail["support_num"] = Math.Clamp(Convert.ToInt32(master["rarity"]) - 1, 0, 5);
+			foreach (var stat in new[] { "hp", "atk", "def" }) {
+				detail["sp_add_normal_" + stat] = Convert.ToInt32(detail["last_" + stat]) / 10;
+				detail["sp_add_army_" + stat] = Convert.ToInt32(detail["last_" + stat]) / 5;
+			}
+			detail["sp_add_normal_element"] = 1;
+			detail["sp_add_army_element"] = 2;
 			// The artifacts worn, slot by slot (-1 an empty slot).
 			for (int pos = 0; pos < 5; pos++) {
 				var badge = user.Badges.FirstOrDefault(b => Convert.ToInt64(b["user_card_id"]) == Convert.ToInt64(card["user_card_id"]) && Convert.ToInt32(b["position"]) == pos);

@@ -175,11 +175,17 @@ namespace GameServer
 				if (!c.User.Settings.ContainsKey("support_deck")) {
 					c.User.Settings["support_deck"] = new Obj();
 				}
-				((Obj)c.User.Settings["support_deck"])[c.Int("deck_id") + ":" + c.Int("pos")] = c.Ints("user_card_ids").Where(id => id != 0).Select(id => (long)id).ToList();
+				((Obj)c.User.Settings["support_deck"])[c.Int("deck_id") + ":" + c.Int("pos")] = c.Ints("user_card_ids").Select(id => (long)id).ToList();
 				return new Obj { { "user_deck_list", SupportDecks(c) } };
 			});
-			On("GetAutoSupportDeck", c => new Obj { { "quest_deck_list", new List<object> { c.User.Base["support_user_card_id"] } } });
-			On("GetAutoSupportDeckFromIds", c => new Obj { { "quest_deck_list", new List<object> { c.User.Base["support_user_card_id"] } } });
+			// The automatic choice for a party member: the party's units (and those supporting its other members) left out.
+			On("GetAutoSupportDeck", c => {
+				var kept = c.User.Settings.TryGetValue("support_deck", out object decks) ? (Obj)decks : new Obj();
+				var busy = c.User.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == c.Int("deck_id")).Select(d => Convert.ToInt64(d["user_card_id"]))
+					.Concat(kept.Where(k => k.Key.StartsWith(c.Int("deck_id") + ":") && k.Key != c.Int("deck_id") + ":" + c.Int("pos")).SelectMany(k => (List<long>)k.Value));
+				return new Obj { { "quest_deck_list", AutoSupport(c, busy) } };
+			});
+			On("GetAutoSupportDeckFromIds", c => new Obj { { "quest_deck_list", AutoSupport(c, c.Ints("deck_card_ids").Select(id => (long)id)) } });
 		}
 
 		static Obj CardLists(Call c)
@@ -246,19 +252,38 @@ namespace GameServer
 			return With(CardLists(c), "money", user.Get("money"));
 		}
 
+		// The units that best support user_card_id: none of the busy ones nor a card of theirs, of the element asked for (-1
+		// any), by their bonus to it of the stat asked for (0 HP, 1 attack, 2 defense), as many as it has slots.
+		static List<object> AutoSupport(Call c, IEnumerable<long> busy)
+		{
+			var member = c.User.Card(c.Long("user_card_id"));
+			if (member == null) {
+				return new List<object>();
+			}
+			var target = c.State.CardDetail(c.User, member);
+			var taken = busy.Append(c.Long("user_card_id")).ToList();
+			var cards = taken.Select(id => c.User.Card(id)).Where(x => x != null).Select(x => Convert.ToInt32(x["card_id"])).ToList();
+			string stat = new[] { "hp", "atk", "def" }[Math.Clamp(c.Int("target_param"), 0, 2)];
+			return c.User.Cards.Where(x => !taken.Contains(Convert.ToInt64(x["user_card_id"])) && !cards.Contains(Convert.ToInt32(x["card_id"])))
+				.Select(x => c.State.CardDetail(c.User, x)).Where(d => c.Int("target_element") < 0 || Convert.ToInt32(d["elementType"]) == c.Int("target_element"))
+				.OrderByDescending(d => Convert.ToInt32(d[(Convert.ToInt32(d["army_type"]) == Convert.ToInt32(target["army_type"]) ? "sp_add_army_" : "sp_add_normal_") + stat]))
+				.Take(Convert.ToInt32(target["support_num"])).Select(d => d["user_card_id"]).ToList();
+		}
+
 		static List<object> Items(Call c)
 		{
 			return c.State.List("items").Cast<Obj>().Select(i => (object)With(i, "count", c.User.Item(Convert.ToInt32(i["item_id"])))).ToList();
 		}
 
-		// Each party member with the units set to support it (UpdateSupportDeck's, kept by "deck:pos").
+		// Each party member with the units set to support it in their slots (UpdateSupportDeck's, -1 an empty slot, kept by
+		// "deck:pos").
 		static List<object> SupportDecks(Call c)
 		{
 			var supports = c.User.Settings.TryGetValue("support_deck", out object kept) ? (Obj)kept : new Obj();
 			return c.User.Decks.Where(d => c.User.Card(Convert.ToInt64(d["user_card_id"])) != null).Select(d => (object)new Obj {
 				{ "card_param", With(c.State.CardDetail(c.User, c.User.Card(Convert.ToInt64(d["user_card_id"]))), "deck_id", d["deck_id"], "deck_pos", d["pos"]) },
 				{ "support_card_list", (supports.TryGetValue(d["deck_id"] + ":" + d["pos"], out object ids) ? (List<long>)ids : new List<long>())
-					.Select(id => c.User.Card(id)).Where(x => x != null).Select(x => (object)c.State.CardDetail(c.User, x)).ToList() }
+					.Select((id, slot) => c.User.Card(id) == null ? null : With(c.State.CardDetail(c.User, c.User.Card(id)), "sp_support_pos", slot)).Where(x => x != null).Cast<object>().ToList() }
 			}).ToList();
 		}
 	}

@@ -34,6 +34,42 @@ public class PartyTests
 	}
 
 	[Fact]
+	public void SupportUnitsAreSetByHandAndChosenByStatAndElement()
+	{
+		GameServer.User owner = null;
+		long mage = 0, priest = 0;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			player.Decks.Add(new Dictionary<string, object> { { "user_id", player.Id }, { "deck_id", 0 }, { "pos", 1 }, { "user_card_id", state.AddCard(player, 1101)["user_card_id"] }, { "is_active", 1 } });
+			mage = Convert.ToInt64(state.AddCard(player, 1201)["user_card_id"]);
+			priest = Convert.ToInt64(state.AddCard(player, 1401)["user_card_id"]);
+		}, () => {
+			MyPageTransControl.Instance.Trans("PartyFormationMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_SupportButton") != null && ChatGuildTests.Idle(), 300));
+			Tap("m_SupportButton");
+			// The swordsman (rarity 3) has two slots: the mage, from the sorcerers' tab, in the first.
+			Assert.True(MyPageTests.Shows("HP", "800(+0)"));
+			Tap("Slot0");
+			Tap("Sorcerer");
+			Tap("m_BaseFace(Clone)");
+			Tap("OK");
+			var supports = (Dictionary<string, object>)owner.Settings["support_deck"];
+			Assert.Equal(new List<long> { mage, -1 }, supports["0:0"]);
+			Assert.True(MyPageTests.Shows("HP", "800(+50)"));
+			// The automatic choice of attack: the mage's 42 before the priest's 15; of attack and the priest's element: him alone.
+			Tap("Rely");
+			Tap("SortAtk");
+			Tap("SortDecide");
+			Assert.Equal(new List<long> { mage, priest }, supports["0:0"]);
+			Tap("Rely");
+			Tap("SortAtk");
+			Tap("SortElement4");
+			Tap("SortDecide");
+			Assert.Equal(priest, ((List<long>)supports["0:0"])[0]);
+		});
+	}
+
+	[Fact]
 	public void APowerUpPastTheGoldHeldIsRefusedWithoutACall()
 	{
 		GameServer.User owner = null;
