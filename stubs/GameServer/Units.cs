@@ -47,7 +47,8 @@ namespace GameServer
 				card["protect"] = c.Int("lockflag") == 1 ? 1 : 0;
 				return new Obj { { "is_lock", card["protect"] } };
 			});
-			// Sale: locked units and units in a deck or set as leader/supporter are refused (rescode 1).
+			// Sale: locked units and units set as leader/supporter are refused (rescode 1); a unit sold leaves its decks (the
+			// client asks the player first).
 			On("PayoutCard", c => {
 				var user = c.User;
 				var cards = c.Ints("user_card_ids").Select(id => user.Card(id)).ToList();
@@ -57,6 +58,7 @@ namespace GameServer
 				foreach (var card in cards) {
 					user.Add("money", Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(card["card_id"]))["sell_price"]) * Convert.ToInt32(card["level"]));
 					user.Cards.Remove(card);
+					user.Decks.RemoveAll(d => Convert.ToInt64(d["user_card_id"]) == Convert.ToInt64(card["user_card_id"]));
 				}
 				return With(CardLists(c), "money", user.Get("money"));
 			});
@@ -203,8 +205,7 @@ namespace GameServer
 
 		static bool InUse(User user, long userCardId)
 		{
-			return user.Decks.Any(d => Convert.ToInt64(d["user_card_id"]) == userCardId)
-				|| new[] { "leader_user_card_id", "support_user_card_id", "gvg_support_user_card_id" }.Any(k => Convert.ToInt64(user.Base[k]) == userCardId);
+			return new[] { "leader_user_card_id", "support_user_card_id", "gvg_support_user_card_id" }.Any(k => Convert.ToInt64(user.Base[k]) == userCardId);
 		}
 
 		static Obj Leader(Call c, long userCardId)

@@ -26,10 +26,10 @@ public class PartyTests
 		return false;
 	}
 
-	// The unit of the card list that shows its level so ("1/30"), tapped.
-	static bool TapUnit(string level)
+	// The unit of the card list that shows its level so ("1/30"), or its HP, tapped.
+	static bool TapUnit(string text, string line = "m_Status1Line1ValueLabel")
 	{
-		GameObject label = Host.ActiveObjects().Find(go => go.name == "m_Status1Line1ValueLabel" && go.GetComponent<UILabel>().text == level);
+		GameObject label = Host.ActiveObjects().Find(go => go.name == line && go.GetComponent<UILabel>().text == text);
 		return label != null && UICamera.Tap(label.transform.parent.gameObject);
 	}
 
@@ -149,6 +149,40 @@ public class PartyTests
 			Assert.Equal(1, Convert.ToInt32(god["upgrade_level"]));
 			Assert.Equal(stones - 3, owner.Item(1));
 			Assert.Equal(orbs - 1, owner.Item(5));
+		});
+	}
+
+	[Fact]
+	public void TwoUnitsAreSoldAndALockedOneAndAPartysOneKept()
+	{
+		GameServer.User owner = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			player.Decks.Add(new Dictionary<string, object> { { "user_id", player.Id }, { "deck_id", 0 }, { "pos", 1 }, { "user_card_id", state.AddCard(player, 1101)["user_card_id"] }, { "is_active", 1 } });
+			state.AddCard(player, 1201);
+			state.AddCard(player, 1401)["protect"] = 1;
+			state.AddCard(player, 1601);
+		}, () => {
+			int money = owner.Get("money");
+			// The card list's sale button, from the party summary.
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => PartyHomeTests.Child("CardList", 4) != null && ChatGuildTests.Idle(), 300));
+			Tap("Sale");
+			// The locked priest (HP 700) can't be chosen; the archer of the first party (HP 600) is asked for, and kept.
+			Assert.True(MyPageTests.Shows("m_NotSelectLabel", "保護ユニット"));
+			Assert.True(TapUnit("700", "m_Status1Line2ValueLabel"));
+			Assert.True(TapUnit("600", "m_Status1Line2ValueLabel"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]デッキ1\n[000000]にセット中のユニットです。\n売却しますか？"), 30));
+			Tap("tx_c1_btn_no");
+			// The mage and the recruit, for 300 and 50.
+			Assert.True(TapUnit("500", "m_Status1Line2ValueLabel"));
+			Assert.True(TapUnit("300", "m_Status1Line2ValueLabel"));
+			Tap("SaleConfine");
+			Assert.True(MyPageTests.Shows("m_LabelText", "[ff0000]2[000000]体のユニットを売却して、\n[ff0000]350[000000]ユニと交換しますか？"));
+			Tap("tx_c1_btn_yes");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(new[] { 1001, 1101, 1401 }, owner.Cards.Select(x => Convert.ToInt32(x["card_id"])).ToArray());
+			Assert.Equal(money + 350, owner.Get("money"));
 		});
 	}
 
