@@ -187,6 +187,48 @@ public class PartyTests
 	}
 
 	[Fact]
+	public void AUnitsStatusZoomsLocksSetsTheIconAndSupporterAndTheCardBookKeepsAnEvolvedCard()
+	{
+		GameServer.User owner = null;
+		Dictionary<string, object> archer = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			archer = state.AddCard(player, 1101);
+			// The master swordsman, evolved before: the sword god now.
+			var master = state.AddCard(player, 1002);
+			master["level"] = 50;
+			Assert.Equal(0, Convert.ToInt32(GameServer.Handlers.Handle(new GameServer.Call("EvolutionCard", new Dictionary<string, object> { { "user_card_id", master["user_card_id"] } },
+				new GameServer.Session { User = player }, null))["rescode"]));
+		}, () => {
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => PartyHomeTests.Child("CardList", 2) != null && ChatGuildTests.Idle(), 300));
+			Assert.True(TapUnit("600", "m_Status1Line2ValueLabel"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameLabel", "弓兵リナ") && ChatGuildTests.Idle(), 100));
+			// Zoomed: the large card with its name and text, until the page goes back.
+			Tap("ZoomButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("LargeCardSummary", "森の狩人。") && Host.FindActive("LargeCardImg") != null, 100));
+			Assert.True(UnitStatusParam.GetInstance().Prev());
+			// Locked, set as the icon and as the supporter.
+			Tap("LockButton");
+			Tap("tx_c1_btn_yes");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(1, Convert.ToInt32(archer["protect"]));
+			Tap("ServantButton");
+			Tap("tx_c1_btn_yes");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(1101, Convert.ToInt32(owner.Base["leader_card_id"]));
+			Tap("SupportButton");
+			Tap("tx_c1_btn_friend");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(archer["user_card_id"], owner.Base["support_user_card_id"]);
+			// The card book: the swordsman, the archer, the sword god and the master swordsman he was.
+			MyPageTransControl.Instance.Trans("CardListMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("CardBinderMenu(Clone)") != null && ChatGuildTests.Idle(), 300));
+			Assert.Equal(4, Host.FindActive("CardBinderMenu(Clone)").GetComponentsInChildren<FaceIcon>().Length);
+		});
+	}
+
+	[Fact]
 	public void AnArtifactIsWornLockedKeptFromSaleSoldAndStrengthened()
 	{
 		GameServer.User owner = null;
