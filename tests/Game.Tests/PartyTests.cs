@@ -26,11 +26,47 @@ public class PartyTests
 		return false;
 	}
 
-	// The unit of the card list that shows its level so ("1/30"), tapped.
-	static bool TapUnit(string level)
+	// The unit of the card list that shows its level so ("1/30"), or its HP, tapped.
+	static bool TapUnit(string text, string line = "m_Status1Line1ValueLabel")
 	{
-		GameObject label = Host.ActiveObjects().Find(go => go.name == "m_Status1Line1ValueLabel" && go.GetComponent<UILabel>().text == level);
+		GameObject label = Host.ActiveObjects().Find(go => go.name == line && go.GetComponent<UILabel>().text == text);
 		return label != null && UICamera.Tap(label.transform.parent.gameObject);
+	}
+
+	[Fact]
+	public void SupportUnitsAreSetByHandAndChosenByStatAndElement()
+	{
+		GameServer.User owner = null;
+		long mage = 0, priest = 0;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			player.Decks.Add(new Dictionary<string, object> { { "user_id", player.Id }, { "deck_id", 0 }, { "pos", 1 }, { "user_card_id", state.AddCard(player, 1101)["user_card_id"] }, { "is_active", 1 } });
+			mage = Convert.ToInt64(state.AddCard(player, 1201)["user_card_id"]);
+			priest = Convert.ToInt64(state.AddCard(player, 1401)["user_card_id"]);
+		}, () => {
+			MyPageTransControl.Instance.Trans("PartyFormationMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_SupportButton") != null && ChatGuildTests.Idle(), 300));
+			Tap("m_SupportButton");
+			// The swordsman (rarity 3) has two slots: the mage, from the sorcerers' tab, in the first.
+			Assert.True(MyPageTests.Shows("HP", "800(+0)"));
+			Tap("Slot0");
+			Tap("Sorcerer");
+			Tap("m_BaseFace(Clone)");
+			Tap("OK");
+			var supports = (Dictionary<string, object>)owner.Settings["support_deck"];
+			Assert.Equal(new List<long> { mage, -1 }, supports["0:0"]);
+			Assert.True(MyPageTests.Shows("HP", "800(+50)"));
+			// The automatic choice of attack: the mage's 42 before the priest's 15; of attack and the priest's element: him alone.
+			Tap("Rely");
+			Tap("SortAtk");
+			Tap("SortDecide");
+			Assert.Equal(new List<long> { mage, priest }, supports["0:0"]);
+			Tap("Rely");
+			Tap("SortAtk");
+			Tap("SortElement4");
+			Tap("SortDecide");
+			Assert.Equal(priest, ((List<long>)supports["0:0"])[0]);
+		});
 	}
 
 	[Fact]
@@ -113,6 +149,82 @@ public class PartyTests
 			Assert.Equal(1, Convert.ToInt32(god["upgrade_level"]));
 			Assert.Equal(stones - 3, owner.Item(1));
 			Assert.Equal(orbs - 1, owner.Item(5));
+		});
+	}
+
+	[Fact]
+	public void TwoUnitsAreSoldAndALockedOneAndAPartysOneKept()
+	{
+		GameServer.User owner = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			player.Decks.Add(new Dictionary<string, object> { { "user_id", player.Id }, { "deck_id", 0 }, { "pos", 1 }, { "user_card_id", state.AddCard(player, 1101)["user_card_id"] }, { "is_active", 1 } });
+			state.AddCard(player, 1201);
+			state.AddCard(player, 1401)["protect"] = 1;
+			state.AddCard(player, 1601);
+		}, () => {
+			int money = owner.Get("money");
+			// The card list's sale button, from the party summary.
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => PartyHomeTests.Child("CardList", 4) != null && ChatGuildTests.Idle(), 300));
+			Tap("Sale");
+			// The locked priest (HP 700) can't be chosen; the archer of the first party (HP 600) is asked for, and kept.
+			Assert.True(MyPageTests.Shows("m_NotSelectLabel", "保護ユニット"));
+			Assert.True(TapUnit("700", "m_Status1Line2ValueLabel"));
+			Assert.True(TapUnit("600", "m_Status1Line2ValueLabel"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]デッキ1\n[000000]にセット中のユニットです。\n売却しますか？"), 30));
+			Tap("tx_c1_btn_no");
+			// The mage and the recruit, for 300 and 50.
+			Assert.True(TapUnit("500", "m_Status1Line2ValueLabel"));
+			Assert.True(TapUnit("300", "m_Status1Line2ValueLabel"));
+			Tap("SaleConfine");
+			Assert.True(MyPageTests.Shows("m_LabelText", "[ff0000]2[000000]体のユニットを売却して、\n[ff0000]350[000000]ユニと交換しますか？"));
+			Tap("tx_c1_btn_yes");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(new[] { 1001, 1101, 1401 }, owner.Cards.Select(x => Convert.ToInt32(x["card_id"])).ToArray());
+			Assert.Equal(money + 350, owner.Get("money"));
+		});
+	}
+
+	[Fact]
+	public void AUnitsStatusZoomsLocksSetsTheIconAndSupporterAndTheCardBookKeepsAnEvolvedCard()
+	{
+		GameServer.User owner = null;
+		Dictionary<string, object> archer = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			archer = state.AddCard(player, 1101);
+			// The master swordsman, evolved before: the sword god now.
+			var master = state.AddCard(player, 1002);
+			master["level"] = 50;
+			Assert.Equal(0, Convert.ToInt32(GameServer.Handlers.Handle(new GameServer.Call("EvolutionCard", new Dictionary<string, object> { { "user_card_id", master["user_card_id"] } },
+				new GameServer.Session { User = player }, null))["rescode"]));
+		}, () => {
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => PartyHomeTests.Child("CardList", 2) != null && ChatGuildTests.Idle(), 300));
+			Assert.True(TapUnit("600", "m_Status1Line2ValueLabel"));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameLabel", "弓兵リナ") && ChatGuildTests.Idle(), 100));
+			// Zoomed: the large card with its name and text, until the page goes back.
+			Tap("ZoomButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("LargeCardSummary", "森の狩人。") && Host.FindActive("LargeCardImg") != null, 100));
+			Assert.True(UnitStatusParam.GetInstance().Prev());
+			// Locked, set as the icon and as the supporter.
+			Tap("LockButton");
+			Tap("tx_c1_btn_yes");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(1, Convert.ToInt32(archer["protect"]));
+			Tap("ServantButton");
+			Tap("tx_c1_btn_yes");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(1101, Convert.ToInt32(owner.Base["leader_card_id"]));
+			Tap("SupportButton");
+			Tap("tx_c1_btn_friend");
+			Tap("tx_c1_btn_clause");
+			Assert.Equal(archer["user_card_id"], owner.Base["support_user_card_id"]);
+			// The card book: the swordsman, the archer, the sword god and the master swordsman he was.
+			MyPageTransControl.Instance.Trans("CardListMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("CardBinderMenu(Clone)") != null && ChatGuildTests.Idle(), 300));
+			Assert.Equal(4, Host.FindActive("CardBinderMenu(Clone)").GetComponentsInChildren<FaceIcon>().Length);
 		});
 	}
 
