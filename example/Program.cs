@@ -39,8 +39,6 @@ public static class Program
 		} else {
 			Interactive();
 		}
-		// The app ends as quitting it does (its preferences saved).
-		Host.End();
 		return 0;
 	}
 
