@@ -67,6 +67,9 @@ public class PopupTrophyStamp : PopupBase
 	
 	private	void	_Open( LitJson.CalreTo.TrophyStampInfoContainer _data )
 	{
+		// Shown before the list is made: the close button's sprite is looked up among the active objects.
+		gameObject.SetActive(true);
+
 		// スタンプ一覧の作成
 		CreateStampList( _data );
 
@@ -76,7 +79,6 @@ public class PopupTrophyStamp : PopupBase
 		
 		appear(null);
 		
-		gameObject.SetActive(true);
 
 		StartCoroutine( CheckStampAnimator() );
 	}

@@ -732,6 +732,8 @@ public class TopMenu : MenuBaseSingleton<TopMenu>
 		BackGroundManager.SetBG(0);
 		
 		m_MenuState = MenuState.StartUp1;
+		// The panel missions' guide runs while its step is kept (from the tutorial's end to the guide's own).
+		IsTutorial = Global.Get_PanelMissionTutorialIsFirst();
 		
 		// ガチャ制限
 		if (dataContainer.UserLimitList != null)

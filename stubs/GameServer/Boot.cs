@@ -89,7 +89,7 @@ namespace GameServer
 
 			// Home.
 			On("GetMyPage", c => new Obj {
-				{ "user_base", One(c.User.Base) }, { "first_login_data", One(FirstLogin(c.User)) },
+				{ "user_base", One(With(c.User.Base, "is_update_mission", MissionReached(c) ? 1 : 0)) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
 				{ "gvg_info", One(GvgInfo(c, Clan(c.User), 0)) }, { "limit_list", new List<object>() }, { "url_list", Bundles(c, "all") },
 				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }, { "duel_event_info", One(new Obj { { "is_event", false } }) }
@@ -101,9 +101,12 @@ namespace GameServer
 			On("RegistPushDevice", c => new Obj());
 			On("ReadNews", c => Remember(c, "read_news_list", c.Int("news_id")));
 			On("ReadFullBanner", c => Remember(c, "read_banner_list", c.Int("banner_id")));
-			// Stamina recovery for jewels (the player's in-game currency).
+			// Stamina recovery for jewels (the player's in-game currency): 2 at full LP, 1 without the jewels.
 			On("RestHp", c => {
 				int cost = Convert.ToInt32(c.State.Section("server")["rest_hp_juel"]);
+				if (Convert.ToDouble(c.User.Base["hp"]) >= Convert.ToDouble(c.User.Base["max_hp"])) {
+					return Rescode(2);
+				}
 				if (c.User.Get("juel") < cost) {
 					return Rescode(1);
 				}

@@ -50,7 +50,9 @@ namespace GameServer
 						}
 						missions.Add(With(Without(mission, "counter", "norm"), "status", status));
 					}
-					groups.Add(With(Without(group, "missions"), "mission_list", missions, "is_complete", missions.All(m => Convert.ToInt32(((Obj)m)["status"]) > 0) ? 1 : 0));
+					// With the player's units (the client takes the first sheet's as its card list).
+					groups.Add(With(Without(group, "missions"), "mission_list", missions, "is_complete", missions.All(m => Convert.ToInt32(((Obj)m)["status"]) > 0) ? 1 : 0,
+						"card_list", CardLists(c)["user_card_list"]));
 				}
 				return new Obj { { "mission_group_list", groups } };
 			});
@@ -78,6 +80,13 @@ namespace GameServer
 		}
 
 		static long Unix(DateTime time) { return new DateTimeOffset(time).ToUnixTimeSeconds(); }
+
+		// A panel mission's state changed: one is reached that the sheets haven't shown yet (GetMyPage's is_update_mission).
+		static bool MissionReached(Call c)
+		{
+			return c.State.List("missions").Cast<Obj>().SelectMany(g => (List<object>)g["missions"]).Cast<Obj>()
+				.Any(m => !c.User.Settings.ContainsKey("mission_" + m["mission_id"]) && c.User.Counter((string)m["counter"], false) >= Convert.ToInt32(m["norm"]));
+		}
 
 		// A player's first login of a day: the count of login days, and that day's login bonus to the present box.
 		static void LoginDay(Call c, User user)

@@ -25,8 +25,9 @@ namespace GameServer
 				}
 				return tutorial ? With(Receive(c, presents), "rescode", 0) : Receive(c, presents);
 			});
-			On("ReceivePresentMulti", c => Receive(c, c.User.Presents.Where(p => c.Int("is_recv_card") == 1 || Convert.ToInt32(p["contents_type"]) != 2).Take(c.Int("num_recv") > 0 ? c.Int("num_recv") : int.MaxValue).ToList()));
-			On("ReceivePresentAll", c => Receive(c, c.User.Presents.ToList()));
+			// Receiving all from an empty box receives none (rescode 0, an empty recv_list).
+			On("ReceivePresentMulti", c => With(Receive(c, c.User.Presents.Where(p => c.Int("is_recv_card") == 1 || Convert.ToInt32(p["contents_type"]) != 2).Take(c.Int("num_recv") > 0 ? c.Int("num_recv") : int.MaxValue).ToList()), "rescode", 0));
+			On("ReceivePresentAll", c => With(Receive(c, c.User.Presents.ToList()), "rescode", 0));
 			// Serial codes ("serial_codes" of data.json): once a player, their presents to the present box. 1: no such code,
 			// 2: already used.
 			On("UseSerialCode", c => {

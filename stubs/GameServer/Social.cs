@@ -39,6 +39,7 @@ namespace GameServer
 					}
 					c.User.RequestsOut.Add(id);
 					other.RequestsIn.Add(c.User.Id);
+					Send(c, other, c.User.Name + "さんからフレンド申請が届きました。", 1);
 				}
 				return new Obj();
 			});
@@ -336,12 +337,13 @@ namespace GameServer
 		const int MessagesPerPage = 10;
 		static long nextMessageId = 1;
 
-		// A message goes to the target's received box and the sender's sent box (message_type 0: a player's message).
-		static void Send(Call c, User target, string text)
+		// A message goes to the target's received box and the sender's sent box (message_type 0: a player's message, 1: a
+		// friend request).
+		static void Send(Call c, User target, string text, int type = 0)
 		{
 			foreach (var (owner, other, box) in new[] { (target, c.User, MessageReceive), (c.User, target, "send") }) {
 				owner.Messages.Add(new Obj {
-					{ "message_id", nextMessageId++ }, { "box", box }, { "other_id", other.Id }, { "message_type", 0 }, { "title", text },
+					{ "message_id", nextMessageId++ }, { "box", box }, { "other_id", other.Id }, { "message_type", type }, { "title", text },
 					{ "status", 0 }, { "is_new", box == MessageReceive ? 1 : 0 }, { "date", DateTime.UtcNow }
 				});
 			}

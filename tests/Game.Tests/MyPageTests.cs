@@ -24,8 +24,9 @@ public class MyPageTests
 		return Host.ActiveObjects().Exists(go => go.name == name && go.GetComponent<UILabel>()?.text == text);
 	}
 
-	// The player (seeded with one unit by the test's call before the title logs in) reaches MyPage; then the test runs.
-	internal static void OnMyPage(Action<GameServer.State, GameServer.User> seed, Action test)
+	// The player (seeded with one unit by the test's call before the title logs in) reaches MyPage; then the test runs. The
+	// device's preferences beside the account key, if given, are set before the start.
+	internal static void OnMyPage(Action<GameServer.State, GameServer.User> seed, Action test, Action device = null)
 	{
 		string server = Program.StartServer();
 		GameServer.State state = GameServer.Program.State;
@@ -35,6 +36,7 @@ public class MyPageTests
 		try {
 			Program.Start(server, Path.Combine(Path.GetTempPath(), "mypage-" + Guid.NewGuid().ToString("N")));
 			PlayerPrefs.SetString("pkey", player.AccountId);
+			device?.Invoke();
 			Assert.True(Run(() => Host.FindActive("TitleBG") != null && Host.FindActive("ServerConnect").GetComponent<ServerConnect>().isCheckClient(), 900));
 			Assert.True(UICamera.Tap(Host.FindActive("TitleBG")));
 			Assert.True(Run(() => MainMenu.GetInstance() != null && MainMenu.GetInstance().isBackAction, 1500));

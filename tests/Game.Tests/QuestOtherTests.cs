@@ -29,7 +29,7 @@ public class QuestOtherTests
 	}
 
 	// Taps the button of the list node that shows the text (the node's own button, beside the label).
-	static bool TapBeside(string text, string button)
+	internal static bool TapBeside(string text, string button)
 	{
 		GameObject label = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == text);
 		Transform node = label?.transform.parent;

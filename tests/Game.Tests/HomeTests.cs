@@ -1,0 +1,308 @@
+// The home's jobs as a player does them on a returning player's MyPage (MyPageTests.OnMyPage, ChatGuildTests.OnHome): the
+// news and banners, the first-visit guides, the login bonus, presents, the post, trophies, emblems and panel missions.
+// What the screen shows and what the game server stand-in holds are checked.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HomeTests
+{
+	// A touch of an object of the XUI layouts (news, banners), which read the screen's touch, not NGUI's click.
+	static void Touch(string name)
+	{
+		UICamera.Tap(Host.FindActive(name));
+		Host.Tap(Vector2.zero);
+	}
+
+	// The guide's taps (its button when it asks for one) until it ends; false if it doesn't.
+	static bool FollowGuide()
+	{
+		for (int i = 0; i < 40 && MyPageTutorialManager.IsTutorial(); i++) {
+			GameObject button = Host.FindActive("ButtonClick(Clone)");
+			UICamera.Tap(button != null && button.GetComponent<OnClickCallAction>().m_Action != null ? button : Host.FindActive("Click(Clone)"));
+			MyPageTests.Run(() => false, 20);
+		}
+		return !MyPageTutorialManager.IsTutorial();
+	}
+
+	static bool Shown(string text)
+	{
+		return Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text == text);
+	}
+
+	// The news that covers the home on the day's first start: an unread item, read (ReadNews, its web page opened, its new
+	// mark gone), then a banner of the news that opens the guild's page.
+	[Fact]
+	public void TheNewsIsReadAndABannerOpensItsPage()
+	{
+		GameServer.User reader = null;
+		MyPageTests.OnMyPage((state, player) => {
+			reader = player;
+			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
+		}, () => {
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("top_news_title", "アップデートのお知らせ") && Host.FindActive("top_news_new") != null && Host.FindActive("top_banner_1") != null, 300));
+			Touch("top_news_1");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") != null && ((List<object>)reader.Base["read_news_list"]).Contains(1), 60));
+			Assert.Null(Host.FindActive("top_news_new"));
+			Touch("top_banner_1");
+			// The player has no guild: the guild's page for one without.
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "GuildSoloMenu" && Host.FindActive("TopNews") == null && ChatGuildTests.Idle(), 150));
+		});
+	}
+
+	// The mission "村の外れ" chosen with less LP than it costs opens the stamina popup (the quest's world, area, mission).
+	static void ChooseAMissionShortOfLP()
+	{
+		Program.Command("tap QuestButton");
+		Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
+		Assert.True(UICamera.Tap(Host.FindActive("m_WorldImagePivot").transform.GetChild(0).Find("m_Click").gameObject));
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && ChatGuildTests.Idle(), 150));
+		Assert.True(QuestOtherTests.TapBeside("はじまりの村", "m_Button"));
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Quest1Name", "村の外れ") && ChatGuildTests.Idle(), 150));
+		Assert.True(QuestOtherTests.TapBeside("村の外れ", "Quest1"));
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが不足しています。\nジュエル1個を消費して\nLPを回復しますか？"), 30));
+	}
+
+	// The refill for one jewel (RestHp): the LP full on the server, the jewel spent.
+	[Fact]
+	public void LPShortOfAMissionIsRecoveredForAJewel()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Base["hp"] = 1.0;
+		}, () => {
+			int jewels = user.Get("juel");
+			ChooseAMissionShortOfLP();
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全回復しました。"), 100));
+			Assert.Equal(Convert.ToDouble(user.Base["max_hp"]), Convert.ToDouble(user.Base["hp"]));
+			Assert.Equal(jewels - 1, user.Get("juel"));
+		});
+	}
+
+	// The LP full by the time the refill is confirmed (recovered meanwhile): the server refuses it (2), the popup says so and
+	// no jewel is spent.
+	[Fact]
+	public void ARefillAtFullLPIsRefused()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Base["hp"] = 1.0;
+		}, () => {
+			int jewels = user.Get("juel");
+			ChooseAMissionShortOfLP();
+			user.Base["hp"] = user.Base["max_hp"];
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全快です。"), 100));
+			Assert.Equal(jewels, user.Get("juel"));
+		});
+	}
+
+	// The second day's login (the first was yesterday): its bonus, stamped, then thanked for in a popup with its day and
+	// item; the popup's OK leaves the bonus's close, which ends it (nothing of it left on the screen). The bonus is in the
+	// present box.
+	[Fact]
+	public void TheLoginBonusOfTheSecondDayIsGiven()
+	{
+		GameServer.User user = null;
+		MyPageTests.OnMyPage((state, player) => {
+			user = player;
+			player.Settings["login_date"] = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+			player.Count("login");
+		}, () => {
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyMessageLabel", "2日目") && Host.FindActive("Button_OK") != null, 300));
+			Assert.True(MyPageTests.Shows("MyTitleLabel", "プレゼント"));
+			Assert.True(MyPageTests.Shows("MyItemLabel", "ジュエル"));
+			Assert.Contains(user.Presents, p => (string)p["message_text"] == "ログインボーナス 2日目");
+			Program.Command("tap Button_OK");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null && Host.FindActive("MyCursorObject") != null, 30));
+			Program.Command("tap EndCollider");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("LoginBonusPrefab(Clone)") == null, 100));
+			MyPageTests.Run(() => false, 30);
+			Assert.Null(Host.FindActive("MyCursorObject"));
+			Assert.Equal(2, user.Counter("login", false));
+		});
+	}
+
+	// A player back the day after the quest's guide (its end kept the tutorial break, the other guides not seen): the
+	// break's bonus over the home first, closed by its End, then the day's login bonus; the home goes on to the news. Then the
+	// guild's and the chat's guides, each to its end, then kept as seen.
+	[Fact]
+	public void TheTutorialBreakBonusClosesAndTheGuidesReachTheirEnd()
+	{
+		MyPageTests.OnMyPage((state, player) => player.Settings["mission_103"] = true, () => {
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyMessage", "続けて遊ぶと毎日プレゼントがもらえます。"), 300));
+			Program.Command("tap End");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyMessageLabel", "1日目") && Host.FindActive("Button_OK") != null, 300));
+			Assert.False(Global.Get_TutorialBreak());
+			Program.Command("tap Button_OK");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
+			Program.Command("tap EndCollider");
+			// The home goes on to the day's news, tapped away.
+			Assert.True(MyPageTests.Run(() => Host.FindActive("LoginBonusMenu(Clone)") == null && Host.FindActive("TopNews") != null, 300));
+			Program.Command("tap TopNews");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MainMenuButtons") != null && ChatGuildTests.Idle(), 100));
+
+			Program.Command("tap GuildButton");
+			Assert.True(MyPageTests.Run(() => Shown("[000000]ギルドに入ると仲間と協力できます。[-]"), 150));
+			Assert.True(FollowGuide());
+			Program.Command("tap ChatButton");
+			Assert.True(MyPageTests.Run(() => MyPageTutorialManager.IsTutorial() && Host.FindActive("Message") != null, 150));
+			Assert.True(FollowGuide());
+			Assert.True(MyPageTutorialData.Get(MyPageTutorialData.TutorialType.GuildTop) && MyPageTutorialData.Get(MyPageTutorialData.TutorialType.ChatTop));
+		}, () => {
+			Global.Save_TutorialBreak();
+			PlayerPrefs.SetInt("MyPageTutorial", 1 << (int)MyPageTutorialData.TutorialType.Quest);
+		});
+	}
+
+	// Two presents of different kinds received one by one (an orb, an item), then all the others but the unit (the unit
+	// filter off), then, the box empty, receiving all receives none.
+	[Fact]
+	public void PresentsAreReceivedOneByOneThenAllAndNoneFromAnEmptyBox()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			int orbs = user.Get("orb"), tickets = user.Item(2);
+			MyPageTransControl.Instance.Trans("PresentMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  5/200") && ChatGuildTests.Idle(), 200));
+			foreach (string present in new[] { "オーブ", "ガチャチケット" }) {
+				Assert.True(QuestOtherTests.TapBeside(present, "m_GetButton"));
+				Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+				Program.Command("tap tx_c1_btn_yes");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]プレゼントを受け取りました。"), 150));
+				Program.Command("tap tx_c1_btn_ok");
+				Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("ItemTitle", present) && ChatGuildTests.Idle(), 100));
+			}
+			Assert.Equal(orbs + 1000, user.Get("orb"));
+			Assert.Equal(tickets + 2, user.Item(2));
+			Program.Command("tap m_GetBunchButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]2件受け取りました。"), 150));
+			Program.Command("tap tx_c1_btn_ok");
+			Assert.Equal(2, Convert.ToInt32(Assert.Single(user.Presents)["contents_type"]));
+			user.Presents.Clear();
+			Program.Command("tap m_GetBunchButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]0件受け取りました。"), 150));
+		});
+	}
+
+	// A message from another player in the post: read (its new mark off) and protected (its lock on, kept by the server); a
+	// friend request from another shows in the post as its own kind.
+	[Fact]
+	public void AMessageFromAnotherPlayerIsReadAndProtected()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			var friend = new GameServer.Session { User = state.NewUser(new List<int> { 1101 }, "Friend") };
+			GameServer.Handlers.Handle(new GameServer.Call("FriendRequest", new Dictionary<string, object> { { "to_user_ids", new List<object> { player.Id } } }, friend, null));
+			GameServer.Handlers.Handle(new GameServer.Call("SendMessage", new Dictionary<string, object> { { "target_ids", new List<object> { player.Id } }, { "message", "Hello there" } }, friend, null));
+		}, () => {
+			MyPageTransControl.Instance.Trans("PostMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message", "Hello there") && ChatGuildTests.Idle(), 150));
+			Assert.True(MyPageTests.Shows("m_Message", "Friendさんからフレンド申請が届きました。"));
+			GameObject message = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == "Hello there").transform.parent.gameObject;
+			Assert.Equal("tx_t_friend_icon_message", message.transform.Find("m_TypeIcon").GetComponent<UISprite>().spriteName);
+			Assert.True(UICamera.Tap(message.transform.Find("m_ClickMessage").gameObject));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[000000]Hello there"), 100));
+			Program.Command("tap tx_c1_btn_clause");
+			Assert.False(message.transform.Find("m_NewIcon").gameObject.activeSelf);
+			Assert.True(UICamera.Tap(message.transform.Find("UnLockIcon").gameObject));
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[000000]メッセージを保護しました。"), 100));
+			Program.Command("tap tx_c1_btn_clause");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("LockIcon") != null && ChatGuildTests.Idle(), 100));
+			var kept = user.Messages.Single(m => (string)m["title"] == "Hello there");
+			Assert.Equal(1, Convert.ToInt32(kept["status"]));
+			Assert.Equal(0, Convert.ToInt32(kept["is_new"]));
+		});
+	}
+
+	// Trophies: one reward received, the tabs switched, then all the rewards at once, after which the day's trophy stamp
+	// card shows the player's stamps (one a trophy received), closed by its button.
+	[Fact]
+	public void TrophyRewardsAreReceivedOneAndAllWithTheStampCard()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Count("login");
+			player.Count("clear", 3);
+			player.Settings["mission_101"] = player.Settings["mission_103"] = true;
+		}, () => {
+			int money = user.Get("money");
+			Program.Command("tap Icon_Trophy");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_1_1") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap Recode_1_1");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ゴールド×500を受け取りました。\n今日ログインする"), 100));
+			Program.Command("tap tx_c1_btn_ok");
+			Assert.Equal(money + 500, user.Get("money"));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_1_1") == null && Host.FindActive("Recode_2_1") != null, 100));
+			// The list is shown a frame before it takes taps.
+			MyPageTests.Run(() => false, 5);
+			Program.Command("tap TotalButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_11_1") != null && Host.FindActive("Recode_2_1") == null, 30));
+			Program.Command("tap DailyButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_2_1") != null, 30));
+			Program.Command("tap DailyReceiveButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ジュエル×1を受け取りました。"), 100));
+			Program.Command("tap tx_c1_btn_ok");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupTrophyStamp(Clone)") != null && Host.FindActive("CloseButton") != null, 100));
+			Assert.Equal(2, user.Counter("trophy", true));
+			Program.Command("tap CloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupTrophyStamp(Clone)") == null, 30));
+		});
+	}
+
+	// Emblems: one earned set on the player's profile (SetUserEmblem), then another player's emblems opened from their
+	// profile (GetOtherUserEmblemList).
+	[Fact]
+	public void AnEmblemIsSetAndAnothersEmblemsAreShown()
+	{
+		GameServer.User user = null, other = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Count("login");
+			player.Settings["mission_103"] = true;
+			other = state.NewUser(new List<int> { 1101 }, "Other");
+		}, () => {
+			Program.Command("tap EmblemButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
+			Assert.True(UICamera.Tap(Host.FindActive("EmblemIcon0").transform.Find("m_Click").gameObject));
+			Program.Command("tap OkButton");
+			Assert.True(MyPageTests.Run(() => Convert.ToInt32(user.Base["user_emblem_id"]) == 1 && ChatGuildTests.Idle(), 100));
+			MyPageTransControl.Instance.Trans("OtherProfileMenuID", other.Id);
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Other") && Host.FindActive("EmblemIcon") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap EmblemIcon");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "UserEmblemMenuID" && Host.FindActive("EmblemIcon3") != null && ChatGuildTests.Idle(), 150));
+		});
+	}
+
+	// A new day's login reaches the panel mission "1日ログインする": after the login bonus the home opens the panel missions
+	// (GetMyPage's is_update_mission), the mission's panel is cleared and its reward's popup says it is in the present box.
+	[Fact]
+	public void APanelMissionReachedByLoggingInGivesItsReward()
+	{
+		GameServer.User user = null;
+		MyPageTests.OnMyPage((state, player) => user = player, () => {
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
+			Program.Command("tap Button_OK");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
+			Program.Command("tap EndCollider");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Message", "[FF0000][1日ログインする][-][000000]の\n達成報酬がプレゼントボックスに贈られました。[-][000000][-]"), 300));
+			Assert.True(MyPageTests.Shows("ItemName", "ゴールドｘ1000"));
+			Assert.Contains(user.Presents, p => (string)p["message_text"] == "1日ログインする");
+			Program.Command("tap Button_OK");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") == null, 60));
+		});
+	}
+}
