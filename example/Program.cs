@@ -8,7 +8,9 @@
 // stand-in is started here, on a free loopback port, with a new state); --run / GAME_RUN_DIR, the run directory that holds
 // the device's data (a new one in the temp folder: a new install, as the started server knows no player); --frames N runs N
 // frames and prints the screen; --script FILE runs the commands of the file in turn (for tests and CI).
-// Commands: tap NAME (an object's name, or a text or sprite it shows), type NAME TEXT, screen, wait FRAMES, quit.
+// Commands: tap NAME (an object's name, PARENT/NAME, NAME#N the Nth, or a text or sprite it shows), touch NAME | touch X
+// Y (a touch of the screen at an object's place or a point), drag FROM TO [FRAMES] (a touch moved from one to the other),
+// back (the back key), type NAME TEXT, screen, wait FRAMES, quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -111,6 +113,8 @@ public static class Program
 		string rest = words.Length > 1 ? words[1] : "";
 		switch (words[0]) {
 		case "quit":
+			// The app ends as quitting it does (its objects gone, its preferences saved).
+			Host.End();
 			return false;
 		case "screen":
 			Console.Write(Screen());
@@ -120,6 +124,41 @@ public static class Program
 			break;
 		case "tap":
 			if (!UICamera.Tap(Find(rest))) Console.WriteLine("no active object " + rest);
+			break;
+		case "touch":
+			// Down in one frame, up in the next.
+			string[] place = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			int used = 0;
+			UICamera.aim = null;
+			if (!At(place.Length == 2 && float.TryParse(place[1], out _) ? place : new[] { rest }, ref used, out Vector2 point)) break;
+			Host.TouchDown(point);
+			Host.Frame();
+			Host.TouchUp();
+			Host.Frame();
+			break;
+		case "drag":
+			// Down in one frame, moved a step each frame, up in the frame after the last step.
+			string[] ends = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			int next = 0;
+			UICamera.aim = null;
+			if (!At(ends, ref next, out Vector2 from)) break;
+			GameObject aim = UICamera.aim;
+			if (!At(ends, ref next, out Vector2 to)) break;
+			UICamera.aim = aim;
+			int steps = next < ends.Length ? int.Parse(ends[next]) : 10;
+			Host.TouchDown(from);
+			Host.Frame();
+			for (int i = 1; i <= steps; i++) {
+				Host.TouchMove(from + (to - from) * ((float)i / steps));
+				Host.Frame();
+			}
+			Host.TouchUp();
+			Host.Frame();
+			break;
+		case "back":
+			// Android's back key, released in the next frame.
+			Host.PressKey(KeyCode.Escape);
+			Host.Frame();
 			break;
 		case "type":
 			string[] nameText = rest.Split(' ', 2);
@@ -133,18 +172,48 @@ public static class Program
 			input.Submit();
 			break;
 		default:
-			Console.WriteLine("commands: tap NAME, type NAME TEXT, screen, wait FRAMES, quit");
+			Console.WriteLine("commands: tap NAME, touch NAME | touch X Y, drag FROM TO [FRAMES] (each NAME or X Y), back, type NAME TEXT, screen, wait FRAMES, quit");
 			break;
 		}
 		return !Host.QuitRequested;
 	}
 
-	// The active object of that name, or else the first one showing that text or sprite, itself or on a child (a popup's
-	// button shows its label as a sprite of a child).
+	// A place on the screen from words[next] on: a point (X Y, in pixels from the bottom left), or the place of an active
+	// object (its name), at which the touch is aimed (UICamera.aim); next moves past it.
+	static bool At(string[] words, ref int next, out Vector2 point)
+	{
+		point = Vector2.zero;
+		if (next + 1 < words.Length && float.TryParse(words[next], out float x) && float.TryParse(words[next + 1], out float y)) {
+			point = new Vector2(x, y);
+			next += 2;
+			return true;
+		}
+		GameObject go = next < words.Length ? Find(words[next]) : null;
+		if (go == null) {
+			Console.WriteLine("no active object " + (next < words.Length ? words[next] : ""));
+			return false;
+		}
+		next++;
+		UICamera.aim = go;
+		point = UICamera.ScreenPoint(go);
+		return true;
+	}
+
+	// The active object that NAME stands for: of that name, PARENT/NAME with the names of its parents above it, NAME#N the
+	// Nth of them (from 1) in the order they were made; or else the first one showing that text or sprite, itself or on a
+	// child (a popup's button shows its label as a sprite of a child).
 	public static GameObject Find(string name)
 	{
-		GameObject found = Host.FindActive(name);
-		if (found != null) return found;
+		string path = name;
+		int index = 1, hash = name.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int n)) {
+			path = name.Substring(0, hash);
+			index = n;
+		}
+		string[] names = path.Split('/');
+		foreach (GameObject go in Host.ActiveObjects()) {
+			if (Under(go.transform, names, names.Length - 1) && --index == 0) return go;
+		}
 		foreach (GameObject go in Host.ActiveObjects()) {
 			if (Shows(go, name)) return go;
 			foreach (Transform child in go.transform) {
@@ -152,6 +221,11 @@ public static class Program
 			}
 		}
 		return null;
+	}
+
+	static bool Under(Transform t, string[] names, int last)
+	{
+		return last < 0 || t != null && t.name == names[last] && Under(t.parent, names, last - 1);
 	}
 
 	static bool Shows(GameObject go, string text)

@@ -9,13 +9,6 @@ using Xunit;
 
 public class HomeTests
 {
-	// A touch of an object of the XUI layouts (news, banners), which read the screen's touch, not NGUI's click.
-	static void Touch(string name)
-	{
-		UICamera.Tap(Host.FindActive(name));
-		Host.Tap(Vector2.zero);
-	}
-
 	// The guide's taps (its button when it asks for one) until it ends; false if it doesn't.
 	static bool FollowGuide()
 	{
@@ -32,8 +25,8 @@ public class HomeTests
 		return Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text == text);
 	}
 
-	// The news that covers the home on the day's first start: an unread item, read (ReadNews, its web page opened, its new
-	// mark gone), then a banner of the news that opens the guild's page.
+	// The news that covers the home on the day's first start: an unread item touched and read (ReadNews, its web page opened,
+	// its new mark gone), then a banner of the news touched that opens the guild's page (the layouts read the screen's touch).
 	[Fact]
 	public void TheNewsIsReadAndABannerOpensItsPage()
 	{
@@ -43,10 +36,10 @@ public class HomeTests
 			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
 		}, () => {
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("top_news_title", "アップデートのお知らせ") && Host.FindActive("top_news_new") != null && Host.FindActive("top_banner_1") != null, 300));
-			Touch("top_news_1");
+			Program.Command("touch top_news_1");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") != null && ((List<object>)reader.Base["read_news_list"]).Contains(1), 60));
 			Assert.Null(Host.FindActive("top_news_new"));
-			Touch("top_banner_1");
+			Program.Command("touch top_banner_1");
 			// The player has no guild: the guild's page for one without.
 			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "GuildSoloMenu" && Host.FindActive("TopNews") == null && ChatGuildTests.Idle(), 150));
 		});
@@ -160,14 +153,14 @@ public class HomeTests
 		});
 	}
 
-	// Two presents of different kinds received one by one (an orb, an item), then all the others but the unit (the unit
-	// filter off), then, the box empty, receiving all receives none.
+	// Two presents of different kinds received one by one (an orb, an item), then all the others with the unit among them
+	// (the unit filter on): the unit's reveal, then the count received; then, the box empty, receiving all receives none.
 	[Fact]
 	public void PresentsAreReceivedOneByOneThenAllAndNoneFromAnEmptyBox()
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
-			int orbs = user.Get("orb"), tickets = user.Item(2);
+			int orbs = user.Get("orb"), tickets = user.Item(2), units = user.Cards.Count;
 			MyPageTransControl.Instance.Trans("PresentMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  5/200") && ChatGuildTests.Idle(), 200));
 			foreach (string present in new[] { "オーブ", "ガチャチケット" }) {
@@ -180,13 +173,20 @@ public class HomeTests
 			}
 			Assert.Equal(orbs + 1000, user.Get("orb"));
 			Assert.Equal(tickets + 2, user.Item(2));
+			Program.Command("tap m_UnitFilterButton");
 			Program.Command("tap m_GetBunchButton");
 			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
 			Program.Command("tap tx_c1_btn_yes");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]2件受け取りました。"), 150));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("GachaEffectWindow") != null, 150));
+			for (int i = 0; i < 20 && !MyPageTests.Shows("m_LabelText", "[ff0000]3件受け取りました。"); i++) {
+				Program.Command("tap m_Plane");
+				MyPageTests.Run(() => false, 15);
+			}
+			Assert.True(MyPageTests.Shows("m_LabelText", "[ff0000]3件受け取りました。"));
 			Program.Command("tap tx_c1_btn_ok");
-			Assert.Equal(2, Convert.ToInt32(Assert.Single(user.Presents)["contents_type"]));
-			user.Presents.Clear();
+			Assert.Empty(user.Presents);
+			Assert.Equal(units + 1, user.Cards.Count);
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  0/200") && ChatGuildTests.Idle(), 100));
 			Program.Command("tap m_GetBunchButton");
 			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
 			Program.Command("tap tx_c1_btn_yes");
