@@ -138,8 +138,12 @@ namespace UnityEngine
 				return;
 			}
 		}
+		// As Unity resumes them after Update: those that yielded null first, then WaitForSeconds, then a download (WWW), then
+		// another coroutine.
 		static void RunCoroutines(bool endOfFrame) {
-			foreach (var co in coroutines.ToArray()) {
+			var order = coroutines.ToArray();
+			Array.Sort(order, (a, b) => Phase(a).CompareTo(Phase(b)) * coroutines.Count + coroutines.IndexOf(a) - coroutines.IndexOf(b));
+			foreach (var co in order) {
 				if (co.done || endOfFrame != co.wait is WaitForEndOfFrame) continue;
 				if (!endOfFrame && co.frame >= Time.frameCount) continue;
 				var w = co.wait;
@@ -149,6 +153,9 @@ namespace UnityEngine
 				Step(co);
 			}
 			coroutines.RemoveAll(c => c.done);
+		}
+		static int Phase(Coroutine co) {
+			return co.wait is WaitForSeconds ? 1 : co.wait is AsyncOperation || co.stack.Count > 0 && co.stack.Peek() is CustomYieldInstruction ? 2 : co.wait is Coroutine ? 3 : 0;
 		}
 
 		static void Call(string message, Func<MonoBehaviour, bool> when) {
