@@ -1844,7 +1844,7 @@ public static class dataContainer
 		DuelReward = null;
 		DuelParam = null;
 		
-		SupportDeckList = null;
+		SupportDeckList = new System.Collections.Generic.List<SupportDeckContainer>();
 		GvgRoundDeck = new int[3, 4];
 		
 		// アバター画像キャッシュ

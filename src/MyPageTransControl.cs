@@ -840,8 +840,7 @@ public class MyPageTransControl {
                 (obj,trans) => { 
                     QuestMenu.GetInstance().MyGetQuestType = QuestMenu.GetQuestType.ROUND1;
                     QuestMenu.GetInstance().LinkEventID = -1;
-                    // Round1Quest is fetched with an empty string argument.
-                    QuestMenu.GetInstance().SetOpenMenu(Round1Quest.GetInstance(string.Empty), true);
+                    QuestMenu.GetInstance().SetOpenMenu(Round1Quest.GetInstance(-1), true);
                     MainMenu.GetInstance().OpenManager(QuestMenu.GetInstance());
                 },
                 (obj) => { },

@@ -23,18 +23,21 @@ namespace GameServer
 				return new Obj { { "quest_list", Events(c, 11) }, { "is_first_time", first ? 1 : 0 } };
 			});
 			On("GetEventRoundOneTop", c => new Obj { { "event_quest_list", Events(c, 101) }, { "support_user_list", new List<object>() }, { "sp_card_list", new List<object>() } });
-			// The story event: its points from the quests cleared, the rewards reached and the next one.
+			// The story event: its points from the quests cleared, the points and rewards gained since the top was last shown
+			// (no boosts), and the next reward.
 			On("GetStoryEventTop", c => {
 				var ev = EventOf(c, c.Int("questlist_event_id"), 3);
 				if (ev == null) {
 					return Rescode(1);
 				}
-				int points = c.User.Counter("event_" + ((Obj)ev["eventdata"])["questlist_event_id"], false);
+				string key = "event_" + ((Obj)ev["eventdata"])["questlist_event_id"];
+				int points = c.User.Counter(key, false), seen = c.User.Counter(key + "_shown", false);
+				c.User.Count(key + "_shown", points - seen);
 				var rewards = ((List<object>)ev["rewards"]).Cast<Obj>().ToList();
 				var next = rewards.FirstOrDefault(r => Convert.ToInt32(r["point"]) > points) ?? rewards.Last();
 				return new Obj {
-					{ "current_point", points }, { "get_point", ev["points"] }, { "get_point_boost_double", Convert.ToInt32(ev["points"]) * 2 }, { "get_point_boost_triple", Convert.ToInt32(ev["points"]) * 3 },
-					{ "get_point_sp_unit", 0 }, { "get_reward_list", rewards.Where(r => Convert.ToInt32(r["point"]) <= points).Cast<object>().ToList() }, { "next_reward", One(next) },
+					{ "current_point", points }, { "get_point", points - seen }, { "get_point_boost_double", 0 }, { "get_point_boost_triple", 0 },
+					{ "get_point_sp_unit", 0 }, { "get_reward_list", rewards.Where(r => Convert.ToInt32(r["point"]) > seen && Convert.ToInt32(r["point"]) <= points).Cast<object>().ToList() }, { "next_reward", One(next) },
 					{ "text_1", ((Obj)ev["eventdata"])["title"] }, { "text_2", ((Obj)ev["eventdata"])["summary"] }, { "deco_url", new List<object>() }, { "gacha_id", 0 }, { "gacha_type", 0 },
 					{ "story_event_info", One(new Obj { { "event_storyquest_id", ((Obj)ev["eventdata"])["questlist_event_id"] }, { "sp_card_ids", new List<object>() }, { "sp_card_point_rate", 1.0 } }) },
 					{ "quest_list", One(EventQuest(c, ev)) }
@@ -52,11 +55,11 @@ namespace GameServer
 				return new Obj { { "event_group_list", One(new Obj { { "event_data_list", EventQuest(c, ev) }, { "reward_list", new List<object>() } }) }, { "start_date_ut", ((Obj)ev["eventdata"])["start_date"] }, { "end_date_ut", ((Obj)ev["eventdata"])["end_date"] } };
 			});
 
-			// Hero quests: the story quest of each unit kind the player holds.
+			// Hero quests: the story quest of each unit kind the player holds (its opening condition met).
 			On("GetCardQuestList", c => new Obj { { "quest_list", c.State.List("hero_quests").Cast<Obj>().SelectMany(h => c.User.Cards.Where(x => Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(x["card_id"]))["root_id"]) == Convert.ToInt32(h["card_root_id"])).Take(1).Select(x => {
 				var master = c.State.MasterCard(Convert.ToInt32(x["card_id"]));
 				return (object)With(h, "user_card_id", x["user_card_id"], "card_no", master["cardno"], "card_name", master["card_name"], "card_lv", x["level"], "army_type", master["army_type"],
-					"elementType", master["elementType"], "rarity", master["rarity"]);
+					"elementType", master["elementType"], "rarity", master["rarity"], "require_msg", string.Empty);
 			})).ToList() } });
 			On("GetCardQuest", c => {
 				var hero = c.State.List("hero_quests").Cast<Obj>().FirstOrDefault(h => Convert.ToInt32(h["card_root_id"]) == Convert.ToInt32((c.State.MasterCard(c.Int("card_id")) ?? new Obj { { "root_id", 0 } })["root_id"]));

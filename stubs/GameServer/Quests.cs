@@ -57,11 +57,11 @@ namespace GameServer
 				var n = (Obj)novel;
 				return new Obj { { "noveldata", n["data"] }, { "loadimglist", n["img"] }, { "loadbgilist", n["bgi"] }, { "loadbgmlist", n["bgm"] } };
 			});
-			// The story library: the stories of the quests cleared.
+			// The story library: the stories of the quests cleared, each a chapter of its story before and after ("0.0": none).
 			On("GetQuestNovelListCompress", c => new Obj { { "normal_list", One(new Obj {
 				{ "event_title", c.State.Section("world")["story_title"] },
-				{ "chapter", Quests(c).Where(q => c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) && (string)q["novel_prev"] != string.Empty)
-					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"] } } }).ToList() }
+				{ "chapter", Quests(c).Where(q => c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) && ((string)q["novel_prev"] != "0.0" || (string)q["novel_after"] != "0.0"))
+					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"], q["novel_after"] } } }).ToList() }
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
 			Empty("GetEventExtraTop", "GetEventList", "GetSpCardList", "GetSpSupporterList");
