@@ -113,13 +113,16 @@ namespace GameServer
 					return null;
 				}
 				var cards = new List<int>();
+				var won = new List<object>();
 				for (int n = 0; n < count; n++) {
 					int roll = RandomNumberGenerator.GetInt32(ranks.Sum(r => Convert.ToInt32(r["count"])));
 					var rank = ranks.First(r => (roll -= Convert.ToInt32(r["count"])) < 0);
 					rank["count"] = Convert.ToInt32(rank["count"]) - 1;
 					rank["run_count"] = Convert.ToInt32(rank["run_count"]) + 1;
 					cards.Add(Convert.ToInt32(rank["card_id"]));
+					won.Add(rank);
 				}
+				state["won"] = won;
 				return cards;
 			}
 			return Roll(gacha, count);
@@ -141,10 +144,17 @@ namespace GameServer
 			return cards;
 		}
 
-		// What a draw of a special gacha adds to the reply: the step-up's new step, the scratch panels won.
+		// What a draw of a special gacha adds to the reply: the step-up's new step, the scratch panels won, the fortune's
+		// ranks won (as the draw's presents: present_id the rank's place from 0, message_text its name).
 		static void AfterDraw(Call c, Obj gacha, int draws, Obj reply)
 		{
 			var rule = Rule(gacha);
+			if (Mode(gacha) == "fortune") {
+				reply["present_list"] = ((List<object>)GroupState(c, gacha)["won"]).Cast<Obj>().Select(r => (object)new Obj {
+					{ "present_id", Convert.ToInt32(r["rank"]) - 1 }, { "contents_type", 2 }, { "contents_id", -1 }, { "card_id", r["card_id"] }, { "amount", 1 },
+					{ "name", c.State.MasterCard(Convert.ToInt32(r["card_id"]))["card_name"] }, { "message_text", r["name"] }
+				}).ToList();
+			}
 			if (Mode(gacha) == "stepup") {
 				var state = GroupState(c, gacha);
 				int steps = Convert.ToInt32(rule["steps"]), meterMax = State.Ints(rule["meter_max"]).Last();

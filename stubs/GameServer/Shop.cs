@@ -46,7 +46,8 @@ namespace GameServer
 
 			On("GetGachaListEx", c => new Obj {
 				{ "gacha_list", c.State.List("gachas").Cast<Obj>().Select(g => (object)Without(g, "lineup", "weights", "currency", "draws", "item_id", "rule")).ToList() },
-				{ "gacha_point", c.User.Get("gacha_point") }, { "user_base", One(c.User.Base) }
+				{ "gacha_point", c.User.Get("gacha_point") }, { "gp_limit_date", c.User.Settings.ContainsKey("gp_limit_date") ? c.User.Settings["gp_limit_date"] : 0L },
+				{ "friend_point", c.User.Get("friend_point") }, { "user_base", One(c.User.Base) }
 			});
 			On("GetGachaLineup", c => {
 				var gacha = c.State.Find("gachas", "gacha_id", c.Int("gacha_id"));
@@ -61,12 +62,15 @@ namespace GameServer
 				var card = c.State.AddCard(c.User, lineup[RandomNumberGenerator.GetInt32(lineup.Count)]);
 				return new Obj { { "gacha_card_list", One(c.State.CardDetail(c.User, card)) }, { "user_deck_list", c.User.Decks } };
 			});
-			// A gacha paid with an item (the gacha ticket, the medals of data.json).
+			// A gacha paid with an item (the gacha ticket, the medals of data.json); short of it: 2.
 			On("RunItemGacha", c => {
 				var gacha = c.State.List("gachas").Cast<Obj>().FirstOrDefault(g => g.ContainsKey("item_id") && Convert.ToInt32(g["item_id"]) == c.Int("item_id"));
 				int amount = Math.Max(1, c.Int("amount"));
-				if (gacha == null || c.User.Item(c.Int("item_id")) < amount) {
+				if (gacha == null) {
 					return Rescode(1);
+				}
+				if (c.User.Item(c.Int("item_id")) < amount) {
+					return Rescode(2);
 				}
 				c.User.AddItem(c.Int("item_id"), -amount);
 				return new Obj { { "gacha_card_list", Draw(c, gacha, Pick(c, gacha, amount)) }, { "user_base", One(c.User.Base) }, { "user_item_list", Items(c) } };
@@ -85,7 +89,7 @@ namespace GameServer
 				Gift(c, 4, Convert.ToInt32(item["item_id"]), 0, amount, "交換所");
 				return new Obj { { "user_base", One(c.User.Base) } };
 			});
-			// Gacha point shop: the points each gacha draw gives, for items.
+			// Gacha point shop: the points each gacha draw gives (valid until gp_limit_date), for items sent to the present box.
 			On("GetGPShopItemList", c => new Obj { { "item_list", c.State.List("gp_shop") } });
 			On("BuyGPShopItem", c => {
 				var item = c.State.Find("gp_shop", "shop_id", c.Int("shop_id"));
@@ -94,7 +98,7 @@ namespace GameServer
 					return Rescode(1);
 				}
 				c.User.Add("gacha_point", -Convert.ToInt32(item["price"]) * amount);
-				c.User.AddItem(Convert.ToInt32(item["item_id"]), Convert.ToInt32(item["amount"]) * amount);
+				Gift(c, 4, Convert.ToInt32(item["item_id"]), 0, Convert.ToInt32(item["amount"]) * amount, "召喚ポイント交換所");
 				return new Obj { { "user_base", One(c.User.Base) } };
 			});
 			On("BuyDifficultEventShopItem", c => Rescode(1));
@@ -284,9 +288,10 @@ namespace GameServer
 			return result;
 		}
 
-		// A gacha draw: the gacha's price in its currency ("juel", "money" or "gacha_point" of the player's base),
-		// then "draws" cards (by the weights of its lineup, or as its special kind picks them, Gacha.cs); each draw
-		// gives one gacha point.
+		// A gacha draw: the gacha's price in its currency ("juel", "money", "friend_point" or "gacha_point" of the
+		// player's base), then "draws" cards (by the weights of its lineup, or as its special kind picks them, Gacha.cs);
+		// each draw gives one gacha point, valid for 30 days from the first since they expired. Short of jewels: 2, of friend
+		// points: 3. The reply's presents are the draw's own.
 		static Obj RunGacha(Call c)
 		{
 			var gacha = c.State.Find("gachas", "gacha_id", c.Int("gacha_id"));
@@ -297,7 +302,7 @@ namespace GameServer
 			string currency = (string)gacha["currency"];
 			int cost = Convert.ToInt32(gacha["value"]) * amount;
 			if (c.User.Get(currency) < cost) {
-				return Rescode(2);
+				return Rescode(currency == "friend_point" ? 3 : 2);
 			}
 			int draws = Convert.ToInt32(gacha["draws"]) * amount;
 			var picks = Pick(c, gacha, draws);
@@ -307,8 +312,16 @@ namespace GameServer
 			}
 			c.User.Add(currency, -cost);
 			c.User.Add("gacha_point", draws);
-			var reply = new Obj { { "gacha_card_list", Draw(c, gacha, picks) }, { "user_base", One(c.User.Base) }, { "add_gacha_point", draws }, { "present_list", c.User.Presents } };
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			if (!c.User.Settings.ContainsKey("gp_limit_date") || Convert.ToInt64(c.User.Settings["gp_limit_date"]) < now) {
+				c.User.Settings["gp_limit_date"] = now + 30 * 86400;
+			}
+			int presents = c.User.Presents.Count;
+			var reply = new Obj { { "gacha_card_list", Draw(c, gacha, picks) }, { "user_base", One(c.User.Base) }, { "add_gacha_point", draws }, { "friend_point", c.User.Get("friend_point") } };
 			AfterDraw(c, gacha, draws, reply);
+			if (!reply.ContainsKey("present_list")) {
+				reply["present_list"] = c.User.Presents.Skip(presents).Cast<object>().ToList();
+			}
 			return reply;
 		}
 
