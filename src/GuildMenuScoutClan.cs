@@ -349,7 +349,7 @@ public class GuildMenuScoutClan : MenuBaseSingleton<GuildMenuScoutClan>
 									.addButton(PopupButton.typeClose, (x2) => {
 								x2.close();					
 								// Moves to the guild top screen once the join succeeds.
-								MyPageTransControl.Instance.Trans("GuildTopMenu");
+								MyPageConnectAPI.GetClan.Request(y => MyPageTransControl.Instance.Trans("GuildTopMenu"));
 							});
 						}
 						else

@@ -95,6 +95,7 @@ public class GuildMenuSearchGuild : MenuBaseSingleton<GuildMenuSearchGuild>
 
 		m_ClickActions[6].m_Action = () => {
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
+			GuildMenuSearchResult.GetInstance ().m_NotResetList = false;
 			MyPageTransControl.Instance.Trans ("GuildSearchResultMenu", new MyPageTransControl.GUILD_SEARCH_INFO (GuildMenuSearchResult.Mode.Conditions, m_NameInput.value, m_Plan, m_AddLimit));
 		};
 

@@ -178,10 +178,7 @@ namespace GameServer
 				if (clan == null || enemy == null) {
 					return Rescode(535);
 				}
-				var attackers = new[] { clan, enemy }.SelectMany(side => Members(c, side).Where(m => m.Quest != null && (string)m.Quest["kind"] == "gvg").Select(m => (object)With(Supporter(c, m),
-					"clan_id", side["clan_id"], "element_id", m.Quest.ContainsKey("element_id") ? m.Quest["element_id"] : 0L, "action", m.Quest.ContainsKey("action") ? m.Quest["action"] : 0,
-					"map_id", 1L, "state", 0, "date", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "chat_id", 0L, "is_supported", 0))).ToList();
-				return new Obj { { "is_refresh", 0 }, { "attaker_list", attackers } };
+				return new Obj { { "is_refresh", 0 }, { "attaker_list", Attackers(c, clan, enemy) } };
 			});
 			On("GetGvgTopEx", c => {
 				var clan = Clan(c.User);

@@ -27,7 +27,8 @@ namespace GameServer
 				}
 			}
 
-			// The three rounds of the day; 535: the player has no guild (or no guild to meet).
+			// The three rounds of the day (gvg_status 0 while one is fought, the map shown outside them; status 0 won, 1 lost,
+			// 2 drawn by the war points); 535: the player has no guild (or no guild to meet).
 			On("GetGvgTodaySchedule", c => {
 				var clan = Clan(c.User);
 				var enemy = Rival(clan);
@@ -37,8 +38,8 @@ namespace GameServer
 				var rounds = (List<object>)c.State.Section("gvg")["rounds"];
 				var map = GvgMap(c, clan, enemy);
 				return new Obj { { "schedule", rounds.Cast<List<object>>().Select((r, i) => (object)new Obj {
-					{ "enemy_clan", ClanInfo(c, enemy) }, { "clan_name", enemy["name"] }, { "start_date", r[0] }, { "end_date", r[1] }, { "status", RoundState(c, i) },
-					{ "get_gvg_point", GvgPoint(clan) }, { "enemy_gvg_point", GvgPoint(enemy) }, { "gvg_status", RoundState(c, i) }, { "gvg_map", map }, { "gvg_map_r2", map }, { "gvg_map_r3", map }
+					{ "enemy_clan", ClanInfo(c, enemy) }, { "clan_name", enemy["name"] }, { "start_date", r[0] }, { "end_date", r[1] }, { "status", GvgPoint(clan) > GvgPoint(enemy) ? 0 : GvgPoint(clan) < GvgPoint(enemy) ? 1 : 2 },
+					{ "get_gvg_point", GvgPoint(clan) }, { "enemy_gvg_point", GvgPoint(enemy) }, { "gvg_status", RoundState(c, i) == 1 ? 0 : 1 }, { "gvg_map", map }, { "gvg_map_r2", map }, { "gvg_map_r3", map }
 				}).ToList() } };
 			});
 			On("GetGvgMonthRanking", c => {
@@ -67,13 +68,25 @@ namespace GameServer
 					return new Obj { { "gvg_rescode", 1 } };
 				}
 				var gvg = c.State.Section("gvg");
-				var target = c.State.FindUser(Convert.ToInt64(enemy["master_user_id"]));
+				int cost = Convert.ToInt32(((List<object>)gvg["attack_ap"])[c.Int("boost_mode") % 3]);
+				if (c.User.Get("ap") < cost) {
+					return Rescode(6);
+				}
+				c.User.Add("ap", -cost);
+				// The other guild's member on the element attacked, else its master.
+				var element = ((List<object>)GvgMap(c, clan, enemy)["element_list"]).Cast<Obj>().FirstOrDefault(e => Convert.ToInt64(e["element_id"]) == c.Long("element_id"));
+				var target = c.State.FindUser(element != null && element["clan_id"].Equals(enemy["clan_id"]) && Convert.ToInt64(element["owner_user_id"]) != 0
+					? Convert.ToInt64(element["owner_user_id"]) : Convert.ToInt64(enemy["master_user_id"]));
 				var quest = Quests(c).First(q => Convert.ToInt32(q["id"]) == Convert.ToInt32(gvg["quest_id"]));
 				var reply = Battle(c, quest, c.Int("deck"), c.Long("support_id"), "gvg");
+				// The call for help to the guild's help chat (place 2), open while the round lasts.
+				var call = Post(c, 2, Convert.ToInt64(clan["clan_id"]), 0, c.User.Name + "さんが" + (c.Int("action") == 1 ? "防衛" : "攻撃") + "を開始しました。救援をお願いします！", string.Empty);
+				call["until"] = DateTime.Today.Add(TimeSpan.Parse((string)((List<object>)((List<object>)gvg["rounds"])[CurrentRound(c)])[1]));
 				c.User.Quest["element_id"] = c.Long("element_id");
 				c.User.Quest["action"] = c.Int("action");
+				c.User.Quest["chat_id"] = call["chat_id"];
 				return With(reply, "gvg_rescode", 0, "quest_enemy_list", Defenders(target).Select(x => (object)Enemy(c, Convert.ToInt32(x["card_id"]), Convert.ToInt32(x["level"]))).ToList(),
-					"clan_member_card_list", new List<object>(), "enemy_clan_equip_list", One(ClanEquip()), "battle_message", new List<object>(), "chat_id", 0L,
+					"clan_member_card_list", new List<object>(), "enemy_clan_equip_list", One(ClanEquip()), "battle_message", new List<object>(), "chat_id", call["chat_id"],
 					"gvg_state_info", One(GvgState(c)), "gvg_adjust_param", One((Obj)gvg["param"]));
 			});
 			// The damage done: war points to the guild and the player (the guild's point rewards to the player as reached).
@@ -95,12 +108,24 @@ namespace GameServer
 					{ "gvg_point_total", points }, { "map_attack_state", 0 }, { "home_damage", points }, { "home_damage_total", GvgPoint(clan) }, { "battue_bonus", 0 }, { "damage_bonus", 0 }, { "home_damage_cb", 0 }
 				}) } };
 			});
-			// A guild member's call for support answered: a little money, once a call.
+			// A guild member's call for support answered, for 1 LP: a little money, once a call (610); 611 the call is over, 601
+			// not a call of the player's guild.
 			On("AnswerForGvgSupport", c => {
+				var call = chats.FirstOrDefault(x => Convert.ToInt64(x["chat_id"]) == c.Long("chat_id") && x.ContainsKey("until"));
+				if (call == null || Clan(c.User) == null || Convert.ToInt64(call["room"]) != Convert.ToInt64(Clan(c.User)["clan_id"]) || Convert.ToInt64(call["user_id"]) == c.User.Id) {
+					return Rescode(601);
+				}
 				if (c.User.Settings.ContainsKey("gvg_support_" + c.Long("chat_id"))) {
+					return Rescode(610);
+				}
+				if ((DateTime)call["until"] <= DateTime.Now) {
+					return Rescode(611);
+				}
+				if (Convert.ToDouble(c.User.Base["hp"]) < 1) {
 					return Rescode(1);
 				}
 				c.User.Settings["gvg_support_" + c.Long("chat_id")] = true;
+				c.User.Base["hp"] = Convert.ToDouble(c.User.Base["hp"]) - 1;
 				int money = Convert.ToInt32(c.State.Section("gvg")["support_money"]);
 				c.User.Add("money", money);
 				return new Obj { { "get_money", money }, { "get_ticket", 0 }, { "user_base", One(c.User.Base) } };
@@ -155,25 +180,51 @@ namespace GameServer
 			};
 		}
 
-		// The map of a round: a base for each member of both guilds, a guild's war points off the other's bases.
+		// The map of a round (GuildBattleNode's): element 1 the guild's castle (its master) and 2-4 its bases (its other members),
+		// 5-7 neutral ground, 8-10 the other guild's bases and 11 its castle, each joined to the next. A guild's war points
+		// come off the other's bases, its castle last. The members attacking an element are on it.
 		static Obj GvgMap(Call c, Obj clan, Obj enemy)
 		{
 			int hp = Convert.ToInt32(c.State.Section("gvg")["base_hp"]);
-			var bases = new List<object>();
+			var bases = new Obj[11];
 			foreach (var side in new[] { clan, enemy }) {
-				var members = Members(c, side).ToList();
-				int left = Math.Max(0, hp * members.Count - GvgPoint(side == clan ? enemy : clan));
-				foreach (var member in members) {
+				var members = Members(c, side).OrderBy(m => JobOf(side, m) == JobMaster ? 0 : 1).ToList();
+				int left = Math.Max(0, hp * 4 - GvgPoint(side == clan ? enemy : clan));
+				var ids = side == clan ? new[] { 2, 3, 4, 1 } : new[] { 10, 9, 8, 11 };
+				for (int k = 0; k < ids.Length; k++) {
+					var owner = k == 3 ? members[0] : k + 1 < members.Count ? members[k + 1] : null;
 					int own = Math.Min(hp, left);
 					left -= own;
-					bases.Add(new Obj {
-						{ "element_id", (long)bases.Count + 1 }, { "clan_id", side["clan_id"] }, { "maxhp", hp }, { "hp", own }, { "maxdp", 0 }, { "dp", 0 }, { "owner_user_id", member.Id },
-						{ "owner_user_name", member.Name }, { "owner_card_id", member.Base["leader_card_id"] }, { "upgrade_level", 0 }, { "quest_id", c.State.Section("gvg")["quest_id"] },
-						{ "state", own > 0 ? 0 : 1 }, { "shelter", 0 }, { "event_id", 0 }, { "connect", new List<object>() }, { "attackStatus", new List<object>() }
-					});
+					bases[ids[k] - 1] = GvgElement(c, ids[k], side["clan_id"], hp, own, 0, owner);
 				}
 			}
-			return new Obj { { "map_bg_id", 1 }, { "element_list", bases } };
+			for (int id = 5; id <= 7; id++) {
+				bases[id - 1] = GvgElement(c, id, -1L, hp, hp, hp, null);
+			}
+			var attackers = Attackers(c, clan, enemy);
+			foreach (var element in bases) {
+				int id = Convert.ToInt32(element["element_id"]);
+				element["connect"] = new[] { id - 1, id + 1 }.Where(x => x >= 1 && x <= 11).Select(x => (object)(long)x).ToList();
+				element["attackStatus"] = attackers.Where(a => Convert.ToInt64(((Obj)a)["element_id"]) == id).ToList();
+			}
+			return new Obj { { "map_bg_id", 1 }, { "element_list", bases.Cast<object>().ToList() } };
+		}
+
+		static Obj GvgElement(Call c, int id, object clanId, int maxHp, int hp, int dp, User owner)
+		{
+			return new Obj {
+				{ "element_id", (long)id }, { "clan_id", clanId }, { "maxhp", maxHp }, { "hp", hp }, { "maxdp", maxHp }, { "dp", dp }, { "owner_user_id", owner == null ? 0L : owner.Id },
+				{ "owner_user_name", owner == null ? string.Empty : owner.Name }, { "owner_card_id", owner == null ? -1 : owner.Base["leader_card_id"] }, { "upgrade_level", 0 },
+				{ "quest_id", c.State.Section("gvg")["quest_id"] }, { "state", hp > 0 ? 0 : 1 }, { "shelter", 0 }, { "event_id", 0 }
+			};
+		}
+
+		// The members of both guilds in a battle of the war, each with the element attacked and the call for help posted.
+		static List<object> Attackers(Call c, Obj clan, Obj enemy)
+		{
+			return new[] { clan, enemy }.SelectMany(side => Members(c, side).Where(m => m.Quest != null && (string)m.Quest["kind"] == "gvg").Select(m => (object)With(Supporter(c, m),
+				"clan_id", side["clan_id"], "element_id", m.Quest["element_id"], "action", m.Quest["action"], "map_id", 1L, "state", 0, "date", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+				"chat_id", m.Quest["chat_id"], "is_supported", 0))).ToList();
 		}
 
 		// A guild as ClanListContainer reads it.

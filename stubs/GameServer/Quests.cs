@@ -28,9 +28,9 @@ namespace GameServer
 					{ "normal_list", Stages(c, city) }, { "hard_list", new List<object>() }
 				}).ToList() }
 			});
-			// Supporters: the other players, friends first.
+			// Supporters (the war's too): the other players, friends first.
 			On("GetQuestSupporterList", c => new Obj { { "support_user_list", c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).OrderBy(u => c.User.Friends.Contains(u.Id) ? 0 : 1).Select(u => (object)Supporter(c, u)).ToList() } });
-			On("GetGvgQuestSupporterList", c => new Obj { { "support_user_list", new List<object>() } });
+			On("GetGvgQuestSupporterList", c => table["GetQuestSupporterList"](c));
 			On("StartQuest", StartQuest);
 			On("ProcessQuest2", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());
 			On("ProcessQuest", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());

@@ -177,7 +177,9 @@ namespace GameServer
 				var clan = clans.FirstOrDefault(x => Convert.ToInt64(x["clan_id"]) == c.Long("clan_id")) ?? Clan(c.User);
 				return clan == null ? Rescode(1) : new Obj { { "clan_info", One(ClanInfo(c, clan)) } };
 			});
-			On("GetRecruitClanList", c => new Obj { { "clan_list", clans.Where(x => c.Str("clan_name").Length == 0 || ((string)x["name"]).Contains(c.Str("clan_name"))).Select(x => (object)ClanRow(c, x)).ToList() } });
+			// A search by the conditions (is_free 0) finds the guilds of that name, policy and approval; a random one (1) any.
+			On("GetRecruitClanList", c => new Obj { { "clan_list", clans.Where(x => c.Int("is_free") == 1 || ((string)x["name"]).Contains(c.Str("clan_name"))
+				&& Convert.ToInt32(x["plan"]) == c.Int("plan") && Convert.ToInt32(x["add_limit"]) == c.Int("add_limit")).Select(x => (object)ClanRow(c, x)).ToList() } });
 			// A member leaves (or is expelled by the master, or by a sub master when a plain member); a master leaving hands the
 			// guild to the next member, the last one ends it.
 			On("RemoveClanMember", c => {
@@ -202,10 +204,13 @@ namespace GameServer
 				string[] names = field.Split(':');
 				On("UpdateClan" + names[0], c => {
 					var clan = Clan(c.User);
-					if (clan == null || Convert.ToInt64(clan["master_user_id"]) != c.User.Id) {
+					if (clan == null || JobOf(clan, c.User) == JobMember) {
 						return Rescode(1);
 					}
 					clan[names[1]] = c.Args.ContainsKey(names[1]) ? c.Args[names[1]] : c.Args.Values.FirstOrDefault();
+					foreach (var member in Members(c, clan)) {
+						member.Base["clan_name"] = clan["name"];
+					}
 					return new Obj();
 				});
 			}
@@ -428,14 +433,16 @@ namespace GameServer
 		}
 
 		// The war's rounds of the day as GvgInfoContainer reads them: whether the guild fights in each (it has a rival), and
-		// each one's start and end in ms from now.
+		// each one's start and end in ms from now; the day's ranking of the guild and the one it meets by their war points.
 		static Obj GvgInfo(Call c, Obj clan, int isEvent)
 		{
 			var rounds = ((List<object>)c.State.Section("gvg")["rounds"]).Cast<List<object>>().ToList();
 			Func<object, object> fromNow = time => (long)(DateTime.Today.Add(TimeSpan.Parse((string)time)) - DateTime.Now).TotalMilliseconds;
 			return new Obj {
 				{ "is_event", isEvent }, { "gvg_join_flag", rounds.Select(r => (object)(clan != null && Rival(clan) != null ? 1 : 0)).ToList() },
-				{ "gvg_time_start", rounds.Select(r => fromNow(r[0])).ToList() }, { "gvg_time_end", rounds.Select(r => fromNow(r[1])).ToList() }
+				{ "gvg_time_start", rounds.Select(r => fromNow(r[0])).ToList() }, { "gvg_time_end", rounds.Select(r => fromNow(r[1])).ToList() },
+				{ "gvg_ranking_list", new[] { clan, Rival(clan) }.Where(x => x != null).OrderByDescending(GvgPoint).Select((x, i) => (object)new Obj { { "clan_id", x["clan_id"] }, { "clan_name", x["name"] },
+					{ "rank", i }, { "num_win", 0 }, { "num_draw", 0 }, { "num_lose", 0 }, { "total_point", GvgPoint(x) } }).ToList() }
 			};
 		}
 
@@ -508,9 +515,9 @@ namespace GameServer
 			var user = c.State.FindUser(Convert.ToInt64(chat["user_id"]));
 			var card = LeaderCard(c, user);
 			bool fought = Convert.ToInt32(chat["chat_type"]) == SparringOpen && c.State.Users.Any(u => Sparring(u, chat));
-			return With(Without(chat, "room", "date", "place", "result"), "chat_type", fought ? SparringFought : chat["chat_type"], "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
+			return With(Without(chat, "room", "date", "place", "result", "until"), "chat_type", fought ? SparringFought : chat["chat_type"], "name", user.Name, "leader_card_id", user.Base["leader_card_id"], "leader_card_element_type", card["elementType"],
 				"leader_card_army_type", card["army_type"], "upgrade_level", user.Base["upgrade_level"], "date", ((DateTime)chat["date"]).ToString("yyyy-MM-dd HH:mm:ss"),
-				"time_ago", (long)(DateTime.Now - (DateTime)chat["date"]).TotalSeconds);
+				"time_ago", (long)(DateTime.Now - (DateTime)chat["date"]).TotalSeconds, "time_limit", chat.ContainsKey("until") ? (long)Math.Max(0, ((DateTime)chat["until"] - DateTime.Now).TotalMilliseconds) : 0L);
 		}
 
 		static object RoomRow(Obj room)
