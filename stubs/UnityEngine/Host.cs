@@ -30,6 +30,9 @@ namespace UnityEngine
 		// Base address (e.g. http://127.0.0.1:5000) that receives every http(s) request for a host other than this machine.
 		public static void SetServer(string baseAddress) { WWW.server = baseAddress; }
 
+		// An exit of the animator controllers (their asset isn't here): a state that has played once goes on to the next.
+		public static void AnimatorExit(string from, string to) { Animator.exits[Animator.StringToHash("Base Layer." + from)] = Animator.StringToHash("Base Layer." + to); }
+
 		// Fills the serialized fields of an object tree made by hand, as for scenes and prefabs.
 		public static void FillSerializedFields(GameObject go) { Serial.Fill(go); }
 
@@ -61,6 +64,12 @@ namespace UnityEngine
 		// Input for the next frame: a key press (GetKeyUp) or a tap at a screen position (a touch that begins, then ends).
 		public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
 		public static void Tap(Vector2 screenPosition) { Input.taps.Add(screenPosition); }
+
+		// A touch held over frames (touch 0): put down at a screen position, moved to others, lifted; each frame sees where
+		// it is then.
+		public static void TouchDown(Vector2 screenPosition) { Input.holding = true; Input.holdAt = screenPosition; }
+		public static void TouchMove(Vector2 screenPosition) { Input.holdAt = screenPosition; }
+		public static void TouchUp() { Input.holding = false; }
 
 		// The device pauses or resumes the app: OnApplicationPause(paused) to the active behaviours.
 		public static void Pause(bool paused) { Loop.Broadcast("OnApplicationPause", paused); }
