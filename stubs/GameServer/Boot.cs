@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Hashing;
 using System.Linq;
 
 namespace GameServer
@@ -16,7 +17,7 @@ namespace GameServer
 			// 102 stops a client older than the server's version at the title ("update in the store").
 			On("CheckClientVersion", c => new Obj {
 				{ "rescode", c.Int("client_version") < c.State.ClientVersion ? 102 : 0 },
-				{ "storeurl", (string)c.State.Section("server")["store_url"] }
+				{ "storeurl", Program.Address + (string)c.State.Section("server")["store_url"] }
 			});
 			On("FirstAuth", c => {
 				var session = Program.NewSession();
@@ -48,9 +49,14 @@ namespace GameServer
 				}
 				return new Obj { { "select_card_list", Cards(c.State, c.Session.TutorialCards) } };
 			});
+			// The units the player chose (those of the lineup) are kept as the player's list.
 			On("TutorialGachaSetDefaultUnitList", c => {
-				c.Session.TutorialCards = Tutorial(c, "default");
-				return new Obj { { "select_card_list", Cards(c.State, c.Session.TutorialCards) } };
+				var chosen = c.Ints("card_ids").Where(Tutorial(c, "lineup").Concat(Tutorial(c, "default")).Contains).ToList();
+				if (chosen.Count == 0) {
+					return Rescode(1);
+				}
+				c.Session.TutorialCards = chosen;
+				return new Obj { { "select_card_list", Cards(c.State, chosen) } };
 			});
 			On("GetCardEvoInfo", c => {
 				var card = c.State.MasterCard(c.Int("card_id"));
@@ -89,7 +95,7 @@ namespace GameServer
 
 			// Home.
 			On("GetMyPage", c => new Obj {
-				{ "user_base", One(c.User.Base) }, { "first_login_data", One(FirstLogin(c.User)) },
+				{ "user_base", One(With(c.User.Base, "is_update_mission", MissionReached(c) ? 1 : 0)) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
 				{ "gvg_info", One(GvgInfo(c, Clan(c.User), 0)) }, { "limit_list", new List<object>() }, { "url_list", Bundles(c, "all") },
 				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }, { "duel_event_info", One(new Obj { { "is_event", false } }) }
@@ -101,9 +107,12 @@ namespace GameServer
 			On("RegistPushDevice", c => new Obj());
 			On("ReadNews", c => Remember(c, "read_news_list", c.Int("news_id")));
 			On("ReadFullBanner", c => Remember(c, "read_banner_list", c.Int("banner_id")));
-			// Stamina recovery for jewels (the player's in-game currency).
+			// Stamina recovery for jewels (the player's in-game currency): 2 at full LP, 1 without the jewels.
 			On("RestHp", c => {
 				int cost = Convert.ToInt32(c.State.Section("server")["rest_hp_juel"]);
+				if (Convert.ToDouble(c.User.Base["hp"]) >= Convert.ToDouble(c.User.Base["max_hp"])) {
+					return Rescode(2);
+				}
 				if (c.User.Get("juel") < cost) {
 					return Rescode(1);
 				}
@@ -158,11 +167,17 @@ namespace GameServer
 				};
 			});
 			Empty("GetCampaignList", "GetIosAchievedList");
-			// Account transfer: the id and password are the player's own, set with SetUserChangePass.
+			// Account transfer: the id and password are the player's own, set with SetUserChangePass, valid until its limit.
 			On("GetUserChangeId", c => new Obj { { "change_id", c.User.Base["disp_id"].ToString() } });
-			On("SetUserChangePass", c => Set(c, "change_pass", c.Str("pass")));
+			On("SetUserChangePass", c => {
+				var limit = DateTime.Now.AddDays(Convert.ToInt32(c.State.Section("server")["change_pass_days"]));
+				Set(c, "change_pass", c.Str("pass"));
+				Set(c, "change_limit", limit);
+				return new Obj { { "change_limit", limit.ToString("yyyy/MM/dd HH:mm") } };
+			});
 			On("DoUserChange", c => {
-				var user = c.State.Users.FirstOrDefault(u => u.Base["disp_id"].ToString() == c.Str("change_id") && u.Settings.ContainsKey("change_pass") && (string)u.Settings["change_pass"] == c.Str("pass"));
+				var user = c.State.Users.FirstOrDefault(u => u.Base["disp_id"].ToString() == c.Str("change_id") && u.Settings.ContainsKey("change_pass") && (string)u.Settings["change_pass"] == c.Str("pass")
+					&& (DateTime)u.Settings["change_limit"] > DateTime.Now);
 				return user == null ? Rescode(1) : new Obj { { "account_id", Convert.ToInt64(user.AccountId) } };
 			});
 		}
@@ -209,11 +224,16 @@ namespace GameServer
 			return ((List<object>)server["ng_words"]).Cast<string>().Any(w => name.Contains(w)) ? 2 : 0;
 		}
 
-		// The bundle paths as url_list (UrlContainer): the CRC, as digits, of the bundle served, blank as the art is
-		// missing: 0.
+		// The bundle paths as url_list (UrlContainer): the CRC-32, as digits, of the bundle served.
 		static List<object> Bundles(Call c, string key)
 		{
-			return ((List<object>)c.State.Section("bundles")[key]).Select(path => (object)new Obj { { "url", path }, { "crc", "0" } }).ToList();
+			return ((List<object>)c.State.Section("bundles")[key]).Select(path => (object)new Obj { { "url", path }, { "crc", Crc32.HashToUInt32(Bundle((string)path)).ToString() } }).ToList();
+		}
+
+		// The bundle served for a path: as the art is missing, a placeholder that holds the bundle's path.
+		public static byte[] Bundle(string path)
+		{
+			return System.Text.Encoding.UTF8.GetBytes(path);
 		}
 
 		static List<int> Tutorial(Call c, string key)

@@ -47,7 +47,8 @@ namespace GameServer
 				card["protect"] = c.Int("lockflag") == 1 ? 1 : 0;
 				return new Obj { { "is_lock", card["protect"] } };
 			});
-			// Sale: locked units and units in a deck or set as leader/supporter are refused (rescode 1).
+			// Sale: locked units and units set as leader/supporter are refused (rescode 1); a unit sold leaves its decks (the
+			// client asks the player first).
 			On("PayoutCard", c => {
 				var user = c.User;
 				var cards = c.Ints("user_card_ids").Select(id => user.Card(id)).ToList();
@@ -57,13 +58,15 @@ namespace GameServer
 				foreach (var card in cards) {
 					user.Add("money", Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(card["card_id"]))["sell_price"]) * Convert.ToInt32(card["level"]));
 					user.Cards.Remove(card);
+					user.Decks.RemoveAll(d => Convert.ToInt64(d["user_card_id"]) == Convert.ToInt64(card["user_card_id"]));
 				}
 				return With(CardLists(c), "money", user.Get("money"));
 			});
 			// Power-up: money buys card exp up to the total of the level asked for (the card exp table).
 			On("CompositionCardEx", c => Compose(c, c.Int("after_lv")));
 			On("CompositionCard", c => Compose(c, 0));
-			// Evolution: the card becomes its evolved form at level 1, for the money of its sell price times ten.
+			// Evolution: a card at its max level becomes its evolved form at level 1, for the money of its sell price times
+			// ten (refused with the client's codes: 2 nothing to evolve into, 12 below the max level, 5 money short).
 			On("GetEvolutionInfo", c => {
 				var card = c.User.Card(c.Long("user_card_id"));
 				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
@@ -75,19 +78,24 @@ namespace GameServer
 				var card = user.Card(c.Long("user_card_id"));
 				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
 				if (master == null || c.State.MasterCard(Convert.ToInt32(master["evo_card_id"])) == null) {
-					return Rescode(1);
+					return Rescode(2);
+				}
+				if (Convert.ToInt32(card["level"]) < Convert.ToInt32(master["max_level"])) {
+					return Rescode(12);
 				}
 				int cost = Convert.ToInt32(master["sell_price"]) * 10;
 				if (user.Get("money") < cost) {
-					return Rescode(2);
+					return Rescode(5);
 				}
 				user.Add("money", -cost);
 				card["card_id"] = master["evo_card_id"];
+				user.Seen.Add(Convert.ToInt32(card["card_id"]));
 				card["level"] = 1;
 				card["exp"] = 0;
 				return With(CardLists(c), "money", user.Get("money"), "result_card_list", One(c.State.CardDetail(user, card)), "user_item_list", Items(c));
 			});
-			// Upgrade (sublimation): one upgrade level for the card, paid with the two materials of data.json's "upgrade".
+			// Upgrade (sublimation): one upgrade level for the card, up to its max_upgrade_level, paid with the two materials of
+			// data.json's "upgrade" (refused: 2 no such card, 3 at its max, 7 materials short).
 			On("GetUpgradeInfo", c => {
 				var card = c.User.Card(c.Long("user_card_id"));
 				if (card == null) {
@@ -97,7 +105,7 @@ namespace GameServer
 				after["upgrade_level"] = Convert.ToInt32(card.ContainsKey("upgrade_level") ? card["upgrade_level"] : 0) + 1;
 				return new Obj {
 					{ "upgrade_after_card", One(after) }, { "user_item_list", Items(c) },
-					{ "upgrade_info", One(With(Without(c.State.Section("upgrade"), "max_level"), "base_id", card["card_id"])) }
+					{ "upgrade_info", One(With(c.State.Section("upgrade"), "base_id", card["card_id"])) }
 				};
 			});
 			On("UpgradeCard", c => {
@@ -106,8 +114,15 @@ namespace GameServer
 				var rule = c.State.Section("upgrade");
 				int level = card != null && card.ContainsKey("upgrade_level") ? Convert.ToInt32(card["upgrade_level"]) : 0;
 				var materials = new[] { 1, 2 }.Select(i => (item: Convert.ToInt32(rule["material" + i]), num: Convert.ToInt32(rule["neednum" + i]))).ToList();
-				if (card == null || level >= Convert.ToInt32(rule["max_level"]) || materials.Any(m => user.Item(m.item) < m.num)) {
-					return Rescode(1);
+				if (card == null) {
+					return Rescode(2);
+				}
+				var master = c.State.MasterCard(Convert.ToInt32(card["card_id"]));
+				if (level >= (master.ContainsKey("max_upgrade_level") ? Convert.ToInt32(master["max_upgrade_level"]) : 0)) {
+					return Rescode(3);
+				}
+				if (materials.Any(m => user.Item(m.item) < m.num)) {
+					return Rescode(7);
 				}
 				foreach (var m in materials) {
 					user.AddItem(m.item, -m.num);
@@ -126,7 +141,7 @@ namespace GameServer
 			});
 			// The card book: every card the player has had.
 			On("GetZukanCardList", c => {
-				var seen = c.User.Cards.Select(x => Convert.ToInt32(x["card_id"])).Distinct();
+				var seen = c.User.Seen.Union(c.User.Cards.Select(x => Convert.ToInt32(x["card_id"]))).OrderBy(id => id);
 				return new Obj { { "all_card_num", c.State.List("cards").Count }, { "zukan_card_list", seen.Select(id => (object)With(c.State.MasterCard(id), "level", 1)).ToList() } };
 			});
 			On("GetUserItemList", c => new Obj { { "user_item_list", Items(c) } });
@@ -162,11 +177,17 @@ namespace GameServer
 				if (!c.User.Settings.ContainsKey("support_deck")) {
 					c.User.Settings["support_deck"] = new Obj();
 				}
-				((Obj)c.User.Settings["support_deck"])[c.Int("deck_id") + ":" + c.Int("pos")] = c.Ints("user_card_ids").Where(id => id != 0).Select(id => (long)id).ToList();
+				((Obj)c.User.Settings["support_deck"])[c.Int("deck_id") + ":" + c.Int("pos")] = c.Ints("user_card_ids").Select(id => (long)id).ToList();
 				return new Obj { { "user_deck_list", SupportDecks(c) } };
 			});
-			On("GetAutoSupportDeck", c => new Obj { { "quest_deck_list", new List<object> { c.User.Base["support_user_card_id"] } } });
-			On("GetAutoSupportDeckFromIds", c => new Obj { { "quest_deck_list", new List<object> { c.User.Base["support_user_card_id"] } } });
+			// The automatic choice for a party member: the party's units (and those supporting its other members) left out.
+			On("GetAutoSupportDeck", c => {
+				var kept = c.User.Settings.TryGetValue("support_deck", out object decks) ? (Obj)decks : new Obj();
+				var busy = c.User.Decks.Where(d => Convert.ToInt32(d["deck_id"]) == c.Int("deck_id")).Select(d => Convert.ToInt64(d["user_card_id"]))
+					.Concat(kept.Where(k => k.Key.StartsWith(c.Int("deck_id") + ":") && k.Key != c.Int("deck_id") + ":" + c.Int("pos")).SelectMany(k => (List<long>)k.Value));
+				return new Obj { { "quest_deck_list", AutoSupport(c, busy) } };
+			});
+			On("GetAutoSupportDeckFromIds", c => new Obj { { "quest_deck_list", AutoSupport(c, c.Ints("deck_card_ids").Select(id => (long)id)) } });
 		}
 
 		static Obj CardLists(Call c)
@@ -184,8 +205,7 @@ namespace GameServer
 
 		static bool InUse(User user, long userCardId)
 		{
-			return user.Decks.Any(d => Convert.ToInt64(d["user_card_id"]) == userCardId)
-				|| new[] { "leader_user_card_id", "support_user_card_id", "gvg_support_user_card_id" }.Any(k => Convert.ToInt64(user.Base[k]) == userCardId);
+			return new[] { "leader_user_card_id", "support_user_card_id", "gvg_support_user_card_id" }.Any(k => Convert.ToInt64(user.Base[k]) == userCardId);
 		}
 
 		static Obj Leader(Call c, long userCardId)
@@ -233,19 +253,38 @@ namespace GameServer
 			return With(CardLists(c), "money", user.Get("money"));
 		}
 
+		// The units that best support user_card_id: none of the busy ones nor a card of theirs, of the element asked for (-1
+		// any), by their bonus to it of the stat asked for (0 HP, 1 attack, 2 defense), as many as it has slots.
+		static List<object> AutoSupport(Call c, IEnumerable<long> busy)
+		{
+			var member = c.User.Card(c.Long("user_card_id"));
+			if (member == null) {
+				return new List<object>();
+			}
+			var target = c.State.CardDetail(c.User, member);
+			var taken = busy.Append(c.Long("user_card_id")).ToList();
+			var cards = taken.Select(id => c.User.Card(id)).Where(x => x != null).Select(x => Convert.ToInt32(x["card_id"])).ToList();
+			string stat = new[] { "hp", "atk", "def" }[Math.Clamp(c.Int("target_param"), 0, 2)];
+			return c.User.Cards.Where(x => !taken.Contains(Convert.ToInt64(x["user_card_id"])) && !cards.Contains(Convert.ToInt32(x["card_id"])))
+				.Select(x => c.State.CardDetail(c.User, x)).Where(d => c.Int("target_element") < 0 || Convert.ToInt32(d["elementType"]) == c.Int("target_element"))
+				.OrderByDescending(d => Convert.ToInt32(d[(Convert.ToInt32(d["army_type"]) == Convert.ToInt32(target["army_type"]) ? "sp_add_army_" : "sp_add_normal_") + stat]))
+				.Take(Convert.ToInt32(target["support_num"])).Select(d => d["user_card_id"]).ToList();
+		}
+
 		static List<object> Items(Call c)
 		{
 			return c.State.List("items").Cast<Obj>().Select(i => (object)With(i, "count", c.User.Item(Convert.ToInt32(i["item_id"])))).ToList();
 		}
 
-		// Each party member with the units set to support it (UpdateSupportDeck's, kept by "deck:pos").
+		// Each party member with the units set to support it in their slots (UpdateSupportDeck's, -1 an empty slot, kept by
+		// "deck:pos").
 		static List<object> SupportDecks(Call c)
 		{
 			var supports = c.User.Settings.TryGetValue("support_deck", out object kept) ? (Obj)kept : new Obj();
 			return c.User.Decks.Where(d => c.User.Card(Convert.ToInt64(d["user_card_id"])) != null).Select(d => (object)new Obj {
 				{ "card_param", With(c.State.CardDetail(c.User, c.User.Card(Convert.ToInt64(d["user_card_id"]))), "deck_id", d["deck_id"], "deck_pos", d["pos"]) },
 				{ "support_card_list", (supports.TryGetValue(d["deck_id"] + ":" + d["pos"], out object ids) ? (List<long>)ids : new List<long>())
-					.Select(id => c.User.Card(id)).Where(x => x != null).Select(x => (object)c.State.CardDetail(c.User, x)).ToList() }
+					.Select((id, slot) => c.User.Card(id) == null ? null : With(c.State.CardDetail(c.User, c.User.Card(id)), "sp_support_pos", slot)).Where(x => x != null).Cast<object>().ToList() }
 			}).ToList();
 		}
 	}
