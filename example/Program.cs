@@ -13,6 +13,7 @@
 // back (the back key), type NAME TEXT, screen, wait FRAMES, quit.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -237,13 +238,16 @@ public static class Program
 	public static string Screen()
 	{
 		var text = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
-		foreach (GameObject go in Host.ActiveObjects()) {
-			if (go.transform.parent == null) Print(go.transform, 1, text);
+		List<GameObject> active = Host.ActiveObjects();
+		var shown = new HashSet<GameObject>(active);
+		foreach (GameObject go in active) {
+			if (go.transform.parent == null) Print(go.transform, 1, text, shown);
 		}
 		return text.ToString();
 	}
 
-	static void Print(Transform t, int depth, StringBuilder text)
+	// A prefab's template beside its owner (the blank of a prefab field) is not shown.
+	static void Print(Transform t, int depth, StringBuilder text, HashSet<GameObject> shown)
 	{
 		text.Append(' ', depth * 2).Append(t.name);
 		UILabel label = t.GetComponent<UILabel>();
@@ -252,7 +256,7 @@ public static class Program
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) text.Append("  [").Append(sprite.spriteName).Append(']');
 		text.Append('\n');
 		foreach (Transform child in t) {
-			if (child.gameObject.activeSelf) Print(child, depth + 1, text);
+			if (shown.Contains(child.gameObject)) Print(child, depth + 1, text, shown);
 		}
 	}
 }
