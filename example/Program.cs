@@ -40,6 +40,8 @@ public static class Program
 		} else {
 			Interactive();
 		}
+		// The app quit itself (Application.Quit): it ends as quitting it does.
+		if (Host.QuitRequested) Host.End();
 		return 0;
 	}
 
