@@ -28,9 +28,9 @@ namespace GameServer
 					{ "normal_list", Stages(c, city) }, { "hard_list", new List<object>() }
 				}).ToList() }
 			});
-			// Supporters: the other players, friends first.
+			// Supporters (the war's too): the other players, friends first.
 			On("GetQuestSupporterList", c => new Obj { { "support_user_list", c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).OrderBy(u => c.User.Friends.Contains(u.Id) ? 0 : 1).Select(u => (object)Supporter(c, u)).ToList() } });
-			On("GetGvgQuestSupporterList", c => new Obj { { "support_user_list", new List<object>() } });
+			On("GetGvgQuestSupporterList", c => table["GetQuestSupporterList"](c));
 			On("StartQuest", StartQuest);
 			// The start of any battle but the duel's and the tower's (the quests', raid's, musou's, guild war's).
 			On("ProcessQuest2", c => c.User.Quest == null ? Rescode(1) : new Obj());
@@ -58,11 +58,11 @@ namespace GameServer
 				var n = (Obj)novel;
 				return new Obj { { "noveldata", n["data"] }, { "loadimglist", n["img"] }, { "loadbgilist", n["bgi"] }, { "loadbgmlist", n["bgm"] } };
 			});
-			// The story library: the stories of the quests cleared.
+			// The story library: the stories of the quests cleared, each a chapter of its story before and after ("0.0": none).
 			On("GetQuestNovelListCompress", c => new Obj { { "normal_list", One(new Obj {
 				{ "event_title", c.State.Section("world")["story_title"] },
-				{ "chapter", Quests(c).Where(q => c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) && (string)q["novel_prev"] != string.Empty)
-					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"] } } }).ToList() }
+				{ "chapter", Quests(c).Where(q => c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) && ((string)q["novel_prev"] != "0.0" || (string)q["novel_after"] != "0.0"))
+					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"], q["novel_after"] } } }).ToList() }
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
 			Empty("GetEventExtraTop", "GetEventList", "GetSpCardList", "GetSpSupporterList");

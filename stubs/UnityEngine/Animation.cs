@@ -1,7 +1,8 @@
 // Stands in for Unity's animation: Animator and Animation record the state the game plays and the triggers it sets;
-// with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on. A
-// controller's clips (the art's, given by the host) name their states; the events of the playing state's clip are sent
-// to the animator's object as its time passes them, after the frame's Update.
+// with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on, and
+// then moves on where the host gave it an exit (Host.AnimatorExit). A controller's clips (the art's, given by the host)
+// name their states; the events of the playing state's clip are sent to the animator's object as its time passes them,
+// after the frame's Update.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -32,6 +33,7 @@ namespace UnityEngine
 		[NonSerialized] int state;
 		[NonSerialized] float start;
 		[NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
+		internal static readonly Dictionary<int, int> exits = new Dictionary<int, int>();
 
 		// A CRC-32 of the name, as a stable hash; "Base Layer." is put before plain state names for the full path.
 		public static int StringToHash(string name) {
@@ -75,6 +77,7 @@ namespace UnityEngine
 			}
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
+			while (speed > 0 && (Time.time - start) * speed >= 1f && exits.TryGetValue(state, out int next)) { state = next; start += 1f / speed; passed = 0f; plays++; }
 			return new AnimatorStateInfo { fullPathHash = state, normalizedTime = (Time.time - start) * speed, length = 1f };
 		}
 	}

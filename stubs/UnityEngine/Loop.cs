@@ -80,6 +80,14 @@ namespace UnityEngine
 			if (deactivated && c is MonoBehaviour mb) StopCoroutines(mb, x => true);
 		}
 
+		// An object set under one outside the scene (a template) leaves the scene with its children: a template's part.
+		internal static void Leave(GameObject go) {
+			go.inScene = false;
+			RemoveRef(objects, go);
+			foreach (var c in go.m_components) if (c is MonoBehaviour b) RemoveRef(behaviours, b);
+			foreach (var t in go.transform.m_children) if (t.m_go.inScene) Leave(t.m_go);
+		}
+
 		// Destroy: queued to the end of the frame (or later with a delay).
 		internal static void QueueDestroy(Object obj, float delay) { destroys.Add((obj, delay > 0 ? Time.time + delay : float.MinValue)); }
 		internal static void DestroyNow(Object obj) {
@@ -138,8 +146,12 @@ namespace UnityEngine
 				return;
 			}
 		}
+		// As Unity resumes them after Update: those that yielded null first, then WaitForSeconds, then a download (WWW), then
+		// another coroutine.
 		static void RunCoroutines(bool endOfFrame) {
-			foreach (var co in coroutines.ToArray()) {
+			var order = coroutines.ToArray();
+			Array.Sort(order, (a, b) => Phase(a).CompareTo(Phase(b)) * coroutines.Count + coroutines.IndexOf(a) - coroutines.IndexOf(b));
+			foreach (var co in order) {
 				if (co.done || endOfFrame != co.wait is WaitForEndOfFrame) continue;
 				if (!endOfFrame && co.frame >= Time.frameCount) continue;
 				var w = co.wait;
@@ -149,6 +161,9 @@ namespace UnityEngine
 				Step(co);
 			}
 			coroutines.RemoveAll(c => c.done);
+		}
+		static int Phase(Coroutine co) {
+			return co.wait is WaitForSeconds ? 1 : co.wait is AsyncOperation || co.stack.Count > 0 && co.stack.Peek() is CustomYieldInstruction ? 2 : co.wait is Coroutine ? 3 : 0;
 		}
 
 		static void Call(string message, Func<MonoBehaviour, bool> when) {

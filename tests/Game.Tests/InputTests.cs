@@ -3,29 +3,38 @@
 // and index, and a quit; each through the game's own code to what it computes.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class InputTests
 {
-	// A new player taps through the title, the terms and the first story into the tutorial battle, whose first page is
-	// shown; then the test runs.
-	static void InTutorialBattle(Action test)
+	// A new player's title (the game started afresh, its touch target shown); then the test runs, and the app ends.
+	static void OnTitle(Action test)
 	{
 		Host.End();
 		try {
 			Program.Start(Program.StartServer(), Path.Combine(Path.GetTempPath(), "input-" + Guid.NewGuid().ToString("N")));
 			Assert.True(MyPageTests.Run(() => Program.Find("TitleBG") != null, 900));
-			// From the title on, frames don't wait for real time (but do while a request is in flight).
-			Host.RealTime = false;
-			// Each tap is given again every half second until the next screen shows what it waits for.
-			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？") }) {
-				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && Program.Find(next) != null, 10000), tap);
-			}
 			test();
 		} finally {
 			Host.End();
 		}
+	}
+
+	// A new player taps through the title, the terms and the first story into the tutorial battle, whose first page is
+	// shown; then the test runs.
+	static void InTutorialBattle(Action test)
+	{
+		OnTitle(() => {
+			// From the title on, frames don't wait for real time (but do while a request is in flight). Each tap is given
+			// again every half second until the next screen shows what it waits for.
+			Host.RealTime = false;
+			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？") }) {
+				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && Program.Find(next) != null, 10000), tap);
+			}
+			test();
+		});
 	}
 
 	// The tutorial battle's pages wait for a touch of the screen (touch 0 beginning) to show their next line.
@@ -35,6 +44,98 @@ public class InputTests
 		InTutorialBattle(() => {
 			Program.Command("touch 100 100");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel0").GetComponent<UILabel>().text.StartsWith("あなたは召喚した英雄に命令を出してください。"), 5));
+		});
+	}
+
+	// The back key closes the web view that the title's news button opened (TitleRoot's back key action).
+	[Fact]
+	public void TheBackKeyClosesTheTitlesWebView()
+	{
+		OnTitle(() => {
+			Program.Command("tap InformationButton");
+			Assert.NotNull(Host.FindActive("WebViewPopup(Clone)"));
+			Program.Command("back");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") == null, 5));
+		});
+	}
+
+	// The world map's node is the first m_Click the player can tap: the map's node prefab (m_Prefab) is a template outside
+	// the scene, not an object of it; the tap opens the node's area.
+	[Fact]
+	public void ATapOnTheWorldMapsClickReachesItsNode()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap QuestButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
+			Program.Command("tap m_Click");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && ChatGuildTests.Idle(), 150));
+		});
+	}
+
+	// A quit ends the app as quitting it does: the next start from the same run directory shows the player's ID on the
+	// title. The device has kept the player's name (as the tutorial's name entry leaves it), so the home's call (GetMyPage)
+	// keeps the ID in the preferences without saving them.
+	[Fact]
+	public void AfterAQuitTheNextStartShowsThePlayersIdOnTheTitle()
+	{
+		MyPageTests.OnMyPage((state, player) => { }, () => {
+			PlayerPrefs.SetString("userName", "Player");
+			PlayerPrefs.Save();
+			Assert.True(MyPageTests.Run(() => PlayerPrefs.GetString("dispID") != "", 300));
+			string id = PlayerPrefs.GetString("dispID");
+			string run = Path.GetDirectoryName(Application.persistentDataPath);
+			Assert.False(Program.Command("quit"));
+			Program.Start(Program.StartServer(), run);
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyIDLabel", "ID: " + id), 900));
+		});
+	}
+
+	// The settings page's BGM slider dragged from its middle 30 pixels right (of its 100) reads 0.8; leaving the page saves
+	// it in the preferences (OtherMenuSetting: the slider's value each frame, dataContainer.save on leaving).
+	[Fact]
+	public void ASoundSliderMovedByADragIsSaved()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap MenuButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Setting") != null && ChatGuildTests.Idle(), 100));
+			Program.Command("tap Setting");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Sliders0") != null && ChatGuildTests.Idle(), 100));
+			Program.Command("drag m_Sliders0 598 320");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_VolumeValues0", "80"), 5));
+			Program.Command("tap m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => PlayerPrefs.GetFloat("BGMVol") > 0.79f, 60));
+		});
+	}
+
+	// The sale list shows the units around its scroll's place, five at its start; a drag on one of them scrolls it on to
+	// the sixth, which a tap puts up for sale and the sale sells (PayoutCard: the unit off the server, its price paid).
+	[Fact]
+	public void TheSaleListScrolledByADragShowsAndSellsItsSixthUnit()
+	{
+		GameServer.User seller = null;
+		ChatGuildTests.OnHome((state, player) => {
+			seller = player;
+			for (int i = 0; i < 6; i++) state.AddCard(player, 1101);
+		}, () => {
+			int money = seller.Get("money");
+			Program.Command("tap PartyButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("CardSmall(Clone)") != null && ChatGuildTests.Idle(), 200));
+			Program.Command("tap Sale");
+			Assert.True(MyPageTests.Run(() => Program.Find("CardSmall(Clone)#5") != null && ChatGuildTests.Idle(), 200));
+			MyPageTests.Run(() => false, 10);
+			Assert.Null(Program.Find("CardSmall(Clone)#6"));
+			Program.Command("drag CardSmall(Clone)#3 CardSmall(Clone)#1");
+			Assert.True(MyPageTests.Run(() => Program.Find("CardSmall(Clone)#6") != null, 30));
+			GameObject sixth = Program.Find("CardSmall(Clone)#6");
+			long unit = (long)typeof(CardSmall).GetField("UnitStatsuID", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sixth.GetComponent<CardSmall>());
+			Program.Command("tap CardSmall(Clone)#6");
+			Program.Command("tap SaleConfine");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") != null, 30));
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelTitle", "完了"), 30));
+			Program.Command("tap tx_c1_btn_clause");
+			Assert.True(MyPageTests.Run(() => seller.Card(unit) == null && ChatGuildTests.Idle(), 150));
+			Assert.True(seller.Get("money") > money);
 		});
 	}
 }
