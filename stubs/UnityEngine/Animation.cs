@@ -1,8 +1,8 @@
 // Stands in for Unity's animation: Animator and Animation record the state the game plays and the triggers it sets;
 // with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on, and
 // then moves on where the host gave it an exit (Host.AnimatorExit). A controller's clips (the art's, given by the host)
-// name their states; the events of the playing state's clip are sent to the animator's object as its time passes them,
-// after the frame's Update.
+// name its states that play once (the others loop); the events of the playing state's clip are sent to the animator's
+// object as its time passes them, after the frame's Update.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -78,7 +78,9 @@ namespace UnityEngine
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			while (speed > 0 && (Time.time - start) * speed >= 1f && exits.TryGetValue(state, out int next)) { state = next; start += 1f / speed; passed = 0f; plays++; }
-			return new AnimatorStateInfo { fullPathHash = state, normalizedTime = (Time.time - start) * speed, length = 1f };
+			// The states a controller has no clip for are its loops (the clips given are those that play once).
+			bool loop = runtimeAnimatorController != null && Array.TrueForAll(runtimeAnimatorController.animationClips, clip => FullHash(clip.name) != state);
+			return new AnimatorStateInfo { fullPathHash = state, normalizedTime = (Time.time - start) * speed, length = 1f, loop = loop };
 		}
 	}
 
@@ -87,7 +89,7 @@ namespace UnityEngine
 		public int fullPathHash { get; internal set; }
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
-		public bool loop { get { return false; } }
+		public bool loop { get; internal set; }
 		public bool IsName(string name) { return fullPathHash == Animator.StringToHash(name) || fullPathHash == Animator.StringToHash("Base Layer." + name); }
 	}
 

@@ -203,6 +203,40 @@ public class BattleFlowTests
 		});
 	}
 
+	// A raid battle started as its page starts it (StartRaidQuest) against the boss a quest's clear brought (the prologue
+	// cleared): the units fight through the enemies to the boss until the time runs out; the damage dealt is sent
+	// (ClearRaidQuest) and taken from the boss's HP on the server.
+	[Fact]
+	public void ARaidBattleSendsTheDamageDealtToTheBoss()
+	{
+		Dictionary<string, object> boss = null;
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Cleared[301] = player.Cleared[302] = 1;
+			var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			Assert.True((bool)typeof(GameServer.Handlers).GetMethod("RaidEncounter", flags).Invoke(null, new object[] { new GameServer.Call("ClearQuest", new Dictionary<string, object>(), new GameServer.Session { User = player }, "") }));
+			boss = ((List<Dictionary<string, object>>)typeof(GameServer.Handlers).GetField("raidBosses", flags).GetValue(null)).Last();
+		}, () => {
+			var battle = ToModeBattle(() => {
+				dataContainer.QuestTypeID = dataContainer.QuestType.RaidMain;
+				dataContainer.CurrentRaidBoss = new LitJson.CalreTo.RaidBossContainer { raid_id = 1, owner_user_id = user.Id, boss_seq_id = Convert.ToInt32(boss["boss_seq_id"]) };
+			}, "RaidQuestStart", 0);
+			Assert.True(battle.GetSubjugationFlag());
+			int hp = battle.GetBossUnit(0).GetHp();
+			Touch();
+			Touch("Card0");
+			Touch("Card4");
+			Assert.True(Play(() => battle.GetContinueFlag(), 240));
+			int damage = battle.GetRaidDamage();
+			Assert.True(damage > 0);
+			Assert.Equal(hp - damage, battle.GetBossUnit(0).GetHp());
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 60));
+			Assert.Equal(Convert.ToInt32(boss["max_hp"]) - damage, Convert.ToInt32(boss["hp"]));
+			Assert.Null(user.Quest);
+		});
+	}
+
 	// A new player's tutorial battle played by touches: its pages turned by a touch of the screen, the four units of its
 	// page 3 summoned by touching the buttons over their cards, its first fight won by them; then a drag from the unit
 	// to the enemy it points at gives the order its page waits for.
