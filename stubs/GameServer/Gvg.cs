@@ -57,7 +57,8 @@ namespace GameServer
 					{ "prev_year", today.AddMonths(-1).Year }, { "prev_monh", today.AddMonths(-1).Month }
 				};
 			});
-			// A battle of the war: against the units of the other guild's leader; gvg_rescode 1 outside a round.
+			// A battle of the war: against the units of the other guild's leader (both sides' leaders' start messages);
+			// gvg_rescode 1 outside a round.
 			On("StartGvgQuest", c => {
 				var clan = Clan(c.User);
 				var enemy = Rival(clan);
@@ -86,10 +87,12 @@ namespace GameServer
 				c.User.Quest["action"] = c.Int("action");
 				c.User.Quest["chat_id"] = call["chat_id"];
 				return With(reply, "gvg_rescode", 0, "quest_enemy_list", Defenders(target).Select(x => (object)Enemy(c, Convert.ToInt32(x["card_id"]), Convert.ToInt32(x["level"]))).ToList(),
-					"clan_member_card_list", new List<object>(), "enemy_clan_equip_list", One(ClanEquip()), "battle_message", new List<object>(), "chat_id", call["chat_id"],
+					"clan_member_card_list", new List<object>(), "enemy_clan_equip_list", One(ClanEquip()), "battle_message", new[] { c.User, target }.Select(u => (object)new Obj {
+						{ "name", u.Name }, { "message", string.Empty }, { "leader_card_id", u.Base["leader_card_id"].ToString() }, { "upgrade_level", 0 } }).ToList(), "chat_id", call["chat_id"],
 					"gvg_state_info", One(GvgState(c)), "gvg_adjust_param", One((Obj)gvg["param"]));
 			});
-			// The damage done: war points to the guild and the player (the guild's point rewards to the player as reached).
+			// The damage done (hp_total: the HP the enemies lost; damage: the treasure's, -1 none): war points to the guild and
+			// the player (the guild's point rewards to the player as reached).
 			On("ClearGvgQuestEx", c => {
 				var quest = InBattle(c, "gvg");
 				var clan = Clan(c.User);
@@ -97,7 +100,7 @@ namespace GameServer
 					return Rescode(1);
 				}
 				c.User.Quest = null;
-				int points = Math.Max(0, c.Int("damage")), before = GvgPoint(clan);
+				int points = Math.Max(0, c.Int("hp_total")), before = GvgPoint(clan);
 				clan["gvg_point"] = before + points;
 				c.User.Count("gvg", points);
 				foreach (Obj reward in ((List<object>)c.State.Section("gvg")["point_rewards"]).Cast<Obj>().Where(r => Convert.ToInt32(r["point"]) > before && Convert.ToInt32(r["point"]) <= before + points)) {

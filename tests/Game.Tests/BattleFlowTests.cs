@@ -237,6 +237,48 @@ public class BattleFlowTests
 		});
 	}
 
+	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
+	// the start: StartGvgQuest) during a round: the HP the enemies lost is sent (ClearGvgQuestEx) as the player's and the
+	// guild's war points.
+	[Fact]
+	public void AGuildWarBattleSendsTheDamageDoneAsWarPoints()
+	{
+		GameServer.User user = null;
+		Dictionary<string, object> gvg = null;
+		object rounds = null;
+		try {
+			ChatGuildTests.OnHome((state, player) => {
+				user = player;
+				gvg = state.Section("gvg");
+				rounds = gvg["rounds"];
+				gvg["rounds"] = new List<object> { new List<object> { "00:00", "23:59" }, new List<object> { "23:59", "23:59" }, new List<object> { "23:59", "23:59" } };
+				GameServer.Handlers.Handle(new GameServer.Call("CreateClan", new Dictionary<string, object> { { "name", "Hawks" }, { "summary", "" }, { "style_id", 0 }, { "limit", 0 } }, new GameServer.Session { User = player }, null));
+			}, () => {
+				Program.Command("tap GuildButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("GuildName", "Hawks") && ChatGuildTests.Idle(), 150));
+				Program.Command("tap BattleButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("m_BasePivot")?.transform.childCount > 9 && ChatGuildTests.Idle(), 200));
+				Assert.True(UICamera.Tap(Host.FindActive("m_BasePivot").transform.GetChild(9).Find("m_Click").gameObject));
+				Program.Command("tap tx_c1_btn_yes");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("QuestSupporterNode(Clone)") != null && ChatGuildTests.Idle(), 150));
+				Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
+				Assert.True(MyPageTests.Run(() => Host.FindActive("GVGStartNormal") != null && ChatGuildTests.Idle(), 150));
+				Program.Command("tap GVGStartNormal");
+				var battle = Battle();
+				Assert.True(battle.GetGvGModeFlag());
+				Touch();
+				Touch("Card0");
+				Touch("Card4");
+				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 300));
+				Assert.True(battle.GetGvGDamage() > 0);
+				Assert.Equal(battle.GetGvGDamage(), user.Counter("gvg", false));
+				Assert.Null(user.Quest);
+			});
+		} finally {
+			if (gvg != null) gvg["rounds"] = rounds;
+		}
+	}
+
 	// A new player's tutorial battle played by touches: its pages turned by a touch of the screen, the four units of its
 	// page 3 summoned by touching the buttons over their cards, its first fight won by them; then a drag from the unit
 	// to the enemy it points at gives the order its page waits for.
