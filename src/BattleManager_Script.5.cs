@@ -200,14 +200,14 @@ public partial class BattleManager_Script: MonoBehaviour {
       for (int index1 = 0; index1 < 4; ++index1) {
         if (!((Object) this.mPlayerUnit[index1] == (Object) null)) {
           int imageId = this.mPlayerUnit[index1].GetImageID();
-          // Image IDs can be negative, so they are matched by absolute value against card_id.
+          // Image IDs (the cards' cardno) can be negative, so they are matched by absolute value against cardno.
           if (imageId < 0)
             imageId *= -1;
           for (int index2 = 0; index2 < dataContainer.DuelTopSelf.card_param.Length; ++index2) {
             // card_param must have no more than four entries, because index2 writes into
             // four-element arrays.
             if (dataContainer.DuelTopSelf.card_param[index2] != null && dataContainer.DuelTopSelf.card_param[index2].card_param.card_id > 0) {
-              if (dataContainer.DuelTopSelf.card_param[index2].card_param.card_id == imageId) {
+              if (dataContainer.DuelTopSelf.card_param[index2].card_param.cardno == imageId) {
                 array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
                 array2[index2] = !this.mPlayerUnit[index1].IsDeath() ? "0" : "1";
               }
@@ -239,7 +239,7 @@ public partial class BattleManager_Script: MonoBehaviour {
           for (int index2 = 0; index2 < dataContainer.QuestEnemyList.Length; ++index2) {
             if (dataContainer.QuestEnemyList[index2] != null && dataContainer.QuestEnemyList[index2].card_id > 0)
             {
-              if (dataContainer.QuestEnemyList[index2].card_id == imageId) {
+              if (dataContainer.QuestEnemyList[index2].cardno == imageId) {
                 array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
                 array4[index2] = !this.mEnemyUnit[index1].IsDeath() ? "0" : "1";
               }
@@ -322,7 +322,7 @@ public partial class BattleManager_Script: MonoBehaviour {
           if (imageId < 0)
             imageId *= -1;
           for (int index2 = 0; index2 < dataContainer.SparringDeck.Length; ++index2) {
-            if (dataContainer.SparringDeck[index2] != null && dataContainer.SparringDeck[index2].card_param.card_id == imageId)
+            if (dataContainer.SparringDeck[index2] != null && dataContainer.SparringDeck[index2].card_param.cardno == imageId)
               array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
           }
         }
@@ -348,7 +348,7 @@ public partial class BattleManager_Script: MonoBehaviour {
           if (imageId < 0)
             imageId *= -1;
           for (int index2 = 0; index2 < dataContainer.QuestEnemyList.Length; ++index2) {
-            if (dataContainer.QuestEnemyList[index2] != null && dataContainer.QuestEnemyList[index2].card_id == imageId)
+            if (dataContainer.QuestEnemyList[index2] != null && dataContainer.QuestEnemyList[index2].cardno == imageId)
               array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
           }
         }
@@ -427,7 +427,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         if (imageId < 0)
           imageId *= -1;
         for (int index2 = 0; index2 < 4; ++index2) {
-          if (dataContainer.TowerEnemy.deck_list[index2].card_param != null && dataContainer.TowerEnemy.deck_list[index2].card_param.card_id == imageId)
+          if (dataContainer.TowerEnemy.deck_list[index2].card_param != null && dataContainer.TowerEnemy.deck_list[index2].card_param.cardno == imageId)
             array1[index2] = this.mEnemyUnit[index1].GetHp().ToString();
         }
       }

@@ -279,6 +279,44 @@ public class BattleFlowTests
 		}
 	}
 
+	// A sparring challenge another member posted to the guild chat, taken from its post (its challenge button, the party's
+	// confirmation, the start: SparringStartQuest): the duel is fought on its own, its result and each unit's damage sent
+	// (SparringClearQuest) are what the post's result shows (ViewResultSparring), back to MyPage.
+	[Fact]
+	public void ASparringChallengeFromTheGuildChatIsFoughtAndItsResultPosted()
+	{
+		GameServer.User user = null;
+		Dictionary<string, object> Call(GameServer.User who, string method, Dictionary<string, object> args)
+		{
+			return GameServer.Handlers.Handle(new GameServer.Call(method, args, new GameServer.Session { User = who }, null));
+		}
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			Call(player, "CreateClan", new Dictionary<string, object> { { "name", "Hawks" }, { "summary", "" }, { "style_id", 0 }, { "limit", 0 } });
+			var rival = state.NewUser(new List<int> { 1101 }, "Rival");
+			Call(rival, "AddRecruitUser", new Dictionary<string, object> { { "clan_id", player.Base["clan_id"] } });
+			Assert.Equal(0, Convert.ToInt32(Call(rival, "SendSparringChat", new Dictionary<string, object> { { "message", "手合わせお願いします！" } })["rescode"]));
+		}, () => {
+			MyPageTransControl.Instance.Trans("GuildChatMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_TrainingButton0") != null && ChatGuildTests.Idle(), 200));
+			Assert.True(UICamera.Tap(Host.FindActive("m_TrainingButton0")));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal2") != null && ChatGuildTests.Idle(), 200));
+			MyPageTests.Run(() => false, 100);
+			Program.Command("tap Duel_btnStartNormal2");
+			var battle = Battle();
+			Assert.True(battle.GetArenaModeFlag() && dataContainer.IsSparring);
+			Assert.True(Play(() => battle.GetQuestResultType() != eRESULT_TYPE.eNO_RESULT, 180));
+			bool won = battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS;
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 60));
+			Assert.Null(user.Quest);
+			var result = Call(user, "ViewResultSparring", new Dictionary<string, object> { { "chat_id", dataContainer.SparringChatId } });
+			Assert.Equal(battle.GetPlayerUnit(0).mTotalDamage, Convert.ToInt32(((List<object>)result["enemy_damage"])[0]));
+			Assert.Equal(battle.GetEnemyUnit(0).mTotalDamage, Convert.ToInt32(((List<object>)result["damage"])[0]));
+			Assert.True(battle.GetPlayerUnit(0).mTotalDamage > 0);
+			Assert.Equal(won ? 3 : 4, Convert.ToInt32(((Dictionary<string, object>)((List<object>)Call(user, "GetChatList", new Dictionary<string, object> { { "chat_type", 1 }, { "room_id", user.Base["clan_id"] } })["chat_list"]).Cast<Dictionary<string, object>>().Single(x => Convert.ToInt64(x["chat_id"]) == dataContainer.SparringChatId))["chat_type"]));
+		});
+	}
+
 	// A new player's tutorial battle played by touches: its pages turned by a touch of the screen, the four units of its
 	// page 3 summoned by touching the buttons over their cards, its first fight won by them; then a drag from the unit
 	// to the enemy it points at gives the order its page waits for.
