@@ -502,7 +502,9 @@ public partial class BattleManager_Script : MonoBehaviour
 			for(int i=0; i<mPlayerHitEnableCount; ++i)
 			{
 				map_id = mPlayerUnit[mPlayerHitEnableID[i]].GetMapNo();
-				if(mMapPlayerCount[map_id] < MAP_UNIT_MAX)
+				// -1: the unit stood outside the map when it last took its tile (a summon behind the view's edge, before
+				// it is put back inside); it is on no tile until it takes its tile again.
+				if(map_id >= 0 && mMapPlayerCount[map_id] < MAP_UNIT_MAX)
 				{
 					mMapPlayerID[map_id, mMapPlayerCount[map_id]] = mPlayerHitEnableID[i];
 					mMapPlayerCount[map_id]++;
@@ -511,7 +513,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			for(int i=0; i<mEnemyHitEnableCount; ++i)
 			{
 				map_id = mEnemyUnit[mEnemyHitEnableID[i]].GetMapNo();
-				if(mMapEnemyCount[map_id] < MAP_UNIT_MAX)
+				if(map_id >= 0 && mMapEnemyCount[map_id] < MAP_UNIT_MAX)
 				{
 					mMapEnemyID[map_id, mMapEnemyCount[map_id]] = mEnemyHitEnableID[i];
 					mMapEnemyCount[map_id]++;

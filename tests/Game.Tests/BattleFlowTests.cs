@@ -317,9 +317,10 @@ public class BattleFlowTests
 		});
 	}
 
-	// A new player's tutorial battle played by touches: its pages turned by a touch of the screen, the four units of its
-	// page 3 summoned by touching the buttons over their cards, its first fight won by them; then a drag from the unit
-	// to the enemy it points at gives the order its page waits for.
+	// A new player's tutorial battle played by touches to its end: its pages turned by a touch of the screen, the four
+	// units of its page 3 summoned by touching the buttons over their cards; its orders given by a drag from a unit to
+	// the enemy (or the place) its page points at; the level-up, the summon and the skill by their buttons, the skill
+	// fired by its window's yes; the battle won, the tutorial goes on in its next scene.
 	[Fact]
 	public void TheTutorialBattleIsPlayedByTouches()
 	{
@@ -335,20 +336,35 @@ public class BattleFlowTests
 			var battle = Battle();
 			var page = typeof(BattleTutorialMix).GetField("mState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 			string Page() { return page.GetValue(tutorial).ToString(); }
-			bool Until(string state, Func<string> touch) {
-				return MyPageTests.Run(() => {
-					if (Page() == state) return true;
-					if (Time.frameCount % 20 == 0) Program.Command(touch());
-					return false;
-				}, 6000);
+			// The touch each page waits for (a touch of the screen turns its text).
+			string Next() {
+				switch (Page()) {
+				case "eSTATE_PAGE3": return "touch " + Host.ActiveObjects().Find(go => go.GetComponent<TutorialButton>() != null).name;
+				case "eSTATE_PAGE9": return Host.FindActive("mP9UnitTapS") != null ? "drag mP9UnitTapS mP9UnitTapE" : "touch 700 400";
+				case "eSTATE_PAGE13": return Host.FindActive("mP13UnitTapS") != null ? "drag mP13UnitTapS mP13UnitTapE" : "touch 700 400";
+				case "eSTATE_PAGE_ADD5": return "touch LevelUpButton";
+				case "eSTATE_PAGE_ADD7": return "touch SummonButton";
+				case "eSTATE_PAGE18": return Host.FindActive("SkillYes") != null ? "touch SkillYes" : "touch SkillButton";
+				default: return "touch 700 400";
+				}
 			}
-			Assert.True(Until("eSTATE_PAGE3", () => "touch 700 400"));
-			Assert.True(Until("eSTATE_PAGE4", () => "touch " + Host.ActiveObjects().Find(go => go.GetComponent<TutorialButton>() != null).name));
+			var pages = new List<string>();
+			bool Until(Func<bool> done) {
+				return MyPageTests.Run(() => {
+					if (SceneManager.GetActiveScene().name == "Battle" && (pages.Count == 0 || pages.Last() != Page())) pages.Add(Page());
+					if (done()) return true;
+					if (Time.frameCount % 20 == 0 && SceneManager.GetActiveScene().name == "Battle") Program.Command(Next());
+					return false;
+				}, 20000);
+			}
+			Assert.True(Until(() => Page() == "eSTATE_PAGE4"));
 			Assert.True(Enumerable.Range(0, 5).All(i => battle.IsSummonUnit(i)));
-			Assert.True(Until("eSTATE_PAGE9", () => "touch 700 400"));
-			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel7") != null, 100));
-			Program.Command("drag mP9UnitTapS mP9UnitTapE");
-			Assert.True(battle.GetPlayerUnit(0).IsSelect() || (bool)typeof(BattleTutorialMix).GetField("mTapSlideFlag", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial));
+			Assert.True(Until(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS));
+			Assert.Equal(0, battle.GetEnemyScoreManager().GetScore());
+			Assert.True(battle.GetBossUnit(0).GetHp() <= 0);
+			Assert.Contains("eSTATE_PAGE13", pages);
+			Assert.Contains("eSTATE_PAGE18", pages);
+			Assert.True(Until(() => SceneManager.GetActiveScene().name == "Tutorial"));
 		} finally {
 			Host.End();
 		}
