@@ -86,21 +86,23 @@ namespace GameServer
 				c.User.Quest["element_id"] = c.Long("element_id");
 				c.User.Quest["action"] = c.Int("action");
 				c.User.Quest["chat_id"] = call["chat_id"];
-				return With(reply, "gvg_rescode", 0, "quest_enemy_list", Defenders(target).Select(x => (object)Enemy(c, Convert.ToInt32(x["card_id"]), Convert.ToInt32(x["level"]))).ToList(),
+				var enemies = Defenders(target).Select(x => Enemy(c, Convert.ToInt32(x["card_id"]), Convert.ToInt32(x["level"]))).ToList();
+				c.User.Quest["enemy_hp"] = enemies.Sum(x => Convert.ToInt32(x["last_hp"]));
+				return With(reply, "gvg_rescode", 0, "quest_enemy_list", enemies.Cast<object>().ToList(),
 					"clan_member_card_list", new List<object>(), "enemy_clan_equip_list", One(ClanEquip()), "battle_message", new[] { c.User, target }.Select(u => (object)new Obj {
 						{ "name", u.Name }, { "message", string.Empty }, { "leader_card_id", u.Base["leader_card_id"].ToString() }, { "upgrade_level", 0 } }).ToList(), "chat_id", call["chat_id"],
 					"gvg_state_info", One(GvgState(c)), "gvg_adjust_param", One((Obj)gvg["param"]));
 			});
-			// The damage done (hp_total: the HP the enemies lost; damage: the treasure's, -1 none): war points to the guild and
-			// the player (the guild's point rewards to the player as reached).
+			// The damage done (hp_total: the HP the enemies lost, -1 when all were beaten, their whole HP; damage: the
+			// treasure's, -1 none): war points to the guild and the player (the guild's point rewards to the player as reached).
 			On("ClearGvgQuestEx", c => {
 				var quest = InBattle(c, "gvg");
 				var clan = Clan(c.User);
 				if (quest == null || clan == null) {
 					return Rescode(1);
 				}
+				int points = c.Int("hp_total") == -1 ? Convert.ToInt32(c.User.Quest["enemy_hp"]) : Math.Max(0, c.Int("hp_total")), before = GvgPoint(clan);
 				c.User.Quest = null;
-				int points = Math.Max(0, c.Int("hp_total")), before = GvgPoint(clan);
 				clan["gvg_point"] = before + points;
 				c.User.Count("gvg", points);
 				foreach (Obj reward in ((List<object>)c.State.Section("gvg")["point_rewards"]).Cast<Obj>().Where(r => Convert.ToInt32(r["point"]) > before && Convert.ToInt32(r["point"]) <= before + points)) {

@@ -242,8 +242,27 @@ namespace GameServer
 		// points to charge, one hit on all of the other side).
 		static Obj Battler(Obj detail)
 		{
-			return With(detail, "moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "damage_rate", 1.0, "recovery_rate", 0.0,
+			return With(Affinity(detail), "moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "damage_rate", 1.0, "recovery_rate", 0.0,
 				"auto_skills", new List<object>(), "skill_cost", 100, "atk_count", 1, "eff_type", 2);
+		}
+
+		// A unit's damage (in percent) against each element, by its own: fire (red) beats wind (green), wind water (blue),
+		// water fire, light (yellow) and dark (purple) each other, 150 the winner's, 50 the loser's, else 100; against each
+		// army 100.
+		static Obj Affinity(Obj card)
+		{
+			int own = Convert.ToInt32(card["elementType"]);
+			int[] beats = { 2, 0, 1, 4, 3 };
+			var pairs = new List<object>();
+			foreach (var (name, element) in new[] { ("Red", 0), ("Blue", 1), ("Green", 2), ("Yellow", 3), ("Purple", 4) }) {
+				pairs.Add("element" + name);
+				pairs.Add(beats[own] == element ? 150 : beats[element] == own ? 50 : 100);
+			}
+			foreach (string army in new[] { "Soldier", "Lancer", "Archer", "Knight", "Wizard", "Berserker", "Aerial", "Evolve" }) {
+				pairs.Add("army" + army);
+				pairs.Add(100);
+			}
+			return With(card, pairs.ToArray());
 		}
 
 		// An enemy (EnemyContainer / BossContainer) made from a master card at the quest's level.
@@ -251,11 +270,11 @@ namespace GameServer
 		{
 			var card = c.State.MasterCard(cardId);
 			int hp = Convert.ToInt32(card["base_hp"]), atk = Convert.ToInt32(card["base_attack"]), def = Convert.ToInt32(card["base_defense"]);
-			return With(card, "id", cardId, "level", level, "name", card["card_name"], "disp_name", card["card_name"], "enemy_kind", 0,
+			return With(Affinity(card), "id", cardId, "level", level, "name", card["card_name"], "disp_name", card["card_name"], "enemy_kind", 0,
 				"growth_hp", hp / 10, "growth_attack", atk / 10, "growth_defense", def / 10, "last_hp", hp + hp / 10 * (level - 1), "last_atk", atk + atk / 10 * (level - 1),
 				"last_def", def + def / 10 * (level - 1), "current_hp", hp + hp / 10 * (level - 1), "drop_money", 10 * level, "drop_sp", 0, "drop_orb", 0,
 				"moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "hpBarOffset", 0.0, "auto_skills", new List<object>(),
-				"skill_cost", 100, "atk_count", 1, "eff_type", 2, "damage_rate", 1.0);
+				"skill_cost", 100, "atk_count", 1, "eff_type", 2, "damage_rate", 1.0, "skill_damage_rate", 1.0);
 		}
 
 		// Clear: the quest's exp and money (Win), its drop card, the story after it the first time.

@@ -72,8 +72,8 @@ public class BattleFlowTests
 		Program.Command("touch " + name);
 	}
 
-	// Frames (not waiting for real time) until the condition holds; the result windows are tapped on as they wait for a
-	// touch, a friend request to the supporter is declined.
+	// Frames (not waiting for real time) until the condition holds; the result windows (and a lost battle's end) are
+	// touched as they wait for a touch, a friend request to the supporter is declined.
 	static bool Play(Func<bool> until, int seconds)
 	{
 		Host.RealTime = false;
@@ -81,6 +81,8 @@ public class BattleFlowTests
 			if (Time.frameCount % 30 == 0) {
 				if (Host.FindActive("FriendNo") != null) Touch("FriendNo");
 				else if (Host.FindActive("mUnitLevelUpObj") != null || Host.FindActive("mResultMenuObj") != null || Host.FindActive("mClearBackObj") != null) Touch();
+				// A battle lost with no continue offered (a guild war's) waits for a touch to end.
+				else if (Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>().GetContinueFlag() == true && Host.FindActive("mContinueSelectObj") == null) Touch();
 			}
 			return until();
 		}, seconds * 30);
@@ -92,9 +94,10 @@ public class BattleFlowTests
 		return Host.FindActive(window)?.GetComponentsInChildren<UILabel>().FirstOrDefault(label => label.name == name)?.text;
 	}
 
-	// Quest 101 won: the first touch starts the battle, a touched card summons its unit for its cost, the player's unit
-	// and the supporter beat the enemies of both waves; the clear call gives the quest's exp, money and drop card, which
-	// the result windows show, then the end scene leads back to MyPage.
+	// Quest 101 won: the first touch starts the battle, a touched card summons its unit for its cost, a touched unit
+	// fires its charged skill at the enemies; the player's unit and the supporter beat the enemies of both waves; the
+	// clear call gives the quest's exp, money and drop card, which the result windows show, then the end scene leads back
+	// to MyPage.
 	[Fact]
 	public void AQuestBattleIsWonByTheUnitsSummonedFromItsCards()
 	{
@@ -114,6 +117,15 @@ public class BattleFlowTests
 			Assert.Equal(sp - cost, battle.GetCostCount());
 			Touch("Card4");
 			Assert.True(battle.IsSummonUnit(4));
+			// Its skill charged, the unit touched in the fight opens the skill's window; its yes fires the skill, whose
+			// damage lands on the enemies in its range once it ends.
+			Assert.True(Play(() => battle.IsBattleSkillLimit(0) && battle.GetPlayerUnit(0).GetUnitState() == UnitBase.eUNIT_STATE.eSTATE_BATTLE, 60));
+			Touch("Player0");
+			Assert.True(battle.GetGameSkillMenuFlag());
+			var targets = Enumerable.Range(0, battle.GetEnemyCount()).Where(i => battle.GetEnemyUnit(i).GetHp() > 0).ToDictionary(i => i, i => battle.GetEnemyUnit(i).GetHp());
+			Touch("SkillYes");
+			Assert.True(battle.GetGameSkillFlag());
+			Assert.True(Play(() => !battle.GetGameSkillFlag() && targets.Keys.All(i => battle.GetEnemyUnit(i).GetHp() < targets[i]), 30));
 
 			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 240));
 			Assert.Equal(3, Enumerable.Range(0, battle.GetEnemyCount()).Count(i => battle.GetEnemyUnit(i).IsDeath()));
@@ -158,7 +170,7 @@ public class BattleFlowTests
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => {
 			user = player;
-			state.NewUser(new List<int> { 1101 }, "Rival");
+			state.NewUser(new List<int> { 1201 }, "Rival");
 		}, () => {
 			Program.Command("tap DuelButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
@@ -238,8 +250,8 @@ public class BattleFlowTests
 	}
 
 	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
-	// the start: StartGvgQuest) during a round: the HP the enemies lost is sent (ClearGvgQuestEx) as the player's and the
-	// guild's war points.
+	// the start: StartGvgQuest) during a round: the HP the enemies lost (all of it for a win) is sent (ClearGvgQuestEx) as
+	// the player's and the guild's war points.
 	[Fact]
 	public void AGuildWarBattleSendsTheDamageDoneAsWarPoints()
 	{
@@ -269,9 +281,12 @@ public class BattleFlowTests
 				Touch();
 				Touch("Card0");
 				Touch("Card4");
-				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 300));
-				Assert.True(battle.GetGvGDamage() > 0);
-				Assert.Equal(battle.GetGvGDamage(), user.Counter("gvg", false));
+				// A win sends -1 (all the enemies' HP), a loss the HP they lost.
+				Assert.True(Play(() => battle.IsGvGConnectOrder(), 300));
+				int damage = battle.GetGvGDamage() == -1 ? dataContainer.QuestEnemyList.Sum(enemy => enemy.last_hp) : battle.GetGvGDamage();
+				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 120));
+				Assert.True(damage > 0);
+				Assert.Equal(damage, user.Counter("gvg", false));
 				Assert.Null(user.Quest);
 			});
 		} finally {
@@ -293,7 +308,7 @@ public class BattleFlowTests
 		ChatGuildTests.OnHome((state, player) => {
 			user = player;
 			Call(player, "CreateClan", new Dictionary<string, object> { { "name", "Hawks" }, { "summary", "" }, { "style_id", 0 }, { "limit", 0 } });
-			var rival = state.NewUser(new List<int> { 1101 }, "Rival");
+			var rival = state.NewUser(new List<int> { 1201 }, "Rival");
 			Call(rival, "AddRecruitUser", new Dictionary<string, object> { { "clan_id", player.Base["clan_id"] } });
 			Assert.Equal(0, Convert.ToInt32(Call(rival, "SendSparringChat", new Dictionary<string, object> { { "message", "手合わせお願いします！" } })["rescode"]));
 		}, () => {
