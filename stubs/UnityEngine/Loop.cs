@@ -139,7 +139,11 @@ namespace UnityEngine
 				if (co.done) return;
 				if (!more) { co.stack.Pop(); if (co.stack.Count == 0) co.done = true; continue; }
 				var y = e.Current;
-				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
+				if (y is IEnumerator nested) {
+					co.stack.Push(nested);
+					// A yield instruction (a download) is first asked in the next frame, as Unity does.
+					if (!(nested is CustomYieldInstruction)) continue;
+				}
 				co.wait = y;
 				co.frame = Time.frameCount;
 				if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
