@@ -1,0 +1,184 @@
+// The quest pages as a returning player goes them from the home (ChatGuildTests.OnHome) by taps and touches: the world's
+// cities, the stamina offer, the event banner's pages, hero quests, hero trial smelting and the story library. What the
+// screen shows and what the game server stand-in holds are checked.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class QuestTests
+{
+	// Taps the object (Program.Find: a name, a path, NAME#N or a text shown) once the page waits for the player.
+	static void Tap(string name)
+	{
+		Assert.True(MyPageTests.Run(() => Program.Find(name) != null && ChatGuildTests.Idle(), 300), name + Program.Screen());
+		Assert.True(UICamera.Tap(Program.Find(name)), name);
+	}
+
+	// The quest button's world map, ready.
+	static void WorldMap()
+	{
+		Program.Command("tap QuestButton");
+		Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
+	}
+
+	static void Shown(string name, string text)
+	{
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows(name, text), 300), text + Program.Screen());
+	}
+
+	// The supporter list, its second supporter chosen, the confirmation's start: the server's battle begins with them and
+	// the battle's scene (or the story before it) loads.
+	static void StartWithSupporter(GameServer.User user, string start, int questId)
+	{
+		Assert.True(MyPageTests.Run(() => Program.Find("QuestSupporterNode(Clone)/m_NameLabel#2") != null && ChatGuildTests.Idle(), 300));
+		string supporter = Program.Find("QuestSupporterNode(Clone)/m_NameLabel#2").GetComponent<UILabel>().text;
+		Tap("QuestSupporterNode(Clone)/m_Click#2");
+		Tap(start);
+		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Battle" || SceneManager.GetActiveScene().name == "Story", 300));
+		Assert.Equal(questId, Convert.ToInt32(user.Quest["quest_id"]));
+		Assert.Equal(supporter, GameServer.Program.State.FindUser(Convert.ToInt64(user.Quest["support_id"])).Name);
+	}
+
+	// The first stage cleared opens the second city: the world map shows both, the second one's area and its mission.
+	[Fact]
+	public void TheSecondCityOpensWithItsAreaAndMissionOnceTheFirstStageIsCleared()
+	{
+		ChatGuildTests.OnHome((state, player) => player.Cleared[101] = 1, () => {
+			WorldMap();
+			Assert.Equal(2, Host.FindActive("m_WorldImagePivot").transform.childCount);
+			Tap("m_WorldImagePivot/m_Prefab(Clone)/m_Click#2");
+			Shown("m_AreaName", "霧の森");
+			Tap("m_Button");
+			Shown("Quest1Name", "森の入口");
+			Shown("Quest1Info", "霧の奥へ。");
+		});
+	}
+
+	// A mission short of stamina offers the jewel's recovery (RestHp); recovered, the mission starts with the second of
+	// two supporters and its story before the battle is told.
+	[Fact]
+	public void AMissionShortOfStaminaIsRecoveredWithAJewelThenStartedWithTheSecondSupporter()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Base["hp"] = 1.0;
+		}, () => {
+			int jewels = user.Get("juel");
+			WorldMap();
+			Tap("m_WorldImagePivot/m_Prefab(Clone)/m_Click");
+			Tap("m_Button");
+			Tap("Quest1");
+			Shown("m_LabelText", "[ff0000]LPが不足しています。\nジュエル1個を消費して\nLPを回復しますか？");
+			Tap("tx_c1_btn_yes");
+			Shown("m_LabelText", "[ff0000]LPが全回復しました。");
+			Assert.Equal(jewels - 1, user.Get("juel"));
+			Tap("tx_c1_btn_ok");
+			Tap("Quest1");
+			StartWithSupporter(user, "QuestStartButton", 101);
+			Shown("mStoryTextTop", "村の外れに魔物が現れた。");
+		});
+	}
+
+	// Each page of the event banner (a touch on its link, the layout's own click) opens and starts its quest: its
+	// difficulty, the second supporter, its start button; quests without a story ("0.0") go straight to the battle. The
+	// Round1 page's start asks for the partner app, which this device doesn't have.
+	[Theory]
+	[InlineData("QuestDailyTop11", "Quest1Node", "QuestStartButton", 401)]
+	[InlineData("QuestDropTop12", "StartButton", "QuestStartButton", 411)]
+	[InlineData("QuestStoryTop13", "Quest1", "Story_btnStartLv2", 422)]
+	[InlineData("MiniStoryQuest", "MiniStoryQuestNode(Clone)/m_Click", "MiniStory_btnStart", 421)]
+	[InlineData("QuestSuperDailyTop14", "Quest1Node", "QuestStartButton", 431)]
+	[InlineData("Round1Menu", "StartButton", "StartButton", 0)]
+	public void AnEventBannersPageOpensAndStartsItsQuest(string link, string quest, string start, int questId)
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			WorldMap();
+			Tap("m_EventButtonAnimPrefab(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive(link)?.GetComponent<UITexture>()?.mainTexture != null, 300), Program.Screen());
+			Program.Command("touch " + link);
+			Tap(quest);
+			if (questId == 0) {
+				Tap("QuestSupporterNode(Clone)/m_Click#2");
+				Tap(start);
+				Shown("m_LabelText", "[ff0000]※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。");
+				Assert.Null(user.Quest);
+				return;
+			}
+			StartWithSupporter(user, start, questId);
+			Assert.Equal("Battle", SceneManager.GetActiveScene().name);
+		});
+	}
+
+	// The hero quest of a unit the player holds (the hero button of the world map) starts its battle.
+	[Fact]
+	public void AHeldUnitsHeroQuestStartsItsBattle()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			WorldMap();
+			Tap("m_HeroButtonAnimPrefab(Clone)");
+			Shown("m_UnitName", "剣士アレン");
+			Tap("m_NodeClick");
+			StartWithSupporter(user, "QuestStartButton", 461);
+		});
+	}
+
+	// The hero trial page (its help shown on the first visit, closed by the back key) leads to smelting: an element
+	// without orbs is refused there, one orb of another becomes money (UseSmeltingItem) and the result shows.
+	[Fact]
+	public void HeroTrialSmeltingRefusesAMissingOrbAndTurnsOneOrbIntoMoney()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.AddItem(33, -player.Item(33));
+		}, () => {
+			int money = user.Get("money");
+			WorldMap();
+			Tap("m_EventButtonAnimPrefab(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroTrialQuestMenu")?.GetComponent<UITexture>()?.mainTexture != null, 300));
+			Program.Command("touch HeroTrialQuestMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") != null, 300));
+			// The full-screen help hid the menu while it opened the page, so the menu's open stops there (its loading icon
+			// stays); the page's buttons still answer.
+			Program.Command("back");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") == null, 30));
+			Assert.True(UICamera.Tap(Program.Find("TransButton")));
+			Tap("Element1Button_1");
+			Shown("m_LabelText", "[ff0000]精錬に必要な宝玉が不足しています。");
+			Tap("tx_c1_btn_ok");
+			Tap("Element1Button_0");
+			Shown("PossNumLabel", "3");
+			Tap("PlusButton");
+			Tap("DecideButton");
+			Shown("MyAmountLabel", "×500");
+			Shown("PossNumLabel", "2");
+			Assert.Equal(2, user.Item(32));
+			Assert.Equal(0, user.Item(33));
+			Assert.Equal(money + 500, user.Get("money"));
+		});
+	}
+
+	// The story library (the Other menu's Story) lists the main story's chapters of the quests cleared; a chapter's story
+	// is told again.
+	[Fact]
+	public void TheLibraryRetellsTheStoryOfAClearedQuest()
+	{
+		ChatGuildTests.OnHome((state, player) => player.Cleared[101] = 1, () => {
+			Program.Command("tap MenuButton");
+			Tap("Story");
+			Tap("メインストーリー");
+			Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("m_StoryTitle", "討伐イベント"), 100));
+			Tap("メインストーリー");
+			Shown("m_StoryTitle", "村の外れ 1");
+			Assert.Single(Host.ActiveObjects().FindAll(go => go.name == "m_StoryTitle"));
+			Tap("村の外れ 1");
+			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
+			Shown("mStoryTextTop", "村の外れに魔物が現れた。");
+		});
+	}
+}
