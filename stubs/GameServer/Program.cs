@@ -81,7 +81,8 @@ namespace GameServer
 			response.Close();
 		}
 
-		// The plain GETs: server time, maintenance info, asset bundles (blank: the art is missing), layout files.
+		// The plain GETs: server time, maintenance info, asset bundles (blank: the art is missing), layout files (a layout's
+		// image whose art is missing: a blank one).
 		static byte[] Get(string path)
 		{
 			Console.WriteLine("GET " + path);
@@ -97,7 +98,8 @@ namespace GameServer
 			int layout = path.IndexOf("/layout/");
 			if (layout >= 0) {
 				string file = Path.Combine(LayoutDir, path.Substring(layout + 8).Replace("..", string.Empty));
-				return File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+				return File.Exists(file) ? File.ReadAllBytes(file) : file.EndsWith(".png")
+					? Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==") : new byte[0];
 			}
 			if (path.Contains("webview_html")) {
 				return Encoding.UTF8.GetBytes("<html><body></body></html>");
