@@ -250,6 +250,7 @@ namespace GameServer
 			user.Add("money", -cost);
 			card["exp"] = target["total"];
 			card["level"] = c.State.CardLevel(Convert.ToInt32(target["total"]), maxLevel);
+			user.Count("powerup");
 			return With(CardLists(c), "money", user.Get("money"));
 		}
 

@@ -9,15 +9,16 @@ using Xunit;
 
 public class HomeTests
 {
-	// The guide's taps (its button when it asks for one) until it ends; false if it doesn't.
-	static bool FollowGuide()
+	// The guide's taps until it ends (false if it doesn't), or until the text shows.
+	static bool FollowGuide(string until = null)
 	{
-		for (int i = 0; i < 40 && MyPageTutorialManager.IsTutorial(); i++) {
+		for (int i = 0; i < 60 && MyPageTutorialManager.IsTutorial() && (until == null || !Shown(until)); i++) {
+			// A popup's OK over the guide, the button the guide asks for, or its screen.
 			GameObject button = Host.FindActive("ButtonClick(Clone)");
-			UICamera.Tap(button != null && button.GetComponent<OnClickCallAction>().m_Action != null ? button : Host.FindActive("Click(Clone)"));
-			MyPageTests.Run(() => false, 20);
+			UICamera.Tap(Host.FindActive("Button_OK") ?? (button != null && button.GetComponent<OnClickCallAction>().m_Action != null ? button : Host.FindActive("Click(Clone)")));
+			MyPageTests.Run(() => false, 30);
 		}
-		return !MyPageTutorialManager.IsTutorial();
+		return until == null ? !MyPageTutorialManager.IsTutorial() : Shown(until);
 	}
 
 	static bool Shown(string text)
@@ -123,7 +124,7 @@ public class HomeTests
 
 	// A player back the day after the quest's guide (its end kept the tutorial break, the other guides not seen): the
 	// break's bonus over the home first, closed by its End, then the day's login bonus; the home goes on to the news. Then the
-	// guild's and the chat's guides, each to its end, then kept as seen.
+	// guides of the guild, the chat and the help button (on the garden, a page with help), each to its end, kept as seen.
 	[Fact]
 	public void TheTutorialBreakBonusClosesAndTheGuidesReachTheirEnd()
 	{
@@ -146,9 +147,38 @@ public class HomeTests
 			Program.Command("tap ChatButton");
 			Assert.True(MyPageTests.Run(() => MyPageTutorialManager.IsTutorial() && Host.FindActive("Message") != null, 150));
 			Assert.True(FollowGuide());
-			Assert.True(MyPageTutorialData.Get(MyPageTutorialData.TutorialType.GuildTop) && MyPageTutorialData.Get(MyPageTutorialData.TutorialType.ChatTop));
+			Program.Command("tap MenuButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Garden") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap Garden");
+			Assert.True(MyPageTests.Run(() => Shown("ヘルプボタンを追加したよ！\n困ったときは押してみてね！"), 150));
+			Assert.True(FollowGuide());
+			Assert.True(MyPageTutorialData.Get(MyPageTutorialData.TutorialType.GuildTop) && MyPageTutorialData.Get(MyPageTutorialData.TutorialType.ChatTop)
+				&& MyPageTutorialData.Get(MyPageTutorialData.TutorialType.HelpButton));
 		}, () => {
 			Global.Save_TutorialBreak();
+			PlayerPrefs.SetInt("MyPageTutorial", 1 << (int)MyPageTutorialData.TutorialType.Quest);
+		});
+	}
+
+	// The panel missions' guide (its step kept from the tutorial's end, the quest's guide seen) opens the panel missions and
+	// leads to the party's power-up of a unit; back on the panel missions, the mission "ユニットを強化する" is cleared, its
+	// reward in the present box, and the guide goes on.
+	[Fact]
+	public void ThePanelMissionsGuideLeadsToAPowerUpThatClearsItsMission()
+	{
+		GameServer.User user = null;
+		MyPageTests.OnMyPage((state, player) => {
+			user = player;
+			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
+			state.AddCard(player, 1101);
+		}, () => {
+			Assert.True(MyPageTests.Run(() => Shown("インストールありがとうね♪") && MyPageTransControl.Instance.GetNowCode == "PanelMissionsMenu", 300));
+			Assert.True(FollowGuide("これで一つクリアだよ♪"));
+			Assert.Equal(1, user.Counter("powerup", false));
+			Assert.Contains(user.Presents, p => (string)p["message_text"] == "ユニットを強化する");
+			Assert.Equal(2, Global.Get_PanelMissionTutorialStep());
+		}, () => {
+			Global.Save_PanelMissionTutorialIsFirst();
 			PlayerPrefs.SetInt("MyPageTutorial", 1 << (int)MyPageTutorialData.TutorialType.Quest);
 		});
 	}
