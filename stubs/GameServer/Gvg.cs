@@ -1,7 +1,8 @@
 // Stand-in of the game server: the guild war. The guilds of data.json ("clans", made of the other players) are there
 // from the start; a player's guild meets the first other guild in the day's three rounds ("gvg" rounds), each on a map of
-// the two guilds' bases (one a member). A battle hits the other guild (its leader's units); the damage done is the
-// guild's and the player's war points, which rank the guilds and players of the month.
+// the two guilds' castles and bases (their members') with neutral ground between. A battle hits the other guild (the units
+// of its member on the base attacked, else its leader's) and calls the guild's members for help; the damage done is the
+// guild's and the player's war points, which rank the guilds and players of the month (and of the day).
 using System;
 using System.Collections.Generic;
 using System.Linq;
