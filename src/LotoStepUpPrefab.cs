@@ -690,14 +690,15 @@ public class LotoStepUpPrefab : MonoBehaviour
 		{
 		case STATE.WAIT:
 			break;
-		// When the meter animation closes, the after-state becomes the new base and the state
-		// drops to LOAD.
+		// When the meter animation closes, the after-state becomes the new base and the page
+		// loads again for it.
 		case STATE.MATER_UP:
 			if(MyStepUpGachaAnimControl.isActive == false)
 			{
 				MyState = STATE.LOAD;
 				MyBeforeContainer = new StepUpGachaContainer(MyAfterContainer);
 				MyAfterContainer = null;
+				StartUp(My1GachaID, My10GachaID);
 			}
 			break;
 		default:
