@@ -1,0 +1,265 @@
+// The gacha and shop jobs as a player does them: on a returning player's home (ChatGuildTests.OnHome) the gacha is
+// opened, drawn to its result list (the jewel swiped down, each card's reveal tapped through), its exchange shops and
+// the jewel shop used, its guide followed; what the screen shows and what the server holds are checked.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Obj = System.Collections.Generic.Dictionary<string, object>;
+
+public class GachaTests
+{
+	// On the gacha top (the rare gacha's page first), idle.
+	static void OnGacha(Action<GameServer.State, GameServer.User> seed, Action test)
+	{
+		ChatGuildTests.OnHome(seed, () => {
+			Program.Command("tap LotoButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Rare10Button") != null && ChatGuildTests.Idle(), 300));
+			test();
+		});
+	}
+
+	static bool Ready(string name)
+	{
+		return MyPageTests.Run(() => Program.Find(name) != null && ChatGuildTests.Idle(), 300);
+	}
+
+	static bool Showing(string text)
+	{
+		return Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text.Contains(text) == true);
+	}
+
+	// A draw button tapped and confirmed, then the draw animation: the jewel swiped down, each card's reveal tapped on
+	// until the result list shows (the note of the gacha points won closed).
+	static bool Draw(string button)
+	{
+		Program.Command("tap " + button);
+		Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+		Program.Command("tap tx_c1_btn_yes");
+		Assert.True(MyPageTests.Run(() => Host.FindActive("LotoAnimMenu(Clone)") != null, 300));
+		MyPageTests.Run(() => false, 60);
+		Program.Command("drag 568 600 568 0");
+		for (int i = 0; i < 30 && !MyPageTests.Run(() => Host.FindActive("ResultListMenu(Clone)") != null, 40); i++) {
+			if (Host.FindActive("m_Plane") != null) Program.Command("tap m_Plane");
+		}
+		MyPageTests.Run(() => false, 30);
+		if (Program.Find("tx_c1_btn_clause") != null) Program.Command("tap tx_c1_btn_clause");
+		return Host.FindActive("ResultListMenu(Clone)") != null;
+	}
+
+	// An exchange: the row's button, one more than one, OK; the server's answer is shown and closed.
+	static void Buy(string button)
+	{
+		Program.Command("tap " + button);
+		Assert.True(MyPageTests.Run(() => Host.FindActive("m_Plus") != null, 30));
+		Program.Command("tap m_Plus");
+		Program.Command("tap m_Ok");
+		Assert.True(MyPageTests.Run(() => Showing("×2\n[000000]と交換しました。"), 100));
+		Program.Command("tap tx_c1_btn_clause");
+		MyPageTests.Run(() => false, 60);
+	}
+
+	static int Bought(GameServer.User me, string name)
+	{
+		return me.Presents.Where(p => (string)p["name"] == name).Sum(p => Convert.ToInt32(p["amount"]));
+	}
+
+	// Ten draws: the jewel's multi-draw animation, each card revealed in turn, then the ten units (the player's now) in
+	// the result list, with no bonus but the draw's own (it has none: the present box is not the draw's).
+	[Fact]
+	public void TenDrawsOnTheRareGachaAreRevealedAndListed()
+	{
+		GameServer.User me = null;
+		OnGacha((state, player) => me = player, () => {
+			Assert.True(Draw("Rare10Button"));
+			var drawn = dataContainer.GachaResultList;
+			Assert.Equal(10, drawn.Length);
+			Assert.All(drawn, card => Assert.NotNull(me.Card(card.user_card_id)));
+			Assert.True(MyPageTests.Shows("m_Labels1", drawn[0].card_name));
+			Assert.False(Showing("おまけとして"));
+		});
+	}
+
+	// The normal gacha costs friend points on the server as its page says; with too few left the server refuses the
+	// next draw and the page tells so.
+	[Fact]
+	public void TheNormalGachaIsPaidInFriendPointsUntilTheyRunShort()
+	{
+		GameServer.User me = null;
+		OnGacha((state, player) => {
+			me = player;
+			player.Base["friend_point"] = 1000;
+		}, () => {
+			Program.Command("tap Normal-1");
+			Assert.True(Ready("LowSummon1"));
+			Assert.True(MyPageTests.Shows("m_FP", "1000"));
+			Assert.True(Draw("LowSummon1"));
+			Assert.Equal(0, me.Get("friend_point"));
+			Assert.Equal(2, me.Cards.Count);
+			Program.Command("tap returnButton");
+			Assert.True(Ready("LowSummon1"));
+			Assert.True(MyPageTests.Shows("m_FP", "0"));
+			Program.Command("tap LowSummon1");
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => Showing("フレンドポイントが足りません。"), 100));
+			Assert.Equal(2, me.Cards.Count);
+		});
+	}
+
+	// Each special gacha's page (its prefab from LotoMenu.xml) draws to the result list, the unit the player's, then
+	// the page comes back (the step-up's after its meter has shown the draw's progress).
+	[Theory]
+	[InlineData("StepUp2", "StepUp1Button")]
+	[InlineData("Select5", "Select1Button")]
+	[InlineData("Medal6", "MySummon1Click")]
+	[InlineData("Fortune8", "Fortune1Button")]
+	public void ASpecialGachaIsDrawnToItsResultListAndBack(string tab, string button)
+	{
+		GameServer.User me = null;
+		OnGacha((state, player) => me = player, () => {
+			Program.Command("tap " + tab);
+			Assert.True(Ready(button));
+			Assert.True(Draw(button));
+			Assert.NotNull(me.Card(Assert.Single(dataContainer.GachaResultList).user_card_id));
+			Program.Command("tap returnButton");
+			for (int i = 0; i < 5 && !MyPageTests.Run(() => Program.Find(button) != null && ChatGuildTests.Idle(), 100); i++) {
+				Program.Command("tap EndCollider");
+			}
+			Assert.True(Ready(button));
+		});
+	}
+
+	// A box draw takes its unit out of the box (its window shows it drawn); the window's reset, confirmed, puts every
+	// unit back.
+	[Fact]
+	public void TheBoxGachaGivesEachUnitOnceUntilItIsReset()
+	{
+		GameServer.User me = null;
+		OnGacha((state, player) => me = player, () => {
+			Program.Command("tap Box4");
+			Assert.True(Ready("Select1Button"));
+			Assert.True(Draw("Select1Button"));
+			var drawn = (List<object>)((Obj)me.Settings["gacha_4"])["drawn"];
+			Assert.Single(drawn);
+			Program.Command("tap returnButton");
+			Assert.True(Ready("SelectUnitAreaButton"));
+			Program.Command("tap SelectUnitAreaButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("ResetButton") != null, 30));
+			Assert.Equal(Convert.ToInt32(drawn[0]) < 5, MyPageTests.Shows("unitNumText", "0/1"));
+			Program.Command("tap ResetButton");
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => ((List<object>)((Obj)me.Settings["gacha_4"])["drawn"]).Count == 0 && !MyPageTests.Shows("unitNumText", "0/1"), 100));
+		});
+	}
+
+	// After a scratch gacha's draw the sheet shows: a cell tapped twice is scratched (kept on the server's sheet with the
+	// panel the draw won), its show tapped away.
+	[Fact]
+	public void AScratchDrawLetsThePlayerScratchACellOfTheSheet()
+	{
+		GameServer.User me = null;
+		OnGacha((state, player) => me = player, () => {
+			Program.Command("tap Scratch7");
+			Assert.True(Ready("SummonButton"));
+			Assert.True(Draw("SummonButton"));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Clicks3") != null, 100));
+			Program.Command("tap m_Clicks3");
+			Program.Command("tap m_Clicks3");
+			Assert.True(MyPageTests.Run(() => Program.Find("loto_sheet_kezuri_anim(Clone)/m_Click") != null, 100));
+			var sheet = ((List<object>)((Obj)me.Settings["gacha_7"])["sheet"]).Cast<Obj>();
+			Assert.Equal(3, Convert.ToInt32(Assert.Single(sheet)["scratched_pos"]));
+			MyPageTests.Run(() => false, 40);
+			Program.Command("tap loto_sheet_kezuri_anim(Clone)/m_Click");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PlayScratch(Clone)") == null, 60));
+		});
+	}
+
+	// Two of an item bought in the gacha-point shop, the ticket trade's normal, duel and tower panels, each paid in its
+	// own points and sent to the present box; a row the player can't pay for is greyed and refuses the tap.
+	[Fact]
+	public void TwoOfAnItemAreBoughtInEachExchangeShop()
+	{
+		GameServer.User me = null;
+		OnGacha((state, player) => {
+			me = player;
+			player.Base["gacha_point"] = 10;
+		}, () => {
+			Program.Command("tap tradeButton");
+			Assert.True(Ready("ChangeButton#2"));
+			Buy("ChangeButton#2");
+			Assert.Equal(2, me.Get("gacha_point"));
+			Assert.Equal(2, Bought(me, "力の種"));
+			Assert.False(UICamera.Tap(Program.Find("ChangeButton")));
+			Program.Command("tap returnButton");
+			Assert.True(Ready("Trade-1"));
+			Program.Command("tap Trade-1");
+			Assert.True(Ready("ChangeNormal"));
+			Buy("ChangeButton");
+			Assert.Equal(30, me.Get("medal"));
+			Assert.Equal(2, Bought(me, "昇華の石"));
+			Program.Command("tap ChangeDuel");
+			MyPageTests.Run(() => false, 30);
+			Buy("ChangeButton#2");
+			Assert.Equal(14, me.Get("d_ticket"));
+			Assert.Equal(2, Bought(me, "交換メダル"));
+			Program.Command("tap ChangeTower");
+			MyPageTests.Run(() => false, 30);
+			Buy("ChangeButton");
+			Assert.Equal(10, me.Get("t_ticket"));
+			Assert.Equal(4, Bought(me, "力の種"));
+		});
+	}
+
+	// The jewel shop lists the server's packs; a tapped pack goes to the billing service, which refuses it unpaid, and
+	// nothing is credited.
+	[Fact]
+	public void TheJewelShopListsItsPacksAndATappedPackIsRefusedUnpaid()
+	{
+		GameServer.User me = null;
+		int jewels = 0;
+		BillingResult refused = null;
+		Action<BillingResult> purchased = result => refused = result;
+		AndroidInAppPurchaseManager.ActionProductPurchased += purchased;
+		try {
+			OnGacha((state, player) => {
+				me = player;
+				jewels = player.Get("juel");
+			}, () => {
+				Program.Command("tap shopButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Title", "ジュエル60個") && Host.FindActive("m_Ok") != null, 300));
+				Program.Command("tap m_Ok");
+				Program.Command("tap ジュエル10個");
+				Assert.True(MyPageTests.Run(() => refused != null && ChatGuildTests.Idle(), 100));
+				Assert.False(refused.IsSuccess);
+				MyPageTests.Run(() => false, 30);
+				Assert.Equal(jewels, me.Get("juel"));
+				Assert.Equal(jewels, dataContainer.UserBase.juel);
+			});
+		} finally {
+			AndroidInAppPurchaseManager.ActionProductPurchased -= purchased;
+		}
+	}
+
+	// A player who hasn't seen the gacha guide opens the gacha: the guide's taps lead through the rare, friend, trade and
+	// beginner step-up pages to its last line, and it is marked seen.
+	[Fact]
+	public void TheGachaGuideWalksThroughTheGachaPagesToItsEnd()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			MyPageTutorialData.Set(MyPageTutorialData.TutorialType.GachaTop, false);
+			Program.Command("tap LotoButton");
+			var pages = new HashSet<string>();
+			string last = null;
+			while (MyPageTests.Run(() => Host.FindActive("Click(Clone)") != null, 300)) {
+				MyPageTests.Run(() => false, 10);
+				last = Host.FindActive("Message").GetComponent<UILabel>().text;
+				pages.UnionWith(new[] { "FriendLotoMenu(Clone)", "TradeMenu(Clone)", "LotoMenuBeginnerSU(Clone)" }.Where(page => Host.FindActive(page) != null));
+				Program.Command("tap Click(Clone)");
+			}
+			Assert.Contains("召喚の説明はこれで終わり", last);
+			Assert.Equal(3, pages.Count);
+			Assert.True(MyPageTutorialData.Get(MyPageTutorialData.TutorialType.GachaTop));
+		});
+	}
+}
