@@ -28,9 +28,9 @@ namespace GameServer
 					{ "normal_list", Stages(c, city) }, { "hard_list", new List<object>() }
 				}).ToList() }
 			});
-			// Supporters: the other players, friends first.
+			// Supporters (the war's too): the other players, friends first.
 			On("GetQuestSupporterList", c => new Obj { { "support_user_list", c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).OrderBy(u => c.User.Friends.Contains(u.Id) ? 0 : 1).Select(u => (object)Supporter(c, u)).ToList() } });
-			On("GetGvgQuestSupporterList", c => new Obj { { "support_user_list", new List<object>() } });
+			On("GetGvgQuestSupporterList", c => table["GetQuestSupporterList"](c));
 			On("StartQuest", StartQuest);
 			On("ProcessQuest2", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());
 			On("ProcessQuest", c => InBattle(c, "quest") == null ? Rescode(1) : new Obj());
@@ -57,11 +57,11 @@ namespace GameServer
 				var n = (Obj)novel;
 				return new Obj { { "noveldata", n["data"] }, { "loadimglist", n["img"] }, { "loadbgilist", n["bgi"] }, { "loadbgmlist", n["bgm"] } };
 			});
-			// The story library: the stories of the quests cleared.
+			// The story library: the stories of the quests cleared, each a chapter of its story before and after ("0.0": none).
 			On("GetQuestNovelListCompress", c => new Obj { { "normal_list", One(new Obj {
 				{ "event_title", c.State.Section("world")["story_title"] },
-				{ "chapter", Quests(c).Where(q => c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) && (string)q["novel_prev"] != string.Empty)
-					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"] } } }).ToList() }
+				{ "chapter", Quests(c).Where(q => c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) && ((string)q["novel_prev"] != "0.0" || (string)q["novel_after"] != "0.0"))
+					.Select(q => (object)new Obj { { "chapter_title", q["name"] }, { "novel_no", new List<object> { q["novel_prev"], q["novel_after"] } } }).ToList() }
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
 			Empty("GetEventExtraTop", "GetEventList", "GetSpCardList", "GetSpSupporterList");
@@ -237,11 +237,12 @@ namespace GameServer
 			return Enumerable.Range(0, 5).ToDictionary(i => "equip_id" + i + "_val", i => (object)0);
 		}
 
-		// A card in battle (UserBattleCardContainer): its detail with the movement the battle reads.
+		// A card in battle (UserBattleCardContainer): its detail with the movement the battle reads, and its skill (its
+		// points to charge, one hit on all of the other side).
 		static Obj Battler(Obj detail)
 		{
 			return With(detail, "moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "damage_rate", 1.0, "recovery_rate", 0.0,
-				"auto_skills", new List<object>());
+				"auto_skills", new List<object>(), "skill_cost", 100, "atk_count", 1, "eff_type", 2);
 		}
 
 		// An enemy (EnemyContainer / BossContainer) made from a master card at the quest's level.
@@ -252,7 +253,8 @@ namespace GameServer
 			return With(card, "id", cardId, "level", level, "name", card["card_name"], "disp_name", card["card_name"], "enemy_kind", 0,
 				"growth_hp", hp / 10, "growth_attack", atk / 10, "growth_defense", def / 10, "last_hp", hp + hp / 10 * (level - 1), "last_atk", atk + atk / 10 * (level - 1),
 				"last_def", def + def / 10 * (level - 1), "current_hp", hp + hp / 10 * (level - 1), "drop_money", 10 * level, "drop_sp", 0, "drop_orb", 0,
-				"moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "hpBarOffset", 0.0, "auto_skills", new List<object>());
+				"moveSpeed", 1.0, "attackRange", 120.0, "searchRange", 400.0, "objectHitRange", 40.0, "bulletID", -1, "hpBarOffset", 0.0, "auto_skills", new List<object>(),
+				"skill_cost", 100, "atk_count", 1, "eff_type", 2, "damage_rate", 1.0);
 		}
 
 		// Clear: the quest's exp and money (Win), its drop card, the story after it the first time.
