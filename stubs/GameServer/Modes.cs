@@ -19,13 +19,14 @@ namespace GameServer
 			On("GetRaidPrologue", c => {
 				var raid = c.State.Section("raid");
 				var stage = (Obj)raid["stage"];
+				// Each quest of the prologue is a node of its own (the page starts and marks a node's first quest).
 				var quests = Quests(c).Where(q => State.Ints(stage["quests"]).Contains(Convert.ToInt32(q["id"]))).ToList();
-				var row = new Obj {
-					{ "name", stage["name"] }, { "info", stage["info"] }, { "quest", quests.Select(QuestRow).ToList() }, { "reward", quests.Select(q => (object)string.Empty).ToList() },
-					{ "ext_bundle_url", new List<object>() }, { "disp_new", quests.Any(q => !c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"]))) },
-					{ "disp_clear", quests.Select(q => (object)c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"]))).ToList() }, { "disp_drop", quests.Select(q => (object)false).ToList() }
-				};
-				return new Obj { { "raid_info", One(RaidInfo(c)) }, { "quest_list", One(new Obj { { "eventdata", raid["event"] }, { "quest", One(row) } }) } };
+				var rows = quests.Select(q => (object)new Obj {
+					{ "name", q["name"] }, { "info", stage["info"] }, { "quest", One((Obj)QuestRow(q)) }, { "reward", new List<object> { string.Empty } },
+					{ "ext_bundle_url", new List<object>() }, { "disp_new", !c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) },
+					{ "disp_clear", new List<object> { c.User.Cleared.ContainsKey(Convert.ToInt32(q["id"])) } }, { "disp_drop", new List<object> { false } }
+				}).ToList();
+				return new Obj { { "raid_info", One(RaidInfo(c)) }, { "quest_list", One(new Obj { { "eventdata", raid["event"] }, { "quest", rows } }) } };
 			});
 			On("GetRaidTop", c => {
 				var raid = c.State.Section("raid");
@@ -60,7 +61,8 @@ namespace GameServer
 				return new Obj { { "raid_info", One(RaidInfo(c)) }, { "juel", c.User.Get("juel") } };
 			});
 			// A fight costs TP (three times the TP for the strong attack, boost_mode 1); TP from jewels is spent first.
-			// raid_rescode 701: the boss is gone, 702: not enough TP.
+			// raid_rescode 701: the boss is gone, 702: not enough TP. The fight's end answers the boss's state after it: 704
+			// still alive (the owner may ask for help), 702 defeated, 703 its time up.
 			On("StartRaidQuest", c => {
 				var raid = c.State.Section("raid");
 				var boss = Bosses(c).FirstOrDefault(b => Convert.ToInt32(b["boss_seq_id"]) == c.Int("boss_seq_id"));
@@ -99,7 +101,7 @@ namespace GameServer
 						c.State.FindUser(Convert.ToInt64(a["user_id"]))?.Count("raid");
 					}
 				}
-				return With(Win(c, quest), "raid_rescode", 0);
+				return With(Win(c, quest), "raid_rescode", new[] { 704, 702, 703 }[BossStatus(c, boss)]);
 			});
 			// The result of a boss defeated (or escaped) seen by the player: a defeated boss's reward to those who hit it.
 			On("UpdateRaidResult", c => {

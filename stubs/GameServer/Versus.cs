@@ -31,17 +31,18 @@ namespace GameServer
 					}).ToList() }
 				};
 			});
-			On("GetTowerEnemy", c => new Obj { { "enemy_detail", One(TowerEnemy(c)) } });
+			On("GetTowerEnemy", c => new Obj { { "enemy_detail", One(FourUnits(c, TowerEnemy(c))) } });
+			// Another enemy for the tower's money (2: not enough).
 			On("ChangeTowerEnemy", c => {
 				int cost = Convert.ToInt32(c.State.Section("tower")["change_money"]);
 				if (c.User.Get("money") < cost) {
-					return Rescode(1);
+					return Rescode(2);
 				}
 				c.User.Add("money", -cost);
 				var state = Tower(c);
 				state["enemy_index"] = Convert.ToInt32(state["enemy_index"]) + 1;
 				state.Remove("enemy_hp");
-				return new Obj { { "user_money", c.User.Get("money") }, { "enemy_detail", One(TowerEnemy(c)) } };
+				return new Obj { { "user_money", c.User.Get("money") }, { "enemy_detail", One(FourUnits(c, TowerEnemy(c))) } };
 			});
 			// A treasure cell: its rewards to the player, then the next cell.
 			On("GetTowerTreasure", c => {
@@ -423,10 +424,11 @@ namespace GameServer
 			var dead = (Obj)state["dead"];
 			var deck = ((List<object>)state["deck"]).Select(Convert.ToInt64).ToList();
 			double minutes = Convert.ToDouble(c.State.Section("tower")["recovery_minutes"]);
-			long wait = dead.Count == 0 ? 0 : (long)dead.Values.Max(t => ((DateTime)t).AddMinutes(minutes) - DateTime.UtcNow).TotalSeconds;
+			// The time (unix) when the units down are all back.
+			long until = dead.Count == 0 ? 0 : Unix(dead.Values.Max(t => ((DateTime)t).AddMinutes(minutes)));
 			return new Obj {
-				{ "now_step", state["now_step"] }, { "now_grid", state["now_grid"] }, { "need_recovery_time", wait }, { "need_recovery_juel", dead.Count == 0 ? 0 : c.State.Section("tower")["recovery_juel"] },
-				{ "need_recovery_juel_time", wait }, { "bonus_attack_num", 0 }, { "alive_card_num", c.User.Cards.Count(x => !dead.ContainsKey(x["user_card_id"].ToString())) },
+				{ "now_step", state["now_step"] }, { "now_grid", state["now_grid"] }, { "need_recovery_time", until }, { "need_recovery_juel", dead.Count == 0 ? 0 : c.State.Section("tower")["recovery_juel"] },
+				{ "need_recovery_juel_time", until }, { "bonus_attack_num", 0 }, { "alive_card_num", c.User.Cards.Count(x => !dead.ContainsKey(x["user_card_id"].ToString())) },
 				{ "alive_card_num_max", c.User.Cards.Count },
 				{ "deck_list", deck.Select((id, pos) => (object)TowerDeck(c, c.User, id, pos, dead.ContainsKey(id.ToString()) ? 0 : -1)).ToList() },
 				{ "dead_card_list", dead.Keys.Select(k => (object)new Obj { { "user_card_id", long.Parse(k) }, { "hp", 0 } }).ToList() },
@@ -434,12 +436,12 @@ namespace GameServer
 			};
 		}
 
-		// A unit of a tower party (hp -1: its full hp).
+		// A unit of a tower party (hp -1: its full hp), its max_hp the full hp that its hp is a part of.
 		static Obj TowerDeck(Call c, User user, long userCardId, int pos, int hp)
 		{
 			var card = user.Card(userCardId);
 			var detail = card == null ? null : c.State.CardDetail(user, card);
-			return new Obj { { "pos", pos }, { "hp", detail == null ? 0 : hp < 0 ? detail["last_hp"] : hp }, { "card_param", detail } };
+			return new Obj { { "pos", pos }, { "hp", detail == null ? 0 : hp < 0 ? detail["last_hp"] : hp }, { "card_param", detail == null ? null : With(detail, "max_hp", detail["last_hp"]) } };
 		}
 
 		// The enemy of the floor: another player (the next one after a change or a floor), with its units' hp left.
@@ -449,6 +451,16 @@ namespace GameServer
 			var others = c.State.Users.Where(u => u != c.User && u.Cards.Count > 0).ToList();
 			var other = others[Convert.ToInt32(state["enemy_index"]) % others.Count];
 			return Opponent(c, other, state.ContainsKey("enemy_hp") ? State.Ints(state["enemy_hp"]) : null);
+		}
+
+		// An enemy as the enemy's window reads it: its four places, the empty ones without a unit.
+		static Obj FourUnits(Call c, Obj enemy)
+		{
+			var list = (List<object>)enemy["deck_list"];
+			while (list.Count < 4) {
+				list.Add(TowerDeck(c, c.User, -1, list.Count, 0));
+			}
+			return enemy;
 		}
 
 		// A player's defence party as TowerEnemyContainer reads it (hp: its units' hp left, null their full hp).
