@@ -98,7 +98,7 @@ namespace GameServer
 				{ "user_base", One(c.User.Base) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
 				{ "gvg_info", One(GvgInfo(c, Clan(c.User), 0)) }, { "limit_list", new List<object>() }, { "url_list", Bundles(c, "all") },
-				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }, { "duel_event_info", One(new Obj { { "is_event", false } }) }
+				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }, { "duel_event_info", One(DuelEvent(c)) }
 			});
 			On("GetUserLimitList", c => new Obj());
 			On("GetAndroidAchievedList", c => new Obj { { "achieved_list", new List<object>() } });

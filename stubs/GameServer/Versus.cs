@@ -131,14 +131,26 @@ namespace GameServer
 			});
 
 			On("DuelGetTop", c => new Obj {
-				{ "self", One(DuelSelf(c)) }, { "matching", One(Matching(c)) }, { "event_info", One(new Obj { { "is_event", false } }) }, { "user_deck_list", DefenceDeck(c) }
+				{ "self", One(DuelSelf(c)) }, { "matching", One(Matching(c)) }, { "event_info", One(DuelEvent(c)) }, { "user_deck_list", DefenceDeck(c) }
 			});
 			On("DuelChangeEnemy", c => {
 				c.User.Settings["duel_shift"] = (c.User.Settings.ContainsKey("duel_shift") ? Convert.ToInt32(c.User.Settings["duel_shift"]) : 0) + 1;
 				return new Obj { { "matching", One(Matching(c)) } };
 			});
 			On("DuelGetMyDeckAttack", c => new Obj { { "battle_card_list", AttackDeck(c) } });
-			On("DuelSetDeckAttack", c => new Obj { { "battle_card_list", AttackDeck(c) } });
+			// The deck recommended against an opponent: the player's four strongest units, those of the elements that its
+			// defending units are weak to first; the four places in order (null an empty one).
+			On("DuelSetDeckAttack", c => {
+				var target = c.State.FindUser(c.Long("target_user_id"));
+				if (target == null || target == c.User) {
+					return Rescode(1);
+				}
+				var weak = Defenders(target).Select(x => WeakTo[Element(c, x)]).ToList();
+				var best = c.User.Cards.OrderByDescending(x => weak.Count(e => e == Element(c, x))).ThenByDescending(x => Power(c, c.User, x)).Take(4).Select(x => Convert.ToInt64(x["user_card_id"])).ToList();
+				c.User.Settings["duel_deck"] = best.Concat(Enumerable.Repeat(-1L, 4 - best.Count)).ToList();
+				var deck = AttackDeck(c).Cast<Obj>().ToList();
+				return new Obj { { "battle_card_list", Enumerable.Range(0, 4).Select(pos => (object)deck.FirstOrDefault(x => Convert.ToInt32(((Obj)x["card_param"])["deck_pos"]) == pos)).ToList() } };
+			});
 			On("DuelUpdateDeckAttack", c => {
 				var deck = DuelDeck(c);
 				if ((c.Long("user_card_id") != -1 && c.User.Card(c.Long("user_card_id")) == null) || c.Int("pos") < 0 || c.Int("pos") > 3) {
@@ -207,8 +219,8 @@ namespace GameServer
 				c.User.Quest = null;
 				return new Obj { { "duel_quest_result", One(DuelResult(win, before - after, after, best, record, win ? reward : null)) } };
 			});
-			On("DuelGetHistory", c => new Obj { { "duel_history_list", History(c.User) } });
-			On("DuelGetEventHistory", c => new Obj { { "duel_history_list", new List<object>() } });
+			On("DuelGetHistory", c => new Obj { { "duel_history_list", Since(History(c.User)) } });
+			On("DuelGetEventHistory", c => new Obj { { "duel_history_list", Since(History(c.User, "duel_event_history")) } });
 			// DP back to its max: free once a day, else for jewels.
 			On("DuelRestDp", c => {
 				var duel = c.State.Section("duel");
@@ -583,18 +595,69 @@ namespace GameServer
 			};
 		}
 
+		// A duel in the history of one side (its time in unix seconds); during the duel event, in the event's history too
+		// (is_win the attacker's), with both sides' units (the attacker's u1, the defender's u2 of the clear's damage and
+		// units down) and the enemy's power.
 		static void DuelHistory(Call c, User user, User enemy, bool win, bool defence, int rankUp)
 		{
-			if (!user.Settings.ContainsKey("duel_history")) {
-				user.Settings["duel_history"] = new List<object>();
-			}
-			var history = (List<object>)user.Settings["duel_history"];
+			var history = History(user, "duel_history");
+			long time = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			var duelist = Duelist(c, enemy);
 			history.Insert(0, new Obj {
 				{ "duel_history_id", (long)history.Count + 1 }, { "is_win", win ? 1 : 0 }, { "is_defence", defence ? 1 : 0 }, { "rank_up", rankUp },
-				{ "dueled_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "enemy_user", Duelist(c, enemy) }
+				{ "time", time }, { "enemy_user", duelist }
 			});
+			if ((bool)DuelEvent(c)["is_event"]) {
+				var attack = ((List<object>)c.User.Quest["deck"]).Select(id => c.User.Card(Convert.ToInt64(id))).Where(x => x != null).ToList();
+				var mine = defence ? Fought(c, Defenders(user), "u2") : Fought(c, attack, "u1");
+				var theirs = defence ? Fought(c, attack, "u1") : Fought(c, Defenders(enemy), "u2");
+				History(user, "duel_event_history").Insert(0, new Obj {
+					{ "target_user_id", enemy.Id }, { "is_win", defence != win ? 1 : 0 }, { "is_defence", defence ? 1 : 0 }, { "target_user_bp", duelist["deck_total_status"] },
+					{ "time", time }, { "my_deck", mine }, { "enemy_deck", theirs }, { "enemy_user", duelist }
+				});
+			}
 		}
 
-		static List<object> History(User user) { return user.Settings.ContainsKey("duel_history") ? (List<object>)user.Settings["duel_history"] : new List<object>(); }
+		// The units of one side of a duel as the event's history shows them: each with its damage and whether it fell.
+		static List<object> Fought(Call c, List<Obj> cards, string side)
+		{
+			var damage = c.Ints(side + "_damage");
+			var dead = c.Ints(side + "_is_dead");
+			return cards.Select((x, i) => (object)With(c.State.MasterCard(Convert.ToInt32(x["card_id"])), "upgrade_level", 0,
+				"damage", i < damage.Count ? damage[i] : 0, "is_dead", i < dead.Count ? dead[i] : 0)).ToList();
+		}
+
+		// A history as the client reads it: each duel's time (dueled_time) in seconds before now.
+		static List<object> Since(List<object> history)
+		{
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			return history.Cast<Obj>().Select(x => (object)With(Without(x, "time"), "dueled_time", (now - Convert.ToInt64(x["time"])).ToString())).ToList();
+		}
+
+		static List<object> History(User user, string key = "duel_history")
+		{
+			if (!user.Settings.ContainsKey(key)) {
+				user.Settings[key] = new List<object>();
+			}
+			return (List<object>)user.Settings[key];
+		}
+
+		// The element types each element is weak to (the client's WEAK_POINT).
+		static readonly int[] WeakTo = { 1, 2, 0, 4, 3 };
+
+		static int Element(Call c, Obj card) { return Convert.ToInt32(c.State.MasterCard(Convert.ToInt32(card["card_id"]))["elementType"]); }
+
+		// The duel event of data.json's duel section, on between its dates: the player's event points and their rank among
+		// the players, the elements it favours and disfavours, its dates as the top shows them.
+		static Obj DuelEvent(Call c)
+		{
+			var e = (Obj)c.State.Section("duel")["event"];
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			int Points(User u) => u.Settings.ContainsKey("duel_event_point") ? Convert.ToInt32(u.Settings["duel_event_point"]) : 0;
+			int point = Points(c.User);
+			string Day(string key) => DateTimeOffset.FromUnixTimeSeconds(Convert.ToInt64(e[key])).ToOffset(TimeSpan.FromHours(9)).ToString("M/d HH:mm");
+			return With(Without(e, "start_date", "end_date"), "is_event", now >= Convert.ToInt64(e["start_date"]) && now < Convert.ToInt64(e["end_date"]), "point", point,
+				"ranking", 1 + c.State.Users.Count(u => Points(u) > point), "get_reward_list", new List<object>(), "is_def_popup", false, "date_info", Day("start_date") + "～" + Day("end_date"));
+		}
 	}
 }
