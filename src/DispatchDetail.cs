@@ -148,8 +148,8 @@ public class DispatchDetail : MenuBaseSingleton<DispatchDetail>
 					.open();
 			};
 			
-			// Cancelling only sets the state to END here; the state change takes effect when the
-			// player returns to "Dipatch".
+			// Cancelling only sets the state to END here; the state change shows when the player
+			// is back on the dispatch top.
 			m_ClickStop.m_Action = ()=> {
 				string stopText = "探索を中止しますか？"
 										+ "\n残り時間\n\n" 
@@ -167,7 +167,7 @@ public class DispatchDetail : MenuBaseSingleton<DispatchDetail>
 							.addButton(PopupButton.typeYes, (PopupMessage y) => {
 								y.close();
 								CommonAudio.PlaySE( CommonAudio.SE.MAIN_MENU_TAP );
-								MyPageTransControl.Instance.Trans("Dipatch", null);
+								MyPageTransControl.Instance.Trans("DispatchMenu", null);
 							} )
 							.open();
 					} )

@@ -2426,6 +2426,30 @@ public class MyPageTransControl {
             )
         },
         {
+            "DispatchDetail",
+            new TRANS_ACTION(
+                (obj,trans) => {
+                    DispatchDetail.GetInstance().SetDispatchInfo((DispatchInfo)obj);
+                    DispatchDetail.GetInstance().SetReturnAct(() => { MyPageTransControl.Instance.Back(); });
+                    DispatchMenu.GetInstance().SetOpenMenu(DispatchDetail.GetInstance(), true);
+                    MainMenu.GetInstance().OpenManager( DispatchMenu.GetInstance() );
+                },
+                (obj) => { },
+                (obj) => { return true; }
+            )
+        },
+        {
+            "DispatchConfirmationMenu",
+            new TRANS_ACTION(
+                (obj,trans) => {
+                    DispatchMenu.GetInstance().SetOpenMenu(DispatchAreaConfirmation.GetInstance(), true);
+                    MainMenu.GetInstance().OpenManager( DispatchMenu.GetInstance() );
+                },
+                (obj) => { },
+                (obj) => { return true; }
+            )
+        },
+        {
 	        "HeroTrialSmeltingMenu", 
 	        new TRANS_ACTION( 
 	            (obj,trans) => { 
