@@ -87,6 +87,9 @@ public class InputTests
 			Assert.False(Program.Command("quit"));
 			Program.Start(Program.StartServer(), run);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyIDLabel", "ID: " + id), 900));
+			// The title shows the ID as it starts making its RSA key on a thread of its own: the key is waited for, so that
+			// the thread doesn't outlive the test and set its key under the next start's title.
+			Assert.True(MyPageTests.Run(() => dataContainer.EncodedPublicKey != "", 900));
 		});
 	}
 
