@@ -64,7 +64,8 @@ public class ModesTests
 			Program.Command("tap Button_OK");
 			Assert.True(Wait("RaidTransButton"));
 			Program.Command("tap RaidTransButton");
-			Assert.True(Wait("MyRaidBossSearchObject"));
+			Assert.True(Wait("RaidBossButton"));
+			Assert.Null(Host.FindActive("MyRaidBossObject"));
 
 			Assert.Equal(0, Convert.ToInt32(Call(me, "StartQuest", "quest_id", 101, "deck", 0, "support_id", 0)["rescode"]));
 			Assert.Equal(1, Convert.ToInt32(Call(me, "ClearQuest", "quest_id", 101)["is_encount_raid"]));
