@@ -9,12 +9,12 @@ using Xunit;
 
 public class GuildTests
 {
-	static Dictionary<string, object> Call(GameServer.User user, string method, Dictionary<string, object> args)
+	internal static Dictionary<string, object> Call(GameServer.User user, string method, Dictionary<string, object> args)
 	{
 		return GameServer.Handlers.Handle(new GameServer.Call(method, args, new GameServer.Session { User = user }, null));
 	}
 
-	static void MakeGuild(GameServer.User master, string name, int limit)
+	internal static void MakeGuild(GameServer.User master, string name, int limit)
 	{
 		Assert.Equal(0, Convert.ToInt32(Call(master, "CreateClan", new Dictionary<string, object> { { "name", name }, { "summary", "" }, { "style_id", 0 }, { "limit", limit } })["rescode"]));
 	}
