@@ -332,6 +332,37 @@ public class BattleFlowTests
 		});
 	}
 
+	// A tower battle started from the tower's top as its pages start it (the enemy's cell, its window's yes, the party's
+	// start: TowerStartQuest): the battle sets both sides out and fights on its own; its win sent (TowerClearQuest) moves
+	// the player on to the next cell.
+	[Fact]
+	public void ATowerBattleWonMovesOnACell()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			var rival = state.NewUser(new List<int> { 1201 }, "Rival");
+			// The tower's enemy: the rival (a wind unit the player's fire unit beats).
+			GameServer.Handlers.Handle(new GameServer.Call("GetTowerTop", new Dictionary<string, object>(), new GameServer.Session { User = player }, null));
+			((Dictionary<string, object>)player.Settings["tower"])["enemy_index"] = state.Users.Where(u => u != player && u.Cards.Count > 0).ToList().IndexOf(rival);
+		}, () => {
+			MyPageTransControl.Instance.Trans("TowerTopMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("TowerItem(Clone)") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("tap TowerItem(Clone)#1");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("YesButton") != null, 300));
+			Program.Command("tap YesButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("StartNormalButton") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("tap StartNormalButton");
+			var battle = Battle();
+			Assert.True(battle.GetTowerModeFlag());
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 180));
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 60));
+			Assert.Null(user.Quest);
+			Assert.Equal(2, Convert.ToInt32(((Dictionary<string, object>)user.Settings["tower"])["now_grid"]));
+			Assert.Equal(1, user.Counter("tower", false));
+		});
+	}
+
 	// A new player's tutorial battle played by touches to its end: its pages turned by a touch of the screen, the four
 	// units of its page 3 summoned by touching the buttons over their cards; its orders given by a drag from a unit to
 	// the enemy (or the place) its page points at; the level-up, the summon and the skill by their buttons, the skill
