@@ -103,8 +103,8 @@ public class BattleTowerResult : MonoBehaviour
 
 			int		_UnitImgId = units[i].GetImageID();
 
-			// Enemy units may carry a negated image id, so the absolute value is compared with
-			// card_id.
+			// Enemy units may carry a negated image id (the card's cardno), so the absolute value is
+			// compared with cardno.
 			if( _UnitImgId < 0 )
 				_UnitImgId *= -1;
 
@@ -118,10 +118,10 @@ public class BattleTowerResult : MonoBehaviour
 				if( dataContainer.TowerEnemy.deck_list[iDeck].card_param == null )
 					continue;
 
-				if( dataContainer.TowerEnemy.deck_list[iDeck].card_param.card_id == _UnitImgId )
+				if( dataContainer.TowerEnemy.deck_list[iDeck].card_param.cardno == _UnitImgId )
 				{
 					// The HP bar is indexed by deck order (iDeck), but the death mark uses the
-					// on-screen slot (pos). Only the first deck entry with a matching card_id is
+					// on-screen slot (pos). Only the first deck entry with a matching cardno is
 					// updated.
 					m_HpBar[iDeck].fillAmount = percent;
 					m_Deck[dataContainer.TowerEnemy.deck_list[iDeck].pos].SetDeth( ( units[i].GetHp() <= 0 ) );
