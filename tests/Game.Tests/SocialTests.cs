@@ -97,6 +97,42 @@ public class SocialTests
 		});
 	}
 
+	// The Other menu: the profile's name change refuses an empty name (its decide greyed) and saves a new one
+	// (SetUserName); the garden's help button opens its help (Help/HelpPageList.txt: the page's layout), whose arrow turns
+	// to its second page, after which it may be closed.
+	[Fact]
+	public void ANameIsChangedAndTheGardensHelpIsReadToItsEnd()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			Program.Command("tap MenuButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Profile") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap Profile");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Clicks0") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap m_Clicks0");
+			Program.Command("type m_InputText ");
+			Assert.Null(Program.Find("tx_c_btn_decide_on"));
+			Program.Command("type m_InputText Aoi");
+			Program.Command("tap tx_c_btn_decide_on");
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels0", "Aoi"), 100));
+			Assert.Equal("Aoi", user.Name);
+			Program.Command("tap tx_c1_btn_ok");
+
+			Program.Command("tap m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Garden") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap Garden");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "GardenMenu" && ChatGuildTests.Idle(), 150));
+			Program.Command("tap HelpButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "ガーデン") && Host.FindActive("Page2") != null, 150));
+			Assert.False(UICamera.Tap(Host.FindActive("CloseButton")));
+			Program.Command("tap RightArrowButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "マナ"), 30));
+			Program.Command("tap CloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("HelpPagePopup(Clone)") == null, 30));
+		});
+	}
+
 	// Dispatch keeps its own slots (one free, one running, one to buy): an area chosen from its list (the choice refused
 	// before), its confirmation page and dispatch window; the running slot's detail, stopped and back on the top as done;
 	// the locked slot bought for jewels, free to use.
