@@ -237,9 +237,90 @@ public class BattleFlowTests
 		});
 	}
 
-	// A new player's tutorial battle played by touches: its pages turned by a touch of the screen, the four units of its
-	// page 3 summoned by touching the buttons over their cards, its first fight won by them; then a drag from the unit
-	// to the enemy it points at gives the order its page waits for.
+	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
+	// the start: StartGvgQuest) during a round: the HP the enemies lost is sent (ClearGvgQuestEx) as the player's and the
+	// guild's war points.
+	[Fact]
+	public void AGuildWarBattleSendsTheDamageDoneAsWarPoints()
+	{
+		GameServer.User user = null;
+		Dictionary<string, object> gvg = null;
+		object rounds = null;
+		try {
+			ChatGuildTests.OnHome((state, player) => {
+				user = player;
+				gvg = state.Section("gvg");
+				rounds = gvg["rounds"];
+				gvg["rounds"] = new List<object> { new List<object> { "00:00", "23:59" }, new List<object> { "23:59", "23:59" }, new List<object> { "23:59", "23:59" } };
+				GameServer.Handlers.Handle(new GameServer.Call("CreateClan", new Dictionary<string, object> { { "name", "Hawks" }, { "summary", "" }, { "style_id", 0 }, { "limit", 0 } }, new GameServer.Session { User = player }, null));
+			}, () => {
+				Program.Command("tap GuildButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("GuildName", "Hawks") && ChatGuildTests.Idle(), 150));
+				Program.Command("tap BattleButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("m_BasePivot")?.transform.childCount > 9 && ChatGuildTests.Idle(), 200));
+				Assert.True(UICamera.Tap(Host.FindActive("m_BasePivot").transform.GetChild(9).Find("m_Click").gameObject));
+				Program.Command("tap tx_c1_btn_yes");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("QuestSupporterNode(Clone)") != null && ChatGuildTests.Idle(), 150));
+				Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
+				Assert.True(MyPageTests.Run(() => Host.FindActive("GVGStartNormal") != null && ChatGuildTests.Idle(), 150));
+				Program.Command("tap GVGStartNormal");
+				var battle = Battle();
+				Assert.True(battle.GetGvGModeFlag());
+				Touch();
+				Touch("Card0");
+				Touch("Card4");
+				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 300));
+				Assert.True(battle.GetGvGDamage() > 0);
+				Assert.Equal(battle.GetGvGDamage(), user.Counter("gvg", false));
+				Assert.Null(user.Quest);
+			});
+		} finally {
+			if (gvg != null) gvg["rounds"] = rounds;
+		}
+	}
+
+	// A sparring challenge another member posted to the guild chat, taken from its post (its challenge button, the party's
+	// confirmation, the start: SparringStartQuest): the duel is fought on its own, its result and each unit's damage sent
+	// (SparringClearQuest) are what the post's result shows (ViewResultSparring), back to MyPage.
+	[Fact]
+	public void ASparringChallengeFromTheGuildChatIsFoughtAndItsResultPosted()
+	{
+		GameServer.User user = null;
+		Dictionary<string, object> Call(GameServer.User who, string method, Dictionary<string, object> args)
+		{
+			return GameServer.Handlers.Handle(new GameServer.Call(method, args, new GameServer.Session { User = who }, null));
+		}
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			Call(player, "CreateClan", new Dictionary<string, object> { { "name", "Hawks" }, { "summary", "" }, { "style_id", 0 }, { "limit", 0 } });
+			var rival = state.NewUser(new List<int> { 1101 }, "Rival");
+			Call(rival, "AddRecruitUser", new Dictionary<string, object> { { "clan_id", player.Base["clan_id"] } });
+			Assert.Equal(0, Convert.ToInt32(Call(rival, "SendSparringChat", new Dictionary<string, object> { { "message", "手合わせお願いします！" } })["rescode"]));
+		}, () => {
+			MyPageTransControl.Instance.Trans("GuildChatMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_TrainingButton0") != null && ChatGuildTests.Idle(), 200));
+			Assert.True(UICamera.Tap(Host.FindActive("m_TrainingButton0")));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal2") != null && ChatGuildTests.Idle(), 200));
+			MyPageTests.Run(() => false, 100);
+			Program.Command("tap Duel_btnStartNormal2");
+			var battle = Battle();
+			Assert.True(battle.GetArenaModeFlag() && dataContainer.IsSparring);
+			Assert.True(Play(() => battle.GetQuestResultType() != eRESULT_TYPE.eNO_RESULT, 180));
+			bool won = battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS;
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 60));
+			Assert.Null(user.Quest);
+			var result = Call(user, "ViewResultSparring", new Dictionary<string, object> { { "chat_id", dataContainer.SparringChatId } });
+			Assert.Equal(battle.GetPlayerUnit(0).mTotalDamage, Convert.ToInt32(((List<object>)result["enemy_damage"])[0]));
+			Assert.Equal(battle.GetEnemyUnit(0).mTotalDamage, Convert.ToInt32(((List<object>)result["damage"])[0]));
+			Assert.True(battle.GetPlayerUnit(0).mTotalDamage > 0);
+			Assert.Equal(won ? 3 : 4, Convert.ToInt32(((Dictionary<string, object>)((List<object>)Call(user, "GetChatList", new Dictionary<string, object> { { "chat_type", 1 }, { "room_id", user.Base["clan_id"] } })["chat_list"]).Cast<Dictionary<string, object>>().Single(x => Convert.ToInt64(x["chat_id"]) == dataContainer.SparringChatId))["chat_type"]));
+		});
+	}
+
+	// A new player's tutorial battle played by touches to its end: its pages turned by a touch of the screen, the four
+	// units of its page 3 summoned by touching the buttons over their cards; its orders given by a drag from a unit to
+	// the enemy (or the place) its page points at; the level-up, the summon and the skill by their buttons, the skill
+	// fired by its window's yes; the battle won, the tutorial goes on in its next scene.
 	[Fact]
 	public void TheTutorialBattleIsPlayedByTouches()
 	{
@@ -255,20 +336,35 @@ public class BattleFlowTests
 			var battle = Battle();
 			var page = typeof(BattleTutorialMix).GetField("mState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 			string Page() { return page.GetValue(tutorial).ToString(); }
-			bool Until(string state, Func<string> touch) {
-				return MyPageTests.Run(() => {
-					if (Page() == state) return true;
-					if (Time.frameCount % 20 == 0) Program.Command(touch());
-					return false;
-				}, 6000);
+			// The touch each page waits for (a touch of the screen turns its text).
+			string Next() {
+				switch (Page()) {
+				case "eSTATE_PAGE3": return "touch " + Host.ActiveObjects().Find(go => go.GetComponent<TutorialButton>() != null).name;
+				case "eSTATE_PAGE9": return Host.FindActive("mP9UnitTapS") != null ? "drag mP9UnitTapS mP9UnitTapE" : "touch 700 400";
+				case "eSTATE_PAGE13": return Host.FindActive("mP13UnitTapS") != null ? "drag mP13UnitTapS mP13UnitTapE" : "touch 700 400";
+				case "eSTATE_PAGE_ADD5": return "touch LevelUpButton";
+				case "eSTATE_PAGE_ADD7": return "touch SummonButton";
+				case "eSTATE_PAGE18": return Host.FindActive("SkillYes") != null ? "touch SkillYes" : "touch SkillButton";
+				default: return "touch 700 400";
+				}
 			}
-			Assert.True(Until("eSTATE_PAGE3", () => "touch 700 400"));
-			Assert.True(Until("eSTATE_PAGE4", () => "touch " + Host.ActiveObjects().Find(go => go.GetComponent<TutorialButton>() != null).name));
+			var pages = new List<string>();
+			bool Until(Func<bool> done) {
+				return MyPageTests.Run(() => {
+					if (SceneManager.GetActiveScene().name == "Battle" && (pages.Count == 0 || pages.Last() != Page())) pages.Add(Page());
+					if (done()) return true;
+					if (Time.frameCount % 20 == 0 && SceneManager.GetActiveScene().name == "Battle") Program.Command(Next());
+					return false;
+				}, 20000);
+			}
+			Assert.True(Until(() => Page() == "eSTATE_PAGE4"));
 			Assert.True(Enumerable.Range(0, 5).All(i => battle.IsSummonUnit(i)));
-			Assert.True(Until("eSTATE_PAGE9", () => "touch 700 400"));
-			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel7") != null, 100));
-			Program.Command("drag mP9UnitTapS mP9UnitTapE");
-			Assert.True(battle.GetPlayerUnit(0).IsSelect() || (bool)typeof(BattleTutorialMix).GetField("mTapSlideFlag", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial));
+			Assert.True(Until(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS));
+			Assert.Equal(0, battle.GetEnemyScoreManager().GetScore());
+			Assert.True(battle.GetBossUnit(0).GetHp() <= 0);
+			Assert.Contains("eSTATE_PAGE13", pages);
+			Assert.Contains("eSTATE_PAGE18", pages);
+			Assert.True(Until(() => SceneManager.GetActiveScene().name == "Tutorial"));
 		} finally {
 			Host.End();
 		}
