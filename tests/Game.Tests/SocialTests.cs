@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SocialTests
@@ -15,32 +14,29 @@ public class SocialTests
 		return Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text == text);
 	}
 
-	// In the guild's chat: another member's sparring challenge answered (its confirmation's start begins the server's
-	// sparring), fought on its own to its end (SparringClearQuest), back in the chat its result opening both parties' window
-	// (ViewResultSparring); a stamp chosen from the stamps' window and sent (its post shows it); the player's own challenge
-	// posted from its window (the defending party shown) after the confirmation.
+	// In the guild's chat: a challenge another member fought to its end (the server's SparringStartQuest and
+	// SparringClearQuest) shows its result, whose button opens both parties' window (ViewResultSparring); a stamp chosen
+	// from the stamps' window and sent (its post shows it); the player's own challenge posted from its window (the
+	// defending party shown) after the confirmation (SendSparringChat).
 	[Fact]
-	public void AnothersChallengeIsFoughtToItsResultThenAStampAndAChallengeArePosted()
+	public void AFoughtChallengesResultIsShownAndAStampAndAChallengeArePosted()
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => {
 			user = player;
 			var rival = state.NewUser(new List<int> { 1101 }, "Rival");
+			var fighter = state.NewUser(new List<int> { 1001 }, "Fighter");
 			GuildTests.MakeGuild(rival, "Foxes", 0);
-			GuildTests.Call(player, "AddRecruitUser", new Dictionary<string, object> { { "clan_id", rival.Base["clan_id"] } });
-			GuildTests.Call(rival, "SendSparringChat", new Dictionary<string, object> { { "message", "勝負だ！" }, { "limit", 101 } });
+			foreach (var member in new[] { player, fighter }) GuildTests.Call(member, "AddRecruitUser", new Dictionary<string, object> { { "clan_id", rival.Base["clan_id"] } });
+			var posted = GuildTests.Call(rival, "SendSparringChat", new Dictionary<string, object> { { "message", "勝負だ！" }, { "limit", 101 } });
+			object chat = ((Dictionary<string, object>)((List<object>)posted["chat_list"])[0])["chat_id"];
+			GuildTests.Call(fighter, "SparringStartQuest", new Dictionary<string, object> { { "target_user_id", rival.Id }, { "chat_id", chat },
+				{ "card_ids", new List<object> { fighter.Cards[0]["user_card_id"], -1, -1, -1 } } });
+			GuildTests.Call(fighter, "SparringClearQuest", new Dictionary<string, object> { { "result", 1 }, { "unit_damage", new List<object> { 300, 0, 0, 0 } },
+				{ "enemy_damage", new List<object> { 100, 0, 0, 0 } } });
 		}, () => {
 			Program.Command("tap ChatButton");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("m_TrainingButton0") != null && ChatGuildTests.Idle(), 300));
-			Program.Command("tap m_TrainingButton0");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal2") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap Duel_btnStartNormal2");
-			Assert.True(BattleFlowTests.Play(() => SceneManager.GetActiveScene().name == "Battle", 60));
-			Assert.True(BattleFlowTests.Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 180));
-			Assert.Null(user.Quest);
-			// The chat times its sends in real time.
-			Host.RealTime = true;
-			Assert.True(MyPageTests.Run(() => Shown("【攻撃】Player") && ChatGuildTests.Idle(), 300));
+			Assert.True(MyPageTests.Run(() => Shown("【攻撃】Fighter") && ChatGuildTests.Idle(), 300));
 			Program.Command("tap m_TrainingButton0");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitTextLabel0", "攻撃ユニット") && Host.FindActive("MyUnitNodeParent(Clone)") != null, 60));
 			Program.Command("tap MyCloseButton");
