@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -76,6 +77,12 @@ public static class Program
 	// at the end of the next frame. Frames keep real time: the game times its network waits in real seconds.
 	public static void Start(string server, string runDir)
 	{
+		// A start in a process that ran the game before begins as on a new process: the answers of the earlier run that its
+		// worker threads handed to the main thread (ThreadUtil's queues) after its last frame are not run in this one.
+		FieldInfo queue(string name) => typeof(ThreadUtil).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+		lock (queue("m_Lock").GetValue(null)) {
+			foreach (string name in new[] { "m_QueueWaiting", "m_QueueRunning" }) ((List<Action>)queue(name).GetValue(null)).Clear();
+		}
 		server = server.TrimEnd('/');
 		Host.SetRunDirectory(runDir);
 		Host.RealTime = true;
