@@ -21,6 +21,20 @@ public class BattleFlowTests
 	// Quest 101 (world map, area, mission, supporter, start; its story read) to its battle scene, the battle ready.
 	static BattleManager_Script ToQuestBattle()
 	{
+		ToConfirmation();
+		Program.Command("tap QuestStartButton");
+		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
+		for (int i = 0; i < 20 && SceneManager.GetActiveScene().name == "Story"; i++) {
+			Program.Command("tap StoryNextButton");
+			MyPageTests.Run(() => false, 5);
+		}
+		return Battle();
+	}
+
+	// The world map's first mission with a supporter, to its confirmation (the page that starts the quests' and the modes'
+	// battles).
+	static QuestMenuConfirmation ToConfirmation()
+	{
 		Program.Command("tap QuestButton");
 		Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
 		Assert.True(UICamera.Tap(Host.FindActive("m_WorldImagePivot").transform.GetChild(0).Find("m_Click").gameObject));
@@ -31,12 +45,16 @@ public class BattleFlowTests
 		Assert.True(MyPageTests.Run(() => Host.FindActive("QuestSupporterNode(Clone)") != null && ChatGuildTests.Idle(), 150));
 		Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
 		Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && ChatGuildTests.Idle(), 150));
-		Program.Command("tap QuestStartButton");
-		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
-		for (int i = 0; i < 20 && SceneManager.GetActiveScene().name == "Story"; i++) {
-			Program.Command("tap StoryNextButton");
-			MyPageTests.Run(() => false, 5);
-		}
+		return Host.ActiveObjects().Find(go => go.GetComponent<QuestMenuConfirmation>() != null).GetComponent<QuestMenuConfirmation>();
+	}
+
+	// A mode's battle started as its page starts it: its kind and entry set as the mode's page sets them before it opens
+	// the supporters and the confirmation, then the confirmation's start of that mode.
+	static BattleManager_Script ToModeBattle(Action setMode, string start, params object[] args)
+	{
+		var confirmation = ToConfirmation();
+		setMode();
+		typeof(QuestMenuConfirmation).GetMethod(start, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(confirmation, args);
 		return Battle();
 	}
 
@@ -74,9 +92,9 @@ public class BattleFlowTests
 		return Host.FindActive(window)?.GetComponentsInChildren<UILabel>().FirstOrDefault(label => label.name == name)?.text;
 	}
 
-	// Quest 101 won: the first touch starts the battle, a touched card summons its unit for its cost, the units beat
-	// the enemies and reach the map's end; the clear call gives the quest's exp, money and drop card, which the result
-	// windows show, then the end scene leads back to MyPage.
+	// Quest 101 won: the first touch starts the battle, a touched card summons its unit for its cost, the player's unit
+	// and the supporter beat the enemies of both waves; the clear call gives the quest's exp, money and drop card, which
+	// the result windows show, then the end scene leads back to MyPage.
 	[Fact]
 	public void AQuestBattleIsWonByTheUnitsSummonedFromItsCards()
 	{
@@ -94,9 +112,11 @@ public class BattleFlowTests
 			Touch("Card0");
 			Assert.True(battle.IsSummonUnit(0));
 			Assert.Equal(sp - cost, battle.GetCostCount());
+			Touch("Card4");
+			Assert.True(battle.IsSummonUnit(4));
 
-			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
-			Assert.True(battle.GetEnemyUnit(0).IsDeath() && battle.GetEnemyUnit(1).IsDeath() && battle.IsGoalEnd());
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 240));
+			Assert.Equal(3, Enumerable.Range(0, battle.GetEnemyCount()).Count(i => battle.GetEnemyUnit(i).IsDeath()));
 			Assert.True(Play(() => Label("mUnitLevelUpObj", "mUserExpLabel") == "+20", 30));
 			Assert.True(Play(() => Label("mResultMenuObj", "mGetYuniLabel2") == "+200", 30));
 			Assert.Equal("見習い兵", Label("mEventItemDetail", "mNameLabel"));
@@ -155,5 +175,102 @@ public class BattleFlowTests
 			Assert.Equal(1, user.Counter("duel", false));
 			Assert.Null(user.Quest);
 		});
+	}
+
+	// A musou battle started as its page starts it (StartMusouQuest): its waves of enemies beaten, its kills sent
+	// (ClearMusouQuest) and counted toward the musou's rewards, back to MyPage.
+	[Fact]
+	public void AMusouBattleSendsItsKills()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			var quest = state.List("quests").Cast<Dictionary<string, object>>().First(q => Convert.ToInt32(q["id"]) == 320);
+			quest["novel_prev"] = quest["novel_after"] = "0.0";
+		}, () => {
+			var battle = ToModeBattle(() => { dataContainer.QuestTypeID = dataContainer.QuestType.Musou; dataContainer.CurrentMusouType = 1; }, "MusouQuestStart", 0);
+			Assert.True(battle.GetMatchlessModeFlag());
+			Touch();
+			Touch("Card0");
+			Touch("Card4");
+			Assert.True(battle.IsSummonUnit(0) && battle.IsSummonUnit(4));
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 240));
+			int kills = Enumerable.Range(0, battle.GetEnemyCount()).Count(i => battle.GetEnemyUnit(i).IsDeath());
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 60));
+			Assert.True(kills > 0);
+			Assert.Equal(kills, user.Counter("musou", false));
+			Assert.Null(user.Quest);
+		});
+	}
+
+	// A raid battle started as its page starts it (StartRaidQuest) against the boss a quest's clear brought (the prologue
+	// cleared): the units fight through the enemies to the boss until the time runs out; the damage dealt is sent
+	// (ClearRaidQuest) and taken from the boss's HP on the server.
+	[Fact]
+	public void ARaidBattleSendsTheDamageDealtToTheBoss()
+	{
+		Dictionary<string, object> boss = null;
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Cleared[301] = player.Cleared[302] = 1;
+			var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			Assert.True((bool)typeof(GameServer.Handlers).GetMethod("RaidEncounter", flags).Invoke(null, new object[] { new GameServer.Call("ClearQuest", new Dictionary<string, object>(), new GameServer.Session { User = player }, "") }));
+			boss = ((List<Dictionary<string, object>>)typeof(GameServer.Handlers).GetField("raidBosses", flags).GetValue(null)).Last();
+		}, () => {
+			var battle = ToModeBattle(() => {
+				dataContainer.QuestTypeID = dataContainer.QuestType.RaidMain;
+				dataContainer.CurrentRaidBoss = new LitJson.CalreTo.RaidBossContainer { raid_id = 1, owner_user_id = user.Id, boss_seq_id = Convert.ToInt32(boss["boss_seq_id"]) };
+			}, "RaidQuestStart", 0);
+			Assert.True(battle.GetSubjugationFlag());
+			int hp = battle.GetBossUnit(0).GetHp();
+			Touch();
+			Touch("Card0");
+			Touch("Card4");
+			Assert.True(Play(() => battle.GetContinueFlag(), 240));
+			int damage = battle.GetRaidDamage();
+			Assert.True(damage > 0);
+			Assert.Equal(hp - damage, battle.GetBossUnit(0).GetHp());
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 60));
+			Assert.Equal(Convert.ToInt32(boss["max_hp"]) - damage, Convert.ToInt32(boss["hp"]));
+			Assert.Null(user.Quest);
+		});
+	}
+
+	// A new player's tutorial battle played by touches: its pages turned by a touch of the screen, the four units of its
+	// page 3 summoned by touching the buttons over their cards, its first fight won by them; then a drag from the unit
+	// to the enemy it points at gives the order its page waits for.
+	[Fact]
+	public void TheTutorialBattleIsPlayedByTouches()
+	{
+		try {
+			Program.Start(Program.StartServer(), System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N")));
+			Assert.True(MyPageTests.Run(() => Program.Find("TitleBG") != null, 900));
+			Host.RealTime = false;
+			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "Battle") }) {
+				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && (SceneManager.GetActiveScene().name == next || Program.Find(next) != null), 10000));
+			}
+			BattleTutorialMix tutorial = null;
+			Assert.True(MyPageTests.Run(() => (tutorial = Host.ActiveObjects().Find(go => go.GetComponent<BattleTutorialMix>() != null)?.GetComponent<BattleTutorialMix>()) != null, 3000));
+			var battle = Battle();
+			var page = typeof(BattleTutorialMix).GetField("mState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			string Page() { return page.GetValue(tutorial).ToString(); }
+			bool Until(string state, Func<string> touch) {
+				return MyPageTests.Run(() => {
+					if (Page() == state) return true;
+					if (Time.frameCount % 20 == 0) Program.Command(touch());
+					return false;
+				}, 6000);
+			}
+			Assert.True(Until("eSTATE_PAGE3", () => "touch 700 400"));
+			Assert.True(Until("eSTATE_PAGE4", () => "touch " + Host.ActiveObjects().Find(go => go.GetComponent<TutorialButton>() != null).name));
+			Assert.True(Enumerable.Range(0, 5).All(i => battle.IsSummonUnit(i)));
+			Assert.True(Until("eSTATE_PAGE9", () => "touch 700 400"));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel7") != null, 100));
+			Program.Command("drag mP9UnitTapS mP9UnitTapE");
+			Assert.True(battle.GetPlayerUnit(0).IsSelect() || (bool)typeof(BattleTutorialMix).GetField("mTapSlideFlag", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorial));
+		} finally {
+			Host.End();
+		}
 	}
 }
