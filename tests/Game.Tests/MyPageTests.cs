@@ -33,8 +33,9 @@ public class MyPageTests
 		GameServer.User player = state.NewUser(new List<int> { 1001 }, "Player");
 		seed(state, player);
 		Host.End();
-		// A new start of the app: no story left half told by the run before (the game's statics outlive Host.End).
-		BattleData.StoryStartFlag = false;
+		// A new start of the app: no story left half told by the run before, a quest's or the library's (the game's statics
+		// outlive Host.End).
+		BattleData.StoryStartFlag = BattleData.StoryOnlyFlag = false;
 		try {
 			Program.Start(server, Path.Combine(Path.GetTempPath(), "mypage-" + Guid.NewGuid().ToString("N")));
 			PlayerPrefs.SetString("pkey", player.AccountId);
