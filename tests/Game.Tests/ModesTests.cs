@@ -34,6 +34,17 @@ public class ModesTests
 		return Host.FindActive(name)?.GetComponent<UILabel>().text;
 	}
 
+	// A banner of the server's layout shown in its place within three seconds: its picture loaded (the layouts' loads run
+	// every half second).
+	static bool Banner(string name)
+	{
+		for (DateTime end = DateTime.UtcNow.AddSeconds(3); DateTime.UtcNow < end;) {
+			Host.Frame();
+			if (Host.FindActive(name)?.GetComponent<UITexture>().mainTexture != null && ChatGuildTests.Idle()) return true;
+		}
+		return false;
+	}
+
 	// The supporter page's first supporter, then the start button of the party page that follows.
 	static void Start(string button)
 	{
@@ -42,6 +53,23 @@ public class ModesTests
 		Assert.True(Wait(button));
 		Program.Command("tap " + button);
 		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 300));
+	}
+
+	// The home top's small banners, touched as a player touches them, open the musou top and the raid's prologue; they are
+	// the home top's, so another page shows without them.
+	[Fact]
+	public void TheHomesSmallBannersOpenTheMusouTopAndTheRaidsPrologue()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Assert.True(Banner("mypage_sbanner_2"));
+			Program.Command("touch mypage_sbanner_2");
+			Assert.True(Wait("MusouNode(Clone)"));
+			Assert.False(Banner("mypage_sbanner_3"));
+			Program.Command("tap HomeButton");
+			Assert.True(Banner("mypage_sbanner_3"));
+			Program.Command("touch mypage_sbanner_3");
+			Assert.True(Wait("RaidPrologueNode(Clone)"));
+		});
 	}
 
 	// The raid: its prologue's quests as nodes (one goes on to its supporters) and, once they are cleared, the way on to
