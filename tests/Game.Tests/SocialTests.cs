@@ -93,6 +93,54 @@ public class SocialTests
 		});
 	}
 
+	// A friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
+	// friends; a message sent (SendMessage, in their post); the friendship released (FriendDelete), after which they are
+	// blocked.
+	[Fact]
+	public void AFriendsProfileFavoursMessagesReleasesAndBlocksThem()
+	{
+		GameServer.User user = null, friend = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			friend = state.NewUser(new List<int> { 1101 }, "Friend");
+			player.Friends.Add(friend.Id);
+			friend.Friends.Add(player.Id);
+		}, () => {
+			MyPageTransControl.Instance.Trans("FriendListMenu");
+			Assert.True(MyPageTests.Run(() => Program.Find("FaceIcon(Clone)/m_Click") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap FaceIcon(Clone)/m_Click");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Friend") && ChatGuildTests.Idle(), 150));
+			Assert.True(MyPageTests.Shows("m_Label3", friend.Base["disp_id"].ToString()));
+			foreach (var (button, done) in new[] { ("m_Click4", "[ff0000]Friend[000000]さん\nをお気に入り登録しました。"), ("m_Click5", "[000000]フレンドのためブロックできません。") }) {
+				Program.Command("tap " + button);
+				Program.Command("tap tx_c1_btn_yes");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", done), 100));
+				Program.Command(button == "m_Click4" ? "tap tx_c1_btn_clause" : "tap tx_c1_btn_ok");
+				Assert.True(MyPageTests.Run(() => Program.Find("PopupMessage(Clone)") == null, 30));
+			}
+			Assert.Contains(friend.Id, user.Favorites);
+			Assert.True(MyPageTests.Shows("m_ButtonLabel1", "お気に入り解除"));
+
+			Program.Command("tap m_Click0");
+			Program.Command("type m_InputText Hello friend");
+			Program.Command("tap tx_c1_btn_send");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[000000]メッセージを送信しました。"), 100));
+			Program.Command("tap tx_c1_btn_clause");
+			Assert.Contains(friend.Messages, m => (string)m["title"] == "Hello friend");
+
+			Program.Command("tap m_Click2");
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]Friend[000000]さん\nをフレンドから解除しました。"), 100));
+			Program.Command("tap tx_c1_btn_clause");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_ButtonLabel0", "フレンド申請"), 30));
+			Assert.DoesNotContain(friend.Id, user.Friends);
+			Program.Command("tap m_Click5");
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_ButtonLabel2", "ブロック解除"), 100));
+			Assert.Contains(friend.Id, (HashSet<long>)user.Settings["blocked"]);
+		});
+	}
+
 	// The Other menu: the profile's name change refuses an empty name (its decide greyed) and saves a new one
 	// (SetUserName); the garden's help button opens its help (Help/HelpPageList.txt: the page's layout), whose arrow turns
 	// to its second page, after which it may be closed.
