@@ -177,6 +177,27 @@ public class SocialTests
 		});
 	}
 
+	// The settings: a notification switched off (SetNotification, whose answer sets them all) leaves the others on, as a new
+	// player's are.
+	[Fact]
+	public void ANotificationSwitchedOffLeavesTheOthersOn()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap MenuButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Setting") != null && ChatGuildTests.Idle(), 100));
+			Program.Command("tap Setting");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_NotifyClick0") != null && ChatGuildTests.Idle(), 100));
+			// Tapped until off (once for a new player, whose notifications are on; twice where this device had them off).
+			for (int i = 0; i < 2 && (i == 0 || Host.FindActive("m_NotifyButton1").GetComponent<UISprite>().spriteName != "tx_c_btn_off1"); i++) {
+				Program.Command("tap m_NotifyClick0");
+				MyPageTests.Run(() => false, 20);
+				Assert.True(MyPageTests.Run(ChatGuildTests.Idle, 100));
+			}
+			Assert.Equal("tx_c_btn_off1", Host.FindActive("m_NotifyButton1").GetComponent<UISprite>().spriteName);
+			Assert.Equal("tx_c_btn_on1", Host.FindActive("m_NotifyButton3").GetComponent<UISprite>().spriteName);
+		});
+	}
+
 	// Dispatch keeps its own slots (one free, one running, one to buy): an area chosen from its list (the choice refused
 	// before), its confirmation page and dispatch window; the running slot's detail, stopped and back on the top as done;
 	// the locked slot bought for jewels, free to use.
