@@ -217,7 +217,16 @@ namespace GameServer
 				DuelHistory(c, c.User, target, win, false, before - after);
 				DuelHistory(c, target, c.User, !win, true, after - before);
 				c.User.Quest = null;
-				return new Obj { { "duel_quest_result", One(DuelResult(win, before - after, after, best, record, win ? reward : null)) } };
+				var result = DuelResult(win, before - after, after, best, record, win ? reward : null);
+				// During the duel event a duel gives event points: the event's points for a win or a loss, and for a win the
+				// seconds left on the battle's clock (clear_time) as the time bonus; they add up to the player's event points.
+				var e = DuelEvent(c);
+				if ((bool)e["is_event"]) {
+					int point = Convert.ToInt32(e[win ? "win_point" : "lose_point"]), bonus = win ? Math.Max(0, c.Int("clear_time")) : 0;
+					c.User.Settings["duel_event_point"] = Convert.ToInt32(e["point"]) + point + bonus;
+					result = With(result, "is_event", true, "event_base_point", point, "event_time_bonus", bonus, "event_total_point", c.User.Settings["duel_event_point"]);
+				}
+				return new Obj { { "duel_quest_result", One(result) } };
 			});
 			On("DuelGetHistory", c => new Obj { { "duel_history_list", Since(History(c.User)) } });
 			On("DuelGetEventHistory", c => new Obj { { "duel_history_list", Since(History(c.User, "duel_event_history")) } });

@@ -189,6 +189,44 @@ public class BattleFlowTests
 		});
 	}
 
+	// A duel fought from the duel event's top while the event is on: its win gives the event's points and the seconds
+	// left on the clock as a time bonus (DuelClearQuest), which the result's event window counts and the player keeps.
+	[Fact]
+	public void ADuelDuringTheEventGivesEventPoints()
+	{
+		GameServer.User user = null;
+		Dictionary<string, object> e = null;
+		object end = null;
+		try {
+			ChatGuildTests.OnHome((state, player) => {
+				user = player;
+				state.NewUser(new List<int> { 1201 }, "Rival");
+				e = (Dictionary<string, object>)state.Section("duel")["event"];
+				end = e["end_date"];
+				e["end_date"] = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+			}, () => {
+				Program.Command("tap DuelButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("DuelEventTopMenu(Clone)") != null && Program.Find("Rival") != null && ChatGuildTests.Idle(), 300));
+				Program.Command(MyPageTests.Shows("Duel1Name", "Rival") ? "tap Duel1BattleButton" : "tap Duel2BattleButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal") != null && ChatGuildTests.Idle(), 150));
+				MyPageTests.Run(() => false, 100);
+				Program.Command("tap Duel_btnStartNormal");
+				var battle = Battle();
+				Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
+				ResultMenu result = null;
+				Assert.True(Play(() => (result = Host.ActiveObjects().Find(go => go.GetComponent<ResultMenu>() != null)?.GetComponent<ResultMenu>())?.mTotalGetPoint.m_Value > 0, 60));
+				int points = Convert.ToInt32(user.Settings["duel_event_point"]);
+				Assert.Equal(100, result.mGetPoint.m_Value);
+				Assert.True(result.mTimeBouns.m_Value > 0);
+				Assert.Equal(points, 100 + result.mTimeBouns.m_Value);
+				Assert.Equal(points, result.mTotalGetPoint.m_Value);
+				Assert.True(Play(() => MyPageTests.Shows("NowPoint", points.ToString()) && ChatGuildTests.Idle(), 120));
+			});
+		} finally {
+			if (e != null) e["end_date"] = end;
+		}
+	}
+
 	// A musou battle started as its page starts it (StartMusouQuest): its waves of enemies beaten, its kills sent
 	// (ClearMusouQuest) and counted toward the musou's rewards, back to MyPage.
 	[Fact]
