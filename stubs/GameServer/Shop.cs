@@ -241,7 +241,7 @@ namespace GameServer
 			};
 		}
 
-		// Presents: gold (0), orb (1), a card (2), an item (4), jewels (5), medals (6).
+		// Presents: gold (0), orb (1), a card (2), an item (4), jewels (5), medals (6), duel tickets (13).
 		static Obj Receive(Call c, List<Obj> presents)
 		{
 			var results = new List<object>();
@@ -280,6 +280,10 @@ namespace GameServer
 			case 6:
 				user.Add("medal", amount);
 				result["get_medal"] = amount;
+				break;
+			case 13:
+				user.Add("d_ticket", amount);
+				result["get_duel_ticket"] = amount;
 				break;
 			default:
 				user.Add("money", amount);

@@ -238,10 +238,13 @@ namespace GameServer
 				var self = DuelSelf(c);
 				return new Obj { { "dp", self["dp"] }, { "dp_max", self["max_dp"] }, { "num_free_rest", self["num_free_rest"] }, { "free_rest_reset_time", self["free_rest_reset_time"] }, { "juel", c.User.Get("juel") } };
 			});
-			// The duel tickets kept since the last receipt (keep_num an hour, a day at most).
+			// The duel tickets kept since the last receipt (keep_num an hour, a day at most), sent to the present box as the
+			// client tells the player.
 			On("DuelReceiveKeepReward", c => {
 				int stock = Convert.ToInt32(DuelSelf(c)["stock_num"]);
-				c.User.Add("d_ticket", stock);
+				if (stock > 0) {
+					c.State.AddPresent(c.User, With((Obj)c.State.Section("duel")["keep_reward"], "amount", stock));
+				}
 				c.User.Settings["duel_keep_time"] = DateTime.UtcNow;
 				return new Obj { { "get_num", stock }, { "get_juel_num", 0 } };
 			});

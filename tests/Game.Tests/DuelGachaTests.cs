@@ -56,4 +56,63 @@ public class DuelGachaTests
 			Assert.NotNull(me.Card(drawn.user_card_id));
 		});
 	}
+
+	// The duel top's keep reward (three hours' tickets) goes to the present box as the window says; received there, the
+	// tickets are the player's duel tickets.
+	[Fact]
+	public void TheDuelKeepRewardIsReceivedFromThePresentBox()
+	{
+		GameServer.User me = null;
+		ChatGuildTests.OnHome((state, player) => {
+			me = player;
+			state.NewUser(new List<int> { 1101 }, "Rival");
+			player.Settings["duel_keep_time"] = DateTime.UtcNow.AddHours(-3);
+		}, () => {
+			int tickets = me.Get("d_ticket");
+			Program.Command("tap DuelButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
+			Program.Command("tap ReceiveButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_OKButton") != null, 300));
+			Program.Command("tap m_OKButton");
+			MyPageTransControl.Instance.Trans("PresentMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("ItemTitle", "デュエルチケット") && ChatGuildTests.Idle(), 200));
+			Assert.True(QuestOtherTests.TapBeside("デュエルチケット", "m_GetButton"));
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]プレゼントを受け取りました。"), 150));
+			Assert.Equal(tickets + 30, me.Get("d_ticket"));
+		});
+	}
+
+	// While the duel event is on, its top's ticket button opens the event's shop: two of a row bought with the event's
+	// points (sent to the present box); the row that the points left can't pay for refuses the tap.
+	[Fact]
+	public void TwoOfAnItemAreBoughtInTheDuelEventShopUntilThePointsRunShort()
+	{
+		GameServer.User me = null;
+		Dictionary<string, object> e = null;
+		object end = null;
+		try {
+			ChatGuildTests.OnHome((state, player) => {
+				me = player;
+				state.NewUser(new List<int> { 1101 }, "Rival");
+				player.Settings["duel_event_ticket"] = 25;
+				e = (Dictionary<string, object>)state.Section("duel")["event"];
+				end = e["end_date"];
+				e["end_date"] = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+			}, () => {
+				Program.Command("tap DuelButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("TicketButton") != null && ChatGuildTests.Idle(), 300));
+				Program.Command("tap TicketButton");
+				Assert.True(MyPageTests.Run(() => Program.Find("m_TradeButton") != null && ChatGuildTests.Idle(), 300));
+				GachaTests.Buy("m_TradeButton");
+				Assert.Equal(5, Convert.ToInt32(me.Settings["duel_event_ticket"]));
+				Assert.Equal(2, GachaTests.Bought(me, "守りの種"));
+				Assert.True(MyPageTests.Shows("m_DuelCoinLabel", "5"));
+				Assert.False(UICamera.Tap(Program.Find("m_TradeButton#2")));
+			});
+		} finally {
+			if (e != null) e["end_date"] = end;
+		}
+	}
 }

@@ -49,7 +49,7 @@ public class GachaTests
 	}
 
 	// An exchange: the row's button, one more than one, OK; the server's answer is shown and closed.
-	static void Buy(string button)
+	internal static void Buy(string button)
 	{
 		Program.Command("tap " + button);
 		Assert.True(MyPageTests.Run(() => Host.FindActive("m_Plus") != null, 30));
@@ -60,7 +60,7 @@ public class GachaTests
 		MyPageTests.Run(() => false, 60);
 	}
 
-	static int Bought(GameServer.User me, string name)
+	internal static int Bought(GameServer.User me, string name)
 	{
 		return me.Presents.Where(p => (string)p["name"] == name).Sum(p => Convert.ToInt32(p["amount"]));
 	}

@@ -202,7 +202,7 @@ public class ModesTests
 		});
 	}
 
-	// The duel top's keep reward (three hours' tickets), the ranking, the history of a duel fought, DP recovered for free;
+	// The duel top's keep reward (three hours' tickets, sent to the present box), the ranking, the history of a duel fought, DP recovered for free;
 	// an opponent's party page, its recommended deck (the units of the element the opponent is weak to first, in its four
 	// places) and the duel started with it.
 	[Fact]
@@ -223,7 +223,8 @@ public class ModesTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
 			Program.Command("tap ReceiveButton");
 			Assert.True(Popup("m_OKButton"));
-			Assert.Equal(tickets + 30, me.Get("d_ticket"));
+			Assert.Equal(tickets, me.Get("d_ticket"));
+			Assert.Contains(me.Presents, p => Convert.ToInt32(p["contents_type"]) == 13 && Convert.ToInt32(p["amount"]) == 30);
 			Program.Command("tap m_OKButton");
 			Program.Command("tap RankingButton");
 			Assert.True(Popup("GvGRankNode(Clone)"));
