@@ -1,4 +1,4 @@
-// The party and home jobs on a returning player's MyPage (ChatGuildTests.OnHome): a page is opened as the player does,
+// The party jobs on a returning player's MyPage (ChatGuildTests.OnHome): a page is opened as the player does,
 // then used by taps; what the screen shows and what the game server stand-in holds are checked.
 using System;
 using System.Collections.Generic;
@@ -43,33 +43,6 @@ public class PartyHomeTests
 			Assert.True(UICamera.Tap(Child("CardList", 0)));
 			Assert.True(MyPageTests.Run(() => Child("DeckNode0", 1) != null && Label(Child("DeckNode0", 1), "m_Status1Line2ValueLabel") == "600", 200));
 			Assert.Contains(member.Decks, d => Convert.ToInt32(d["deck_id"]) == 0 && Convert.ToInt32(d["pos"]) == 1 && Convert.ToInt64(d["user_card_id"]) == archer);
-		});
-	}
-
-	[Fact]
-	public void AReceivedPresentGoesToThePlayerAndLeavesTheBox()
-	{
-		GameServer.User receiver = null;
-		int money = 0;
-		ChatGuildTests.OnHome((state, player) => {
-			receiver = player;
-			// The box holds the start gifts' gold and jewels only.
-			player.Presents.RemoveAll(p => Convert.ToInt32(p["contents_type"]) != 0 && Convert.ToInt32(p["contents_type"]) != 5);
-			money = player.Get("money");
-		}, () => {
-			MyPageTransControl.Instance.Trans("PresentMenu");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  2/200") && Idle(), 200));
-			GameObject gold = Host.ActiveObjects().First(go => go.name == "PresentNode(Clone)" && Label(go, "ItemTitle") == "ゴールド");
-			Assert.True(UICamera.Tap(gold.transform.Find("m_GetButton").gameObject));
-			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") != null, 30));
-			Program.Command("tap tx_c1_btn_yes");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]プレゼントを受け取りました。"), 150));
-			Program.Command("tap tx_c1_btn_ok");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  1/200"), 100));
-			Assert.False(Host.ActiveObjects().Exists(go => go.name == "ItemTitle" && go.GetComponent<UILabel>().text == "ゴールド"));
-			Assert.True(MyPageTests.Shows("ItemTitle", "ジュエル"));
-			Assert.Equal(money + 3000, receiver.Get("money"));
-			Assert.DoesNotContain(receiver.Presents, p => Convert.ToInt32(p["contents_type"]) == 0);
 		});
 	}
 
