@@ -174,12 +174,12 @@ public class LoginBonusMenu : MenuBaseSingleton<LoginBonusMenu>
 		{
 		case STATE.INIT:
 		default:
-			// Reading the tutorial-break flag also clears it and the panel-mission flag, so this
-			// page shows at most once, even if the menu opens again.
+			// Reading the tutorial-break flag also clears it and the panel missions' first-visit flag,
+			// so this page shows at most once, even if the menu opens again.
 			if(Global.Get_TutorialBreak())//チュートリアル中断データが入っていたら
 			{
 				Global.Delete_TutorialBreak();
-				Global.Delete_PanelMissionTutorialIsFirst();
+				Global.Delete_PanelMissionIsFirst();
 				MyState = STATE.TUTORIAL_BREAK_INIT;
 			}
 			else if(isComeBack)//カムバックログインページがあるとき

@@ -13,9 +13,10 @@ public class HomeTests
 	static bool FollowGuide(string until = null)
 	{
 		for (int i = 0; i < 60 && MyPageTutorialManager.IsTutorial() && (until == null || !Shown(until)); i++) {
-			// A popup's OK over the guide, the button the guide asks for, or its screen.
-			GameObject button = Host.FindActive("ButtonClick(Clone)");
-			UICamera.Tap(Host.FindActive("Button_OK") ?? (button != null && button.GetComponent<OnClickCallAction>().m_Action != null ? button : Host.FindActive("Click(Clone)")));
+			// A popup's OK over the guide, the button or screen the guide asks for, a popup's button it waits for, or its screen.
+			GameObject armed = new[] { "ButtonClick(Clone)", "Click(Clone)" }.Select(Host.FindActive).FirstOrDefault(go => go?.GetComponent<OnClickCallAction>().m_Action != null);
+			UICamera.Tap(Host.FindActive("Button_OK") ?? armed ?? Host.FindActive("m_Ok") ?? Program.Find("tx_c1_btn_ok") ?? Program.Find("tx_c1_btn_clause")
+				?? Host.FindActive("Click(Clone)"));
 			MyPageTests.Run(() => false, 30);
 		}
 		return until == null ? !MyPageTutorialManager.IsTutorial() : Shown(until);
@@ -160,25 +161,37 @@ public class HomeTests
 		});
 	}
 
-	// The panel missions' guide (its step kept from the tutorial's end, the quest's guide seen) opens the panel missions and
-	// leads to the party's power-up of a unit; back on the panel missions, the mission "ユニットを強化する" is cleared, its
-	// reward in the present box, and the guide goes on.
+	// The panel missions' guide (its step kept from the tutorial's end, the quest's guide seen), once the break's bonus and the
+	// day's are closed, opens the panel missions and leads to the party's power-up of a unit; back on the panel missions, the
+	// mission "ユニットを強化する" is cleared, its reward in the present box; then the guide leads to the ticket exchange, where
+	// it shows two awakening shards exchanged, and to the present box, where it shows them received.
 	[Fact]
 	public void ThePanelMissionsGuideLeadsToAPowerUpThatClearsItsMission()
 	{
 		GameServer.User user = null;
 		MyPageTests.OnMyPage((state, player) => {
 			user = player;
-			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
 			state.AddCard(player, 1101);
 		}, () => {
+			// The break's bonus (clearing the panel missions' first-visit flag) and the day's bonus first, then the guide.
+			Assert.True(MyPageTests.Run(() => Host.FindActive("End") != null, 300));
+			Program.Command("tap End");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
+			Program.Command("tap Button_OK");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
+			Program.Command("tap EndCollider");
 			Assert.True(MyPageTests.Run(() => Shown("インストールありがとうね♪") && MyPageTransControl.Instance.GetNowCode == "PanelMissionsMenu", 300));
 			Assert.True(FollowGuide("これで一つクリアだよ♪"));
 			Assert.Equal(1, user.Counter("powerup", false));
 			Assert.Contains(user.Presents, p => (string)p["message_text"] == "ユニットを強化する");
 			Assert.Equal(2, Global.Get_PanelMissionTutorialStep());
+			// On to the exchange (the guide's own, of the shop's ★5 shard, its popup's OK the player's) and the present box.
+			Assert.True(FollowGuide("これで受け取り完了だよ！"));
+			Assert.Equal(3, Global.Get_PanelMissionTutorialStep());
 		}, () => {
+			// As the tutorial's end and the quest's guide leave a new player.
 			Global.Save_PanelMissionTutorialIsFirst();
+			Global.Save_TutorialBreak();
 			PlayerPrefs.SetInt("MyPageTutorial", 1 << (int)MyPageTutorialData.TutorialType.Quest);
 		});
 	}
