@@ -55,8 +55,8 @@ public class ModesTests
 		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 300));
 	}
 
-	// The home top's small banners, touched as a player touches them, open the musou top and the raid's prologue; they are
-	// the home top's, so another page shows without them.
+	// The home top's small banners, touched as a player touches them, open the musou top and the raid's prologue (whose
+	// quest's node, touched, goes on to its supporters); they are the home top's, so another page shows without them.
 	[Fact]
 	public void TheHomesSmallBannersOpenTheMusouTopAndTheRaidsPrologue()
 	{
@@ -69,6 +69,8 @@ public class ModesTests
 			Assert.True(Banner("mypage_sbanner_3"));
 			Program.Command("touch mypage_sbanner_3");
 			Assert.True(Wait("RaidPrologueNode(Clone)"));
+			Program.Command("touch RaidPrologueNode(Clone)/m_Click");
+			Assert.True(Wait("QuestSupporterNode(Clone)"));
 		});
 	}
 
@@ -172,7 +174,7 @@ public class ModesTests
 		}, () => {
 			MyPageTransControl.Instance.Trans("MusouQuestMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("StageName", "ステージ1") && ChatGuildTests.Idle(), 300));
-			Program.Command("tap MusouBPButton(Clone)");
+			Program.Command("touch MusouBPButton(Clone)");
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => Text("m_LabelText") == "[ff0000]回復(2⇒5)しました。", 100));
 			Program.Command("tap tx_c1_btn_ok");
@@ -260,7 +262,7 @@ public class ModesTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && MyPageTests.Shows("MyTimeLabel", "0分前") && ChatGuildTests.Idle(), 300));
 			Program.Command("back");
 			Assert.True(Wait("DuelDPButton(Clone)"));
-			Program.Command("tap DuelDPButton(Clone)");
+			Program.Command("touch DuelDPButton(Clone)");
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => Text("m_LabelText") == "[ff0000]回復(4⇒5)しました。", 100));
 			Program.Command("tap tx_c1_btn_ok");
