@@ -162,6 +162,36 @@ public class BattleFlowTests
 		});
 	}
 
+	// A cleared daily quest skipped from its supporters' page: its skip button asks for the player's skip items
+	// (GetQuestSkipItem), the window's OK spends one (UseQuestSkipItem) for the quest's stamina, exp and money, and the
+	// result window shows the change.
+	[Fact]
+	public void AClearedDailyQuestIsSkippedWithItsSkipItems()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Cleared[401] = 1;
+		}, () => {
+			int items = user.Item(28), money = user.Get("money");
+			Program.Command("tap QuestButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
+			Program.Command("tap m_EventButtonAnimPrefab(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestDailyTop11")?.GetComponent<UITexture>()?.mainTexture != null, 300));
+			Program.Command("touch QuestDailyTop11");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Quest1Node") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("tap Quest1Node");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_CallReduction") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("tap m_CallReduction");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_PossLabel", items + "/99"), 100));
+			Program.Command("tap m_Ok");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_CountLabel", "1回スキップしました。"), 100));
+			Assert.Equal(items - 1, user.Item(28));
+			Assert.Equal(money + 300, user.Get("money"));
+			Assert.True(MyPageTests.Shows("m_MoneyLabel", money + "⇒" + (money + 300)));
+		});
+	}
+
 	// A duel started from the duel top against the player ranked below: the battle sets both sides' units on their
 	// pedestals and fights without a touch; its win is sent (DuelClearQuest), the result tapped through, back to MyPage.
 	[Fact]
@@ -187,6 +217,44 @@ public class BattleFlowTests
 			Assert.Equal(1, user.Counter("duel", false));
 			Assert.Null(user.Quest);
 		});
+	}
+
+	// A duel fought from the duel event's top while the event is on: its win gives the event's points and the seconds
+	// left on the clock as a time bonus (DuelClearQuest), which the result's event window counts and the player keeps.
+	[Fact]
+	public void ADuelDuringTheEventGivesEventPoints()
+	{
+		GameServer.User user = null;
+		Dictionary<string, object> e = null;
+		object end = null;
+		try {
+			ChatGuildTests.OnHome((state, player) => {
+				user = player;
+				state.NewUser(new List<int> { 1201 }, "Rival");
+				e = (Dictionary<string, object>)state.Section("duel")["event"];
+				end = e["end_date"];
+				e["end_date"] = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+			}, () => {
+				Program.Command("tap DuelButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("DuelEventTopMenu(Clone)") != null && Program.Find("Rival") != null && ChatGuildTests.Idle(), 300));
+				Program.Command(MyPageTests.Shows("Duel1Name", "Rival") ? "tap Duel1BattleButton" : "tap Duel2BattleButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal") != null && ChatGuildTests.Idle(), 150));
+				MyPageTests.Run(() => false, 100);
+				Program.Command("tap Duel_btnStartNormal");
+				var battle = Battle();
+				Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
+				ResultMenu result = null;
+				Assert.True(Play(() => (result = Host.ActiveObjects().Find(go => go.GetComponent<ResultMenu>() != null)?.GetComponent<ResultMenu>())?.mTotalGetPoint.m_Value > 0, 60));
+				int points = Convert.ToInt32(user.Settings["duel_event_point"]);
+				Assert.Equal(100, result.mGetPoint.m_Value);
+				Assert.True(result.mTimeBouns.m_Value > 0);
+				Assert.Equal(points, 100 + result.mTimeBouns.m_Value);
+				Assert.Equal(points, result.mTotalGetPoint.m_Value);
+				Assert.True(Play(() => MyPageTests.Shows("NowPoint", points.ToString()) && ChatGuildTests.Idle(), 120));
+			});
+		} finally {
+			if (e != null) e["end_date"] = end;
+		}
 	}
 
 	// A musou battle started as its page starts it (StartMusouQuest): its waves of enemies beaten, its kills sent
