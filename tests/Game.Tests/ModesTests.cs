@@ -185,9 +185,9 @@ public class ModesTests
 		});
 	}
 
-	// The tower: its top's treasure on the player's cell opened (its show tapped through) and the player on the next cell;
-	// the enemy's window and its change for money; the party page, the recovery of the units down for jewels, its
-	// recommended deck, the start of the fight against the enemy.
+	// The tower: a treasure ahead shows what it holds; its top's treasure on the player's cell opened (its show tapped
+	// through) and the player on the next cell; the enemy's window and its change for money; the party page, the recovery
+	// of the units down for jewels, its recommended deck, the start of the fight against the enemy.
 	[Fact]
 	public void TheTowerTopsTreasureEnemyAndPartyToItsFight()
 	{
@@ -204,6 +204,9 @@ public class ModesTests
 			int money = me.Get("money"), jewels = me.Get("juel");
 			MyPageTransControl.Instance.Trans("TowerTopMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
+			Program.Command("touch TowerItem(Clone)#4");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message0", "[000000]この宝箱からは以下の報酬を獲得できます。[-]"), 100));
+			Program.Command("tap m_OKButton");
 			Program.Command("tap TowerItem(Clone)#2");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Block") != null, 100));
 			Program.Command("tap Block");
@@ -214,18 +217,18 @@ public class ModesTests
 			Program.Command("tap TowerItem(Clone)#3");
 			Assert.True(Popup("ChangeButton"));
 			string first = Host.FindActive("NameLabel").GetComponent<UILabel>().text;
-			Program.Command("tap ChangeButton");
+			Program.Command("touch ChangeButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("NameLabel").GetComponent<UILabel>().text != first && ChatGuildTests.Idle(), 100));
 			Assert.Equal(money + 1500, me.Get("money"));
-			Program.Command("tap YesButton");
+			Program.Command("touch YesButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UnitCountLabel", "1体") && ChatGuildTests.Idle(), 300));
 			Program.Command("tap UnitRecoveryButton");
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UnitCountLabel", "2体") && ChatGuildTests.Idle(), 100));
 			Assert.Equal(jewels - 5, me.Get("juel"));
-			Program.Command("tap DuelRecommendButton");
+			Program.Command("touch DuelRecommendButton");
 			Assert.True(MyPageTests.Run(() => ChatGuildTests.Idle() && dataContainer.TowerSelf.deck_list[1].card_param != null, 100));
-			Program.Command("tap StartNormalButton");
+			Program.Command("touch StartNormalButton");
 			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 300));
 			Assert.Equal("tower", me.Quest["kind"]);
 			Assert.Equal(2, ((List<object>)me.Quest["deck"]).Count);
@@ -255,10 +258,10 @@ public class ModesTests
 			Assert.True(Popup("m_OKButton"));
 			Assert.Equal(tickets + 30, me.Get("d_ticket"));
 			Program.Command("tap m_OKButton");
-			Program.Command("tap RankingButton");
+			Program.Command("touch RankingButton");
 			Assert.True(Popup("GvGRankNode(Clone)"));
 			Program.Command("tap m_CloseButton");
-			Program.Command("tap HistoryButton");
+			Program.Command("touch HistoryButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && MyPageTests.Shows("MyTimeLabel", "0分前") && ChatGuildTests.Idle(), 300));
 			Program.Command("back");
 			Assert.True(Wait("DuelDPButton(Clone)"));
@@ -298,7 +301,7 @@ public class ModesTests
 				Program.Command("tap DuelButton");
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UpNum", "10%") && ChatGuildTests.Idle(), 300));
 				Assert.Equal("tx_d_icongr", Host.FindActive("DownElement").GetComponent<UISprite>().spriteName);
-				Program.Command("tap HistoryButton");
+				Program.Command("touch HistoryButton");
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && ChatGuildTests.Idle(), 300));
 				Assert.Equal("tx_d_icon_win", Host.FindActive("MyResult").GetComponent<UISprite>().spriteName);
 			});
