@@ -55,10 +55,11 @@ public class UICamera : MonoBehaviour {
 	}
 
 	/// <summary>The object hit at a screen point: among the enabled colliders of the active objects that the ray of their
-	/// camera hits, the highest depth (panel depth, then widget depth); of equal ones the aimed object, else the last
-	/// made.</summary>
+	/// camera hits, the one whose camera has the highest depth (NGUI asks its cameras from the frontmost down), then the
+	/// highest depth there (panel depth, then widget depth); of equal ones the aimed object, else the last made.</summary>
 	public static GameObject Raycast (Vector2 screen) {
 		GameObject best = null;
+		float bestCamera = float.MinValue;
 		int bestDepth = int.MinValue;
 		foreach (GameObject go in Host.ActiveObjects()) foreach (Collider c in go.GetComponents<Collider>()) {
 			RaycastHit hit;
@@ -66,8 +67,10 @@ public class UICamera : MonoBehaviour {
 			UIPanel panel = NGUITools.FindInParents<UIPanel>(c.gameObject);
 			UIWidget widget = c.GetComponent<UIWidget>();
 			int depth = (panel != null ? panel.depth : 0) * 1000 + (widget != null ? widget.depth : 0);
-			if (depth > bestDepth || depth == bestDepth && best != aim) {
+			float camera = CameraOf(c.gameObject)?.depth ?? 0f;
+			if (camera > bestCamera || camera == bestCamera && (depth > bestDepth || depth == bestDepth && best != aim)) {
 				best = c.gameObject;
+				bestCamera = camera;
 				bestDepth = depth;
 			}
 		}
