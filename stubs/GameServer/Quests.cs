@@ -252,11 +252,10 @@ namespace GameServer
 		static Obj Affinity(Obj card)
 		{
 			int own = Convert.ToInt32(card["elementType"]);
-			int[] beats = { 2, 0, 1, 4, 3 };
 			var pairs = new List<object>();
 			foreach (var (name, element) in new[] { ("Red", 0), ("Blue", 1), ("Green", 2), ("Yellow", 3), ("Purple", 4) }) {
 				pairs.Add("element" + name);
-				pairs.Add(beats[own] == element ? 150 : beats[element] == own ? 50 : 100);
+				pairs.Add(WeakTo[element] == own ? 150 : WeakTo[own] == element ? 50 : 100);
 			}
 			foreach (string army in new[] { "Soldier", "Lancer", "Archer", "Knight", "Wizard", "Berserker", "Aerial", "Evolve" }) {
 				pairs.Add("army" + army);
