@@ -146,7 +146,7 @@ namespace GameServer
 			});
 			On("GetUserItemList", c => new Obj { { "user_item_list", Items(c) } });
 			// Items used on a unit: a seed (29 HP, 30 attack, 31 defense) adds one to that stat's seed up to the card's seed_max;
-			// an awakening piece (16-21 for the rarities 2-7) one awakening up to awake_max, for a unit that can awaken.
+			// an awakening piece (16-21, ★2-★7, for the rarities 1-6) one awakening up to awake_max, for a unit that can awaken.
 			On("UseSeedItem", c => {
 				var card = c.User.Card(c.Long("user_card_id"));
 				int amount = Math.Max(1, c.Int("amount"));
@@ -163,7 +163,7 @@ namespace GameServer
 				var card = c.User.Card(c.Long("user_card_id"));
 				var master = card == null ? null : c.State.MasterCard(Convert.ToInt32(card["card_id"]));
 				int amount = Math.Max(1, c.Int("amount"));
-				if (master == null || Convert.ToInt32(master["is_awake"]) == 0 || c.Int("item_id") != Convert.ToInt32(master["rarity"]) + 14 || c.User.Item(c.Int("item_id")) < amount
+				if (master == null || Convert.ToInt32(master["is_awake"]) == 0 || c.Int("item_id") != Convert.ToInt32(master["rarity"]) + 15 || c.User.Item(c.Int("item_id")) < amount
 					|| Convert.ToInt32(card["awake"]) + amount > Convert.ToInt32(master["awake_max"])) {
 					return Rescode(1);
 				}

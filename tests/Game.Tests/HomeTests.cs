@@ -16,7 +16,7 @@ public class HomeTests
 			// A popup's OK over the guide, the button or screen the guide asks for, a popup's button it waits for, or its screen.
 			GameObject armed = new[] { "ButtonClick(Clone)", "Click(Clone)" }.Select(Host.FindActive).FirstOrDefault(go => go?.GetComponent<OnClickCallAction>().m_Action != null);
 			UICamera.Tap(Host.FindActive("Button_OK") ?? armed ?? Host.FindActive("m_Ok") ?? Program.Find("tx_c1_btn_ok") ?? Program.Find("tx_c1_btn_clause")
-				?? Host.FindActive("Click(Clone)"));
+				?? Host.FindActive("CloseButton") ?? Host.FindActive("Click(Clone)"));
 			MyPageTests.Run(() => false, 30);
 		}
 		return until == null ? !MyPageTutorialManager.IsTutorial() : Shown(until);
@@ -164,13 +164,17 @@ public class HomeTests
 	// The panel missions' guide (its step kept from the tutorial's end, the quest's guide seen), once the break's bonus and the
 	// day's are closed, opens the panel missions and leads to the party's power-up of a unit; back on the panel missions, the
 	// mission "ユニットを強化する" is cleared, its reward in the present box; then the guide leads to the ticket exchange, where
-	// it shows two awakening shards exchanged, and to the present box, where it shows them received.
+	// it shows two awakening shards exchanged, to the present box, where it shows them received, and through the items to
+	// the ★5 lead the tutorial's unit select gave, awakened twice with the two ★5 shards a new player holds; the awakening's
+	// help read, the guide ends.
 	[Fact]
-	public void ThePanelMissionsGuideLeadsToAPowerUpThatClearsItsMission()
+	public void ThePanelMissionsGuideLeadsThroughAPowerUpAndAnAwakeningToItsEnd()
 	{
 		GameServer.User user = null;
+		Dictionary<string, object> lead = null;
 		MyPageTests.OnMyPage((state, player) => {
 			user = player;
+			lead = state.AddCard(player, 1002);
 			state.AddCard(player, 1101);
 		}, () => {
 			// The break's bonus (clearing the panel missions' first-visit flag) and the day's bonus first, then the guide.
@@ -188,6 +192,11 @@ public class HomeTests
 			// On to the exchange (the guide's own, of the shop's ★5 shard, its popup's OK the player's) and the present box.
 			Assert.True(FollowGuide("これで受け取り完了だよ！"));
 			Assert.Equal(3, Global.Get_PanelMissionTutorialStep());
+			// The lead awakened twice (UseAwakeItem), the shards spent, the help closed, and the guide's step cleared.
+			Assert.True(FollowGuide());
+			Assert.Equal(2, Convert.ToInt32(lead["awake"]));
+			Assert.Equal(0, user.Item(19));
+			Assert.False(Global.Get_PanelMissionTutorialIsFirst());
 		}, () => {
 			// As the tutorial's end and the quest's guide leave a new player.
 			Global.Save_PanelMissionTutorialIsFirst();
