@@ -45,11 +45,11 @@ public class ModesTests
 		return false;
 	}
 
-	// The supporter page's first supporter, then the start button of the party page that follows.
+	// The supporter page's first supporter touched, then the start button of the party page that follows.
 	static void Start(string button)
 	{
 		Assert.True(Wait("QuestSupporterNode(Clone)"));
-		Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
+		Program.Command("touch QuestSupporterNode(Clone)/m_Click");
 		Assert.True(Wait(button));
 		Program.Command("tap " + button);
 		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 300));
