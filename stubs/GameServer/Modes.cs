@@ -243,10 +243,11 @@ namespace GameServer
 			return State.Ints(((Obj)c.State.Section("raid")["stage"])["quests"]).All(id => c.User.Cleared.ContainsKey(id));
 		}
 
-		// A quest's clear brings a raid boss to a player who has cleared the prologue and has none alive.
+		// A quest's clear brings a raid boss to a player who has cleared the prologue and has none alive (the prologue's own
+		// quests lead back to its page, which shows no boss's appearance).
 		static bool RaidEncounter(Call c)
 		{
-			if (!PrologueCleared(c) || raidBosses.Any(b => Convert.ToInt64(b["owner_user_id"]) == c.User.Id && BossStatus(c, b) == 0)) {
+			if (!PrologueCleared(c) || State.Ints(((Obj)c.State.Section("raid")["stage"])["quests"]).Contains(c.Int("quest_id")) || raidBosses.Any(b => Convert.ToInt64(b["owner_user_id"]) == c.User.Id && BossStatus(c, b) == 0)) {
 				return false;
 			}
 			var bosses = (List<object>)c.State.Section("raid")["bosses"];
