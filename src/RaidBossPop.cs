@@ -65,6 +65,11 @@ public class RaidBossPop : MenuBaseSingleton<RaidBossPop>
 
     private IEnumerator _Loading()
     {
+        // Begin can come before the config's answer (the quest menu opens this page while it opens its own): it waits.
+        while (!MyConfigLoaded)
+        {
+            yield return null;
+        }
         // Empty config paths are replaced by the built-in default effect and sound.
         if (string.IsNullOrEmpty(MyRaidBossConfigContainer.AssetPathPopMovie))
         {
