@@ -238,16 +238,22 @@ namespace GameServer
 				"tp", new Obj { { "tp", RaidTp(c) }, { "juel_tp", JuelTp(c) }, { "recovery_time_one", times[0] }, { "recovery_time", times[1] }, { "recovery_time_ut", DateTimeOffset.UtcNow.ToUnixTimeSeconds() + times[1] } });
 		}
 
+		// The raid prologue's quests.
+		static List<int> PrologueQuests(Call c)
+		{
+			return State.Ints(((Obj)c.State.Section("raid")["stage"])["quests"]);
+		}
+
 		static bool PrologueCleared(Call c)
 		{
-			return State.Ints(((Obj)c.State.Section("raid")["stage"])["quests"]).All(id => c.User.Cleared.ContainsKey(id));
+			return PrologueQuests(c).All(id => c.User.Cleared.ContainsKey(id));
 		}
 
 		// A quest's clear brings a raid boss to a player who has cleared the prologue and has none alive (the prologue's own
 		// quests lead back to its page, which shows no boss's appearance).
 		static bool RaidEncounter(Call c)
 		{
-			if (!PrologueCleared(c) || State.Ints(((Obj)c.State.Section("raid")["stage"])["quests"]).Contains(c.Int("quest_id")) || raidBosses.Any(b => Convert.ToInt64(b["owner_user_id"]) == c.User.Id && BossStatus(c, b) == 0)) {
+			if (!PrologueCleared(c) || PrologueQuests(c).Contains(c.Int("quest_id")) || raidBosses.Any(b => Convert.ToInt64(b["owner_user_id"]) == c.User.Id && BossStatus(c, b) == 0)) {
 				return false;
 			}
 			var bosses = (List<object>)c.State.Section("raid")["bosses"];
