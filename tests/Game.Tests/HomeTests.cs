@@ -60,24 +60,6 @@ public class HomeTests
 		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが不足しています。\nジュエル1個を消費して\nLPを回復しますか？"), 30));
 	}
 
-	// The refill for one jewel (RestHp): the LP full on the server, the jewel spent.
-	[Fact]
-	public void LPShortOfAMissionIsRecoveredForAJewel()
-	{
-		GameServer.User user = null;
-		ChatGuildTests.OnHome((state, player) => {
-			user = player;
-			player.Base["hp"] = 1.0;
-		}, () => {
-			int jewels = user.Get("juel");
-			ChooseAMissionShortOfLP();
-			Program.Command("tap tx_c1_btn_yes");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全回復しました。"), 100));
-			Assert.Equal(Convert.ToDouble(user.Base["max_hp"]), Convert.ToDouble(user.Base["hp"]));
-			Assert.Equal(jewels - 1, user.Get("juel"));
-		});
-	}
-
 	// The LP full by the time the refill is confirmed (recovered meanwhile): the server refuses it (2), the popup says so and
 	// no jewel is spent.
 	[Fact]

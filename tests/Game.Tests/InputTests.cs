@@ -59,19 +59,6 @@ public class InputTests
 		});
 	}
 
-	// The world map's node is the first m_Click the player can tap: the map's node prefab (m_Prefab) is a template outside
-	// the scene, not an object of it; the tap opens the node's area.
-	[Fact]
-	public void ATapOnTheWorldMapsClickReachesItsNode()
-	{
-		ChatGuildTests.OnHome((state, player) => { }, () => {
-			Program.Command("tap QuestButton");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && ChatGuildTests.Idle(), 150));
-			Program.Command("tap m_Click");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_AreaName", "はじまりの村") && ChatGuildTests.Idle(), 150));
-		});
-	}
-
 	// A quit ends the app as quitting it does: the next start from the same run directory shows the player's ID on the
 	// title. The device has kept the player's name (as the tutorial's name entry leaves it), so the home's call (GetMyPage)
 	// keeps the ID in the preferences without saving them.

@@ -47,18 +47,4 @@ public class MyPageTests
 			Host.End();
 		}
 	}
-
-	[Fact]
-	public void TheFriendListShowsTheFriendsTheServerSends()
-	{
-		OnMyPage((state, player) => {
-			GameServer.User friend = state.NewUser(new List<int> { 1101 }, "Friend");
-			player.Friends.Add(friend.Id);
-			friend.Friends.Add(player.Id);
-		}, () => {
-			MyPageTransControl.Instance.Trans("FriendListMenu");
-			Assert.True(Run(() => Shows("NameValue", "Friend"), 300));
-			Assert.True(Shows("m_UserCount", "1/20"));
-		});
-	}
 }

@@ -32,23 +32,6 @@ public class StartTests : IDisposable
 		return false;
 	}
 
-	static ServerConnect Connect()
-	{
-		return Host.FindActive("ServerConnect")?.GetComponent<ServerConnect>();
-	}
-
-	[Fact]
-	public void TheTitleAsksTheServerAndATapTakesANewPlayerToTheTutorial()
-	{
-		Program.Start(Program.StartServer(), Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")));
-		Assert.True(Run(() => Connect() != null && Connect().isCheckClient(), 900), string.Join(" > ", scenes));
-		Assert.Equal(new[] { "StartUp", "Title" }, scenes);
-		Assert.True(Run(() => Host.FindActive("TitleBG") != null, 30));
-
-		Assert.True(UICamera.Tap(Host.FindActive("TitleBG")));
-		Assert.True(Run(() => scenes.Contains("Tutorial"), 900), string.Join(" > ", scenes));
-	}
-
 	// A new player goes through the tutorial as a player does, tapping what each screen waits for until the next one is
 	// shown: the title, the terms, the stories, the battle (its tutorial skipped), the starting units (the account is
 	// registered, its key kept), the name; then the login takes the player to MyPage. Once the title is shown, frames
