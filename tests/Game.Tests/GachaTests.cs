@@ -30,18 +30,18 @@ public class GachaTests
 		return Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text.Contains(text) == true);
 	}
 
-	// A draw button tapped and confirmed, then the draw animation: the jewel swiped down, each card's reveal tapped on
+	// A draw button touched and confirmed, then the draw animation: the jewel swiped down, each card's reveal touched on
 	// until the result list shows (the note of the gacha points won closed).
 	static bool Draw(string button)
 	{
-		Program.Command("tap " + button);
+		Program.Command("touch " + button);
 		Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
 		Program.Command("tap tx_c1_btn_yes");
 		Assert.True(MyPageTests.Run(() => Host.FindActive("LotoAnimMenu(Clone)") != null, 300));
 		MyPageTests.Run(() => false, 60);
 		Program.Command("drag 568 600 568 0");
 		for (int i = 0; i < 30 && !MyPageTests.Run(() => Host.FindActive("ResultListMenu(Clone)") != null, 40); i++) {
-			if (Host.FindActive("m_Plane") != null) Program.Command("tap m_Plane");
+			if (Host.FindActive("m_Plane") != null) Program.Command("touch m_Plane");
 		}
 		MyPageTests.Run(() => false, 30);
 		if (Program.Find("tx_c1_btn_clause") != null) Program.Command("tap tx_c1_btn_clause");
