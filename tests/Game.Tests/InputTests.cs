@@ -44,6 +44,9 @@ public class InputTests
 		InTutorialBattle(() => {
 			Program.Command("touch 100 100");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("mMsgLabel0").GetComponent<UILabel>().text.StartsWith("あなたは召喚した英雄に命令を出してください。"), 5));
+			// The battle's counts show their digits (the enemies' count).
+			var enemies = Host.FindActive("mEnemyScoreManager").GetComponent<ScoreManager>();
+			Assert.Equal((enemies.GetScore() % 10).ToString(), enemies.mVal4Obj.GetComponent<UISprite>()?.spriteName);
 		});
 	}
 
