@@ -162,7 +162,7 @@ public class BattleFlowTests
 		});
 	}
 
-	// A cleared daily quest skipped from its supporters' page: its skip button asks for the player's skip items
+	// A cleared daily quest skipped from its supporters' page, by touches: its skip button asks for the player's skip items
 	// (GetQuestSkipItem), the window's OK spends one (UseQuestSkipItem) for the quest's stamina, exp and money, and the
 	// result window shows the change.
 	[Fact]
@@ -176,15 +176,15 @@ public class BattleFlowTests
 			int items = user.Item(28), money = user.Get("money");
 			Program.Command("tap QuestButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
-			Program.Command("tap m_EventButtonAnimPrefab(Clone)");
+			Program.Command("touch m_EventButtonAnimPrefab(Clone)");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestDailyTop11")?.GetComponent<UITexture>()?.mainTexture != null, 300));
 			Program.Command("touch QuestDailyTop11");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Quest1Node") != null && ChatGuildTests.Idle(), 300));
 			Program.Command("tap Quest1Node");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_CallReduction") != null && ChatGuildTests.Idle(), 300));
-			Program.Command("tap m_CallReduction");
+			Program.Command("touch m_CallReduction");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_PossLabel", items + "/99"), 100));
-			Program.Command("tap m_Ok");
+			Program.Command("touch m_Ok");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_CountLabel", "1回スキップしました。"), 100));
 			Assert.Equal(items - 1, user.Item(28));
 			Assert.Equal(money + 300, user.Get("money"));
