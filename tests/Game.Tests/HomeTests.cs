@@ -143,6 +143,23 @@ public class HomeTests
 		});
 	}
 
+	// The quest guide over the world map (its first visit not yet seen) takes the screen's touches: its click touched goes on,
+	// a touch on the bottom bar's gacha opens nothing, and the touch of its button's click goes on to the areas.
+	[Fact]
+	public void TheQuestGuideTakesATouchOnTheBottomBar()
+	{
+		MyPageTests.OnMyPage((state, player) => { }, () => {
+			Assert.True(MyPageTests.Run(() => Shown("ワールドとエリアを選びましょう。"), 300));
+			Program.Command("touch Click(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("ButtonClick(Clone)") != null, 30));
+			Program.Command("touch LotoButton");
+			MyPageTests.Run(() => false, 60);
+			Assert.Null(Host.FindActive("LotoMenuTopParts(Clone)"));
+			Program.Command("touch ButtonClick(Clone)");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "QuestAreaMenu", 150));
+		}, () => PlayerPrefs.SetInt("MyPageTutorial", 0));
+	}
+
 	// The panel missions' guide (its step kept from the tutorial's end, the quest's guide seen), once the break's bonus and the
 	// day's are closed, opens the panel missions and leads to the party's power-up of a unit; back on the panel missions, the
 	// mission "ユニットを強化する" is cleared, its reward in the present box; then the guide leads to the ticket exchange, where
