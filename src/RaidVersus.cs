@@ -857,10 +857,10 @@ public class RaidVersus : MenuBaseSingleton<RaidVersus>
     {
         base.End();
         CancelGetRaidTop();
-        // These calls pass new iterator objects rather than the ones started, and the object is
-        // destroyed right after, which ends its coroutines anyway.
-        StopCoroutine(_Loading());
-        StopCoroutine(_RenewGetRaidTop());
+        // Its coroutines end here, not at the end of the frame with the object: the ten-second
+        // refresh could otherwise start a GetRaidTop in this frame whose answer comes to a
+        // destroyed page.
+        StopAllCoroutines();
         Destroy(gameObject);
     }
 
