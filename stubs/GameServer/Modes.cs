@@ -170,20 +170,14 @@ namespace GameServer
 			On("RestBp", c => {
 				var musou = c.State.Section("musou");
 				Points(c, "musou_bp", Convert.ToInt32(musou["bp_max"]), Convert.ToDouble(musou["bp_minutes"]));
-				bool free = FreeRests(c, "musou", Convert.ToInt32(musou["free_rest"])) > 0;
-				int cost = Convert.ToInt32(musou["rest_juel"]);
-				if (!free && c.User.Get("juel") < cost) {
+				bool? free = Rest(c, "musou", musou);
+				if (free == null) {
 					return Rescode(1);
-				}
-				if (free) {
-					c.User.Count("musou_rest");
-				} else {
-					c.User.Add("juel", -cost);
 				}
 				c.User.Settings["musou_bp"] = Convert.ToDouble(musou["bp_max"]);
 				var info = MusouInfo(c);
 				return new Obj {
-					{ "num_free_rest", info["num_free_rest"] }, { "is_free", free ? 1 : 0 }, { "bp", info["bp"] }, { "max_bp", info["max_bp"] },
+					{ "num_free_rest", info["num_free_rest"] }, { "is_free", free.Value ? 1 : 0 }, { "bp", info["bp"] }, { "max_bp", info["max_bp"] },
 					{ "free_rest_reset_time", info["free_rest_reset_time"] }, { "user_base", One(c.User.Base) }
 				};
 			});
@@ -219,6 +213,23 @@ namespace GameServer
 		}
 
 		static int FreeRests(Call c, string mode, int perDay) { return Math.Max(0, perDay - c.User.Counter(mode + "_rest", true)); }
+
+		// A rest of the mode taken: free while its section's free rests of the day last, else for its rest_juel jewels; whether
+		// it was free, or null where the player hasn't the jewels.
+		static bool? Rest(Call c, string mode, Obj section)
+		{
+			bool free = FreeRests(c, mode, Convert.ToInt32(section["free_rest"])) > 0;
+			int cost = Convert.ToInt32(section["rest_juel"]);
+			if (!free && c.User.Get("juel") < cost) {
+				return null;
+			}
+			if (free) {
+				c.User.Count(mode + "_rest");
+			} else {
+				c.User.Add("juel", -cost);
+			}
+			return free;
+		}
 
 		static double RaidTp(Call c)
 		{

@@ -233,15 +233,8 @@ namespace GameServer
 			// DP back to its max: free once a day, else for jewels.
 			On("DuelRestDp", c => {
 				var duel = c.State.Section("duel");
-				bool free = FreeRests(c, "duel", Convert.ToInt32(duel["free_rest"])) > 0;
-				int cost = Convert.ToInt32(duel["rest_juel"]);
-				if (!free && c.User.Get("juel") < cost) {
+				if (Rest(c, "duel", duel) == null) {
 					return Rescode(1);
-				}
-				if (free) {
-					c.User.Count("duel_rest");
-				} else {
-					c.User.Add("juel", -cost);
 				}
 				c.User.Settings["duel_dp"] = Convert.ToDouble(duel["dp_max"]);
 				var self = DuelSelf(c);
