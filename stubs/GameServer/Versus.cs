@@ -69,16 +69,9 @@ namespace GameServer
 				return With(Without(TowerSelf(c), "now_step", "now_grid", "alive_card_num_max", "garden_mana", "special_card_list"), "user_base", One(c.User.Base));
 			});
 			On("SetTowerDeckAttack", c => {
-				var deck = (List<object>)Tower(c)["deck"];
-				if ((c.Long("user_card_id") != -1 && c.User.Card(c.Long("user_card_id")) == null) || c.Int("pos") < 0 || c.Int("pos") > 3) {
+				if (!PutInDeck(c, (List<object>)Tower(c)["deck"])) {
 					return Rescode(1);
 				}
-				for (int i = 0; i < 4; i++) {
-					if (Convert.ToInt64(deck[i]) == c.Long("user_card_id")) {
-						deck[i] = -1L;
-					}
-				}
-				deck[c.Int("pos")] = c.Long("user_card_id");
 				return new Obj { { "deck_list", TowerSelf(c)["deck_list"] } };
 			});
 			// The four strongest units still standing.
@@ -152,16 +145,9 @@ namespace GameServer
 				return new Obj { { "battle_card_list", Enumerable.Range(0, 4).Select(pos => (object)deck.FirstOrDefault(x => Convert.ToInt32(((Obj)x["card_param"])["deck_pos"]) == pos)).ToList() } };
 			});
 			On("DuelUpdateDeckAttack", c => {
-				var deck = DuelDeck(c);
-				if ((c.Long("user_card_id") != -1 && c.User.Card(c.Long("user_card_id")) == null) || c.Int("pos") < 0 || c.Int("pos") > 3) {
+				if (!PutInDeck(c, DuelDeck(c))) {
 					return Rescode(1);
 				}
-				for (int i = 0; i < 4; i++) {
-					if (Convert.ToInt64(deck[i]) == c.Long("user_card_id")) {
-						deck[i] = -1L;
-					}
-				}
-				deck[c.Int("pos")] = c.Long("user_card_id");
 				return new Obj();
 			});
 			// The units supporting an attacking unit (by its slot): any of the player's units but that one.
@@ -500,6 +486,22 @@ namespace GameServer
 				duelRanks.Add(player.Id);
 			}
 			return duelRanks.IndexOf(user.Id) + 1;
+		}
+
+		// The call's unit put in the deck's place pos (-1 empties it) and taken out of any other place; false where the unit
+		// isn't the player's or there is no such place.
+		static bool PutInDeck(Call c, System.Collections.IList deck)
+		{
+			if ((c.Long("user_card_id") != -1 && c.User.Card(c.Long("user_card_id")) == null) || c.Int("pos") < 0 || c.Int("pos") > 3) {
+				return false;
+			}
+			for (int i = 0; i < 4; i++) {
+				if (Convert.ToInt64(deck[i]) == c.Long("user_card_id")) {
+					deck[i] = -1L;
+				}
+			}
+			deck[c.Int("pos")] = c.Long("user_card_id");
+			return true;
 		}
 
 		static List<long> DuelDeck(Call c)
