@@ -16,6 +16,13 @@ public class PartyTests
 		Assert.True(MyPageTests.Run(ChatGuildTests.Idle, 100));
 	}
 
+	// A touch of the object of that name (or text), then frames until the page waits for the player again.
+	static void Touch(string name)
+	{
+		Program.Command("touch " + name);
+		Assert.True(MyPageTests.Run(ChatGuildTests.Idle, 100));
+	}
+
 	// The button of the list node that shows the text (the node holding both).
 	static bool TapIn(string text, string button)
 	{
@@ -149,6 +156,37 @@ public class PartyTests
 			Assert.Equal(1, Convert.ToInt32(god["upgrade_level"]));
 			Assert.Equal(stones - 3, owner.Item(1));
 			Assert.Equal(orbs - 1, owner.Item(5));
+		});
+	}
+
+	[Fact]
+	public void ASecondSublimationIsMadeOnItsOwnPageByTouch()
+	{
+		GameServer.User owner = null;
+		Dictionary<string, object> god = null;
+		ChatGuildTests.OnHome((state, player) => {
+			owner = player;
+			god = state.AddCard(player, 1003);
+			god["upgrade_level"] = 1;
+		}, () => {
+			// The unit sublimated once, from its status: the page of its second sublimation, the 3 stones and 1 orb it needs held.
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Status1Line1ValueLabel") != null && ChatGuildTests.Idle(), 300));
+			Touch("1/70");
+			Touch("p_btn_true");
+			Assert.True(MyPageTests.Shows("MyAfterLabels0", "[FF3B3B]真化値2[-]") && MyPageTests.Shows("MyItem1Labels3", "[00FF00]OK[-]"));
+			Touch("SublimationButton");
+			Touch("tx_c1_btn_yes");
+			Assert.Equal(2, Convert.ToInt32(god["upgrade_level"]));
+			Assert.Equal(0, owner.Item(1));
+			// The show, touched when it ends, goes back to the unit; a third one is short of stones, its button off.
+			MyPageTests.Run(() => false, 100);
+			Touch("m_Plane");
+			Assert.True(MyPageTests.Shows("UpgradeValue", "2"));
+			Touch("p_btn_true");
+			Assert.True(MyPageTests.Shows("MyItem1Labels3", "[FF3B3B]3[-]"));
+			Touch("SublimationButton");
+			Assert.Null(Host.FindActive("tx_c1_btn_yes"));
 		});
 	}
 
