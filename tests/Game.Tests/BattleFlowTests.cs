@@ -162,6 +162,30 @@ public class BattleFlowTests
 		});
 	}
 
+	// A quest battle's menu by touches: its no closes it and the battle goes on; its yes asks to leave, the asking window's
+	// no goes back to the menu, its yes leaves the battle (not cleared) for MyPage.
+	[Fact]
+	public void AQuestBattleIsLeftFromItsMenu()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			var battle = ToQuestBattle();
+			Touch();
+			Touch("Button_Menu");
+			Assert.True(battle.GetGamePauseFlag() && Time.timeScale == 0);
+			Touch("MenuNo");
+			Assert.True(!battle.GetGamePauseFlag() && Time.timeScale > 0 && Host.FindActive("mMenuSelectObj") == null);
+			Touch("Button_Menu");
+			Touch("MenuYes");
+			Touch("LastNo");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MenuYes") != null && Host.FindActive("mLastSelectObj") == null, 10));
+			Touch("MenuYes");
+			Touch("LastYes");
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+			Assert.False(user.Cleared.ContainsKey(101));
+		});
+	}
+
 	// A cleared daily quest skipped from its supporters' page, by touches: its skip button asks for the player's skip items
 	// (GetQuestSkipItem), the window's OK spends one (UseQuestSkipItem) for the quest's stamina, exp and money, and the
 	// result window shows the change.
