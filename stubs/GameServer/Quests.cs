@@ -66,8 +66,9 @@ namespace GameServer
 			}) } });
 			On("GetQuestNovelList", c => new Obj());
 			Empty("GetEventExtraTop", "GetEventList", "GetSpCardList", "GetSpSupporterList");
-			// Skipping a cleared quest with skip items ("quest_skip" of data.json: the item, how many a skip needs, how many
-			// a player may hold): each skip costs the quest's stamina and gives its exp and money. GetQuestSkipItem answers
+			// Skipping a quest with skip items ("quest_skip" of data.json: the item, how many a skip needs, how many a player
+			// may hold): each skip costs the quest's stamina and gives its exp and money, and counts as its clear (the client
+			// offers the skip by the quest's reward entry, cleared or not, and reads no refusal). GetQuestSkipItem answers
 			// 2 when the player holds none, 1 when more than the most.
 			On("GetQuestSkipItem", c => {
 				var skip = SkipItem(c);
@@ -79,7 +80,7 @@ namespace GameServer
 				var quest = Quests(c).FirstOrDefault(q => Convert.ToInt32(q["id"]) == c.Int("quest_id"));
 				var rule = c.State.Section("quest_skip");
 				int times = c.Int("use_num"), item = Convert.ToInt32(rule["item_id"]), need = Convert.ToInt32(rule["need"]) * times;
-				if (quest == null || quest.ContainsKey("mode") || !user.Cleared.ContainsKey(Convert.ToInt32(quest["id"])) || times <= 0 || user.Item(item) < need
+				if (quest == null || quest.ContainsKey("mode") || times <= 0 || user.Item(item) < need
 					|| Convert.ToDouble(user.Base["hp"]) < Convert.ToInt32(quest["cost"]) * times) {
 					return Rescode(1);
 				}
@@ -88,7 +89,7 @@ namespace GameServer
 				for (int i = 0; i < times; i++) {
 					c.State.AddUserExp(user, Convert.ToInt32(quest["exp"]));
 					user.Add("money", Convert.ToInt32(quest["money"]));
-					user.Cleared[Convert.ToInt32(quest["id"])]++;
+					user.Cleared[Convert.ToInt32(quest["id"])] = user.Cleared.GetValueOrDefault(Convert.ToInt32(quest["id"])) + 1;
 					user.Count("clear");
 					EventPoints(c, quest);
 				}

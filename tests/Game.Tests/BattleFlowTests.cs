@@ -186,17 +186,14 @@ public class BattleFlowTests
 		});
 	}
 
-	// A cleared daily quest skipped from its supporters' page, by touches: its skip button asks for the player's skip items
-	// (GetQuestSkipItem), the window's OK spends one (UseQuestSkipItem) for the quest's stamina, exp and money, and the
-	// result window shows the change.
+	// A daily quest skipped from its supporters' page before its clear, by touches: its skip button asks for the player's
+	// skip items (GetQuestSkipItem), the window's OK spends one (UseQuestSkipItem) for the quest's stamina, exp and money,
+	// the result window shows the change, and the skip counts as the quest's clear.
 	[Fact]
-	public void AClearedDailyQuestIsSkippedWithItsSkipItems()
+	public void ADailyQuestIsSkippedWithItsSkipItems()
 	{
 		GameServer.User user = null;
-		ChatGuildTests.OnHome((state, player) => {
-			user = player;
-			player.Cleared[401] = 1;
-		}, () => {
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
 			int items = user.Item(28), money = user.Get("money");
 			Program.Command("tap QuestButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
@@ -213,6 +210,7 @@ public class BattleFlowTests
 			Assert.Equal(items - 1, user.Item(28));
 			Assert.Equal(money + 300, user.Get("money"));
 			Assert.True(MyPageTests.Shows("m_MoneyLabel", money + "⇒" + (money + 300)));
+			Assert.Equal(1, user.Cleared[401]);
 		});
 	}
 
