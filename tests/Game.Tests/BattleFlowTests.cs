@@ -162,17 +162,38 @@ public class BattleFlowTests
 		});
 	}
 
-	// A cleared daily quest skipped from its supporters' page, by touches: its skip button asks for the player's skip items
-	// (GetQuestSkipItem), the window's OK spends one (UseQuestSkipItem) for the quest's stamina, exp and money, and the
-	// result window shows the change.
+	// A quest battle's menu by touches: its no closes it and the battle goes on; its yes asks to leave, the asking window's
+	// no goes back to the menu, its yes leaves the battle (not cleared) for MyPage.
 	[Fact]
-	public void AClearedDailyQuestIsSkippedWithItsSkipItems()
+	public void AQuestBattleIsLeftFromItsMenu()
 	{
 		GameServer.User user = null;
-		ChatGuildTests.OnHome((state, player) => {
-			user = player;
-			player.Cleared[401] = 1;
-		}, () => {
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			var battle = ToQuestBattle();
+			Touch();
+			Touch("Button_Menu");
+			Assert.True(battle.GetGamePauseFlag() && Time.timeScale == 0);
+			Touch("MenuNo");
+			Assert.True(!battle.GetGamePauseFlag() && Time.timeScale > 0 && Host.FindActive("mMenuSelectObj") == null);
+			Touch("Button_Menu");
+			Touch("MenuYes");
+			Touch("LastNo");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MenuYes") != null && Host.FindActive("mLastSelectObj") == null, 10));
+			Touch("MenuYes");
+			Touch("LastYes");
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+			Assert.False(user.Cleared.ContainsKey(101));
+		});
+	}
+
+	// A daily quest skipped from its supporters' page before its clear, by touches: its skip button asks for the player's
+	// skip items (GetQuestSkipItem), the window's OK spends one (UseQuestSkipItem) for the quest's stamina, exp and money,
+	// the result window shows the change, and the skip counts as the quest's clear.
+	[Fact]
+	public void ADailyQuestIsSkippedWithItsSkipItems()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
 			int items = user.Item(28), money = user.Get("money");
 			Program.Command("tap QuestButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
@@ -189,6 +210,7 @@ public class BattleFlowTests
 			Assert.Equal(items - 1, user.Item(28));
 			Assert.Equal(money + 300, user.Get("money"));
 			Assert.True(MyPageTests.Shows("m_MoneyLabel", money + "⇒" + (money + 300)));
+			Assert.Equal(1, user.Cleared[401]);
 		});
 	}
 
