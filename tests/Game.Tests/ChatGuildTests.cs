@@ -64,7 +64,7 @@ public class ChatGuildTests
 			Program.Command("tap GuildButton");
 			// The page is ready when its info pages show (the buttons work from then on).
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Page1") != null && Idle(), 100));
-			Program.Command("tap MakeButton");
+			Program.Command("touch MakeButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_ClickActions5") != null && Idle(), 100));
 			Program.Command("tap m_ClickActions5");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_InputText") != null, 30));

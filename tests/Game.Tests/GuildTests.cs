@@ -60,11 +60,11 @@ public class GuildTests
 		}, () => {
 			Program.Command("tap GuildButton");
 			Assert.True(MyPageTests.Run(() => Ready("Page1"), 100));
-			Program.Command("tap SearchButton");
+			Program.Command("touch SearchButton");
 			Assert.True(MyPageTests.Run(() => Ready("m_ClickActions5"), 100));
 			Search("Lions");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels0", "Lions") && ChatGuildTests.Idle(), 150));
-			Program.Command("tap m_ReturnButton");
+			Program.Command("touch m_ReturnButton");
 			Assert.True(MyPageTests.Run(() => Ready("m_ClickActions5"), 100));
 			Search("Tigers");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels0", "Tigers") && ChatGuildTests.Idle(), 150));

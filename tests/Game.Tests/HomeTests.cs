@@ -15,8 +15,11 @@ public class HomeTests
 		for (int i = 0; i < 60 && MyPageTutorialManager.IsTutorial() && (until == null || !Shown(until)); i++) {
 			// A popup's OK over the guide, the button or screen the guide asks for, a popup's button it waits for, or its screen.
 			GameObject armed = new[] { "ButtonClick(Clone)", "Click(Clone)" }.Select(Host.FindActive).FirstOrDefault(go => go?.GetComponent<OnClickCallAction>().m_Action != null);
-			UICamera.Tap(Host.FindActive("Button_OK") ?? armed ?? Host.FindActive("m_Ok") ?? Program.Find("tx_c1_btn_ok") ?? Program.Find("tx_c1_btn_clause")
-				?? Host.FindActive("CloseButton") ?? Host.FindActive("Click(Clone)"));
+			GameObject target = Host.FindActive("Button_OK") ?? armed ?? Host.FindActive("m_Ok") ?? Program.Find("tx_c1_btn_ok") ?? Program.Find("tx_c1_btn_clause")
+				?? Host.FindActive("CloseButton") ?? Host.FindActive("Click(Clone)");
+			// The trade popup's OK, which the guide leaves to the player, is touched.
+			if (target?.name == "m_Ok") Program.Command("touch m_Ok");
+			else UICamera.Tap(target);
 			MyPageTests.Run(() => false, 30);
 		}
 		return until == null ? !MyPageTutorialManager.IsTutorial() : Shown(until);
@@ -212,7 +215,7 @@ public class HomeTests
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
 			int orbs = user.Get("orb"), tickets = user.Item(2), units = user.Cards.Count;
-			MyPageTransControl.Instance.Trans("PresentMenu");
+			Program.Command("touch Icon_Present");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  5/200") && ChatGuildTests.Idle(), 200));
 			foreach (string present in new[] { "オーブ", "ガチャチケット" }) {
 				Assert.True(QuestOtherTests.TapBeside(present, "m_GetButton"));
@@ -291,7 +294,7 @@ public class HomeTests
 			player.Settings["mission_101"] = player.Settings["mission_103"] = true;
 		}, () => {
 			int money = user.Get("money");
-			Program.Command("tap Icon_Trophy");
+			Program.Command("touch Icon_Trophy");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_1_1") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("tap Recode_1_1");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ゴールド×500を受け取りました。\n今日ログインする"), 100));

@@ -95,7 +95,7 @@ public class InputTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Sliders0") != null && ChatGuildTests.Idle(), 100));
 			Program.Command("drag m_Sliders0 598 320");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_VolumeValues0", "80"), 5));
-			Program.Command("tap m_ReturnButton");
+			Program.Command("touch m_ReturnButton");
 			Assert.True(MyPageTests.Run(() => PlayerPrefs.GetFloat("BGMVol") > 0.79f, 60));
 		});
 	}

@@ -16,6 +16,13 @@ public class QuestTests
 		Assert.True(UICamera.Tap(Program.Find(name)), name);
 	}
 
+	// Touches the object once the page waits for the player.
+	static void Touch(string name)
+	{
+		Assert.True(MyPageTests.Run(() => Program.Find(name) != null && ChatGuildTests.Idle(), 300), name + Program.Screen());
+		Program.Command("touch " + name);
+	}
+
 	// The quest button's world map, ready.
 	static void WorldMap()
 	{
@@ -83,7 +90,7 @@ public class QuestTests
 	}
 
 	// Each page of the event banner (a touch on its link, the layout's own click) opens and starts its quest: its
-	// difficulty, the second supporter, its start button; quests without a story ("0.0") go straight to the battle. The
+	// quest (or difficulty) touched, the second supporter, its start button; quests without a story ("0.0") go straight to the battle. The
 	// Round1 page's start asks for the partner app, which this device doesn't have.
 	[Theory]
 	[InlineData("QuestDailyTop11", "Quest1Node", "QuestStartButton", 401)]
@@ -100,20 +107,21 @@ public class QuestTests
 			Tap("m_EventButtonAnimPrefab(Clone)");
 			Assert.True(MyPageTests.Run(() => Host.FindActive(link)?.GetComponent<UITexture>()?.mainTexture != null, 300), Program.Screen());
 			Program.Command("touch " + link);
-			Tap(quest);
 			if (questId == 0) {
+				Tap(quest);
 				Tap("QuestSupporterNode(Clone)/m_Click#2");
 				Tap(start);
 				Shown("m_LabelText", "[ff0000]※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。");
 				Assert.Null(user.Quest);
 				return;
 			}
+			Touch(quest);
 			StartWithSupporter(user, start, questId);
 			Assert.Equal("Battle", SceneManager.GetActiveScene().name);
 		});
 	}
 
-	// The hero quest of a unit the player holds (the hero button of the world map) starts its battle.
+	// The hero quest of a unit the player holds (the hero button of the world map), its node touched, starts its battle.
 	[Fact]
 	public void AHeldUnitsHeroQuestStartsItsBattle()
 	{
@@ -122,7 +130,7 @@ public class QuestTests
 			WorldMap();
 			Tap("m_HeroButtonAnimPrefab(Clone)");
 			Shown("m_UnitName", "剣士アレン");
-			Tap("m_NodeClick");
+			Touch("m_NodeClick");
 			StartWithSupporter(user, "QuestStartButton", 461);
 		});
 	}
