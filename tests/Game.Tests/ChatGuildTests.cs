@@ -75,4 +75,26 @@ public class ChatGuildTests
 			Assert.Equal("Wolves", maker.Base["clan_name"]);
 		});
 	}
+
+	// The guild chat shows its latest hundred posts; drags on its posts scroll it down to the oldest of them, where the
+	// posts before it are fetched and shown.
+	[Fact]
+	public void DragsDownTheGuildChatReachItsOlderPosts()
+	{
+		OnHome((state, player) => {
+			var session = new GameServer.Session { User = player };
+			GameServer.Handlers.Handle(new GameServer.Call("CreateClan", new Dictionary<string, object> { { "name", "Talkers" }, { "profile", "" }, { "plan", 0 } }, session, null));
+			for (int i = 0; i < 101; i++) {
+				GameServer.Handlers.Handle(new GameServer.Call("SendChat", new Dictionary<string, object> { { "chat_type", 1 }, { "room_id", player.Base["clan_id"] }, { "message", "Line " + i } }, session, null));
+			}
+		}, () => {
+			MyPageTransControl.Instance.Trans("GuildChatMenu");
+			Assert.True(MyPageTests.Run(() => ShowsLine("m_Labels2", "Line 100") && Idle(), 300));
+			for (int i = 0; i < 50 && !ShowsLine("m_Labels2", "Line 0"); i++) {
+				Program.Command("drag BasicPost(Clone) 568 620");
+				MyPageTests.Run(() => false, 10);
+			}
+			Assert.True(ShowsLine("m_Labels2", "Line 0"));
+		});
+	}
 }

@@ -175,12 +175,13 @@ public class UIScrollView : MonoBehaviour {
 		mIgnoreCallbacks = false;
 	}
 
-	/// <summary>Puts the scroll bars at the content's current scroll amount.</summary>
+	/// <summary>Measures the content's bounds anew (with or without scroll bars) and puts the scroll bars at its current
+	/// scroll amount.</summary>
 	public void UpdateScrollbars () { UpdateScrollbars(true); }
 
 	public void UpdateScrollbars (bool recalculateBounds) {
-		if (mHorizontal == null && mVertical == null) return;
 		if (recalculateBounds) InvalidateBounds();
+		if (mHorizontal == null && mVertical == null) return;
 		Vector2 amount = dragAmount;
 		bool ignore = mIgnoreCallbacks;
 		mIgnoreCallbacks = true;
