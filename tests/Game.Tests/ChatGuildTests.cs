@@ -8,8 +8,9 @@ using Xunit;
 public class ChatGuildTests
 {
 	// The player has logged in today already (no login bonus over the page); the news that covers MyPage on the first
-	// start of a device is tapped away, leaving the bottom bar.
-	internal static void OnHome(Action<GameServer.State, GameServer.User> seed, Action test)
+	// start of a device is tapped away, leaving the bottom bar. The device's preferences, if given, are set before the
+	// start.
+	internal static void OnHome(Action<GameServer.State, GameServer.User> seed, Action test, Action device = null)
 	{
 		MyPageTests.OnMyPage((state, player) => {
 			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
@@ -19,7 +20,7 @@ public class ChatGuildTests
 			Program.Command("tap TopNews");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("MainMenuButtons") != null && Idle(), 100));
 			test();
-		});
+		}, device);
 	}
 
 	// The page is open and waits for the player: the menu idle, no loading icon over it.

@@ -127,8 +127,8 @@ public class QuestTests
 		});
 	}
 
-	// The hero trial page (its help shown on the first visit, closed by the back key) leads to smelting: an element
-	// without orbs is refused there, one orb of another becomes money (UseSmeltingItem) and the result shows.
+	// The hero trial page (its help shown on the first visit, read and closed) leads to smelting: an element without orbs
+	// is refused there, one orb of another becomes money (UseSmeltingItem) and the result shows.
 	[Fact]
 	public void HeroTrialSmeltingRefusesAMissingOrbAndTurnsOneOrbIntoMoney()
 	{
@@ -142,12 +142,11 @@ public class QuestTests
 			Tap("m_EventButtonAnimPrefab(Clone)");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroTrialQuestMenu")?.GetComponent<UITexture>()?.mainTexture != null, 300));
 			Program.Command("touch HeroTrialQuestMenu");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") != null, 300));
-			// The full-screen help hid the menu while it opened the page, so the menu's open stops there (its loading icon
-			// stays); the page's buttons still answer.
-			Program.Command("back");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") == null, 30));
-			Assert.True(UICamera.Tap(Program.Find("TransButton")));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Page2") != null, 300));
+			Tap("RightArrowButton");
+			Shown("MyTitleLabel", "精錬");
+			Tap("CloseButton");
+			Tap("TransButton");
 			Tap("Element1Button_1");
 			Shown("m_LabelText", "[ff0000]精錬に必要な宝玉が不足しています。");
 			Tap("tx_c1_btn_ok");
@@ -161,6 +160,38 @@ public class QuestTests
 			Assert.Equal(0, user.Item(33));
 			Assert.Equal(money + 500, user.Get("money"));
 		});
+	}
+
+	// The hero trial's first visit by touch, the help button's guide not yet seen: its help opens with the guide over it,
+	// which a touch ends; the help can't be closed till read (Help/HeroTrialQuestMenu.txt's two pages); then the trial's
+	// quest, its second supporter and its start are touched and its battle begins.
+	[Fact]
+	public void TheHeroTrialsFirstVisitEndsTheHelpButtonsGuideAndStartsItsQuestByTouch()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			WorldMap();
+			Tap("m_EventButtonAnimPrefab(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroTrialQuestMenu")?.GetComponent<UITexture>()?.mainTexture != null, 300));
+			Program.Command("touch HeroTrialQuestMenu");
+			Shown("Message", "ヘルプボタンを追加したよ！\n困ったときは押してみてね！");
+			Program.Command("touch Click(Clone)");
+			Assert.True(MyPageTests.Run(() => !MyPageTutorialManager.IsTutorial() && MyPageTutorialData.Get(MyPageTutorialData.TutorialType.HelpButton), 30));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "英雄の試練") && Host.FindActive("Page2") != null, 150));
+			Program.Command("touch CloseButton");
+			Assert.True(MyPageTests.Run(() => ChatGuildTests.Idle(), 30) && Host.FindActive("HelpPagePopup(Clone)") != null);
+			Program.Command("touch RightArrowButton");
+			Shown("MyTitleLabel", "精錬");
+			Program.Command("touch CloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("HelpPagePopup(Clone)") == null, 30));
+			Program.Command("touch Quest1Node");
+			Assert.True(MyPageTests.Run(() => Program.Find("QuestSupporterNode(Clone)/m_Click#2") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("touch QuestSupporterNode(Clone)/m_Click#2");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("touch QuestStartButton");
+			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Battle", 300));
+			Assert.Equal(441, Convert.ToInt32(user.Quest["quest_id"]));
+		}, () => PlayerPrefs.SetInt("MyPageTutorial", (1 << (int)MyPageTutorialData.TutorialType.HelpButton) - 1));
 	}
 
 	// The story library (the Other menu's Story) lists the main story's chapters of the quests cleared; a chapter's story
