@@ -73,9 +73,9 @@ namespace UnityEngine
 		}
 
 		// Fill: null GameObject/component fields get a blank child object named after the field (with a component of the
-		// field's type; outside the scene for a prefab's field), assets a blank one, strings "", arrays and lists empty,
-		// [Serializable] classes a new instance. A field of a game component's type that the owner's object or one above it
-		// holds points at that one, as a scene's objects point at their managers.
+		// field's type; outside the scene for a prefab's field), assets a blank one (an NGUI atlas or font a blank template,
+		// no child), strings "", arrays and lists empty, [Serializable] classes a new instance. A field of a game component's
+		// type that the owner's object or one above it holds points at that one, as a scene's objects point at their managers.
 		internal static void Fill(GameObject go) {
 			var children = go.transform.m_children.ToArray();
 			foreach (var c in go.m_components.ToArray()) Fill(c, c.m_go, new List<Type>());
@@ -103,6 +103,9 @@ namespace UnityEngine
 			return Regex.IsMatch(f.Name, "^m_Prefab|Prefab(Object)?$|_prefab$") && !f.FieldType.Name.EndsWith("Prefab");
 		}
 
+		// NGUI's atlases and fonts are components of prefab assets, which no scene object holds as a child.
+		static bool Asset(Type t) { return t.Name == "UIAtlas" || t.Name == "UIFont"; }
+
 		static Component Above(GameObject go, Type type) {
 			for (var t = go.transform; t is not null; t = t.m_parent)
 				if (t.m_go.GetComponent(type) is Component c) return c;
@@ -120,6 +123,7 @@ namespace UnityEngine
 				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
 				else if (typeof(Component).IsAssignableFrom(t) && !StandIn(t) && Above(owner, t) is Component up && up != target) v = up;
+				else if (Asset(t)) v = Resources.Blank(t, f.Name);
 				else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform)) {
 					var go = new GameObject(f.Name);
 					if (ForPrefab(f)) { go.asset = true; Loop.Leave(go); }

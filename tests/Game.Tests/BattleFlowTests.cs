@@ -364,7 +364,7 @@ public class BattleFlowTests
 
 	// A sparring challenge another member posted to the guild chat, taken from its post (its challenge button, the party's
 	// confirmation, the start: SparringStartQuest): the duel is fought on its own, its result and each unit's damage sent
-	// (SparringClearQuest) are what the post's result shows (ViewResultSparring), back to MyPage.
+	// (SparringClearQuest) are what the post's result shows (ViewResultSparring), back to MyPage; its window shows them.
 	[Fact]
 	public void ASparringChallengeFromTheGuildChatIsFoughtAndItsResultPosted()
 	{
@@ -397,6 +397,13 @@ public class BattleFlowTests
 			Assert.Equal(battle.GetEnemyUnit(0).mTotalDamage, Convert.ToInt32(((List<object>)result["damage"])[0]));
 			Assert.True(battle.GetPlayerUnit(0).mTotalDamage > 0);
 			Assert.Equal(won ? 3 : 4, Convert.ToInt32(((Dictionary<string, object>)((List<object>)Call(user, "GetChatList", new Dictionary<string, object> { { "chat_type", 1 }, { "room_id", user.Base["clan_id"] } })["chat_list"]).Cast<Dictionary<string, object>>().Single(x => Convert.ToInt64(x["chat_id"]) == dataContainer.SparringChatId))["chat_type"]));
+			// The post's result button: the window shows each unit's damage in full.
+			MyPageTransControl.Instance.Trans("GuildChatMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_TrainingButton0") != null && ChatGuildTests.Idle(), 200));
+			Assert.True(UICamera.Tap(Host.FindActive("m_TrainingButton0")));
+			AtlasNumber[] damages = null;
+			Assert.True(MyPageTests.Run(() => (damages = Host.ActiveObjects().Where(go => go.GetComponent<BattleMVPUnitNode>() != null).Select(go => go.GetComponentInChildren<AtlasNumber>()).Where(damage => damage.m_Value > 0).ToArray()).Any(damage => damage.m_Value >= 10), 200));
+			Assert.All(damages, damage => Assert.Equal(damage.m_Value.ToString(), string.Concat(damage.GetComponentsInChildren<UISprite>().Where(digit => digit.enabled).Reverse().Select(digit => digit.spriteName))));
 		});
 	}
 
