@@ -95,7 +95,8 @@ namespace GameServer
 					"gvg_state_info", One(GvgState(c)), "gvg_adjust_param", One((Obj)gvg["param"]));
 			});
 			// The damage done (hp_total: the HP the enemies lost, -1 when all were beaten, their whole HP; damage: the
-			// treasure's, -1 none): war points to the guild and the player (the guild's point rewards to the player as reached).
+			// treasure's, -1 none): war points to the guild and the player (the guild's point rewards to the player as reached),
+			// times the party's bonus, in tenths (the result's total, ×1.0: no party earns more).
 			On("ClearGvgQuestEx", c => {
 				var quest = InBattle(c, "gvg");
 				var clan = Clan(c.User);
@@ -110,7 +111,7 @@ namespace GameServer
 					c.State.AddPresent(c.User, (Obj)reward["reward"]);
 				}
 				return new Obj { { "gvg_quest_result", One(new Obj {
-					{ "gvg_point_base", points }, { "time_bonus", 0 }, { "combo_bonus", 0 }, { "unit_bonus", 0 }, { "gvg_deck_bonus", 0 }, { "is_bring", 0 }, { "bring_bonus", 0 },
+					{ "gvg_point_base", points }, { "time_bonus", 0 }, { "combo_bonus", 0 }, { "unit_bonus", 0 }, { "gvg_deck_bonus", 10 }, { "is_bring", 0 }, { "bring_bonus", 0 },
 					{ "gvg_point_total", points }, { "map_attack_state", 0 }, { "home_damage", points }, { "home_damage_total", GvgPoint(clan) }, { "battue_bonus", 0 }, { "damage_bonus", 0 }, { "home_damage_cb", 0 }
 				}) } };
 			});

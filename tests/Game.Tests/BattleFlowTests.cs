@@ -88,6 +88,13 @@ public class BattleFlowTests
 		}, seconds * 30);
 	}
 
+	// The digits a count shows (its digit sprites turned on, the highest first).
+	static string Digits(string count)
+	{
+		ScoreManager score = Host.FindActive(count)?.GetComponent<ScoreManager>();
+		return score == null ? null : string.Concat(new[] { score.mVal0Obj, score.mVal1Obj, score.mVal2Obj, score.mVal3Obj, score.mVal4Obj }.Where(digit => digit.activeSelf).Select(digit => digit.GetComponent<UISprite>().spriteName));
+	}
+
 	// The text of a label inside a window.
 	static string Label(string window, string name)
 	{
@@ -319,7 +326,7 @@ public class BattleFlowTests
 
 	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
 	// the start: StartGvgQuest) during a round: the HP the enemies lost (all of it for a win) is sent (ClearGvgQuestEx) as
-	// the player's and the guild's war points.
+	// the player's and the guild's war points, which the result shows.
 	[Fact]
 	public void AGuildWarBattleSendsTheDamageDoneAsWarPoints()
 	{
@@ -352,6 +359,8 @@ public class BattleFlowTests
 				// A win sends -1 (all the enemies' HP), a loss the HP they lost.
 				Assert.True(Play(() => battle.IsGvGConnectOrder(), 300));
 				int damage = battle.GetGvGDamage() == -1 ? dataContainer.QuestEnemyList.Sum(enemy => enemy.last_hp) : battle.GetGvGDamage();
+				// The result counts them up: the base points, and the points gained.
+				Assert.True(Play(() => Digits("mBaseScoreManager") == damage.ToString() && Digits("mAcquisitionScoreManager") == damage.ToString(), 60));
 				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 120));
 				Assert.True(damage > 0);
 				Assert.Equal(damage, user.Counter("gvg", false));
