@@ -139,7 +139,7 @@ namespace GameServer
 				if (clan == null) {
 					return Rescode(1);
 				}
-				// The war's state beside the guild: its points toward the next reward, no tournament.
+				// The war's state beside the guild: its points, those still needed for the next reward, no tournament.
 				var next = ((List<object>)c.State.Section("gvg")["point_rewards"]).Cast<Obj>().FirstOrDefault(r => Convert.ToInt32(r["point"]) > GvgPoint(clan));
 				// No war fought before (map_id -1: no result to show), the plain top (no banner, the guild's memo as its message).
 				return new Obj {
@@ -147,7 +147,7 @@ namespace GameServer
 					{ "equip_list", ClanEquips(c, clan) }, { "gj_amount", c.User.Get("orb") }, { "gvg_result", One(new Obj { { "map_id", -1L }, { "prev_position", -1 } }) },
 					{ "layout_clan", One(new Obj { { "bg_bundle_url", string.Empty }, { "gvg_btn_bundle_url", string.Empty }, { "gvg_webview_url", string.Empty },
 						{ "clan_message", new Obj { { "image_id", 0 }, { "message", clan["memo"] } } } }) },
-					{ "gvg_event_info", One(new Obj { { "current_point", GvgPoint(clan) }, { "next_point", next == null ? 0 : next["point"] }, { "next_reward", next == null ? null : next["reward"] },
+					{ "gvg_event_info", One(new Obj { { "current_point", GvgPoint(clan) }, { "next_point", next == null ? 0 : Convert.ToInt32(next["point"]) - GvgPoint(clan) }, { "next_reward", next == null ? null : next["reward"] },
 						{ "day_param", new Obj { { "up_element", -1 }, { "down_element", -1 }, { "up_value", 0.0 }, { "down_value", 0.0 } } } }) },
 					{ "gvg_tournament_info", One(new Obj { { "is_join", clan.ContainsKey("tournament_join") ? clan["tournament_join"] : 0 }, { "rank", 0 }, { "state", 0 }, { "eff_state", 0 }, { "url_info", string.Empty }, { "url_ranking", string.Empty }, { "url_tournamen", string.Empty }, { "date_info", string.Empty } }) },
 					{ "gvg_state_info", One(GvgState(c)) }

@@ -326,7 +326,8 @@ public class BattleFlowTests
 
 	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
 	// the start: StartGvgQuest) during a round: the HP the enemies lost (all of it for a win) is sent (ClearGvgQuestEx) as
-	// the player's and the guild's war points, which the result shows.
+	// the player's and the guild's war points, which the result shows; the guild's top then shows the points still needed
+	// for its next reward.
 	[Fact]
 	public void AGuildWarBattleSendsTheDamageDoneAsWarPoints()
 	{
@@ -365,6 +366,10 @@ public class BattleFlowTests
 				Assert.True(damage > 0);
 				Assert.Equal(damage, user.Counter("gvg", false));
 				Assert.Null(user.Quest);
+				// The guild's top: the points still needed for its next reward.
+				int next = ((List<object>)gvg["point_rewards"]).Cast<Dictionary<string, object>>().Select(reward => Convert.ToInt32(reward["point"])).First(point => point > damage);
+				Program.Command("tap GuildButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_nextItemPt", "あと" + (next - damage) + "ptでゲット！"), 150));
 			});
 		} finally {
 			if (gvg != null) gvg["rounds"] = rounds;
