@@ -593,11 +593,12 @@ namespace GameServer
 			};
 		}
 
+		// A duel's result; reward_str is the rank that the reward is for (the best reached), which the client writes before 位.
 		static Obj DuelResult(bool win, int up, int rank, int best, bool record, Obj reward)
 		{
 			return new Obj {
 				{ "is_event", false }, { "up_rank", Math.Max(0, up) }, { "current_rank", rank }, { "best_rank", best }, { "new_record", record }, { "get_reward", reward != null },
-				{ "reward", reward == null ? new List<object>() : One(reward) }, { "reward_str", reward == null ? string.Empty : reward["name"] + "×" + reward["amount"] },
+				{ "reward", reward == null ? new List<object>() : One(reward) }, { "reward_str", reward == null ? string.Empty : best.ToString() },
 				{ "event_base_point", 0 }, { "event_time_bonus", 0 }, { "event_total_point", 0 }
 			};
 		}

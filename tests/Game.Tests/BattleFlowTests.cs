@@ -200,7 +200,8 @@ public class BattleFlowTests
 	}
 
 	// A duel started from the duel top against the player ranked below: the battle sets both sides' units on their
-	// pedestals and fights without a touch; its win is sent (DuelClearQuest), the result tapped through, back to MyPage.
+	// pedestals and fights without a touch; its win is sent (DuelClearQuest), the result tapped through, back to MyPage, where
+	// the duel top shows the reward's window.
 	[Fact]
 	public void ADuelIsFoughtOnItsOwnAndItsWinSent()
 	{
@@ -223,6 +224,8 @@ public class BattleFlowTests
 			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
 			Assert.Equal(1, user.Counter("duel", false));
 			Assert.Null(user.Quest);
+			// Back on the duel top, the reward's window names the rank it is for.
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message1", "[FF0000]" + user.Settings["duel_best"] + "位[-][000000]の最高ランキング報酬が\nプレゼントボックスに贈られました。[-]"), 300));
 		});
 	}
 
