@@ -88,6 +88,13 @@ public class BattleFlowTests
 		}, seconds * 30);
 	}
 
+	// The digits a count shows (its digit sprites turned on, the highest first).
+	static string Digits(string count)
+	{
+		ScoreManager score = Host.FindActive(count)?.GetComponent<ScoreManager>();
+		return score == null ? null : string.Concat(new[] { score.mVal0Obj, score.mVal1Obj, score.mVal2Obj, score.mVal3Obj, score.mVal4Obj }.Where(digit => digit.activeSelf).Select(digit => digit.GetComponent<UISprite>().spriteName));
+	}
+
 	// The text of a label inside a window.
 	static string Label(string window, string name)
 	{
@@ -215,7 +222,8 @@ public class BattleFlowTests
 	}
 
 	// A duel started from the duel top against the player ranked below: the battle sets both sides' units on their
-	// pedestals and fights without a touch; its win is sent (DuelClearQuest), the result tapped through, back to MyPage.
+	// pedestals and fights without a touch; its win is sent (DuelClearQuest), the result tapped through, back to MyPage, where
+	// the duel top shows the reward's window.
 	[Fact]
 	public void ADuelIsFoughtOnItsOwnAndItsWinSent()
 	{
@@ -238,6 +246,8 @@ public class BattleFlowTests
 			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
 			Assert.Equal(1, user.Counter("duel", false));
 			Assert.Null(user.Quest);
+			// Back on the duel top, the reward's window names the rank it is for.
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message1", "[FF0000]" + user.Settings["duel_best"] + "位[-][000000]の最高ランキング報酬が\nプレゼントボックスに贈られました。[-]"), 300));
 		});
 	}
 
@@ -341,7 +351,8 @@ public class BattleFlowTests
 
 	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
 	// the start: StartGvgQuest) during a round: the HP the enemies lost (all of it for a win) is sent (ClearGvgQuestEx) as
-	// the player's and the guild's war points.
+	// the player's and the guild's war points, which the result shows; the guild's top then shows the points still needed
+	// for its next reward.
 	[Fact]
 	public void AGuildWarBattleSendsTheDamageDoneAsWarPoints()
 	{
@@ -374,10 +385,16 @@ public class BattleFlowTests
 				// A win sends -1 (all the enemies' HP), a loss the HP they lost.
 				Assert.True(Play(() => battle.IsGvGConnectOrder(), 300));
 				int damage = battle.GetGvGDamage() == -1 ? dataContainer.QuestEnemyList.Sum(enemy => enemy.last_hp) : battle.GetGvGDamage();
+				// The result counts them up: the base points, and the points gained.
+				Assert.True(Play(() => Digits("mBaseScoreManager") == damage.ToString() && Digits("mAcquisitionScoreManager") == damage.ToString(), 60));
 				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 120));
 				Assert.True(damage > 0);
 				Assert.Equal(damage, user.Counter("gvg", false));
 				Assert.Null(user.Quest);
+				// The guild's top: the points still needed for its next reward.
+				int next = ((List<object>)gvg["point_rewards"]).Cast<Dictionary<string, object>>().Select(reward => Convert.ToInt32(reward["point"])).First(point => point > damage);
+				Program.Command("tap GuildButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_nextItemPt", "あと" + (next - damage) + "ptでゲット！"), 150));
 			});
 		} finally {
 			if (gvg != null) gvg["rounds"] = rounds;
@@ -386,7 +403,7 @@ public class BattleFlowTests
 
 	// A sparring challenge another member posted to the guild chat, taken from its post (its challenge button, the party's
 	// confirmation, the start: SparringStartQuest): the duel is fought on its own, its result and each unit's damage sent
-	// (SparringClearQuest) are what the post's result shows (ViewResultSparring), back to MyPage.
+	// (SparringClearQuest) are what the post's result shows (ViewResultSparring), back to MyPage; its window shows them.
 	[Fact]
 	public void ASparringChallengeFromTheGuildChatIsFoughtAndItsResultPosted()
 	{
@@ -419,6 +436,13 @@ public class BattleFlowTests
 			Assert.Equal(battle.GetEnemyUnit(0).mTotalDamage, Convert.ToInt32(((List<object>)result["damage"])[0]));
 			Assert.True(battle.GetPlayerUnit(0).mTotalDamage > 0);
 			Assert.Equal(won ? 3 : 4, Convert.ToInt32(((Dictionary<string, object>)((List<object>)Call(user, "GetChatList", new Dictionary<string, object> { { "chat_type", 1 }, { "room_id", user.Base["clan_id"] } })["chat_list"]).Cast<Dictionary<string, object>>().Single(x => Convert.ToInt64(x["chat_id"]) == dataContainer.SparringChatId))["chat_type"]));
+			// The post's result button: the window shows each unit's damage in full.
+			MyPageTransControl.Instance.Trans("GuildChatMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_TrainingButton0") != null && ChatGuildTests.Idle(), 200));
+			Assert.True(UICamera.Tap(Host.FindActive("m_TrainingButton0")));
+			AtlasNumber[] damages = null;
+			Assert.True(MyPageTests.Run(() => (damages = Host.ActiveObjects().Where(go => go.GetComponent<BattleMVPUnitNode>() != null).Select(go => go.GetComponentInChildren<AtlasNumber>()).Where(damage => damage.m_Value > 0).ToArray()).Any(damage => damage.m_Value >= 10), 200));
+			Assert.All(damages, damage => Assert.Equal(damage.m_Value.ToString(), string.Concat(damage.GetComponentsInChildren<UISprite>().Where(digit => digit.enabled).Reverse().Select(digit => digit.spriteName))));
 		});
 	}
 
