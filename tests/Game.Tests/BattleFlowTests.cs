@@ -145,6 +145,27 @@ public class BattleFlowTests
 		});
 	}
 
+	// Quest 101 with an evolved unit (rarity 6) as the party's first: its element's aura put on it as it is set up, the
+	// battle played to its clear and back to MyPage.
+	[Fact]
+	public void AQuestBattleWithAnEvolvedUnitIsWon()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Cards[0]["card_id"] = 1003;
+			state.List("quests").Cast<Dictionary<string, object>>().First(q => Convert.ToInt32(q["id"]) == 101)["novel_after"] = "0.0";
+		}, () => {
+			var battle = ToQuestBattle();
+			Touch();
+			Touch("Card0");
+			Assert.True(battle.IsSummonUnit(0));
+			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 240));
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+			Assert.Equal(1, user.Cleared[101]);
+		});
+	}
+
 	// Quest 101 lost: its enemies (of a far higher level here) beat the summoned unit and the general; the continue
 	// offered for a jewel is refused, the server ends the quest (GameOver) and the end scene leads back to MyPage.
 	[Fact]
