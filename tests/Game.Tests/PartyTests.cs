@@ -51,28 +51,49 @@ public class PartyTests
 			mage = Convert.ToInt64(state.AddCard(player, 1201)["user_card_id"]);
 			priest = Convert.ToInt64(state.AddCard(player, 1401)["user_card_id"]);
 		}, () => {
-			MyPageTransControl.Instance.Trans("PartyFormationMenu");
+			// The card list's party button, then the party list's support button.
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PartyMod") != null && ChatGuildTests.Idle(), 300));
+			Touch("PartyMod");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_SupportButton") != null && ChatGuildTests.Idle(), 300));
-			Tap("m_SupportButton");
+			Touch("m_SupportButton");
 			// The swordsman (rarity 3) has two slots: the mage, from the sorcerers' tab, in the first.
 			Assert.True(MyPageTests.Shows("HP", "800(+0)"));
-			Tap("Slot0");
-			Tap("Sorcerer");
-			Tap("m_BaseFace(Clone)");
-			Tap("OK");
+			Touch("Slot0");
+			Touch("Sorcerer");
+			Touch("m_BaseFace(Clone)");
+			Touch("OK");
 			var supports = (Dictionary<string, object>)owner.Settings["support_deck"];
 			Assert.Equal(new List<long> { mage, -1 }, supports["0:0"]);
 			Assert.True(MyPageTests.Shows("HP", "800(+50)"));
 			// The automatic choice of attack: the mage's 42 before the priest's 15; of attack and the priest's element: him alone.
-			Tap("Rely");
-			Tap("SortAtk");
-			Tap("SortDecide");
+			Touch("Rely");
+			Touch("SortAtk");
+			Touch("SortDecide");
 			Assert.Equal(new List<long> { mage, priest }, supports["0:0"]);
-			Tap("Rely");
-			Tap("SortAtk");
-			Tap("SortElement4");
-			Tap("SortDecide");
+			Touch("Rely");
+			Touch("SortAtk");
+			Touch("SortElement4");
+			Touch("SortDecide");
 			Assert.Equal(priest, ((List<long>)supports["0:0"])[0]);
+		});
+	}
+
+	// The card list's sort window by touch: the fencers' switch off, OK, and the list holds the archer and the mage, not the
+	// swordsman.
+	[Fact]
+	public void TheCardListsSortWindowLeavesAnArmyOutByTouch()
+	{
+		ChatGuildTests.OnHome((state, player) => {
+			state.AddCard(player, 1101);
+			state.AddCard(player, 1201);
+		}, () => {
+			MyPageTransControl.Instance.Trans("PartySummaryMenu");
+			Assert.True(MyPageTests.Run(() => PartyHomeTests.Child("CardList", 2) != null && ChatGuildTests.Idle(), 300));
+			Touch("SortFrame");
+			Touch("m_ArmyButtons0");
+			Touch("m_OKButton");
+			Assert.Equal(new[] { "500", "600" }, Host.ActiveObjects().Where(go => go.name == "m_Status1Line2ValueLabel").Select(go => go.GetComponent<UILabel>().text).OrderBy(hp => hp));
 		});
 	}
 

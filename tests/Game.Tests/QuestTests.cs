@@ -108,9 +108,9 @@ public class QuestTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive(link)?.GetComponent<UITexture>()?.mainTexture != null, 300), Program.Screen());
 			Program.Command("touch " + link);
 			if (questId == 0) {
-				Tap(quest);
-				Tap("QuestSupporterNode(Clone)/m_Click#2");
-				Tap(start);
+				Touch(quest);
+				Touch("QuestSupporterNode(Clone)/m_Click#2");
+				Touch(start);
 				Shown("m_LabelText", "[ff0000]※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。");
 				Assert.Null(user.Quest);
 				return;
