@@ -108,9 +108,9 @@ public class QuestTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive(link)?.GetComponent<UITexture>()?.mainTexture != null, 300), Program.Screen());
 			Program.Command("touch " + link);
 			if (questId == 0) {
-				Tap(quest);
-				Tap("QuestSupporterNode(Clone)/m_Click#2");
-				Tap(start);
+				Touch(quest);
+				Touch("QuestSupporterNode(Clone)/m_Click#2");
+				Touch(start);
 				Shown("m_LabelText", "[ff0000]※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。");
 				Assert.Null(user.Quest);
 				return;
@@ -154,14 +154,14 @@ public class QuestTests
 			Tap("RightArrowButton");
 			Shown("MyTitleLabel", "精錬");
 			Tap("CloseButton");
-			Tap("TransButton");
-			Tap("Element1Button_1");
+			Touch("TransButton");
+			Touch("Element1Button_1");
 			Shown("m_LabelText", "[ff0000]精錬に必要な宝玉が不足しています。");
-			Tap("tx_c1_btn_ok");
-			Tap("Element1Button_0");
+			Touch("tx_c1_btn_ok");
+			Touch("Element1Button_0");
 			Shown("PossNumLabel", "3");
-			Tap("PlusButton");
-			Tap("DecideButton");
+			Touch("PlusButton");
+			Touch("DecideButton");
 			Shown("MyAmountLabel", "×500");
 			Shown("PossNumLabel", "2");
 			Assert.Equal(2, user.Item(32));
