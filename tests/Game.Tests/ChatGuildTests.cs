@@ -47,13 +47,46 @@ public class ChatGuildTests
 		}, () => {
 			MyPageTransControl.Instance.Trans("GuildChatMenu");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_inputChat") != null && Idle(), 100));
+			Program.Command("touch m_inputChat");
+			Assert.True(Host.FindActive("m_inputChat").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_inputChat Hello guild");
-			Program.Command("tap m_buttonSendChat");
+			Program.Command("touch m_buttonSendChat");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "Hello guild"), 30));
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => ShowsLine("m_Labels2", "Hello guild"), 150));
 			Assert.True(MyPageTests.Shows("m_Labels1", "Player"));
 			Assert.Equal(1, member.Counter("chat", false));
+			// The home under the chat takes no touch (the chat's window covers it).
+			Program.Command("touch TopMenu(Clone)/PartyButton");
+			MyPageTests.Run(() => false, 30);
+			Assert.NotNull(Host.FindActive("ChatWindow"));
+		});
+	}
+
+	// A chat room made from the room list (its name typed: CreateChatRoom) is entered, and a line sent to it shows in its
+	// list.
+	[Fact]
+	public void ALineSentToARoomMadeFromTheRoomListShowsInIt()
+	{
+		OnHome((state, player) => { }, () => {
+			Program.Command("touch ChatButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Clicks4") != null && Idle(), 150));
+			Program.Command("touch m_Clicks4");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_inputKeyword") != null && Idle(), 100));
+			Program.Command("touch ChatMenuRoomList/m_buttonCreate");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_inputName") != null, 30));
+			Program.Command("touch m_inputName");
+			Assert.True(Host.FindActive("m_inputName").GetComponent<UIInput>().isSelected);
+			Program.Command("type m_inputName Den");
+			Program.Command("touch ChatMenuRoomCreate/m_buttonCreate");
+			Program.Command("touch tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_labelRoomName", "Den") && Idle(), 150));
+			Program.Command("touch tx_c1_btn_ok");
+			Program.Command("touch m_inputChat");
+			Program.Command("type m_inputChat Hello room");
+			Program.Command("touch m_buttonSendChat");
+			Program.Command("touch tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => ShowsLine("m_Labels2", "Hello room"), 150));
 		});
 	}
 

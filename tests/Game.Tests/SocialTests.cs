@@ -41,15 +41,17 @@ public class SocialTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitTextLabel0", "攻撃ユニット") && Host.FindActive("MyUnitNodeParent(Clone)") != null, 60));
 			Program.Command("tap MyCloseButton");
 
-			Program.Command("tap StampButton");
+			Program.Command("touch StampButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("StampIcon") != null, 60));
-			Program.Command("tap StampIcon");
-			Program.Command("tap SendButton");
+			Program.Command("touch StampIcon");
+			Program.Command("touch SendButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_StampTexture") != null, 300));
-			Program.Command("tap m_buttonBattle");
+			Program.Command("touch m_buttonBattle");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelCardSmall(Clone)") != null, 60));
-			Program.Command("tap CreateButton");
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch FriendBattleWindow(Clone)/m_inputChat");
+			Assert.True(Program.Find("FriendBattleWindow(Clone)/m_inputChat").GetComponent<UIInput>().isSelected);
+			Program.Command("touch CreateButton");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => Shown("[000000]手合わせお願いします！"), 300));
 		});
 	}
