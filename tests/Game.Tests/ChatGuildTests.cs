@@ -100,11 +100,13 @@ public class ChatGuildTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Page1") != null && Idle(), 100));
 			Program.Command("touch MakeButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_ClickActions5") != null && Idle(), 100));
-			Program.Command("tap m_ClickActions5");
+			Program.Command("touch m_ClickActions5");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_InputText") != null, 30));
+			Program.Command("touch m_InputText");
+			Assert.True(Host.FindActive("m_InputText").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_InputText Wolves");
-			Program.Command("tap tx_c_btn_decide_on");
-			Program.Command("tap m_ClickActions7");
+			Program.Command("touch tx_c_btn_decide_on");
+			Program.Command("touch m_ClickActions7");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("GuildName", "Wolves"), 150));
 			Assert.Equal("Wolves", maker.Base["clan_name"]);
 		});

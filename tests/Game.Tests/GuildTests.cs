@@ -27,11 +27,12 @@ public class GuildTests
 	// The search page's name typed in, then its search button.
 	static void Search(string name)
 	{
-		Program.Command("tap m_ClickActions5");
+		Program.Command("touch m_ClickActions5");
 		Assert.True(MyPageTests.Run(() => Host.FindActive("m_InputText") != null, 30));
+		Program.Command("touch m_InputText");
 		Program.Command("type m_InputText " + name);
-		Program.Command("tap tx_c_btn_decide_on");
-		Program.Command("tap m_ClickActions6");
+		Program.Command("touch tx_c_btn_decide_on");
+		Program.Command("touch m_ClickActions6");
 	}
 
 	// During the day's war: one round from midnight to the end of the day, the server's rounds put back after the test.
@@ -51,12 +52,15 @@ public class GuildTests
 		}
 	}
 
+	// A second search by name shows that name's guilds alone; the found guild (free to join) joined from its row.
 	[Fact]
-	public void ASecondSearchByNameShowsTheGuildsOfThatName()
+	public void ASecondSearchByNameShowsTheGuildsOfThatNameAndOneIsJoined()
 	{
+		GameServer.User user = null, tora = null;
 		ChatGuildTests.OnHome((state, player) => {
+			user = player;
 			MakeGuild(state.NewUser(new List<int> { 1001 }, "Leo"), "Lions", 0);
-			MakeGuild(state.NewUser(new List<int> { 1001 }, "Tora"), "Tigers", 0);
+			MakeGuild(tora = state.NewUser(new List<int> { 1001 }, "Tora"), "Tigers", 0);
 		}, () => {
 			Program.Command("tap GuildButton");
 			Assert.True(MyPageTests.Run(() => Ready("Page1"), 100));
@@ -69,6 +73,10 @@ public class GuildTests
 			Search("Tigers");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels0", "Tigers") && ChatGuildTests.Idle(), 150));
 			Assert.False(MyPageTests.Shows("m_Labels0", "Lions"));
+			Program.Command("touch m_Button");
+			Program.Command("touch tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]Tigers\n[000000]に加入しました。"), 150));
+			Assert.Equal(tora.Base["clan_id"], user.Base["clan_id"]);
 		});
 	}
 

@@ -151,19 +151,20 @@ public class SocialTests
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
-			Program.Command("tap MenuButton");
+			Program.Command("touch MenuButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Profile") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap Profile");
+			Program.Command("touch Profile");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Clicks0") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap m_Clicks0");
+			Program.Command("touch m_Clicks0");
+			Program.Command("touch m_InputText");
 			Program.Command("type m_InputText ");
 			Assert.Null(Program.Find("tx_c_btn_decide_on"));
 			Program.Command("type m_InputText Aoi");
-			Program.Command("tap tx_c_btn_decide_on");
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch tx_c_btn_decide_on");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels0", "Aoi"), 100));
 			Assert.Equal("Aoi", user.Name);
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 
 			Program.Command("tap m_ReturnButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Garden") != null && ChatGuildTests.Idle(), 150));
