@@ -16,14 +16,32 @@ public class QuestOtherTests
 			int before = user.Presents.Count;
 			MyPageTransControl.Instance.Trans("SerialCodeMenu");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Input") != null, 60));
+			Program.Command("touch m_Input");
+			Assert.True(Host.FindActive("m_Input").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_Input welcome");
-			Program.Command("tap m_SendButton");
+			Program.Command("touch m_SendButton");
 			// The server's answer: the accepted popup naming the code's campaign, the code's two presents in the box.
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelTitle", "完了"), 100));
 			Assert.EndsWith("\n[ff0000]はじめようキャンペーン[-]", Host.FindActive("m_LabelText").GetComponent<UILabel>().text);
 			Assert.Equal(new[] { "シリアルコード特典（ジュエル）", "シリアルコード特典（ガチャチケット）" },
 				user.Presents.Skip(before).Select(p => (string)p["message_text"]).ToArray());
 			Assert.Equal("", Host.FindActive("m_Input").GetComponentInChildren<UIInput>().value);
+		});
+	}
+
+	// The rules' page: a document's button opens it in the web view (its title), whose close closes it.
+	[Fact]
+	public void TheRulesPageShowsADocumentInTheWebView()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("touch MenuButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Rule") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch Rule");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_PolicyButton") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch m_PolicyButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "プライバシーポリシー"), 60));
+			Program.Command("touch Button_Close");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("WebViewPopup(Clone)") == null, 60));
 		});
 	}
 

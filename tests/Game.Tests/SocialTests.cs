@@ -186,13 +186,13 @@ public class SocialTests
 	public void ANotificationSwitchedOffLeavesTheOthersOn()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			Program.Command("tap MenuButton");
+			Program.Command("touch MenuButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Setting") != null && ChatGuildTests.Idle(), 100));
-			Program.Command("tap Setting");
+			Program.Command("touch Setting");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_NotifyClick0") != null && ChatGuildTests.Idle(), 100));
-			// Tapped until off (once for a new player, whose notifications are on; twice where this device had them off).
+			// Touched until off (once for a new player, whose notifications are on; twice where this device had them off).
 			for (int i = 0; i < 2 && (i == 0 || Host.FindActive("m_NotifyButton1").GetComponent<UISprite>().spriteName != "tx_c_btn_off1"); i++) {
-				Program.Command("tap m_NotifyClick0");
+				Program.Command("touch m_NotifyClick0");
 				MyPageTests.Run(() => false, 20);
 				Assert.True(MyPageTests.Run(ChatGuildTests.Idle, 100));
 			}
