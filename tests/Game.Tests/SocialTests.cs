@@ -41,15 +41,17 @@ public class SocialTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitTextLabel0", "攻撃ユニット") && Host.FindActive("MyUnitNodeParent(Clone)") != null, 60));
 			Program.Command("tap MyCloseButton");
 
-			Program.Command("tap StampButton");
+			Program.Command("touch StampButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("StampIcon") != null, 60));
-			Program.Command("tap StampIcon");
-			Program.Command("tap SendButton");
+			Program.Command("touch StampIcon");
+			Program.Command("touch SendButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_StampTexture") != null, 300));
-			Program.Command("tap m_buttonBattle");
+			Program.Command("touch m_buttonBattle");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelCardSmall(Clone)") != null, 60));
-			Program.Command("tap CreateButton");
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch FriendBattleWindow(Clone)/m_inputChat");
+			Assert.True(Program.Find("FriendBattleWindow(Clone)/m_inputChat").GetComponent<UIInput>().isSelected);
+			Program.Command("touch CreateButton");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => Shown("[000000]手合わせお願いします！"), 300));
 		});
 	}
@@ -149,19 +151,20 @@ public class SocialTests
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
-			Program.Command("tap MenuButton");
+			Program.Command("touch MenuButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Profile") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap Profile");
+			Program.Command("touch Profile");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Clicks0") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap m_Clicks0");
+			Program.Command("touch m_Clicks0");
+			Program.Command("touch m_InputText");
 			Program.Command("type m_InputText ");
 			Assert.Null(Program.Find("tx_c_btn_decide_on"));
 			Program.Command("type m_InputText Aoi");
-			Program.Command("tap tx_c_btn_decide_on");
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch tx_c_btn_decide_on");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels0", "Aoi"), 100));
 			Assert.Equal("Aoi", user.Name);
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 
 			Program.Command("tap m_ReturnButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Garden") != null && ChatGuildTests.Idle(), 150));
@@ -183,13 +186,13 @@ public class SocialTests
 	public void ANotificationSwitchedOffLeavesTheOthersOn()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			Program.Command("tap MenuButton");
+			Program.Command("touch MenuButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Setting") != null && ChatGuildTests.Idle(), 100));
-			Program.Command("tap Setting");
+			Program.Command("touch Setting");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_NotifyClick0") != null && ChatGuildTests.Idle(), 100));
-			// Tapped until off (once for a new player, whose notifications are on; twice where this device had them off).
+			// Touched until off (once for a new player, whose notifications are on; twice where this device had them off).
 			for (int i = 0; i < 2 && (i == 0 || Host.FindActive("m_NotifyButton1").GetComponent<UISprite>().spriteName != "tx_c_btn_off1"); i++) {
-				Program.Command("tap m_NotifyClick0");
+				Program.Command("touch m_NotifyClick0");
 				MyPageTests.Run(() => false, 20);
 				Assert.True(MyPageTests.Run(ChatGuildTests.Idle, 100));
 			}
