@@ -97,7 +97,7 @@ public class GachaTests
 			Assert.True(Draw("LowSummon1"));
 			Assert.Equal(0, me.Get("friend_point"));
 			Assert.Equal(2, me.Cards.Count);
-			Program.Command("tap returnButton");
+			Program.Command("touch returnButton");
 			Assert.True(Ready("LowSummon1"));
 			Assert.True(MyPageTests.Shows("m_FP", "0"));
 			Program.Command("tap LowSummon1");

@@ -133,7 +133,7 @@ public class InputTests
 	}
 
 	// The panel missions' reward popup (a new day's login mission cleared) is in front of the mission panels under it: a
-	// touch of its OK closes it, and no panel under it opens its mission's page.
+	// touch of its OK closes it, and no panel under it opens its mission's page; a touch of the return goes back home.
 	[Fact]
 	public void ATouchOfThePanelMissionsRewardPopupsOkClosesIt()
 	{
@@ -146,6 +146,8 @@ public class InputTests
 			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") == null, 60));
 			Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
+			Program.Command("touch m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
 		});
 	}
 }
