@@ -142,8 +142,8 @@ public class SocialTests
 	}
 
 	// The Other menu: the profile's name change refuses an empty name (its decide greyed) and saves a new one
-	// (SetUserName); the garden's help button opens its help (Help/HelpPageList.txt: the page's layout), whose arrow turns
-	// to its second page, after which it may be closed.
+	// (SetUserName); the return touched, the help button shows only on the garden, where a touch opens its help
+	// (Help/HelpPageList.txt: the page's layout), whose arrow turns to its second page, after which it may be closed.
 	[Fact]
 	public void ANameIsChangedAndTheGardensHelpIsReadToItsEnd()
 	{
@@ -163,18 +163,19 @@ public class SocialTests
 			Assert.Equal("Aoi", user.Name);
 			Program.Command("tap tx_c1_btn_ok");
 
-			Program.Command("tap m_ReturnButton");
+			Program.Command("touch m_ReturnButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Garden") != null && ChatGuildTests.Idle(), 150));
+			Assert.Null(Host.FindActive("HelpButton"));
 			Program.Command("tap Garden");
 			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "GardenMenu" && ChatGuildTests.Idle(), 150));
-			Program.Command("tap HelpButton");
+			Program.Command("touch HelpButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "ガーデン") && Host.FindActive("Page2") != null, 150));
 			Assert.False(UICamera.Tap(Host.FindActive("CloseButton")));
 			Program.Command("tap RightArrowButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "マナ"), 30));
 			Program.Command("tap CloseButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("HelpPagePopup(Clone)") == null, 30));
-		});
+		}, () => PlayerPrefs.SetInt("MyPageTutorial", (2 << (int)MyPageTutorialData.TutorialType.HelpButton) - 1));
 	}
 
 	// The settings: a notification switched off (SetNotification, whose answer sets them all) leaves the others on, as a new
