@@ -9,17 +9,14 @@ using Xunit;
 
 public class HomeTests
 {
-	// The guide's taps until it ends (false if it doesn't), or until the text shows.
+	// The guide's touches until it ends (false if it doesn't), or until the text shows.
 	static bool FollowGuide(string until = null)
 	{
 		for (int i = 0; i < 60 && MyPageTutorialManager.IsTutorial() && (until == null || !Shown(until)); i++) {
 			// A popup's OK over the guide, the button or screen the guide asks for, a popup's button it waits for, or its screen.
-			GameObject armed = new[] { "ButtonClick(Clone)", "Click(Clone)" }.Select(Host.FindActive).FirstOrDefault(go => go?.GetComponent<OnClickCallAction>().m_Action != null);
-			GameObject target = Host.FindActive("Button_OK") ?? armed ?? Host.FindActive("m_Ok") ?? Program.Find("tx_c1_btn_ok") ?? Program.Find("tx_c1_btn_clause")
-				?? Host.FindActive("CloseButton") ?? Host.FindActive("Click(Clone)");
-			// The trade popup's OK, which the guide leaves to the player, is touched.
-			if (target?.name == "m_Ok") Program.Command("touch m_Ok");
-			else UICamera.Tap(target);
+			string armed = new[] { "ButtonClick(Clone)", "Click(Clone)" }.FirstOrDefault(name => Host.FindActive(name)?.GetComponent<OnClickCallAction>().m_Action != null);
+			string target = new[] { "Button_OK", armed, "m_Ok", "tx_c1_btn_ok", "tx_c1_btn_clause", "CloseButton", "Click(Clone)" }.FirstOrDefault(name => name != null && Program.Find(name) != null);
+			if (target != null) Program.Command("touch " + target);
 			MyPageTests.Run(() => false, 30);
 		}
 		return until == null ? !MyPageTutorialManager.IsTutorial() : Shown(until);
@@ -181,11 +178,11 @@ public class HomeTests
 		}, () => {
 			// The break's bonus (clearing the panel missions' first-visit flag) and the day's bonus first, then the guide.
 			Assert.True(MyPageTests.Run(() => Host.FindActive("End") != null, 300));
-			Program.Command("tap End");
+			Program.Command("touch End");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
-			Program.Command("tap Button_OK");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
-			Program.Command("tap EndCollider");
+			Program.Command("touch EndCollider");
 			Assert.True(MyPageTests.Run(() => Shown("インストールありがとうね♪") && MyPageTransControl.Instance.GetNowCode == "PanelMissionsMenu", 300));
 			Assert.True(FollowGuide("これで一つクリアだよ♪"));
 			Assert.Equal(1, user.Counter("powerup", false));
@@ -342,21 +339,23 @@ public class HomeTests
 	}
 
 	// A new day's login reaches the panel mission "1日ログインする": after the login bonus the home opens the panel missions
-	// (GetMyPage's is_update_mission), the mission's panel is cleared and its reward's popup says it is in the present box.
+	// (GetMyPage's is_update_mission), the mission's panel is cleared and its reward's popup says it is in the present box; a
+	// touch of its OK closes it, and no panel under it opens its mission's page.
 	[Fact]
 	public void APanelMissionReachedByLoggingInGivesItsReward()
 	{
 		GameServer.User user = null;
 		MyPageTests.OnMyPage((state, player) => user = player, () => {
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
-			Program.Command("tap Button_OK");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
-			Program.Command("tap EndCollider");
+			Program.Command("touch EndCollider");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Message", "[FF0000][1日ログインする][-][000000]の\n達成報酬がプレゼントボックスに贈られました。[-][000000][-]"), 300));
 			Assert.True(MyPageTests.Shows("ItemName", "ゴールドｘ1000"));
 			Assert.Contains(user.Presents, p => (string)p["message_text"] == "1日ログインする");
-			Program.Command("tap Button_OK");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") == null, 60));
+			Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
 		});
 	}
 }

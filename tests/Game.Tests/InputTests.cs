@@ -131,21 +131,4 @@ public class InputTests
 			Assert.True(seller.Get("money") > money);
 		});
 	}
-
-	// The panel missions' reward popup (a new day's login mission cleared) is in front of the mission panels under it: a
-	// touch of its OK closes it, and no panel under it opens its mission's page.
-	[Fact]
-	public void ATouchOfThePanelMissionsRewardPopupsOkClosesIt()
-	{
-		MyPageTests.OnMyPage((state, player) => { }, () => {
-			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
-			Program.Command("tap Button_OK");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
-			Program.Command("tap EndCollider");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") != null, 300));
-			Program.Command("touch Button_OK");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") == null, 60));
-			Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
-		});
-	}
 }
