@@ -22,6 +22,15 @@ public class HomeTests
 		return until == null ? !MyPageTutorialManager.IsTutorial() : Shown(until);
 	}
 
+	// A touch of the button of the row that shows the text (the Nth of the buttons of its name).
+	static void TouchBeside(string text, string button)
+	{
+		Transform node = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == text)?.transform.parent;
+		while (node != null && node.Find(button) == null) node = node.parent;
+		Assert.NotNull(node);
+		Program.Command("touch " + button + "#" + (Host.ActiveObjects().FindAll(go => go.name == button).IndexOf(node.Find(button).gameObject) + 1));
+	}
+
 	static bool Shown(string text)
 	{
 		return Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text == text);
@@ -215,32 +224,32 @@ public class HomeTests
 			Program.Command("touch Icon_Present");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  5/200") && ChatGuildTests.Idle(), 200));
 			foreach (string present in new[] { "オーブ", "ガチャチケット" }) {
-				Assert.True(QuestOtherTests.TapBeside(present, "m_GetButton"));
+				TouchBeside(present, "m_GetButton");
 				Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
-				Program.Command("tap tx_c1_btn_yes");
+				Program.Command("touch tx_c1_btn_yes");
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]プレゼントを受け取りました。"), 150));
-				Program.Command("tap tx_c1_btn_ok");
+				Program.Command("touch tx_c1_btn_ok");
 				Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("ItemTitle", present) && ChatGuildTests.Idle(), 100));
 			}
 			Assert.Equal(orbs + 1000, user.Get("orb"));
 			Assert.Equal(tickets + 2, user.Item(2));
-			Program.Command("tap m_UnitFilterButton");
-			Program.Command("tap m_GetBunchButton");
+			Program.Command("touch m_UnitFilterButton");
+			Program.Command("touch m_GetBunchButton");
 			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("GachaEffectWindow") != null, 150));
 			for (int i = 0; i < 20 && !MyPageTests.Shows("m_LabelText", "[ff0000]3件受け取りました。"); i++) {
-				Program.Command("tap m_Plane");
+				Program.Command("touch m_Plane");
 				MyPageTests.Run(() => false, 15);
 			}
 			Assert.True(MyPageTests.Shows("m_LabelText", "[ff0000]3件受け取りました。"));
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 			Assert.Empty(user.Presents);
 			Assert.Equal(units + 1, user.Cards.Count);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  0/200") && ChatGuildTests.Idle(), 100));
-			Program.Command("tap m_GetBunchButton");
+			Program.Command("touch m_GetBunchButton");
 			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]0件受け取りました。"), 150));
 		});
 	}
@@ -326,14 +335,14 @@ public class HomeTests
 			player.Settings["mission_103"] = true;
 			other = state.NewUser(new List<int> { 1101 }, "Other");
 		}, () => {
-			Program.Command("tap EmblemButton");
+			Program.Command("touch EmblemButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
-			Assert.True(UICamera.Tap(Host.FindActive("EmblemIcon0").transform.Find("m_Click").gameObject));
-			Program.Command("tap OkButton");
+			Program.Command("touch EmblemIcon0/m_Click");
+			Program.Command("touch OkButton");
 			Assert.True(MyPageTests.Run(() => Convert.ToInt32(user.Base["user_emblem_id"]) == 1 && ChatGuildTests.Idle(), 100));
 			MyPageTransControl.Instance.Trans("OtherProfileMenuID", other.Id);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Other") && Host.FindActive("EmblemIcon") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap EmblemIcon");
+			Program.Command("touch EmblemIcon");
 			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "UserEmblemMenuID" && Host.FindActive("EmblemIcon3") != null && ChatGuildTests.Idle(), 150));
 		});
 	}
