@@ -9,20 +9,26 @@ using Xunit;
 
 public class HomeTests
 {
-	// The guide's taps until it ends (false if it doesn't), or until the text shows.
+	// The guide's touches until it ends (false if it doesn't), or until the text shows.
 	static bool FollowGuide(string until = null)
 	{
 		for (int i = 0; i < 60 && MyPageTutorialManager.IsTutorial() && (until == null || !Shown(until)); i++) {
 			// A popup's OK over the guide, the button or screen the guide asks for, a popup's button it waits for, or its screen.
-			GameObject armed = new[] { "ButtonClick(Clone)", "Click(Clone)" }.Select(Host.FindActive).FirstOrDefault(go => go?.GetComponent<OnClickCallAction>().m_Action != null);
-			GameObject target = Host.FindActive("Button_OK") ?? armed ?? Host.FindActive("m_Ok") ?? Program.Find("tx_c1_btn_ok") ?? Program.Find("tx_c1_btn_clause")
-				?? Host.FindActive("CloseButton") ?? Host.FindActive("Click(Clone)");
-			// The trade popup's OK, which the guide leaves to the player, is touched.
-			if (target?.name == "m_Ok") Program.Command("touch m_Ok");
-			else UICamera.Tap(target);
+			string armed = new[] { "ButtonClick(Clone)", "Click(Clone)" }.FirstOrDefault(name => Host.FindActive(name)?.GetComponent<OnClickCallAction>().m_Action != null);
+			string target = new[] { "Button_OK", armed, "m_Ok", "tx_c1_btn_ok", "tx_c1_btn_clause", "CloseButton", "Click(Clone)" }.FirstOrDefault(name => name != null && Program.Find(name) != null);
+			if (target != null) Program.Command("touch " + target);
 			MyPageTests.Run(() => false, 30);
 		}
 		return until == null ? !MyPageTutorialManager.IsTutorial() : Shown(until);
+	}
+
+	// A touch of the button of the row that shows the text (the Nth of the buttons of its name).
+	static void TouchBeside(string text, string button)
+	{
+		Transform node = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == text)?.transform.parent;
+		while (node != null && node.Find(button) == null) node = node.parent;
+		Assert.NotNull(node);
+		Program.Command("touch " + button + "#" + (Host.ActiveObjects().FindAll(go => go.name == button).IndexOf(node.Find(button).gameObject) + 1));
 	}
 
 	static bool Shown(string text)
@@ -181,11 +187,11 @@ public class HomeTests
 		}, () => {
 			// The break's bonus (clearing the panel missions' first-visit flag) and the day's bonus first, then the guide.
 			Assert.True(MyPageTests.Run(() => Host.FindActive("End") != null, 300));
-			Program.Command("tap End");
+			Program.Command("touch End");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
-			Program.Command("tap Button_OK");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
-			Program.Command("tap EndCollider");
+			Program.Command("touch EndCollider");
 			Assert.True(MyPageTests.Run(() => Shown("インストールありがとうね♪") && MyPageTransControl.Instance.GetNowCode == "PanelMissionsMenu", 300));
 			Assert.True(FollowGuide("これで一つクリアだよ♪"));
 			Assert.Equal(1, user.Counter("powerup", false));
@@ -218,32 +224,32 @@ public class HomeTests
 			Program.Command("touch Icon_Present");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  5/200") && ChatGuildTests.Idle(), 200));
 			foreach (string present in new[] { "オーブ", "ガチャチケット" }) {
-				Assert.True(QuestOtherTests.TapBeside(present, "m_GetButton"));
+				TouchBeside(present, "m_GetButton");
 				Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
-				Program.Command("tap tx_c1_btn_yes");
+				Program.Command("touch tx_c1_btn_yes");
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]プレゼントを受け取りました。"), 150));
-				Program.Command("tap tx_c1_btn_ok");
+				Program.Command("touch tx_c1_btn_ok");
 				Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("ItemTitle", present) && ChatGuildTests.Idle(), 100));
 			}
 			Assert.Equal(orbs + 1000, user.Get("orb"));
 			Assert.Equal(tickets + 2, user.Item(2));
-			Program.Command("tap m_UnitFilterButton");
-			Program.Command("tap m_GetBunchButton");
+			Program.Command("touch m_UnitFilterButton");
+			Program.Command("touch m_GetBunchButton");
 			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("GachaEffectWindow") != null, 150));
 			for (int i = 0; i < 20 && !MyPageTests.Shows("m_LabelText", "[ff0000]3件受け取りました。"); i++) {
-				Program.Command("tap m_Plane");
+				Program.Command("touch m_Plane");
 				MyPageTests.Run(() => false, 15);
 			}
 			Assert.True(MyPageTests.Shows("m_LabelText", "[ff0000]3件受け取りました。"));
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 			Assert.Empty(user.Presents);
 			Assert.Equal(units + 1, user.Cards.Count);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Count", "  0/200") && ChatGuildTests.Idle(), 100));
-			Program.Command("tap m_GetBunchButton");
+			Program.Command("touch m_GetBunchButton");
 			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
-			Program.Command("tap tx_c1_btn_yes");
+			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]0件受け取りました。"), 150));
 		});
 	}
@@ -329,34 +335,38 @@ public class HomeTests
 			player.Settings["mission_103"] = true;
 			other = state.NewUser(new List<int> { 1101 }, "Other");
 		}, () => {
-			Program.Command("tap EmblemButton");
+			Program.Command("touch EmblemButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
-			Assert.True(UICamera.Tap(Host.FindActive("EmblemIcon0").transform.Find("m_Click").gameObject));
-			Program.Command("tap OkButton");
+			Program.Command("touch EmblemIcon0/m_Click");
+			Program.Command("touch OkButton");
 			Assert.True(MyPageTests.Run(() => Convert.ToInt32(user.Base["user_emblem_id"]) == 1 && ChatGuildTests.Idle(), 100));
 			MyPageTransControl.Instance.Trans("OtherProfileMenuID", other.Id);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Other") && Host.FindActive("EmblemIcon") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap EmblemIcon");
+			Program.Command("touch EmblemIcon");
 			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "UserEmblemMenuID" && Host.FindActive("EmblemIcon3") != null && ChatGuildTests.Idle(), 150));
 		});
 	}
 
 	// A new day's login reaches the panel mission "1日ログインする": after the login bonus the home opens the panel missions
-	// (GetMyPage's is_update_mission), the mission's panel is cleared and its reward's popup says it is in the present box.
+	// (GetMyPage's is_update_mission), the mission's panel is cleared and its reward's popup says it is in the present box; a
+	// touch of its OK closes it, and no panel under it opens its mission's page; a touch of the return goes back home.
 	[Fact]
 	public void APanelMissionReachedByLoggingInGivesItsReward()
 	{
 		GameServer.User user = null;
 		MyPageTests.OnMyPage((state, player) => user = player, () => {
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
-			Program.Command("tap Button_OK");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
-			Program.Command("tap EndCollider");
+			Program.Command("touch EndCollider");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Message", "[FF0000][1日ログインする][-][000000]の\n達成報酬がプレゼントボックスに贈られました。[-][000000][-]"), 300));
 			Assert.True(MyPageTests.Shows("ItemName", "ゴールドｘ1000"));
 			Assert.Contains(user.Presents, p => (string)p["message_text"] == "1日ログインする");
-			Program.Command("tap Button_OK");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") == null, 60));
+			Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
+			Program.Command("touch m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
 		});
 	}
 }
