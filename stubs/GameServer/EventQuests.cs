@@ -1,6 +1,6 @@
-// Stand-in of the game server: the event quests beside the world map ("events" of data.json, each an event with one
-// stage of quests, listed by its category: daily 1, story 3, drop 5, hero trial 11, special 101, super daily 104), the
-// story event's points and rewards, the units' own hero quests, and the smelting of hero orbs into money.
+// Stand-in of the game server: the event quests beside the world map ("events" of data.json, each an event with its
+// stage of quests, or a list of stages, listed by its category: daily 1, story 3, drop 5, hero trial 11, special 101, super
+// daily 104), the story event's points and rewards, the units' own hero quests, and the smelting of hero orbs into money.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,9 +96,9 @@ namespace GameServer
 
 		static Obj EventQuest(Call c, Obj ev)
 		{
-			var stage = (Obj)ev["stage"];
-			var quests = Quests(c).Where(q => State.Ints(stage["quests"]).Contains(Convert.ToInt32(q["id"]))).ToList();
-			return new Obj { { "eventdata", ev["eventdata"] }, { "quest", One(StageRow(c, (string)stage["name"], (string)stage["info"], quests)) } };
+			var stages = ev["stage"] as List<object> ?? new List<object> { ev["stage"] };
+			return new Obj { { "eventdata", ev["eventdata"] }, { "quest", stages.Cast<Obj>().Select(stage => (object)StageRow(c, (string)stage["name"], (string)stage["info"],
+				Quests(c).Where(q => State.Ints(stage["quests"]).Contains(Convert.ToInt32(q["id"]))).ToList())).ToList() } };
 		}
 
 		// A stage of quests as QuestDataContainer reads it, with the player's clear marks.
