@@ -258,10 +258,10 @@ public class ModesTests
 			Assert.True(Popup("m_OKButton"));
 			Assert.Equal(tickets, me.Get("d_ticket"));
 			Assert.Contains(me.Presents, p => Convert.ToInt32(p["contents_type"]) == 13 && Convert.ToInt32(p["amount"]) == 30);
-			Program.Command("tap m_OKButton");
+			Program.Command("touch m_OKButton");
 			Program.Command("touch RankingButton");
 			Assert.True(Popup("GvGRankNode(Clone)"));
-			Program.Command("tap m_CloseButton");
+			Program.Command("touch m_CloseButton");
 			Program.Command("touch HistoryButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && MyPageTests.Shows("MyTimeLabel", "0分前") && ChatGuildTests.Idle(), 300));
 			Program.Command("back");
