@@ -74,7 +74,7 @@ public class BattleFlowTests
 
 	// Frames (not waiting for real time) until the condition holds; the result windows (and a lost battle's end) are
 	// touched as they wait for a touch, a friend request to the supporter is declined.
-	static bool Play(Func<bool> until, int seconds)
+	internal static bool Play(Func<bool> until, int seconds)
 	{
 		Host.RealTime = false;
 		return MyPageTests.Run(() => {

@@ -35,14 +35,14 @@ public class QuestTests
 		Assert.True(MyPageTests.Run(() => MyPageTests.Shows(name, text), 300), text + Program.Screen());
 	}
 
-	// The supporter list, its second supporter chosen, the confirmation's start: the server's battle begins with them and
-	// the battle's scene (or the story before it) loads.
+	// The supporter list, its second supporter and the confirmation's start touched: the server's battle begins with them
+	// and the battle's scene (or the story before it) loads.
 	static void StartWithSupporter(GameServer.User user, string start, int questId)
 	{
 		Assert.True(MyPageTests.Run(() => Program.Find("QuestSupporterNode(Clone)/m_NameLabel#2") != null && ChatGuildTests.Idle(), 300));
 		string supporter = Program.Find("QuestSupporterNode(Clone)/m_NameLabel#2").GetComponent<UILabel>().text;
-		Tap("QuestSupporterNode(Clone)/m_Click#2");
-		Tap(start);
+		Touch("QuestSupporterNode(Clone)/m_Click#2");
+		Touch(start);
 		Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Battle" || SceneManager.GetActiveScene().name == "Story", 300));
 		Assert.Equal(questId, Convert.ToInt32(user.Quest["quest_id"]));
 		Assert.Equal(supporter, GameServer.Program.State.FindUser(Convert.ToInt64(user.Quest["support_id"])).Name);
@@ -95,7 +95,6 @@ public class QuestTests
 	[Theory]
 	[InlineData("QuestDailyTop11", "Quest1Node", "QuestStartButton", 401)]
 	[InlineData("QuestDropTop12", "StartButton", "QuestStartButton", 411)]
-	[InlineData("QuestStoryTop13", "Quest1", "Story_btnStartLv2", 422)]
 	[InlineData("MiniStoryQuest", "MiniStoryQuestNode(Clone)/m_Click", "MiniStory_btnStart", 421)]
 	[InlineData("QuestSuperDailyTop14", "Quest1Node", "QuestStartButton", 431)]
 	[InlineData("Round1Menu", "StartButton", "StartButton", 0)]
@@ -118,6 +117,38 @@ public class QuestTests
 			Touch(quest);
 			StartWithSupporter(user, start, questId);
 			Assert.Equal("Battle", SceneManager.GetActiveScene().name);
+		});
+	}
+
+	// The story event's page by touches: its first quest won (the battle started by a touch of the field and a card, the
+	// result touched through); back on the page, the points window shows the points won (GetStoryEventTop) with its fence
+	// over the page (a touch of another quest meets it), its OK closes it and the reward reached is told (100 points' gold);
+	// that closed, the second of the event's three quests starts.
+	[Fact]
+	public void TheStoryEventsQuestWonShowsItsPointsThenItsSecondQuestStarts()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => user = player, () => {
+			WorldMap();
+			Tap("m_EventButtonAnimPrefab(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStoryTop13")?.GetComponent<UITexture>()?.mainTexture != null, 300));
+			Program.Command("touch QuestStoryTop13");
+			Touch("Quest1");
+			StartWithSupporter(user, "Story_btnStartLv1", 421);
+			Assert.True(MyPageTests.Run(() => Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>()?.IsGameStartInitEnd() == true, 1500));
+			Program.Command("touch 700 400");
+			Program.Command("touch Card0");
+			Program.Command("touch Card4");
+			Assert.True(BattleFlowTests.Play(() => SceneManager.GetActiveScene().name == "MyPage", 600));
+			Shown("GetPointValue", "[FF0000]     100[-][320703]pt[-]");
+			Assert.Equal(100, user.Counter("event_13", false));
+			Program.Command("touch Quest2");
+			Touch("m_OKButton");
+			Shown("m_Message", "[FF0000]100[-][320703]ポイント達成報酬が\nプレゼントボックスに贈られました。[-]");
+			Touch("m_OKButton");
+			Shown("Quest2Name", "英雄譚 第二話");
+			Touch("Quest2");
+			StartWithSupporter(user, "Story_btnStartLv1", 424);
 		});
 	}
 
