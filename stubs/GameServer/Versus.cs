@@ -194,16 +194,20 @@ namespace GameServer
 				int after = DuelRank(c.User), best = Math.Min(after, c.User.Settings.ContainsKey("duel_best") ? Convert.ToInt32(c.User.Settings["duel_best"]) : int.MaxValue);
 				bool record = !c.User.Settings.ContainsKey("duel_best") || after < Convert.ToInt32(c.User.Settings["duel_best"]);
 				c.User.Settings["duel_best"] = best;
-				var reward = (Obj)c.State.Section("duel")["win_reward"];
+				// The best rank's reward (win_reward), once for each new best rank reached, to the present box as the client
+				// tells the player; nothing when the best rank is unchanged.
+				var reward = win && record ? (Obj)c.State.Section("duel")["win_reward"] : null;
 				if (win) {
 					c.User.Count("duel");
-					Grant(c, reward);
+					if (reward != null) {
+						c.State.AddPresent(c.User, reward);
+					}
 					c.User.Settings["duel_event_ticket"] = DuelEventTicket(c.User) + Convert.ToInt32(c.State.Section("duel")["event_ticket"]);
 				}
 				DuelHistory(c, c.User, target, win, false, before - after);
 				DuelHistory(c, target, c.User, !win, true, after - before);
 				c.User.Quest = null;
-				var result = DuelResult(win, before - after, after, best, record, win ? reward : null);
+				var result = DuelResult(win, before - after, after, best, record, reward);
 				// During the duel event a duel gives event points: the event's points for a win or a loss, and for a win the
 				// seconds left on the battle's clock (clear_time) as the time bonus; they add up to the player's event points.
 				var e = DuelEvent(c);

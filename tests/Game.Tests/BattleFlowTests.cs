@@ -223,7 +223,8 @@ public class BattleFlowTests
 
 	// A duel started from the duel top against the player ranked below: the battle sets both sides' units on their
 	// pedestals and fights without a touch; its win is sent (DuelClearQuest), the result tapped through, back to MyPage, where
-	// the duel top shows the reward's window.
+	// the duel top shows the window of the best rank's reward, sent to the present box; a second win at the same best rank
+	// gives none, and no window opens.
 	[Fact]
 	public void ADuelIsFoughtOnItsOwnAndItsWinSent()
 	{
@@ -232,22 +233,31 @@ public class BattleFlowTests
 			user = player;
 			state.NewUser(new List<int> { 1201 }, "Rival");
 		}, () => {
+			int presents = user.Presents.Count, money = user.Get("money");
 			Program.Command("tap DuelButton");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
-			Program.Command("tap Duel2BattleButton");
-			// The confirmation shows the attack party the server keeps (DuelGetMyDeckAttack) before the start is tapped.
-			Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal") != null && ChatGuildTests.Idle(), 150));
-			MyPageTests.Run(() => false, 100);
-			Program.Command("tap Duel_btnStartNormal");
-			var battle = Battle();
-			Assert.True(battle.GetArenaModeFlag());
-			Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
-			Assert.True(battle.GetEnemyUnit(0).IsDeath());
-			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
-			Assert.Equal(1, user.Counter("duel", false));
-			Assert.Null(user.Quest);
-			// Back on the duel top, the reward's window names the rank it is for.
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message1", "[FF0000]" + user.Settings["duel_best"] + "位[-][000000]の最高ランキング報酬が\nプレゼントボックスに贈られました。[-]"), 300));
+			for (int duel = 1; duel <= 2; duel++) {
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
+				Program.Command("touch Duel2BattleButton");
+				// The confirmation shows the attack party the server keeps (DuelGetMyDeckAttack) before the start is tapped.
+				Assert.True(MyPageTests.Run(() => Host.FindActive("Duel_btnStartNormal") != null && ChatGuildTests.Idle(), 150));
+				MyPageTests.Run(() => false, 100);
+				Program.Command("tap Duel_btnStartNormal");
+				var battle = Battle();
+				Assert.True(battle.GetArenaModeFlag());
+				Assert.True(Play(() => battle.GetQuestResultType() == eRESULT_TYPE.eSUCCESS, 120));
+				Assert.True(battle.GetEnemyUnit(0).IsDeath());
+				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
+				Assert.Equal(duel, user.Counter("duel", false));
+				Assert.Null(user.Quest);
+				if (duel == 1) {
+					// Back on the duel top, the reward's window names the rank it is for; its OK closes it.
+					Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message1", "[FF0000]" + user.Settings["duel_best"] + "位[-][000000]の最高ランキング報酬が\nプレゼントボックスに贈られました。[-]"), 300));
+					Program.Command("touch m_OKButton");
+				}
+			}
+			Assert.False(MyPageTests.Run(() => Host.FindActive("DuelRewardWindow(Clone)") != null, 200));
+			Assert.Equal(presents + 1, user.Presents.Count);
+			Assert.Equal(money, user.Get("money"));
 		});
 	}
 

@@ -258,7 +258,7 @@ public class ModesTests
 			Assert.True(Popup("m_OKButton"));
 			Assert.Equal(tickets, me.Get("d_ticket"));
 			Assert.Contains(me.Presents, p => Convert.ToInt32(p["contents_type"]) == 13 && Convert.ToInt32(p["amount"]) == 30);
-			Program.Command("tap m_OKButton");
+			Program.Command("touch m_OKButton");
 			Program.Command("touch RankingButton");
 			Assert.True(Popup("GvGRankNode(Clone)"));
 			Program.Command("tap m_CloseButton");
