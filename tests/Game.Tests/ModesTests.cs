@@ -185,9 +185,10 @@ public class ModesTests
 		});
 	}
 
-	// The tower: a treasure ahead shows what it holds; its top's treasure on the player's cell opened (its show tapped
-	// through) and the player on the next cell; the enemy's window and its change for money; the party page, the recovery
-	// of the units down for jewels, its recommended deck, the start of the fight against the enemy.
+	// The tower: a treasure ahead shows what it holds; its top's treasure on the player's cell opened (its show touched
+	// through) and the player on the next cell, walking there under the touch guard; the enemy's window and its change for
+	// money; the party page, the recovery of the units down for jewels, its recommended deck, the start of the fight against
+	// the enemy.
 	[Fact]
 	public void TheTowerTopsTreasureEnemyAndPartyToItsFight()
 	{
@@ -206,15 +207,19 @@ public class ModesTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
 			Program.Command("touch TowerItem(Clone)#4");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message0", "[000000]この宝箱からは以下の報酬を獲得できます。[-]"), 100));
-			Program.Command("tap m_OKButton");
-			Program.Command("tap TowerItem(Clone)#2");
+			Program.Command("touch m_OKButton");
+			Program.Command("touch TowerItem(Clone)#2");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Block") != null, 100));
-			Program.Command("tap Block");
+			Program.Command("touch Block");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Lid")?.GetComponent<UISprite>().spriteName == "tx_e_tower_box1_open", 100));
 			Assert.Equal(3, Convert.ToInt32(tower["now_grid"]));
 			Assert.Equal(money + 2000, me.Get("money"));
+			// The player walks on to the next cell under the touch guard: a touch of that cell meanwhile reaches nothing.
+			Program.Command("touch TowerItem(Clone)#3");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_TouchBlock") == null, 200));
+			Assert.Null(Host.FindActive("TowerOpponentStatusWindow(Clone)"));
 
-			Program.Command("tap TowerItem(Clone)#3");
+			Program.Command("touch TowerItem(Clone)#3");
 			Assert.True(Popup("ChangeButton"));
 			string first = Host.FindActive("NameLabel").GetComponent<UILabel>().text;
 			Program.Command("touch ChangeButton");
