@@ -2,7 +2,7 @@
 // with no clips here, each state runs one second of the frame clock (scaled by speed), so waits for its end go on, and
 // then moves on where the host gave it an exit (Host.AnimatorExit). A controller's clips (the art's, given by the host)
 // name its states that play once (the others loop); the events of the playing state's clip are sent to the animator's
-// object as its time passes them, after the frame's Update.
+// object as its time passes them, after the frame's Update (a key of its active flag sets it).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -54,7 +54,11 @@ namespace UnityEngine
 			if (!playing.Contains(this)) playing.Add(this);
 		}
 		public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
-		public void SetTrigger(string name) { triggers.Add(name); }
+		// A trigger leads to the state of its name where the controller has that state's clip.
+		public void SetTrigger(string name) {
+			triggers.Add(name);
+			if (runtimeAnimatorController != null && Array.Exists(runtimeAnimatorController.animationClips, clip => clip.name == name)) Play(name);
+		}
 		public void ResetTrigger(string name) { triggers.Remove(name); }
 		public void SetTime(double time) { start = Time.time - (float)time; }
 		public void Rebind() { state = 0; start = Time.time; triggers.Clear(); }
@@ -71,7 +75,11 @@ namespace UnityEngine
 				foreach (var clip in a.runtimeAnimatorController.animationClips) {
 					if (FullHash(clip.name) != a.state) continue;
 					foreach (var e in clip.events)
-						if (a.plays == play && e.time >= a.passed && e.time < now) a.m_go.SendMessage(e.functionName, e.intParameter, SendMessageOptions.DontRequireReceiver);
+						if (a.plays == play && e.time >= a.passed && e.time < now) {
+							// A clip's key of the object's active flag (m_IsActive) sets it; the other events are messages.
+							if (e.functionName == "m_IsActive") a.m_go.SetActive(e.intParameter != 0);
+							else a.m_go.SendMessage(e.functionName, e.intParameter, SendMessageOptions.DontRequireReceiver);
+						}
 				}
 				if (a.plays == play && now > a.passed) a.passed = now;
 			}

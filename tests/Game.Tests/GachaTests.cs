@@ -110,16 +110,22 @@ public class GachaTests
 	// Each special gacha's page (its prefab from LotoMenu.xml) draws to the result list, the unit the player's, then
 	// the page comes back (the step-up's after its meter has shown the draw's progress).
 	[Theory]
-	[InlineData("StepUp2", "StepUp1Button")]
-	[InlineData("Select5", "Select1Button")]
-	[InlineData("Medal6", "MySummon1Click")]
-	[InlineData("Fortune8", "Fortune1Button")]
-	public void ASpecialGachaIsDrawnToItsResultListAndBack(string tab, string button)
+	[InlineData("StepUp2", "StepUp1Button", "StepUpMeter(Clone)/EndCollider")]
+	[InlineData("Select5", "Select1Button", null)]
+	[InlineData("Medal6", "MySummon1Click", null)]
+	[InlineData("Fortune8", "Fortune1Button", "MyBonusPopup/OKButton")]
+	public void ASpecialGachaIsDrawnToItsResultListAndBack(string tab, string button, string popup)
 	{
 		GameServer.User me = null;
 		OnGacha((state, player) => me = player, () => {
 			Program.Command("tap " + tab);
 			Assert.True(Ready(button));
+			// The popup a page opens with (the step-up's meter, the fortune's bonus), over the page, closed by its touch.
+			if (popup != null) {
+				Assert.True(MyPageTests.Run(() => Program.Find(popup) != null, 150));
+				Program.Command("touch " + popup);
+				Assert.True(MyPageTests.Run(() => Program.Find(popup) == null, 150));
+			}
 			Assert.True(Draw(button));
 			Assert.NotNull(me.Card(Assert.Single(dataContainer.GachaResultList).user_card_id));
 			Program.Command("tap returnButton");

@@ -339,7 +339,10 @@ public class HomeTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("touch EmblemIcon0/m_Click");
 			Program.Command("touch OkButton");
-			Assert.True(MyPageTests.Run(() => Convert.ToInt32(user.Base["user_emblem_id"]) == 1 && ChatGuildTests.Idle(), 100));
+			Assert.True(MyPageTests.Run(() => Convert.ToInt32(user.Base["user_emblem_id"]) == 1 && Program.Find("tx_c1_btn_clause") != null, 100));
+			// Its popup closed by its button (its fence takes the touches of the page under it).
+			Program.Command("touch tx_c1_btn_clause");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupFence") == null, 60));
 			MyPageTransControl.Instance.Trans("OtherProfileMenuID", other.Id);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Other") && Host.FindActive("EmblemIcon") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("touch EmblemIcon");

@@ -201,8 +201,8 @@ public class QuestTests
 		});
 	}
 
-	// The hero trial's first visit by touch, the help button's guide not yet seen: its help opens with the guide over it,
-	// which a touch ends; the help can't be closed till read (Help/HeroTrialQuestMenu.txt's two pages); then the trial's
+	// The hero trial's first visit by touch, the help button's guide not yet seen: its help opens over the guide and can't
+	// be closed till read (Help/HeroTrialQuestMenu.txt's two pages); then the guide is ended by a touch, and the trial's
 	// quest, its second supporter and its start are touched and its battle begins.
 	[Fact]
 	public void TheHeroTrialsFirstVisitEndsTheHelpButtonsGuideAndStartsItsQuestByTouch()
@@ -213,9 +213,6 @@ public class QuestTests
 			Tap("m_EventButtonAnimPrefab(Clone)");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroTrialQuestMenu")?.GetComponent<UITexture>()?.mainTexture != null, 300));
 			Program.Command("touch HeroTrialQuestMenu");
-			Shown("Message", "ヘルプボタンを追加したよ！\n困ったときは押してみてね！");
-			Program.Command("touch Click(Clone)");
-			Assert.True(MyPageTests.Run(() => !MyPageTutorialManager.IsTutorial() && MyPageTutorialData.Get(MyPageTutorialData.TutorialType.HelpButton), 30));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "英雄の試練") && Host.FindActive("Page2") != null, 150));
 			Program.Command("touch CloseButton");
 			Assert.True(MyPageTests.Run(() => ChatGuildTests.Idle(), 30) && Host.FindActive("HelpPagePopup(Clone)") != null);
@@ -223,6 +220,9 @@ public class QuestTests
 			Shown("MyTitleLabel", "精錬");
 			Program.Command("touch CloseButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("HelpPagePopup(Clone)") == null, 30));
+			Shown("Message", "ヘルプボタンを追加したよ！\n困ったときは押してみてね！");
+			Program.Command("touch Click(Clone)");
+			Assert.True(MyPageTests.Run(() => !MyPageTutorialManager.IsTutorial() && MyPageTutorialData.Get(MyPageTutorialData.TutorialType.HelpButton), 30));
 			Program.Command("touch Quest1Node");
 			Assert.True(MyPageTests.Run(() => Program.Find("QuestSupporterNode(Clone)/m_Click#2") != null && ChatGuildTests.Idle(), 300));
 			Program.Command("touch QuestSupporterNode(Clone)/m_Click#2");
