@@ -30,6 +30,15 @@ public class QuestTests
 		Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
 	}
 
+	// The page of an event banner of the world map, touched once its banner shows.
+	static void EventPage(string link)
+	{
+		WorldMap();
+		Tap("m_EventButtonAnimPrefab(Clone)");
+		Assert.True(MyPageTests.Run(() => Host.FindActive(link)?.GetComponent<UITexture>()?.mainTexture != null, 300), Program.Screen());
+		Program.Command("touch " + link);
+	}
+
 	static void Shown(string name, string text)
 	{
 		Assert.True(MyPageTests.Run(() => MyPageTests.Shows(name, text), 300), text + Program.Screen());
@@ -102,10 +111,7 @@ public class QuestTests
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
-			WorldMap();
-			Tap("m_EventButtonAnimPrefab(Clone)");
-			Assert.True(MyPageTests.Run(() => Host.FindActive(link)?.GetComponent<UITexture>()?.mainTexture != null, 300), Program.Screen());
-			Program.Command("touch " + link);
+			EventPage(link);
 			if (questId == 0) {
 				Touch(quest);
 				Touch("QuestSupporterNode(Clone)/m_Click#2");
@@ -129,10 +135,7 @@ public class QuestTests
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
-			WorldMap();
-			Tap("m_EventButtonAnimPrefab(Clone)");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStoryTop13")?.GetComponent<UITexture>()?.mainTexture != null, 300));
-			Program.Command("touch QuestStoryTop13");
+			EventPage("QuestStoryTop13");
 			Touch("Quest1");
 			StartWithSupporter(user, "Story_btnStartLv1", 421);
 			Assert.True(MyPageTests.Run(() => Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>()?.IsGameStartInitEnd() == true, 1500));
@@ -177,10 +180,7 @@ public class QuestTests
 			player.AddItem(33, -player.Item(33));
 		}, () => {
 			int money = user.Get("money");
-			WorldMap();
-			Tap("m_EventButtonAnimPrefab(Clone)");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroTrialQuestMenu")?.GetComponent<UITexture>()?.mainTexture != null, 300));
-			Program.Command("touch HeroTrialQuestMenu");
+			EventPage("HeroTrialQuestMenu");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Page2") != null, 300));
 			Tap("RightArrowButton");
 			Shown("MyTitleLabel", "精錬");
@@ -209,10 +209,7 @@ public class QuestTests
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => user = player, () => {
-			WorldMap();
-			Tap("m_EventButtonAnimPrefab(Clone)");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroTrialQuestMenu")?.GetComponent<UITexture>()?.mainTexture != null, 300));
-			Program.Command("touch HeroTrialQuestMenu");
+			EventPage("HeroTrialQuestMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyTitleLabel", "英雄の試練") && Host.FindActive("Page2") != null, 150));
 			Program.Command("touch CloseButton");
 			Assert.True(MyPageTests.Run(() => ChatGuildTests.Idle(), 30) && Host.FindActive("HelpPagePopup(Clone)") != null);
