@@ -1,8 +1,11 @@
 // The client's side of the server protocol: Connecter's request encoding and its three reply decodings, against a
 // loopback server of the test's own that speaks the protocol with its own RC4 and zlib.
 using System;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using CalreTo.LordeNo;
+using LitJson;
 using LitJson.CalreTo;
 using UnityEngine;
 using Xunit;
@@ -72,5 +75,26 @@ public class ConnecterTests : IDisposable
 
 		Assert.False(success);
 		Assert.Equal("session/expired/Title", error);
+	}
+
+	// The tutorial's unit choice sends its two requests together (TutorialSelectUnit._Load), so their replies are parsed on
+	// two worker threads: LitJson's mapper, not safe for two parses at once, takes them one at a time, in either order.
+	[Fact]
+	public void TwoRepliesAtOnceAreParsedOneAtATime()
+	{
+		MethodInfo parse = typeof(Connecter).GetMethod("ParseResponse", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(typeof(int));
+		int parsing = 0, most = 0, parsed = 0;
+		Func<JsonData, int> parser = json => {
+			most = Math.Max(most, Interlocked.Increment(ref parsing));
+			Thread.Sleep(200);
+			Interlocked.Increment(ref parsed);
+			return Interlocked.Decrement(ref parsing);
+		};
+		var replies = new[] { "GetTutorialGachaLineup", "TutorialGachaGetUnitList" }.Select(method => new Thread(() => parse.Invoke(con, new object[] { method, "{\"rescode\":0}", parser, (Action<int>)(x => { }), null }))).ToList();
+		replies.ForEach(thread => thread.Start());
+		replies.ForEach(thread => thread.Join());
+
+		Assert.Equal(2, parsed);
+		Assert.Equal(1, most);
 	}
 }

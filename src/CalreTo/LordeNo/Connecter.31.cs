@@ -289,8 +289,11 @@ namespace CalreTo.LordeNo
         }
 
 
+		// LitJson's mapper is not safe for two parses at once: the worker threads parse one reply at a time.
+		private static readonly object parseLock = new object();
 		private void ParseResponse<T>(string methodName, string jsonText, Func<JsonData, T> parser, Action<T> success, RpcoderErrorHandler error){
 			Log (methodName + " responded " + jsonText);
+			lock (parseLock)
 			try {
 				string processedJsonText = Validate (jsonText);
 
