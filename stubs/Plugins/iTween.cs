@@ -17,7 +17,7 @@ public class iTween : MonoBehaviour {
 	bool mLocal;
 	float mTime, mDelay, mElapsed;
 	LoopType mLoop;
-	bool mStarted, mReverse;
+	bool mStarted, mBegun, mReverse;
 	Vector3 mOrigin, mFrom, mTo;
 	Vector3[] mPath;
 	object mValueFrom, mValueTo;
@@ -65,20 +65,27 @@ public class iTween : MonoBehaviour {
 		mDelay = Float("delay", 0f);
 		object loop = args["looptype"];
 		mLoop = loop is LoopType ? (LoopType)loop : (loop is string ? (LoopType)Enum.Parse(typeof(LoopType), (string)loop, true) : LoopType.none);
-		mOrigin = Current();
-		mTo = Target(mOrigin);
-		mFrom = mOrigin;
 		mPath = args["path"] as Vector3[];
 		if (kind == Kind.Value) {
 			mValueFrom = args["from"];
 			mValueTo = args["to"];
 		}
 		if (from) {
-			// ...From: jump to the given value and tween back to where the object was.
+			// ...From: jump to the given value at once and tween back to where the object was.
+			Begin();
 			mFrom = mTo;
 			mTo = mOrigin;
 			Apply(mFrom);
 		}
+	}
+
+	// The tween's start and end, from where the object is when the tween starts (after its delay and "onstart"), not when
+	// it was called: the object may be placed in between.
+	void Begin () {
+		mBegun = true;
+		mOrigin = Current();
+		mTo = Target(mOrigin);
+		mFrom = mOrigin;
 	}
 
 	Vector3 Current () {
@@ -166,6 +173,7 @@ public class iTween : MonoBehaviour {
 			if (mDelay > 0f) { mDelay -= Time.deltaTime; return; }
 			mStarted = true;
 			Send("onstart");
+			if (!mBegun) Begin();
 		}
 		mElapsed += Time.deltaTime;
 		if (mElapsed < mTime) {
