@@ -188,7 +188,7 @@ namespace GameServer
 		}
 
 		// A user card as the client's UserDetailCardContainer reads it: the master card with the player's own fields,
-		// and the stats at its level (base at level 1 rising to max at max_level) with the seeds given.
+		// and the stats at its level (Grown) with the seeds given.
 		public Obj CardDetail(User user, Obj card)
 		{
 			var master = MasterCard(Convert.ToInt32(card["card_id"]));
@@ -197,11 +197,10 @@ namespace GameServer
 				detail[p.Key] = p.Value;
 			}
 			detail["user_id"] = user.Id;
-			int level = Convert.ToInt32(card["level"]), maxLevel = Math.Max(2, Convert.ToInt32(master["max_level"]));
 			foreach (var stat in new[] { "hp:hp", "attack:atk", "defense:def" }) {
 				string[] names = stat.Split(':');
-				int low = Convert.ToInt32(master["base_" + names[0]]), high = Convert.ToInt32(master["max_" + names[0]]);
-				detail["last_" + names[1]] = low + (high - low) * (level - 1) / (maxLevel - 1) + Convert.ToInt32(card["seed_" + names[1]]);
+				detail["last_" + names[1]] = Grown(Convert.ToInt32(master["base_" + names[0]]), Convert.ToInt32(card["level"]), Convert.ToInt32(master["max_level"]),
+					Convert.ToInt32(card["awake"]), Convert.ToInt32(master["growth_type"])) + Convert.ToInt32(card["seed_" + names[1]]);
 			}
 			detail["upgrade_skill"] = new List<object>();
 			// Support: a slot for each rarity above the first (up to five); what the unit adds to the one it supports, a tenth
@@ -221,6 +220,35 @@ namespace GameServer
 				detail["badge_id" + pos + "_power"] = badge == null ? 0.0 : badge["power"];
 			}
 			return detail;
+		}
+
+		// A stat's growth by the card's growth type, as the client reckons it (MyPageData.GetAdjustCardParam): by the level cap
+		// less 5 levels for each awakening the stat has grown from its base to the base times the type's max rate, along the
+		// type's curve (straight between its points at each quarter of the levels); each level past the cap adds a level's
+		// average gain times the type's awakening rate.
+		static readonly double[,] growthCurve = {
+			{ 0.0, 0.5, 0.8, 0.9, 1.0 }, { 0.0, 0.4, 0.65, 0.8, 1.0 }, { 0.0, 0.3, 0.5, 0.7, 1.0 }, { 0.0, 0.2, 0.35, 0.6, 1.0 }, { 0.0, 0.1, 0.25, 0.5, 1.0 },
+			{ 0.0, 0.3, 0.5, 0.7, 1.0 }, { 0.0, 0.3, 0.5, 0.7, 1.0 }, { 0.0, 0.3, 0.5, 0.7, 1.0 }, { 0.0, 0.3, 0.5, 0.7, 1.0 }, { 0.0, 0.3, 0.5, 0.7, 1.0 } };
+		static readonly double[] growthMax = { 1.8, 1.9, 2.0, 2.1, 2.2, 2.0, 2.0, 2.0, 2.0, 2.0 };
+		static readonly double[] growthAwakeRate = { 1.0, 1.0, 1.0, 1.0, 1.0, 1.3, 1.4, 1.5, 1.6, 1.7 };
+
+		static int Grown(int stat, int level, int maxLevel, int awake, int type)
+		{
+			maxLevel -= awake * 5;
+			double gain = stat * growthMax[type] - stat;
+			if (level == maxLevel) {
+				return stat + (int)gain;
+			}
+			if (level > maxLevel) {
+				return stat + (int)gain + (int)(gain / (maxLevel - 1) * (level - maxLevel) * growthAwakeRate[type]);
+			}
+			if (level <= 1) {
+				return stat;
+			}
+			double t = (double)(level - 1) / (maxLevel - 1);
+			int section = (int)Math.Floor(4 * t);
+			double part = (t - 0.25 * section) / 0.25;
+			return stat + (int)Math.Floor(gain * (growthCurve[type, section] + (growthCurve[type, section + 1] - growthCurve[type, section]) * part));
 		}
 
 		// Stamina ("hp") comes back over time: one point each "hp_minutes" of data.json, up to max_hp.

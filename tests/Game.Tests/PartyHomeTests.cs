@@ -73,6 +73,11 @@ public class PartyHomeTests
 			Assert.Equal(money - cost, owner.Get("money"));
 			Assert.Equal(3, Convert.ToInt32(owner.Card(archer)["level"]));
 			Assert.Equal(cost, Convert.ToInt32(owner.Card(archer)["exp"]));
+			// The unit's stats at its level there (the client's growth rule) are those the unit list shows from the server.
+			string[] stats = { Host.FindActive("m_Labels10").GetComponent<UILabel>().text, Host.FindActive("m_Labels11").GetComponent<UILabel>().text, Host.FindActive("m_Labels12").GetComponent<UILabel>().text };
+			Program.Command("touch m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => Child("CardList", 0) != null && Idle(), 200));
+			Assert.Equal(stats, new[] { "m_Status1Line2ValueLabel", "m_Status1Line3ValueLabel", "m_Status1Line4ValueLabel" }.Select(name => Label(Child("CardList", 0), name)));
 		});
 	}
 }
