@@ -105,9 +105,9 @@ public class TitleTests
 		}
 	}
 
-	// A new player back after the second story: the lancers' unit chosen as the lead instead of the recommended one, the
-	// start confirmed (TutorialRegistUser), the third story, a name entered (TutorialSetUserName); the server's new player
-	// has that lead and that name.
+	// A new player back after the second story: the lancers' unit chosen by touches as the lead instead of the recommended
+	// one, the start confirmed (TutorialRegistUser), the third story, a name typed in its touched field (TutorialSetUserName);
+	// the server's new player has that lead and that name.
 	[Fact]
 	public void TheTutorialsChosenUnitAndNameAreTheServersNewPlayers()
 	{
@@ -116,11 +116,18 @@ public class TitleTests
 			Global.Save_TutorialPhase(Global.TUTORIAL_STATE.STORY2_END);
 			Host.RealTime = false;
 			var steps = new (string command, string next)[] {
-				("tap TitleBG", "LancerArmyButton"), ("tap LancerArmyButton", "unitcard_1302"), ("tap unitcard_1302", "SelectButton"),
-				("tap SelectButton", "selectcard_1302"), ("tap DecisionButton", "tx_c1_btn_ok"), ("tap tx_c1_btn_ok", "StoryNextButton"),
-				("tap StoryNextButton", "NameInput"), ("type NameInput レン", "Enter"), ("tap Enter", "Button_Yes"), ("tap Button_Yes", "Tutorial_Login"),
+				("tap TitleBG", "LancerArmyButton"), ("touch LancerArmyButton", "unitcard_1302"), ("touch unitcard_1302", "SelectButton"),
+				("touch SelectButton", "selectcard_1302"), ("touch DecisionButton", "tx_c1_btn_ok"), ("touch tx_c1_btn_ok", "StoryNextButton"),
+				("touch StoryNextButton", "NameInput"), ("touch NameInput", ""), ("type NameInput レン", "Enter"), ("touch Enter", "Button_Yes"), ("touch Button_Yes", "Tutorial_Login"),
 			};
 			foreach (var (command, next) in steps) {
+				// The name's field, touched, takes the typing (a touch of it doesn't reach the random name's button).
+				if (next == "") {
+					Program.Command(command);
+					Assert.True(Host.FindActive("NameInput").GetComponent<UIInput>().isSelected);
+					Assert.Equal("", Host.FindActive("NameInput").GetComponent<UIInput>().value);
+					continue;
+				}
 				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command(command)) && (SceneManager.GetActiveScene().name == next || Program.Find(next) != null), 10000), command + "\n" + Program.Screen());
 			}
 			GameServer.User user = GameServer.Program.State.FindUser(dataContainer.AccountID);
