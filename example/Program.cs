@@ -18,6 +18,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -83,6 +84,9 @@ public static class Program
 		lock (queue("m_Lock").GetValue(null)) {
 			foreach (string name in new[] { "m_QueueWaiting", "m_QueueRunning" }) ((List<Action>)queue(name).GetValue(null)).Clear();
 		}
+		// Nor are its flags and data (the game's statics) left for this one.
+		if (statics == null) ReadStatics();
+		else foreach (var (field, value) in statics) field.SetValue(null, Copy(value));
 		server = server.TrimEnd('/');
 		Host.SetRunDirectory(runDir);
 		Host.RealTime = true;
@@ -96,6 +100,34 @@ public static class Program
 		dataContainer.XUIResourceURL = server;
 		Scenes.Register();
 		SceneManager.LoadScene(0);
+	}
+
+	// The game's static fields (of src/'s classes, but ThreadUtil's, whose queues a start empties) as a new process has them:
+	// read at the first start (the tests read them before their first test), put back at each later start.
+	static List<(FieldInfo field, object value)> statics;
+	public static void ReadStatics()
+	{
+		if (statics != null) return;
+		statics = new List<(FieldInfo, object)>();
+		foreach (Type type in typeof(dataContainer).Assembly.GetTypes()) {
+			if (type.ContainsGenericParameters || type == typeof(ThreadUtil) || type.IsDefined(typeof(CompilerGeneratedAttribute), false)) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (!field.IsLiteral && !field.IsInitOnly) statics.Add((field, Copy(field.GetValue(null))));
+			}
+		}
+	}
+
+	// A static's value as its own: a copy of what the game may change in place (an array, a collection with its items, a
+	// weak reference, now empty, an object of the game's made anew as its initializer made it).
+	static object Copy(object value)
+	{
+		switch (value) {
+		case null: case string: case Delegate: case UnityEngine.Object: return value;
+		case Array array: return array.Clone();
+		case WeakReference: return new WeakReference(null);
+		case System.Collections.ICollection: return Activator.CreateInstance(value.GetType(), value);
+		default: return !value.GetType().IsValueType && value.GetType().Assembly == typeof(dataContainer).Assembly ? Activator.CreateInstance(value.GetType(), true) : value;
+		}
 	}
 
 	// The frame loop; the lines typed on standard input are read by a thread and run between frames.

@@ -10,6 +10,14 @@ using Xunit;
 
 public class MyPageTests
 {
+	// The game's statics outlive Host.End: they are read as a new process has them before the first test, and each start
+	// (Program.Start) puts them back.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void ReadStatics()
+	{
+		Program.ReadStatics();
+	}
+
 	internal static bool Run(Func<bool> until, int limit)
 	{
 		for (int i = 0; i < limit; i++) {
@@ -33,8 +41,6 @@ public class MyPageTests
 		GameServer.User player = state.NewUser(new List<int> { 1001 }, "Player");
 		seed(state, player);
 		Host.End();
-		// A new start of the app: no story left half told or replayed by the run before (the game's statics outlive Host.End).
-		BattleData.StoryStartFlag = BattleData.StoryOnlyFlag = false;
 		try {
 			Program.Start(server, Path.Combine(Path.GetTempPath(), "mypage-" + Guid.NewGuid().ToString("N")));
 			PlayerPrefs.SetString("pkey", player.AccountId);
