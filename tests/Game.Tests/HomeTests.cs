@@ -350,26 +350,47 @@ public class HomeTests
 		});
 	}
 
-	// A new day's login reaches the panel mission "1日ログインする": after the login bonus the home opens the panel missions
-	// (GetMyPage's is_update_mission), the mission's panel is cleared and its reward's popup says it is in the present box; a
-	// touch of its OK closes it, and no panel under it opens its mission's page; a touch of the return goes back home.
+	// A new day's login completes the first sheet of panel missions (its missions' norms at 1, the day's login and a clear,
+	// a power-up and a draw before): after the login bonus the home opens the panel missions (GetMyPage's is_update_mission),
+	// each mission's panel is cleared in turn and its reward's popup says it is in the present box, closed by a touch of its
+	// OK (no panel under it opens its mission's page); after the ninth the sheet's complete show and its reward message,
+	// over the page to the touch that ends them, and the second sheet shown; a touch of the return goes back home.
 	[Fact]
-	public void APanelMissionReachedByLoggingInGivesItsReward()
+	public void APanelMissionSheetCompletedByLoggingInShowsItsCompleteAndTheSecondSheet()
 	{
 		GameServer.User user = null;
-		MyPageTests.OnMyPage((state, player) => user = player, () => {
-			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
-			Program.Command("touch Button_OK");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
-			Program.Command("touch EndCollider");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Message", "[FF0000][1日ログインする][-][000000]の\n達成報酬がプレゼントボックスに贈られました。[-][000000][-]"), 300));
-			Assert.True(MyPageTests.Shows("ItemName", "ゴールドｘ1000"));
-			Assert.Contains(user.Presents, p => (string)p["message_text"] == "1日ログインする");
-			Program.Command("touch Button_OK");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") == null, 60));
-			Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
-			Program.Command("touch m_ReturnButton");
-			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
-		});
+		var missions = new List<Dictionary<string, object>>();
+		var norms = new List<object>();
+		try {
+			MyPageTests.OnMyPage((state, player) => {
+				user = player;
+				missions.AddRange(((List<object>)state.List("missions").Cast<Dictionary<string, object>>().First()["missions"]).Cast<Dictionary<string, object>>());
+				norms.AddRange(missions.Select(m => m["norm"]));
+				missions.ForEach(m => m["norm"] = 1);
+				foreach (string done in new[] { "clear", "powerup", "draw" }) player.Count(done);
+			}, () => {
+				Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
+				Program.Command("touch Button_OK");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
+				Program.Command("touch EndCollider");
+				foreach (var mission in missions) {
+					Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Message", "[FF0000][" + mission["name"] + "][-][000000]の\n達成報酬がプレゼントボックスに贈られました。[-][000000][-]"), 300));
+					Program.Command("touch Button_OK");
+				}
+				Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
+				Assert.Equal(10, user.Presents.Count(p => missions.Exists(m => m["name"].Equals(p["message_text"])) || (string)p["message_text"] == "ログインボーナス 1日目"));
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Label_L", "【パネルミッション1】") && Host.FindActive("word") != null, 300));
+				Assert.True(MyPageTests.Shows("Label_R", "ミッションを達成して報酬を受け取ろう！"));
+				Assert.True(MyPageTests.Run(() => Host.FindActive("2") != null && Host.FindActive("FirstMissionBtn") != null, 100));
+				// The show's guard over the page takes a touch of the return, which ends the show.
+				Program.Command("touch m_ReturnButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("word") == null && Host.FindActive("Label_L") == null && Host.FindActive("complete_touch_block") == null, 30));
+				Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
+				Program.Command("touch m_ReturnButton");
+				Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
+			});
+		} finally {
+			for (int i = 0; i < norms.Count; i++) missions[i]["norm"] = norms[i];
+		}
 	}
 }
