@@ -29,9 +29,10 @@ namespace GameServer
 				return TrophyRewards(c, new List<Obj> { trophy });
 			});
 			On("GetUserTrophyRewardAll", c => TrophyRewards(c, Trophies(c).Cast<Obj>().Where(Done).ToList()));
+			// The stamp card: a cell for each trophy reward received today, its step the last stamped cell's (from 0).
 			On("GetTrophyStamp", c => {
 				var stamp = (Obj)Json.Copy(c.State.Data["trophy_stamp"]);
-				stamp["step"] = Math.Min(Convert.ToInt32(stamp["max_step"]), c.User.Counter("trophy", true));
+				stamp["step"] = Math.Min(Convert.ToInt32(stamp["max_step"]), c.User.Counter("trophy", true)) - 1;
 				return new Obj { { "trophy_stamp_info", One(stamp) } };
 			});
 

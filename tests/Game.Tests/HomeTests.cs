@@ -287,7 +287,8 @@ public class HomeTests
 		});
 	}
 
-	// Trophies: one reward received, the tabs switched, then all the rewards at once, after which the day's trophy stamp
+	// Trophies, ordinary ones (no monthly pass's term): one reward received by a touch of its row, the tabs switched (a
+	// total one not reached shows its progress, 1 of 3), then all the rewards at once, after which the day's trophy stamp
 	// card shows the player's stamps (one a trophy received), closed by its button.
 	[Fact]
 	public void TrophyRewardsAreReceivedOneAndAllWithTheStampCard()
@@ -302,22 +303,27 @@ public class HomeTests
 			int money = user.Get("money");
 			Program.Command("touch Icon_Trophy");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_1_1") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap Recode_1_1");
+			Assert.False(Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text.StartsWith("有効期間") == true));
+			Program.Command("touch Recode_1_1");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ゴールド×500を受け取りました。\n今日ログインする"), 100));
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 			Assert.Equal(money + 500, user.Get("money"));
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_1_1") == null && Host.FindActive("Recode_2_1") != null, 100));
-			// The list is shown a frame before it takes taps.
+			// The list is shown a frame before it takes touches.
 			MyPageTests.Run(() => false, 5);
-			Program.Command("tap TotalButton");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_11_1") != null && Host.FindActive("Recode_2_1") == null, 30));
-			Program.Command("tap DailyButton");
+			Program.Command("touch TotalButton");
+			Assert.True(MyPageTests.Run(() => Shown("ログイン日数 3日") && Host.FindActive("Recode_2_1") == null, 30));
+			Transform total = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == "ログイン日数 3日").transform.parent;
+			Assert.Equal(1f / 3, total.Find("MyGaugeSlider").GetComponent<UISlider>().value, 3);
+			Assert.Null(Host.FindActive("Recode_11_1"));
+			Program.Command("touch DailyButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_2_1") != null, 30));
-			Program.Command("tap DailyReceiveButton");
+			Program.Command("touch DailyReceiveButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ジュエル×1を受け取りました。"), 100));
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupTrophyStamp(Clone)") != null && Host.FindActive("CloseButton") != null, 100));
 			Assert.Equal(2, user.Counter("trophy", true));
+			Assert.Equal(2, Host.ActiveObjects().Count(go => go.name == "m_BaseStamp(Clone)"));
 			Program.Command("tap CloseButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupTrophyStamp(Clone)") == null, 30));
 		});
