@@ -330,7 +330,7 @@ public class HomeTests
 	}
 
 	// Emblems: one earned set on the player's profile (SetUserEmblem), then another player's emblems opened from their
-	// profile (GetOtherUserEmblemList).
+	// profile (GetOtherUserEmblemList), one they earned chosen with no OK to set it.
 	[Fact]
 	public void AnEmblemIsSetAndAnothersEmblemsAreShown()
 	{
@@ -340,6 +340,7 @@ public class HomeTests
 			player.Count("login");
 			player.Settings["mission_103"] = true;
 			other = state.NewUser(new List<int> { 1101 }, "Other");
+			other.Count("clear", 10);
 		}, () => {
 			Program.Command("touch EmblemButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
@@ -353,6 +354,9 @@ public class HomeTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Other") && Host.FindActive("EmblemIcon") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("touch EmblemIcon");
 			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "UserEmblemMenuID" && Host.FindActive("EmblemIcon3") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch EmblemIcon1/m_Click");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("EmblemTitle", "歴戦の勇者"), 30));
+			Assert.Null(Host.FindActive("OkButton"));
 		});
 	}
 
