@@ -89,8 +89,8 @@ public class HomeTests
 	}
 
 	// The second day's login (the first was yesterday): its bonus, stamped, then thanked for in a popup with its day and
-	// item; the popup's OK leaves the bonus's close, which ends it (nothing of it left on the screen). The bonus is in the
-	// present box.
+	// item; the popup's OK leaves the bonus's close, which ends it (nothing of it left on the screen), each touched, a
+	// touch of the home's duel button under them meeting the bonus's backing. The bonus is in the present box.
 	[Fact]
 	public void TheLoginBonusOfTheSecondDayIsGiven()
 	{
@@ -104,12 +104,15 @@ public class HomeTests
 			Assert.True(MyPageTests.Shows("MyTitleLabel", "プレゼント"));
 			Assert.True(MyPageTests.Shows("MyItemLabel", "ジュエル"));
 			Assert.Contains(user.Presents, p => (string)p["message_text"] == "ログインボーナス 2日目");
-			Program.Command("tap Button_OK");
+			Program.Command("touch DuelButton");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null && Host.FindActive("MyCursorObject") != null, 30));
-			Program.Command("tap EndCollider");
+			Program.Command("touch DuelButton");
+			Program.Command("touch EndCollider");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("LoginBonusPrefab(Clone)") == null, 100));
 			MyPageTests.Run(() => false, 30);
 			Assert.Null(Host.FindActive("MyCursorObject"));
+			Assert.Null(Host.FindActive("DuelTopMenu(Clone)"));
 			Assert.Equal(2, user.Counter("login", false));
 		});
 	}
