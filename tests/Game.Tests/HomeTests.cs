@@ -88,6 +88,39 @@ public class HomeTests
 		});
 	}
 
+	// The shop opened from the home's status bar (its age check answered), its LP recovery touched: one jewel spent for the
+	// LP in full (RestHp); the shop opened again at full LP, the recovery touched says so and spends nothing.
+	[Fact]
+	public void TheShopRecoversLPForAJewelAndRefusesAtFullLP()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Base["hp"] = 1.0;
+		}, () => {
+			int jewels = user.Get("juel");
+			Program.Command("touch m_ShopButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("m_Ok") != null && Host.FindActive("Recovery") != null, 150));
+			Program.Command("touch m_Ok");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupShopCheck(Clone)") == null && ChatGuildTests.Idle(), 60));
+			Program.Command("touch Recovery");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ジュエル1個を消費して\nLPを全回復しますか？"), 30));
+			Program.Command("touch tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全回復しました。"), 100));
+			Program.Command("touch tx_c1_btn_ok");
+			Assert.Equal(jewels - 1, user.Get("juel"));
+			Assert.Equal(user.Base["max_hp"], user.Base["hp"]);
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") == null && ChatGuildTests.Idle(), 100));
+			Program.Command("touch m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
+			Program.Command("touch m_ShopButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Recovery") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch Recovery");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全快です。"), 30));
+			Assert.Equal(jewels - 1, user.Get("juel"));
+		});
+	}
+
 	// The second day's login (the first was yesterday): its bonus, stamped, then thanked for in a popup with its day and
 	// item; the popup's OK leaves the bonus's close, which ends it (nothing of it left on the screen), each touched, a
 	// touch of the home's duel button under them meeting the bonus's backing. The bonus is in the present box.
