@@ -365,8 +365,9 @@ public class HomeTests
 		});
 	}
 
-	// Emblems: one earned set on the player's profile (SetUserEmblem), then another player's emblems opened from their
-	// profile (GetOtherUserEmblemList), one they earned chosen with no OK to set it.
+	// Emblems: one earned set on the player's profile (SetUserEmblem), the effects' windows of the player's emblems and of
+	// their guild's opened and closed, then another player's emblems opened from their profile (GetOtherUserEmblemList), one
+	// they earned chosen with no OK to set it.
 	[Fact]
 	public void AnEmblemIsSetAndAnothersEmblemsAreShown()
 	{
@@ -377,6 +378,8 @@ public class HomeTests
 			player.Settings["mission_103"] = true;
 			other = state.NewUser(new List<int> { 1101 }, "Other");
 			other.Count("clear", 10);
+			GameServer.Handlers.Handle(new GameServer.Call("CreateClan", new Dictionary<string, object> { { "name", "Emblems" }, { "profile", "" }, { "plan", 0 } },
+				new GameServer.Session { User = player }, null));
 		}, () => {
 			Program.Command("touch EmblemButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
@@ -386,6 +389,17 @@ public class HomeTests
 			// Its popup closed by its button (its fence takes the touches of the page under it).
 			Program.Command("touch tx_c1_btn_clause");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupFence") == null, 60));
+			void Effects(string window)
+			{
+				Program.Command("touch EffectButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive(window) != null && MyPageTests.Shows("EffectText", "なし"), 100));
+				Program.Command("touch CloseButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive(window) == null && ChatGuildTests.Idle(), 60));
+			}
+			Effects("UserEmblemEffectWindow(Clone)");
+			Program.Command("touch UserEmblemMenu(Clone)/GuildButton");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "MyGuildEmblemMenu" && ChatGuildTests.Idle(), 150));
+			Effects("GuildEmblemEffectWindow(Clone)");
 			MyPageTransControl.Instance.Trans("OtherProfileMenuID", other.Id);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Other") && Host.FindActive("EmblemIcon") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("touch EmblemIcon");
