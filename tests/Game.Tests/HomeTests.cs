@@ -88,9 +88,42 @@ public class HomeTests
 		});
 	}
 
+	// The shop opened from the home's status bar (its age check answered), its LP recovery touched: one jewel spent for the
+	// LP in full (RestHp); the shop opened again at full LP, the recovery touched says so and spends nothing.
+	[Fact]
+	public void TheShopRecoversLPForAJewelAndRefusesAtFullLP()
+	{
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Base["hp"] = 1.0;
+		}, () => {
+			int jewels = user.Get("juel");
+			Program.Command("touch m_ShopButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("m_Ok") != null && Host.FindActive("Recovery") != null, 150));
+			Program.Command("touch m_Ok");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupShopCheck(Clone)") == null && ChatGuildTests.Idle(), 60));
+			Program.Command("touch Recovery");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ジュエル1個を消費して\nLPを全回復しますか？"), 30));
+			Program.Command("touch tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全回復しました。"), 100));
+			Program.Command("touch tx_c1_btn_ok");
+			Assert.Equal(jewels - 1, user.Get("juel"));
+			Assert.Equal(user.Base["max_hp"], user.Base["hp"]);
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") == null && ChatGuildTests.Idle(), 100));
+			Program.Command("touch m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
+			Program.Command("touch m_ShopButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Recovery") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch Recovery");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全快です。"), 30));
+			Assert.Equal(jewels - 1, user.Get("juel"));
+		});
+	}
+
 	// The second day's login (the first was yesterday): its bonus, stamped, then thanked for in a popup with its day and
-	// item; the popup's OK leaves the bonus's close, which ends it (nothing of it left on the screen). The bonus is in the
-	// present box.
+	// item; the popup's OK leaves the bonus's close, which ends it (nothing of it left on the screen), each touched, a
+	// touch of the home's duel button under them meeting the bonus's backing. The bonus is in the present box.
 	[Fact]
 	public void TheLoginBonusOfTheSecondDayIsGiven()
 	{
@@ -104,12 +137,15 @@ public class HomeTests
 			Assert.True(MyPageTests.Shows("MyTitleLabel", "プレゼント"));
 			Assert.True(MyPageTests.Shows("MyItemLabel", "ジュエル"));
 			Assert.Contains(user.Presents, p => (string)p["message_text"] == "ログインボーナス 2日目");
-			Program.Command("tap Button_OK");
+			Program.Command("touch DuelButton");
+			Program.Command("touch Button_OK");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null && Host.FindActive("MyCursorObject") != null, 30));
-			Program.Command("tap EndCollider");
+			Program.Command("touch DuelButton");
+			Program.Command("touch EndCollider");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("LoginBonusPrefab(Clone)") == null, 100));
 			MyPageTests.Run(() => false, 30);
 			Assert.Null(Host.FindActive("MyCursorObject"));
+			Assert.Null(Host.FindActive("DuelTopMenu(Clone)"));
 			Assert.Equal(2, user.Counter("login", false));
 		});
 	}
@@ -287,7 +323,8 @@ public class HomeTests
 		});
 	}
 
-	// Trophies: one reward received, the tabs switched, then all the rewards at once, after which the day's trophy stamp
+	// Trophies, ordinary ones (no monthly pass's term): one reward received by a touch of its row, the tabs switched (a
+	// total one not reached shows its progress, 1 of 3), then all the rewards at once, after which the day's trophy stamp
 	// card shows the player's stamps (one a trophy received), closed by its button.
 	[Fact]
 	public void TrophyRewardsAreReceivedOneAndAllWithTheStampCard()
@@ -302,29 +339,35 @@ public class HomeTests
 			int money = user.Get("money");
 			Program.Command("touch Icon_Trophy");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_1_1") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap Recode_1_1");
+			Assert.False(Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text.StartsWith("有効期間") == true));
+			Program.Command("touch Recode_1_1");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ゴールド×500を受け取りました。\n今日ログインする"), 100));
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 			Assert.Equal(money + 500, user.Get("money"));
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_1_1") == null && Host.FindActive("Recode_2_1") != null, 100));
-			// The list is shown a frame before it takes taps.
+			// The list is shown a frame before it takes touches.
 			MyPageTests.Run(() => false, 5);
-			Program.Command("tap TotalButton");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_11_1") != null && Host.FindActive("Recode_2_1") == null, 30));
-			Program.Command("tap DailyButton");
+			Program.Command("touch TotalButton");
+			Assert.True(MyPageTests.Run(() => Shown("ログイン日数 3日") && Host.FindActive("Recode_2_1") == null, 30));
+			Transform total = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == "ログイン日数 3日").transform.parent;
+			Assert.Equal(1f / 3, total.Find("MyGaugeSlider").GetComponent<UISlider>().value, 3);
+			Assert.Null(Host.FindActive("Recode_11_1"));
+			Program.Command("touch DailyButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("Recode_2_1") != null, 30));
-			Program.Command("tap DailyReceiveButton");
+			Program.Command("touch DailyReceiveButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]ジュエル×1を受け取りました。"), 100));
-			Program.Command("tap tx_c1_btn_ok");
+			Program.Command("touch tx_c1_btn_ok");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupTrophyStamp(Clone)") != null && Host.FindActive("CloseButton") != null, 100));
 			Assert.Equal(2, user.Counter("trophy", true));
+			Assert.Equal(2, Host.ActiveObjects().Count(go => go.name == "m_BaseStamp(Clone)"));
 			Program.Command("tap CloseButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupTrophyStamp(Clone)") == null, 30));
 		});
 	}
 
-	// Emblems: one earned set on the player's profile (SetUserEmblem), then another player's emblems opened from their
-	// profile (GetOtherUserEmblemList).
+	// Emblems: one earned set on the player's profile (SetUserEmblem), the effects' windows of the player's emblems and of
+	// their guild's opened and closed, then another player's emblems opened from their profile (GetOtherUserEmblemList), one
+	// they earned chosen with no OK to set it.
 	[Fact]
 	public void AnEmblemIsSetAndAnothersEmblemsAreShown()
 	{
@@ -334,6 +377,9 @@ public class HomeTests
 			player.Count("login");
 			player.Settings["mission_103"] = true;
 			other = state.NewUser(new List<int> { 1101 }, "Other");
+			other.Count("clear", 10);
+			GameServer.Handlers.Handle(new GameServer.Call("CreateClan", new Dictionary<string, object> { { "name", "Emblems" }, { "profile", "" }, { "plan", 0 } },
+				new GameServer.Session { User = player }, null));
 		}, () => {
 			Program.Command("touch EmblemButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
@@ -343,33 +389,68 @@ public class HomeTests
 			// Its popup closed by its button (its fence takes the touches of the page under it).
 			Program.Command("touch tx_c1_btn_clause");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupFence") == null, 60));
+			void Effects(string window)
+			{
+				Program.Command("touch EffectButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive(window) != null && MyPageTests.Shows("EffectText", "なし"), 100));
+				Program.Command("touch CloseButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive(window) == null && ChatGuildTests.Idle(), 60));
+			}
+			Effects("UserEmblemEffectWindow(Clone)");
+			Program.Command("touch UserEmblemMenu(Clone)/GuildButton");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "MyGuildEmblemMenu" && ChatGuildTests.Idle(), 150));
+			Effects("GuildEmblemEffectWindow(Clone)");
 			MyPageTransControl.Instance.Trans("OtherProfileMenuID", other.Id);
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Other") && Host.FindActive("EmblemIcon") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("touch EmblemIcon");
 			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "UserEmblemMenuID" && Host.FindActive("EmblemIcon3") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch EmblemIcon1/m_Click");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("EmblemTitle", "歴戦の勇者"), 30));
+			Assert.Null(Host.FindActive("OkButton"));
 		});
 	}
 
-	// A new day's login reaches the panel mission "1日ログインする": after the login bonus the home opens the panel missions
-	// (GetMyPage's is_update_mission), the mission's panel is cleared and its reward's popup says it is in the present box; a
-	// touch of its OK closes it, and no panel under it opens its mission's page; a touch of the return goes back home.
+	// A new day's login completes the first sheet of panel missions (its missions' norms at 1, the day's login and a clear,
+	// a power-up and a draw before): after the login bonus the home opens the panel missions (GetMyPage's is_update_mission),
+	// each mission's panel is cleared in turn and its reward's popup says it is in the present box, closed by a touch of its
+	// OK (no panel under it opens its mission's page); after the ninth the sheet's complete show and its reward message,
+	// over the page to the touch that ends them, and the second sheet shown; a touch of the return goes back home.
 	[Fact]
-	public void APanelMissionReachedByLoggingInGivesItsReward()
+	public void APanelMissionSheetCompletedByLoggingInShowsItsCompleteAndTheSecondSheet()
 	{
 		GameServer.User user = null;
-		MyPageTests.OnMyPage((state, player) => user = player, () => {
-			Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
-			Program.Command("touch Button_OK");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
-			Program.Command("touch EndCollider");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Message", "[FF0000][1日ログインする][-][000000]の\n達成報酬がプレゼントボックスに贈られました。[-][000000][-]"), 300));
-			Assert.True(MyPageTests.Shows("ItemName", "ゴールドｘ1000"));
-			Assert.Contains(user.Presents, p => (string)p["message_text"] == "1日ログインする");
-			Program.Command("touch Button_OK");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("MissionBonusPopup") == null, 60));
-			Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
-			Program.Command("touch m_ReturnButton");
-			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
-		});
+		var missions = new List<Dictionary<string, object>>();
+		var norms = new List<object>();
+		try {
+			MyPageTests.OnMyPage((state, player) => {
+				user = player;
+				missions.AddRange(((List<object>)state.List("missions").Cast<Dictionary<string, object>>().First()["missions"]).Cast<Dictionary<string, object>>());
+				norms.AddRange(missions.Select(m => m["norm"]));
+				missions.ForEach(m => m["norm"] = 1);
+				foreach (string done in new[] { "clear", "powerup", "draw" }) player.Count(done);
+			}, () => {
+				Assert.True(MyPageTests.Run(() => Host.FindActive("Button_OK") != null, 300));
+				Program.Command("touch Button_OK");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
+				Program.Command("touch EndCollider");
+				foreach (var mission in missions) {
+					Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Message", "[FF0000][" + mission["name"] + "][-][000000]の\n達成報酬がプレゼントボックスに贈られました。[-][000000][-]"), 300));
+					Program.Command("touch Button_OK");
+				}
+				Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
+				Assert.Equal(10, user.Presents.Count(p => missions.Exists(m => m["name"].Equals(p["message_text"])) || (string)p["message_text"] == "ログインボーナス 1日目"));
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Label_L", "【パネルミッション1】") && Host.FindActive("word") != null, 300));
+				Assert.True(MyPageTests.Shows("Label_R", "ミッションを達成して報酬を受け取ろう！"));
+				Assert.True(MyPageTests.Run(() => Host.FindActive("2") != null && Host.FindActive("FirstMissionBtn") != null, 100));
+				// The show's guard over the page takes a touch of the return, which ends the show.
+				Program.Command("touch m_ReturnButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("word") == null && Host.FindActive("Label_L") == null && Host.FindActive("complete_touch_block") == null, 30));
+				Assert.Equal("PanelMissionsMenu", MyPageTransControl.Instance.GetNowCode);
+				Program.Command("touch m_ReturnButton");
+				Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
+			});
+		} finally {
+			for (int i = 0; i < norms.Count; i++) missions[i]["norm"] = norms[i];
+		}
 	}
 }
