@@ -30,12 +30,14 @@ public class GachaTests
 		return Host.ActiveObjects().Exists(go => go.GetComponent<UILabel>()?.text.Contains(text) == true);
 	}
 
-	// A draw button touched and confirmed, then the draw animation: the jewel swiped down, each card's reveal touched on
-	// until the result list shows (the note of the gacha points won closed).
-	static bool Draw(string button)
+	// A draw button touched and confirmed (the confirmation naming the gacha, if given), then the draw animation: the
+	// jewel swiped down, each card's reveal touched on until the result list shows (the note of the gacha points won
+	// closed).
+	static bool Draw(string button, string gacha = null)
 	{
 		Program.Command("touch " + button);
 		Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+		Assert.True(gacha == null || Showing("[ff0000]" + gacha + "[000000]をしますか？"));
 		Program.Command("tap tx_c1_btn_yes");
 		Assert.True(MyPageTests.Run(() => Host.FindActive("LotoAnimMenu(Clone)") != null, 300));
 		MyPageTests.Run(() => false, 60);
@@ -133,6 +135,43 @@ public class GachaTests
 				Program.Command("tap EndCollider");
 			}
 			Assert.True(Ready(button));
+		});
+	}
+
+	// The event, killer, army and element gachas' pages (their prefabs from LotoMenu.xml) in place of the rare one's: the
+	// army's (element's) page first chooses an army (element), whose own gacha the confirmation names; the unit drawn is
+	// of that gacha's lineup and the jewels are spent on the server; back on the page, the next draw is refused for too
+	// few jewels by the page's own check, and the server gives no more.
+	[Theory]
+	[InlineData("Event11", null, "Rare1Button", "イベントガチャ")]
+	[InlineData("Killer12", null, "Rare1Button", "キラーガチャ")]
+	[InlineData("Army13", "LancerArmyButton", "Army1Button", "槍兵ガチャ")]
+	[InlineData("Element14", "GreenElementButton", "Element1Button", "風属性ガチャ")]
+	public void AGachaKindIsDrawnOnItsPageUntilTheJewelsRunShort(string tab, string choice, string button, string gacha)
+	{
+		GameServer.User me = null;
+		List<int> lineup = null;
+		OnGacha((state, player) => {
+			me = player;
+			player.Base["juel"] = 5;
+			lineup = GameServer.State.Ints(state.List("gachas").Cast<Obj>().First(g => (string)g["name"] == gacha)["lineup"]);
+		}, () => {
+			Program.Command("touch " + tab);
+			Assert.True(Ready(button));
+			if (choice != null) {
+				Program.Command("touch " + choice);
+				Assert.True(MyPageTests.Run(() => Program.Find(choice) == null, 30));
+			}
+			Assert.True(Draw(button, gacha));
+			var drawn = Assert.Single(dataContainer.GachaResultList);
+			Assert.Contains(drawn.card_id, lineup);
+			Assert.True(MyPageTests.Shows("m_Labels1", drawn.card_name));
+			Assert.Equal(0, me.Get("juel"));
+			Program.Command("touch returnButton");
+			Assert.True(Ready(button));
+			Program.Command("touch " + button);
+			Assert.True(MyPageTests.Run(() => Showing("ジュエルが不足しています。"), 30));
+			Assert.Equal(2, me.Cards.Count);
 		});
 	}
 
