@@ -175,6 +175,31 @@ public class GachaTests
 		});
 	}
 
+	// The medal gacha's select opens the choice of its unit: a unit's card touched shows the unit, its select sends the
+	// choice, and the draw (paid with a medal) gives that unit.
+	[Fact]
+	public void TheMedalGachaGivesTheUnitChosenInItsWindow()
+	{
+		GameServer.User me = null;
+		int medals = 0;
+		OnGacha((state, player) => {
+			me = player;
+			medals = player.Item(101);
+		}, () => {
+			Program.Command("touch Medal6");
+			Assert.True(Ready("MySelectClick"));
+			Program.Command("touch MySelectClick");
+			Assert.True(MyPageTests.Run(() => Program.Find("unitcard_1002") != null && ChatGuildTests.Idle(), 100));
+			Program.Command("touch unitcard_1002");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitCardName", "剣聖アレン"), 100));
+			Program.Command("touch SelectButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("GachaEffectWindow") != null, 300));
+			Assert.Equal(1002, Assert.Single(dataContainer.GachaResultList).card_id);
+			Assert.NotNull(me.Card(dataContainer.GachaResultList[0].user_card_id));
+			Assert.Equal(medals - 1, me.Item(101));
+		});
+	}
+
 	// A box draw takes its unit out of the box (its window shows it drawn); the window's reset, confirmed, puts every
 	// unit back.
 	[Fact]
