@@ -203,7 +203,8 @@ public class QuestTests
 
 	// The hero trial's first visit by touch, the help button's guide not yet seen: its help opens over the guide and can't
 	// be closed till read (Help/HeroTrialQuestMenu.txt's two pages); then the guide is ended by a touch, and the trial's
-	// quest, its second supporter and its start are touched and its battle begins.
+	// quest, its second supporter and its start are touched and its battle begins; left by its menu, the trial's page is
+	// back (its loaders, moved out with their manager, loaded) and its quest is touched again.
 	[Fact]
 	public void TheHeroTrialsFirstVisitEndsTheHelpButtonsGuideAndStartsItsQuestByTouch()
 	{
@@ -225,8 +226,12 @@ public class QuestTests
 			Program.Command("touch QuestSupporterNode(Clone)/m_Click#2");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && ChatGuildTests.Idle(), 300));
 			Program.Command("touch QuestStartButton");
-			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Battle", 300));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>()?.IsGameStartInitEnd() == true, 1500));
 			Assert.Equal(441, Convert.ToInt32(user.Quest["quest_id"]));
+			foreach (string touch in "700 400,Button_Menu,MenuYes,LastYes".Split(',')) Program.Command("touch " + touch);
+			Assert.True(BattleFlowTests.Play(() => SceneManager.GetActiveScene().name == "MyPage" && Host.FindActive("Quest1Node") != null && ChatGuildTests.Idle(), 60));
+			Touch("Quest1Node");
+			Assert.True(MyPageTests.Run(() => Program.Find("QuestSupporterNode(Clone)/m_Click#2") != null, 300));
 		}, () => PlayerPrefs.SetInt("MyPageTutorial", (1 << (int)MyPageTutorialData.TutorialType.HelpButton) - 1));
 	}
 
