@@ -93,6 +93,11 @@ public class QuestPartyManager : MonoBehaviour
                     userDetailCardContainer = null;
                 }
             }
+            else if (mode == QuestPartyManager.Mode.Round1)
+            {
+                // The event's own party (its special cards, the extra deck -1), not a support deck.
+                userDetailCardContainer = dataContainer.GetUserDeckCard(this.m_DeckIndex, i);
+            }
             else
             {
                 SupportDeckContainer userSupportDeckCard = dataContainer.GetUserSupportDeckCard(this.m_DeckIndex, i);

@@ -1,6 +1,7 @@
 // Stand-in of the game server: the event quests beside the world map ("events" of data.json, each an event with its
-// stage of quests, or a list of stages, listed by its category: daily 1, story 3, drop 5, hero trial 11, special 101, super
-// daily 104), the story event's points and rewards, the units' own hero quests, and the smelting of hero orbs into money.
+// stage of quests, or a list of stages, listed by its category: daily 1, story 3, drop 5, hero trial 11, special 101 (with
+// the special cards it lends), super daily 104), the story event's points and rewards, the units' own hero quests, and the
+// smelting of hero orbs into money.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +23,14 @@ namespace GameServer
 				}
 				return new Obj { { "quest_list", Events(c, 11) }, { "is_first_time", first ? 1 : 0 } };
 			});
-			On("GetEventRoundOneTop", c => new Obj { { "event_quest_list", Events(c, 101) }, { "support_user_list", new List<object>() }, { "sp_card_list", new List<object>() } });
+			// The special event (Round1): its quests and its special cards (its "sp_cards", a card and its level each), the
+			// party it lends the player.
+			On("GetEventRoundOneTop", c => {
+				var ev = EventOf(c, c.Int("quest_event_id"), 101);
+				var cards = ev != null && ev.ContainsKey("sp_cards") ? ((List<object>)ev["sp_cards"]).Cast<Obj>() : Enumerable.Empty<Obj>();
+				return new Obj { { "event_quest_list", Events(c, 101) }, { "support_user_list", new List<object>() },
+					{ "sp_card_list", cards.Select(card => (object)c.State.CardDetail(c.User, With(card, "user_card_id", 0L, "exp", 0, "awake", 0, "seed_hp", 0, "seed_atk", 0, "seed_def", 0))).ToList() } };
+			});
 			// The story event: its points from the quests cleared, the points and rewards gained since the top was last shown
 			// (no boosts), and the next reward.
 			On("GetStoryEventTop", c => {

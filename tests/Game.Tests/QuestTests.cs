@@ -100,7 +100,8 @@ public class QuestTests
 
 	// Each page of the event banner (a touch on its link, the layout's own click) opens and starts its quest: its
 	// quest (or difficulty) touched, the second supporter, its start button; quests without a story ("0.0") go straight to the battle. The
-	// Round1 page's start asks for the partner app, which this device doesn't have.
+	// Round1 page shows the team of the event's special cards (the first at its level 70), its skill window opened and closed by
+	// touches; its start asks for the partner app, which this device doesn't have.
 	[Theory]
 	[InlineData("QuestDailyTop11", "Quest1Node", "QuestStartButton", 401)]
 	[InlineData("QuestDropTop12", "StartButton", "QuestStartButton", 411)]
@@ -115,6 +116,11 @@ public class QuestTests
 			if (questId == 0) {
 				Touch(quest);
 				Touch("QuestSupporterNode(Clone)/m_Click#2");
+				Shown("m_Status1Line1ValueLabel", "70/70");
+				Touch("SkillViewButton");
+				Shown("m_Labels3", "フレンド以外はパートナースキルが有効になりません。");
+				Touch("m_CloseButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("SkillInfoWindow(Clone)") == null, 60));
 				Touch(start);
 				Shown("m_LabelText", "[ff0000]※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。");
 				Assert.Null(user.Quest);
