@@ -32,7 +32,8 @@ namespace GameServer
 					{ "sp_card_list", cards.Select(card => (object)c.State.CardDetail(c.User, With(card, "user_card_id", 0L, "exp", 0, "awake", 0, "seed_hp", 0, "seed_atk", 0, "seed_def", 0))).ToList() } };
 			});
 			// The story event: its points from the quests cleared, the points and rewards gained since the top was last shown
-			// (no boosts), and the next reward.
+			// (no boosts), and the next reward; the page's texts are the points held (text_1) and those still needed for the
+			// next reward (text_2).
 			On("GetStoryEventTop", c => {
 				var ev = EventOf(c, c.Int("questlist_event_id"), 3);
 				if (ev == null) {
@@ -46,7 +47,7 @@ namespace GameServer
 				return new Obj {
 					{ "current_point", points }, { "get_point", points - seen }, { "get_point_boost_double", 0 }, { "get_point_boost_triple", 0 },
 					{ "get_point_sp_unit", 0 }, { "get_reward_list", rewards.Where(r => Convert.ToInt32(r["point"]) > seen && Convert.ToInt32(r["point"]) <= points).Cast<object>().ToList() }, { "next_reward", One(next) },
-					{ "text_1", ((Obj)ev["eventdata"])["title"] }, { "text_2", ((Obj)ev["eventdata"])["summary"] }, { "deco_url", new List<object>() }, { "gacha_id", 0 }, { "gacha_type", 0 },
+					{ "text_1", points.ToString() }, { "text_2", Math.Max(0, Convert.ToInt32(next["point"]) - points).ToString() }, { "deco_url", new List<object>() }, { "gacha_id", 0 }, { "gacha_type", 0 },
 					{ "story_event_info", One(new Obj { { "event_storyquest_id", ((Obj)ev["eventdata"])["questlist_event_id"] }, { "sp_card_ids", new List<object>() }, { "sp_card_point_rate", 1.0 } }) },
 					{ "quest_list", One(EventQuest(c, ev)) }
 				};

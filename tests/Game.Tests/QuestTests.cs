@@ -135,7 +135,8 @@ public class QuestTests
 	// The story event's page by touches: its first quest won (the battle started by a touch of the field and a card, the
 	// result touched through); back on the page, the points window shows the points won (GetStoryEventTop) with its fence
 	// over the page (a touch of another quest meets it), its OK closes it and the reward reached is told (100 points' gold);
-	// that closed, the second of the event's three quests starts.
+	// that closed, the page shows the points held and those to the next reward, and the second of the event's three quests
+	// starts.
 	[Fact]
 	public void TheStoryEventsQuestWonShowsItsPointsThenItsSecondQuestStarts()
 	{
@@ -155,6 +156,8 @@ public class QuestTests
 			Touch("m_OKButton");
 			Shown("m_Message", "[FF0000]100[-][320703]ポイント達成報酬が\nプレゼントボックスに贈られました。[-]");
 			Touch("m_OKButton");
+			Shown("TotalPointValue", "100");
+			Shown("NextPoint", "200");
 			Shown("Quest2Name", "英雄譚 第二話");
 			Touch("Quest2");
 			StartWithSupporter(user, "Story_btnStartLv1", 424);
