@@ -45,6 +45,33 @@ public class QuestOtherTests
 		});
 	}
 
+	// The dispatch's area confirmation by touches (an area of the first slot chosen from its list): its success-up window
+	// opens, its minus refused at none used, its plus uses one (10% more), its minus takes it back, its yes closes it.
+	[Fact]
+	public void TheDispatchsSuccessUpWindowCountsItsItemsByTouch()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			void Touch(string name)
+			{
+				Assert.True(MyPageTests.Run(() => Program.Find(name) != null && ChatGuildTests.Idle(), 150), name + Program.Screen());
+				Program.Command("touch " + name);
+			}
+			Touch("DispatchButton");
+			Touch("m_ClickNode#1");
+			Touch("QuestStageNode1");
+			Touch("Button_Choice");
+			Touch("Button_SuccessUp");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("ResultLabel", "0％ ⇒ 0％"), 60), Program.Screen());
+			Touch("MinusButton");
+			Touch("PlusButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("ResultLabel", "0％ ⇒ 10％") && MyPageTests.Shows("UseLabel", "1個消費する"), 30));
+			Touch("MinusButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("ResultLabel", "0％ ⇒ 0％") && MyPageTests.Shows("TakeLabel", "現在の所持数：99個"), 30));
+			Touch("Button_Yes");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("DispatchSuccessUpWindow(Clone)") == null, 60));
+		});
+	}
+
 	// Taps the button of the list node that shows the text (the node's own button, beside the label).
 	internal static bool TapBeside(string text, string button)
 	{
