@@ -1,6 +1,7 @@
 // Stand-in of the game server: the event modes fought against the server's enemies. Raid: after its prologue quests a
-// boss appears on a quest's clear; its owner and the friends it asked for help hit it with TP until its hp is gone or
-// its time is up, and each takes the boss's reward. Musou: waves of enemies for BP, the kills counted toward rewards.
+// boss appears on a quest's clear; its owner and the friends it asked for help hit it with TP until its hp (its kind's in
+// data.json) is gone or its time is up, and each takes the boss's reward. Musou: waves of enemies for BP, the kills
+// counted toward rewards.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +80,9 @@ namespace GameServer
 				c.User.Settings["raid_tp"] = tp - (cost - fromJuel);
 				var quest = With(Quests(c).First(q => Convert.ToInt32(q["id"]) == Convert.ToInt32(raid["quest_id"])), "boss_card_id", boss["card_id"], "lv", Convert.ToInt32(boss["level"]) - 2);
 				var reply = Battle(c, quest, c.Int("deck"), c.Long("support_id"), "raid");
+				// The battle's boss comes with the raid boss's full HP, which the battle lowers by the damage already taken (the
+				// reply's "damage"), so the fight is with the HP the boss has left.
+				((Obj)((List<object>)reply["quest_boss_list"])[0])["base_hp"] = boss["max_hp"];
 				c.User.Quest["boss_seq_id"] = boss["boss_seq_id"];
 				return With(reply, "damage", Convert.ToInt32(boss["max_hp"]) - Convert.ToInt32(boss["hp"]), "raid_rescode", 0);
 			});
@@ -269,8 +273,7 @@ namespace GameServer
 			}
 			var bosses = (List<object>)c.State.Section("raid")["bosses"];
 			var kind = (Obj)bosses[nextBossSeq % bosses.Count];
-			var card = c.State.MasterCard(Convert.ToInt32(kind["card_id"]));
-			int level = Convert.ToInt32(kind["level"]), hp = Convert.ToInt32(card["base_hp"]) * (9 + level) / 10 * 10;
+			int level = Convert.ToInt32(kind["level"]), hp = Convert.ToInt32(kind["hp"]);
 			raidBosses.Add(new Obj {
 				{ "raid_id", ((Obj)c.State.Section("raid")["info"])["raid_id"] }, { "owner_user_id", c.User.Id }, { "owner_user_status", 0 }, { "boss_seq_id", nextBossSeq++ }, { "name", kind["name"] },
 				{ "level", level }, { "hp", hp }, { "max_hp", hp }, { "status", 0 }, { "new_flag", 1 },

@@ -380,6 +380,44 @@ public class BattleFlowTests
 		});
 	}
 
+	// A raid boss with less HP left than one fight deals (seeded, the party's unit a strong one), fought from the raid's top
+	// by touches (the world map's raid button on its status bar, the boss, the supporter, the start): the battle's boss has
+	// the HP left, and the fight's damage defeats it (ClearRaidQuest answers 702); back on the top its result shows
+	// (RaidQuestSuccess), whose OK receives the boss's rewards into the present box (UpdateRaidResult) and counts the kill.
+	[Fact]
+	public void ARaidBossIsDefeatedByTouchAndItsRewardReceived()
+	{
+		Dictionary<string, object> boss = null;
+		GameServer.User user = null;
+		ChatGuildTests.OnHome((state, player) => {
+			user = player;
+			player.Cleared[301] = player.Cleared[302] = 1;
+			var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			Assert.True((bool)typeof(GameServer.Handlers).GetMethod("RaidEncounter", flags).Invoke(null, new object[] { new GameServer.Call("ClearQuest", new Dictionary<string, object>(), new GameServer.Session { User = player }, "") }));
+			boss = ((List<Dictionary<string, object>>)typeof(GameServer.Handlers).GetField("raidBosses", flags).GetValue(null)).Last();
+			boss["hp"] = 1000;
+			player.Cards[0]["card_id"] = 1003;
+			player.Cards[0]["level"] = 70;
+		}, () => {
+			int presents = user.Presents.Count;
+			foreach (string touch in "QuestButton,m_RaidButton,RaidBossButton,QuestSupporterNode(Clone)/m_Click,Raid_btnStartNormal".Split(',')) {
+				Assert.True(MyPageTests.Run(() => Program.Find(touch) != null && ChatGuildTests.Idle(), 300), touch + Program.Screen());
+				Touch(touch);
+			}
+			Battle();
+			Touch();
+			Touch("Card0");
+			Touch("Card4");
+			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 300));
+			Assert.Equal(0, Convert.ToInt32(boss["hp"]));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyMessageLabel", "[0055FF][Lv.10]魔竜ガイを討伐しました。[-]") && ChatGuildTests.Idle(), 600));
+			Touch("Button_OK");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("RaidQuestSuccess(Clone)") == null && ChatGuildTests.Idle(), 300));
+			Assert.Equal(new[] { "ジュエル", "ゴールド" }, user.Presents.Skip(presents).Select(p => (string)p["message_text"]).ToArray());
+			Assert.Equal(1, user.Counter("raid", false));
+		});
+	}
+
 	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
 	// the start: StartGvgQuest) during a round: the HP the enemies lost (all of it for a win) is sent (ClearGvgQuestEx) as
 	// the player's and the guild's war points, which the result shows; the guild's top then shows the points still needed
