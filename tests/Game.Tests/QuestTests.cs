@@ -100,7 +100,8 @@ public class QuestTests
 
 	// Each page of the event banner (a touch on its link, the layout's own click) opens and starts its quest: its
 	// quest (or difficulty) touched, the second supporter, its start button; quests without a story ("0.0") go straight to the battle. The
-	// Round1 page's start asks for the partner app, which this device doesn't have.
+	// Round1 page shows the team of the event's special cards (the first at its level 70), its skill window opened and closed by
+	// touches; its start asks for the partner app, which this device doesn't have.
 	[Theory]
 	[InlineData("QuestDailyTop11", "Quest1Node", "QuestStartButton", 401)]
 	[InlineData("QuestDropTop12", "StartButton", "QuestStartButton", 411)]
@@ -115,6 +116,11 @@ public class QuestTests
 			if (questId == 0) {
 				Touch(quest);
 				Touch("QuestSupporterNode(Clone)/m_Click#2");
+				Shown("m_Status1Line1ValueLabel", "70/70");
+				Touch("SkillViewButton");
+				Shown("m_Labels3", "フレンド以外はパートナースキルが有効になりません。");
+				Touch("m_CloseButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("SkillInfoWindow(Clone)") == null, 60));
 				Touch(start);
 				Shown("m_LabelText", "[ff0000]※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。");
 				Assert.Null(user.Quest);
@@ -129,7 +135,8 @@ public class QuestTests
 	// The story event's page by touches: its first quest won (the battle started by a touch of the field and a card, the
 	// result touched through); back on the page, the points window shows the points won (GetStoryEventTop) with its fence
 	// over the page (a touch of another quest meets it), its OK closes it and the reward reached is told (100 points' gold);
-	// that closed, the second of the event's three quests starts.
+	// that closed, the page shows the points held and those to the next reward, and the second of the event's three quests
+	// starts.
 	[Fact]
 	public void TheStoryEventsQuestWonShowsItsPointsThenItsSecondQuestStarts()
 	{
@@ -149,6 +156,8 @@ public class QuestTests
 			Touch("m_OKButton");
 			Shown("m_Message", "[FF0000]100[-][320703]ポイント達成報酬が\nプレゼントボックスに贈られました。[-]");
 			Touch("m_OKButton");
+			Shown("TotalPointValue", "100");
+			Shown("NextPoint", "200");
 			Shown("Quest2Name", "英雄譚 第二話");
 			Touch("Quest2");
 			StartWithSupporter(user, "Story_btnStartLv1", 424);
@@ -203,7 +212,8 @@ public class QuestTests
 
 	// The hero trial's first visit by touch, the help button's guide not yet seen: its help opens over the guide and can't
 	// be closed till read (Help/HeroTrialQuestMenu.txt's two pages); then the guide is ended by a touch, and the trial's
-	// quest, its second supporter and its start are touched and its battle begins.
+	// quest, its second supporter and its start are touched and its battle begins; left by its menu, the trial's page is
+	// back (its loaders, moved out with their manager, loaded) and its quest is touched again.
 	[Fact]
 	public void TheHeroTrialsFirstVisitEndsTheHelpButtonsGuideAndStartsItsQuestByTouch()
 	{
@@ -225,8 +235,12 @@ public class QuestTests
 			Program.Command("touch QuestSupporterNode(Clone)/m_Click#2");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("QuestStartButton") != null && ChatGuildTests.Idle(), 300));
 			Program.Command("touch QuestStartButton");
-			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Battle", 300));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("BattleManager")?.GetComponent<BattleManager_Script>()?.IsGameStartInitEnd() == true, 1500));
 			Assert.Equal(441, Convert.ToInt32(user.Quest["quest_id"]));
+			foreach (string touch in "700 400,Button_Menu,MenuYes,LastYes".Split(',')) Program.Command("touch " + touch);
+			Assert.True(BattleFlowTests.Play(() => SceneManager.GetActiveScene().name == "MyPage" && Host.FindActive("Quest1Node") != null && ChatGuildTests.Idle(), 60));
+			Touch("Quest1Node");
+			Assert.True(MyPageTests.Run(() => Program.Find("QuestSupporterNode(Clone)/m_Click#2") != null, 300));
 		}, () => PlayerPrefs.SetInt("MyPageTutorial", (1 << (int)MyPageTutorialData.TutorialType.HelpButton) - 1));
 	}
 
