@@ -56,7 +56,8 @@ public class SocialTests
 		});
 	}
 
-	// Friends from the Other menu: an ID that no one has finds no one; another's ID found shows them in the request window,
+	// Friends from the Other menu: an ID (typed into its field after a touch of it, which shows it) that no one has finds no
+	// one; another's ID found shows them in the request window,
 	// whose yes sends the request (FriendRequest: it waits for their answer); a third player's request, in the consent list,
 	// accepted (AnswerFriendRequest: friends on both sides).
 	[Fact]
@@ -75,12 +76,16 @@ public class SocialTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_IDSearchButton") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("tap m_IDSearchButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_SearchButton") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch m_Input");
+			Assert.True(Host.FindActive("m_Input").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_Input 99");
-			Program.Command("tap m_SearchButton");
+			Assert.True(MyPageTests.Shows("Label", "99"));
+			Program.Command("touch m_SearchButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[000000]該当するユーザーが見つかりませんでした。"), 100));
-			Program.Command("tap tx_c1_btn_clause");
+			Program.Command("touch tx_c1_btn_clause");
+			Program.Command("touch m_Input");
 			Program.Command("type m_Input " + other.Base["disp_id"]);
-			Program.Command("tap m_SearchButton");
+			Program.Command("touch m_SearchButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_NameText", "Other"), 100));
 			Program.Command("tap YesButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]Other[000000]さん\nへフレンド申請を送りました。"), 100));
@@ -95,7 +100,8 @@ public class SocialTests
 		});
 	}
 
-	// A friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
+	// The friend list sorted by class from its sort window (the friend of the lower class above the one of the higher rank);
+	// a friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
 	// friends; a message sent (SendMessage, in their post); the friendship released (FriendDelete), after which they are
 	// blocked.
 	[Fact]
@@ -105,11 +111,22 @@ public class SocialTests
 		ChatGuildTests.OnHome((state, player) => {
 			user = player;
 			friend = state.NewUser(new List<int> { 1101 }, "Friend");
-			player.Friends.Add(friend.Id);
-			friend.Friends.Add(player.Id);
+			var knight = state.NewUser(new List<int> { 1501 }, "Knight");
+			knight.Base["rank"] = 9;
+			foreach (var other in new[] { friend, knight }) {
+				player.Friends.Add(other.Id);
+				other.Friends.Add(player.Id);
+			}
 		}, () => {
+			Func<string, float> row = name => Host.ActiveObjects().Find(go => go.name == "NameValue" && go.GetComponent<UILabel>().text == name).transform.parent.localPosition.y;
 			MyPageTransControl.Instance.Trans("FriendListMenu");
-			Assert.True(MyPageTests.Run(() => Program.Find("FaceIcon(Clone)/m_Click") != null && ChatGuildTests.Idle(), 150));
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameValue", "Friend") && ChatGuildTests.Idle(), 150));
+			Assert.True(row("Knight") > row("Friend"));
+			Program.Command("touch m_SortButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("クラス順") != null, 30));
+			Program.Command("touch クラス順");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameValue", "Friend") && Program.Find("クラス順") == null, 30));
+			Assert.True(row("Friend") > row("Knight"));
 			Program.Command("tap FaceIcon(Clone)/m_Click");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Friend") && ChatGuildTests.Idle(), 150));
 			Assert.True(MyPageTests.Shows("m_Label3", friend.Base["disp_id"].ToString()));
