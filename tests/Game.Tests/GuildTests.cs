@@ -102,14 +102,16 @@ public class GuildTests
 		});
 	}
 
-	// The war map's base of the other guild's member attacked: after the supporter and the start, the server's battle is on
-	// that base (StartGvgQuest: the attack's AP spent) and the guild's help chat holds the call for help, open.
+	// The war map's base of the other guild's member attacked: the hard start, greyed with 2 AP, touched starts nothing; after
+	// the supporter and the normal start, the server's battle is on that base (StartGvgQuest: the attack's AP spent) and the
+	// guild's help chat holds the call for help, open.
 	[Fact]
 	public void AWarQuestStartedFromABaseOfTheMapCallsTheGuildForHelp()
 	{
 		GameServer.User attacker = null;
 		InARound((state, player) => {
 			attacker = player;
+			player.Base["ap"] = 2;
 			MakeGuild(player, "Hawks", 0);
 		}, () => {
 			Program.Command("tap GuildButton");
@@ -124,11 +126,14 @@ public class GuildTests
 			Assert.True(MyPageTests.Run(() => Ready("QuestSupporterNode(Clone)"), 150));
 			Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
 			Assert.True(MyPageTests.Run(() => Ready("GVGStartNormal"), 150));
-			Program.Command("tap GVGStartNormal");
+			Program.Command("touch GVGStartHard");
+			Assert.False(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 60));
+			Assert.Null(attacker.Quest);
+			Program.Command("touch GVGStartNormal");
 			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 300));
 			Assert.Equal("gvg", attacker.Quest["kind"]);
 			Assert.Equal(10L, Convert.ToInt64(attacker.Quest["element_id"]));
-			Assert.Equal(2, attacker.Get("ap"));
+			Assert.Equal(1, attacker.Get("ap"));
 			var help = (List<object>)Call(attacker, "GetChatList", new Dictionary<string, object> { { "chat_type", 2 }, { "room_id", attacker.Base["clan_id"] } })["chat_list"];
 			var call = (Dictionary<string, object>)help.Single();
 			Assert.Equal(Convert.ToInt64(attacker.Quest["chat_id"]), Convert.ToInt64(call["chat_id"]));

@@ -320,12 +320,15 @@ public class PartyTests
 			Assert.DoesNotContain(life, owner.Badges);
 			Assert.Equal(money + 300, owner.Get("money"));
 			Tap("tx_c1_btn_clause");
-			// Strengthened with one piece of its material; more room bought for a jewel.
+			// Strengthened with one piece of its material (a touch of the minus, greyed at none, leaves the window as it
+			// is); more room bought for a jewel.
 			Tap("PowerUpButton");
 			Tap("m_TabButton0");
 			Tap("Frame");
-			Tap("PlusButton");
-			Tap("ConfineButton");
+			Touch("MinusButton");
+			Assert.True(MyPageTests.Shows("CostNumLabel", "[ffc660]0[-]"));
+			Touch("PlusButton");
+			Touch("ConfineButton");
 			Assert.Equal(3.5, Convert.ToDouble(power["power"]));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("BeforeParamLabel", "3.5"), 100));
 			Tap("ReturnButton");
@@ -350,12 +353,15 @@ public class PartyTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameValue", "剣士アレン") && ChatGuildTests.Idle(), 100));
 			Tap("m_ClickAbillityFrame");
 			Assert.Equal(Convert.ToInt64(owner.Cards[0]["user_card_id"]), Convert.ToInt64(hp["user_card_id"]));
-			// Strengthened with one crystal: the next level's text.
+			// Strengthened with one crystal: the next level's text. The plus, greyed at the top level, touched there leaves
+			// the window with its count.
 			Tap("PowerUpButton");
 			Assert.True(TapIn("HPアップ", "m_Action"));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("AfterLevelLabel", "Lv.1") && ChatGuildTests.Idle(), 100));
-			Tap("PlusButton");
-			Tap("ConfineButton");
+			for (int i = 0; i < 5; i++) Touch("PlusButton");
+			Assert.True(MyPageTests.Shows("CostNumLabel", "[ffc660]4[-]"));
+			for (int i = 0; i < 3; i++) Touch("MinusButton");
+			Touch("ConfineButton");
 			Assert.Equal(1, Convert.ToInt32(hp["ability_level"]));
 			Assert.Equal(crystals - 1, owner.Item(27));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("BeforeInfoLabel", "HPが10%上がる。"), 150));
