@@ -106,6 +106,7 @@ public class ChatGuildTests
 			Assert.True(Host.FindActive("m_InputText").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_InputText Wolves");
 			Program.Command("touch tx_c_btn_decide_on");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_GuildName", "Wolves"), 30));
 			Program.Command("touch m_ClickActions7");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("GuildName", "Wolves"), 150));
 			Assert.Equal("Wolves", maker.Base["clan_name"]);

@@ -24,7 +24,7 @@ public class GuildTests
 		return Host.FindActive(name) != null && ChatGuildTests.Idle();
 	}
 
-	// The search page's name typed in, then its search button.
+	// The search page's name typed in (the page shows it), then its search button.
 	static void Search(string name)
 	{
 		Program.Command("touch m_ClickActions5");
@@ -32,6 +32,7 @@ public class GuildTests
 		Program.Command("touch m_InputText");
 		Program.Command("type m_InputText " + name);
 		Program.Command("touch tx_c_btn_decide_on");
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_NameLabel", name), 30));
 		Program.Command("touch m_ClickActions6");
 	}
 
