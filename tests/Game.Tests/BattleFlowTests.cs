@@ -382,7 +382,7 @@ public class BattleFlowTests
 
 	// A guild war battle started from the war map as the guild's page starts it (a base of the other guild, the supporter,
 	// the start: StartGvgQuest) during a round: the HP the enemies lost (all of it for a win) is sent (ClearGvgQuestEx) as
-	// the player's and the guild's war points, which the result shows; the guild's top then shows the points still needed
+	// the player's and the guild's war points, which the result shows on its own panel; the guild's top then shows the points still needed
 	// for its next reward.
 	[Fact]
 	public void AGuildWarBattleSendsTheDamageDoneAsWarPoints()
@@ -418,6 +418,8 @@ public class BattleFlowTests
 				int damage = battle.GetGvGDamage() == -1 ? dataContainer.QuestEnemyList.Sum(enemy => enemy.last_hp) : battle.GetGvGDamage();
 				// The result counts them up: the base points, and the points gained.
 				Assert.True(Play(() => Digits("mBaseScoreManager") == damage.ToString() && Digits("mAcquisitionScoreManager") == damage.ToString(), 60));
+				// Its panel alone, not the normal, duel or tower ones.
+				Assert.Equal(new[] { "mResultGvG" }, new[] { "mResultNormal", "mResultGvG", "mResultDuel", "mResultTower" }.Where(panel => Host.FindActive(panel) != null));
 				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage", 120));
 				Assert.True(damage > 0);
 				Assert.Equal(damage, user.Counter("gvg", false));
