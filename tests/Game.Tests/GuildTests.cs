@@ -24,6 +24,15 @@ public class GuildTests
 		return Host.FindActive(name) != null && ChatGuildTests.Idle();
 	}
 
+	// A touch of the button of the row that shows the text (the Nth of the buttons of its name).
+	static void TouchIn(string text, string button)
+	{
+		Transform node = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == text)?.transform;
+		while (node != null && node.Find(button) == null) node = node.parent;
+		Assert.NotNull(node);
+		Program.Command("touch " + button + "#" + (Host.ActiveObjects().FindAll(go => go.name == button).IndexOf(node.Find(button).gameObject) + 1));
+	}
+
 	// The search page's name typed in (the page shows it), then its search button.
 	static void Search(string name)
 	{
@@ -78,6 +87,26 @@ public class GuildTests
 			Program.Command("touch tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]Tigers\n[000000]に加入しました。"), 150));
 			Assert.Equal(tora.Base["clan_id"], user.Base["clan_id"]);
+		});
+	}
+
+	// A ranked player's guild from the combat ranking (the profile's ranking button): its details' window (GetClanInfo: its
+	// name and master), whose members' button opens that guild's member list.
+	[Fact]
+	public void ARankedPlayersGuildIsShownFromTheCombatRankingWithItsMembers()
+	{
+		ChatGuildTests.OnHome((state, player) => MakeGuild(state.NewUser(new List<int> { 1501 }, "Leo"), "Lions", 0), () => {
+			Program.Command("touch MenuButton");
+			Assert.True(MyPageTests.Run(() => Ready("Profile"), 150));
+			Program.Command("touch Profile");
+			Assert.True(MyPageTests.Run(() => Ready("m_ClickCombatRanking"), 150));
+			Program.Command("touch m_ClickCombatRanking");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels1", "Leo"), 150));
+			TouchIn("Leo", "m_GuildButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("GuildNameValue", "Lions"), 150));
+			Assert.True(MyPageTests.Shows("TopNameValue", "Leo"));
+			Program.Command("touch m_GuildMemberButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Name", "Leo") && Host.FindActive("GuildStateWindow(Clone)") == null && ChatGuildTests.Idle(), 150));
 		});
 	}
 

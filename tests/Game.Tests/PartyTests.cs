@@ -280,10 +280,19 @@ public class PartyTests
 			Tap("tx_c1_btn_friend");
 			Tap("tx_c1_btn_clause");
 			Assert.Equal(archer["user_card_id"], owner.Base["support_user_card_id"]);
-			// The card book: the swordsman, the archer, the sword god and the master swordsman he was.
+			// The card book: the swordsman, the archer, the sword god and the master swordsman he was; searched by a name's
+			// start (its search window's decide, greyed while the name is empty, touched does nothing), the three swordsmen.
 			MyPageTransControl.Instance.Trans("CardListMenu");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("CardBinderMenu(Clone)") != null && ChatGuildTests.Idle(), 300));
 			Assert.Equal(4, Host.FindActive("CardBinderMenu(Clone)").GetComponentsInChildren<FaceIcon>().Length);
+			Touch("m_UnitSearchButton");
+			Touch("DecideButton");
+			Assert.NotNull(Host.FindActive("UnitNameSearchWindow(Clone)"));
+			Touch("m_Input");
+			Program.Command("type m_Input 剣");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label", "（1文字/最大10文字）"), 10));
+			Touch("DecideButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("CardBinderMenu(Clone)").GetComponentsInChildren<FaceIcon>().Length == 3 && ChatGuildTests.Idle(), 300));
 		});
 	}
 
@@ -368,6 +377,27 @@ public class PartyTests
 		});
 	}
 
+	// The hero quests' list filtered by army in its filter window (UnitFilterWindow): the swordsmen left out, the swordsman's
+	// quest is no longer listed and the filter's button shows it on; let back in, it is listed again.
+	[Fact]
+	public void TheHeroQuestListIsFilteredByArmy()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap QuestButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
+			Tap("m_HeroButtonAnimPrefab(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroQuestNode(Clone)") != null && ChatGuildTests.Idle(), 300));
+			foreach (bool shown in new[] { false, true }) {
+				Tap("m_RefineButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("UnitFilterWindow(Clone)") != null, 30));
+				Touch("FencerButton");
+				Touch("OKButton");
+				Assert.True(MyPageTests.Run(() => (Host.FindActive("HeroQuestNode(Clone)") != null) == shown && Host.FindActive("UnitFilterWindow(Clone)") == null, 100));
+				Assert.Equal(shown ? "tx_q_btn_filter_off" : "tx_q_btn_filter_on", Host.FindActive("m_RefineLabel").GetComponent<UISprite>().spriteName);
+			}
+		});
+	}
+
 	[Fact]
 	public void ManaGivenToATreeRaisesItsLevelAndEffect()
 	{
@@ -383,6 +413,11 @@ public class PartyTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Level", "【Lv.2】") && MyPageTests.Shows("m_Summary", "ユニットのHPが2%上がる。"), 100));
 			var mana = ((List<object>)owner.Settings["garden_mana"]).Cast<Dictionary<string, object>>().First();
 			Assert.Equal(2000, Convert.ToInt32(mana["mana_count"]));
+			// The mana held, shown by the garden's mana button, closed.
+			Touch("m_Mana");
+			Assert.True(MyPageTests.Run(() => Host.ActiveObjects().Exists(go => go.name == "m_ManaLabel" && go.GetComponent<UILabel>().text.StartsWith(mana["mana_name"] + "：[ff0000]2000[-]")), 30));
+			Touch("m_Close");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupManaDisp(Clone)") == null, 30));
 		});
 	}
 }
