@@ -100,8 +100,8 @@ public class SocialTests
 		});
 	}
 
-	// The friend list sorted by class from its sort window (the friend of the lower class above the one of the higher rank);
-	// a friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
+	// The friend list of eight: its scroll bar dragged down shows the last, of the lowest rank; sorted by class from its sort
+	// window, that friend (of the lowest class) is first, shown at the top; a friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
 	// friends; a message sent (SendMessage, in their post); the friendship released (FriendDelete), after which they are
 	// blocked.
 	[Fact]
@@ -113,21 +113,32 @@ public class SocialTests
 			friend = state.NewUser(new List<int> { 1101 }, "Friend");
 			var knight = state.NewUser(new List<int> { 1501 }, "Knight");
 			knight.Base["rank"] = 9;
-			foreach (var other in new[] { friend, knight }) {
+			var riders = Enumerable.Range(0, 6).Select(i => state.NewUser(new List<int> { 1501 }, "Rider" + i)).ToList();
+			riders.ForEach(rider => rider.Base["rank"] = 5);
+			foreach (var other in riders.Append(friend).Append(knight)) {
 				player.Friends.Add(other.Id);
 				other.Friends.Add(player.Id);
 			}
 		}, () => {
-			Func<string, float> row = name => Host.ActiveObjects().Find(go => go.name == "NameValue" && go.GetComponent<UILabel>().text == name).transform.parent.localPosition.y;
+			// The scroll bar dragged from its middle to its bottom (up, the bottom, to its top) and the rows it shows.
+			Action<float> scroll = to => {
+				Vector2 bar = UICamera.ScreenPoint(Host.FindActive("MyPageSlider(Clone)"));
+				Program.Command("drag " + bar.x + " " + bar.y + " " + bar.x + " " + (bar.y + to));
+				MyPageTests.Run(() => false, 10);
+			};
+			Func<string, bool> shown = name => MyPageTests.Shows("NameValue", name);
 			MyPageTransControl.Instance.Trans("FriendListMenu");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameValue", "Friend") && ChatGuildTests.Idle(), 150));
-			Assert.True(row("Knight") > row("Friend"));
+			Assert.True(MyPageTests.Run(() => shown("Knight") && ChatGuildTests.Idle(), 150));
+			Assert.False(shown("Friend"));
+			scroll(-150);
+			Assert.True(shown("Friend") && !shown("Knight"));
 			Program.Command("touch m_SortButton");
 			Assert.True(MyPageTests.Run(() => Program.Find("クラス順") != null, 30));
 			Program.Command("touch クラス順");
-			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameValue", "Friend") && Program.Find("クラス順") == null, 30));
-			Assert.True(row("Friend") > row("Knight"));
-			Program.Command("tap FaceIcon(Clone)/m_Click");
+			Assert.True(MyPageTests.Run(() => shown("Knight") && Program.Find("クラス順") == null, 30));
+			scroll(150);
+			Assert.True(shown("Friend") && !shown("Knight"));
+			Assert.True(UICamera.Tap(Host.ActiveObjects().Find(go => go.name == "NameValue" && go.GetComponent<UILabel>().text == "Friend").transform.parent.GetComponentInChildren<FaceIcon>().transform.Find("m_Click").gameObject));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Friend") && ChatGuildTests.Idle(), 150));
 			Assert.True(MyPageTests.Shows("m_Label3", friend.Base["disp_id"].ToString()));
 			foreach (var (button, done) in new[] { ("m_Click4", "[ff0000]Friend[000000]さん\nをお気に入り登録しました。"), ("m_Click5", "[000000]フレンドのためブロックできません。") }) {
