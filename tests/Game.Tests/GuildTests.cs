@@ -24,7 +24,16 @@ public class GuildTests
 		return Host.FindActive(name) != null && ChatGuildTests.Idle();
 	}
 
-	// The search page's name typed in, then its search button.
+	// A touch of the button of the row that shows the text (the Nth of the buttons of its name).
+	static void TouchIn(string text, string button)
+	{
+		Transform node = Host.ActiveObjects().Find(go => go.GetComponent<UILabel>()?.text == text)?.transform;
+		while (node != null && node.Find(button) == null) node = node.parent;
+		Assert.NotNull(node);
+		Program.Command("touch " + button + "#" + (Host.ActiveObjects().FindAll(go => go.name == button).IndexOf(node.Find(button).gameObject) + 1));
+	}
+
+	// The search page's name typed in (the page shows it), then its search button.
 	static void Search(string name)
 	{
 		Program.Command("touch m_ClickActions5");
@@ -32,6 +41,7 @@ public class GuildTests
 		Program.Command("touch m_InputText");
 		Program.Command("type m_InputText " + name);
 		Program.Command("touch tx_c_btn_decide_on");
+		Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_NameLabel", name), 30));
 		Program.Command("touch m_ClickActions6");
 	}
 
@@ -80,6 +90,26 @@ public class GuildTests
 		});
 	}
 
+	// A ranked player's guild from the combat ranking (the profile's ranking button): its details' window (GetClanInfo: its
+	// name and master), whose members' button opens that guild's member list.
+	[Fact]
+	public void ARankedPlayersGuildIsShownFromTheCombatRankingWithItsMembers()
+	{
+		ChatGuildTests.OnHome((state, player) => MakeGuild(state.NewUser(new List<int> { 1501 }, "Leo"), "Lions", 0), () => {
+			Program.Command("touch MenuButton");
+			Assert.True(MyPageTests.Run(() => Ready("Profile"), 150));
+			Program.Command("touch Profile");
+			Assert.True(MyPageTests.Run(() => Ready("m_ClickCombatRanking"), 150));
+			Program.Command("touch m_ClickCombatRanking");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Labels1", "Leo"), 150));
+			TouchIn("Leo", "m_GuildButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("GuildNameValue", "Lions"), 150));
+			Assert.True(MyPageTests.Shows("TopNameValue", "Leo"));
+			Program.Command("touch m_GuildMemberButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Name", "Leo") && Host.FindActive("GuildStateWindow(Clone)") == null && ChatGuildTests.Idle(), 150));
+		});
+	}
+
 	// The guild approves its members (limit 1): a player's application waits in its list until its master approves it.
 	[Fact]
 	public void AnApplicationToTheGuildIsApprovedByItsMaster()
@@ -102,14 +132,16 @@ public class GuildTests
 		});
 	}
 
-	// The war map's base of the other guild's member attacked: after the supporter and the start, the server's battle is on
-	// that base (StartGvgQuest: the attack's AP spent) and the guild's help chat holds the call for help, open.
+	// The war map's base of the other guild's member attacked: the hard start, greyed with 2 AP, touched starts nothing; after
+	// the supporter and the normal start, the server's battle is on that base (StartGvgQuest: the attack's AP spent) and the
+	// guild's help chat holds the call for help, open.
 	[Fact]
 	public void AWarQuestStartedFromABaseOfTheMapCallsTheGuildForHelp()
 	{
 		GameServer.User attacker = null;
 		InARound((state, player) => {
 			attacker = player;
+			player.Base["ap"] = 2;
 			MakeGuild(player, "Hawks", 0);
 		}, () => {
 			Program.Command("tap GuildButton");
@@ -124,11 +156,14 @@ public class GuildTests
 			Assert.True(MyPageTests.Run(() => Ready("QuestSupporterNode(Clone)"), 150));
 			Assert.True(UICamera.Tap(Host.FindActive("QuestSupporterNode(Clone)").transform.Find("m_Click").gameObject));
 			Assert.True(MyPageTests.Run(() => Ready("GVGStartNormal"), 150));
-			Program.Command("tap GVGStartNormal");
+			Program.Command("touch GVGStartHard");
+			Assert.False(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 60));
+			Assert.Null(attacker.Quest);
+			Program.Command("touch GVGStartNormal");
 			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name != "MyPage", 300));
 			Assert.Equal("gvg", attacker.Quest["kind"]);
 			Assert.Equal(10L, Convert.ToInt64(attacker.Quest["element_id"]));
-			Assert.Equal(2, attacker.Get("ap"));
+			Assert.Equal(1, attacker.Get("ap"));
 			var help = (List<object>)Call(attacker, "GetChatList", new Dictionary<string, object> { { "chat_type", 2 }, { "room_id", attacker.Base["clan_id"] } })["chat_list"];
 			var call = (Dictionary<string, object>)help.Single();
 			Assert.Equal(Convert.ToInt64(attacker.Quest["chat_id"]), Convert.ToInt64(call["chat_id"]));

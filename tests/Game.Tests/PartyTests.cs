@@ -280,10 +280,19 @@ public class PartyTests
 			Tap("tx_c1_btn_friend");
 			Tap("tx_c1_btn_clause");
 			Assert.Equal(archer["user_card_id"], owner.Base["support_user_card_id"]);
-			// The card book: the swordsman, the archer, the sword god and the master swordsman he was.
+			// The card book: the swordsman, the archer, the sword god and the master swordsman he was; searched by a name's
+			// start (its search window's decide, greyed while the name is empty, touched does nothing), the three swordsmen.
 			MyPageTransControl.Instance.Trans("CardListMenu");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("CardBinderMenu(Clone)") != null && ChatGuildTests.Idle(), 300));
 			Assert.Equal(4, Host.FindActive("CardBinderMenu(Clone)").GetComponentsInChildren<FaceIcon>().Length);
+			Touch("m_UnitSearchButton");
+			Touch("DecideButton");
+			Assert.NotNull(Host.FindActive("UnitNameSearchWindow(Clone)"));
+			Touch("m_Input");
+			Program.Command("type m_Input 剣");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label", "（1文字/最大10文字）"), 10));
+			Touch("DecideButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("CardBinderMenu(Clone)").GetComponentsInChildren<FaceIcon>().Length == 3 && ChatGuildTests.Idle(), 300));
 		});
 	}
 
@@ -320,12 +329,15 @@ public class PartyTests
 			Assert.DoesNotContain(life, owner.Badges);
 			Assert.Equal(money + 300, owner.Get("money"));
 			Tap("tx_c1_btn_clause");
-			// Strengthened with one piece of its material; more room bought for a jewel.
+			// Strengthened with one piece of its material (a touch of the minus, greyed at none, leaves the window as it
+			// is); more room bought for a jewel.
 			Tap("PowerUpButton");
 			Tap("m_TabButton0");
 			Tap("Frame");
-			Tap("PlusButton");
-			Tap("ConfineButton");
+			Touch("MinusButton");
+			Assert.True(MyPageTests.Shows("CostNumLabel", "[ffc660]0[-]"));
+			Touch("PlusButton");
+			Touch("ConfineButton");
 			Assert.Equal(3.5, Convert.ToDouble(power["power"]));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("BeforeParamLabel", "3.5"), 100));
 			Tap("ReturnButton");
@@ -350,15 +362,39 @@ public class PartyTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("NameValue", "剣士アレン") && ChatGuildTests.Idle(), 100));
 			Tap("m_ClickAbillityFrame");
 			Assert.Equal(Convert.ToInt64(owner.Cards[0]["user_card_id"]), Convert.ToInt64(hp["user_card_id"]));
-			// Strengthened with one crystal: the next level's text.
+			// Strengthened with one crystal: the next level's text. The plus, greyed at the top level, touched there leaves
+			// the window with its count.
 			Tap("PowerUpButton");
 			Assert.True(TapIn("HPアップ", "m_Action"));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("AfterLevelLabel", "Lv.1") && ChatGuildTests.Idle(), 100));
-			Tap("PlusButton");
-			Tap("ConfineButton");
+			for (int i = 0; i < 5; i++) Touch("PlusButton");
+			Assert.True(MyPageTests.Shows("CostNumLabel", "[ffc660]4[-]"));
+			for (int i = 0; i < 3; i++) Touch("MinusButton");
+			Touch("ConfineButton");
 			Assert.Equal(1, Convert.ToInt32(hp["ability_level"]));
 			Assert.Equal(crystals - 1, owner.Item(27));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("BeforeInfoLabel", "HPが10%上がる。"), 150));
+		});
+	}
+
+	// The hero quests' list filtered by army in its filter window (UnitFilterWindow): the swordsmen left out, the swordsman's
+	// quest is no longer listed and the filter's button shows it on; let back in, it is listed again.
+	[Fact]
+	public void TheHeroQuestListIsFilteredByArmy()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap QuestButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
+			Tap("m_HeroButtonAnimPrefab(Clone)");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroQuestNode(Clone)") != null && ChatGuildTests.Idle(), 300));
+			foreach (bool shown in new[] { false, true }) {
+				Tap("m_RefineButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("UnitFilterWindow(Clone)") != null, 30));
+				Touch("FencerButton");
+				Touch("OKButton");
+				Assert.True(MyPageTests.Run(() => (Host.FindActive("HeroQuestNode(Clone)") != null) == shown && Host.FindActive("UnitFilterWindow(Clone)") == null, 100));
+				Assert.Equal(shown ? "tx_q_btn_filter_off" : "tx_q_btn_filter_on", Host.FindActive("m_RefineLabel").GetComponent<UISprite>().spriteName);
+			}
 		});
 	}
 
@@ -377,6 +413,11 @@ public class PartyTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Level", "【Lv.2】") && MyPageTests.Shows("m_Summary", "ユニットのHPが2%上がる。"), 100));
 			var mana = ((List<object>)owner.Settings["garden_mana"]).Cast<Dictionary<string, object>>().First();
 			Assert.Equal(2000, Convert.ToInt32(mana["mana_count"]));
+			// The mana held, shown by the garden's mana button, closed.
+			Touch("m_Mana");
+			Assert.True(MyPageTests.Run(() => Host.ActiveObjects().Exists(go => go.name == "m_ManaLabel" && go.GetComponent<UILabel>().text.StartsWith(mana["mana_name"] + "：[ff0000]2000[-]")), 30));
+			Touch("m_Close");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupManaDisp(Clone)") == null, 30));
 		});
 	}
 }

@@ -56,7 +56,8 @@ public class SocialTests
 		});
 	}
 
-	// Friends from the Other menu: an ID that no one has finds no one; another's ID found shows them in the request window,
+	// Friends from the Other menu: an ID (typed into its field after a touch of it, which shows it) that no one has finds no
+	// one; another's ID found shows them in the request window,
 	// whose yes sends the request (FriendRequest: it waits for their answer); a third player's request, in the consent list,
 	// accepted (AnswerFriendRequest: friends on both sides).
 	[Fact]
@@ -75,12 +76,16 @@ public class SocialTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_IDSearchButton") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("tap m_IDSearchButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_SearchButton") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("touch m_Input");
+			Assert.True(Host.FindActive("m_Input").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_Input 99");
-			Program.Command("tap m_SearchButton");
+			Assert.True(MyPageTests.Shows("Label", "99"));
+			Program.Command("touch m_SearchButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[000000]該当するユーザーが見つかりませんでした。"), 100));
-			Program.Command("tap tx_c1_btn_clause");
+			Program.Command("touch tx_c1_btn_clause");
+			Program.Command("touch m_Input");
 			Program.Command("type m_Input " + other.Base["disp_id"]);
-			Program.Command("tap m_SearchButton");
+			Program.Command("touch m_SearchButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_NameText", "Other"), 100));
 			Program.Command("tap YesButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]Other[000000]さん\nへフレンド申請を送りました。"), 100));
@@ -95,7 +100,8 @@ public class SocialTests
 		});
 	}
 
-	// A friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
+	// The friend list of eight: its scroll bar dragged down shows the last, of the lowest rank; sorted by class from its sort
+	// window, that friend (of the lowest class) is first, shown at the top; a friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
 	// friends; a message sent (SendMessage, in their post); the friendship released (FriendDelete), after which they are
 	// blocked.
 	[Fact]
@@ -105,12 +111,34 @@ public class SocialTests
 		ChatGuildTests.OnHome((state, player) => {
 			user = player;
 			friend = state.NewUser(new List<int> { 1101 }, "Friend");
-			player.Friends.Add(friend.Id);
-			friend.Friends.Add(player.Id);
+			var knight = state.NewUser(new List<int> { 1501 }, "Knight");
+			knight.Base["rank"] = 9;
+			var riders = Enumerable.Range(0, 6).Select(i => state.NewUser(new List<int> { 1501 }, "Rider" + i)).ToList();
+			riders.ForEach(rider => rider.Base["rank"] = 5);
+			foreach (var other in riders.Append(friend).Append(knight)) {
+				player.Friends.Add(other.Id);
+				other.Friends.Add(player.Id);
+			}
 		}, () => {
+			// The scroll bar dragged from its middle to its bottom (up, the bottom, to its top) and the rows it shows.
+			Action<float> scroll = to => {
+				Vector2 bar = UICamera.ScreenPoint(Host.FindActive("MyPageSlider(Clone)"));
+				Program.Command("drag " + bar.x + " " + bar.y + " " + bar.x + " " + (bar.y + to));
+				MyPageTests.Run(() => false, 10);
+			};
+			Func<string, bool> shown = name => MyPageTests.Shows("NameValue", name);
 			MyPageTransControl.Instance.Trans("FriendListMenu");
-			Assert.True(MyPageTests.Run(() => Program.Find("FaceIcon(Clone)/m_Click") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap FaceIcon(Clone)/m_Click");
+			Assert.True(MyPageTests.Run(() => shown("Knight") && ChatGuildTests.Idle(), 150));
+			Assert.False(shown("Friend"));
+			scroll(-150);
+			Assert.True(shown("Friend") && !shown("Knight"));
+			Program.Command("touch m_SortButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("クラス順") != null, 30));
+			Program.Command("touch クラス順");
+			Assert.True(MyPageTests.Run(() => shown("Knight") && Program.Find("クラス順") == null, 30));
+			scroll(150);
+			Assert.True(shown("Friend") && !shown("Knight"));
+			Assert.True(UICamera.Tap(Host.ActiveObjects().Find(go => go.name == "NameValue" && go.GetComponent<UILabel>().text == "Friend").transform.parent.GetComponentInChildren<FaceIcon>().transform.Find("m_Click").gameObject));
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Friend") && ChatGuildTests.Idle(), 150));
 			Assert.True(MyPageTests.Shows("m_Label3", friend.Base["disp_id"].ToString()));
 			foreach (var (button, done) in new[] { ("m_Click4", "[ff0000]Friend[000000]さん\nをお気に入り登録しました。"), ("m_Click5", "[000000]フレンドのためブロックできません。") }) {
