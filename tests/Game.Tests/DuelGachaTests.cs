@@ -115,4 +115,37 @@ public class DuelGachaTests
 			if (e != null) e["end_date"] = end;
 		}
 	}
+
+	// The select gacha's units: its window opened and closed, opened again, a chosen unit's info shown and the unit taken
+	// out (the window's enter refuses an empty place), another's shown and chosen; entered, the server holds the choice,
+	// the window closes and the page shows it.
+	[Fact]
+	public void TheSelectGachaSendsTheUnitsChosenInItsWindow()
+	{
+		GameServer.User me = null;
+		ChatGuildTests.OnHome((state, player) => me = player, () => {
+			Program.Command("tap LotoButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Select5") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("touch Select5");
+			Assert.True(MyPageTests.Run(() => Program.Find("UnitChangeButton") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("touch UnitChangeButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("CloseButton") != null, 30));
+			Program.Command("touch CloseButton");
+			Assert.Null(Host.FindActive("MySelectGachaSelectWindow"));
+			Program.Command("touch UnitChangeButton");
+			Program.Command("touch MyUnitFaceIconOnEvent0");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitCardName", "剣士アレン") && MyPageTests.Shows("MyUnitEvoUnitSkillName", "剣聖斬"), 100));
+			Program.Command("touch RejectButton");
+			Program.Command("touch EnterButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_ok") != null, 30));
+			Program.Command("touch tx_c1_btn_ok");
+			Program.Command("touch unitcard_1501");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitCardName", "竜騎士ガイ") && Host.FindActive("SelectButton") != null, 100));
+			Program.Command("touch SelectButton");
+			Program.Command("touch EnterButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MySelectGachaSelectWindow") == null, 100));
+			Assert.Equal(new List<object> { 1501, 1101, 1201, 1301 }, ((Dictionary<string, object>)me.Settings["gacha_5"])["chosen"]);
+			Assert.Equal("tx_c_job_icon_kihei", Program.Find("MySelectFaceIcons0/FaceIconPrefab_v2(Clone)/MyArmyIcon").GetComponent<UISprite>().spriteName);
+		});
+	}
 }
