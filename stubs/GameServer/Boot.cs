@@ -2,6 +2,7 @@
 // the home page and the player's own settings.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Hashing;
 using System.Linq;
@@ -97,10 +98,15 @@ namespace GameServer
 			On("GetMyPage", c => new Obj {
 				{ "user_base", One(With(c.User.Base, "is_update_mission", MissionReached(c) ? 1 : 0)) }, { "first_login_data", One(FirstLogin(c.User)) },
 				{ "num_present", c.User.Presents.Count }, { "num_friend_request", c.User.RequestsIn.Count },
-				{ "gvg_info", One(GvgInfo(c, Clan(c.User), 0)) }, { "limit_list", new List<object>() }, { "url_list", Bundles(c, "all") },
+				{ "gvg_info", One(GvgInfo(c, Clan(c.User), 0)) }, { "limit_list", Limits(c) }, { "url_list", Bundles(c, "all") },
 				{ "raid_info", One(RaidInfo(c)) }, { "musou_info", One(MusouInfo(c)) }, { "duel_event_info", One(DuelEvent(c)) }
 			});
-			On("GetUserLimitList", c => new Obj());
+			// The player's limits: those running of the time limits, and the draws of the limited gachas (Shop.cs).
+			On("GetUserLimitList", c => new Obj {
+				{ "time_limit_list", Limits(c) },
+				{ "count_limit_list", c.State.List("gachas").Cast<Obj>().Where(g => g.ContainsKey("time_limit_id")).Select(g => (object)new Obj {
+					{ "count_limit_id", g["gacha_id"] }, { "current_count", Drawn(c, g) }, { "limit_count", g["gacha_limit"] } }).ToList() }
+			});
 			On("GetAndroidAchievedList", c => new Obj { { "achieved_list", new List<object>() } });
 			On("SetDeviceToken", c => new Obj());
 			On("CheckDeviceToken", c => new Obj());
@@ -201,6 +207,25 @@ namespace GameServer
 				{ "user_setting", One(user == null ? (Obj)data["user_setting"] : UserSetting(user)) },
 				{ "visited_list", user == null ? new List<string>() : user.Visited }
 			};
+		}
+
+		// A time limit of data.json's "limits" (the beginner's, limit_id 3, ...): the seconds it runs from the player's
+		// registration; the seconds left (0 once it is over).
+		static long LimitLeft(Call c, int limitId)
+		{
+			var limit = c.State.Find("limits", "limit_id", limitId);
+			if (limit == null) {
+				return 0;
+			}
+			var end = DateTime.ParseExact((string)c.User.Base["regist_date"], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).AddSeconds(Convert.ToInt64(limit["seconds"]));
+			return Math.Max(0, (long)(end - DateTime.Now).TotalSeconds);
+		}
+
+		// The time limits running for the player (limit_list, UserLimitContainer): each with its seconds left.
+		static List<object> Limits(Call c)
+		{
+			return c.State.List("limits").Cast<Obj>().Select(l => new Obj { { "limit_id", l["limit_id"] }, { "limit_time", LimitLeft(c, Convert.ToInt32(l["limit_id"])) } })
+				.Where(l => (long)l["limit_time"] > 0).Cast<object>().ToList();
 		}
 
 		// The player's settings (UserSettingContainer), from data.json's on first use.

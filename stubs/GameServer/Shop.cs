@@ -46,7 +46,7 @@ namespace GameServer
 			});
 
 			On("GetGachaListEx", c => new Obj {
-				{ "gacha_list", c.State.List("gachas").Cast<Obj>().Select(g => (object)Without(g, "lineup", "weights", "currency", "draws", "item_id", "rule")).ToList() },
+				{ "gacha_list", c.State.List("gachas").Cast<Obj>().Where(g => LimitOpen(c, g)).Select(g => (object)Without(Limited(c, g), "lineup", "weights", "currency", "draws", "item_id", "rule", "time_limit_id")).ToList() },
 				{ "gacha_point", c.User.Get("gacha_point") }, { "gp_limit_date", c.User.Settings.ContainsKey("gp_limit_date") ? c.User.Settings["gp_limit_date"] : 0L },
 				{ "friend_point", c.User.Get("friend_point") }, { "user_base", One(c.User.Base) }
 			});
@@ -296,7 +296,8 @@ namespace GameServer
 		// A gacha draw: the gacha's price in its currency ("juel", "money", "friend_point" or "gacha_point" of the
 		// player's base), then "draws" cards (by the weights of its lineup, or as its special kind picks them, Gacha.cs);
 		// each draw gives one gacha point, valid for 30 days from the first since they expired. Short of jewels: 2, of friend
-		// points: 3. The reply's presents are the draw's own.
+		// points: 3. A limited gacha past its time or its draws: 4; its draws left are sent back. The reply's presents are the
+		// draw's own.
 		static Obj RunGacha(Call c)
 		{
 			var gacha = c.State.Find("gachas", "gacha_id", c.Int("gacha_id"));
@@ -304,6 +305,9 @@ namespace GameServer
 				return Rescode(1);
 			}
 			int amount = Math.Max(1, c.Int("amount"));
+			if (!LimitOpen(c, gacha) || gacha.ContainsKey("time_limit_id") && Drawn(c, gacha) + amount > Convert.ToInt32(gacha["gacha_limit"])) {
+				return Rescode(4);
+			}
 			string currency = (string)gacha["currency"];
 			int cost = Convert.ToInt32(gacha["value"]) * amount;
 			if (c.User.Get(currency) < cost) {
@@ -317,17 +321,38 @@ namespace GameServer
 			}
 			c.User.Add(currency, -cost);
 			c.User.Add("gacha_point", draws);
+			if (gacha.ContainsKey("time_limit_id")) {
+				c.User.Settings["gacha_drawn_" + gacha["gacha_id"]] = Drawn(c, gacha) + amount;
+			}
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			if (!c.User.Settings.ContainsKey("gp_limit_date") || Convert.ToInt64(c.User.Settings["gp_limit_date"]) < now) {
 				c.User.Settings["gp_limit_date"] = now + 30 * 86400;
 			}
 			int presents = c.User.Presents.Count;
-			var reply = new Obj { { "gacha_card_list", Draw(c, gacha, picks) }, { "user_base", One(c.User.Base) }, { "add_gacha_point", draws }, { "friend_point", c.User.Get("friend_point") } };
+			var reply = new Obj { { "gacha_card_list", Draw(c, gacha, picks) }, { "user_base", One(c.User.Base) }, { "add_gacha_point", draws }, { "friend_point", c.User.Get("friend_point") }, { "gacha_limit", Limited(c, gacha)["gacha_limit"] } };
 			AfterDraw(c, gacha, draws, reply);
 			if (!reply.ContainsKey("present_list")) {
 				reply["present_list"] = c.User.Presents.Skip(presents).Cast<object>().ToList();
 			}
 			return reply;
+		}
+
+		// A limited gacha (one with a "time_limit_id" of data.json's limits, Boot.cs) is open while that limit runs for the
+		// player; each player may draw it "gacha_limit" times. The gacha list sends the draws left and the seconds left.
+		static bool LimitOpen(Call c, Obj gacha)
+		{
+			return !gacha.ContainsKey("time_limit_id") || LimitLeft(c, Convert.ToInt32(gacha["time_limit_id"])) > 0;
+		}
+
+		static int Drawn(Call c, Obj gacha)
+		{
+			object drawn;
+			return c.User.Settings.TryGetValue("gacha_drawn_" + gacha["gacha_id"], out drawn) ? Convert.ToInt32(drawn) : 0;
+		}
+
+		static Obj Limited(Call c, Obj gacha)
+		{
+			return gacha.ContainsKey("time_limit_id") ? With(gacha, "gacha_limit", Convert.ToInt32(gacha["gacha_limit"]) - Drawn(c, gacha), "gacha_time_limit", LimitLeft(c, Convert.ToInt32(gacha["time_limit_id"]))) : gacha;
 		}
 
 		static List<object> Draw(Call c, Obj gacha, List<int> cardIds)

@@ -116,6 +116,52 @@ public class DuelGachaTests
 		}
 	}
 
+	// A new player's limited gacha (the beginner's, for its first week): the home shows its time left, its button opens its
+	// page with the draws left; a draw is paid, given and listed, and back on the page one draw less is left. The ten draw,
+	// dearer than the jewels left, is refused on the page; the last draws made meanwhile elsewhere, the server refuses the
+	// next and the page tells so.
+	[Fact]
+	public void TheLimitedGachaOpensFromTheHomeTimerAndCountsItsDraws()
+	{
+		GameServer.User me = null;
+		ChatGuildTests.OnHome((state, player) => {
+			me = player;
+			player.Base["juel"] = 34;
+		}, () => {
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("LotoTimerValue", "6日23時間"), 100));
+			Program.Command("touch LotoTimerButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Rest1Value", "3") && MyPageTests.Shows("Rest10Value", "1") && ChatGuildTests.Idle(), 300));
+			Assert.True(GachaTests.Draw("Summon1"));
+			Assert.Equal(29, me.Get("juel"));
+			Assert.NotNull(me.Card(Assert.Single(dataContainer.GachaResultList).user_card_id));
+			Program.Command("touch returnButton");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Rest1Value", "2") && ChatGuildTests.Idle(), 300));
+			Program.Command("touch Summon10");
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_no") != null, 30));
+			Program.Command("touch tx_c1_btn_no");
+			me.Settings["gacha_drawn_40"] = 3;
+			Program.Command("touch Summon1");
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
+			Program.Command("touch tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]最新の情報がリリースされています。\n召喚をキャンセルして、最新の情報を取得します。"), 100));
+			Assert.Equal(29, me.Get("juel"));
+			Assert.Equal(2, me.Cards.Count);
+		});
+	}
+
+	// A player past the first week has no limited gacha: the home hides its button, the gacha has no tab of it.
+	[Fact]
+	public void TheHomeHidesTheLimitedGachaOnceItsWeekIsOver()
+	{
+		ChatGuildTests.OnHome((state, player) => player.Base["regist_date"] = DateTime.Now.AddDays(-8).ToString("yyyy-MM-dd HH:mm:ss"), () => {
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PartyButton") != null, 100));
+			Assert.Null(Host.FindActive("LotoTimerButton"));
+			Program.Command("tap LotoButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("Rare-1") != null && ChatGuildTests.Idle(), 300));
+			Assert.Null(Host.FindActive("Limit-1"));
+		});
+	}
+
 	// The select gacha's units: its window opened and closed, opened again, a chosen unit's info shown and the unit taken
 	// out (the window's enter refuses an empty place), another's shown and chosen; entered, the server holds the choice,
 	// the window closes and the page shows it.

@@ -32,7 +32,7 @@ public class GachaTests
 
 	// A draw button touched and confirmed, then the draw animation: the jewel swiped down, each card's reveal touched on
 	// until the result list shows (the note of the gacha points won closed).
-	static bool Draw(string button)
+	internal static bool Draw(string button)
 	{
 		Program.Command("touch " + button);
 		Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
