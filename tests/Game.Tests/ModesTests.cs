@@ -240,9 +240,10 @@ public class ModesTests
 		});
 	}
 
-	// The duel top's keep reward (three hours' tickets, sent to the present box), the ranking, the history of a duel fought, DP recovered for free;
-	// an opponent's party page, its recommended deck (the units of the element the opponent is weak to first, in its four
-	// places) and the duel started with it.
+	// The duel top's opponent's window (its icon touched), the keep reward (three hours' tickets, sent to the present box), the
+	// ranking, the history of a duel fought (its opponent's decks' window), DP recovered for free; an opponent's party page,
+	// its recommended deck (the units of the element the opponent is weak to first, in its four places) and the duel started
+	// with it.
 	[Fact]
 	public void TheDuelTopsRewardHistoryDPAndRecommendedDeckToItsFight()
 	{
@@ -259,6 +260,10 @@ public class ModesTests
 			int tickets = me.Get("d_ticket");
 			Program.Command("tap DuelButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
+			Program.Command("touch m_DuelPivot1/FaceIcon(Clone)");
+			Assert.True(Popup("DuelStatusInfoWindow(Clone)") && MyPageTests.Shows("NameLabel", "Rival") && MyPageTests.Shows("DeckLabel", "対戦者のデュエル防衛デッキ"));
+			Program.Command("touch CloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelStatusInfoWindow(Clone)") == null, 30));
 			Program.Command("tap ReceiveButton");
 			Assert.True(Popup("m_OKButton"));
 			Assert.Equal(tickets, me.Get("d_ticket"));
@@ -269,6 +274,10 @@ public class ModesTests
 			Program.Command("touch m_CloseButton");
 			Program.Command("touch HistoryButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && MyPageTests.Shows("MyTimeLabel", "0分前") && ChatGuildTests.Idle(), 300));
+			Program.Command("touch DeckConfirmationButton");
+			Assert.True(Popup("DuelEventStatusInfoWindow(Clone)") && MyPageTests.Shows("NameLabel", "Rival"));
+			Program.Command("touch CloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelEventStatusInfoWindow(Clone)") == null, 30));
 			Program.Command("back");
 			Assert.True(Wait("DuelDPButton(Clone)"));
 			Program.Command("touch DuelDPButton(Clone)");

@@ -109,8 +109,8 @@ public class SocialTests
 			friend.Friends.Add(player.Id);
 		}, () => {
 			MyPageTransControl.Instance.Trans("FriendListMenu");
-			Assert.True(MyPageTests.Run(() => Program.Find("FaceIcon(Clone)/m_Click") != null && ChatGuildTests.Idle(), 150));
-			Program.Command("tap FaceIcon(Clone)/m_Click");
+			Assert.True(MyPageTests.Run(() => Program.Find("FaceIcon(Clone)") != null && ChatGuildTests.Idle(), 150));
+			Program.Command("tap FaceIcon(Clone)");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Label0", "Friend") && ChatGuildTests.Idle(), 150));
 			Assert.True(MyPageTests.Shows("m_Label3", friend.Base["disp_id"].ToString()));
 			foreach (var (button, done) in new[] { ("m_Click4", "[ff0000]Friend[000000]さん\nをお気に入り登録しました。"), ("m_Click5", "[000000]フレンドのためブロックできません。") }) {
