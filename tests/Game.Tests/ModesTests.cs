@@ -298,7 +298,7 @@ public class ModesTests
 	}
 
 	// The duel event of the server's data (on until tomorrow): the duel button opens its top with its elements, and its
-	// history shows the duel fought during it.
+	// history shows the duel fought during it, whose units' window a touch closes.
 	[Fact]
 	public void TheDuelEventsTopAndHistory()
 	{
@@ -319,6 +319,10 @@ public class ModesTests
 				Program.Command("touch HistoryButton");
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && ChatGuildTests.Idle(), 300));
 				Assert.Equal("tx_d_icon_win", Host.FindActive("MyResult").GetComponent<UISprite>().spriteName);
+				Program.Command("touch DeckConfirmationButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitTextLabel0", "味方ユニット") && Host.FindActive("MyUnitNodeParent(Clone)") != null, 60));
+				Program.Command("touch MyCloseButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("MyWindowObject") == null && Host.FindActive("MyUnitNodeParent(Clone)") == null, 30));
 			});
 		} finally {
 			if (e != null) e["end_date"] = end;

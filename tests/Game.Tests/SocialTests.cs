@@ -15,9 +15,9 @@ public class SocialTests
 	}
 
 	// In the guild's chat: a challenge another member fought to its end (the server's SparringStartQuest and
-	// SparringClearQuest) shows its result, whose button opens both parties' window (ViewResultSparring); a stamp chosen
-	// from the stamps' window and sent (its post shows it); the player's own challenge posted from its window (the
-	// defending party shown) after the confirmation (SendSparringChat).
+	// SparringClearQuest) shows its result, whose button opens both parties' window (ViewResultSparring; its close touched);
+	// a stamp chosen from the stamps' window and sent (its post shows it); the player's own challenge posted from its window
+	// (the defending party shown) after the confirmation (SendSparringChat).
 	[Fact]
 	public void AFoughtChallengesResultIsShownAndAStampAndAChallengeArePosted()
 	{
@@ -39,7 +39,8 @@ public class SocialTests
 			Assert.True(MyPageTests.Run(() => Shown("【攻撃】Fighter") && ChatGuildTests.Idle(), 300));
 			Program.Command("tap m_TrainingButton0");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitTextLabel0", "攻撃ユニット") && Host.FindActive("MyUnitNodeParent(Clone)") != null, 60));
-			Program.Command("tap MyCloseButton");
+			Program.Command("touch MyCloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MyWindowObject") == null && Host.FindActive("MyUnitNodeParent(Clone)") == null, 30));
 
 			Program.Command("touch StampButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("StampIcon") != null, 60));
