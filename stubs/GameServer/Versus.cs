@@ -124,7 +124,7 @@ namespace GameServer
 			});
 
 			On("DuelGetTop", c => new Obj {
-				{ "self", One(DuelSelf(c)) }, { "matching", One(Matching(c)) }, { "event_info", One(DuelEvent(c)) }, { "user_deck_list", DefenceDeck(c) }
+				{ "self", One(DuelSelf(c)) }, { "matching", One(Matching(c)) }, { "event_info", One(DuelEventTop(c)) }, { "user_deck_list", DefenceDeck(c) }
 			});
 			On("DuelChangeEnemy", c => {
 				c.User.Settings["duel_shift"] = (c.User.Settings.ContainsKey("duel_shift") ? Convert.ToInt32(c.User.Settings["duel_shift"]) : 0) + 1;
@@ -210,11 +210,23 @@ namespace GameServer
 				var result = DuelResult(win, before - after, after, best, record, reward);
 				// During the duel event a duel gives event points: the event's points for a win or a loss, and for a win the
 				// seconds left on the battle's clock (clear_time) as the time bonus; they add up to the player's event points.
+				// The defender gets the event's points for a defence won and for each attacking unit downed (u1_is_dead),
+				// kept with the count of each for its top to tell of when it next opens.
 				var e = DuelEvent(c);
 				if ((bool)e["is_event"]) {
 					int point = Convert.ToInt32(e[win ? "win_point" : "lose_point"]), bonus = win ? Math.Max(0, c.Int("clear_time")) : 0;
-					c.User.Settings["duel_event_point"] = Convert.ToInt32(e["point"]) + point + bonus;
+					EventPoints(c, c.User, point + bonus);
 					result = With(result, "is_event", true, "event_base_point", point, "event_time_bonus", bonus, "event_total_point", c.User.Settings["duel_event_point"]);
+					if (!target.Settings.ContainsKey("duel_event_defence")) {
+						target.Settings["duel_event_defence"] = new Obj { { "def_win_count", 0 }, { "def_kill_count", 0 }, { "def_win_point", 0 }, { "def_kill_point", 0 } };
+					}
+					var defence = (Obj)target.Settings["duel_event_defence"];
+					int wins = win ? 0 : 1, kills = c.Ints("u1_is_dead").Count(dead => dead == 1);
+					int winPoint = wins * Convert.ToInt32(e["def_win_point"]), killPoint = kills * Convert.ToInt32(e["def_kill_point"]);
+					foreach (var (key, add) in new[] { ("def_win_count", wins), ("def_kill_count", kills), ("def_win_point", winPoint), ("def_kill_point", killPoint) }) {
+						defence[key] = Convert.ToInt32(defence[key]) + add;
+					}
+					EventPoints(c, target, winPoint + killPoint);
 				}
 				return new Obj { { "duel_quest_result", One(result) } };
 			});
@@ -668,8 +680,42 @@ namespace GameServer
 			int Points(User u) => u.Settings.ContainsKey("duel_event_point") ? Convert.ToInt32(u.Settings["duel_event_point"]) : 0;
 			int point = Points(c.User);
 			string Day(string key) => DateTimeOffset.FromUnixTimeSeconds(Convert.ToInt64(e[key])).ToOffset(TimeSpan.FromHours(9)).ToString("M/d HH:mm");
-			return With(Without(e, "start_date", "end_date"), "is_event", now >= Convert.ToInt64(e["start_date"]) && now < Convert.ToInt64(e["end_date"]), "point", point,
+			return With(Without(e, "start_date", "end_date", "point_rewards"), "is_event", now >= Convert.ToInt64(e["start_date"]) && now < Convert.ToInt64(e["end_date"]), "point", point,
 				"ranking", 1 + c.State.Users.Count(u => Points(u) > point), "get_reward_list", new List<object>(), "is_def_popup", false, "date_info", Day("start_date") + "～" + Day("end_date"));
+		}
+
+		// The duel event as its top reads it: the point rewards reached and the attacks defended since the top last opened,
+		// each told once.
+		static Obj DuelEventTop(Call c)
+		{
+			var rewards = History(c.User, "duel_event_rewards");
+			var e = With(DuelEvent(c), "get_reward_list", rewards.ToList());
+			rewards.Clear();
+			if (c.User.Settings.Remove("duel_event_defence", out object kept)) {
+				var defence = (Obj)kept;
+				e = With(e, "is_def_popup", true, "def_win_count", defence["def_win_count"], "def_kill_count", defence["def_kill_count"], "def_win_point", defence["def_win_point"],
+					"def_kill_point", defence["def_kill_point"], "def_total_point", Convert.ToInt32(defence["def_win_point"]) + Convert.ToInt32(defence["def_kill_point"]));
+			}
+			return e;
+		}
+
+		// Event points to a player: each of the event's point rewards (point_rewards) newly reached goes to the present box
+		// and waits for the top to tell of it.
+		static void EventPoints(Call c, User user, int add)
+		{
+			int before = user.Settings.ContainsKey("duel_event_point") ? Convert.ToInt32(user.Settings["duel_event_point"]) : 0, after = before + add;
+			user.Settings["duel_event_point"] = after;
+			foreach (Obj reward in ((List<object>)((Obj)c.State.Section("duel")["event"])["point_rewards"]).Cast<Obj>()) {
+				int point = Convert.ToInt32(reward["point"]);
+				if (before < point && point <= after) {
+					var present = (Obj)reward["present"];
+					c.State.AddPresent(user, present);
+					History(user, "duel_event_rewards").Add(new Obj {
+						{ "point", point }, { "contents_id", present["contents_id"] }, { "contents_type", present["contents_type"] }, { "item_id", present["item_id"] },
+						{ "amount", present["amount"] }, { "sub_param", present["sub_param"] }, { "present", present }
+					});
+				}
+			}
 		}
 	}
 }

@@ -297,24 +297,35 @@ public class ModesTests
 		});
 	}
 
-	// The duel event of the server's data (on until tomorrow): the duel button opens its top with its elements, and its
+	// The duel event of the server's data (on until tomorrow): the duel button opens its top with the result of the rival's
+	// attack the player's party defended (a defence won, a unit downed: 50 and 10 points), then the reward of the 100 points
+	// the player's own win reached (sent to the present box), each closed by a touch and shown once; its elements, and its
 	// history shows the duel fought during it, whose units' window a touch closes.
 	[Fact]
 	public void TheDuelEventsTopAndHistory()
 	{
 		Dictionary<string, object> e = null;
 		object end = null;
+		GameServer.User me = null;
 		try {
 			ChatGuildTests.OnHome((state, player) => {
+				me = player;
 				GameServer.User rival = state.NewUser(new List<int> { 1101 }, "Rival");
 				e = (Dictionary<string, object>)state.Section("duel")["event"];
 				end = e["end_date"];
 				e["end_date"] = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+				Call(rival, "DuelStartQuest", "target_user_id", player.Id, "card_ids", new List<object> { rival.Cards[0]["user_card_id"] });
+				Call(rival, "DuelClearQuest", "result", 0, "u1_is_dead", new List<object> { 1 });
 				Call(player, "DuelStartQuest", "target_user_id", rival.Id, "card_ids", new List<object> { player.Cards[0]["user_card_id"] });
 				Call(player, "DuelClearQuest", "result", 1, "u1_damage", new List<object> { 100 }, "u1_is_dead", new List<object> { 0 });
 			}, () => {
 				Program.Command("tap DuelButton");
-				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UpNum", "10%") && ChatGuildTests.Idle(), 300));
+				Assert.True(Popup("DuelEventDefenceResult(Clone)") && MyPageTests.Shows("m_PointData0", "50") && MyPageTests.Shows("m_PointData2", "60"));
+				Program.Command("touch m_CloseButton");
+				Assert.True(Popup("QuestPresentWindow(Clone)") && MyPageTests.Shows("m_Message", "[FF0000]100[-][320703]ポイント達成報酬が\nプレゼントボックスに贈られました。[-]"));
+				Assert.Single(me.Presents, p => (string)p["message_text"] == "デュエルイベント 100ポイント達成報酬");
+				Program.Command("touch m_OKButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UpNum", "10%") && MyPageTests.Shows("NowPoint", "160") && ChatGuildTests.Idle() && Host.FindActive("QuestPresentWindow(Clone)") == null, 300));
 				Assert.Equal("tx_d_icongr", Host.FindActive("DownElement").GetComponent<UISprite>().spriteName);
 				Program.Command("touch HistoryButton");
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && ChatGuildTests.Idle(), 300));
@@ -323,6 +334,9 @@ public class ModesTests
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitTextLabel0", "味方ユニット") && Host.FindActive("MyUnitNodeParent(Clone)") != null, 60));
 				Program.Command("touch MyCloseButton");
 				Assert.True(MyPageTests.Run(() => Host.FindActive("MyWindowObject") == null && Host.FindActive("MyUnitNodeParent(Clone)") == null, 30));
+				Program.Command("back");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UpNum", "10%") && ChatGuildTests.Idle(), 300));
+				Assert.Null(Host.FindActive("DuelEventDefenceResult(Clone)") ?? Host.FindActive("QuestPresentWindow(Clone)"));
 			});
 		} finally {
 			if (e != null) e["end_date"] = end;
