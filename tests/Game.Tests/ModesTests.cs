@@ -240,9 +240,10 @@ public class ModesTests
 		});
 	}
 
-	// The duel top's keep reward (three hours' tickets, sent to the present box), the ranking, the history of a duel fought, DP recovered for free;
-	// an opponent's party page, its recommended deck (the units of the element the opponent is weak to first, in its four
-	// places) and the duel started with it.
+	// The duel top's opponent's window (its icon touched), the keep reward (three hours' tickets, sent to the present box), the
+	// ranking, the history of a duel fought (its opponent's decks' window), DP recovered for free; an opponent's party page,
+	// its recommended deck (the units of the element the opponent is weak to first, in its four places) and the duel started
+	// with it.
 	[Fact]
 	public void TheDuelTopsRewardHistoryDPAndRecommendedDeckToItsFight()
 	{
@@ -259,6 +260,10 @@ public class ModesTests
 			int tickets = me.Get("d_ticket");
 			Program.Command("tap DuelButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
+			Program.Command("touch m_DuelPivot1/FaceIcon(Clone)");
+			Assert.True(Popup("DuelStatusInfoWindow(Clone)") && MyPageTests.Shows("NameLabel", "Rival") && MyPageTests.Shows("DeckLabel", "対戦者のデュエル防衛デッキ"));
+			Program.Command("touch CloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelStatusInfoWindow(Clone)") == null, 30));
 			Program.Command("tap ReceiveButton");
 			Assert.True(Popup("m_OKButton"));
 			Assert.Equal(tickets, me.Get("d_ticket"));
@@ -269,6 +274,10 @@ public class ModesTests
 			Program.Command("touch m_CloseButton");
 			Program.Command("touch HistoryButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && MyPageTests.Shows("MyTimeLabel", "0分前") && ChatGuildTests.Idle(), 300));
+			Program.Command("touch DeckConfirmationButton");
+			Assert.True(Popup("DuelEventStatusInfoWindow(Clone)") && MyPageTests.Shows("NameLabel", "Rival"));
+			Program.Command("touch CloseButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelEventStatusInfoWindow(Clone)") == null, 30));
 			Program.Command("back");
 			Assert.True(Wait("DuelDPButton(Clone)"));
 			Program.Command("touch DuelDPButton(Clone)");
@@ -288,28 +297,46 @@ public class ModesTests
 		});
 	}
 
-	// The duel event of the server's data (on until tomorrow): the duel button opens its top with its elements, and its
-	// history shows the duel fought during it.
+	// The duel event of the server's data (on until tomorrow): the duel button opens its top with the result of the rival's
+	// attack the player's party defended (a defence won, a unit downed: 50 and 10 points), then the reward of the 100 points
+	// the player's own win reached (sent to the present box), each closed by a touch and shown once; its elements, and its
+	// history shows the duel fought during it, whose units' window a touch closes.
 	[Fact]
 	public void TheDuelEventsTopAndHistory()
 	{
 		Dictionary<string, object> e = null;
 		object end = null;
+		GameServer.User me = null;
 		try {
 			ChatGuildTests.OnHome((state, player) => {
+				me = player;
 				GameServer.User rival = state.NewUser(new List<int> { 1101 }, "Rival");
 				e = (Dictionary<string, object>)state.Section("duel")["event"];
 				end = e["end_date"];
 				e["end_date"] = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+				Call(rival, "DuelStartQuest", "target_user_id", player.Id, "card_ids", new List<object> { rival.Cards[0]["user_card_id"] });
+				Call(rival, "DuelClearQuest", "result", 0, "u1_is_dead", new List<object> { 1 });
 				Call(player, "DuelStartQuest", "target_user_id", rival.Id, "card_ids", new List<object> { player.Cards[0]["user_card_id"] });
 				Call(player, "DuelClearQuest", "result", 1, "u1_damage", new List<object> { 100 }, "u1_is_dead", new List<object> { 0 });
 			}, () => {
 				Program.Command("tap DuelButton");
-				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UpNum", "10%") && ChatGuildTests.Idle(), 300));
+				Assert.True(Popup("DuelEventDefenceResult(Clone)") && MyPageTests.Shows("m_PointData0", "50") && MyPageTests.Shows("m_PointData2", "60"));
+				Program.Command("touch m_CloseButton");
+				Assert.True(Popup("QuestPresentWindow(Clone)") && MyPageTests.Shows("m_Message", "[FF0000]100[-][320703]ポイント達成報酬が\nプレゼントボックスに贈られました。[-]"));
+				Assert.Single(me.Presents, p => (string)p["message_text"] == "デュエルイベント 100ポイント達成報酬");
+				Program.Command("touch m_OKButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UpNum", "10%") && MyPageTests.Shows("NowPoint", "160") && ChatGuildTests.Idle() && Host.FindActive("QuestPresentWindow(Clone)") == null, 300));
 				Assert.Equal("tx_d_icongr", Host.FindActive("DownElement").GetComponent<UISprite>().spriteName);
 				Program.Command("touch HistoryButton");
 				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && ChatGuildTests.Idle(), 300));
 				Assert.Equal("tx_d_icon_win", Host.FindActive("MyResult").GetComponent<UISprite>().spriteName);
+				Program.Command("touch DeckConfirmationButton");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitTextLabel0", "味方ユニット") && Host.FindActive("MyUnitNodeParent(Clone)") != null, 60));
+				Program.Command("touch MyCloseButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("MyWindowObject") == null && Host.FindActive("MyUnitNodeParent(Clone)") == null, 30));
+				Program.Command("back");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UpNum", "10%") && ChatGuildTests.Idle(), 300));
+				Assert.Null(Host.FindActive("DuelEventDefenceResult(Clone)") ?? Host.FindActive("QuestPresentWindow(Clone)"));
 			});
 		} finally {
 			if (e != null) e["end_date"] = end;
