@@ -83,8 +83,8 @@ public class GachaTests
 		});
 	}
 
-	// The normal gacha costs friend points on the server as its page says; with too few left the server refuses the
-	// next draw and the page tells so.
+	// The normal gacha (its tab among the fifteen, all on the screen) costs friend points on the server as its page says; with
+	// too few left the server refuses the next draw and the page tells so.
 	[Fact]
 	public void TheNormalGachaIsPaidInFriendPointsUntilTheyRunShort()
 	{
@@ -93,7 +93,8 @@ public class GachaTests
 			me = player;
 			player.Base["friend_point"] = 1000;
 		}, () => {
-			Program.Command("tap Normal-1");
+			Assert.All(Host.ActiveObjects().Where(go => go.transform.parent?.name == "Grid"), tab => Assert.InRange(UICamera.ScreenPoint(tab).x, 0, Screen.width));
+			Program.Command("touch Normal-1");
 			Assert.True(Ready("LowSummon1"));
 			Assert.True(MyPageTests.Shows("m_FP", "1000"));
 			Assert.True(Draw("LowSummon1"));
