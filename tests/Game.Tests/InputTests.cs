@@ -2,6 +2,7 @@
 // touch 0, which NGUI's UICamera turns into presses, drags and clicks of what lies under it), the back key, taps by path
 // and index, and a quit; each through the game's own code to what it computes.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -129,6 +130,36 @@ public class InputTests
 			Program.Command("tap tx_c1_btn_clause");
 			Assert.True(MyPageTests.Run(() => seller.Card(unit) == null && ChatGuildTests.Idle(), 150));
 			Assert.True(seller.Get("money") > money);
+		});
+	}
+
+	// The friends' sort window shows the first six of its eleven orders: a drag up on its column brings the last on the
+	// screen, whose touch sorts the friend list by it (the lowest DEF first, where the highest rank was first before).
+	[Fact]
+	public void TheSortWindowsColumnDraggedUpShowsItsLastOrderToTouch()
+	{
+		ChatGuildTests.OnHome((state, player) => {
+			foreach (var (name, card, rank) in new[] { ("Archer", 1101, 1), ("Knight", 1501, 9) }) {
+				GameServer.User friend = state.NewUser(new List<int> { card }, name);
+				friend.Base["rank"] = rank;
+				player.Friends.Add(friend.Id);
+				friend.Friends.Add(player.Id);
+			}
+		}, () => {
+			Func<string, float> height = name => UICamera.ScreenPoint(Program.Find(name)).y;
+			foreach (string button in new[] { "MenuButton", "Friend", "m_FriendListButton" }) {
+				Program.Command("touch " + button);
+				Assert.True(MyPageTests.Run(() => ChatGuildTests.Idle(), 150));
+			}
+			Assert.True(MyPageTests.Run(() => Program.Find("Archer") != null && height("Knight") > height("Archer"), 150));
+			Program.Command("touch m_SortButton");
+			Assert.True(MyPageTests.Run(() => Program.Find("DEFの低い順") != null, 30));
+			Assert.True(height("DEFの低い順") < 0);
+			Program.Command("drag ATKの高い順 568 600");
+			MyPageTests.Run(() => false, 30);
+			Assert.InRange(height("DEFの低い順"), 0, Screen.height);
+			Program.Command("touch DEFの低い順");
+			Assert.True(MyPageTests.Run(() => Program.Find("DEFの低い順") == null && height("Archer") > height("Knight"), 30));
 		});
 	}
 }
