@@ -377,18 +377,19 @@ public class PartyTests
 		});
 	}
 
-	// The hero quests' list filtered by army in its filter window (UnitFilterWindow): the swordsmen left out, the swordsman's
-	// quest is no longer listed and the filter's button shows it on; let back in, it is listed again.
+	// The hero quests' list (over the world map, whose event button lies under its filter) filtered by army in its filter
+	// window (UnitFilterWindow): the swordsmen left out, the swordsman's quest is no longer listed and the filter's button
+	// shows it on; let back in, it is listed again.
 	[Fact]
 	public void TheHeroQuestListIsFilteredByArmy()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
 			Program.Command("tap QuestButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_WorldImagePivot")?.transform.childCount > 0 && !MainMenu.GetInstance().hasQuestWorldMap.IsWorldChange && ChatGuildTests.Idle(), 300));
-			Tap("m_HeroButtonAnimPrefab(Clone)");
+			Touch("m_HeroButtonAnimPrefab(Clone)");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("HeroQuestNode(Clone)") != null && ChatGuildTests.Idle(), 300));
 			foreach (bool shown in new[] { false, true }) {
-				Tap("m_RefineButton");
+				Touch("m_RefineButton");
 				Assert.True(MyPageTests.Run(() => Host.FindActive("UnitFilterWindow(Clone)") != null, 30));
 				Touch("FencerButton");
 				Touch("OKButton");
