@@ -91,11 +91,12 @@ public class GuildTests
 	}
 
 	// A ranked player's guild from the combat ranking (the profile's ranking button): its details' window (GetClanInfo: its
-	// name and master), whose members' button opens that guild's member list.
+	// name and master), whose members' button opens that guild's member list. The ranked player, with thirty units, heads
+	// the ranking of the players the server holds.
 	[Fact]
 	public void ARankedPlayersGuildIsShownFromTheCombatRankingWithItsMembers()
 	{
-		ChatGuildTests.OnHome((state, player) => MakeGuild(state.NewUser(new List<int> { 1501 }, "Leo"), "Lions", 0), () => {
+		ChatGuildTests.OnHome((state, player) => MakeGuild(state.NewUser(Enumerable.Repeat(1501, 30).ToList(), "Leo"), "Lions", 0), () => {
 			Program.Command("touch MenuButton");
 			Assert.True(MyPageTests.Run(() => Ready("Profile"), 150));
 			Program.Command("touch Profile");
