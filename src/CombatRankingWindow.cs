@@ -423,6 +423,7 @@ public class CombatRankingWindow : PopupStackable
 				// turns on after its texts and sprites are filled in.
 				if (m_Update == false)
 				{
+					WaitIcon.Stop();
 					appear(null);
 					ChangeTab(m_SelectTab);
 					if (m_SelectTab == 0)
