@@ -74,7 +74,7 @@ public class ChatGuildTests
 			Program.Command("touch m_Clicks4");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("m_inputKeyword") != null && Idle(), 100));
 			Program.Command("touch ChatMenuRoomList/m_buttonCreate");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("m_inputName") != null, 30));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_inputName") != null && Idle(), 30));
 			Program.Command("touch m_inputName");
 			Assert.True(Host.FindActive("m_inputName").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_inputName Den");

@@ -384,6 +384,7 @@ public class HomeTests
 			Program.Command("touch EmblemButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EmblemIcon0") != null && ChatGuildTests.Idle(), 150));
 			Program.Command("touch EmblemIcon0/m_Click");
+			Assert.True(MyPageTests.Run(ChatGuildTests.Idle, 30));
 			Program.Command("touch OkButton");
 			Assert.True(MyPageTests.Run(() => Convert.ToInt32(user.Base["user_emblem_id"]) == 1 && Program.Find("tx_c1_btn_clause") != null, 100));
 			// Its popup closed by its button (its fence takes the touches of the page under it).

@@ -15,7 +15,7 @@ public class QuestOtherTests
 			// The menu's serial code page (OtherMenuTop's button); the code typed in lower case, as a player may.
 			int before = user.Presents.Count;
 			MyPageTransControl.Instance.Trans("SerialCodeMenu");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Input") != null, 60));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("m_Input") != null && ChatGuildTests.Idle(), 60));
 			Program.Command("touch m_Input");
 			Assert.True(Host.FindActive("m_Input").GetComponent<UIInput>().isSelected);
 			Program.Command("type m_Input welcome");
