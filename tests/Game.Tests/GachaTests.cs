@@ -141,7 +141,8 @@ public class GachaTests
 	// The event, killer, army and element gachas' pages (their prefabs from LotoMenu.xml) in place of the rare one's: the
 	// army's (element's) page first chooses an army (element), whose own gacha the confirmation names; the unit drawn is
 	// of that gacha's lineup and the jewels are spent on the server; back on the page, the next draw is refused for too
-	// few jewels by the page's own check, and the server gives no more.
+	// few jewels by the page's own check, and the server gives no more. While the page loads, the rare page still under it
+	// takes no touch: its draw touched draws nothing.
 	[Theory]
 	[InlineData("Event11", null, "Rare1Button", "イベントガチャ")]
 	[InlineData("Killer12", null, "Rare1Button", "キラーガチャ")]
@@ -157,6 +158,9 @@ public class GachaTests
 			lineup = GameServer.State.Ints(state.List("gachas").Cast<Obj>().First(g => (string)g["name"] == gacha)["lineup"]);
 		}, () => {
 			Program.Command("touch " + tab);
+			MyPageTests.Run(() => false, 3);
+			Program.Command("touch Rare1Button");
+			Assert.False(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 30));
 			Assert.True(Ready(button));
 			if (choice != null) {
 				Program.Command("touch " + choice);
