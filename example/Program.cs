@@ -117,13 +117,20 @@ public static class Program
 		}
 	}
 
-	// A static's value as its own: a copy of what the game may change in place (an array, a collection with its items, a
-	// weak reference, now empty, an object of the game's made anew as its initializer made it).
+	// A static's value as its own: a copy of what the game may change in place (an array, its objects of the game's copied
+	// too, a collection with its items, a weak reference, now empty, an object of the game's made anew as its initializer
+	// made it).
 	static object Copy(object value)
 	{
 		switch (value) {
 		case null: case string: case Delegate: case UnityEngine.Object: return value;
-		case Array array: return array.Clone();
+		case Array array:
+			Array copy = (Array)array.Clone();
+			for (int i = 0; copy.Rank == 1 && i < copy.Length; i++) {
+				if (copy.GetValue(i) is object item and not UnityEngine.Object && item.GetType().Assembly == typeof(dataContainer).Assembly)
+					copy.SetValue(typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null), i);
+			}
+			return copy;
 		case WeakReference: return new WeakReference(null);
 		case System.Collections.ICollection: return Activator.CreateInstance(value.GetType(), value);
 		default: return !value.GetType().IsValueType && value.GetType().Assembly == typeof(dataContainer).Assembly ? Activator.CreateInstance(value.GetType(), true) : value;
