@@ -73,11 +73,12 @@ public class BattleFlowTests
 	}
 
 	// Frames (not waiting for real time) until the condition holds; the result windows (and a lost battle's end) are
-	// touched as they wait for a touch, a friend request to the supporter is declined.
+	// touched as they wait for a touch, a friend request to the supporter is declined. Then frames keep real time again:
+	// the pages after it wait for the server's answers, which worker threads decode while unpaced frames run on.
 	internal static bool Play(Func<bool> until, int seconds)
 	{
 		Host.RealTime = false;
-		return MyPageTests.Run(() => {
+		bool met = MyPageTests.Run(() => {
 			if (Time.frameCount % 30 == 0) {
 				if (Host.FindActive("FriendNo") != null) Touch("FriendNo");
 				else if (Host.FindActive("mUnitLevelUpObj") != null || Host.FindActive("mResultMenuObj") != null || Host.FindActive("mClearBackObj") != null) Touch();
@@ -86,6 +87,8 @@ public class BattleFlowTests
 			}
 			return until();
 		}, seconds * 30);
+		Host.RealTime = true;
+		return met;
 	}
 
 	// The digits a count shows (its digit sprites turned on, the highest first).
