@@ -273,9 +273,6 @@ public class BattleFlowTests
 				Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
 				Assert.Equal(duel, user.Counter("duel", false));
 				Assert.Null(user.Quest);
-				// Back on the duel top the frames wait for real time again: its answer, which lists every player the server
-				// holds, is read on a worker thread while they run.
-				Host.RealTime = true;
 				if (duel == 1) {
 					// Back on the duel top, the reward's window names the rank it is for; its OK closes it.
 					Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_Message1", "[FF0000]" + user.Settings["duel_best"] + "位[-][000000]の最高ランキング報酬が\nプレゼントボックスに贈られました。[-]"), 300));
