@@ -101,7 +101,8 @@ public class SocialTests
 		});
 	}
 
-	// The friend list of eight: its scroll bar dragged down shows the last, of the lowest rank; sorted by class from its sort
+	// The friend list of seven, opened after the (empty) request list: its scroll bar dragged down shows the last, of the
+	// lowest rank; sorted by class from its sort
 	// window, that friend (of the lowest class) is first, shown at the top; a friend's profile from the friend list (GetProfile: their name and ID): made a favourite; a block refused while
 	// friends; a message sent (SendMessage, in their post); the friendship released (FriendDelete), after which they are
 	// blocked.
@@ -114,7 +115,7 @@ public class SocialTests
 			friend = state.NewUser(new List<int> { 1101 }, "Friend");
 			var knight = state.NewUser(new List<int> { 1501 }, "Knight");
 			knight.Base["rank"] = 9;
-			var riders = Enumerable.Range(0, 6).Select(i => state.NewUser(new List<int> { 1501 }, "Rider" + i)).ToList();
+			var riders = Enumerable.Range(0, 5).Select(i => state.NewUser(new List<int> { 1501 }, "Rider" + i)).ToList();
 			riders.ForEach(rider => rider.Base["rank"] = 5);
 			foreach (var other in riders.Append(friend).Append(knight)) {
 				player.Friends.Add(other.Id);
@@ -128,6 +129,8 @@ public class SocialTests
 				MyPageTests.Run(() => false, 10);
 			};
 			Func<string, bool> shown = name => MyPageTests.Shows("NameValue", name);
+			MyPageTransControl.Instance.Trans("FriendConsentMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_UserCount", "0/30") && ChatGuildTests.Idle(), 150));
 			MyPageTransControl.Instance.Trans("FriendListMenu");
 			Assert.True(MyPageTests.Run(() => shown("Knight") && ChatGuildTests.Idle(), 150));
 			Assert.False(shown("Friend"));

@@ -190,9 +190,10 @@ public class UIScrollView : MonoBehaviour {
 		mIgnoreCallbacks = ignore;
 	}
 
-	/// <summary>Moves the content to where the scroll bars point.</summary>
+	/// <summary>Measures the content anew and moves it to where the scroll bars point.</summary>
 	public void UpdatePosition () {
 		if (mHorizontal == null && mVertical == null) return;
+		InvalidateBounds();
 		Vector2 amount = dragAmount;
 		SetDragAmount(mHorizontal != null ? mHorizontal.value : amount.x, mVertical != null ? mVertical.value : amount.y);
 	}
