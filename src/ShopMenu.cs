@@ -243,9 +243,9 @@ public class ShopMenu : MenuBaseSingleton<ShopMenu> {
 				})
 					.open ();
 		}
-		// InfoLoad has no case in Update, so the state holds there until GetShopPackInfo's reply
-		// sets Run.
-		m_State = State.InfoLoad;
+		// StartDraw comes only once the pack info is loaded, so the shop goes on in Run, where a
+		// change of the jewels reruns UpdateRestButton.
+		m_State = State.Run;
 	}
 
 	void _ResetAllNode ()

@@ -89,7 +89,8 @@ public class HomeTests
 	}
 
 	// The shop opened from the home's status bar (its age check answered), its LP recovery touched: one jewel spent for the
-	// LP in full (RestHp); the shop opened again at full LP, the recovery touched says so and spends nothing.
+	// LP in full (RestHp); touched again in the same visit, and in the shop opened again at full LP, the recovery says so and
+	// spends nothing.
 	[Fact]
 	public void TheShopRecoversLPForAJewelAndRefusesAtFullLP()
 	{
@@ -111,6 +112,10 @@ public class HomeTests
 			Assert.Equal(jewels - 1, user.Get("juel"));
 			Assert.Equal(user.Base["max_hp"], user.Base["hp"]);
 			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") == null && ChatGuildTests.Idle(), 100));
+			Program.Command("touch Recovery");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_LabelText", "[ff0000]LPが全快です。"), 30));
+			Program.Command("touch tx_c1_btn_ok");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") == null, 30));
 			Program.Command("touch m_ReturnButton");
 			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "HomeTopMenu" && ChatGuildTests.Idle(), 150));
 			Program.Command("touch m_ShopButton");
