@@ -34,6 +34,15 @@ public class ModesTests
 		return Host.FindActive(name)?.GetComponent<UILabel>().text;
 	}
 
+	// An opponent's window's unit touched shows its name in the unit name window, whose close takes the name with it.
+	static void UnitName()
+	{
+		Program.Command("touch DuelCardSmall(Clone)");
+		Assert.False(string.IsNullOrEmpty(Text("m_UnitName")));
+		Program.Command("touch UnitNameClose");
+		Assert.Null(Host.FindActive("m_UnitName"));
+	}
+
 	// A banner of the server's layout shown in its place within three seconds: its picture loaded (the layouts' loads run
 	// every half second).
 	static bool Banner(string name)
@@ -224,6 +233,7 @@ public class ModesTests
 			string first = Host.FindActive("NameLabel").GetComponent<UILabel>().text;
 			Program.Command("touch ChangeButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("NameLabel").GetComponent<UILabel>().text != first && ChatGuildTests.Idle(), 100));
+			UnitName();
 			Assert.Equal(money + 1500, me.Get("money"));
 			Program.Command("touch YesButton");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("UnitCountLabel", "1体") && ChatGuildTests.Idle(), 300));
@@ -262,6 +272,7 @@ public class ModesTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("Duel2Name", "Rival") && ChatGuildTests.Idle(), 300));
 			Program.Command("touch m_DuelPivot1/FaceIcon(Clone)");
 			Assert.True(Popup("DuelStatusInfoWindow(Clone)") && MyPageTests.Shows("NameLabel", "Rival") && MyPageTests.Shows("DeckLabel", "対戦者のデュエル防衛デッキ"));
+			UnitName();
 			Program.Command("touch CloseButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelStatusInfoWindow(Clone)") == null, 30));
 			Program.Command("tap ReceiveButton");
@@ -276,6 +287,7 @@ public class ModesTests
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyNameLabel", "Rival") && MyPageTests.Shows("MyTimeLabel", "0分前") && ChatGuildTests.Idle(), 300));
 			Program.Command("touch DeckConfirmationButton");
 			Assert.True(Popup("DuelEventStatusInfoWindow(Clone)") && MyPageTests.Shows("NameLabel", "Rival"));
+			UnitName();
 			Program.Command("touch CloseButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("DuelEventStatusInfoWindow(Clone)") == null, 30));
 			Program.Command("back");
