@@ -44,7 +44,7 @@ namespace GameServer
 			On("ContinueQuest", c => {
 				int cost = Convert.ToInt32(c.State.Section("server")["continue_juel"]);
 				if (c.User.Quest == null || c.User.Get("juel") < cost) {
-					return new Obj { { "rescode", 1 }, { "juel", c.User.Get("juel") } };
+					return new Obj { { "rescode", c.User.Quest == null ? 1 : 2 }, { "juel", c.User.Get("juel") } };
 				}
 				c.User.Add("juel", -cost);
 				return new Obj { { "juel", c.User.Get("juel") } };

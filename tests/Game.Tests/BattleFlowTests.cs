@@ -170,13 +170,16 @@ public class BattleFlowTests
 	}
 
 	// Quest 101 lost: its enemies (of a far higher level here) beat the summoned unit and the general; the continue
-	// offered for a jewel is refused, the server ends the quest (GameOver) and the end scene leads back to MyPage.
+	// offered for a jewel is taken for the player's one jewel, then, lost again, refused for jewels short (its window
+	// opens the jewel window, whose close brings the offer back); the offer refused, the server ends the quest (GameOver)
+	// and the end scene leads back to MyPage.
 	[Fact]
 	public void ALostQuestBattleOffersAContinueAndEndsOnRefusal()
 	{
 		GameServer.User user = null;
 		ChatGuildTests.OnHome((state, player) => {
 			user = player;
+			player.Base["juel"] = 1;
 			state.List("quests").Cast<Dictionary<string, object>>().First(q => Convert.ToInt32(q["id"]) == 101)["lv"] = 1000;
 		}, () => {
 			var battle = ToQuestBattle();
@@ -186,6 +189,15 @@ public class BattleFlowTests
 			Assert.True(battle.GetGeneralUnit(0).IsDeath());
 			Assert.Contains("ジュエル", Label("mContinueSelectObj", "mSpLabel"));
 			Assert.NotNull(user.Quest);
+			Touch("ContinueYes");
+			Assert.True(Play(() => Label("mContinueSelectObj", "mJewelLabel") == "0個", 120));
+			Assert.Equal(0, user.Get("juel"));
+			Touch("ContinueYes");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("mContinueCheckObj")?.transform.localScale == Vector3.one, 100));
+			Touch("BtnContinueCheck");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("JewelSelect") != null, 100));
+			Touch("JewelSelect/BtnClose");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("ContinueNo") != null, 100));
 			Touch("ContinueNo");
 			Assert.True(Play(() => SceneManager.GetActiveScene().name == "MyPage" && ChatGuildTests.Idle(), 60));
 			Assert.Null(user.Quest);
