@@ -97,6 +97,10 @@ namespace GameServer
 			foreach (var p in result) {
 				reply[p.Key] = p.Value;
 			}
+			if (call.User != null) {
+				// The stamina's timing anew, after what the call spent or gave.
+				call.State.Recover(call.User);
+			}
 			return reply;
 		}
 

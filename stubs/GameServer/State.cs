@@ -251,21 +251,24 @@ namespace GameServer
 			return stat + (int)Math.Floor(gain * (growthCurve[type, section] + (growthCurve[type, section + 1] - growthCurve[type, section]) * part));
 		}
 
-		// Stamina ("hp") comes back over time: one point each "hp_minutes" of data.json, up to max_hp.
+		// Stamina ("hp") comes back over time: one point each "hp_minutes" of data.json, up to max_hp. The user base carries
+		// this clock's timing for the client's own count: a point's milliseconds (recovery_time) and those until the stamina
+		// is full (comp_recovery_time, 0 when full).
 		public void Recover(User user)
 		{
 			object last;
 			if (!user.Settings.TryGetValue("hp_time", out last)) {
-				user.Settings["hp_time"] = DateTime.UtcNow;
-				return;
+				user.Settings["hp_time"] = last = DateTime.UtcNow;
 			}
 			double minutes = Convert.ToDouble(Section("server")["hp_minutes"]);
 			int points = (int)((DateTime.UtcNow - (DateTime)last).TotalMinutes / minutes);
+			double hp = Convert.ToDouble(user.Base["hp"]), max = Convert.ToDouble(user.Base["max_hp"]);
 			if (points > 0) {
-				double hp = Convert.ToDouble(user.Base["hp"]), max = Convert.ToDouble(user.Base["max_hp"]);
-				user.Base["hp"] = hp >= max ? hp : Math.Min(max, hp + points);
-				user.Settings["hp_time"] = ((DateTime)last).AddMinutes(points * minutes);
+				user.Base["hp"] = hp = hp >= max ? hp : Math.Min(max, hp + points);
+				user.Settings["hp_time"] = last = ((DateTime)last).AddMinutes(points * minutes);
 			}
+			user.Base["recovery_time"] = (int)(minutes * 60000);
+			user.Base["comp_recovery_time"] = hp >= max ? 0 : (int)(((DateTime)last).AddMinutes(Math.Ceiling(max - hp) * minutes) - DateTime.UtcNow).TotalMilliseconds;
 		}
 
 		// Card level from its exp, by the card exp table (total exp needed for each level).

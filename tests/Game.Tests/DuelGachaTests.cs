@@ -181,6 +181,10 @@ public class DuelGachaTests
 			Program.Command("touch UnitChangeButton");
 			Program.Command("touch MyUnitFaceIconOnEvent0");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitCardName", "剣士アレン") && MyPageTests.Shows("MyUnitEvoUnitSkillName", "剣聖斬"), 100));
+			// A touch on the info window away from its buttons, over the reset beneath it, changes nothing.
+			Program.Command("touch ResetButton");
+			Assert.False(MyPageTests.Run(() => Program.Find("tx_c1_btn_ok") != null, 30));
+			Assert.True(MyPageTests.Shows("MyUnitCardName", "剣士アレン") && Host.FindActive("MySelectGachaSelectWindow") != null);
 			Program.Command("touch InfoChangeButton");
 			Program.Command("touch BackButton");
 			Assert.True(Host.FindActive("MySelectGachaUnitInfoWindow") == null && Host.FindActive("MyUnitFaceIcons0") != null);
