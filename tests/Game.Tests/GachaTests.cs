@@ -45,8 +45,8 @@ public class GachaTests
 		for (int i = 0; i < 30 && !MyPageTests.Run(() => Host.FindActive("ResultListMenu(Clone)") != null, 40); i++) {
 			if (Host.FindActive("m_Plane") != null) Program.Command("touch m_Plane");
 		}
-		MyPageTests.Run(() => false, 30);
-		if (Program.Find("tx_c1_btn_clause") != null) Program.Command("tap tx_c1_btn_clause");
+		// The summon points that a draw gives are told in a popup over the list: closed.
+		if (MyPageTests.Run(() => Program.Find("tx_c1_btn_clause") != null, 90)) Program.Command("touch tx_c1_btn_clause");
 		return Host.FindActive("ResultListMenu(Clone)") != null;
 	}
 
