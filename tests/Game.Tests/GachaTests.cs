@@ -197,6 +197,11 @@ public class GachaTests
 			Assert.True(MyPageTests.Run(() => Program.Find("unitcard_1002") != null && ChatGuildTests.Idle(), 100));
 			Program.Command("touch unitcard_1002");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyUnitCardName", "剣聖アレン"), 100));
+			// A touch on the info window away from its buttons, over the select window's lancer filter beneath it, changes nothing.
+			Program.Command("touch LancerArmyButton");
+			Assert.False(MyPageTests.Run(() => Host.FindActive("GachaEffectWindow") != null, 30));
+			Assert.True(MyPageTests.Shows("MyUnitCardName", "剣聖アレン") && Host.FindActive("R5SelectMedalWindow(Clone)") != null && Program.Find("unitcard_1002") != null);
+			Assert.Equal(medals, me.Item(101));
 			Program.Command("touch SelectButton");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("GachaEffectWindow") != null, 300));
 			Assert.Equal(1002, Assert.Single(dataContainer.GachaResultList).card_id);
