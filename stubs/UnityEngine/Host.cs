@@ -52,12 +52,16 @@ namespace UnityEngine
 			Loop.Frame(step);
 		}
 		public static void Frames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) Frame(); }
+		// A request of the game's is waiting for its answer.
+		public static bool RequestInFlight { get { return WWW.inFlight > 0; } }
 		public static bool QuitRequested { get { return Application.quitRequested; } }
 
 		// The app ends as quitting it would (every object destroyed, preferences saved, its memory freed so that no weak
-		// reference still finds its objects); the next scene 0 starts afresh.
+		// reference still finds its objects); the next scene 0 starts afresh. Its requests still in flight are answered first
+		// (or given up after the game's 30 seconds), so that none is still at work on either side in the next start.
 		public static void End() {
 			Loop.End(); PlayerPrefs.Save(); Application.quitRequested = false;
+			for (var waited = Stopwatch.StartNew(); WWW.inFlight > 0 && waited.Elapsed.TotalSeconds < 30; ) Thread.Sleep(1);
 			GC.Collect(); GC.WaitForPendingFinalizers(); GC.Collect();
 		}
 

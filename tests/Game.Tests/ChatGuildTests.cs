@@ -16,17 +16,24 @@ public class ChatGuildTests
 			player.Settings["login_date"] = DateTime.Today.ToString("yyyy-MM-dd");
 			seed(state, player);
 		}, () => {
-			Assert.True(MyPageTests.Run(() => Host.FindActive("TopNews") != null, 300));
+			Assert.True(MyPageTests.Run(() => NewsIn(), 300));
 			Program.Command("tap TopNews");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("MainMenuButtons") != null && Idle(), 100));
 			test();
 		}, device);
 	}
 
-	// The page is open and waits for the player: the menu idle, no loading icon over it.
+	// The news is open with its layouts in: its list, its banners and the full banner, unread, over them. Tapped away before
+	// they are in, the news leaves a layout that comes after it on the page (the full banner over the page's buttons).
+	internal static bool NewsIn()
+	{
+		return Host.FindActive("top_news_grid") != null && Host.FindActive("top_banner_grid") != null && Host.FindActive("full_banner_1") != null;
+	}
+
+	// The page is open and waits for the player: the menu idle, no loading icon over it, no request waiting for its answer.
 	internal static bool Idle()
 	{
-		return MainMenu.GetInstance().isBackAction && Host.FindActive("LoadingIcon") == null;
+		return MainMenu.GetInstance().isBackAction && Host.FindActive("LoadingIcon") == null && !Host.RequestInFlight;
 	}
 
 	static bool ShowsLine(string name, string text)

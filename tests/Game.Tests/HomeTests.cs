@@ -170,7 +170,7 @@ public class HomeTests
 			Assert.True(MyPageTests.Run(() => Host.FindActive("EndCollider") != null, 30));
 			Program.Command("tap EndCollider");
 			// The home goes on to the day's news, tapped away.
-			Assert.True(MyPageTests.Run(() => Host.FindActive("LoginBonusMenu(Clone)") == null && Host.FindActive("TopNews") != null, 300));
+			Assert.True(MyPageTests.Run(() => Host.FindActive("LoginBonusMenu(Clone)") == null && ChatGuildTests.NewsIn(), 300));
 			Program.Command("tap TopNews");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("MainMenuButtons") != null && ChatGuildTests.Idle(), 100));
 

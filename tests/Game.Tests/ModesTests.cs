@@ -43,15 +43,11 @@ public class ModesTests
 		Assert.Null(Host.FindActive("m_UnitName"));
 	}
 
-	// A banner of the server's layout shown in its place within three seconds: its picture loaded (the layouts' loads run
-	// every half second).
+	// A banner of the server's layout shown in its place within three seconds' frames: its picture loaded (the layouts' loads
+	// run every half second).
 	static bool Banner(string name)
 	{
-		for (DateTime end = DateTime.UtcNow.AddSeconds(3); DateTime.UtcNow < end;) {
-			Host.Frame();
-			if (Host.FindActive(name)?.GetComponent<UITexture>().mainTexture != null && ChatGuildTests.Idle()) return true;
-		}
-		return false;
+		return MyPageTests.Run(() => Host.FindActive(name)?.GetComponent<UITexture>().mainTexture != null && ChatGuildTests.Idle(), 90);
 	}
 
 	// The supporter page's first supporter touched, then the start button of the party page that follows.

@@ -11,18 +11,27 @@ using Xunit;
 public class MyPageTests
 {
 	// The game's statics outlive Host.End: they are read as a new process has them before the first test, and each start
-	// (Program.Start) puts them back.
+	// (Program.Start) puts them back. The tests run the game's frames on a thread of the pool, busy all through them: on a
+	// machine (or a share of one) of few cores the pool's few threads would leave the game's workers, its requests and the
+	// server stand-in's calls waiting for new ones, which the pool adds slowly. It keeps as many ready as on 16 cores.
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void ReadStatics()
 	{
 		Program.ReadStatics();
+		System.Threading.ThreadPool.GetMinThreads(out int workers, out int io);
+		System.Threading.ThreadPool.SetMinThreads(Math.Max(workers, 16), io);
 	}
 
+	// Frames until the condition holds, at most limit of them that wait for no answer: a frame with a request in flight
+	// (which keeps real time, however slow the machine is) doesn't count. An answer that never comes ends by the game's own
+	// timeout.
 	internal static bool Run(Func<bool> until, int limit)
 	{
 		for (int i = 0; i < limit; i++) {
+			bool waiting = Host.RequestInFlight;
 			Host.Frame();
 			if (until()) return true;
+			if (waiting || Host.RequestInFlight) i--;
 		}
 		return false;
 	}
