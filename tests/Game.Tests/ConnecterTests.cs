@@ -25,16 +25,22 @@ public class ConnecterTests : IDisposable
 
 	public void Dispose() { server.Dispose(); }
 
-	// Runs the request as the game does (ConnectManager task, callbacks on the main thread through ThreadUtil's updater).
+	// The message of an error handed to the game's handler where success was awaited.
+	string failed;
+
+	// Runs the request as the game does (ConnectManager task, callbacks on the main thread through ThreadUtil's updater):
+	// at most 300 frames that wait for no answer; a frame with the request in flight doesn't count, a reply that never
+	// comes ends by the game's own timeout, at the error handler.
 	void Run(System.Collections.IEnumerator task, Func<bool> answered)
 	{
 		cm.setTask(task);
-		var end = DateTime.Now.AddSeconds(20);
-		while (!answered() && DateTime.Now < end) {
+		for (int i = 0; i < 300 && !answered() && failed == null; i++) {
+			if (Host.RequestInFlight) i--;
 			cm.update();
 			Host.Frame();
-			Thread.Sleep(2);
+			Thread.Sleep(30);
 		}
+		Assert.Null(failed);
 		Assert.True(answered(), "no callback");
 	}
 
@@ -43,7 +49,7 @@ public class ConnecterTests : IDisposable
 	{
 		server.Answer = (path, json) => server.Rc4("{\"rescode\":0,\"user_name\":\"Aoi\"}");
 		SetUserNameResponse got = null;
-		Run(con.SetUserName("Aoi", r => got = r, (t, m, s, d) => { throw new Exception(m); }, null, null), () => got != null);
+		Run(con.SetUserName("Aoi", r => got = r, (t, m, s, d) => failed = m, null, null), () => got != null);
 
 		var request = server.Requests[0];
 		Assert.Equal("/SetUserName", request.path);
@@ -59,7 +65,7 @@ public class ConnecterTests : IDisposable
 	{
 		server.Answer = (path, json) => Loopback.Zlib("{\"rescode\":0,\"xml_name\":\"HelpMessage.txt\",\"xml_data\":\"[{}]\"}");
 		GetLayoutXmlResponse got = null;
-		Run(con.GetLayoutXml("HelpMessage.txt", r => got = r, (t, m, s, d) => { throw new Exception(m); }), () => got != null);
+		Run(con.GetLayoutXml("HelpMessage.txt", r => got = r, (t, m, s, d) => failed = m), () => got != null);
 
 		Assert.Equal("{\"xml_name\":\"HelpMessage.txt\"}", server.Requests[0].json);
 		Assert.Equal("[{}]", got.XmlData);
