@@ -78,12 +78,8 @@ public static class Program
 	// at the end of the next frame. Frames keep real time: the game times its network waits in real seconds.
 	public static void Start(string server, string runDir)
 	{
-		// A start in a process that ran the game before begins as on a new process: the answers of the earlier run that its
-		// worker threads handed to the main thread (ThreadUtil's queues) after its last frame are not run in this one.
-		FieldInfo queue(string name) => typeof(ThreadUtil).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
-		lock (queue("m_Lock").GetValue(null)) {
-			foreach (string name in new[] { "m_QueueWaiting", "m_QueueRunning" }) ((List<Action>)queue(name).GetValue(null)).Clear();
-		}
+		// A start in a process that ran the game before begins as on a new process: the earlier run's answers are dropped.
+		DropAnswers();
 		// Nor are its flags and data (the game's statics) left for this one.
 		if (statics == null) ReadStatics();
 		else foreach (var (field, value) in statics) field.SetValue(null, Copy(value));
@@ -100,6 +96,16 @@ public static class Program
 		dataContainer.XUIResourceURL = server;
 		Scenes.Register();
 		SceneManager.LoadScene(0);
+	}
+
+	// The answers of an earlier run that its worker threads handed to the main thread (ThreadUtil's queues) after its last
+	// frame: not run in a later one, where their objects are gone and one that throws would lose the rest of its frame's.
+	public static void DropAnswers()
+	{
+		FieldInfo queue(string name) => typeof(ThreadUtil).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+		lock (queue("m_Lock").GetValue(null)) {
+			foreach (string name in new[] { "m_QueueWaiting", "m_QueueRunning" }) ((List<Action>)queue(name).GetValue(null)).Clear();
+		}
 	}
 
 	// The game's static fields (of src/'s classes, but ThreadUtil's, whose queues a start empties) as a new process has them:

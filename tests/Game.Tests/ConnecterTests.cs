@@ -21,6 +21,8 @@ public class ConnecterTests : IDisposable
 		con = new Connecter(server.Url);
 		con.setSessionId("session-1");
 		con.setSharedKey(server.Key);
+		// An earlier test's answers still queued for the main thread would run with this one's first.
+		Program.DropAnswers();
 	}
 
 	public void Dispose() { server.Dispose(); }

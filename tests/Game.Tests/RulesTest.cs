@@ -37,6 +37,7 @@ public abstract class RulesTest : IDisposable
 		Host.RegisterScene("(rules)", 999, () => { });
 		SceneManager.LoadScene("(rules)");
 		Run(() => false, 25);	// the last scene's objects have their last frame, answers on their way arrive
+		Program.DropAnswers();	// and are not run with this test's first
 		Host.SetRunDirectory(Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N")));
 		ClosePopups();
 		if (LoadingIcon.Instance == null) {
