@@ -30,18 +30,13 @@ public class ConnecterTests : IDisposable
 	// The message of an error handed to the game's handler where success was awaited.
 	string failed;
 
-	// Runs the request as the game does (ConnectManager task, callbacks on the main thread through ThreadUtil's updater):
-	// at most 300 frames that wait for no answer; a frame with the request in flight doesn't count, a reply that never
-	// comes ends by the game's own timeout, at the error handler.
+	// Runs the request as the game does (ConnectManager task, callbacks on the main thread through ThreadUtil's updater),
+	// a frame each 30 ms, at most 300 that wait for no answer (MyPageTests.Run); a reply that never comes ends by the game's
+	// own timeout, at the error handler.
 	void Run(System.Collections.IEnumerator task, Func<bool> answered)
 	{
 		cm.setTask(task);
-		for (int i = 0; i < 300 && !answered() && failed == null; i++) {
-			if (Host.RequestInFlight) i--;
-			cm.update();
-			Host.Frame();
-			Thread.Sleep(30);
-		}
+		MyPageTests.Run(() => { cm.update(); Thread.Sleep(30); return answered() || failed != null; }, 300);
 		Assert.Null(failed);
 		Assert.True(answered(), "no callback");
 	}
