@@ -63,13 +63,8 @@ public static class Program
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		new Thread(() => GameServer.Program.Main(new[] { "--port", port.ToString() })) { IsBackground = true }.Start();
-		for (int i = 0; i < 100; i++) {
-			try {
-				using (new TcpClient("127.0.0.1", port)) break;
-			} catch (SocketException) {
-				Thread.Sleep(100);
-			}
-		}
+		// Until its listener has started (a connection made while the start is still at work can crash .NET's listener).
+		while (GameServer.Program.Address == null) Thread.Sleep(10);
 		return serverAddress = "http://127.0.0.1:" + port;
 	}
 

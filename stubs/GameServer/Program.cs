@@ -27,8 +27,9 @@ namespace GameServer
 		static readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 		static readonly object gate = new object();
 		public static string LayoutDir;
-		// The server's own address, and the message of the maintenance that metaInfo.json tells of (none: not in maintenance).
-		public static string Address;
+		// The server's own address (set once its listener has started), and the message of the maintenance that metaInfo.json
+		// tells of (none: not in maintenance).
+		public static volatile string Address;
 		public static string Maintenance;
 
 		public static int Main(string[] args)
@@ -50,9 +51,9 @@ namespace GameServer
 			Handlers.Register();
 
 			var listener = new HttpListener();
-			Address = "http://127.0.0.1:" + port;
-			listener.Prefixes.Add(Address + "/");
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
+			Address = "http://127.0.0.1:" + port;
 			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/ (client version " + State.ClientVersion + ", " + Handlers.Count + " calls)");
 			while (true) {
 				var context = listener.GetContext();
