@@ -65,7 +65,7 @@ public static class Program
 		new Thread(() => GameServer.Program.Main(new[] { "--port", port.ToString() })) { IsBackground = true }.Start();
 		// Until its listener has started (a connection made while the start is still at work can crash .NET's listener).
 		while (GameServer.Program.Address == null) Thread.Sleep(10);
-		return serverAddress = "http://127.0.0.1:" + port;
+		return serverAddress = GameServer.Program.Address;
 	}
 
 	// Before scene 0: the client's addresses on the server stand-in (the host names the code writes as literals go there

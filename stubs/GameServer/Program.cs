@@ -51,9 +51,10 @@ namespace GameServer
 			Handlers.Register();
 
 			var listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			string address = "http://127.0.0.1:" + port;
+			listener.Prefixes.Add(address + "/");
 			listener.Start();
-			Address = "http://127.0.0.1:" + port;
+			Address = address;
 			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/ (client version " + State.ClientVersion + ", " + Handlers.Count + " calls)");
 			while (true) {
 				var context = listener.GetContext();
