@@ -296,7 +296,7 @@ public class AbillityMenu : MenuBaseSingleton<AbillityMenu>
 
 		m_Sprites["ListSwitchImage"].spriteName = "tx_c_search_unit";
 		m_Sprites["ListSwitchImage"].MakePixelPerfect();
-		m_Clicks["ListSwitchButton"].gameObject.SetActive(false);
+		m_Clicks["ListSwitchButton"].gameObject.SetActive(true);
 	}
 
 	private void ChangePowerUp()
@@ -337,7 +337,7 @@ public class AbillityMenu : MenuBaseSingleton<AbillityMenu>
 		equip_ability = ( id, ability ) =>
 		{
 			// false here means unequip; the same call with true equips the ability.
-			dataContainer.Cm.setTask(dataContainer.Con.EquipAbility(false,ability.card_ability_id,id,
+			dataContainer.Cm.setTask(dataContainer.Con.EquipAbility(false,ability.card_ability_id,ability.user_card_id,
 			EquipAbilityRes =>
 			{
 				dataContainer.Cm.finish();
@@ -540,8 +540,8 @@ public class AbillityMenu : MenuBaseSingleton<AbillityMenu>
 		{
 			AbilityContainer dest_abillity = dataContainer.GetUserAbility(user_abillity_id);
 
-			// Reads the unit id that the unit tap in User mode is expected to store; ChangeUser
-			// itself does not set it.
+			// Reads the unit id that the unit tap in User mode stores (AbillityUserNode sets it
+			// before calling the tap action).
 			UserDetailCardContainer source_card = dataContainer.getUserCardContainer(MyPageData.m_SelectAbillityEquipCardId);
 			UserDetailCardContainer dest_card = dataContainer.getUserCardContainer(dest_abillity.user_card_id);
 			if(dest_card != null)
