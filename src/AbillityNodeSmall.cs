@@ -42,9 +42,8 @@ public class AbillityNodeSmall : MonoBehaviour {
         // returns early.
         if (nChangeView != NONE)
         {
-            // m_FaceIcon is only created by the full view below, so this path needs an earlier
-            // full-view Set on this entry.
-            m_FaceIcon.gameObject.SetActive(false);
+            // m_FaceIcon is only created by the full view below, so it may not exist yet here.
+            if (m_FaceIcon != null) m_FaceIcon.gameObject.SetActive(false);
             m_Sprites["SummaryFrame"].gameObject.SetActive(false);
             m_Sprites["Icon"].gameObject.SetActive(false);
             m_Sprites["SummaryOnlyFrame"].gameObject.SetActive(true);
