@@ -52,9 +52,10 @@ public class AssetBundleLoadAuto : MonoBehaviour
 			// The popup reads m_LoadAssetBundle before the field is cleared below, so it still
 			// sees the failed load.
 			Action _error_action = () => {
+			Transform parent = transform.parent;
 			PopupError.Open(m_LoadAssetBundle, () => {
 				//アセットバンドルのロードを開始する(永遠にロードすることもある)
-				LoadStartDefaultRetry(path, complete_action, cache, true);
+				GetInstance(parent).LoadStartDefaultRetry(path, complete_action, cache, true);
 
 			});
 				//アセットバンドルのロード情報消去（リトライする為ここで消す）
