@@ -160,7 +160,10 @@ public class AssetBundleLoadBase : MonoBehaviour
 					MyErrorAction ( this);
 				}
 
-				Global.assetBundleManager.Unload (MyAssetBundleNo);
+				// A reload started from the callback clears MyLoadError and has already released the old bundle.
+				if (MyLoadError) {
+					Global.assetBundleManager.Unload (MyAssetBundleNo);
+				}
 			}else if (hasAssetBundleObjects.isDone) {
 				// Create runs before MyLoadDone is set, so the object already exists when
 				// isLoadDone turns true.
