@@ -29,7 +29,7 @@ public class AssetBundleLoadSound : AssetBundleLoadBase
 		get {
 			// Until the bundle has loaded and Create has run, report not playing even if an
 			// AudioSource is already attached.
-			if ( !isDone ) {
+			if ( !isDone || MyAudio == null ) {
 				return false;
 			}
 				
