@@ -171,9 +171,9 @@ public class AssetBundleLoader : MonoBehaviour
     // 予約済みアセットリストの確認
     void UpdateReserves()
     {
-        // Free slots under the latest limit; with a limit of 3 and 2 in flight, efficiency is 1
-        // and reserving resumes.
-        int efficiency = m_AdditionalLoadNum - m_AssetBundles.Count;
+        // Free slots under the latest limit, which admits limit + 1 loads; with a limit of 3 and
+        // 2 in flight, efficiency is 2 and reserving resumes.
+        int efficiency = m_AdditionalLoadNum + 1 - m_AssetBundles.Count;
 
         if (efficiency < 1)
         {
@@ -182,12 +182,13 @@ public class AssetBundleLoader : MonoBehaviour
 
         // 予約済みリスト
         LinkedListNode<string> index2 = m_Reserves.First;
+        LinkedListNode<string> last = m_Reserves.Last;
 
         // Once any slot is free, every reserve is passed back to LoadAssetBundle, which queues it
         // again if the in-flight count is over the limit.
         while (index2 != null)
         {
-            LinkedListNode<string> next = index2.Next;
+            LinkedListNode<string> next = (index2 == last) ? null : index2.Next;
 
             // 本読込に記録
             LoadAssetBundle(index2.Value, m_AdditionalLoadNum, m_IsAutoDestory);
