@@ -152,6 +152,7 @@ public class AtlasNumberf : MonoBehaviour {
 	private void Awake()
 	{
 		BuildingSpriteList();
+		m_ActiveUpdate = true;
 	}
 
 	private void BuildingSpriteList()
