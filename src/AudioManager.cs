@@ -243,6 +243,7 @@ public class AudioManager : MonoBehaviour
 	{
 		// Calling this cancels any fade in progress, even when the same clip keeps playing.
 		mBgmFadeFlag = false;
+		SetBgmVolume( mBgmVolume );
 		mBgmNo = nID;
     // かかってるのと同じ曲だったら
 		if( mBgmSource.clip == mBgmClip[ nID ] ){
