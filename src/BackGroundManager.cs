@@ -87,7 +87,9 @@ public class BackGroundManager : MonoBehaviour
 	{
 		// Clears the singleton so static calls after teardown fail on null instead of reaching a
 		// destroyed object.
-		_implemented = null;
+		if (_implemented == this) {
+			_implemented = null;
+		}
 	}
 
 
