@@ -15,7 +15,7 @@ public class BackLogManager : MonoBehaviour
 	private const float CLIP_X = -40f;
 	private const float CLIP_Y = 80f;
     /// <summary>
-    /// SetLogData has no bound check; the 201st entry throws IndexOutOfRangeException.
+    /// Once full, SetLogData drops the oldest entry to make room for the new one.
     /// </summary>
     private const int MAX_LOG = 200;
     private const int ONE_PAGE_MSG = 4;
@@ -63,6 +63,11 @@ public class BackLogManager : MonoBehaviour
     public void SetLogData( string Name, string Top, string Bottom )
     {
         // Entries are stored oldest first; index mLogCount-1 is the newest.
+        if( mLogCount >= MAX_LOG )
+        {
+            System.Array.Copy( mLogParam, 1, mLogParam, 0, MAX_LOG - 1 );
+            mLogCount = MAX_LOG - 1;
+        }
         mLogParam[ mLogCount ].mName = Name;
         mLogParam[ mLogCount ].mTop = Top;
         mLogParam[ mLogCount ].mBottom = Bottom;
