@@ -162,6 +162,7 @@ public class Banner : MonoBehaviour
     private void LoadAnimation(string url)
     {
         // 再生中のアニメーションの情報を削除
+        if (m_Animator != null) Destroy(m_Animator.gameObject);
         m_Animator = null;
 
         AssetBundleLoadAuto.GetInstance().LoadStartDefaultRetry
@@ -175,9 +176,9 @@ public class Banner : MonoBehaviour
                     // 画像読み込み完了
                     GameObject load_anim = Instantiate(asset, Vector3.zero, Quaternion.identity) as GameObject;
                     m_Animator = load_anim.GetComponent<Animator>();
-                    // SetParent is called without worldPositionStays false, so the animation keeps
-                    // its world transform rather than its local one.
-                    load_anim.transform.SetParent(transform);
+                    // SetParent is called with worldPositionStays false, so the animation keeps
+                    // its local transform under the banner.
+                    load_anim.transform.SetParent(transform, false);
 
                     // 読み込み完了
                     m_IsLoaded = true;
