@@ -92,8 +92,8 @@ public class BannerStoryQuest : Banner
 			minute = Math.Max(minute, 1);
 		}
 		// Only hours and minutes are shown, so 3725 seconds reads as 01:02 and whole days are
-		// dropped.
-		string time_str = string.Format("{0:D2}:{1:D2}", time_span.Hours, minute);
+		// counted into the hours.
+		string time_str = string.Format("{0:D2}:{1:D2}", (int)time_span.TotalHours, minute);
 		return time_str;
 	}
 
