@@ -38,8 +38,8 @@ public class BaseAnimator : MonoBehaviour {
 	private int mCountA;
 	private int mUseCountA;
 	/// <summary>
-	/// Event A values queue here. At most 50 OnEventA calls fit between ChangeAnim resets, and a
-	/// 51st call throws.
+	/// Event A values queue here. When the buffer fills, consumed values are dropped and the
+	/// buffer grows if it is still full.
 	/// </summary>
 	private int[] mValListA = new int[50];
 
@@ -97,6 +97,14 @@ public class BaseAnimator : MonoBehaviour {
 	public void OnEventA( int nVal = 0 ){
 		// Each call appends to the queue. mEventAVal holds only the latest value, while
 		// GetEventAVal reads the oldest unconsumed value.
+		if( mCountA >= mValListA.Length ){
+			System.Array.Copy( mValListA, mUseCountA, mValListA, 0, mCountA - mUseCountA );
+			mCountA -= mUseCountA;
+			mUseCountA = 0;
+			if( mCountA >= mValListA.Length ){
+				System.Array.Resize( ref mValListA, mValListA.Length * 2 );
+			}
+		}
 		mValListA[ mCountA ] = nVal;
 		mCountA++;
 		
