@@ -238,12 +238,15 @@ public class BaseOpponentStatusWindow : PopupStackable
 
         int lp=(m_Type==eType.Duel)? _enemy.card_param.Length:_enemy.deck_list.Length;
         
-        // More than four entries would run past m_Deck.
+        // Every slot is hidden first, so only the cards drawn below stay visible.
+        for (int i = 0; i < m_Deck.Length; i++)
+        {
+            m_Deck[i].Hide(null);
+        }
+
+        // A pos past the last slot would run past m_Deck.
         for (int Idx = 0; Idx < lp; Idx++)//Idx
         {
-            // Hides by list index, but the card is drawn at its pos slot below. The two indexes
-            // can differ.
-            m_Deck[Idx].Hide(null);
 
             //クロージャ対策
             int idx = Idx;
@@ -306,6 +309,7 @@ public class BaseOpponentStatusWindow : PopupStackable
             //所属ギルドがあれば
             if (_enemy.clan_id > 0)
             {
+                m_Buttons["ClanButton"].gameObject.SetActive(true);
                 //ギルドボタンにギルド情報を開くメソッドをセット
                 m_Buttons["ClanButton"].m_Action = () =>
                 {
@@ -380,9 +384,13 @@ public class BaseOpponentStatusWindow : PopupStackable
 
         int lp=(m_Type==eType.Duel)? _enemy.card_param.Length:_enemy.deck_list.Length;
         
+        for (int i = 0; i < m_Deck.Length; i++)
+        {
+            m_Deck[i].Hide(null);
+        }
+
         for (int Idx = 0; Idx < lp; Idx++)//Idx
         {
-            m_Deck[Idx].Hide(null);
 
             //クロージャ対策
             int idx = Idx;
