@@ -629,7 +629,7 @@ public class BasicPost : TableViewExtend.CellBase
 		m_IsStamp = true;
 
 		string _name = _chat.stamp_name;
-		m_StampName = _name;
+		m_StampName = string.Empty;
 
 		_name = Global.GetStampUrl(_name);
 		m_StampBundleNo = Global.assetBundleManager.Load(_name, null, true, false);
@@ -682,6 +682,7 @@ public class BasicPost : TableViewExtend.CellBase
 		}
 
 		m_StampTexture.mainTexture = texture.mainTexture;
+		m_StampName = _chat.stamp_name;
 		m_StampTexture.MakePixelPerfect();
 		m_StampTexture.gameObject.SetActive(true);
 
@@ -719,12 +720,12 @@ public class BasicPost : TableViewExtend.CellBase
 	}
 
 	/// <summary>
-	/// diff is the old height minus the new one. The message label height and position shift by it,
+	/// diff is the new height minus the old one. The message label height and position shift by it,
 	/// and the face icon is centred vertically at height / 2.
 	/// </summary>
 	public void setHeight(float height)
 	{
-		float diff = m_Pivot.height - height;
+		float diff = height - m_Pivot.height;
 		m_Pivot.height = (int)height;
 		// The balloon is kept 4 px shorter than the cell and placed 2 px below the top.
 		m_Balloon.height = (int)height-4;
