@@ -12,7 +12,7 @@ public class BattleBadgeSelect : MonoBehaviour {
         "1","2","3","4","5","5","5","5","5",
     };
     string[] sAttList = {
-        "atk","hp","quick","crt","def","atk","hp","quick","crt","def"
+        "atk","hp","quick","crt","def","atk","hp","quick","crt","def","atk","hp","quick","crt","def"
     };
 
     public void SetSpriteData(int nRar, int nAtt)
