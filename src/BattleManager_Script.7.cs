@@ -119,7 +119,7 @@ public partial class BattleManager_Script : MonoBehaviour
 					pos = mTileMap.GetDuelEnemyPos( i );
 
 					x     = pos.x + tPanelMain.localPosition.x;
-					pos.x = tPanelMain.localPosition.x + x;
+					pos.x = x;
 					
 					// The x coordinate is negated before summoning, placing the unit on the side
 					// mirrored from the position the tile map gives.
