@@ -399,6 +399,8 @@ public class BattlePointItem : MonoBehaviour
 		mLastBound			= false;
 		mWaitCount			= 0;
 		mRarity				= nRarity;
+		mBezierInit			= false;
+		mBezierEnd			= false;
 
 		// Obi
 		// ユニ
