@@ -1207,6 +1207,7 @@ public class BattleTutorialMix : MonoBehaviour {
 					// Other units resume only after the command is given. Unit 0 or 4 was already
 					// reset above, so unit 4 may be reset twice.
 					SetWait();
+					mBattleManager.SetGameMoveStopFlag(false);
 					mBattleManager.GetPlayerUnit(1).ResetState();
 					mBattleManager.GetPlayerUnit(2).ResetState();
 					mBattleManager.GetPlayerUnit(3).ResetState();
