@@ -2003,7 +2003,10 @@ public class BossUnit : MonoBehaviour, IBossParam
 
         rageLockBasePos.y += mOffsetY;
         // This indexes the marker speeds with the skill ID, not a marker index.
-        mRageLockMoveSpeed[mUseRageSkillID] = 0.0f;
+        if (mUseRageSkillID < mRageSkillHitMax)
+        {
+            mRageLockMoveSpeed[mUseRageSkillID] = 0.0f;
+        }
         //味方ユニット
         for ( int i = 0; i < mBattleManager.GetPlayerHitEnableCount(); i++ )
         {
@@ -3877,11 +3880,14 @@ public class BossUnit : MonoBehaviour, IBossParam
                         }
                         break;
                     case eADDITIONAL_SKILL_TYPE.eSKILL_AC_SLOW:
-                        mBossParamData.paramAttackSpeed = mParamMaxAtkSpeed;
-                        mBossParamData.paramMoveSpeed = mParamMaxMoveSpeed;
-                        mAdditionalCount[j] = 0;
-                        mAdditionalCountMax[j] = 0;
-                        mAdditionalTypeFlag[j] = false;
+                        if (mAdditionalCount[j] >= mAdditionalCountMax[j])
+                        {
+                            mBossParamData.paramAttackSpeed = mParamMaxAtkSpeed;
+                            mBossParamData.paramMoveSpeed = mParamMaxMoveSpeed;
+                            mAdditionalCount[j] = 0;
+                            mAdditionalCountMax[j] = 0;
+                            mAdditionalTypeFlag[j] = false;
+                        }
                         break;
                     case eADDITIONAL_SKILL_TYPE.eSKILL_AC_DARKNESS:
                         if( mAdditionalCount[j] >= mAdditionalCountMax[j] )
