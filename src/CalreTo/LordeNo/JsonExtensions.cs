@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using LitJson.CalreTo;
@@ -17,18 +18,18 @@ namespace CalreTo.LordeNo
 
         public static JsonData ToJsonData(this double item) { return (JsonData)item; }
         /// <summary>
-        /// double.ToString() follows the current culture, so on a system that uses a comma as the
-        /// decimal separator 1.5 becomes "1,5", which is not a JSON number.
+        /// The number is formatted with the invariant culture, so the decimal separator is always a
+        /// dot and 1.5 becomes "1.5" on any system.
         /// </summary>
-        public static string ToJson(this double item) { return item.ToString(); }
+        public static string ToJson(this double item) { return item.ToString(CultureInfo.InvariantCulture); }
         public static string ToJson(this double? item) { return item.HasValue ? ToJson(item.Value) : "null"; }
 
         public static JsonData ToJsonData(this string item) { return (JsonData)item; }
         /// <summary>
-        /// The text is wrapped in quotes with no escaping, so a quote or backslash inside the
-        /// string ends up unescaped in the output.
+        /// The text is wrapped in quotes, and a quote or backslash inside the string is escaped
+        /// with a backslash in the output.
         /// </summary>
-        public static string ToJson(this string item) { return item == null ? "null" : "\"" + item + "\""; }
+        public static string ToJson(this string item) { return item == null ? "null" : "\"" + item.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""; }
 
         public static JsonData ToJsonData(this bool item) { return (JsonData)item; }
         /// <summary>
@@ -57,10 +58,9 @@ namespace CalreTo.LordeNo
         public static string ToJson<T>(this IEnumerable<T> list)
         {
             // bool.ToString() gives "True" and "False", which are not valid JSON literals, so they
-            // are lowered here. Any other value is written exactly as its ToString() returns it,
-            // with no quotes, so a list of strings comes out as bare words rather than JSON
-            // strings.
-            return list.ToJson(x => { var obj = x.ToString(); if (obj == "True") { return "true"; } else if (obj == "False") { return "false"; } else { return obj; } });
+            // are lowered here. Strings are written as quoted JSON strings. Any other value is
+            // written exactly as its ToString() returns it, with no quotes.
+            return list.ToJson(x => { if (x is string) { return ((string)(object)x).ToJson(); } var obj = x.ToString(); if (obj == "True") { return "true"; } else if (obj == "False") { return "false"; } else { return obj; } });
         }
 
         /// <summary>
