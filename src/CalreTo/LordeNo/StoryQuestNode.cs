@@ -156,6 +156,7 @@ public class StoryQuestNode : MonoBehaviour {
             if (m_BlockStage != null)
             {
                 m_BlockStage.SetActive(false);
+                m_QuestNode[j].GetComponent<BoxCollider>().enabled = true;
                 if (flag)
                 {
                     m_BlockStage.SetActive(true);
