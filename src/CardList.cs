@@ -383,6 +383,8 @@ public class CardList : MonoBehaviour {
 
       if (100 <= num)
       {
+        m_TowerNumber[0].gameObject.SetActive(true);
+        m_TowerNumber[1].gameObject.SetActive(true);
         Vector3 pos = m_TowerNumber[0].transform.localPosition;
         pos.x = 106;
         m_TowerNumber[0].transform.localPosition = pos;
@@ -399,9 +401,9 @@ public class CardList : MonoBehaviour {
       }
       else if (10 <= num)
       {
-        // Digit 0 is hidden for counts below 100 and never shown again in the one-digit case, so
-        // the sprite keeps the state of earlier calls.
+        // Digit 0 is hidden for counts below 100.
         m_TowerNumber[0].gameObject.SetActive(false);
+        m_TowerNumber[1].gameObject.SetActive(true);
         Vector3 pos = m_TowerNumber[1].transform.localPosition;
         pos.x = 114;
         m_TowerNumber[1].transform.localPosition = pos;
@@ -414,6 +416,8 @@ public class CardList : MonoBehaviour {
       }
       else
       {
+        m_TowerNumber[0].gameObject.SetActive(false);
+        m_TowerNumber[1].gameObject.SetActive(false);
         Vector3 pos = m_TowerNumber[2].transform.localPosition;
         pos.x = 123;
         m_TowerNumber[2].transform.localPosition = pos;
