@@ -1663,6 +1663,12 @@ public class CardSmall : MonoBehaviour
                 WaitIcon.Stop();
                 if (this.gameObject != null)
                 {
+                    m_LoadingList.Remove(this.gameObject);
+                    if (this.AssetBundleLoader != null)
+                    {
+                        Destroy(this.AssetBundleLoader.gameObject);
+                        this.AssetBundleLoader = null;
+                    }
                     // The retry calls LoadImage again with the same card and upgrade level as this
                     // attempt.
                     PopupError.Open(assetbundle, () => { this.LoadImage(card_no, upgrade_level); });
