@@ -19,7 +19,8 @@ public class ChangeAnimSpeed : MonoBehaviour {
 
 		nAnimSize = m_Particle.Length;
 		for ( int i = 0; i < nAnimSize; i++ ) {
-			m_Particle[i].time = fRate;
+			ParticleSystem.MainModule main = m_Particle[i].main;
+			main.simulationSpeed = fRate;
 		}
 	}
 

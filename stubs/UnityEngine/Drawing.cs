@@ -111,7 +111,7 @@ namespace UnityEngine
 	{
 		public Color startColor = Color.white;
 		public float startRotation;
-		public float duration = 1f;
+		public float duration = 1f, simulationSpeed = 1f;
 		[NonSerialized] float started = float.NaN;
 		public float time { get { return float.IsNaN(started) ? 0 : Math.Min(Time.time - started, duration); } set { started = Time.time - value; } }
 		public bool IsAlive() { if (float.IsNaN(started)) started = Time.time; return Time.time - started < duration; }
@@ -124,6 +124,7 @@ namespace UnityEngine
 			internal ParticleSystem system;
 			public MinMaxGradient startColor { get { return new MinMaxGradient { color = system.startColor }; } set { system.startColor = value.color; } }
 			public float duration { get { return system.duration; } }
+			public float simulationSpeed { get { return system.simulationSpeed; } set { system.simulationSpeed = value; } }
 		}
 		public struct MinMaxGradient
 		{
