@@ -157,9 +157,11 @@ public class CommonAudio : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        // Clears the reference even if this object was a discarded duplicate. A duplicate is
-        // destroyed by its own Awake, so this can null a live singleton.
-        _implemented = null;
+        // Clears the reference only if this object is the live singleton. A duplicate is
+        // destroyed by its own Awake and leaves the live singleton in place.
+        if( _implemented == this ){
+            _implemented = null;
+        }
     }
     #endregion
     
