@@ -122,6 +122,7 @@ public class CutInFinishManager : MonoBehaviour
 	        // メインがアニメーション終了したら
 	        if (mMainEvent.GetAnimEnd() == true)
 	        {
+	            mAnimEndFlag = true;
 
 	            // メインを非表示
 	            mMainObj.SetActive(false);
@@ -139,6 +140,7 @@ public class CutInFinishManager : MonoBehaviour
 	        {
 	            if (mMainAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.25f)
 	            {
+	                mAnimEndFlag = true;
 	                // メインを非表示
 	                mMainObj.SetActive(false);
 	                for (int i = 0; i < mEffectObj.Length; i++)
