@@ -222,10 +222,10 @@ public class CutInManager
 			mImageCutInEffect[i].SetActive(value: false);
 		}
 		mCutInViewCamera.SetActive(value: true);
-		// The chosen element's background and effect are left off here, and no step of this
-		// sequence turns them on.
-		mImageCutInBg[mElement[mCutInNo]].SetActive(value: false);
-		mImageCutInEffect[mElement[mCutInNo]].SetActive(value: false);
+		// The chosen element's background and effect are turned on here and stay on until the
+		// fade ends.
+		mImageCutInBg[mElement[mCutInNo]].SetActive(value: true);
+		mImageCutInEffect[mElement[mCutInNo]].SetActive(value: true);
 		mCutInChar.SetActive(value: false);
 		mCutInState = eCUT_IN_STATE.eSTATE_DRAW;
 		// Moved to y=100, off the regular view, before the model is shown next frame.
