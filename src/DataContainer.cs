@@ -1047,7 +1047,7 @@ public static class dataContainer
 				if(i == deck_no -200) continue;
 				for(int j = 0; j < GvgRoundDeck.GetLength(1); j ++)
 				{
-					if(GvgRoundDeck[i, j] == user_card_id)
+					if(GvgRoundDeck[i, j] != -1 && UserCardList[GvgRoundDeck[i, j]].user_card_id == user_card_id)
 					{
 						return true;
 					}
