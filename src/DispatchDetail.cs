@@ -103,6 +103,7 @@ public class DispatchDetail : MenuBaseSingleton<DispatchDetail>
 		{
 			//時間切れ
 			DispatchEnd();
+			MenuStatusBar.GetInstance().SetMoneyJuelBar_Return(()=>{m_ReturnAct.Invoke();});
 			return;
 		}
 		
