@@ -141,11 +141,14 @@ public class DispatchPartySelectNode : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The icons and the filter keep their state from DispatchNow, because END comes only from NOW
-	/// or Set.
+	/// The icons are shown and the filter is hidden as in DispatchNow, because Set can reach END
+	/// from any earlier state.
 	/// </summary>
 	void DispatchEnd()
 	{
+		m_FaceIcon.gameObject.SetActive(true);
+		m_AreaIcon.gameObject.SetActive(true);
+		m_Filter.SetActive(false);
 		m_CurrentStateLabel.text = "探索が完了しました。";
 		m_ClickNode.m_Action = ()=> {
 			CommonAudio.PlaySE( CommonAudio.SE.MAIN_MENU_TAP );
