@@ -144,7 +144,7 @@ public class DuelDeckManager : MonoBehaviour
 
         SetCardNode();
 
-        if(deck[0] == null)
+        if(deck[0] == null || deck[0].card_param == null)
         {
             m_LeaderSkillLabel.text = string.Empty;
             m_SummaryLabel.text = string.Empty;
