@@ -231,6 +231,7 @@ public class DuelEventTradeMenu : MenuBaseSingleton<DuelEventTradeMenu> {
 				WaitIcon.Go(0.8f);
 				dataContainer.Cm.setTask(dataContainer.Con.GetLayoutXml("Duel/DuelCoinTrade.xml", (res) => {
 					dataContainer.Cm.finish();
+					WaitIcon.Stop();
 					// A nonzero Rescode skips complete, so the screen is never shown.
 					if (res.Rescode == 0) {
 						DecompressSwitching(res.XmlData);
