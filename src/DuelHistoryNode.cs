@@ -44,7 +44,7 @@ public class DuelHistoryNode : MonoBehaviour
         // status window.
         if (dataContainer.DuelEvent.is_event)
         {
-          MyAction();
+          MyAction?.Invoke();
           break;
         }
         DuelEventStatusInfoWindow.Open(new BaseOpponentStatusWindow.BaseEnemyStatus(MyDuelHistoryContainer.enemy_user), MyAtlas, MyDuelHistoryContainer.is_defence);
