@@ -71,12 +71,13 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 			UserDetailCardContainer detailCard = null;
 			if(!dataContainer.IsSparring)
 			{
-				detailCard = dataContainer.DuelTopSelf.card_param[0].card_param;
+				if(dataContainer.DuelTopSelf.card_param[0] != null) detailCard = dataContainer.DuelTopSelf.card_param[0].card_param;
 			}
 			else
 			{
-				detailCard = dataContainer.SparringDeck[0].card_param;
+				if(dataContainer.SparringDeck[0] != null) detailCard = dataContainer.SparringDeck[0].card_param;
 			}
+			if(detailCard == null) { return; }
 
 			var title = string.Empty;
 			var buttons = "フレンド以外はパートナースキルが有効になりません。";
@@ -856,9 +857,9 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 
 				MainMenu.GetInstance ().ChangeSceneFade ("BattleLoad");
 
-				// The sparring start action lives on the other button, so this line clears the
-				// ranked duel button's action, not the one that was just tapped.
-				m_Clicks [DuelStartAtlas].m_Action = null;
+				// Clears the sparring start action so that a second tap during the scene fade
+				// cannot send another start request.
+				m_Clicks [DuelStartAtlas02].m_Action = null;
 			} else if (DuelStartQuestRes.Rescode == 1000) {
 				new PopupMessage.Builder ()
 					.setText ("エラー" + DuelStartQuestRes.Rescode.ToString () + "\n予期せぬエラーが発生しました。")
