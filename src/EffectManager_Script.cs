@@ -458,6 +458,12 @@ public class EffectManager_Script : MonoBehaviour {
 	{
 		// Unlike the unit and bullet loaders, this one keeps the passed object itself without
 		// cloning it and doesn't check for null.
+		if( mSkillParticleCount >= SKILL_PARTICLE_MAX )
+		{
+			Debug.Log("Over Skill Effect");
+			return;
+		}
+
 		mSkillParticleID[mSkillParticleCount] = nID;
 		mSkillParticleObj[mSkillParticleCount] = cObj;
 		
@@ -473,6 +479,12 @@ public class EffectManager_Script : MonoBehaviour {
 		if( cObj == null )
 		{
 			return ;
+		}
+
+		if( mSkillParticleCount >= SKILL_PARTICLE_MAX )
+		{
+			Debug.Log("Over Skill Effect");
+			return;
 		}
 
 		mSkillParticleID[mSkillParticleCount] = nID;
