@@ -2022,7 +2022,7 @@ public class EnemyUnit : UnitBase {
 			// These three objects exist only in arena mode, which is why they are destroyed only
 			// there.
 			Destroy(mUnitEffect.gameObject);
-			Destroy(mSkillRange.gameObject);
+			if(mSkillRange != null){ Destroy(mSkillRange.gameObject); }
 			Destroy(mSkillName.gameObject);
 		}
 	}
@@ -2120,7 +2120,7 @@ public class EnemyUnit : UnitBase {
 			mRaidAtkRangeHei = new float[mRaidUseNum];
 			mRaidOffsetY = new float[mRaidUseNum];
 			mRaidSkillObj = new GameObject[mRaidUseNum];
-			for(int i = 0; i < mRaidUseNum; i++)
+			for(int i = 0; i < raidList.ListData.Length; i++)
 			{
 				// スキルや範囲などを格納
 				mRaidSkillID[i] = raidList.ListData[i].mSkillID;
@@ -2965,19 +2965,21 @@ public class EnemyUnit : UnitBase {
 			else if(mRaidAtkType[mRaidUseNo] == 1)
 			{
 				// 矩形座標の更新（向きのチェック）
+				Vector2 rectStart = squareStart;
+				Vector2 rectEnd = squareEnd;
 				if(mAnimRightFlag)
 				{
 					// The rectangle is moved by its half-width in the facing direction, so it
 					// begins at the unit and reaches forward.
-					squareStart.x += sizeRange;
-					squareEnd.x += sizeRange;
+					rectStart.x += sizeRange;
+					rectEnd.x += sizeRange;
 				}
 				else
 				{
-					squareStart.x -= sizeRange;
-					squareEnd.x -= sizeRange;
+					rectStart.x -= sizeRange;
+					rectEnd.x -= sizeRange;
 				}
-				hitFlag = CollisionUtil.SquareSphereHit(squareStart, squareEnd, targetPos, 1.0f);
+				hitFlag = CollisionUtil.SquareSphereHit(rectStart, rectEnd, targetPos, 1.0f);
 			}
 			// ドーナツ
 			else if(mRaidAtkType[mRaidUseNo] == 7)
@@ -3040,8 +3042,7 @@ public class EnemyUnit : UnitBase {
 		
 		// 本陣の当たり判定
 		squareStart = new Vector2(pos.x - sizeRange, pos.y + sizeRangeHei);
-		// The rectangle is rebuilt, because the player loop moved it once for each player that was
-		// checked.
+		// The rectangle is rebuilt here before the general checks.
 		squareEnd = new Vector2(pos.x + sizeRange, pos.y - sizeRangeHei);
 		for(int i = 0; i < mBattleManager.GetGeneralHitEnableCount(); i++)
 		{
