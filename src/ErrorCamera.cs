@@ -27,7 +27,7 @@ public class ErrorCamera : MonoBehaviour
 
   private void Awake()
   {
-    if (m_Instance.Target != null) {
+    if (instance != null) {
       UnityEngine.Object.Destroy(this.gameObject);
       return;
     }
