@@ -476,7 +476,10 @@ public class EvolutionWindow : MonoBehaviour
     {
         // Clearing the static callback keeps a new window from calling a listener from the last
         // scene.
-        _implemented = null;
-        OnComplete = null;
+        if (_implemented == this)
+        {
+            _implemented = null;
+            OnComplete = null;
+        }
     }
 }
