@@ -244,7 +244,6 @@ public class FaceIcon : MonoBehaviour
             // it.
             if (m_MasterIcon == null)
             {
-                LoadImage(card_no, upgrade_level);
                 m_BG.enabled = true;
                 m_FaceImage.enabled = false;
                 m_FaceFrame.enabled = false;
@@ -253,6 +252,7 @@ public class FaceIcon : MonoBehaviour
                 m_IsFaceImageDone = false;
                 m_Widget.enabled = false;
                 m_AbilityFrame.SetActive(true);
+                LoadImage(card_no, upgrade_level);
             }
             else
             {
@@ -422,6 +422,10 @@ public class FaceIcon : MonoBehaviour
         }
         // Update is called right away so a bundle that is already cached is shown in the same
         // frame.
+        if (m_Objects != null && !m_Objects.isDone)
+        {
+            Global.assetBundleManager.Unload(obj_load_no);
+        }
         obj_load_no = Global.assetBundleManager.Load(url, null, true, false);
         m_Objects = Global.assetBundleManager.Get(obj_load_no);
 		Update();
