@@ -67,7 +67,7 @@ public class FrontmostCamera : MonoBehaviour
 	void Awake()
 	{
 		// 同様のオブジェクトが生成済みなら破棄する
-		if (m_Instance.Target != null)
+		if (instance != null)
 		{
 			// If an instance already exists, this second camera destroys its own object, so the
 			// first camera created stays the instance until it is destroyed; the weak reference
