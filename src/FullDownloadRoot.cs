@@ -195,13 +195,13 @@ public class FullDownloadRoot : MonoBehaviour
 					}
 					node = next;
 				}while(node != null);
+			}
 
-				// Skipped enemy bundles were already added to MyLoadingCount in Loading, so the
-				// count reaches MyUrlContainers.Length without loading them.
-				if(MyLoadingCount >= MyUrlContainers.Length)
-				{
-					MyState = STATE.END;
-				}
+			// Skipped enemy bundles were already added to MyLoadingCount in Loading, so the
+			// count reaches MyUrlContainers.Length without loading them.
+			if(MyLoadingCount >= MyUrlContainers.Length)
+			{
+				MyState = STATE.END;
 			}
 
 			// バックキー処理
@@ -417,7 +417,7 @@ public class FullDownloadRoot : MonoBehaviour
 		// アセットバンドルのロード待ち
 		while (!m_NaviVoiceObject.isDone)
 		{
-			// On error the wait stops, but the bundle object is still read below.
+			// On error the wait stops, and the bundle object is not read below.
 			if (m_NaviVoiceObject.isError)
 			{
 				break;
@@ -426,7 +426,7 @@ public class FullDownloadRoot : MonoBehaviour
 			yield return null;
 		}
 
-		if (m_NaviVoiceObject != null)
+		if (m_NaviVoiceObject != null && !m_NaviVoiceObject.isError)
 		{
 			var gameobject = (GameObject)m_NaviVoiceObject.Object[0].asset;
 			m_Audio.mVoiceClip[0] = gameobject.GetComponent<AudioSource>().clip;
@@ -450,7 +450,7 @@ public class FullDownloadRoot : MonoBehaviour
 			yield return null;
 		}
 
-		if (m_NaviVoiceObject != null)
+		if (m_NaviVoiceObject != null && !m_NaviVoiceObject.isError)
 		{
 			var gameobject = (GameObject)m_NaviVoiceObject.Object[0].asset;
 			m_Audio.mVoiceClip[1] = gameobject.GetComponent<AudioSource>().clip;
@@ -473,7 +473,7 @@ public class FullDownloadRoot : MonoBehaviour
 			yield return null;
 		}
 
-		if (m_NaviVoiceObject != null)
+		if (m_NaviVoiceObject != null && !m_NaviVoiceObject.isError)
 		{
 			var gameobject = (GameObject)m_NaviVoiceObject.Object[0].asset;
 			m_Audio.mVoiceClip[2] = gameobject.GetComponent<AudioSource>().clip;
