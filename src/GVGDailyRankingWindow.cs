@@ -151,6 +151,7 @@ public class GVGDailyRankingWindow : PopupStackable
 					//ボタン設定
 					m_ClanButton0.m_Action = ()=>
 					{
+						if( daily_rakning.Length <= 0 ) return;
 						CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
 						
 						bool is_found = false;
@@ -205,6 +206,7 @@ public class GVGDailyRankingWindow : PopupStackable
 					//ボタン設定
 					m_ClanButton1.m_Action = ()=>
 					{
+						if( daily_rakning.Length <= 1 ) return;
 						bool is_found = false;
 						
 						CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
@@ -256,6 +258,7 @@ public class GVGDailyRankingWindow : PopupStackable
 					//ボタン設定
 					m_ClanButton2.m_Action = ()=>
 					{
+						if( daily_rakning.Length <= 2 ) return;
 						bool is_found = false;
 						
 						CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
@@ -307,6 +310,7 @@ public class GVGDailyRankingWindow : PopupStackable
 					//ボタン設定
 					m_ClanButton3.m_Action = ()=>
 					{
+						if( daily_rakning.Length <= 3 ) return;
 						bool is_found = false;
 						
 						CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
