@@ -115,6 +115,7 @@ public class GvGRankNode : MonoBehaviour {
 
 		// 画像がないなら抜ける。
 		if( m_RankData.card_id == -1 ) {
+			m_CardImage.mainTexture = null;
 			return;
 		}
 		// 現在表示している画像を未表示に
@@ -151,21 +152,22 @@ public class GvGRankNode : MonoBehaviour {
 		item_image = m_AssetBundleLoader.LoadStart(url,
 			delegate(UnityEngine.Object asset){
 
-				// The counter is only decremented while this node still exists, so a node
-				// destroyed mid-load keeps its slot counted.
+				GvGRankNode.LoadingBandleCount--;
+				// The texture is only applied while this node still exists.
 				if( this != null && this.gameObject != null ) {
 					GameObject go = (GameObject)item_image.Object[0].asset;
 					UITexture texture = go.GetComponent(typeof(UITexture)) as UITexture;
 					item_image = null;
-					GvGRankNode.LoadingBandleCount--;
 					if( texture != null ) {
 						set_texture(texture.mainTexture);
 					}
 				}
 			},
 			delegate() {	// OnError
-					// On error the counter is not decremented, and the retry from the error popup
+					// On error the slot is released, and the retry from the error popup
 					// takes another slot.
+					GvGRankNode.LoadingBandleCount--;
+					m_AssetBundleLoader = null;
 					PopupError.Open(item_image,delegate() {
 										CardImageLoad();
 									});
