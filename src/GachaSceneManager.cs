@@ -14,6 +14,9 @@ public class GachaSceneManager : MonoBehaviour {
 	private Camera m_MainCamera;
 	[SerializeField] private GachaScene m_Prefab;
 	private GachaScene m_GachaScene;
+	private Texture m_DefaultJewelImage;
+	private GameObject m_DefaultEffWait;
+	private GameObject m_DefaultEffPull;
 
 	public Texture friendImage;
 	public GameObject friendEffWait;
@@ -35,6 +38,9 @@ public class GachaSceneManager : MonoBehaviour {
 		if(m_GachaScene == null) 
 		{
 			m_GachaScene = (GachaScene)Instantiate(m_Prefab);
+			m_DefaultJewelImage = m_GachaScene.jewelModel.GetComponent<Renderer> ().material.mainTexture;
+			m_DefaultEffWait = m_GachaScene.effectJewelWait;
+			m_DefaultEffPull = m_GachaScene.effectJewelPull;
 		}
 		m_GachaScene.gameObject.SetActive( true );
 
@@ -65,8 +71,11 @@ public class GachaSceneManager : MonoBehaviour {
 			}
 		}
 		// Reset first, since the scene object is reused across calls and a previous friend draw
-		// would otherwise leave the flag on.
+		// would otherwise leave the flag, texture and effects on.
 		m_GachaScene.friendFlag = false;
+		m_GachaScene.jewelModel.GetComponent<Renderer> ().material.mainTexture = m_DefaultJewelImage;
+		m_GachaScene.effectJewelWait = m_DefaultEffWait;
+		m_GachaScene.effectJewelPull = m_DefaultEffPull;
 		switch ( gacha_type ) {
 			case GachaType.Friend:
 			case GachaType.Chance:
