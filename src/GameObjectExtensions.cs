@@ -4,9 +4,9 @@ public static class GameObjectExtensions {
 
 	public static T SafeGetComponent<T>(this GameObject gameObject) where T : Component {
 		var inst = gameObject.GetComponent<T>() ;
-		// The cast to object makes this a plain reference null check, bypassing Unity's overloaded
-		// equality for destroyed components.
-		if ((object)inst == null) {
+		// Unity's overloaded equality treats destroyed components and placeholder null objects
+		// as null as well.
+		if (inst == null) {
 			inst = gameObject.AddComponent<T>() ;
 		}
 		return inst ;
@@ -16,7 +16,7 @@ public static class GameObjectExtensions {
 	/// </summary>
 	public static Component SafeGetComponent(this GameObject gameObject, System.Type type) {
 		var inst = gameObject.GetComponent(type) ;
-		if ((object)inst == null) {
+		if (inst == null) {
 			inst = gameObject.AddComponent(type) ;
 		}
 		return inst ;
