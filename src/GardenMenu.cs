@@ -258,7 +258,7 @@ public class GardenMenu : MenuBaseSingleton<GardenMenu>
 	{
 		WaitIcon.Go(0.8f);
 		LoadAssetBundleData();
-		while(!isAssetBundleLoad())
+		while(!isAssetBundleLoad() || m_LvUpAnimObject == null)
 		{
 			WaitIcon.Go(0.8f);
 			yield return null;
@@ -271,8 +271,8 @@ public class GardenMenu : MenuBaseSingleton<GardenMenu>
 
 		if(m_LvUpAnim == null)
 		{
-			// Assumes the level-up prefab has loaded by this point; only the atlas is waited on
-			// above.
+			// The level-up prefab has loaded by this point; it is waited on above together with
+			// the atlas.
 			m_LvUpAnim = Instantiate(m_LvUpAnimObject) as GameObject;
 			m_LvUpAnim.transform.SetParent(m_Frame);
 			m_LvUpAnim.transform.localScale = new Vector3(0.5f,0.5f,1.0f);
@@ -460,7 +460,10 @@ public class GardenMenu : MenuBaseSingleton<GardenMenu>
 		// level-up.
 		if(m_isAnimEnd)
 		{
-			m_LvUpAnim.gameObject.SetActive(false);
+			if(m_LvUpAnim != null)
+			{
+				m_LvUpAnim.gameObject.SetActive(false);
+			}
 			m_NonTouch.gameObject.SetActive(false);
 			m_isAnimEnd = false;
 			NodeSet(m_SelectTab * (dataContainer.GardenManaList.Length / 6));
