@@ -104,6 +104,10 @@ public class GuildEmblemEffectWindow : PopupStackable
           {
             DecompressSwitching(GetLayoutXmlRes.XmlData);
           }
+          else
+          {
+            this.is_load_xml = true;
+          }
         }, 
       PopupError.GetHandler(get_xml), 
       () => {
