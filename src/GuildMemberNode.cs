@@ -100,10 +100,19 @@ public class GuildMemberNode : MonoBehaviour {
                                 Debug.Log("UpdateClanMemberJob Complete.\n");
                                 // Replace the cached member list with the server's before m_Reload
                                 // redraws the rows.
+                                if (res.Rescode == 0)
+                                {
                                 dataContainer.SetClanMemberList(res.MemberList.ToArray());
                                 new PopupMessage.Builder().setTitle("完了").setText("[ff0000]" + MyPageData.GetClanJobName(job) + "[000000]に\n" + "任命しました。")
                                     .addButton(PopupButton.typeClose, (x2) => { x2.close(); m_Reload(); })
                                     .open();
+                                }
+                                else if (res.Rescode == 530)
+                                {
+                                    new PopupMessage.Builder().setTitle("確認").setText("[ff0000]バトル中のため変更できません。")
+                                        .addButton(PopupButton.typeClose, (x2) => { x2.close(); })
+                                        .open();
+                                }
 
 
                             },
