@@ -1006,10 +1006,14 @@ public class GuildMenuGuildEmblem : MenuBaseSingleton<GuildMenuGuildEmblem>
 		get_xml = () =>{
 			WaitIcon.Go(0.8f);
 			dataContainer.Cm.setTask(dataContainer.Con.GetLayoutXml("GuildEmblem.xml", (GetLayoutXmlResponse GetLayoutXmlRes) => {
+				dataContainer.Cm.finish();
+				WaitIcon.Stop();
 				if(GetLayoutXmlRes.Rescode == 0 )
 				{
 					DecompressSwitching(GetLayoutXmlRes.XmlData);
 					InitBG();
+				}else{
+					PopupError.Open();
 				}
 			},
 			                                                        PopupError.GetHandler(get_xml),
