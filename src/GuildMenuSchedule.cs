@@ -281,7 +281,7 @@ public class GuildMenuSchedule : MenuBaseSingleton<GuildMenuSchedule>
                         //エラーポップアップをかぶせる
                         PopupError.Open(
                             loading_asset_bundle,
-                            LoadMapBG);
+                            () => { load_map_bg(); });
                     }
                 }
             );
