@@ -81,6 +81,10 @@ public class GuildMenuScoutClan : MenuBaseSingleton<GuildMenuScoutClan>
 				WaitIcon.Stop();
 
 				m_IsGetScoutClan = true;
+
+				// 表示中なら取得したリストに合わせて縦サイズを更新
+				if (gameObject.activeSelf)
+					NodeReset();
 			},
 			                                                            PopupError.GetHandler(scout_clan),
 			                                                            () => {},
