@@ -376,7 +376,7 @@ public class GuildMenuSearchResult : MenuBaseSingleton<GuildMenuSearchResult>
 					if( getRecruitClanListRes.ClanList != null )
 					{
 						// A null ClanList leaves the earlier dataContainer.ClanRecruitList
-						// untouched, and Begin tests that older value.
+						// untouched, and Begin tests the local list instead.
 						dataContainer.ClanRecruitList = getRecruitClanListRes.ClanList.ToArray();
 						m_LocalClanRecruitList.AddRange( dataContainer.ClanRecruitList );
 					}
@@ -439,7 +439,7 @@ public class GuildMenuSearchResult : MenuBaseSingleton<GuildMenuSearchResult>
 		// Cleared first so an older "no results" sprite is not left showing when results now
 		// exist.
 		objectOFF.GetComponent<UISprite>().spriteName	= string.Empty;
-		if( dataContainer.ClanRecruitList != null && 0 < dataContainer.ClanRecruitList.Length )
+		if( 0 < m_LocalClanRecruitList.Count )
 		{
 			objectOFF.SetActive( false );
 		}
