@@ -1179,13 +1179,13 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
       // Both branches set the same text.
       if ( m_gvgEveInfo.day_param.up_element != -1 )
       {
-          m_fieldInfoLabel.text = dataContainer.ClanTopLayout.clan_message.message;
-          m_fieldInfoLabel2.text = dataContainer.ClanTopLayout.clan_message.message;
+          m_fieldInfoLabel.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
+          m_fieldInfoLabel2.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
       }
       else
       {
-          m_fieldInfoLabel.text = dataContainer.ClanTopLayout.clan_message.message;
-          m_fieldInfoLabel2.text = dataContainer.ClanTopLayout.clan_message.message;
+          m_fieldInfoLabel.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
+          m_fieldInfoLabel2.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
       }
 
       if ( m_gvgEveInfo.next_reward != null && m_gvgEveInfo.next_reward.contents_type != -1 )
@@ -1411,14 +1411,14 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
     /* スケジュール */
     m_Clicks["ScheduleButton"].m_Action = () => {
       // The schedule uses only the first join flag, unlike the battle button.
-      if(dataContainer.GvgInfo.gvg_join_flag[0] == 1) {
+      if(dataContainer.GvgInfo.gvg_join_flag != null && dataContainer.GvgInfo.gvg_join_flag[0] == 1) {
       	CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
       	MyPageTransControl.Instance.Trans("GuildScheduleMenu", 0);
       } else {
       	CommonAudio.PlaySE( CommonAudio.SE.CANCEL );
       }
     };
-    m_ScheduleButton.Set(dataContainer.GvgInfo.gvg_join_flag[0] == 1);
+    m_ScheduleButton.Set(dataContainer.GvgInfo.gvg_join_flag != null && dataContainer.GvgInfo.gvg_join_flag[0] == 1);
 
     // A one-shot hook supplied from outside. It is cleared after use.
     if ( m_ReturnAct != null ) m_ReturnAct();
@@ -1658,7 +1658,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
           dataContainer.GvgInfo.gvg_tournament_info.is_join = (dataContainer.GvgInfo.gvg_tournament_info.is_join + 1) % 2;
           SetEntryButton();
         } else {
-          PopupError.GetHandler(send_flag_act);
+          PopupError.Open(null, send_flag_act);
         }
       }
         , PopupError.GetHandler(send_flag_act), () => {}
