@@ -121,6 +121,10 @@ public class HelpPagePopup : PopupBase
 	/// WebViewオブジェクト
 	/// </summary>
 	GameObject	MyWebViewObject;
+	/// <summary>
+	/// レイアウト取得が終わったか
+	/// </summary>
+	bool	MyLayoutEndFlg;
 
 	/// <summary>
 	/// ボタンが押された時
@@ -277,13 +281,20 @@ public class HelpPagePopup : PopupBase
 		MyLoaderManager.Move();
 		
 		MyHelpPageContainer = null;
+		MyLayoutEndFlg = false;
 
 		GetPageLayout( MyFileName , MyID );
 
 		do
 		{
 			yield return null;
-		} while ( MyHelpPageContainer == null );
+		} while ( MyHelpPageContainer == null && MyLayoutEndFlg == false );
+		if ( MyHelpPageContainer == null )
+		{
+			MyLoaderManager.ComeBack();
+			Destroy( gameObject );
+			yield break;
+		}
 		if ( string.IsNullOrEmpty( MyHelpPageContainer.URL ) == false )
 		{
 			MyWebViewButton.SetActive( true );
@@ -346,6 +357,7 @@ public class HelpPagePopup : PopupBase
 			LoadingIcon.Instance.ON( new LoadingIcon.ONState().SetParent( gameObject ).SetBlack( false ) );
 			dataContainer.Cm.setTask( dataContainer.Con.GetLayoutXml( fileName , ( GetLayoutXmlResponse res ) => {
 				LoadingIcon.Instance.OFF( new LoadingIcon.OFFState().SetParent( gameObject ) );
+				MyLayoutEndFlg = true;
 				if ( res.Rescode == 0 )
 				{
 					MyHelpPageContainer = LitJson.JsonMapper.ToObject<List<_HelpPageContainer>>( res.XmlData ).Find( ( x ) => x.KeyID == id );
