@@ -1074,6 +1074,9 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 		// animations read the sheet through it.
 		mission_list_index = seat_number - 1;
 		mission_panels.RemoveAll(x => x == null);
+		ToClearPanels.Clear();
+		ToClearPanelCount = 0;
+		AllDoneCount = 0;
 		GameObject Panels;
 		UISprite PanelSpr;
 		float panelX = 5f;
