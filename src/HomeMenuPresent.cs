@@ -84,7 +84,7 @@ public class HomeMenuPresent : MenuBaseSingleton<HomeMenuPresent>
                         // チュートリアルプレゼントチェック
                         if (Global.Get_PanelMissionTutorialIsFirst() == true)
                         {
-                            TutorialTemp = res.PresentList;
+                            TutorialTemp = new List<PresentContainer>(res.PresentList);
                             PresentContainer setmember = new PresentContainer();
                             setmember.amount = 2;
                             setmember.army_type = 0;
