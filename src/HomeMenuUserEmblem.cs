@@ -194,6 +194,9 @@ public class HomeMenuUserEmblem : MenuBaseSingleton<HomeMenuUserEmblem>
 					}
 					else
 					{
+						m_NormalList = new LitJson.CalreTo.UserEmblemContainer[0];
+						m_EventList = new LitJson.CalreTo.UserEmblemContainer[0];
+						SetUserEmblemList(m_type);
 						PopupError.Open();
 					}
 					
@@ -240,6 +243,9 @@ public class HomeMenuUserEmblem : MenuBaseSingleton<HomeMenuUserEmblem>
 					}
 					else
 					{
+						m_NormalList = new LitJson.CalreTo.UserEmblemContainer[0];
+						m_EventList = new LitJson.CalreTo.UserEmblemContainer[0];
+						SetUserEmblemList(m_type);
 						PopupError.Open();
 					}
 					
