@@ -132,9 +132,9 @@ public class ItemIcon : MonoBehaviour {
 			break;
 		case 3: // 宝石箱
 			SetAtlas3();
-			// The card element doubles as the index into the badge's icon names, so an element
-			// outside that list, or an artifact ID missing from the dictionary, throws here.
-			string badge_name = GameConst.ArtifactCollectionDictionary[param.m_ArtifactID].IconTextureNames[param.m_CardElement];
+			// Badge rarities 0 to 2 share the first icon name, higher ones take rarity - 2; an
+			// artifact ID missing from the dictionary throws here.
+			string badge_name = GameConst.ArtifactCollectionDictionary[param.m_ArtifactID].IconTextureNames[(param.m_ArtifactRarity > 2) ? (param.m_ArtifactRarity - 2) : 0];
 			SetItme(badge_name);
 			break;
 		case 14: // 遺物
