@@ -83,6 +83,7 @@ public class ItemIconBase_v2 : MonoBehaviour
         // Every Set destroys the previous icon first, so only one icon instance exists under this
         // object at a time.
         _Destroy();
+        MyHideObject.SetActive(false);
         MyItemIconPrefab = ItemIconPrefab_v2.GetInstance( base.gameObject.transform );
         // The new icon takes the placeholder's depth so it draws at the layer chosen through
         // hasDepth.
