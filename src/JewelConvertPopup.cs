@@ -48,10 +48,10 @@ public class JewelConvertPopup : PopupBase
         if (fragments > 0 && convert > 0)
         {
             // １個あたりの変換量
-            var change_num = fragments / convert;
+            var change_num = Mathf.Max(1, fragments / convert);
             // Integer division throughout. With 100 fragments and 10 gems, change_num is 10 and
-            // div_num is 10 / (100 / 10) = 1. With 5 fragments and 10 gems, change_num is 0 and
-            // this line divides by zero.
+            // div_num is 10 / (100 / 10) = 1. With 5 fragments and 10 gems, change_num is 1 and
+            // div_num is 10 / (5 / 1) = 2.
             var div_num    = convert / (fragments / change_num);
             // レート変換数
             MyMessageLine1.text = string.Format(MyMessageLine1.text, fragments); 
