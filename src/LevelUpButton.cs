@@ -192,7 +192,7 @@ public class LevelUpButton : MonoBehaviour
             {
                 mBt2Sprite.color = Color.white;
                 mBt3Sprite.color = Color.white;
-                mBoxCollider.enabled = true;
+                mBoxCollider.enabled = !mBattleManager.GetGvgBossModeFlag();
                 mRotateFlag = true;
             }
 
@@ -213,7 +213,7 @@ public class LevelUpButton : MonoBehaviour
             {
                 mBt2Sprite.color = Color.gray;
                 mBt3Sprite.color = Color.gray;
-                mBoxCollider.enabled = true;
+                mBoxCollider.enabled = !mBattleManager.GetGvgBossModeFlag();
                 mRotateFlag = false;
             }
         }
