@@ -14,7 +14,7 @@ namespace LitJson.CalreTo
     public int upgrade_level;         //!< 代表スゲモンの覚醒段階
     public string ToJson()
     {
-      return ToJson();
+      return JsonMapper.ToJson(this);
     }
   }
 }
