@@ -12,6 +12,6 @@ namespace LitJson.CalreTo
         public string dueled_time;
         public DuelTopEnemyContainer enemy_user;
 
-        public string ToJson() => this.ToJson();
+        public string ToJson() => JsonMapper.ToJson(this);
     }
 }
