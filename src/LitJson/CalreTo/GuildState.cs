@@ -14,7 +14,7 @@ namespace LitJson.CalreTo
     public string url_info;    // URLのリスト
     public string ToJson()
     {
-      return ToJson();
+      return JsonMapper.ToJson(this);
     }
   }
   public class GvgAdjustParamContainer
@@ -41,7 +41,7 @@ namespace LitJson.CalreTo
 
     public string ToJson()
     {
-      return ToJson();
+      return JsonMapper.ToJson(this);
     }
   }
 }
