@@ -7,8 +7,8 @@ namespace LitJson.CalreTo
     {
         public string ToJson()
         {
-            // Calls itself with no exit, so any call overflows the stack.
-            return this.ToJson();
+            // Serialises the public fields to a JSON string.
+            return JsonMapper.ToJson(this);
         }
 
         public int item_id;
