@@ -15,7 +15,7 @@ namespace LitJson.CalreTo
 		public int sub_param;
 		
 		public string ToJson() {
-			return ToJson();
+			return JsonMapper.ToJson(this);
 		}
 	}
 }
