@@ -14,7 +14,7 @@ namespace LitJson.CalreTo
 
     public string ToJson()
     {
-      return ToJson();
+      return JsonMapper.ToJson(this);
     }
   }
 }
