@@ -19,7 +19,7 @@ namespace LitJson.CalreTo
 
         public string ToJson()
         {
-            return ToJson();
+            return JsonMapper.ToJson(this);
         }
     }
 
@@ -34,7 +34,7 @@ namespace LitJson.CalreTo
 
         public string ToJson()
         {
-            return ToJson();
+            return JsonMapper.ToJson(this);
         }
     }
 }
