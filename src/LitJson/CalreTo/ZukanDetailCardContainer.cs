@@ -28,7 +28,7 @@ namespace LitJson.CalreTo {
             bundle_id = -1;
         }
         public string ToJson() {
-            return ToJson();
+            return base.ToJson();
         }
         /// <summary>
         /// Shallow copy, so the upgrade_skill array is shared with the original.
