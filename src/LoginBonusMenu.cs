@@ -78,6 +78,7 @@ public class LoginBonusMenu : MenuBaseSingleton<LoginBonusMenu>
 			// A page is shown only when current_day can index bonus_list, so current_day must be
 			// in 0 to Length - 1. The Open methods index the list with it and rely on this check.
 			return (dataContainer.FirstLoginData.cb_login_bonus != null
+			        && dataContainer.FirstLoginData.cb_login_bonus.Length > 0
 			        && dataContainer.FirstLoginData.cb_login_bonus[0].current_day >= 0
 			        && dataContainer.FirstLoginData.cb_login_bonus[0].bonus_list != null
 			        && dataContainer.FirstLoginData.cb_login_bonus[0].bonus_list.Length > 0
