@@ -409,6 +409,7 @@ public class LotoBoxPrefab : MonoBehaviour
     /// </summary>
     public void ResetGachaList()
     {
+        var previousUnitList = MySelectUnitList;
         MySelectUnitList = null;
         dataContainer.Cm.setTask(
             dataContainer.Con.BoxGachaReset(
@@ -429,6 +430,7 @@ public class LotoBoxPrefab : MonoBehaviour
                     }
                     else
                     {
+                        MySelectUnitList = previousUnitList;
                         PopupError.Open();
                     }
                 }),
@@ -444,6 +446,7 @@ public class LotoBoxPrefab : MonoBehaviour
             new Action<CalreTo.LordeNo.GetLayoutXmlResponse>(
                 res =>
                 {
+                    dataContainer.Cm.finish();
                     Debug.Log("resss code " + res.Rescode);
                     switch (res.Rescode)
                     {
@@ -459,13 +462,20 @@ public class LotoBoxPrefab : MonoBehaviour
                                     JsonMapper.ToObject<List<BoxGachaContainer>>(res.XmlData)
                                         .Find(x => x.KeyID == -1);
                             }
+                            if(MySelectGachaContainer == null)
+                            {
+                                PopupError.Open();
+                            }
                             break;
                         default: 
                             PopupError.Open();
                             break; 
                     }
-                    // Set on every reply, errors included, which ends the CONNECT wait in _Load.
-                    MyState = STATE.LOAD;
+                    // Set only when a setup was found, which ends the CONNECT wait in _Load.
+                    if (res.Rescode == 0 && MySelectGachaContainer != null)
+                    {
+                        MyState = STATE.LOAD;
+                    }
                 }),
             PopupError.GetHandler(GetSelectGachaInfo)
             ));
