@@ -337,10 +337,11 @@ public class LotoElementPrefab : MonoBehaviour
                     break;
                 default:
                     PopupError.Open();
-                    break;
+                    // On an error response the state leaves GET for STARTUP, so _Load is not
+                    // stuck waiting and stops without using the unset ID arrays.
+                    this.MyState = STATE.STARTUP;
+                    return;
             }
-            // The state moves past GET even when the response code is an error, so _Load is not
-            // stuck waiting; the ID arrays are then left unset.
             this.MyState = STATE.LOAD;
         }
             , PopupError.GetHandler(() =>
@@ -480,6 +481,10 @@ public class LotoElementPrefab : MonoBehaviour
         {
             yield return null;
         } while (this.MyState == STATE.GET);
+        if (this.MyState != STATE.LOAD)
+        {
+            yield break;
+        }
 
         MyLoaderManager.Move();
 
