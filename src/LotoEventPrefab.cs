@@ -329,11 +329,11 @@ public class LotoEventPrefab : MonoBehaviour {
                     /* ポップアップ表示 */
                     PopupError.Open(null, null);
                 }
-                break;
+                return;
             }
 
-            // Reached on every response code, so the coroutine never waits forever on a failed
-            // lookup.
+            // Reached only on a successful response, so _Load never reads a container that was
+            // not set by a valid reply.
             this.MyState = STATE.LOAD;  // ロードへ.
         }, PopupError.GetHandler(() => {
             this.GetEventGachaInfo();
@@ -419,7 +419,7 @@ public class LotoEventPrefab : MonoBehaviour {
     /* ロード */
     IEnumerator _Load() {
         // CONNECT is set before the request is sent. The response callback moves the state to LOAD
-        // on success and on error alike, and that ends the wait loop below.
+        // on a successful response, and that ends the wait loop below.
         this.MyState = STATE.CONNECT;
         this.GetEventGachaInfo();
 
