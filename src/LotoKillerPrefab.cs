@@ -201,6 +201,11 @@ public class LotoKillerPrefab : MonoBehaviour
             yield return null;
         }
 
+        if (MyKillerGachaContainer == null)
+        {
+            yield break;
+        }
+
         MyLoaderManager.Move();
 
         MyRareAtlasLoad.Load(MyKillerGachaContainer.AtlasPath);
@@ -431,6 +436,10 @@ public class LotoKillerPrefab : MonoBehaviour
                     {
                         // 一致するIDが無い場合はデフォルト値を使用する
                         MyKillerGachaContainer = LitJson.JsonMapper.ToObject<List<KillerGachaContainer>>(res.XmlData).Find(x => x.KeyID == -1);
+                    }
+                    if (MyKillerGachaContainer == null)
+                    {
+                        PopupError.Open(null);
                     }
                 }
                 else
