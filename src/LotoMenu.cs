@@ -439,19 +439,20 @@ public class LotoMenu : MenuBaseManagerSingleton<LotoMenu>
 			return;
 		}
 
-		// m_DefaultGacha is read without a null check. If the layout was version 0.1, or if no
-		// default or priority type matched, it is null here.
-		int gacha_type = m_DefaultGacha.gacha_type;
-		int gacha_id = m_DefaultGacha.gacha_id;
+		// If the layout was version 0.1, or if no default or priority type matched,
+		// m_DefaultGacha is null here and the rare page is used.
+		int gacha_type = m_DefaultGacha != null ? m_DefaultGacha.gacha_type : 0;
+		int gacha_id = m_DefaultGacha != null ? m_DefaultGacha.gacha_id : -1;
 
 		// A reserved gacha id is tried first, then the first listed gacha whose type maps to the
 		// reserved Type. If neither matches, the layout default is used.
-		LitJson.CalreTo.GachaListContainer find_list = Array.Find(dataContainer.GachaList, x => x.gacha_id == m_ReserveParam.m_GachaID);
+		ReserveParam reserve = m_ReserveParam ?? new ReserveParam();
+		LitJson.CalreTo.GachaListContainer find_list = Array.Find(dataContainer.GachaList, x => x.gacha_id == reserve.m_GachaID);
 		if (find_list != null) {
 			gacha_type = find_list.gacha_type;
 			gacha_id = find_list.gacha_id;
 		} else {
-			find_list = Array.Find(dataContainer.GachaList, x => ConvertGachaType2LotoType(x.gacha_type) == m_ReserveParam.m_GachaType);
+			find_list = Array.Find(dataContainer.GachaList, x => ConvertGachaType2LotoType(x.gacha_type) == reserve.m_GachaType);
 			if (find_list != null) {
 				gacha_type = find_list.gacha_type;
 				gacha_id = find_list.gacha_id;
