@@ -742,6 +742,7 @@ public class LotoMenuArmy : MenuBaseSingleton<LotoMenuArmy>
         XmlElement rootNode = xmlDoc.DocumentElement;
 
         XmlNodeList aList = rootNode.GetElementsByTagName("LotoData");
+        bool isParamSet = false;
         for (int i = 0; i < aList.Count; i++)
         {
             XmlNode aGachaNode = aList[i];
@@ -753,9 +754,9 @@ public class LotoMenuArmy : MenuBaseSingleton<LotoMenuArmy>
                 continue;
             }
             int id = Int32.Parse(aIdNode.Value);
-            // A LotoData entry passes when its id equals m_StartGachaId or m_GameParam is already
-            // set.
-            if (id != m_StartGachaId && m_GameParam == null)
+            // A LotoData entry passes when its id equals m_StartGachaId or no entry has been taken
+            // yet.
+            if (id != m_StartGachaId && isParamSet)
             {
                 continue;
             }
@@ -770,6 +771,7 @@ public class LotoMenuArmy : MenuBaseSingleton<LotoMenuArmy>
             //-------------------------------------------------------
             // m_GameParam
             m_GameParam = new GameParam();
+            isParamSet = true;
 
             // マイパスURL
             XmlNode aMypathUrlNode = aGachaNode.SelectSingleNode("BG");
