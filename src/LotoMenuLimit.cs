@@ -173,6 +173,7 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
 
         // Both lists are needed from here on. Without them loading never starts, m_IsBGLoaded
         // stays false, and IsInitializeEnd never reports ready.
+        m_IsBGLoaded = false;
         if (m_LimitGachaList == null || m_Limit10GachaList == null)
         {
             return;
@@ -326,7 +327,7 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
 
         if(sp_sn1 != null)
         {
-            m_Sprites["Summon1"].atlas = m_Atlas[sp_sn1.m_AtlasName];
+            m_Sprites["Summon1"].atlas = LotoMenu.GetInstance().GetLotoAtlas(sp_sn1.m_AtlasName) ?? m_Atlas[sp_sn1.m_AtlasName];
             m_Sprites["Summon1"].spriteName = sp_sn1.m_SpriteName;
         }
 
@@ -335,7 +336,7 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
         });
         if(sp_sn10 != null)
         {
-            m_Sprites["Summon10"].atlas = m_Atlas[sp_sn10.m_AtlasName];
+            m_Sprites["Summon10"].atlas = LotoMenu.GetInstance().GetLotoAtlas(sp_sn10.m_AtlasName) ?? m_Atlas[sp_sn10.m_AtlasName];
             m_Sprites["Summon10"].spriteName = sp_sn10.m_SpriteName;
         }
 
@@ -906,10 +907,14 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
             }
         }
 
-        // If no layout applies, the sprite list is left as it was. It is not replaced with the
-        // defaults.
+        // If no layout applies, the sprite list is left as it was. It is replaced with the
+        // defaults only when there is no list yet.
         if (layoutNode == null)
         {
+            if (m_SpriteAssets == null)
+            {
+                this.DefaultAtlasSetting();
+            }
             return;
         }
 
