@@ -135,6 +135,7 @@ public class LotoMenuScratch : MenuBaseSingleton<LotoMenuScratch> {
 		if (!LotoMenu.TryOnceLotoData(14, m_Group, out m_Scratch10GachaList))
 		{
 			Debug.Log("not once Scratch");
+			return;
 		}
 
 		GetShopItemList();
@@ -269,6 +270,8 @@ public class LotoMenuScratch : MenuBaseSingleton<LotoMenuScratch> {
 			else
 			{
 				// 今回はエラーが起こっても次に進む
+				dataContainer.ScratchPannelList = new List<LitJson.CalreTo.ScratchPannelContainer>();
+				m_IsDoubleChanceAnimLoaded = true;
 			}
 			dataContainer.Cm.finish();
 		},
@@ -343,8 +346,9 @@ public class LotoMenuScratch : MenuBaseSingleton<LotoMenuScratch> {
 
 	public override bool IsInitializeCancel()
 	{
-		// Only a background load error cancels initialization; other failures retry through
-		// popups.
+		// Missing lotto data or a background load error cancels initialization; other failures
+		// retry through popups.
+		if (m_Scratch10GachaList == null) return true;
 		if (m_BGAssetBundle != null && m_BGAssetBundle.isError) return true;
 		return false;
 	}
