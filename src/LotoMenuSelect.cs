@@ -119,6 +119,11 @@ public class LotoMenuSelect : MenuBaseSingleton<LotoMenuSelect>
 			data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {
 				return x.type == (int)CalreTo.LordeNo.GachaType.Select;
 			});
+			if (data == null) {
+				Debug.Log("セレクト召喚情報がない");
+				PopupError.Open();
+				return;
+			}
 		}
 		MyGroupID = data.groupId;
 		data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {
