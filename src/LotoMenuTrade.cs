@@ -442,7 +442,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 
 		//Duel
 		//medal
-		if (MyDuelMedalNodeDictionary.Count == 0 || dataContainer.DuelShopMedalList.Length == 0) {
+		if ((MyDuelMedalNodeDictionary.Count == 0 && MyDuelCardNodeDictionary.Count == 0) || (dataContainer.DuelShopMedalList.Length == 0 && dataContainer.DuelShopCardList.Length == 0)) {
 			MyDuelLeftNodeList.Reset();
 		}
 
