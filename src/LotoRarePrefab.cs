@@ -301,6 +301,9 @@ public class LotoRarePrefab : MonoBehaviour {
                         if (MyRareGachaContainer == null) {
                             MyRareGachaContainer = JsonMapper.ToObject<List<RareGachaContainer>>(res.XmlData).Find(_ => (_.KeyID == -1));
                         }
+                        if (MyRareGachaContainer == null) {
+                            PopupError.Open(null, null);
+                        }
                         break;
                 }
                 MyState = STATE.LOAD;
@@ -381,9 +384,13 @@ public class LotoRarePrefab : MonoBehaviour {
         // The body runs once before the check, so at least one frame passes even if the callback
         // already fired.
         do { yield return null; } while (MyState == STATE.CONNECT);
+        // MyRareGachaContainer stays null if the layout request returned a non-zero code or held
+        // neither this gacha's entry nor the -1 entry; the callback's error popup then leads to the
+        // title instead of loading.
+        if (MyRareGachaContainer == null) {
+            yield break;
+        }
         MyLoaderManager.Move();
-        // MyRareGachaContainer is read here without a null check; it stays null if the layout
-        // request returned a non-zero code or held neither this gacha's entry nor the -1 entry.
         MyRareAtlasLoad.Load(MyRareGachaContainer.AtlasPath);
         MyRareBGLoad.Load(MyRareGachaContainer.BGPath);
         while (!isAssetLoad) { yield return null; }
