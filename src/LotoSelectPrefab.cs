@@ -259,6 +259,11 @@ public class LotoSelectPrefab : MonoBehaviour {
 					});
 				}
 				
+				if(this.MySelectGachaContainer == null)
+				{
+					PopupError.Open(null,null);
+				}
+				
 			}
 			
 		
@@ -392,6 +397,10 @@ public class LotoSelectPrefab : MonoBehaviour {
 		do {
 			yield return null;}
 		while(MyState == STATE.CONNECT);
+		
+		if(this.MySelectGachaContainer == null) {
+			yield break;
+		}
 		
 		// Cleared first, so running the load again does not repeat lock IDs.
 		MyLockIDList.Clear();
