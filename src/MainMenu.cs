@@ -917,8 +917,8 @@ public class MainMenu : MonoBehaviour
 
 			case MyPageData.LastPage.Duel:
 				{
-					// Unlike the duel button, this path does not check whether DuelEvent is null.
-					if(!dataContainer.DuelEvent.is_event)
+					// As with the duel button, missing duel event data opens the normal duel screen.
+					if(dataContainer.DuelEvent == null || !dataContainer.DuelEvent.is_event)
                     {
 						MyPageTransControl.Instance.Trans("DuelMenu", null);
 					}
