@@ -59,6 +59,7 @@ public abstract class MenuBaseManagerSingleton<T> : MenuManagerBase where T : Me
             Debug.Log((object)("Singleton OnDestory: " + ((UnityEngine.Object)this.gameObject).name));
     this._OnDestroy();
     // Clearing the static lets the next GetInstance load the prefab again.
-    MenuBaseManagerSingleton<T>._instance = default(T);
+    if ((UnityEngine.Object) MenuBaseManagerSingleton<T>._instance == (UnityEngine.Object) this)
+      MenuBaseManagerSingleton<T>._instance = default(T);
   }
 }
