@@ -66,6 +66,8 @@ public abstract class MenuBaseSingleton<T> : MenuBase where T : MenuBase
 		_OnDestroy();
 
 		// Clearing the instance lets the next GetInstance load the prefab again.
-		_instance = null;
+		if( _instance == this ){
+			_instance = null;
+		}
 	}
 }
