@@ -363,6 +363,7 @@ public abstract class MenuManagerBase : UnityEngine.MonoBehaviour
 		_End(m_ChildMenuList);
 		m_OpenMenuNode = null;
 		m_OpenMenuList.Clear();
+		m_RenewDictionary.Clear();
 		this.gameObject.SetActive(false);
 	}
 
