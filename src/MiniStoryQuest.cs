@@ -253,6 +253,7 @@ public class MiniStoryQuest : MenuBaseSingleton<MiniStoryQuest>
 		            // then throws.
 		            var q = Array.Find(dataContainer.MiniStoryQuest, x => x.event_data_list.eventdata.questlist_event_id == m_EventId);
 		            m_EventData = q.event_data_list.eventdata;
+		            m_QuestIndex = Array.IndexOf(dataContainer.MiniStoryQuest, q);
 		        }
 		        else
 		        {
