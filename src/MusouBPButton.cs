@@ -131,10 +131,12 @@ public class MusouBPButton : MonoBehaviour
     /// </summary>
     private void UpdateBP()
     {
-        // At full BP the countdown frame and label are hidden, and nothing here turns them back
-        // on.
+        // At full BP the countdown frame and label are hidden, and below max they are shown
+        // again.
         if (m_BPManager.Param.bp != m_BPManager.Param.max_bp)
         {
+            m_Sprites["BPInfoFrame"].enabled = true;
+            m_Labels["BPLabel"].enabled = true;
             var rest_time = m_BPManager.GetBPRestTime();
             m_Labels["BPLabel"].text = GetLimitStr(rest_time);
         }
