@@ -33,7 +33,7 @@ namespace MyPageArtifact
 			if(root == null){
 				return null;
 			}
-			Texture tex = Resources.Load<Texture>("OnRom/MyPage/Artifact" + file_name);
+			Texture tex = Resources.Load<Texture>("OnRom/MyPage/Artifact/" + file_name);
 			// A missing texture still returns the new object, without a UITexture and without a
 			// parent. Only the very first failure returns null.
 			if(tex == null){
