@@ -893,11 +893,12 @@ public static class MyPageData
 	}
 	public static void DeleteGVGID()
 	{
-		// Removes only the PlayerPrefs keys; the in-memory GVGIDRound cache keeps its values.
+		// Removes the PlayerPrefs keys and resets the in-memory GVGIDRound cache to -1.
 		for( int i = 0; i < 3; i++ )
 		{
 			string name = SaveNameBase + i.ToString();
 			PlayerPrefs.DeleteKey( name );
+			GVGIDRound[i] = -1;
 		}
 	}
 	
