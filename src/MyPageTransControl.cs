@@ -2921,11 +2921,14 @@ public class MyPageTransControl {
     public void Trans( string code, object obj = null ) {
         GameData.DebugLog = string.Format( "[TRANS]{0}", code );
         if( MyTransDictionary.ContainsKey( code ) ) {
-            // This is set before the action runs, so a redirect through _Trans inside the action
-            // overwrites it. GetNowCode then names the screen actually shown, while the history
-            // keeps the requested code.
-            MyNowTransCode = code;
+            // The action still sees the previous screen through GetNowCode. A redirect through
+            // _Trans inside the action sets it to the screen actually shown; otherwise it is set
+            // to the requested code afterwards. The history keeps the requested code either way.
+            MyTransRedirected = false;
             MyTransDictionary[code].MyTransAction( obj, true );
+            if( !MyTransRedirected ) {
+                MyNowTransCode = code;
+            }
             LinkedListNode<TRANS_LOG> obLinkNode = MyTransLog.Last;
             // The duplicate check compares the argument by reference, because both sides are typed
             // object. Two boxed ints with the same value are different objects, so the same
@@ -3057,6 +3060,7 @@ public class MyPageTransControl {
         GameData.DebugLog = string.Format( "[_TRANS]{0}", code );
         if( MyTransDictionary.ContainsKey( code ) ) {
             MyNowTransCode = code;
+            MyTransRedirected = true;
             Action<object, bool> actTrans = MyTransDictionary[code].MyTransAction;
             actTrans( obj, true );
         }
@@ -3077,6 +3081,7 @@ public class MyPageTransControl {
     
     private string MyNowTransCode;
     private string MyLastTransCode;
+    private bool MyTransRedirected;
     
     /// <summary>
     /// Must be set before Back() does anything. Until then, Back() returns immediately.
