@@ -88,6 +88,11 @@ public class MyPageTutorialGacha : MyPageTutorialSuper
 
 		if(!dataContainer.LotoDatas.Exists(x=>x.type == 3))
 		{
+			m_BackGround.gameObject.SetActive(true);
+			m_CutMask.gameObject.SetActive(true);
+			m_Arrow.gameObject.SetActive(true);
+			m_CutMask.height = 92;
+			m_Arrow.transform.localRotation = new Quaternion(0,0,180f,0);
 			CheckEvent();
 			return;
 		}
