@@ -97,8 +97,8 @@ public class MyPageTutorialGuild : MyPageTutorialSuper
 	{
 		WaitIcon.Go(0.8f);
 
-		// If the request fails, the error handler repeats it; a nonzero response code only shows
-		// an error and leaves the tutorial stuck on a screen with nothing set to advance it.
+		// If the request fails, the error handler repeats it; a nonzero response code shows an
+		// error whose OK returns to the title.
 		dataContainer.Cm.setTask(dataContainer.Con.GetLayoutXml("Tutorial/TutorialGuild.txt",
 		(GetLayoutXmlResponse res) => {
 			WaitIcon.Stop();
