@@ -175,7 +175,7 @@ public class MyPageTutorialManager : MonoBehaviour
     }
     void OnDestroy()
     {
-        _implemented = null;
+        if (_implemented == this) _implemented = null;
     }
 }
 #endregion
