@@ -432,10 +432,10 @@ public class MyPageTutorialMission : MyPageTutorialSuper {
         HomeMenuPanelMissions hmpm = HomeMenuPanelMissions.GetInstance();
         while (flg)
         {
+            if (hmpm == null) hmpm = HomeMenuPanelMissions.GetInstance();
             Debug.Log(hmpm);
             // Polls every 0.2 s for the panel-missions instance to exist and its clear animation
-            // to end. The instance is fetched once before the loop, so if it is null at start the
-            // loop never ends.
+            // to end. The instance is fetched again on each pass while it is still null.
             if ((hmpm != null) && (!hmpm.is_running_clear_anim))
             {
                 Debug.Log("detect finish");
