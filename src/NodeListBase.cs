@@ -371,7 +371,7 @@ public class NodeListBase : MonoBehaviour
       this.MyUIScrollView.calculatedBounds = false;
       // Waits one frame so the scroll view recalculates its bounds before the position is reset.
       yield return (object) null;
-      if (this.isUICenterOnChild)
+      if (!this.isUICenterOnChild)
         this.MyUIScrollView.ResetPosition();
     }
     if (this.isUICenterOnChild)
