@@ -105,8 +105,8 @@ public class OtherMenuCardList : MenuBaseSingleton<OtherMenuCardList>
                 dataContainer.Cm.setTask(dataContainer.Con.GetCardQuestList((CalreTo.LordeNo.GetCardQuestListResponse Res) =>
                 {
                     Debug.Log("GetZukanCardList Complete.\n");
-                    // A non-zero result code leaves the flag unset, so initialization does not
-                    // finish.
+                    // A non-zero result code leaves the flag unset and offers a retry of the
+                    // request, or the title.
                     if (Res.Rescode == 0)
                     {
                         dataContainer.ZukanCardQuestList = Res.QuestList.ToArray();
@@ -114,7 +114,8 @@ public class OtherMenuCardList : MenuBaseSingleton<OtherMenuCardList>
                     }
                     else
                     {
-                        PopupError.GetHandler(get_card_quest);
+                        WaitIcon.Stop();
+                        PopupError.Open(null, get_card_quest);
                         return;
                     }
                 }, PopupError.GetHandler(get_card_quest), () => { return; }, WaitIcon.Progress));
