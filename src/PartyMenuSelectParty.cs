@@ -151,10 +151,12 @@ public class PartyMenuSelectParty : MenuBaseSingleton<PartyMenuSelectParty>
 
     public override void Terminate()
     {
-		// Assumes a node is centered; with none, centeredObject is null and this throws.
-		DeckOrderManager current_deck_script = m_Center.centeredObject.GetComponent<DeckOrderManager>();
+		// With no node centered, the saved deck index is left as it was.
+		DeckOrderManager current_deck_script = m_Center.centeredObject != null ? m_Center.centeredObject.GetComponent<DeckOrderManager>() : null;
+		if (current_deck_script != null) {
 		this.TopDeckIndex = current_deck_script.DeckIndex;
         dataContainer.QuestActiveDeckID = current_deck_script.DeckIndex;
+		}
 
 		// Cleared so a later centering does not update the scroll button of a closed menu.
 		m_Center.onCenter = null;
