@@ -61,6 +61,7 @@ public class PartyMenuSelectPartyMember : MenuBaseSingleton<PartyMenuSelectParty
 				{ // 更新に成功したら
 					Debug.Log("UpdateDeck Complete.\n");
 					dataContainer.Cm.finish();
+					WaitIcon.Stop();
 
 					if (res.Rescode == 0)
 					{
@@ -141,6 +142,7 @@ public class PartyMenuSelectPartyMember : MenuBaseSingleton<PartyMenuSelectParty
                 { // 更新に成功したら
                     Debug.Log("UpdateDeck Complete.\n");
                     dataContainer.Cm.finish();
+                    WaitIcon.Stop();
 
                     if (res.Rescode == 0)
                     {
