@@ -216,7 +216,12 @@ public class PlayerCard : MonoBehaviour
         }
         // The wave plays once. When its particle time reaches the duration (0.001 absorbs float
         // error), it gives way to mCardSkillMax, which keeps it from restarting.
-        if (!this.mElementWaveObj.activeSelf && !this.mCardSkillMax.IsActive())
+        if ((Object) this.mElementWaveObj == (Object) null)
+        {
+          if (!this.mCardSkillMax.IsActive())
+            this.mCardSkillMax.SetActive(true);
+        }
+        else if (!this.mElementWaveObj.activeSelf && !this.mCardSkillMax.IsActive())
         {
           this.mElementWaveObj.SetActive(true);
         }
@@ -228,7 +233,7 @@ public class PlayerCard : MonoBehaviour
       }
       else
       {
-        if (this.mElementWaveObj.activeSelf)
+        if ((Object) this.mElementWaveObj != (Object) null && this.mElementWaveObj.activeSelf)
           this.mElementWaveObj.SetActive(false);
         if (this.mCardSkillMax.IsActive())
           this.mCardSkillMax.SetActive(false);
@@ -242,7 +247,8 @@ public class PlayerCard : MonoBehaviour
       this.mLifeGaugeObj.SetActive(false);
       this.mSkillGaugeObj.SetActive(false);
       this.mCardLvObj.SetActive(false);
-      this.mElementWaveObj.SetActive(false);
+      if ((Object) this.mElementWaveObj != (Object) null)
+        this.mElementWaveObj.SetActive(false);
       this.mCardSkillMax.SetActive(false);
       this.mCardLvSocre.OffVisible();
       this.mCardHp2Score.OffVisible();
