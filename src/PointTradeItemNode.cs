@@ -232,6 +232,7 @@ public class PointTradeItemNode : MonoBehaviour
 		if (pointShopItemContainer.contents_type == 2) {
 
 			explanationButton.SetActive (true);
+			faceIcon.gameObject.SetActive (true);
 
 			faceIcon.Set (pointShopItemContainer.card_info);
 
