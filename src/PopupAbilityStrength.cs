@@ -51,10 +51,15 @@ public class PopupAbilityStrength : PopupStackable {
 		m_UsedItemNum = 0;
 		m_NowLv = ability.ability_level;
 		m_PlayEffect = m_NowLv;
-		// m_Managers is indexed by the zero-based ability level, so one manager exists per level
-		// and ability_level must be below m_ManagerPrefabs.Count.
-		m_Managers [ m_NowLv ].gameObject.SetActive (true);
-		m_Managers [ m_NowLv ].Ready ();
+		// m_Managers is indexed by the zero-based ability level, so one manager exists per level;
+		// level 4 has none and shows manager 3 in its End pose instead.
+		if (m_NowLv != 4) {
+			m_Managers [ m_NowLv ].gameObject.SetActive (true);
+			m_Managers [ m_NowLv ].Ready ();
+		} else {
+			m_Managers [ 3 ].gameObject.SetActive (true);
+			m_Managers [ 3 ].End ();
+		}
 
 		GetLevelUpItemList();
 	
@@ -313,7 +318,7 @@ public class PopupAbilityStrength : PopupStackable {
 		//ESCキー以外は押下不可
 		if (Input.GetKeyUp (KeyCode.Escape) == false) return;
 		//強化中は押下不可
-		if (m_Managers[ m_PlayEffect ].isEnd == false) return;
+		if (m_Managers[ Math.Min(m_PlayEffect, m_Managers.Length - 1) ].isEnd == false) return;
 
 		close();
 	}
