@@ -45,10 +45,13 @@ public class PopupFriendsRelease {
 									dataContainer.Cm.finish();
 									Debug.Log("FriendDelete Complete.\n");
 									Debug.Log("Rescode  : " + res.Rescode );
-									// IsFriend is cleared only on 0, yet the "released" popup and
-									// the success callback run for any code.
+									// IsFriend is cleared only on 0, and the "released" popup and
+									// the success callback run only then.
 									if( res.Rescode == 0 ) {
 										dataContainer.IsFriend = 0;
+									} else {
+										x.close();
+										return;
 									}
 
 									new PopupMessage.Builder()
