@@ -34,8 +34,8 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
     private const int GaugeWidth = 344;
     private const int ExpTableMin = 100;
     /// <summary>
-    /// Target level chosen on screen; it always stays above the card's current level and within
-    /// max_level.
+    /// Target level chosen on screen; it stays above the card's current level when the cap allows
+    /// it, and always within max_level.
     /// </summary>
     private int m_Level; // レベル
     private int m_NextLevelUni;
@@ -75,9 +75,11 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
         m_Labels[6].text = m_CardData.name_f;
 
         m_Level = m_CardData.level;
-        // The screen starts one level above the current one, so there is always something to
-        // confirm.
-        m_Level++;
+        // The screen starts one level above the current one when the cap allows it, so there is
+        // something to confirm.
+        if (m_Level < m_CardData.max_level) {
+            m_Level++;
+        }
         m_Actions[0].m_Action = () =>
         {
             // The tap and long-press handlers both need the target below max_level and enough
