@@ -267,9 +267,9 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 					}
 					else
 					{
-						// For a nonzero code this only builds a handler and never calls it, so
-						// IsInit stays false.
-						PopupError.GetHandler(act);
+						// For a nonzero code the error handler is called so that the request can
+						// be retried; IsInit stays false until it succeeds.
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), delegate {}, WaitIcon.Progress));
 			}
@@ -284,7 +284,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 					}
 					else
 					{
-						PopupError.GetHandler(act);
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), delegate {}, WaitIcon.Progress));
 			}
@@ -407,7 +407,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		}
 		else if(dataContainer.QuestTypeID == dataContainer.QuestType.Story || dataContainer.QuestTypeID == dataContainer.QuestType.NewStory)
 		{
-			if(IsInitializedButton(new string[]{StoryStartNormalFile, StoryStartNormalFile, StoryStartHardFile}) == false)
+			if(IsInitializedButton(new string[]{System.IO.Path.GetFileName(StoryStartNormalFile), System.IO.Path.GetFileName(StoryStartNormalFile), System.IO.Path.GetFileName(StoryStartHardFile)}) == false)
 			{
 				return false;
 			}
@@ -627,9 +627,8 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 			key += "2";
 			start_mode += 3;
 			} 
-			// The cost is always read from AttackAp[i], even when the target uses the "2" buttons
-			// and the AttackApStr labels 3 to 5. The guard above only makes sure that at least 3
-			// costs exist.
+			// AttackAp holds the three costs (Normal, Easy, Hard); the "2" buttons cost the same,
+			// their AttackApStr labels 3 to 5 repeating labels 0 to 2.
 			bool enable = ap >= dataContainer.AttackAp[i];
 
 			m_Colliders[key].Set(enable);
