@@ -120,11 +120,11 @@ public class QuestMenuDropMission : MenuBaseSingleton<QuestMenuDropMission> {
     LitJson.CalreTo.EventQuestContainer event0 = dataContainer.getCurrentEventQuest();
     
     // エラーハンドリング
-    if(event0 == null){ return; }
+    if(event0 == null){ WaitIcon.Stop(); return; }
     if(event0.quest == null       ||
-       event0.quest.Length == 0){ return; }
+       event0.quest.Length == 0){ WaitIcon.Stop(); return; }
     if(event0.quest[0].quest == null  ||
-       event0.quest[0].quest.Length == 0){ return; }
+       event0.quest[0].quest.Length == 0){ WaitIcon.Stop(); return; }
 
     string asset_path = "Event/Bg/";
     string asset_file_name = "tx_q_bg_drop" + event0.quest[0].quest[0].banner_url;
