@@ -283,6 +283,11 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
                         complete();
                     }
                 }
+                else
+                {
+                    WaitIcon.Stop();
+                    PopupError.Open();
+                }
             }, PopupError.GetHandler(get_xml), () => { }, WaitIcon.Progress));
         };
 
@@ -481,7 +486,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
             }
             else
             {
-                PopupError.GetHandler();
+                PopupError.Open();
             }
         }, PopupError.GetHandler(Reload), () => { }, WaitIcon.Progress));
     }
