@@ -258,7 +258,7 @@ public class QuestMenuSelectHero : MenuBaseSingleton<QuestMenuSelectHero>
 
 		// With eight entries the content height is 4*130 = 520, and the line below places the
 		// widget at y -(260-65) = -195.
-		m_TotalHeight.height = (m_ViewList.Count / 2) * CardNodeHeight;
+		m_TotalHeight.height = ((m_ViewList.Count + 1) / 2) * CardNodeHeight;
 		int height = (m_TotalHeight.height / 2) - 65;
 		m_TotalHeight.transform.localPosition = new Vector3(0, -height, 0);
 		m_CardPanelScroll.ResetPosition();
