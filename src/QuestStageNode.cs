@@ -54,6 +54,7 @@ public class QuestStageNode : MonoBehaviour
 				( UnityEngine.Object asset )=>
 			{
 				//! アセットバンドルより、情報を取得
+				WaitIcon.Stop();
 				GameObject obj = (GameObject)asset;
 				SpriteRenderer sr = obj.GetComponent<SpriteRenderer>();
 				// Without a SpriteRenderer the texture stays null, so IsLoadEnd keeps returning
