@@ -56,8 +56,12 @@ public class QuestStartMiniStory : MenuBaseSingleton<QuestStartMiniStory>
 		MyPageUtility.SetDictionaryClick(m_Clicks, "SkillViewButton", delegate
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-			// Can be null when nothing is centred, which would fail on the next line.
+			// Can be null when nothing is centred.
 			QuestPartyManager centerManager = GetCenterManager();
+			if (centerManager == null)
+			{
+				return;
+			}
 			LitJson.CalreTo.UserDetailCardContainer userDeckCard = dataContainer.GetUserDeckCard(centerManager.m_DeckIndex, 0);
 			LitJson.CalreTo.SupportUserListContainer supportUser = dataContainer.SupportUser;
 			string skill_name = string.Empty;
@@ -74,7 +78,12 @@ public class QuestStartMiniStory : MenuBaseSingleton<QuestStartMiniStory>
 		MyPageUtility.SetDictionaryClick(m_Clicks, "PartyMenuButton", delegate
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-			MyPageTransControl.Instance.Trans("PartyFormationMenu", GetCenterManager().m_DeckIndex);
+			QuestPartyManager centerManager = GetCenterManager();
+			if (centerManager == null)
+			{
+				return;
+			}
+			MyPageTransControl.Instance.Trans("PartyFormationMenu", centerManager.m_DeckIndex);
 		});
 
 		gameObject.SetActive(false);
@@ -370,7 +379,12 @@ public class QuestStartMiniStory : MenuBaseSingleton<QuestStartMiniStory>
 		int quest_id = dataContainer.getCurrentEventQuestRank().id;
 		// The deck centred in the scroll view becomes the active deck before the request, so the
 		// next Begin rotates the list to start from it.
-		dataContainer.QuestActiveDeckID = GetCenterManager().m_DeckIndex;
+		QuestPartyManager centerManager = GetCenterManager();
+		if (centerManager == null)
+		{
+			return;
+		}
+		dataContainer.QuestActiveDeckID = centerManager.m_DeckIndex;
 		long supporter_id = dataContainer.SupportUser.user_id;
 
 		Action act = null;
