@@ -278,7 +278,7 @@ public class QuestStartStory : MenuBaseSingleton<QuestStartStory>
                 }
                 else
                 {
-                    PopupError.GetHandler(act);
+                    PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
                 }
             }, PopupError.GetHandler(act), delegate
             {
