@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using CalreTo.LordeNo;
 using CalreTo;
 
@@ -94,7 +95,7 @@ public class QuestWorldMap : MonoBehaviour
 
 		// 選択中ワールドIDが存在しないならデフォルトに戻す.
 		dataContainer.QuestWorldSelectId = dataContainer.LastPlayWorld;
-		if (dataContainer.QuestWorldSelectId < 0 || dataContainer.QuestList[dataContainer.QuestWorldSelectId] == null)
+		if (dataContainer.QuestWorldSelectId < 0 || dataContainer.QuestWorldSelectId >= dataContainer.QuestList.Count() || dataContainer.QuestList[dataContainer.QuestWorldSelectId] == null)
 		{
 			dataContainer.QuestWorldSelectId = dataContainer.LastPlayWorld = 0;
 			PlayerPrefs.SetInt("last_play_world", dataContainer.LastPlayWorld);
@@ -208,6 +209,7 @@ public class QuestWorldMap : MonoBehaviour
 
 						// 選んだやつを記録する
 						dataContainer.LastPlayMap = dataContainer.QuestMapSelectId = makeStageNo;
+						dataContainer.LastPlayWorld = dataContainer.QuestWorldSelectId;
 
 						// The world is saved again with the map, so both stored values describe
 						// the same selection.
