@@ -288,6 +288,7 @@ public class RankingList : MonoBehaviour {
 		float position_y = -NodeHeight;
 		//ランキングデータ
 		rank_data rank_data = m_rank_data[m_LocalUserRankingListIndex[index]];
+		if (rank_data == null) return;
 
 		//ランクノード
 		RankNode rank_node = m_RankNodeList[node_index];
