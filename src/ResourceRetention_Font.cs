@@ -34,6 +34,8 @@ public class ResourceRetention_Font : MonoBehaviour
 	void OnDestroy()
 	{
 		MyResource = null;
-		MyInstance = null;
+		if( MyInstance == this ) {
+			MyInstance = null;
+		}
 	}
 }
