@@ -40,6 +40,7 @@ public class RewardBaseWindow : PopupStackable
 			//生成したアイコンは一度廃棄する
 			for(int i = 0; i < m_ItemIcon.Length; i++)
 			{
+				m_ItemIcon[i].transform.parent = null;
 				Destroy(m_ItemIcon[i].gameObject);
 			}
 		}
