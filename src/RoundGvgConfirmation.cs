@@ -317,7 +317,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 						dataContainer.SupportDeckList = Res.UserDeckList;
 						IsInit = true;
 					} else {
-						PopupError.GetHandler(act);
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), () => {}, WaitIcon.Progress));
 			}
