@@ -210,7 +210,7 @@ public class ScoreManager : MonoBehaviour {
 		}
 
 		// The sum is clamped the same way as in SetScore.
-		nScore += mScoreVal;
+		nScore += Mathf.Max(mScoreVal, 0);
 
 		if(nScore > mScoreMax){
 			nScore = mScoreMax;
