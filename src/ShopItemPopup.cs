@@ -88,8 +88,10 @@ public class ShopItemPopup : PopupBase
 
         if (m_Bundle.isError)
         {
-            // OnEnable is passed so the error popup can start loading again.
-            PopupError.Open(m_Bundle, OnEnable);
+            // The failed handle is released so that RetryLoad, passed to the error popup, loads
+            // the bundle anew.
+            Global.assetBundleManager.Unload(m_BundleNo);
+            PopupError.Open(m_Bundle, RetryLoad);
             m_Bundle = null;
             yield break;
         }
@@ -111,6 +113,13 @@ public class ShopItemPopup : PopupBase
         m_Bundle = null;
         yield return null;
 	}
+
+    void RetryLoad()
+    {
+        m_BundleNo = Global.assetBundleManager.Load("Shop/tx_s_popup");
+        m_Bundle = Global.assetBundleManager.Get(m_BundleNo);
+        OnEnable();
+    }
 	#endregion
 
 	#region UnityMethod
