@@ -1092,11 +1092,11 @@ public class SkillProductionManager
 				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetAtkUnitID(-1);
 				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetDamageVal(num, flag, elementAffinityVal, true, false, true, true);
 				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
-				// If the finish hit comes before the counter reaches the maximum, every count from
-				// the current one through the maximum, inclusive, is queued at normal damage.
+				// If the finish hit comes before the counter reaches the maximum, every hit still
+				// remaining after the current one is queued at normal damage.
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
-					for (int j = this.mSkillAtkCount; j <= this.mSkillAtkCountMax; j++)
+					for (int j = this.mSkillAtkCount; j < this.mSkillAtkCountMax; j++)
 					{
 						int num3 = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 						float num4 = (float)num3;
@@ -1159,7 +1159,7 @@ public class SkillProductionManager
 				this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
-					for (int l = this.mSkillAtkCount; l <= this.mSkillAtkCountMax; l++)
+					for (int l = this.mSkillAtkCount; l < this.mSkillAtkCountMax; l++)
 					{
 						int num6 = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 						float num7 = (float)num6;
@@ -1222,7 +1222,7 @@ public class SkillProductionManager
 				this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
-					for (int n = this.mSkillAtkCount; n <= this.mSkillAtkCountMax; n++)
+					for (int n = this.mSkillAtkCount; n < this.mSkillAtkCountMax; n++)
 					{
 						int num9 = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 						float num10 = (float)num9;
@@ -1281,7 +1281,7 @@ public class SkillProductionManager
 				this.mBattleManager.GetBossUnit(bossHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
-					for (int num13 = this.mSkillAtkCount; num13 <= this.mSkillAtkCountMax; num13++)
+					for (int num13 = this.mSkillAtkCount; num13 < this.mSkillAtkCountMax; num13++)
 					{
 						int num14 = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 						float num15 = (float)num14;
