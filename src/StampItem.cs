@@ -113,16 +113,18 @@ public class StampItem : MonoBehaviour
 
     private IEnumerator LoadStamp()
     {
-        if (m_StampBundle == null)
+        while (m_StampBundle == null)
         {
             yield return null;
         }
 
         if (m_StampBundle.isError)
         {
-            // The popup's retry restarts loading through OnEnable.
+            // The popup's retry reloads the bundle and restarts loading through OnEnable.
             PopupError.Open(m_StampBundle, () =>
             {
+                m_StampBundleNo = Global.assetBundleManager.Load(Global.GetStampUrl(m_StampData.image_name), null, true, false);
+                m_StampBundle = Global.assetBundleManager.Get(m_StampBundleNo);
                 OnEnable();
             });
 
