@@ -145,7 +145,8 @@ public class StepUpGachaAnimControl : MonoBehaviour {
 	public void _NextMater() {
 		// Carries the overflow into a new meter, e.g. 35 with a max of 30 becomes 5 before
 		// counting up again.
-		MyBeforeContainer.meter_value = MyBeforeContainer.meter_value - MyBeforeContainer.meter_max[2];
+		MyAfterContainer.meter_value = MyAfterContainer.meter_value - MyBeforeContainer.meter_max[2];
+		MyBeforeContainer.meter_value = 0;
 		MaterUp();
 	}
 
