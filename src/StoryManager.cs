@@ -116,6 +116,8 @@ public class StoryManager : MonoBehaviour
 
     private StoryChr[] mChrStDraw;
 
+    private int[] mChrDrawIndex = new int[] { -1, -1, -1 };
+
     private GameObject[] mBgObj;
 
     private int[] mBgID;
@@ -329,7 +331,7 @@ public class StoryManager : MonoBehaviour
     private StoryManager.eLOAD_STATE mLoadState;
 
     /// <summary>
-    /// Sets up fixed-size pools: 20 character templates, 10 backgrounds, 3 draw slots, and 100
+    /// Sets up pools: 20 character templates, 10 backgrounds, 3 draw slots, and 100 initial
     /// backlog pages each tracking up to 100 characters. Playback runs at 30 fps, and every
     /// per-frame step here is tuned to that rate. The cover starts opaque, so the first script has
     /// to fade it in.
@@ -752,9 +754,9 @@ public class StoryManager : MonoBehaviour
 
             Vector3 scale = new Vector3(1.0f, 1.0f, 1.0f);
 
-                // This indexes with mChrCount before any length check, so an empty character list
-                // would read past the array. An empty background list is handled by the equality
-                // check alone.
+                // A character is requested only while mChrCount is below the list length, so an
+                // empty character list goes straight to the equality check. An empty background
+                // list is handled by the equality check alone.
                 switch (mDataState)
                 {
                     case StoryManager.eLOAD_DATA_STATE.eDATA_CHR:
@@ -762,7 +764,7 @@ public class StoryManager : MonoBehaviour
                         if (mLoadChrFlag == false)
                         {
 
-                        if (mBundleLoadFlag == false)
+                        if ((mBundleLoadFlag == false) && (mChrCount < mLoadChrDataID.Length))
                         {
                             mHeroBundleFlag = false;
 
@@ -1459,8 +1461,8 @@ public class StoryManager : MonoBehaviour
             //新しいキャラ入れ替え開始
             if (mChangeStrFlag == false)
             {
-                // The left slide checks mChangeChsFlag, but the right slide below does not. The
-                // right slide therefore also runs when the flag is already false.
+                // Both slides check mChangeChsFlag, so neither moves the cover again once it has
+                // arrived.
                 if (mChangeChsFlag == true)
                 {
                     mChangeScreenPos.x -= CHANGE_SCREEN_SPEED;
@@ -1496,15 +1498,18 @@ public class StoryManager : MonoBehaviour
             //新しいキャラ入れ替え開始
             if (mChangeStrFlag == false)
             {
-                mChangeScreenPos.x += CHANGE_SCREEN_SPEED;
-
-                if (mChangeScreenPos.x >= 0.0f)
+                if (mChangeChsFlag == true)
                 {
-                    mChangeChsFlag = false;
+                    mChangeScreenPos.x += CHANGE_SCREEN_SPEED;
 
-                    mChangeScreenPos.x = 0.0f;
+                    if (mChangeScreenPos.x >= 0.0f)
+                    {
+                        mChangeChsFlag = false;
 
-                    mStoryState = StoryManager.eSTORY_STATE.eSTATE_READ;
+                        mChangeScreenPos.x = 0.0f;
+
+                        mStoryState = StoryManager.eSTORY_STATE.eSTATE_READ;
+                    }
                 }
             }
             else
@@ -1964,6 +1969,7 @@ public class StoryManager : MonoBehaviour
             GameObject.Destroy(mChrStDraw[mNextPosID].gameObject);
         }
         mChrStDraw[mNextPosID] = (StoryChr)GameObject.Instantiate(mChrSt[setIndex]);
+        mChrDrawIndex[mNextPosID] = setIndex;
 
         mChrStDraw[mNextPosID].SetStoryManager(this);
         mChrStDraw[mNextPosID].transform.parent = mChrSt[setIndex].transform.parent;
@@ -2206,8 +2212,8 @@ public class StoryManager : MonoBehaviour
     /// <summary>
     /// Ends a page. The first time a page is reached, mNextCount equals mBackLogCount, and the
     /// state is saved to backlog slot mBackLogCount+1. Pages re-read after TapBack do not overwrite
-    /// their slots. mBackLogData holds 100 entries, so a script with 100 or more pages would index
-    /// past it.
+    /// their slots. mBackLogData starts with 100 entries and gains one whenever a new page needs a
+    /// slot past its end.
     /// </summary>
     private void NextSetting()
     {
@@ -2224,6 +2230,11 @@ public class StoryManager : MonoBehaviour
 
             mNextCount++;
 
+            if (mBackLogCount >= mBackLogData.Length)
+            {
+                AddBackLogData();
+            }
+
             // The snapshot taken here holds the script position just after this nex token, which
             // is where the next page's text begins.
             SaveStoryLogData(mBackLogCount);
@@ -2231,6 +2242,27 @@ public class StoryManager : MonoBehaviour
         else
         {
             mBackLogCount++;
+        }
+    }
+
+    private void AddBackLogData()
+    {
+        int last = mBackLogData.Length;
+
+        System.Array.Resize(ref mBackLogData, last + 1);
+
+        mBackLogData[last].mMsgStringNo = 0;
+        mBackLogData[last].mBgIndex = -1;
+        mBackLogData[last].mChrIndex = -1;
+        mBackLogData[last].mBgmID = -1;
+        mBackLogData[last].mVisibleFaceID = new int[MSG_LOG_CHR_MAX];
+        mBackLogData[last].mVisibleChrPosID = new int[MSG_LOG_CHR_MAX];
+        mBackLogData[last].mVisibleChrPos = new Vector3[MSG_LOG_CHR_MAX];
+        mBackLogData[last].mVisibleChrRightFlag = new bool[MSG_LOG_CHR_MAX];
+        for (int j = 0; j < MSG_LOG_CHR_MAX; j++)
+        {
+            mBackLogData[last].mVisibleFaceID[j] = -1;
+            mBackLogData[last].mVisibleChrPosID[j] = -1;
         }
     }
 
@@ -2267,6 +2299,14 @@ public class StoryManager : MonoBehaviour
             if (mChrID[i] == nID)
             {
                 mChrSt[i].SetActive(-1);
+
+                for (int j = 0; j < 3; ++j)
+                {
+                    if ((mChrStDraw[j] != null) && (mChrDrawIndex[j] == i))
+                    {
+                        mChrStDraw[j].SetActive(-1);
+                    }
+                }
 
                 // This compares a loaded character id against the talker's res_id. It matches only
                 // when those two numbers coincide for the same character.
@@ -2702,7 +2742,7 @@ public class StoryManager : MonoBehaviour
     /// </summary>
     public void TapBack()
     {
-        if ((mStoryState == StoryManager.eSTORY_STATE.eSTATE_WAIT) && (mNextFlag == false) && (mEndFlag == false))
+        if (((mStoryState == StoryManager.eSTORY_STATE.eSTATE_WAIT) && (mNextFlag == false)) || (mEndFlag == true))
         {
             return;
         }
