@@ -627,14 +627,18 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 				dataContainer.Con.GetLayoutXml("StoryQuest.xml",
 					(res) =>
 					{
-						// A non-zero result here calls neither complete nor a retry, so
-						// initialisation never reports finished.
+						// A non-zero result here shows an error popup that retries this same
+						// request. complete is only called on success.
 						dataContainer.Cm.finish();
 						if (res.Rescode == 0)
 						{
 							DecompressSwitching(res.XmlData);
 
 							if (complete != null) complete();
+						}
+						else
+						{
+							PopupError.Open(null, get_xml);
 						}
 					}
 					, PopupError.GetHandler(get_xml),
