@@ -253,6 +253,7 @@ public class SublimationMemberMenu : MenuBaseSingleton<SublimationMemberMenu>
                         var exbool = false;
                         // The Ex flag is set if any skill on the first result card has get_flg
                         // greater than 0.
+                        if (dataContainer.ResultCardList[0].upgrade_skill != null)
                         foreach (var v in dataContainer.ResultCardList[0].upgrade_skill)
                         {
                             if (v.get_flg > 0) exbool = true;
