@@ -23,6 +23,16 @@ public class SupportUnitList : MonoBehaviour
     private List<GameObject> m_SettingObject = new List<GameObject>();
 
 	private void OnEnable() {
+        if(m_CopyObject.Count > 0) {
+            if(m_CopyObject.Count == m_CardList.Count) return;
+            m_IconSelectFrame.parent = m_OffButton.transform;
+            for(int i = 0;i < m_CopyObject.Count;i++) {
+                m_CopyObject[i].transform.parent = null;
+                Destroy(m_CopyObject[i]);
+            }
+            m_CopyObject.Clear();
+            m_SettingObject.Clear();
+        }
 		StartCoroutine(LoadCardList());
 	}
 
@@ -32,6 +42,7 @@ public class SupportUnitList : MonoBehaviour
     /// only while the object is active; OnEnable covers the other case.
     /// </summary>
     public void SetCardList(int _army) {
+        StopAllCoroutines();
         m_SettingObject.Clear();
 
         m_IconSelectFrame.parent = m_OffButton.transform;
