@@ -735,7 +735,7 @@ public class SupportUnitTop : MenuBaseSingleton<SupportUnitTop>
 		m_DeckList.Clear();
 		m_DeckList.AddRange(GetSupportDeck(m_DeckIdx));
 		// ViewUnit below needs at least as many entries as there are card children.
-		m_DeckList.RemoveAll((SupportDeckContainer x) => x == null);
+		m_DeckList.RemoveAll((SupportDeckContainer x) => x == null || x.card_param.user_card_id <= 0);
 		m_SupportList.ResetSelect();
 		m_SupportList.ChangeSetting();
 		m_SetCard = null;
