@@ -127,7 +127,7 @@ public abstract class TableView : MenuBase{
 		
 		if (mSpacer != null) Destroy(mSpacer.gameObject);
 		mSpacer = NGUITools.AddWidget<UIWidget>(m_ScrollView.gameObject);
-		mSpacer.pivot = UIWidget.Pivot.Bottom;
+		mSpacer.pivot = cDirection == Direction.Horizontal ? UIWidget.Pivot.Left : UIWidget.Pivot.Bottom;
 		mSpacer.width = 8;
 		mSpacer.height = 8;
 		mSpacer.gameObject.SetActive(true);
@@ -211,7 +211,7 @@ public abstract class TableView : MenuBase{
 			int head = System.Math.Max(mIndexViewTail, mIndexTableTail);
 			int tail = System.Math.Min(mIndexViewHead, mIndexTableHead);
 			for (int i = mIndexViewTail; i < mIndexViewHead; i++) {
-				if (i < head || tail <= i) {
+				if ((i < head || tail <= i) && mCells[i - mIndexViewTail] != null) {
 					releaseCell(mCells[i - mIndexViewTail]);
 					mCells[i - mIndexViewTail] = null;
 				}
@@ -409,6 +409,8 @@ public abstract class TableView : MenuBase{
 						}
 						mCells[i - mIndexViewTail] = cell;
 					}
+				} else {
+					mCells = null;
 				}
 				
 				// recycle cells.
@@ -515,8 +517,8 @@ public abstract class TableView : MenuBase{
 	    Debug.Log("releaseTable");
 		if (mCells != null) {
 			foreach (MonoBehaviour cell in mCells) {
-				// releaseCell is passed every slot, including null ones outside the table range.
-				releaseCell(cell);
+				// releaseCell is passed every non-null slot; null ones outside the table range are skipped.
+				if (cell != null) releaseCell(cell);
 			}
 			mCells = null;
 		}
