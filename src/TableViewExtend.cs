@@ -246,7 +246,7 @@ public abstract class TableViewExtend : TableView
 				}
 			}
 
-			long id = getTailId();
+			long id = getDataId(indexTail);
 			if(id != long.MinValue) {
 				Debug.Log("fetchDatasUpdate");
 				// Refreshes entries in place. The reply is matched to buffered items by ID in
