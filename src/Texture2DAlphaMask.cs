@@ -45,7 +45,7 @@ public class Texture2DAlphaMask {
                   ( mask_width * mask_height_pos_same );
 
                 // main_texのbuffer同期位置のインデックスを求める
-                int  main_height_pos = main_height-(mask_height-mask_height_pos_same)-main_pos_y;
+                int  main_height_pos = mask_height_pos_same-main_pos_y;
                 // A positive main_pos.x moves main to the right within the mask.
                 int  main_width_pos  = mask_width_pos_same-main_pos_x;
                 if(main_height_pos >= 0 && main_height_pos < main_height
