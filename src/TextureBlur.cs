@@ -16,6 +16,10 @@ public class TextureBlur : MonoBehaviour
     void OnEnable()
     {
         SpriteRenderer renderer = GetComponent<SpriteRenderer>();
+        if (m_BlurTexture != null && renderer.sprite.texture == m_BlurTexture)
+        {
+            return;
+        }
 
         m_BlurTexture = CreateBlurTexture(renderer.sprite.texture, 2.0f);
         // Pixels per unit is 16 and the pivot is centred, whatever the source sprite used.
