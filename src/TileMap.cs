@@ -517,7 +517,11 @@ public class TileMap : MonoBehaviour
 					{
 						int enemy_count = 0;
 						string enemywaveName = "EnemyWave" + cWave;
-						if( node.Attributes["name"].InnerText.IndexOf( enemywaveName ) != -1 )
+						string layerName = node.Attributes["name"].InnerText;
+						int waveNameIdx = layerName.IndexOf( enemywaveName );
+						if( waveNameIdx != -1
+						   && ( waveNameIdx + enemywaveName.Length >= layerName.Length
+						       || char.IsDigit( layerName[ waveNameIdx + enemywaveName.Length ] ) == false ) )
 						{
 							XmlNode data = node.SelectSingleNode("data");
 							string[] parts = data.InnerText.Split(',');
@@ -807,9 +811,9 @@ public class TileMap : MonoBehaviour
 								}
 							}
 
-							// Waves are tracked by their wave number, and a layer matching more
-							// than one name such as EnemyWave1 and EnemyWave10 runs once for each
-							// match.
+							// Waves are tracked by their wave number, and a layer matches only the
+							// wave whose number is not followed by a further digit, so EnemyWave10
+							// does not also match EnemyWave1.
 							mBattleManager.SetNextWaveEnemy( cWave, enemy_count );
 
 							mBattleManager.AddWaveCount();
