@@ -111,6 +111,7 @@ public class TimerManager : MonoBehaviour
 	    mStartMinute = set_minute;
 	    mStartSecond = set_second;
 		mMaxTime		    = mStartMinute * ONE_MINUTE + mStartSecond;
+		mTimeEnd		    = false;
 		
 	    mNowMinute = mStartMinute;
 	    mNowSecond = mStartSecond;
@@ -125,6 +126,7 @@ public class TimerManager : MonoBehaviour
 		mStartMinute	= (int)(set_time / ONE_MINUTE);
 		mStartSecond	= (int)(set_time % ONE_MINUTE);
 		mMaxTime		= mStartMinute * ONE_MINUTE + mStartSecond;
+		mTimeEnd		= false;
 		
 	    mNowMinute = mStartMinute;
 	    mNowSecond = mStartSecond;
@@ -139,6 +141,7 @@ public class TimerManager : MonoBehaviour
 	 */
 	public void ResetTime()
 	{
+		mTimeEnd		    = false;
 	    mNowMinute = mStartMinute;
 	    mNowSecond = mStartSecond;
 		
@@ -163,10 +166,10 @@ public class TimerManager : MonoBehaviour
 		    mNowSecond          = 0;
 			
 			mStopTime		    = 0f;
+			mMaxTime		    = 0;
 		}
 		
 		mStartTime		    = 0f;
-		mMaxTime		    = 0;
 
 	    mStartFlag          = false;
 	    mReverseFlag        = false;
@@ -210,7 +213,7 @@ public class TimerManager : MonoBehaviour
 	    else
 	    {
 	        // The countdown runs from mMaxTime, which only SetMaxTime sets. At zero or below it
-	        // shows 00:00 and sets mTimeEnd, which nothing here clears.
+	        // shows 00:00 and sets mTimeEnd, which ResetTime and SetMaxTime clear.
 	        int set_time = mMaxTime - now_time;
 	        if (set_time > 0)
 	        {
