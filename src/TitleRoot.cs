@@ -289,8 +289,8 @@ public class TitleRoot : MonoBehaviour
 				IList list;
 				string maintenanceStr = "0";
 				// Accepts either a single object or an array by wrapping a lone object in
-				// brackets. An empty response text throws on this index.
-				if(www.text[0] != '[')
+				// brackets. An empty response text is wrapped as an empty array.
+				if(string.IsNullOrEmpty(www.text) || www.text[0] != '[')
 					list = (IList)Json.Deserialize("["+www.text+"]");
 				else
 					list = (IList)Json.Deserialize(www.text);
