@@ -1564,12 +1564,14 @@ public class TopMenu : MenuBaseSingleton<TopMenu>
 			{
 				// Cm終了
 				dataContainer.Cm.finish();
-				// A non-zero result code stops the chain here without calling act, so startup
-				// stays in StartUp1_Wait.
+				// A non-zero result code shows an error and keeps the current parameters. act is
+				// still called, so startup moves on from StartUp1_Wait.
 				if(res.Rescode == 0){
 					DecompressSwitching(res.XmlData);
-					if(act != null) act();
+				}else{
+					PopupError.Open();
 				}
+				if(act != null) act();
 			},
 			PopupError.GetHandler(get_xml)));
 		};
