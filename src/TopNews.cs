@@ -157,6 +157,7 @@ public class TopNews : MonoBehaviour
 		else
 		{
 			gameObject.transform.GetChild(0).gameObject.SetActive(false);
+			gameObject.transform.GetChild(0).GetChild(0).GetComponent<AtlasNumber>().m_Value = 0;
 		}
 	}
 
