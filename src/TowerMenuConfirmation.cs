@@ -212,7 +212,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 		gameObject.SetActive(true);
 		
 		SetRecoverButton();
-		StartCoroutine(CheckRecover());
+		StartCoroutine("CheckRecover");
 	}
 	
 	private void SetRecoverButton()
@@ -279,7 +279,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 					dataContainer.TowerSelf = Res.Self[0];
 					if(dataContainer.TowerSelf.need_recovery_juel > 0)
 					{
-						StartCoroutine(CheckRecover());
+						StartCoroutine("CheckRecover");
 					}
 					SetRecoverButton();
 				}
@@ -304,7 +304,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 				WaitIcon.Stop();
 				if (Res.Rescode == 0)
 				{
-					StopCoroutine(CheckRecover());
+					StopCoroutine("CheckRecover");
 					dataContainer.TowerSelf.alive_card_num				= Res.AliveCardNum;
 					dataContainer.TowerSelf.dead_card_list				= Res.DeadCardList.ToArray();
 					dataContainer.TowerSelf.deck_list					= Res.DeckList.ToArray();
@@ -315,7 +315,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 					dataContainer.UserBase								= Res.UserBase[0];
 					SetButton();
 					SetLabel();
-					StartCoroutine(CheckRecover());
+					StartCoroutine("CheckRecover");
 					SetRecoverButton();
 				}
 				else check_mes("エラーが発生したため、\nキャンセルされました。");
