@@ -401,7 +401,7 @@ public class ArtifactMenu : MenuBaseSingleton<ArtifactMenu>
 
 		m_Sprites["ListSwitchImage"].spriteName = "tx_c_search_unit";
 		m_Sprites["ListSwitchImage"].MakePixelPerfect();
-		m_Clicks["ListSwitchButton"].gameObject.SetActive(false);
+		m_Clicks["ListSwitchButton"].gameObject.SetActive(true);
 		// This reads UserBadgeList.Length directly, so it relies on the list having been loaded by
 		// Initialize and not being null.
 		m_Clicks["LimitOpenButton"].gameObject.SetActive(dataContainer.UserBadgeList.Length > 0);
