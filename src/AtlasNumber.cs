@@ -188,6 +188,7 @@ public class AtlasNumber : MonoBehaviour
 	private void Awake()
 	{
 		this.BuildingSpriteList();
+		this.m_ActiveUpdate = true;
 	}
 
 	private void BuildingSpriteList()
