@@ -3058,17 +3058,19 @@ public class EnemyUnit : UnitBase {
 			else if(mRaidAtkType[mRaidUseNo] == 1)
 			{
 				// 矩形座標の更新（向きのチェック）
+				Vector2 rectStart = squareStart;
+				Vector2 rectEnd = squareEnd;
 				if(mAnimRightFlag)
 				{
-					squareStart.x += sizeRange;
-					squareEnd.x += sizeRange;
+					rectStart.x += sizeRange;
+					rectEnd.x += sizeRange;
 				}
 				else
 				{
-					squareStart.x -= sizeRange;
-					squareEnd.x -= sizeRange;
+					rectStart.x -= sizeRange;
+					rectEnd.x -= sizeRange;
 				}
-				hitFlag = CollisionUtil.SquareSphereHit(squareStart, squareEnd, targetPos, 1.0f);
+				hitFlag = CollisionUtil.SquareSphereHit(rectStart, rectEnd, targetPos, 1.0f);
 			}
 			// ドーナツ
 			else if(mRaidAtkType[mRaidUseNo] == 7)
