@@ -270,4 +270,19 @@ public class SocialTests
 			Assert.Equal(2, Host.ActiveObjects().Count(go => go.GetComponent<UILabel>()?.text == "探索を始めます。"));
 		});
 	}
+
+	// A search whose time ran out a day ago: its slot shows it done, its detail opened from the slot too, and the status
+	// bar's return there leads back to the dispatch's slots.
+	[Fact]
+	public void AnEndedSearchsDetailReturnsToTheSlots()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			Program.Command("tap DispatchButton");
+			Assert.True(MyPageTests.Run(() => Shown("探索が完了しました。") && ChatGuildTests.Idle(), 150));
+			Program.Command("tap m_ClickNode#2");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "DispatchDetail" && Shown("探索が完了しました") && ChatGuildTests.Idle(), 100));
+			Program.Command("touch m_ReturnButton");
+			Assert.True(MyPageTests.Run(() => MyPageTransControl.Instance.GetNowCode == "DispatchMenu" && ChatGuildTests.Idle(), 100));
+		}, () => DispatchTop._DummyDate[1].startTime = new TimeSpan(DateTime.UtcNow.AddDays(-1).Ticks));
+	}
 }
