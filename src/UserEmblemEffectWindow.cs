@@ -111,10 +111,10 @@ public class UserEmblemEffectWindow : PopupStackable
 				(
 					"UserEmblemEffectWindow.xml",
 					(GetLayoutXmlRes) => {
-						// A non-zero rescode never sets is_load_xml, so the coroutine keeps
-						// waiting.
 						if (GetLayoutXmlRes.Rescode == 0) {
 							DecompressSwitching (GetLayoutXmlRes.XmlData);
+						} else {
+							is_load_xml = true;
 						}
 					},
 					PopupError.GetHandler (get_xml),
