@@ -217,13 +217,13 @@ public class HeroQuestNode : MonoBehaviour
 
 		Action<UnityEngine.Object> cb = (asset) =>
 		{
+			LoadingBandleCount--;
 			//読み込んだアセットが残っているかのチェック(シーン遷移時には破棄されているかもしれない) 
 			if (this != null && this.gameObject != null)
 			{
 				var obj = ( GameObject )card_image.Object[0].asset;
 				var card_sprite = obj.GetComponent<SpriteRenderer>();
 				card_image = null;
-				LoadingBandleCount--;
 				
 				if( card_sprite != null )
 				{
@@ -232,10 +232,11 @@ public class HeroQuestNode : MonoBehaviour
 			}
 		};
 
-		// On failure the error popup's retry reloads the image; the slot taken by this loader
-		// stays counted.
+		// On failure the slot is released, and the error popup's retry reloads the image.
 		Action c = () => 
 		{
+			LoadingBandleCount--;
+			m_AssetBundleLoader = null;
 			//エラー表示して再読み込みする.
 			PopupError.Open(card_image,()=>
 			{
