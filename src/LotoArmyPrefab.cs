@@ -443,6 +443,10 @@ public class LotoArmyPrefab : MonoBehaviour {
 		{
 			yield return null;
 		} while (MyState == STATE.GET);
+		if (MyArmyUserIDs == null)
+		{
+			yield break;
+		}
 
 		// The loader indicator is shown while assets load and is dismissed at the end of _Load.
 		MyLoaderManager.Move();

@@ -277,7 +277,7 @@ public class LotoFortunePrefab : MonoBehaviour {
 					case 0: {
 						// Prefers the entry keyed by the single-draw id and falls back to KeyID -1
 						// as the default. If neither exists the container stays null and _Load
-						// fails when it reads the paths.
+						// stops before it reads the paths.
 						MyFortuneGachaContainer = JsonMapper.ToObject<List<FortuneGachaContainer>>(res.XmlData).Find(x => x.KeyID == My1GachaID);
 						if(MyFortuneGachaContainer == null) {
 							MyFortuneGachaContainer = JsonMapper.ToObject<List<FortuneGachaContainer>>(res.XmlData).Find(x => x.KeyID == -1);
@@ -398,6 +398,7 @@ public class LotoFortunePrefab : MonoBehaviour {
 		// Waits while the state is GET. GetFortuneGachaInfo always sets LOAD, whether it succeeds
 		// or fails.
 		do { yield return null; } while(MyState == STATE.GET);
+		if(MyFortuneGachaContainer == null) { yield break; }
 
 		MyLoaderManager.Move();
 		MyFortuneAtlasLoad.Load(MyFortuneGachaContainer.AtlasPath);
