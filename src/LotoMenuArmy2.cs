@@ -120,7 +120,7 @@ public class LotoMenuArmy2 : MenuBaseSingleton<LotoMenuArmy2>
         // 召喚情報  開始時の召喚IDから始める
         LotoMenuDataContainers.LotoData lotoData = null;
         // With no start id, the menu opens on the group of the first regular-stone gacha. If none
-        // exists, lotoData is null at the group lookup.
+        // exists, an error is shown.
         if (MyStartGachaID != -1)
         {
             lotoData = dataContainer.LotoDatas.Find(x => x.id == MyStartGachaID);
@@ -135,6 +135,11 @@ public class LotoMenuArmy2 : MenuBaseSingleton<LotoMenuArmy2>
         {
             // 単発から始める
             lotoData = dataContainer.LotoDatas.Find(x => x.type == (int)Def.ItemType.ITEM_TYPE_REGULAR_STONE);
+            if (lotoData == null)
+            {
+                PopupError.Open();
+                return;
+            }
         }
 
         // メニューのグループID

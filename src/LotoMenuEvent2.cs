@@ -170,9 +170,14 @@ public class LotoMenuEvent2 : MenuBaseSingleton<LotoMenuEvent2>
 		}
 		else
 		{
-			// Without a start ID, the first type-5 entry picks the group; if none exists, data is
-			// null and the groupId read below throws.
+			// Without a start ID, the first type-5 entry picks the group; if none exists, an error
+			// is shown.
 			data = dataContainer.LotoDatas.Find(x => x.type == 5);
+			if(data == null)
+			{
+				PopupError.Open();
+				return;
+			}
 		}
 		
 		//絞ったデータを元に情報を集める

@@ -171,9 +171,14 @@ public class LotoMenuRare2 : MenuBaseSingleton<LotoMenuRare2>
 		}
 		else
 		{
-			// Without a start ID, the first type-3 entry picks the group; if none exists, data is
-			// null and the groupId read below throws.
+			// Without a start ID, the first type-3 entry picks the group; if none exists, an error
+			// is shown.
 			data = dataContainer.LotoDatas.Find(x => x.type == 3);
+			if(data == null)
+			{
+				PopupError.Open();
+				return;
+			}
 		}
 
 		//絞ったデータを元に情報を集める
