@@ -397,7 +397,10 @@ public class LotoMenuFriend : MenuBaseSingleton<LotoMenuFriend>{
 			}
 		}
 		
-		if ( targetNode == null ) return;
+		if ( targetNode == null ) {
+			if ( m_SpriteAssets == null ) DefaultAtlasSetting();
+			return;
+		}
 		
 		//編集データ
 		m_SpriteAssets = new List<SpriteAsset>();
