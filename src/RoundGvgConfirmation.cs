@@ -307,7 +307,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 						IsInit = true;
 						dataContainer.UpdateGvgRoundUserDeck(Res.UserDeckList.ToArray());
 					} else {
-						PopupError.GetHandler(act);
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), () => {}, WaitIcon.Progress));
 			} else {
