@@ -148,7 +148,7 @@ public class RoundGvgSelectParty : MenuBaseSingleton<RoundGvgSelectParty> {
 						}
 					}
 					else {
-						PopupError.GetHandler(act);
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), () => 
 				{
