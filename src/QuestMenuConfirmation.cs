@@ -77,6 +77,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
 			var manager = GetCenterManager();
+			if(manager == null) return;
 			var leader_card = dataContainer.GetUserDeckCard(manager.m_DeckIndex, 0);
 			var support_user = dataContainer.SupportUser;
 			string s_name = string.Empty;
@@ -96,7 +97,9 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
 
-			int param = GetCenterManager().m_DeckIndex;
+			var manager = GetCenterManager();
+			if(manager == null) return;
+			int param = manager.m_DeckIndex;
 			// Round GVG opens a separate formation menu and passes the deck index plus 200. For
 			// example, deck 3 is sent as 203.
 			if(IsRoundDeck == true && dataContainer.QuestTypeID == dataContainer.QuestType.GVG
@@ -937,6 +940,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		}
 
         QuestPartyManager supportpager = GetCenterManager();
+        if(supportpager == null) return;
         // The centered deck is recorded as the active deck before sending. A retry through act
         // sends the same deck again.
         dataContainer.QuestActiveDeckID = supportpager.m_DeckIndex;
@@ -1173,6 +1177,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		start_quest = delegate
 		{
 		    QuestPartyManager manager = GetCenterManager();
+		    if(manager == null) return;
 
             // 回して出ている場合を考慮し、再度manager.m_DeckIndexから引く.
 
@@ -1455,8 +1460,9 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		{
 			// RaidRescode is set to 700 before every send, and error_reaction and StartQuestError
 			// set it back to 0. The success branch leaves it at 700.
-			dataContainer.RaidRescode = 700; // 開始時点で倍率1倍.
 			QuestPartyManager manager = GetCenterManager();
+			if(manager == null) return;
+			dataContainer.RaidRescode = 700; // 開始時点で倍率1倍.
             dataContainer.QuestActiveDeckID = manager.m_DeckIndex;
 		    Debug.Log("Send Deck ID = " + manager.m_DeckIndex);
 	        WaitIcon.Go();
@@ -1649,6 +1655,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 	void MusouQuestStart(int boost_mode)
 	{
         QuestPartyManager manager = GetCenterManager();
+        if(manager == null) return;
         dataContainer.QuestActiveDeckID = manager.m_DeckIndex;
 	    Debug.Log("Send Deck ID = " + manager.m_DeckIndex);
 
@@ -1788,8 +1795,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 	// 選択されているユニットを返す.
 	QuestPartyManager GetCenterManager()
 	{
-		// Returns null when nothing is centered. Callers that read m_DeckIndex from the result
-		// depend on a node already being centered.
+		// Returns null when nothing is centered; the callers then do nothing.
 		if(m_Center == null) return null;
 		if(m_Center.centeredObject == null) return null;
 		QuestPartyManager manager = m_Center.centeredObject.GetComponent<QuestPartyManager>();

@@ -62,6 +62,10 @@ public class QuestStartStory : MenuBaseSingleton<QuestStartStory>
         {
             CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
             QuestPartyManager centerManager = this.GetCenterManager();
+            if (centerManager == null)
+            {
+                return;
+            }
             UserDetailCardContainer userDeckCard = dataContainer.GetUserDeckCard(centerManager.m_DeckIndex, 0);
             SupportUserListContainer supportUser = dataContainer.SupportUser;
             string empty = string.Empty;
@@ -78,7 +82,12 @@ public class QuestStartStory : MenuBaseSingleton<QuestStartStory>
         MyPageUtility.SetDictionaryClick(this.m_Clicks, "PartyMenuButton", delegate
         {
             CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-            MyPageTransControl.Instance.Trans("PartyFormationMenu", GetCenterManager().m_DeckIndex);
+            QuestPartyManager centerManager = this.GetCenterManager();
+            if (centerManager == null)
+            {
+                return;
+            }
+            MyPageTransControl.Instance.Trans("PartyFormationMenu", centerManager.m_DeckIndex);
         });
         // Hidden until Begin so the screen never shows before its bundles finish loading.
         base.gameObject.SetActive(false);
@@ -486,6 +495,10 @@ public class QuestStartStory : MenuBaseSingleton<QuestStartStory>
         CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
         int quest_id = dataContainer.getCurrentEventQuestRank().id;
         QuestPartyManager centerManager = this.GetCenterManager();
+        if (centerManager == null)
+        {
+            return;
+        }
         // Remembered deck makes the next Begin open on this deck page.
         dataContainer.QuestActiveDeckID = centerManager.m_DeckIndex;
         long supporter_id = dataContainer.SupportUser.user_id;

@@ -109,8 +109,9 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 			{
 				CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
 				QuestPartyManager pm = GetCenterManager();
-				// Slot 0 of the centered deck is treated as the leader. If nothing is centered, pm
-				// is null and this line throws.
+				// Slot 0 of the centered deck is treated as the leader. Nothing centered shows
+				// nothing.
+				if (pm == null) return;
 				UserDetailCardContainer leader = dataContainer.GetUserDeckCard(pm.m_DeckIndex, 0);
 				SupportUserListContainer supp = dataContainer.SupportUser;
 				string skillname = string.Empty;
