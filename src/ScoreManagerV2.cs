@@ -280,7 +280,7 @@ public class ScoreManagerV2 : MonoBehaviour
 		// チェック
 		if(!mInit)Awake();
 		// The sum can overflow int if a large value is added.
-		nScore += mScoreVal;
+		nScore += Mathf.Max(mScoreVal, 0);
 
 		// チェック
 		if(nScore > mScoreMax)
