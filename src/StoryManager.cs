@@ -754,9 +754,8 @@ public class StoryManager : MonoBehaviour
 
             Vector3 scale = new Vector3(1.0f, 1.0f, 1.0f);
 
-                // A character is requested only while mChrCount is below the list length, so an
-                // empty character list goes straight to the equality check. An empty background
-                // list is handled by the equality check alone.
+                // An item is requested only while its count is below the list length, so an
+                // empty character or background list goes straight to the equality check.
                 switch (mDataState)
                 {
                     case StoryManager.eLOAD_DATA_STATE.eDATA_CHR:
@@ -913,7 +912,7 @@ public class StoryManager : MonoBehaviour
                         if (mLoadBgFlag == false)
                         {
 
-                            if (mBundleLoadFlag == false)
+                            if ((mBundleLoadFlag == false) && (mBgCount < mLoadBgDataID.Length))
                             {
                                 string url = Global.GetStoryBgImageUrl(mLoadBgDataID[mBgCount]);
 
