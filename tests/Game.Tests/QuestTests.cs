@@ -262,4 +262,31 @@ public class QuestTests
 			Shown("mStoryTextTop", "村の外れに魔物が現れた。");
 		});
 	}
+	// A story told by narration alone (its script lists no character images and no backgrounds) loads and is told.
+	[Fact]
+	public void AStoryWithoutCharactersOrBackgroundsIsTold()
+	{
+		Dictionary<string, object> novels = null;
+		object novel = null;
+		try {
+			ChatGuildTests.OnHome((state, player) => {
+				player.Cleared[101] = 1;
+				novels = state.Section("novels");
+				novel = novels["0000101"];
+				novels["0000101"] = new Dictionary<string, object> {
+					{ "data", "村の外れに魔物が現れた。$nex$end" }, { "img", new List<object>() }, { "bgi", new List<object>() }, { "bgm", new List<object>() } };
+			}, () => {
+				Program.Command("tap MenuButton");
+				Tap("Story");
+				Tap("メインストーリー");
+				Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("m_StoryTitle", "討伐イベント"), 100));
+				Tap("メインストーリー");
+				Tap("村の外れ 1");
+				Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
+				Shown("mStoryTextTop", "村の外れに魔物が現れた。");
+			});
+		} finally {
+			if (novels != null) novels["0000101"] = novel;
+		}
+	}
 }
