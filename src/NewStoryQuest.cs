@@ -382,6 +382,8 @@ public class NewStoryQuest : MenuBaseSingleton< NewStoryQuest >
 					if ( complete != null ){
 						complete();
 					}
+				} else {
+					PopupError.Open( null, get_xml );
 				}
 			}, PopupError.GetHandler( get_xml ), ()=>{ }, ( progress )=>{
                 WaitIcon.Progress( progress );
