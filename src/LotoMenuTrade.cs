@@ -558,7 +558,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 		MyTowerLeftNodeList.Renew();
 
 		//item
-		if (MyTowerRightNodeDictionary.Count == 0 || dataContainer.TowerShopItemList.Length == 0) {
+		if ((MyTowerRightNodeDictionary.Count == 0 && MyTowerManaNodeDictionary.Count == 0) || (dataContainer.TowerShopItemList.Length == 0 && dataContainer.TowerShopManaList.Length == 0)) {
 			MyTowerRightNodeList.Reset();
 		}
 
