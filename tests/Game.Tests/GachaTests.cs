@@ -291,6 +291,39 @@ public class GachaTests
 		});
 	}
 
+	// The duel panel's medal row gone from the server's list while its unit's row remains: after a buy of an item there,
+	// the reload still shows the unit's row.
+	[Fact]
+	public void TheDuelShopsUnitRowStaysWhenItsMedalRowIsGone()
+	{
+		Obj shop = null;
+		object medals = null;
+		GameServer.User me = null;
+		try {
+			OnGacha((state, player) => {
+				shop = state.Section("duel_shop");
+				medals = shop["medals"];
+				me = player;
+			}, () => {
+				Program.Command("tap tradeButton");
+				Assert.True(Ready("ChangeButton#2"));
+				Program.Command("tap returnButton");
+				Assert.True(Ready("Trade-1"));
+				Program.Command("tap Trade-1");
+				Assert.True(Ready("ChangeNormal"));
+				Program.Command("tap ChangeDuel");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyDetailLabel", "決闘の交換所のユニット。") && ChatGuildTests.Idle(), 100));
+				shop["medals"] = new List<object>();
+				Buy("ChangeButton#3");
+				Assert.Equal(2, Bought(me, "攻撃の種"));
+				Assert.True(MyPageTests.Run(() => ChatGuildTests.Idle(), 100));
+				Assert.True(MyPageTests.Shows("MyDetailLabel", "決闘の交換所のユニット。"), Program.Screen());
+			});
+		} finally {
+			if (shop != null) shop["medals"] = medals;
+		}
+	}
+
 	// The jewel shop lists the server's packs; a tapped pack goes to the billing service, which refuses it unpaid, and
 	// nothing is credited.
 	[Fact]
