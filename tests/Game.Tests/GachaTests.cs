@@ -255,6 +255,29 @@ public class GachaTests
 		});
 	}
 
+	// The scratch gacha's page whose sheet the server refuses (its ten-draw gone from the server since the gacha's list
+	// came): the page still opens, its sheet empty.
+	[Fact]
+	public void TheScratchPageOpensWhenItsSheetIsRefused()
+	{
+		List<object> gachas = null;
+		object ten = null;
+		int at = -1;
+		try {
+			OnGacha((state, player) => {
+				gachas = state.List("gachas");
+				at = gachas.FindIndex(g => Convert.ToInt32(((Obj)g)["gacha_id"]) == 21);
+				ten = gachas[at];
+			}, () => {
+				gachas.Remove(ten);
+				Program.Command("tap Scratch7");
+				Assert.True(Ready("SummonButton"), Program.Screen());
+			});
+		} finally {
+			if (ten != null && !gachas.Contains(ten)) gachas.Insert(at, ten);
+		}
+	}
+
 	// Two of an item bought in the gacha-point shop, the ticket trade's normal, duel and tower panels, each paid in its
 	// own points and sent to the present box; a row the player can't pay for is greyed and refuses the tap.
 	[Fact]
