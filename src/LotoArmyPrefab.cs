@@ -386,6 +386,11 @@ public class LotoArmyPrefab : MonoBehaviour {
 								// used as the shared default.
 								MyArmyGachaContainer = JsonMapper.ToObject<List<ArmyGachaContainer>>(res.XmlData).Find(x => x.KeyID == -1);
 							}
+							if (MyArmyGachaContainer == null)
+							{
+								PopupError.Open((object)null, null);
+								break;
+							}
 							// All three arrays follow the ARMY enum order and are indexed with
 							// (int)MySelectArmy, so their order must match the enum.
 							MyArmyUserIDs = new int[]

@@ -276,11 +276,14 @@ public class LotoFortunePrefab : MonoBehaviour {
 				switch(res.Rescode) {
 					case 0: {
 						// Prefers the entry keyed by the single-draw id and falls back to KeyID -1
-						// as the default. If neither exists the container stays null and _Load
-						// stops before it reads the paths.
+						// as the default. If neither exists the container stays null, an error
+						// leads to the title and _Load stops before it reads the paths.
 						MyFortuneGachaContainer = JsonMapper.ToObject<List<FortuneGachaContainer>>(res.XmlData).Find(x => x.KeyID == My1GachaID);
 						if(MyFortuneGachaContainer == null) {
 							MyFortuneGachaContainer = JsonMapper.ToObject<List<FortuneGachaContainer>>(res.XmlData).Find(x => x.KeyID == -1);
+						}
+						if(MyFortuneGachaContainer == null) {
+							PopupError.Open(null, null);
 						}
 					}
 					break;
