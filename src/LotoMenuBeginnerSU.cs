@@ -68,6 +68,10 @@ public class LotoMenuBeginnerSU : MenuBaseSingleton<LotoMenuBeginnerSU>
 			data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {
 				return x.type == (int)CalreTo.LordeNo.GachaType.BeginnerSU;
 			});
+			if (data == null) {
+				PopupError.Open();
+				return;
+			}
 		}
 		MyGroupID = data.groupId;
 		data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {

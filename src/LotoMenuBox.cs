@@ -144,9 +144,14 @@ public class LotoMenuBox : MenuBaseSingleton<LotoMenuBox>
         }
         else
         {
-            // With no start ID the first type 38 entry is used; if there is none, lotoData is null
-            // and reading groupId below throws.
+            // With no start ID the first type 38 entry is used; if there is none, an error leads to
+            // the title.
             lotoData = dataContainer.LotoDatas.Find(delegate(LotoMenuDataContainers.LotoData x) { return x.type == 38; });
+            if (lotoData == null)
+            {
+                PopupError.Open(null, null);
+                return;
+            }
         }
 
         // 召喚に紐づいているグループIDを取得する

@@ -94,6 +94,10 @@ public class LotoMenuElement : MenuBaseSingleton<LotoMenuElement>
 			data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {
 				return x.type == (int)CalreTo.LordeNo.GachaType.Element;
 			});
+			if (data == null) {
+				PopupError.Open();
+				return;
+			}
 		}
 		MyGroupID = data.groupId;
 		data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {

@@ -117,6 +117,10 @@ public class LotoMenuFortune : MenuBaseSingleton<LotoMenuFortune>
 			data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {
 				return x.type == (int)CalreTo.LordeNo.GachaType.Fortune;
 			});
+			if (data == null) {
+				PopupError.Open();
+				return;
+			}
 		}
 		MyGroupID = data.groupId;
 		data = dataContainer.LotoDatas.Find((LotoMenuDataContainers.LotoData x) => {
