@@ -88,10 +88,13 @@ public class GachaEffectWindow : MonoBehaviour {
 	
 	/// <summary>
 	/// OnNextGachaAnim and OnForceRelease are left set here, so they survive the instance being
-	/// destroyed.
+	/// destroyed. A second copy that removed itself in Awake leaves all of them to the live one.
 	/// </summary>
 	void OnDestroy()
 	{
+		if(_implemented != this){
+			return;
+		}
 		_implemented = null;
 		OnLastaAnimEnd = null;
 		OnComplete = null;
