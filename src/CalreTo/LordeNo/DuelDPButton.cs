@@ -119,6 +119,8 @@ public class DuelDPButton: MonoBehaviour {
 	private void UpdateDP()
 	{
 		if( m_NowParam.dp != m_NowParam.max_dp ) {
+			m_Sprites["DPInfoFrame"].enabled = true;
+			m_Labels["DPLabel"].enabled = true;
 			var time = m_DPManager.GetDPRestTime();
 			m_Labels["DPLabel"].text = "あと" + GetLimitStr(time) + "でDP1個回復";
 		}else{
