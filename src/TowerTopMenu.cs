@@ -617,9 +617,10 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
                         dataContainer.TowerPowerUp = Res.MapDetail[0].map_condetion;
                         IsLoad = true;
                     } else {
-                        // A non-zero result code goes to the error handler, which is given this
-                        // same action so it can retry the request.
-                        PopupError.GetHandler(act);
+                        // A non-zero result code shows the error popup, whose retry runs this
+                        // same action again.
+                        WaitIcon.Stop();
+                        PopupError.Open(null, act);
                     }
                 }, PopupError.GetHandler(act)));
         });
@@ -657,7 +658,8 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
                         IsLoad = true;
                         WaitIcon.Stop();
                     } else {
-                        PopupError.GetHandler(act);
+                        WaitIcon.Stop();
+                        PopupError.Open(null, act);
                     }
                 }, PopupError.GetHandler(act)));
         });
