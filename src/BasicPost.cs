@@ -353,7 +353,7 @@ public class BasicPost : TableViewExtend.CellBase
 								m_MvpWindow.gameObject.SetActive (true);
 								m_MvpWindow.Set (res, true);
 							} else {
-								PopupError.GetHandler(act);
+								PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 							}
 						}), 
 								PopupError.GetHandler(act),
@@ -400,7 +400,7 @@ public class BasicPost : TableViewExtend.CellBase
 								m_MvpWindow.gameObject.SetActive (true);
 								m_MvpWindow.Set (res, false);
 							} else {
-								PopupError.GetHandler(act);
+								PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 							}
 						}), 
 								PopupError.GetHandler(act),

@@ -162,7 +162,7 @@ public class DuelSelectPartyMenu : MenuBaseSingleton<DuelSelectPartyMenu>
 						gameObject.SetActive(true);
 					}
 					else
-						PopupError.GetHandler( act );
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 				}
 				,PopupError.GetHandler( act ))
 				);

@@ -130,7 +130,7 @@ public class PartyMenuSelectParty : MenuBaseSingleton<PartyMenuSelectParty>
                     this.gameObject.SetActive(true);
                 }
                 } else {
-                    PopupError.GetHandler(act);
+                    PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
                 }
            }, PopupError.GetHandler(act), () => {
                 // キャンセル

@@ -1273,13 +1273,13 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 						}
 						else
 						{
-							PopupError.GetHandler();
+							PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 						}
 					}
 		        }
 		        else if (StartGvgQuestRes.Rescode == 1) // ないよ
 		        {
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
 				else if(StartGvgQuestRes.Rescode == 2)
 				{
@@ -1335,7 +1335,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 				}
 				else
 				{
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
 				
 				// This support-list cleanup runs after every response, whether it succeeded or

@@ -173,7 +173,7 @@ public class QuestStartMiniStory : MenuBaseSingleton<QuestStartMiniStory>
 				}
 				else
 				{
-					PopupError.GetHandler(act);
+					PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 				}
 			}, PopupError.GetHandler(act), delegate
 			{

@@ -472,7 +472,7 @@ public class QuestStoryMissionPage2 : MonoBehaviour {
 					).open();
 
 				} else {
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
 			}, PopupError.GetHandler(rest_hp), () => {}, WaitIcon.Progress));
 		};

@@ -689,10 +689,10 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 							.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); click(); })
 							.open();
 					} else {
-						PopupError.GetHandler();
+						PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 					}
 				} else if(StartGvgQuestRes.Rescode == 1) {
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				} else if(StartGvgQuestRes.Rescode == 2) {
 					Action click = () => {
 						MyPageTransControl.Instance.Trans("GuildTopMenu");
@@ -722,7 +722,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 						.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); })
 						.open();
 				} else {
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
 
 				//フレンド・サポートリスト情報取得時間が30分以上経っていた場合は、初期化

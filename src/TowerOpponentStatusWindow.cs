@@ -155,7 +155,7 @@ public class TowerOpponentStatusWindow : BaseOpponentStatusWindow
 								.addButton(PopupButton.typeOk)
 								.open();
 						}else{
-							PopupError.GetHandler( act );
+							PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 						}
 					}
 				, PopupError.GetHandler( act )

@@ -94,7 +94,7 @@ namespace MyPageConnectAPI
                         break;
                     default:
                         // Unknown result codes get the shared error handler, with no retry action.
-                        PopupError.GetHandler();
+                        PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
                         break;
 					}
 					
