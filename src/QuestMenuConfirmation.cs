@@ -77,6 +77,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
 			var manager = GetCenterManager();
+			if(manager == null) return;
 			var leader_card = dataContainer.GetUserDeckCard(manager.m_DeckIndex, 0);
 			var support_user = dataContainer.SupportUser;
 			string s_name = string.Empty;
@@ -96,7 +97,9 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
 
-			int param = GetCenterManager().m_DeckIndex;
+			var manager = GetCenterManager();
+			if(manager == null) return;
+			int param = manager.m_DeckIndex;
 			// Round GVG opens a separate formation menu and passes the deck index plus 200. For
 			// example, deck 3 is sent as 203.
 			if(IsRoundDeck == true && dataContainer.QuestTypeID == dataContainer.QuestType.GVG
@@ -267,9 +270,9 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 					}
 					else
 					{
-						// For a nonzero code this only builds a handler and never calls it, so
-						// IsInit stays false.
-						PopupError.GetHandler(act);
+						// For a nonzero code the error handler is called so that the request can
+						// be retried; IsInit stays false until it succeeds.
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), delegate {}, WaitIcon.Progress));
 			}
@@ -284,7 +287,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 					}
 					else
 					{
-						PopupError.GetHandler(act);
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), delegate {}, WaitIcon.Progress));
 			}
@@ -407,7 +410,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		}
 		else if(dataContainer.QuestTypeID == dataContainer.QuestType.Story || dataContainer.QuestTypeID == dataContainer.QuestType.NewStory)
 		{
-			if(IsInitializedButton(new string[]{StoryStartNormalFile, StoryStartNormalFile, StoryStartHardFile}) == false)
+			if(IsInitializedButton(new string[]{System.IO.Path.GetFileName(StoryStartNormalFile), System.IO.Path.GetFileName(StoryStartNormalFile), System.IO.Path.GetFileName(StoryStartHardFile)}) == false)
 			{
 				return false;
 			}
@@ -627,9 +630,8 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 			key += "2";
 			start_mode += 3;
 			} 
-			// The cost is always read from AttackAp[i], even when the target uses the "2" buttons
-			// and the AttackApStr labels 3 to 5. The guard above only makes sure that at least 3
-			// costs exist.
+			// AttackAp holds the three costs (Normal, Easy, Hard); the "2" buttons cost the same,
+			// their AttackApStr labels 3 to 5 repeating labels 0 to 2.
 			bool enable = ap >= dataContainer.AttackAp[i];
 
 			m_Colliders[key].Set(enable);
@@ -938,6 +940,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		}
 
         QuestPartyManager supportpager = GetCenterManager();
+        if(supportpager == null) return;
         // The centered deck is recorded as the active deck before sending. A retry through act
         // sends the same deck again.
         dataContainer.QuestActiveDeckID = supportpager.m_DeckIndex;
@@ -1174,6 +1177,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		start_quest = delegate
 		{
 		    QuestPartyManager manager = GetCenterManager();
+		    if(manager == null) return;
 
             // 回して出ている場合を考慮し、再度manager.m_DeckIndexから引く.
 
@@ -1269,13 +1273,13 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 						}
 						else
 						{
-							PopupError.GetHandler();
+							PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 						}
 					}
 		        }
 		        else if (StartGvgQuestRes.Rescode == 1) // ないよ
 		        {
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
 				else if(StartGvgQuestRes.Rescode == 2)
 				{
@@ -1331,7 +1335,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 				}
 				else
 				{
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
 				
 				// This support-list cleanup runs after every response, whether it succeeded or
@@ -1456,8 +1460,9 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		{
 			// RaidRescode is set to 700 before every send, and error_reaction and StartQuestError
 			// set it back to 0. The success branch leaves it at 700.
-			dataContainer.RaidRescode = 700; // 開始時点で倍率1倍.
 			QuestPartyManager manager = GetCenterManager();
+			if(manager == null) return;
+			dataContainer.RaidRescode = 700; // 開始時点で倍率1倍.
             dataContainer.QuestActiveDeckID = manager.m_DeckIndex;
 		    Debug.Log("Send Deck ID = " + manager.m_DeckIndex);
 	        WaitIcon.Go();
@@ -1650,6 +1655,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 	void MusouQuestStart(int boost_mode)
 	{
         QuestPartyManager manager = GetCenterManager();
+        if(manager == null) return;
         dataContainer.QuestActiveDeckID = manager.m_DeckIndex;
 	    Debug.Log("Send Deck ID = " + manager.m_DeckIndex);
 
@@ -1789,8 +1795,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 	// 選択されているユニットを返す.
 	QuestPartyManager GetCenterManager()
 	{
-		// Returns null when nothing is centered. Callers that read m_DeckIndex from the result
-		// depend on a node already being centered.
+		// Returns null when nothing is centered; the callers then do nothing.
 		if(m_Center == null) return null;
 		if(m_Center.centeredObject == null) return null;
 		QuestPartyManager manager = m_Center.centeredObject.GetComponent<QuestPartyManager>();

@@ -109,8 +109,9 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 			{
 				CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
 				QuestPartyManager pm = GetCenterManager();
-				// Slot 0 of the centered deck is treated as the leader. If nothing is centered, pm
-				// is null and this line throws.
+				// Slot 0 of the centered deck is treated as the leader. Nothing centered shows
+				// nothing.
+				if (pm == null) return;
 				UserDetailCardContainer leader = dataContainer.GetUserDeckCard(pm.m_DeckIndex, 0);
 				SupportUserListContainer supp = dataContainer.SupportUser;
 				string skillname = string.Empty;
@@ -307,7 +308,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 						IsInit = true;
 						dataContainer.UpdateGvgRoundUserDeck(Res.UserDeckList.ToArray());
 					} else {
-						PopupError.GetHandler(act);
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), () => {}, WaitIcon.Progress));
 			} else {
@@ -317,7 +318,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 						dataContainer.SupportDeckList = Res.UserDeckList;
 						IsInit = true;
 					} else {
-						PopupError.GetHandler(act);
+						PopupError.GetHandler(act)(string.Empty, string.Empty, string.Empty, null);
 					}
 				}, PopupError.GetHandler(act), () => {}, WaitIcon.Progress));
 			}
@@ -688,10 +689,10 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 							.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); click(); })
 							.open();
 					} else {
-						PopupError.GetHandler();
+						PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 					}
 				} else if(StartGvgQuestRes.Rescode == 1) {
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				} else if(StartGvgQuestRes.Rescode == 2) {
 					Action click = () => {
 						MyPageTransControl.Instance.Trans("GuildTopMenu");
@@ -721,7 +722,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 						.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); })
 						.open();
 				} else {
-					PopupError.GetHandler();
+					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
 
 				//フレンド・サポートリスト情報取得時間が30分以上経っていた場合は、初期化

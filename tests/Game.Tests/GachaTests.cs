@@ -255,6 +255,29 @@ public class GachaTests
 		});
 	}
 
+	// The scratch gacha's page whose sheet the server refuses (its ten-draw gone from the server since the gacha's list
+	// came): the page still opens, its sheet empty.
+	[Fact]
+	public void TheScratchPageOpensWhenItsSheetIsRefused()
+	{
+		List<object> gachas = null;
+		object ten = null;
+		int at = -1;
+		try {
+			OnGacha((state, player) => {
+				gachas = state.List("gachas");
+				at = gachas.FindIndex(g => Convert.ToInt32(((Obj)g)["gacha_id"]) == 21);
+				ten = gachas[at];
+			}, () => {
+				gachas.Remove(ten);
+				Program.Command("tap Scratch7");
+				Assert.True(Ready("SummonButton"), Program.Screen());
+			});
+		} finally {
+			if (ten != null && !gachas.Contains(ten)) gachas.Insert(at, ten);
+		}
+	}
+
 	// Two of an item bought in the gacha-point shop, the ticket trade's normal, duel and tower panels, each paid in its
 	// own points and sent to the present box; a row the player can't pay for is greyed and refuses the tap.
 	[Fact]
@@ -289,6 +312,39 @@ public class GachaTests
 			Assert.Equal(10, me.Get("t_ticket"));
 			Assert.Equal(4, Bought(me, "力の種"));
 		});
+	}
+
+	// The duel panel's medal row gone from the server's list while its unit's row remains: after a buy of an item there,
+	// the reload still shows the unit's row.
+	[Fact]
+	public void TheDuelShopsUnitRowStaysWhenItsMedalRowIsGone()
+	{
+		Obj shop = null;
+		object medals = null;
+		GameServer.User me = null;
+		try {
+			OnGacha((state, player) => {
+				shop = state.Section("duel_shop");
+				medals = shop["medals"];
+				me = player;
+			}, () => {
+				Program.Command("tap tradeButton");
+				Assert.True(Ready("ChangeButton#2"));
+				Program.Command("tap returnButton");
+				Assert.True(Ready("Trade-1"));
+				Program.Command("tap Trade-1");
+				Assert.True(Ready("ChangeNormal"));
+				Program.Command("tap ChangeDuel");
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("MyDetailLabel", "決闘の交換所のユニット。") && ChatGuildTests.Idle(), 100));
+				shop["medals"] = new List<object>();
+				Buy("ChangeButton#3");
+				Assert.Equal(2, Bought(me, "攻撃の種"));
+				Assert.True(MyPageTests.Run(() => ChatGuildTests.Idle(), 100));
+				Assert.True(MyPageTests.Shows("MyDetailLabel", "決闘の交換所のユニット。"), Program.Screen());
+			});
+		} finally {
+			if (shop != null) shop["medals"] = medals;
+		}
 	}
 
 	// The jewel shop lists the server's packs; a tapped pack goes to the billing service, which refuses it unpaid, and
