@@ -51,15 +51,7 @@ public class PopupAbilityStrength : PopupStackable {
 		m_UsedItemNum = 0;
 		m_NowLv = ability.ability_level;
 		m_PlayEffect = m_NowLv;
-		// m_Managers is indexed by the zero-based ability level, so one manager exists per level;
-		// level 4 has none and shows manager 3 in its End pose instead.
-		if (m_NowLv != 4) {
-			m_Managers [ m_NowLv ].gameObject.SetActive (true);
-			m_Managers [ m_NowLv ].Ready ();
-		} else {
-			m_Managers [ 3 ].gameObject.SetActive (true);
-			m_Managers [ 3 ].End ();
-		}
+		ShowManager (m_NowLv);
 
 		GetLevelUpItemList();
 	
@@ -333,14 +325,7 @@ public class PopupAbilityStrength : PopupStackable {
 			// After the effect, the shown manager follows the new server level.
 			m_PlayEffect =m_UserAbilityParam.ability_level;
 			m_NowLv = m_PlayEffect;
-			// Level 4 has no Ready state of its own; manager 3 is shown in its End pose instead.
-			if(m_PlayEffect != 4){
-				m_Managers[m_PlayEffect].gameObject.SetActive(true);
-				m_Managers[m_PlayEffect].Ready();
-			}else{
-				m_Managers[3].gameObject.SetActive(true);
-				m_Managers[3].End();
-			}
+			ShowManager(m_PlayEffect);
 			m_ButtonColl[0].Set(true);
 			m_ButtonColl[1].Set(true);
 			m_Confine.Set(true);
@@ -348,6 +333,20 @@ public class PopupAbilityStrength : PopupStackable {
 			// Rebuilds labels and handlers from the refreshed data and recomputes the button
 			// states for the reset count of 0.
 			UpdateView();
+		}
+	}
+
+	/// <summary>
+	/// m_Managers is indexed by the zero-based ability level, one manager a level; level 4 has no
+	/// Ready state of its own, so manager 3 is shown in its End pose instead.
+	/// </summary>
+	void ShowManager(int level) {
+		if(level != 4){
+			m_Managers[level].gameObject.SetActive(true);
+			m_Managers[level].Ready();
+		}else{
+			m_Managers[3].gameObject.SetActive(true);
+			m_Managers[3].End();
 		}
 	}
 
