@@ -429,27 +429,7 @@ public class StoryManager : MonoBehaviour
 
         for (int i = 0; i < 100; i++)
         {
-            mBackLogData[i].mMsgStringNo = 0;
-            mBackLogData[i].mBgIndex = -1;
-            mBackLogData[i].mChrIndex = -1;
-
-            mBackLogData[i].mBgmID = -1;
-
-            mBackLogData[i].mVisibleFaceID = new int[100];
-
-            mBackLogData[i].mVisibleChrPosID = new int[100];
-
-            mBackLogData[i].mVisibleChrPos = new Vector3[100];
-
-            mBackLogData[i].mVisibleChrRightFlag = new bool[100];
-            for (int j = 0; j < 100; j++)
-            {
-                mBackLogData[i].mVisibleFaceID[j] = -1;
-
-                mBackLogData[i].mVisibleChrPosID[j] = -1;
-
-                mBackLogData[i].mVisibleChrRightFlag[j] = false;
-            }
+            InitBackLogData(i);
         }
 
         Application.targetFrameRate = STORY_FPS;
@@ -2231,7 +2211,8 @@ public class StoryManager : MonoBehaviour
 
             if (mBackLogCount >= mBackLogData.Length)
             {
-                AddBackLogData();
+                System.Array.Resize(ref mBackLogData, mBackLogCount + 1);
+                InitBackLogData(mBackLogCount);
             }
 
             // The snapshot taken here holds the script position just after this nex token, which
@@ -2244,24 +2225,28 @@ public class StoryManager : MonoBehaviour
         }
     }
 
-    private void AddBackLogData()
+    private void InitBackLogData(int i)
     {
-        int last = mBackLogData.Length;
+        mBackLogData[i].mMsgStringNo = 0;
+        mBackLogData[i].mBgIndex = -1;
+        mBackLogData[i].mChrIndex = -1;
 
-        System.Array.Resize(ref mBackLogData, last + 1);
+        mBackLogData[i].mBgmID = -1;
 
-        mBackLogData[last].mMsgStringNo = 0;
-        mBackLogData[last].mBgIndex = -1;
-        mBackLogData[last].mChrIndex = -1;
-        mBackLogData[last].mBgmID = -1;
-        mBackLogData[last].mVisibleFaceID = new int[MSG_LOG_CHR_MAX];
-        mBackLogData[last].mVisibleChrPosID = new int[MSG_LOG_CHR_MAX];
-        mBackLogData[last].mVisibleChrPos = new Vector3[MSG_LOG_CHR_MAX];
-        mBackLogData[last].mVisibleChrRightFlag = new bool[MSG_LOG_CHR_MAX];
-        for (int j = 0; j < MSG_LOG_CHR_MAX; j++)
+        mBackLogData[i].mVisibleFaceID = new int[100];
+
+        mBackLogData[i].mVisibleChrPosID = new int[100];
+
+        mBackLogData[i].mVisibleChrPos = new Vector3[100];
+
+        mBackLogData[i].mVisibleChrRightFlag = new bool[100];
+        for (int j = 0; j < 100; j++)
         {
-            mBackLogData[last].mVisibleFaceID[j] = -1;
-            mBackLogData[last].mVisibleChrPosID[j] = -1;
+            mBackLogData[i].mVisibleFaceID[j] = -1;
+
+            mBackLogData[i].mVisibleChrPosID[j] = -1;
+
+            mBackLogData[i].mVisibleChrRightFlag[j] = false;
         }
     }
 
