@@ -1177,15 +1177,16 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
 
 
       // Both branches set the same text.
+      string clan_message = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
       if ( m_gvgEveInfo.day_param.up_element != -1 )
       {
-          m_fieldInfoLabel.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
-          m_fieldInfoLabel2.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
+          m_fieldInfoLabel.text = clan_message;
+          m_fieldInfoLabel2.text = clan_message;
       }
       else
       {
-          m_fieldInfoLabel.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
-          m_fieldInfoLabel2.text = dataContainer.ClanTopLayout.clan_message == null ? string.Empty : dataContainer.ClanTopLayout.clan_message.message;
+          m_fieldInfoLabel.text = clan_message;
+          m_fieldInfoLabel2.text = clan_message;
       }
 
       if ( m_gvgEveInfo.next_reward != null && m_gvgEveInfo.next_reward.contents_type != -1 )
