@@ -215,6 +215,7 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
         m_Labels = MyPageUtility.ListupComponent<UILabel>(this.gameObject);
         m_Buttons = MyPageUtility.ListupComponent<OnClickCallAction>(this.gameObject);
         m_Sprites = MyPageUtility.ListupComponent<UISprite>(this.gameObject);
+        m_Colliders = new Dictionary<string, ButtonCollider>();
         // The touch block is moved under the UI camera so it covers the whole screen above this
         // menu.
         var uiCamera = GameObject.Find("UICamera_70");
@@ -401,12 +402,16 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
         {
             m_Items = new GameObject[listSize];
         }
+        else if (listSize > m_Items.Length)
+        {
+            Array.Resize(ref m_Items, listSize);
+        }
 
         for (int i = 0; i < listSize; i++)
         {
             // With _renew the existing cell objects are reused and only their sprites, colliders
             // and positions are reset.
-            if (!_renew || i >= m_Items.Length)
+            if (!_renew || m_Items[i] == null)
             {
                 m_Items[i] = GameObject.Instantiate(m_ItemBase);
                 m_Items[i].transform.parent = m_ItemPivot;
@@ -953,6 +958,7 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
         {
             m_AssetObjects.Remove(obj);
             Destroy(obj);
+            SetButtonAction();
             SetLabel();
             // The rebuild uses _renew so the existing cell objects are reused.
             SetItemData(true);
@@ -1157,6 +1163,11 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
                         DecompressSwitching(GetLayoutXmlRes.XmlData);
                         IsXMLLoad = true;
                     }
+                    else
+                    {
+                        WaitIcon.Stop();
+                        PopupError.Open(null, act);
+                    }
                 }, PopupError.GetHandler(act)));
         });
         act();
@@ -1271,27 +1282,27 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
             // the authored layout is kept under the new parent.
             Vector3 sx = obj.transform.localPosition;
             var ocal = obj.GetComponent<OnClickCallAction>();
-            if (ocal != null && !m_Buttons.ContainsKey(ocal.name))
+            if (ocal != null && (!m_Buttons.ContainsKey(ocal.name) || IsStaleEntry(m_Buttons[ocal.name], list)))
             {
-                m_Buttons.Add(ocal.name, ocal);
+                m_Buttons[ocal.name] = ocal;
             }
             var ocals = obj.GetComponentsInChildren<OnClickCallAction>();
             for (int i = 0; i < ocals.Length; i++)
             {
-                if (!m_Buttons.ContainsKey(ocals[i].name))
+                if (!m_Buttons.ContainsKey(ocals[i].name) || IsStaleEntry(m_Buttons[ocals[i].name], list))
                 {
-                    m_Buttons.Add(ocals[i].name, ocals[i]);
+                    m_Buttons[ocals[i].name] = ocals[i];
                 }
             }
             var lbl = obj.GetComponent<UILabel>();
-            if (lbl != null && !m_Labels.ContainsKey(lbl.name))
+            if (lbl != null && (!m_Labels.ContainsKey(lbl.name) || IsStaleEntry(m_Labels[lbl.name], list)))
             {
-                m_Labels.Add(lbl.name, lbl);
+                m_Labels[lbl.name] = lbl;
             }
             var lbls = obj.GetComponentsInChildren<UILabel>();
             for (int i = 0; i < lbls.Length; i++)
             {
-                if (m_Labels.ContainsKey(lbls[i].name))
+                if (m_Labels.ContainsKey(lbls[i].name) && !IsStaleEntry(m_Labels[lbls[i].name], list))
                 {
                     continue;
                 }
@@ -1299,7 +1310,7 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
                 {
                     lbls[i].bitmapFont = GetComponent<UIFont>();
                 }
-                m_Labels.Add(lbls[i].name, lbls[i]);
+                m_Labels[lbls[i].name] = lbls[i];
             }
             ButtonCollider coll = obj.GetComponent<ButtonCollider>();
             if (coll != null && !m_Colliders.ContainsKey(coll.name))
@@ -1347,6 +1358,17 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
             }
         });
         _aoj = lab.LoadStart(url, act1, act2);
+    }
+
+    // An entry is replaced when its object is gone or belongs to an earlier loaded asset.
+    private static bool IsStaleEntry(Component _old, List<GameObject> _list)
+    {
+        if (_old == null) return true;
+        for (int i = 0; i < _list.Count; i++)
+        {
+            if (_list[i] != null && _old.transform.IsChildOf(_list[i].transform)) return true;
+        }
+        return false;
     }
     #endregion
 

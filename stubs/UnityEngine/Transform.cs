@@ -47,6 +47,10 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
+		public bool IsChildOf(Transform p) {
+			for (var t = this; t is not null; t = t.m_parent) if (ReferenceEquals(t, p)) return true;
+			return false;
+		}
 
 		public Vector3 localPosition { get { return m_pos; } set { m_pos = value; } }
 		public Quaternion localRotation { get { return m_rot; } set { m_rot = value; } }

@@ -246,6 +246,25 @@ public class ModesTests
 		});
 	}
 
+	// The tower's layout refused by the server (no layout file there) on the first visit: the error popup, whose retry
+	// loads the top.
+	[Fact]
+	public void TheTowerTopsLayoutRefusedIsRetried()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			string layout = GameServer.Program.LayoutDir;
+			GameServer.Program.LayoutDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none-" + Guid.NewGuid().ToString("N"));
+			try {
+				MyPageTransControl.Instance.Trans("TowerTopMenu");
+				Assert.True(Popup("PopupMessage(Clone)"));
+			} finally {
+				GameServer.Program.LayoutDir = layout;
+			}
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
+		});
+	}
+
 	// The duel top's opponent's window (its icon touched), the keep reward (three hours' tickets, sent to the present box), the
 	// ranking, the history of a duel fought (its opponent's decks' window), DP recovered for free; an opponent's party page,
 	// its recommended deck (the units of the element the opponent is weak to first, in its four places) and the duel started
