@@ -344,9 +344,13 @@ public class Transport_Script : MonoBehaviour
 					for( int peak_shift_index = 0 ; peak_shift_index < peak_base_list.Count ; peak_shift_index++ ) {
 
 						string[] split = peak_base_list[peak_shift_index].ToString().Split(new char[]{','});
+						string[] split_next = peak_base_list[ ( peak_shift_index + 1 ) % peak_base_list.Count ].ToString().Split(new char[]{','});
+
+						Vector2 vec_point = new Vector2( float.Parse(split[1]), float.Parse(split[2]) );
+						Vector2 vec_point_next = new Vector2( float.Parse(split_next[1]), float.Parse(split_next[2]) );
 										
 						// 線分と円の当たり判定
-						if( CollisionUtil.LineCircleIntersect( pos, goal, goal, mHitRadius ) ) {
+						if( CollisionUtil.LineCircleIntersect( vec_point, vec_point_next, goal, mHitRadius ) ) {
 
 							iseffect = true;
 							moveX += float.Parse( split[3] );
