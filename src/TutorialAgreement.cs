@@ -63,10 +63,10 @@ public class TutorialAgreement : MonoBehaviour
                 break;
             case "ConsentYes":
                 CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                // Set before AgreementEnd so a back press during the transition closes the
-                // confirmation rather than leaving.
+                // A back press while the confirmation is open closes it rather than leaving.
                 MyBackKeyAction = BACKKEY_ACTION.CONFIRMATION;
-                AgreementEnd(true);
+                MyConfirmationCameraObject.SetActive(true);
+                Global.PopUpObject(MyConfirmationWindowObject);
                 break;
             case "ConfirmationNo":
                 CommonAudio.PlaySE(CommonAudio.SE.CANCEL);

@@ -575,7 +575,7 @@ public class BattleFlowTests
 			Program.Start(Program.StartServer(), System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N")));
 			Assert.True(MyPageTests.Run(() => Program.Find("TitleBG") != null, 900));
 			Host.RealTime = false;
-			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "Battle") }) {
+			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "ConfirmationYes"), ("ConfirmationYes", "StoryNextButton"), ("StoryNextButton", "Battle") }) {
 				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && (SceneManager.GetActiveScene().name == next || Program.Find(next) != null), 10000));
 			}
 			BattleTutorialMix tutorial = null;

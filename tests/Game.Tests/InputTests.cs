@@ -31,7 +31,7 @@ public class InputTests
 			// From the title on, frames don't wait for real time (but do while a request is in flight). Each tap is given
 			// again every half second until the next screen shows what it waits for.
 			Host.RealTime = false;
-			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？") }) {
+			foreach (var (tap, next) in new[] { ("TitleBG", "ConsentYes"), ("ConsentYes", "ConfirmationYes"), ("ConfirmationYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？") }) {
 				Assert.True(MyPageTests.Run(() => (Time.frameCount % 15 != 0 || Program.Command("tap " + tap)) && Program.Find(next) != null, 10000), tap);
 			}
 			test();

@@ -41,7 +41,8 @@ public class StartTests : IDisposable
 	{
 		Program.Start(Program.StartServer(), Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")));
 		var steps = new (string tap, string next)[] {
-			("TitleBG", "ConsentYes"), ("ConsentYes", "StoryNextButton"), ("StoryNextButton", "戦うって、どうすればいいんだよ……！？"),
+			("TitleBG", "ConsentYes"), ("ConsentYes", "ConfirmationYes"), ("ConfirmationYes", "StoryNextButton"),
+			("StoryNextButton", "戦うって、どうすればいいんだよ……！？"),
 			("mSkipBtn", "StoryNextButton"), ("StoryNextButton", "DecisionButton"), ("DecisionButton", "tx_c1_btn_ok"),
 			("tx_c1_btn_ok", "StoryNextButton"), ("StoryNextButton", "NameInput"), ("NameInput", "Enter"), ("Enter", "Button_Yes"),
 			("Button_Yes", "MyPage"),
