@@ -503,6 +503,7 @@ public class TutorialSelectUnit : MonoBehaviour
         }
 
         // Cleared until the reply arrives; a failed reply leaves it null.
+        List<MasterCardContainer> prevList = MySelectList;
         MySelectList = null;
         dataContainer.Cm.setTask(
            dataContainer.Con.TutorialGachaSetDefaultUnitList(cardIdList,
@@ -520,7 +521,7 @@ public class TutorialSelectUnit : MonoBehaviour
                    PopupError.Open();
                }
            },
-           PopupError.GetHandler(TutorialGachaSetDefaultUnitList)
+           PopupError.GetHandler(() => { MySelectList = prevList; TutorialGachaSetDefaultUnitList(); })
            ));
     }
 
@@ -533,6 +534,7 @@ public class TutorialSelectUnit : MonoBehaviour
             cardIdList.Add(card.card_id.ToString());
         }
         // Cleared when the request is sent; the card ids were already copied into cardIdList.
+        List<MasterCardContainer> prevList = MySelectList;
         MySelectList = null;
         dataContainer.Cm.setTask(
            dataContainer.Con.TutorialRegistUser(cardIdList, dataContainer.Devicetype, dataContainer.Deviceinfo,
@@ -542,11 +544,19 @@ public class TutorialSelectUnit : MonoBehaviour
                dataContainer.Cm.finish();
                // The new account id is saved before the scene changes, so the registration is
                // kept.
-               dataContainer.AccountID = res.AccountId;
-               dataContainer.save();
-               MyState = STATE.END;
+               if (res.Rescode == 0)
+               {
+                   dataContainer.AccountID = res.AccountId;
+                   dataContainer.save();
+                   MyState = STATE.END;
+               }
+               else
+               {
+                   MySelectList = prevList;
+                   PopupError.Open();
+               }
            },
-           PopupError.GetHandler(TutorialRegistUser)
+           PopupError.GetHandler(() => { MySelectList = prevList; TutorialRegistUser(); })
            ));
     }
     #endregion

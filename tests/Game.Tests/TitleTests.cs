@@ -138,6 +138,31 @@ public class TitleTests
 		}
 	}
 
+	// A new player's registration (TutorialRegistUser) that fails, the server out of reach: the error popup's yes sends it
+	// again, and the tutorial goes on with the account registered.
+	[Fact]
+	public void AFailedRegistrationIsSentAgainOnRetry()
+	{
+		try {
+			OnTitle(null);
+			Global.Save_TutorialPhase(Global.TUTORIAL_STATE.STORY2_END);
+			Host.RealTime = false;
+			Tap("TitleBG");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MyUnitCardParent")?.transform.childCount > 0 && FadeManager.Instance.isEnd, 10000));
+			Tap("DecisionButton");
+			string server = dataContainer.Con.BaseUrl;
+			dataContainer.Con.BaseUrl = "http://127.0.0.1:1";
+			Tap("tx_c1_btn_ok");
+			Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_yes") != null, 3000));
+			dataContainer.Con.BaseUrl = server;
+			Tap("tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => Program.Find("StoryNextButton") != null, 3000));
+			Assert.NotEqual("", PlayerPrefs.GetString("pkey", ""));
+		} finally {
+			Host.End();
+		}
+	}
+
 	// DataCheck (at the login) and the full download (the Other menu's download page, then back to MyPage) ask for each
 	// bundle of their lists with the CRC-32 of the bundle the server hands out.
 	[Fact]
