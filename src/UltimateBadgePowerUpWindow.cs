@@ -527,7 +527,7 @@ public class UltimateBadgePowerUpWindow : PopupStackable
         var missInfo = m_MissEffect.GetCurrentAnimatorStateInfo(0);
         // Closing is blocked while either the success or failure animation has not finished one
         // cycle.
-        if (info.normalizedTime < 1.0f || missInfo.normalizedTime < 1.0f)
+        if (info.normalizedTime < 1.0f || (m_MissEffect.gameObject.activeSelf && missInfo.normalizedTime < 1.0f))
         {
             return;
         }
