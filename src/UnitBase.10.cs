@@ -1083,7 +1083,6 @@ public partial class UnitBase : MonoBehaviour , IArmyParam {
 					else
 					{
 						obj.SetActive(false);
-						obj.SetActive(true);
 					}
 					mGrantExSkill[i].mArg1 = -1;
 					mGrantExSkill.RemoveAt(i);
