@@ -265,7 +265,10 @@ public partial class UnitBase : MonoBehaviour, IArmyParam {
 						for (int j = 0; j < ipLine.Count; j++)
 						{
 							string[] ipData = (ipLine[j]).ToString().Split(new char[]{','});
-							if (CollisionUtil.LineCircleIntersect(pVec, tVec, tVec, mArmyParamData.paramObjectHitRange))
+							string[] ipDataNext = (ipLine[(j + 1) % ipLine.Count]).ToString().Split(new char[]{','});
+							Vector2 edgeVec0 = new Vector2(  float.Parse(ipData[1]), float.Parse(ipData[2]));
+							Vector2 edgeVec1 = new Vector2(  float.Parse(ipDataNext[1]), float.Parse(ipDataNext[2]));
+							if (CollisionUtil.LineCircleIntersect(edgeVec0, edgeVec1, tVec, mArmyParamData.paramObjectHitRange))
 							{
 								causion = true;
 								hitX += float.Parse(ipData[3]);
