@@ -175,7 +175,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			}
 
 			// 範囲ダメージ(近接)
-			if(mIsRush == false && mArmyParamData.paramDamageType == eDAMAGE_TYPE.eHALF_RANGE_DAMAGE || mArmyParamData.paramDamageType == eDAMAGE_TYPE.eALL_RANGE_DAMAGE)
+			if(mIsRush == false && (mArmyParamData.paramDamageType == eDAMAGE_TYPE.eHALF_RANGE_DAMAGE || mArmyParamData.paramDamageType == eDAMAGE_TYPE.eALL_RANGE_DAMAGE))
 			{
 				// Range damage types are handed to the multi-hit routine instead of the
 				// single-target calculation below.
