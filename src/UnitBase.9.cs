@@ -345,7 +345,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			{
 				mTargetUnitID		= _id;
 				mUnitState			= eUNIT_STATE.eSTATE_COUNTER_ATK;
-				SetAdditionalParam( eADDITIONAL_SKILL_TYPE.eSKILL_AC_COUNTERATK , RANDOM_DAMAGE_RATE );		// 再カウンター防止時間のセット
+				SetAdditionalParam( eADDITIONAL_SKILL_TYPE.eSKILL_AC_COUNTERATK , dataContainer.LancerParam.counter_wait_time );		// 再カウンター防止時間のセット
 
 				//カウンター攻撃阻害を持ってない時だけ
 				if( haveExSkillDeclineCounterATK == false )
