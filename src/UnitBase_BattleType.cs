@@ -158,7 +158,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 					nDamage = mBattleManager.GetEnemyUnit( nTargetID ).ExSkillAreaDefenseUp( nDamage );
 					nDamage = mBattleManager.GetEnemyUnit( nTargetID ).GetGvgBarrier( nDamage );
 
-					if( mBattleManager.GetEnemyUnit( mTargetUnitID ).GetEnemyAIType() == eSPECIAL_ENEMY_TYPE.eAVOIDEX_TYPE ) {
+					if( mBattleManager.GetEnemyUnit( nTargetID ).GetEnemyAIType() == eSPECIAL_ENEMY_TYPE.eAVOIDEX_TYPE ) {
 						mBattleManager.GetEnemyUnit( nTargetID ).SetAtkUnitID( mUnitID );
 		                // The two branches differ only in the fifth SetDamage argument and the
 		                // fifth SetDamageVal argument, which are passed as !bCriticalFlag here and

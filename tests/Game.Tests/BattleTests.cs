@@ -84,4 +84,51 @@ public class BattleTests
 		UnityEngine.Object.Destroy(root);
 		Host.Frame();
 	}
+
+	// A sweep (all-range damage) of a unit that targets a boss (so no soldier: its target unit is -1) strikes the enemy
+	// soldier within its range as any other: attack 30 x 2.0 x 1.5 x 0.1 less 1 takes the soldier's HP 2 below zero.
+	[Fact]
+	public void ASweepOfAUnitTargetingABossStrikesTheSoldiersInItsRange()
+	{
+		dataContainer.TrooperParam ??= new TrooperParameter();
+		dataContainer.LancerParam ??= new LancerParameter();
+		var root = new GameObject("BattleManager");
+		root.SetActive(false);
+		var bm = root.AddComponent<BattleManager_Script>();
+		bm.mWaitPanelSp = Made("WaitPanel", root.transform, typeof(UISprite)).GetComponent<UISprite>();
+		bm.tPanelMain = root.transform;
+		bm.mUIPanelObj = root;
+		if (Global.assetBundleManager == null) root.AddComponent<AssetBundleManager>();
+		root.SetActive(true);
+		foreach (var (field, type) in new[] { ("mIconObj", typeof(UnitIcon_Script)), ("mHpBarObj", typeof(UnitHpBar_Script)),
+				("mDamageObj", typeof(UnitDamage)), ("mBulletObj", typeof(Bullet_Script)), ("mTargetObj", typeof(UnitSkillTarget)),
+				("mElementObj", typeof(UnitElementIcon)), ("mNameObj", typeof(UnitUserName)), ("mEffectObj", typeof(UnitSkillMaxEffect)),
+				("mHealObj", typeof(UnitHealEffect)) }) {
+			var common = Made(field, root.transform, type);
+			if (type != typeof(UnitIcon_Script)) Host.FillSerializedFields(common);
+			Set(bm, field, common);
+		}
+		var damage = bm.GetDamageObj().GetComponent<UnitDamage>();
+		damage.mDamageValObj = new GameObject[14];
+		for (int i = 0; i < 14; i++) damage.mDamageValObj[i] = Made("Digit", damage.transform, typeof(SpriteRenderer));
+		damage.mSpriteImage = new Sprite[61];
+
+		var attacker = Unit<PlayerUnit>(bm, true, new sArmyParam { paramHp = 100, paramAttack = 30, paramAttackSpeed = 1f,
+			paramAttackType = eATTACK_TYPE.eSHORT_ATTACK, paramDamageType = eDAMAGE_TYPE.eALL_RANGE_DAMAGE, paramMultiAttackRange = 100f,
+			paramElementType = eELEMENT_TYPE.eRED, paramElementGreen = 2.0f, paramArmySoldier = 1.5f });
+		var target = Unit<EnemyUnit>(bm, false, new sArmyParam { paramHp = 2, paramDefense = 20,
+			paramElementType = eELEMENT_TYPE.eGREEN, paramArmyType = eARMY_TYPE.eINFANTRY });
+		bm.GetPlayerUnits()[0] = attacker;
+		bm.SetEnemyUnit(0, target);
+		Set(bm, "mEnemyHitEnableCount", 1);	// the soldier within the sweep's reach
+		Set(attacker, "mTargetType", eCHOICE_TYPE.eBOSS);
+		Set(attacker, "mTargetUnitID", -1);
+
+		typeof(UnitBase).GetMethod("ShortMultiHit", Members).Invoke(attacker, new object[] { eDAMAGE_TYPE.eALL_RANGE_DAMAGE });
+		Assert.Equal(-6, target.GetHp());
+
+		root.SetActive(false);
+		UnityEngine.Object.Destroy(root);
+		Host.Frame();
+	}
 }
