@@ -64,8 +64,8 @@ public class UnitHpBar_Script : MonoBehaviour
 		// leaves only the new pair shown.
 		eHpType = type;
 		mHpMax = hp_max;
-		// HP starts full; a current_hp of -1 keeps it full, and any other value goes through
-		// SetHp.
+		// HP starts full; a current_hp of -1 keeps it full. Either way the gauge is redrawn
+		// through SetHp.
 		mHpNow = mHpMax;
 		// 各HPバーのオブジェを全て消す
 		mPlayerFrameObj.SetActive(false);
@@ -129,7 +129,7 @@ public class UnitHpBar_Script : MonoBehaviour
 			}						
 		}	
 		
-		if( current_hp != -1 ){ SetHp( current_hp ); }
+		SetHp( current_hp != -1 ? current_hp : mHpMax );
 	}
 
 
