@@ -816,11 +816,10 @@ public class UnitLevelUp : MonoBehaviour
 				if( mLevelUpCount[nArrayNum] > 0 )
 				{
 					// ここでWord演出のフラグ立てる
-					if( mBattleManager.GetFavoReward( nArrayNum ).Length > 0 )
+					if( mBattleManager.GetFavoReward( i ).Length > 0 )
 					{
 						// Flags are indexed by battle slot i, while the data id is the packed
-						// index nArrayNum. GetFavoReward takes nArrayNum here, but SetFavoDetail
-						// passes it the slot.
+						// index nArrayNum. GetFavoReward takes the slot here, as in SetFavoDetail.
 						mUnitLevelUpNextFlag[i] = true;
 					}
 					else
