@@ -332,14 +332,14 @@ public class UnitListForEquip : MonoBehaviour
 			node.gameObject.SetActive(true);
 			// Row i sits at y = -146 * i inside the panel. Row 3, for example, is at y = -438.
 			node.transform.localPosition = new Vector3(0, height * index, 0);
-			node.Set(user_card_data, null, frame_click);
+			node.Set(user_card_data, face_click, frame_click);
 		}
 		else if (m_Equip == Equip.Abillity)
 		{
 			var node = m_UserAbillityNodeList[set_index];
 			node.gameObject.SetActive(true);
 			node.transform.localPosition = new Vector3(0, height * index, 0);
-			node.Set(user_card_data, null, frame_click);
+			node.Set(user_card_data, face_click, frame_click);
 		}
 	}
 
