@@ -976,6 +976,7 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
 				else if (x.m_VoiceClip == null && x.m_LoadObj.isDone)
 				{
 					Debug.Log("Set Voice");
+					WaitIcon.Stop();
 					// The voice button is enabled as soon as any single clip is ready.
 					m_ButtonCollider["VoiceButton"].Set(true);
 					// Reads the clip from the first asset's AudioSource, then releases the bundle.
