@@ -61,8 +61,8 @@ public class WebViewPopup : PopupBase
 				string _uuid = PlayerPrefs.GetString("dispID");
 				byte[] _uuidByte = System.Text.Encoding.UTF8.GetBytes(_uuid);
 				LitJson.CalreTo.RC4Util.Cipher(ref _uuidByte , "RC4_KEY_PLACEHOLDER");
-				_uuid = System.Convert.ToBase64String(_uuidByte);
-				url += "?msk=" + _uuid;
+				_uuid = Uri.EscapeDataString( System.Convert.ToBase64String(_uuidByte) );
+				url += ( url.Contains( "?" ) ? "&" : "?" ) + "msk=" + _uuid;
 				url += "&nkj=" + dataContainer.ClientVer;
 			}
 			MyURL = url;
