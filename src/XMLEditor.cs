@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Loads the commander table in Awake. getDataGeneral must not be called before this object's
@@ -20,7 +21,7 @@ public class XMLEditor : MonoBehaviour {
 	public sGeneralParam getDataGeneral( int idGeneral ) {
 		sGeneralParam paramData = new sGeneralParam();
 		
-		XmlNode root = xmlDataGeneral.FirstChild;
+		XmlNode root = xmlDataGeneral.DocumentElement;
 
 		foreach (XmlNode node in root.ChildNodes) {
 			if( node.Attributes["Index"].Value == idGeneral.ToString() ){
@@ -28,11 +29,11 @@ public class XMLEditor : MonoBehaviour {
 				paramData.paramImageID                = int.Parse( node["paramImageID"].InnerText );		// image
 				paramData.paramHp                = int.Parse( node["paramHp"].InnerText );				// HP
 				paramData.paramDefense                = int.Parse( node["paramDefense"].InnerText );	// デフォルト防御力
-				paramData.paramBulletHitRange                = float.Parse( node["paramBulletHitRange"].InnerText );		// 弾着弾判定範囲
-				paramData.paramObjectHitRange                = float.Parse( node["paramObjectHitRange"].InnerText );		// その他オブジェクト判定範囲
-				paramData.paramPriorityOffset                = float.Parse( node["paramPriorityOffset"].InnerText );		// 描画ソート用オフセット
-				paramData.paramIconOffset                = float.Parse( node["paramIconOffset"].InnerText );			// キャラアイコンオフセット
-				paramData.paramHpBarOffset                = float.Parse( node["paramHpBarOffset"].InnerText );			// hpバーオフセット
+				paramData.paramBulletHitRange                = float.Parse( node["paramBulletHitRange"].InnerText, CultureInfo.InvariantCulture );		// 弾着弾判定範囲
+				paramData.paramObjectHitRange                = float.Parse( node["paramObjectHitRange"].InnerText, CultureInfo.InvariantCulture );		// その他オブジェクト判定範囲
+				paramData.paramPriorityOffset                = float.Parse( node["paramPriorityOffset"].InnerText, CultureInfo.InvariantCulture );		// 描画ソート用オフセット
+				paramData.paramIconOffset                = float.Parse( node["paramIconOffset"].InnerText, CultureInfo.InvariantCulture );			// キャラアイコンオフセット
+				paramData.paramHpBarOffset                = float.Parse( node["paramHpBarOffset"].InnerText, CultureInfo.InvariantCulture );			// hpバーオフセット
 				return paramData;
 			}
 		}
