@@ -114,6 +114,7 @@ public class XUI
 		}
 		
 		mXmlName		= name;
+		reader.MoveToContent();
 		mRootNode		= xmlDoc.ReadNode(reader);
 	}
 	
@@ -257,7 +258,7 @@ public class XUI
 		// ones.
 		int		idx		= mOnBackMethod.Count - 1;
 		mManager.execute((string)mOnBackMethod[idx]);
-		mOnBackMethod.Remove(idx);
+		mOnBackMethod.RemoveAt(idx);
 	}
 	
 // ======================
@@ -311,6 +312,7 @@ public class XUI
 				
 				root.Type				= node.Name;
 				root.GameObject			= mRootGameObj;
+				root.Progress			= XUIElement.PROGSTAT.SUCCESS;
 				
 				_searchChilds(root, node);
 				break;
@@ -669,12 +671,16 @@ public class XUI
 			
 			if((assetbundle != null) && (assetbundle.Object[0] != null)) {
 				// ダミーオブジェクトを削除し、バンドルオブジェクトを置き換える
-				UnityEngine.Object.DestroyImmediate(obj.GameObject);
 				GameObject source = (GameObject) assetbundle.Object[0].asset;
 				
 				GameObject		current			= UnityEngine.Object.Instantiate(source) as GameObject;
 				current.SetActive(true);
 				current.transform.SetParent(parent_go.transform);
+				
+				while(obj.GameObject.transform.childCount > 0) {
+					obj.GameObject.transform.GetChild(0).SetParent(current.transform, false);
+				}
+				UnityEngine.Object.DestroyImmediate(obj.GameObject);
 				
 				obj.GameObject									= current;
 				
@@ -752,7 +758,7 @@ public class XUI
 		}
 		
 		
-		current.transform.localPosition		= Vector3.zero;
+		current.transform.localPosition		= new Vector3(x, y, 0);
 		current.transform.localScale		= Vector3.one;
 		
 		if(!current.GetComponent<UIScrollView>()) {
@@ -1168,7 +1174,7 @@ public class XUI
 				else if((comp == "]") && (target > right_float)) { ok	= true; }
 			}
 			// 文字列として比較
-			else if(comp == "=" && (right == (string)obj)) {
+			else if(comp == "=" && (right == obj.ToString())) {
 				ok	= true;
 			}
 		}
