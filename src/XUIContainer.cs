@@ -367,6 +367,7 @@ public class XUIConnecter
 		while(!mWWW.isDone) {
 			yield return null;
 		}
+		this.isConnecting = false;
 
 		// ネットワークエラー処理
 		if(mWWW.error != null && mWWW.error != string.Empty) {
@@ -507,6 +508,9 @@ public class XUIResource
 		else if(!obj.ContainsKey("resource_type") || (obj["resource_type"] as string).Equals("web")) {
 			res.Type	= XUIResource.TYPE.WEB;
 			res.IsCompress	= obj.ContainsKey("compress") && (obj["compress"] as string).Equals("true") ? true : false;
+			if(res.IsCompress) {
+				res.Type	= XUIResource.TYPE.WEB_COMPRESS;
+			}
 			res.Quarity	= obj.ContainsKey("quarity") && (obj["quarity"] as string).Equals("low") ? QUARITY.LOW : QUARITY.HIGH;
 			res.NoCache	= obj.ContainsKey("nocache") && (obj["nocache"] as string).Equals("true") ? true : false;
 			res.NoDelete= obj.ContainsKey("nodelete") && (obj["nodelete"] as string).Equals("true") ? true : false;
