@@ -141,7 +141,7 @@ public class XUIManager : MonoBehaviour
                 }),
                 PopupError.GetHandler(() => {
                     if(enable_error_popup)
-                        loadXml(xml_path, false);
+                        loadXml(xml_path, onLoad, false);
                 }),
                 () => {
                     
@@ -189,8 +189,7 @@ public class XUIManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Sent at once rather than queued. Retry after a failure goes through loadXml, which stores
-    /// the result as a screen, not as constants.
+    /// Sent at once rather than queued. Retry after a failure sends the constant request again.
     /// </summary>
     public void loadConstXml(string xml_path)
     {
@@ -203,7 +202,7 @@ public class XUIManager : MonoBehaviour
                     }
                 }),
                 PopupError.GetHandler(() => {
-                        loadXml(xml_path, false);
+                        loadConstXml(xml_path);
                 }),
                 () => {
                     
@@ -545,12 +544,12 @@ public class XUIManager : MonoBehaviour
     {
         System.Object retObj = null;
 
-        string[] tgt = _method.Split('.');
+        string[] tgt = _method.Split(new char[] { '.' }, 2);
         if (tgt.Length <= 1)
             return null;
 
         string[] funcAndArgs = tgt[1].Split('(');
-        if (funcAndArgs [1].Length > 0)
+        if (funcAndArgs.Length > 1 && funcAndArgs [1].Length > 0)
         {
             funcAndArgs [1] = funcAndArgs [1].Remove(funcAndArgs [1].Length - 1); // delete ')'
         }
