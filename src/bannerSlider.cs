@@ -73,16 +73,17 @@ public class BannerSlider
         for (int i = 0; i < grid.transform.childCount; ++i)
         {
             int id = grid.transform.GetChild(i).gameObject.GetInstanceID();
-            // Entries for destroyed children are never removed, so the count exceeds childCount
-            // after children are replaced.
+            // Entries for destroyed children stay until the count check below clears them, so the
+            // count exceeds childCount after children are replaced.
             go_idx[id] = i;
         }
 
-        // A count mismatch means the children changed; recenter on the first child and restart the
-        // interval instead of sliding.
+        // A count mismatch means the children changed; recenter on the first child, drop the stale
+        // ids and restart the interval instead of sliding.
         if (go_idx.Count != grid.transform.childCount)
         {
             grid.GetComponent<UICenterOnChild>().CenterOn(grid.transform.GetChild(0).transform);
+            go_idx.Clear();
             prev_time = dataContainer.getLocalTime();
         }
         else if (dataContainer.getLocalTime() - prev_time >= slide_interval)
