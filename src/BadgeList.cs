@@ -561,7 +561,7 @@ public class BadgeList : MonoBehaviour {
         BadgeUserNode l_node = m_UserNodeList[l_node_index];
         l_node.gameObject.SetActive(true);
         l_node.transform.localPosition = new Vector3(0, l_pos_y * index, 0);
-        l_node.Set(l_container, null, frame_click);
+        l_node.Set(l_container, face_click, frame_click);
     }
     
     // Unityイベント
