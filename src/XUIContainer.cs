@@ -89,6 +89,7 @@ public class XUIConst : Dictionary<string, object>
 			Debug.Log("load xml failed : " + xml);
 			return; 
 		}
+		xr.MoveToContent();
 		XmlNode root = xmlDoc.ReadNode(xr);
 		for(int i = 0; i < root.ChildNodes.Count; i++) {
 			XmlElement node = (XmlElement)root.ChildNodes[i];
