@@ -45,9 +45,7 @@ public class BattleCommonParam
 		xmlDoc = new XmlDocument();
 		xmlDoc.LoadXml(text.text);
 		
-		// FirstChild must be the root element; an XML declaration placed before it would be taken
-		// as the root instead.
-		XmlNode Root = xmlDoc.FirstChild;
+		XmlNode Root = xmlDoc.DocumentElement;
 		
 		foreach(XmlNode Child1 in Root.ChildNodes){
 			if(Child1.Name == "Common")
