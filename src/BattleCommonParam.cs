@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Common battle tuning read from the XML resource; getters return defaults until
@@ -56,18 +57,16 @@ public class BattleCommonParam
 				{
 					foreach(XmlNode Child2 in Child1.ChildNodes){
 						if(Child2.Attributes["Index"].Value == i.ToString()){
-							// int.Parse and float.Parse use the current culture, so a decimal
-							// comma locale can read these numbers differently.
 							mStartSp			= int.Parse(Child2["StartSp"].InnerText);
-							mUnitAttackRangeStartRate	= float.Parse(Child2["UnitAttackRangeStartRate"].InnerText);
-							mUnitParamUpRate	= float.Parse(Child2["UnitParamUpRate"].InnerText);
-							mUnitLifeRecoveryRate = float.Parse(Child2["UnitLifeRecoveryRate"].InnerText);
-							mStartBoostRate		= float.Parse(Child2["StartBoostRate"].InnerText);
+							mUnitAttackRangeStartRate	= float.Parse(Child2["UnitAttackRangeStartRate"].InnerText, CultureInfo.InvariantCulture);
+							mUnitParamUpRate	= float.Parse(Child2["UnitParamUpRate"].InnerText, CultureInfo.InvariantCulture);
+							mUnitLifeRecoveryRate = float.Parse(Child2["UnitLifeRecoveryRate"].InnerText, CultureInfo.InvariantCulture);
+							mStartBoostRate		= float.Parse(Child2["StartBoostRate"].InnerText, CultureInfo.InvariantCulture);
 							mStartBoostSp		= int.Parse(Child2["StartBoostSp"].InnerText);
-							mAddBoostRate		= float.Parse(Child2["AddBoostRate"].InnerText);
+							mAddBoostRate		= float.Parse(Child2["AddBoostRate"].InnerText, CultureInfo.InvariantCulture);
 							mAddBoostSp			= int.Parse(Child2["AddBoostSp"].InnerText);
-							mBaseWaveTime		= float.Parse(Child2["BaseWaveTime"].InnerText);
-							mMaxNextWaveTime	= float.Parse(Child2["MaxNextWaveTime"].InnerText);
+							mBaseWaveTime		= float.Parse(Child2["BaseWaveTime"].InnerText, CultureInfo.InvariantCulture);
+							mMaxNextWaveTime	= float.Parse(Child2["MaxNextWaveTime"].InnerText, CultureInfo.InvariantCulture);
 							mRarityWaitCount[(int)eRARITY_TYPE.N]	= int.Parse(Child2["RarityWaitN"].InnerText);
 							mRarityWaitCount[(int)eRARITY_TYPE.R]	= int.Parse(Child2["RarityWaitR"].InnerText);
 							mRarityWaitCount[(int)eRARITY_TYPE.HR]	= int.Parse(Child2["RarityWaitHR"].InnerText);
