@@ -812,7 +812,7 @@ public class MiniStoryQuest : MenuBaseSingleton<MiniStoryQuest>
         int upgrade = int.Parse (_upgrade);
         int posx = int.Parse (_posx);
         int posy = int.Parse (_posy);
-        float scale = float.Parse (_scale);
+        float scale = float.Parse (_scale, System.Globalization.CultureInfo.InvariantCulture);
 
         // An id of 0 or less, or a negative upgrade, means no card is shown and nothing is loaded.
         if (id <= 0 || upgrade < 0) {
