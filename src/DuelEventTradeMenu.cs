@@ -197,7 +197,7 @@ public class DuelEventTradeMenu : MenuBaseSingleton<DuelEventTradeMenu> {
 		var upgrade = int.Parse(_upgrade);
 		var posx = int.Parse(_posx);
 		var posy = int.Parse(_posy);
-		var scale = float.Parse(_scale);
+		var scale = float.Parse(_scale, System.Globalization.CultureInfo.InvariantCulture);
 		if (id <= 0 || upgrade < 0) {
 			return;
 		}
