@@ -536,9 +536,9 @@ public class LotoMenu : MenuBaseManagerSingleton<LotoMenu>
         XmlElement root = document.DocumentElement;
 
 		string s_version = ((XmlElement)root["Version"]).InnerText;
-		// Parses with the current culture. Example: "0.2" picks the 0.2 format, and any value
-		// below 0.2 picks the tab-only 0.1 format.
-		float version = float.Parse(s_version);
+		// Example: "0.2" picks the 0.2 format, and any value below 0.2 picks the tab-only 0.1
+		// format.
+		float version = float.Parse(s_version, System.Globalization.CultureInfo.InvariantCulture);
 		if (version < 0.2f)
 		{
 			this.DecompressXmlVer_0_1(xml_text);
