@@ -89,6 +89,7 @@ public class XUIConst : Dictionary<string, object>
 			Debug.Log("load xml failed : " + xml);
 			return; 
 		}
+		xr.MoveToContent();
 		XmlNode root = xmlDoc.ReadNode(xr);
 		for(int i = 0; i < root.ChildNodes.Count; i++) {
 			XmlElement node = (XmlElement)root.ChildNodes[i];
@@ -367,6 +368,7 @@ public class XUIConnecter
 		while(!mWWW.isDone) {
 			yield return null;
 		}
+		this.isConnecting = false;
 
 		// ネットワークエラー処理
 		if(mWWW.error != null && mWWW.error != string.Empty) {
@@ -507,6 +509,9 @@ public class XUIResource
 		else if(!obj.ContainsKey("resource_type") || (obj["resource_type"] as string).Equals("web")) {
 			res.Type	= XUIResource.TYPE.WEB;
 			res.IsCompress	= obj.ContainsKey("compress") && (obj["compress"] as string).Equals("true") ? true : false;
+			if(res.IsCompress) {
+				res.Type	= XUIResource.TYPE.WEB_COMPRESS;
+			}
 			res.Quarity	= obj.ContainsKey("quarity") && (obj["quarity"] as string).Equals("low") ? QUARITY.LOW : QUARITY.HIGH;
 			res.NoCache	= obj.ContainsKey("nocache") && (obj["nocache"] as string).Equals("true") ? true : false;
 			res.NoDelete= obj.ContainsKey("nodelete") && (obj["nodelete"] as string).Equals("true") ? true : false;
