@@ -33,12 +33,8 @@ public class BattleTests
 		return unit;
 	}
 
-	// Attack 30 at 2.0 against green, 0.8 against blue and 1.5 against infantry; defence 20 takes 1 off. The target has
-	// HP 2: the hit is its last, so no hit effect is drawn (the effects come with the battle's data).
-	[Theory]
-	[InlineData(eELEMENT_TYPE.eGREEN, -6)]	// 2 - (30 x 2.0 x 1.5 x 0.1 - 1 = 8)
-	[InlineData(eELEMENT_TYPE.eBLUE, 0)]	// 2 - (30 x 0.8 x 1.5 x 0.1 - 1 = 2.6 -> 2)
-	public void AMeleeHitDealsAttackTimesTheAffinityOfTheTargetsElementAndArmyLessDefence(eELEMENT_TYPE targetElement, int hpAfter)
+	// The battle's manager as its scene holds it, with the common objects its Start takes from the battle's data.
+	static BattleManager_Script Manager()
 	{
 		// The battle's start (BattleRoot) makes empty trooper and lancer parameters where the server gave none.
 		dataContainer.TrooperParam ??= new TrooperParameter();
@@ -65,6 +61,24 @@ public class BattleTests
 		damage.mDamageValObj = new GameObject[14];
 		for (int i = 0; i < 14; i++) damage.mDamageValObj[i] = Made("Digit", damage.transform, typeof(SpriteRenderer));
 		damage.mSpriteImage = new Sprite[61];
+		return bm;
+	}
+
+	static void End(BattleManager_Script bm)
+	{
+		bm.gameObject.SetActive(false);	// the units' Start (which needs the battle map) is not run in the destroying frame
+		UnityEngine.Object.Destroy(bm.gameObject);
+		Host.Frame();
+	}
+
+	// Attack 30 at 2.0 against green, 0.8 against blue and 1.5 against infantry; defence 20 takes 1 off. The target has
+	// HP 2: the hit is its last, so no hit effect is drawn (the effects come with the battle's data).
+	[Theory]
+	[InlineData(eELEMENT_TYPE.eGREEN, -6)]	// 2 - (30 x 2.0 x 1.5 x 0.1 - 1 = 8)
+	[InlineData(eELEMENT_TYPE.eBLUE, 0)]	// 2 - (30 x 0.8 x 1.5 x 0.1 - 1 = 2.6 -> 2)
+	public void AMeleeHitDealsAttackTimesTheAffinityOfTheTargetsElementAndArmyLessDefence(eELEMENT_TYPE targetElement, int hpAfter)
+	{
+		var bm = Manager();
 
 		var attacker = Unit<PlayerUnit>(bm, true, new sArmyParam { paramHp = 100, paramAttack = 30, paramAttackSpeed = 1f,
 			paramAttackType = eATTACK_TYPE.eSHORT_ATTACK, paramElementType = eELEMENT_TYPE.eRED,
@@ -80,9 +94,7 @@ public class BattleTests
 		typeof(UnitBase).GetMethod("BattleTarget", Members).Invoke(attacker, null);
 		Assert.Equal(hpAfter, target.GetHp());
 
-		root.SetActive(false);	// the units' Start (which needs the battle map) is not run in the destroying frame
-		UnityEngine.Object.Destroy(root);
-		Host.Frame();
+		End(bm);
 	}
 
 	// A sweep (all-range damage) of a unit that targets a boss (so no soldier: its target unit is -1) strikes the enemy
@@ -90,28 +102,7 @@ public class BattleTests
 	[Fact]
 	public void ASweepOfAUnitTargetingABossStrikesTheSoldiersInItsRange()
 	{
-		dataContainer.TrooperParam ??= new TrooperParameter();
-		dataContainer.LancerParam ??= new LancerParameter();
-		var root = new GameObject("BattleManager");
-		root.SetActive(false);
-		var bm = root.AddComponent<BattleManager_Script>();
-		bm.mWaitPanelSp = Made("WaitPanel", root.transform, typeof(UISprite)).GetComponent<UISprite>();
-		bm.tPanelMain = root.transform;
-		bm.mUIPanelObj = root;
-		if (Global.assetBundleManager == null) root.AddComponent<AssetBundleManager>();
-		root.SetActive(true);
-		foreach (var (field, type) in new[] { ("mIconObj", typeof(UnitIcon_Script)), ("mHpBarObj", typeof(UnitHpBar_Script)),
-				("mDamageObj", typeof(UnitDamage)), ("mBulletObj", typeof(Bullet_Script)), ("mTargetObj", typeof(UnitSkillTarget)),
-				("mElementObj", typeof(UnitElementIcon)), ("mNameObj", typeof(UnitUserName)), ("mEffectObj", typeof(UnitSkillMaxEffect)),
-				("mHealObj", typeof(UnitHealEffect)) }) {
-			var common = Made(field, root.transform, type);
-			if (type != typeof(UnitIcon_Script)) Host.FillSerializedFields(common);
-			Set(bm, field, common);
-		}
-		var damage = bm.GetDamageObj().GetComponent<UnitDamage>();
-		damage.mDamageValObj = new GameObject[14];
-		for (int i = 0; i < 14; i++) damage.mDamageValObj[i] = Made("Digit", damage.transform, typeof(SpriteRenderer));
-		damage.mSpriteImage = new Sprite[61];
+		var bm = Manager();
 
 		var attacker = Unit<PlayerUnit>(bm, true, new sArmyParam { paramHp = 100, paramAttack = 30, paramAttackSpeed = 1f,
 			paramAttackType = eATTACK_TYPE.eSHORT_ATTACK, paramDamageType = eDAMAGE_TYPE.eALL_RANGE_DAMAGE, paramMultiAttackRange = 100f,
@@ -127,8 +118,6 @@ public class BattleTests
 		typeof(UnitBase).GetMethod("ShortMultiHit", Members).Invoke(attacker, new object[] { eDAMAGE_TYPE.eALL_RANGE_DAMAGE });
 		Assert.Equal(-6, target.GetHp());
 
-		root.SetActive(false);
-		UnityEngine.Object.Destroy(root);
-		Host.Frame();
+		End(bm);
 	}
 }
