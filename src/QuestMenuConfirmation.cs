@@ -1798,8 +1798,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 		// Returns null when nothing is centered; the callers then do nothing.
 		if(m_Center == null) return null;
 		if(m_Center.centeredObject == null) return null;
-		QuestPartyManager manager = m_Center.centeredObject.GetComponent<QuestPartyManager>();
-		return manager;
+		return m_Center.centeredObject.GetComponent<QuestPartyManager>();
 	}
 
 	/// <summary>

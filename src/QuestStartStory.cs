@@ -645,7 +645,6 @@ public class QuestStartStory : MenuBaseSingleton<QuestStartStory>
         {
             return null;
         }
-        QuestPartyManager component = this.m_Center.centeredObject.GetComponent<QuestPartyManager>();
-        return component;
+        return this.m_Center.centeredObject.GetComponent<QuestPartyManager>();
     }
 }

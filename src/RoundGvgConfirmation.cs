@@ -750,8 +750,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 		if( m_Center.centeredObject == null ){
 			return null;
 		}
-		QuestPartyManager pm = m_Center.centeredObject.GetComponent<QuestPartyManager>();
-		return pm;
+		return m_Center.centeredObject.GetComponent<QuestPartyManager>();
 	}
 
 	/// <summary>
