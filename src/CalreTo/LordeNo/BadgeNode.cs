@@ -37,7 +37,7 @@ public class BadgeNode : MonoBehaviour
         // バッジフレームのインスタンス化
         string path = "Prefabs/MyPage/Other/BadgeNode";
         BadgeNode prefab = Resources.Load<BadgeNode>(path);
-        BadgeNode instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as BadgeNode;
+        BadgeNode instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
         // 親変更
         if (parent != null)

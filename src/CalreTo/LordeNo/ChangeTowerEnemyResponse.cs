@@ -22,7 +22,7 @@ namespace CalreTo.LordeNo {
     
     public static ChangeTowerEnemyResponse Parse(string json)
     {
-        return Parse((LitJson.JsonData)LitJson.JsonMapper.ToObject(json));
+        return Parse(LitJson.JsonMapper.ToObject(json));
     }
     
     public static ChangeTowerEnemyResponse Parse(LitJson.JsonData jsonData)

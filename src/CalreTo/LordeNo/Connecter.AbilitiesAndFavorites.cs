@@ -97,7 +97,7 @@ namespace CalreTo.LordeNo
             var path = "/GetCompositionAbility";
             dataContainer.addDebugLog("/GetCompositionAbility");
             var args = new JsonData();
-            args["card_ability_id"] = (Int64)cardAbilityId;
+            args["card_ability_id"] = cardAbilityId;
             string text = null;
             ApiWwwError errorWWW = null;
             var cryptflag = 0;
@@ -171,7 +171,7 @@ namespace CalreTo.LordeNo
             var path = "/CompositionAbility";
             dataContainer.addDebugLog("/CompositionAbility");
             var args = new JsonData();
-            args["card_ability_id"] = (Int64)cardAbilityId;
+            args["card_ability_id"] = cardAbilityId;
             args["num_item"] = numItem;
             string text = null;
             ApiWwwError errorWWW = null;
@@ -249,8 +249,8 @@ namespace CalreTo.LordeNo
             dataContainer.addDebugLog("/EquipAbility");
             var args = new JsonData();
             args["equipflg"] = equipflg;
-            args["card_ability_id"] = (Int64)cardAbilityId;
-            args["user_card_id"] = (Int64)userCardId;
+            args["card_ability_id"] = cardAbilityId;
+            args["user_card_id"] = userCardId;
             string text = null;
             ApiWwwError errorWWW = null;
             var cryptflag = 0;
@@ -516,7 +516,7 @@ namespace CalreTo.LordeNo
             var path = "/AddFavoriteUser";
             dataContainer.addDebugLog("/AddFavoriteUser");
             var args = new JsonData();
-            args["target_user_id"] = (Int64)targetUserId;
+            args["target_user_id"] = targetUserId;
             string text = null;
             ApiWwwError errorWWW = null;
             var cryptflag = 0;
@@ -581,7 +581,7 @@ namespace CalreTo.LordeNo
             var path = "/RemoveFavoriteUser";
             dataContainer.addDebugLog("/RemoveFavoriteUser");
             var args = new JsonData();
-            args["target_user_id"] = (Int64)targetUserId;
+            args["target_user_id"] = targetUserId;
             string text = null;
             ApiWwwError errorWWW = null;
             var cryptflag = 0;

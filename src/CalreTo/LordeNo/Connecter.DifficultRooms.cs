@@ -64,10 +64,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -140,10 +140,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -217,10 +217,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -293,10 +293,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -370,10 +370,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -446,10 +446,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -522,10 +522,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -598,10 +598,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);
@@ -677,10 +677,10 @@ namespace CalreTo.LordeNo
 				
 				if (errorWWW != null)
 				{
-					ThreadUtil.runOnMainThread((Action)(() => {
+					ThreadUtil.runOnMainThread(() => {
 						Debug.Log("errorText : " + errorWWW.error);
 						error(TIMEOUT, DefaultErrorMessage + (Debug.isDebugBuild ? "\n" + BaseUrl + path + " " + args.ToJson() + "\n" + errorWWW.error : string.Empty), null, errorWWW);
-					}));
+					});
 					
 					dataContainer.addDebugLog("ERROR!! " + errorWWW.error);
 					dataContainer.addDebugLog("UID=" + dataContainer.UserID);

@@ -114,7 +114,7 @@ namespace CalreTo.LordeNo {
 		 * @param   hp_total              消費したHPの合計
 		 */
 		public IEnumerator ClearGvgQuest(int clearTime, int numKilledGoblin, int numKilledSkeleton, int numKilledArmor, int numKilledByKill, int numSkillChainMax, int hpTotal, Action<ClearGvgQuestResponse> success) {
-			return ClearGvgQuest(clearTime, numKilledGoblin, numKilledSkeleton, numKilledArmor, numKilledByKill, numSkillChainMax, hpTotal, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+			return ClearGvgQuest(clearTime, numKilledGoblin, numKilledSkeleton, numKilledArmor, numKilledByKill, numSkillChainMax, hpTotal, success, null, null, null);
 		}
 
 		public IEnumerator ClearGvgQuest(int clearTime, int numKilledGoblin, int numKilledSkeleton, int numKilledArmor, int numKilledByKill, int numSkillChainMax, int hpTotal, Action<ClearGvgQuestResponse> success,
@@ -201,7 +201,7 @@ namespace CalreTo.LordeNo {
          * @param   damage                与ダメージ
          */
         public IEnumerator ClearGvgQuestEx(int clearTime, int hpTotal, int damage, Action<ClearGvgQuestExResponse> success) {
-            return ClearGvgQuestEx(clearTime, hpTotal, damage, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+            return ClearGvgQuestEx(clearTime, hpTotal, damage, success, null, null, null);
         }
 
         public IEnumerator ClearGvgQuestEx(int clearTime, int hpTotal, int damage, Action<ClearGvgQuestExResponse> success,
@@ -281,7 +281,7 @@ namespace CalreTo.LordeNo {
          * cryptflag 1
          */
         public IEnumerator CheerForGvg(Action<CheerForGvgResponse> success) {
-            return CheerForGvg(success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+            return CheerForGvg(success, null, null, null);
         }
 
         public IEnumerator CheerForGvg(Action<CheerForGvgResponse> success,
@@ -353,7 +353,7 @@ namespace CalreTo.LordeNo {
          * @param   count    抽選回数
          */
         public IEnumerator CheerForGvgMulti(int count, Action<CheerForGvgMultiResponse> success) {
-            return CheerForGvgMulti(count, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+            return CheerForGvgMulti(count, success, null, null, null);
         }
 
         public IEnumerator CheerForGvgMulti(int count, Action<CheerForGvgMultiResponse> success,
@@ -426,7 +426,7 @@ namespace CalreTo.LordeNo {
 		 * @param   chat_id   メッセージID
 		 */
 		public IEnumerator AnswerForGvgSupport(long chatId, Action<AnswerForGvgSupportResponse> success) {
-			return AnswerForGvgSupport(chatId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+			return AnswerForGvgSupport(chatId, success, null, null, null);
 		}
 
 		public IEnumerator AnswerForGvgSupport(long chatId, Action<AnswerForGvgSupportResponse> success,
@@ -500,7 +500,7 @@ namespace CalreTo.LordeNo {
          * @param   last_check_date   最終確認日
          */
         public IEnumerator GetGvgSupportAnswer(long chatId, string lastCheckDate, Action<GetGvgSupportAnswerResponse> success) {
-            return GetGvgSupportAnswer(chatId, lastCheckDate, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+            return GetGvgSupportAnswer(chatId, lastCheckDate, success, null, null, null);
         }
 
         public IEnumerator GetGvgSupportAnswer(long chatId, string lastCheckDate, Action<GetGvgSupportAnswerResponse> success,
@@ -573,7 +573,7 @@ namespace CalreTo.LordeNo {
          * cryptflag 1
          */
         public IEnumerator GetGvgTodaySchedule(Action<GetGvgTodayScheduleResponse> success) {
-            return GetGvgTodaySchedule(success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+            return GetGvgTodaySchedule(success, null, null, null);
         }
 
         public IEnumerator GetGvgTodaySchedule(Action<GetGvgTodayScheduleResponse> success,
@@ -639,7 +639,7 @@ namespace CalreTo.LordeNo {
         }
 
         public IEnumerator SetGvgDeck(int deckId, Action<SetGvgDeckResponse> success) {
-            return SetGvgDeck(deckId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null);
+            return SetGvgDeck(deckId, success, null, null, null);
         }
     }
 }

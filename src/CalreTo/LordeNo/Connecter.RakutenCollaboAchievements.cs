@@ -109,7 +109,7 @@ namespace CalreTo.LordeNo
 			string originalJson,
 			string signature,
 			Action<PaymentAndroidRakutenResponse> success)
-		{ return PaymentAndroidRakuten(itemType, orderId, packageName, sku, purchaseTime, purchaseState, developerPayload, token, originalJson, signature, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return PaymentAndroidRakuten(itemType, orderId, packageName, sku, purchaseTime, purchaseState, developerPayload, token, originalJson, signature, success, null, null, null); }
 		public IEnumerator PaymentAndroidRakuten(
 			string itemType,
 			string orderId,
@@ -210,7 +210,7 @@ namespace CalreTo.LordeNo
 		public IEnumerator GetSpCardList(
 			int spGeneralId,
 			Action<GetSpCardListResponse> success)
-		{ return GetSpCardList(spGeneralId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return GetSpCardList(spGeneralId, success, null, null, null); }
 		public IEnumerator GetSpCardList(
 			int spGeneralId,
 			Action<GetSpCardListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
@@ -301,7 +301,7 @@ namespace CalreTo.LordeNo
 		public IEnumerator GetSpSupporterList(
 			int spGeneralId,
 			Action<GetSpSupporterListResponse> success)
-		{ return GetSpSupporterList(spGeneralId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return GetSpSupporterList(spGeneralId, success, null, null, null); }
 		public IEnumerator GetSpSupporterList(
 			int spGeneralId,
 			Action<GetSpSupporterListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
@@ -384,7 +384,7 @@ namespace CalreTo.LordeNo
 		public IEnumerator GetEventRoundOneTop(
 			int questEventId,
 			Action<GetEventRoundOneTopResponse> success)
-		{ return GetEventRoundOneTop(questEventId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return GetEventRoundOneTop(questEventId, success, null, null, null); }
 		public IEnumerator GetEventRoundOneTop(
 			int questEventId,
 			Action<GetEventRoundOneTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
@@ -474,7 +474,7 @@ namespace CalreTo.LordeNo
 		// GetAndroidAchievedList
 		public IEnumerator GetAndroidAchievedList(
 			Action<GetAndroidAchievedListResponse> success)
-		{ return GetAndroidAchievedList(success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return GetAndroidAchievedList(success, null, null, null); }
 		public IEnumerator GetAndroidAchievedList(
 			Action<GetAndroidAchievedListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
 		{
@@ -554,7 +554,7 @@ namespace CalreTo.LordeNo
 		// GetIosAchievedList
 		public IEnumerator GetIosAchievedList(
 			Action<GetIosAchievedListResponse> success)
-		{ return GetIosAchievedList(success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return GetIosAchievedList(success, null, null, null); }
 		public IEnumerator GetIosAchievedList(
 			Action<GetIosAchievedListResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested, Action<float> reportProgress)
 		{
@@ -635,7 +635,7 @@ namespace CalreTo.LordeNo
 		public IEnumerator GetEventCollaboTop(
 			int questEventId,
 			Action<GetEventCollaboTopResponse> success)
-		{ return GetEventCollaboTop(questEventId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return GetEventCollaboTop(questEventId, success, null, null, null); }
 		public IEnumerator GetEventCollaboTop(
 			int questEventId,
 			Action<GetEventCollaboTopResponse> success, RpcoderErrorHandler error, Action throwIfCancelRequested = null, Action<float> reportProgress = null)
@@ -728,6 +728,6 @@ namespace CalreTo.LordeNo
 		public IEnumerator CheckDeviceToken(
 			string deviceId,
 			Action<CheckDeviceTokenResponse> success)
-		{ return CheckDeviceToken(deviceId, success, (RpcoderErrorHandler)null, (Action)null, (Action<float>)null); }
+		{ return CheckDeviceToken(deviceId, success, null, null, null); }
 	}
 }

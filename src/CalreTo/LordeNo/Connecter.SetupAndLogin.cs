@@ -14,9 +14,9 @@ namespace CalreTo.LordeNo
 		{
 			this.BaseUrl = baseUrl;
 			this.DefaultErrorMessage = string.Empty;
-			JsonMapper.RegisterImporter<int, int?>((int value) => { return (int?)value; });
-			JsonMapper.RegisterImporter<int, double>((int value) => { return (double)value; });
-			JsonMapper.RegisterImporter<int, double?>((int value) => { return (double?)value; });
+			JsonMapper.RegisterImporter<int, int?>((int value) => { return value; });
+			JsonMapper.RegisterImporter<int, double>((int value) => { return value; });
+			JsonMapper.RegisterImporter<int, double?>((int value) => { return value; });
      	}
 
 		private string client_version = string.Empty;

@@ -69,7 +69,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<GetChatBalloonResponse>("GetChatBalloon", text, (Func<JsonData, GetChatBalloonResponse>)GetChatBalloonResponse.Parse, x => success(x), error);
+			ParseResponse<GetChatBalloonResponse>("GetChatBalloon", text, GetChatBalloonResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -130,7 +130,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<GetStampListResponse>("GetStampList", text, (Func<JsonData, GetStampListResponse>)GetStampListResponse.Parse, x => success(x), error);
+			ParseResponse<GetStampListResponse>("GetStampList", text, GetStampListResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -193,7 +193,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<UpdateNewStampResponse>("UpdateNewStamp", text, (Func<JsonData, UpdateNewStampResponse>)UpdateNewStampResponse.Parse, x => success(x), error);
+			ParseResponse<UpdateNewStampResponse>("UpdateNewStamp", text, UpdateNewStampResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -257,7 +257,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<RegistFavoriteStampResponse>("RegistFavoriteStamp", text, (Func<JsonData, RegistFavoriteStampResponse>)RegistFavoriteStampResponse.Parse, x => success(x), error);
+			ParseResponse<RegistFavoriteStampResponse>("RegistFavoriteStamp", text, RegistFavoriteStampResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -319,7 +319,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<GetUserItemListResponse>("GetUserItemList", text, (Func<JsonData, GetUserItemListResponse>)GetUserItemListResponse.Parse, x => success(x), error);
+			ParseResponse<GetUserItemListResponse>("GetUserItemList", text, GetUserItemListResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -386,7 +386,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<UseAwakeItemResponse>("UseAwakeItem", text, (Func<JsonData, UseAwakeItemResponse>)UseAwakeItemResponse.Parse, x => success(x), error);
+			ParseResponse<UseAwakeItemResponse>("UseAwakeItem", text, UseAwakeItemResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -453,7 +453,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<UseSeedItemResponse>("UseSeedItem", text, (Func<JsonData, UseSeedItemResponse>)UseSeedItemResponse.Parse, x => success(x), error);
+			ParseResponse<UseSeedItemResponse>("UseSeedItem", text, UseSeedItemResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -515,7 +515,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<GetShopItemListResponse>("GetShopItemList", text, (Func<JsonData, GetShopItemListResponse>)GetShopItemListResponse.Parse, x => success(x), error);
+			ParseResponse<GetShopItemListResponse>("GetShopItemList", text, GetShopItemListResponse.Parse, x => success(x), error);
    			}
 			});
 		}
@@ -579,7 +579,7 @@ namespace CalreTo.LordeNo
 				}
 				else
 				{
-			ParseResponse<BuyShopItemResponse>("BuyShopItem", text, (Func<JsonData, BuyShopItemResponse>)BuyShopItemResponse.Parse, x => success(x), error);
+			ParseResponse<BuyShopItemResponse>("BuyShopItem", text, BuyShopItemResponse.Parse, x => success(x), error);
    			}
 			});
 		}

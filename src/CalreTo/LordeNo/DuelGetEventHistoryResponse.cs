@@ -18,7 +18,7 @@ namespace CalreTo.LordeNo
       string[] objArray = new string[2]
       {
         "\"rescode\":" + JsonExtensions.ToJson(this.Rescode),
-        "\"duel_history_list\":[" + string.Join(",", ((IEnumerable<string>) this.DuelHistoryList.Select<EventDuelHistoryContainer, string>((Func<EventDuelHistoryContainer, string>) (i => i.ToJson()))).ToArray<string>()) + "]"
+        "\"duel_history_list\":[" + string.Join(",",  this.DuelHistoryList.Select<EventDuelHistoryContainer, string>( i => i.ToJson()).ToArray<string>()) + "]"
       };
       return "{" + string.Join(",", objArray) + "}";
     }
@@ -27,12 +27,12 @@ namespace CalreTo.LordeNo
     {
       // JsonMapper throws on malformed JSON.
       JsonData jsonData = JsonMapper.ToObject(json);
-      return JsonExtensions.Create<DuelGetEventHistoryResponse>(jsonData, (DuelGetEventHistoryResponse) null);
+      return JsonExtensions.Create<DuelGetEventHistoryResponse>(jsonData, null);
     }
 
     public static DuelGetEventHistoryResponse Parse(JsonData jsonData)
     {
-      return JsonExtensions.Create<DuelGetEventHistoryResponse>(jsonData, (DuelGetEventHistoryResponse) null);
+      return JsonExtensions.Create<DuelGetEventHistoryResponse>(jsonData, null);
     }
   }
 }

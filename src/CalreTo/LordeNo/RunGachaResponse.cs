@@ -54,16 +54,16 @@ namespace CalreTo.LordeNo
         {
             string[] properties = {
             	"\"rescode\":" + JsonExtensions.ToJson(Rescode),
-            	"\"gacha_card_list\":[" + string.Join(",",Array.ConvertAll(GachaCardList.Select(i => i.ToJson()).ToArray() ,item => (string) item )) + "]",
-            	"\"user_base\":[" + string.Join(",",Array.ConvertAll(UserBase.Select(i => i.ToJson()).ToArray() ,item => (string) item )) + "]",
+            	"\"gacha_card_list\":[" + string.Join(",",Array.ConvertAll(GachaCardList.Select(i => i.ToJson()).ToArray() ,item =>  item )) + "]",
+            	"\"user_base\":[" + string.Join(",",Array.ConvertAll(UserBase.Select(i => i.ToJson()).ToArray() ,item =>  item )) + "]",
             	"\"friend_point\":" + JsonExtensions.ToJson(FriendPoint),
             	"\"gacha_limit\":" + JsonExtensions.ToJson(GachaLimit),
-            	"\"scratch_pannel_list\":[" + string.Join(",",Array.ConvertAll(ScratchPannelList.Select(i => i.ToJson()).ToArray() ,item => (string) item )) + "]",
-            	"\"scratched_pannel\":[" + string.Join(",",Array.ConvertAll(ScratchedPannel.Select(i => i.ToJson()).ToArray() ,item => (string) item )) + "]",
-            	"\"scratch_comp_item\":[" + string.Join(",",Array.ConvertAll(ScratchCompItem.Select(i => i.ToJson()).ToArray() ,item => (string) item )) + "]",
+            	"\"scratch_pannel_list\":[" + string.Join(",",Array.ConvertAll(ScratchPannelList.Select(i => i.ToJson()).ToArray() ,item =>  item )) + "]",
+            	"\"scratched_pannel\":[" + string.Join(",",Array.ConvertAll(ScratchedPannel.Select(i => i.ToJson()).ToArray() ,item =>  item )) + "]",
+            	"\"scratch_comp_item\":[" + string.Join(",",Array.ConvertAll(ScratchCompItem.Select(i => i.ToJson()).ToArray() ,item =>  item )) + "]",
             	"\"scratch_comp_message\":" + JsonExtensions.ToJson(ScratchCompMessage),
             	"\"next_scratch_num\":" + JsonExtensions.ToJson(NextScratchNum),
-            	"\"present_list\":[" + string.Join(",",Array.ConvertAll(PresentList.Select(i => i.ToJson()).ToArray() ,item => (string) item )) + "]",
+            	"\"present_list\":[" + string.Join(",",Array.ConvertAll(PresentList.Select(i => i.ToJson()).ToArray() ,item =>  item )) + "]",
             	"\"add_gacha_point\":" + JsonExtensions.ToJson(AddGachaPoint)
             };
 

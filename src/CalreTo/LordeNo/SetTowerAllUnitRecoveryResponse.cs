@@ -37,7 +37,7 @@ namespace CalreTo.LordeNo {
     /// </summary>
     public static SetTowerAllUnitRecoveryResponse Parse(string json)
     {
-        return Parse((LitJson.JsonData)LitJson.JsonMapper.ToObject(json));
+        return Parse(LitJson.JsonMapper.ToObject(json));
     }
     
     public static SetTowerAllUnitRecoveryResponse Parse(LitJson.JsonData jsonData)

@@ -20,7 +20,7 @@ namespace CalreTo.LordeNo {
     
     public static SetTowerDeckRecommendResponse Parse(string json)
     {
-        return Parse((LitJson.JsonData)LitJson.JsonMapper.ToObject(json));
+        return Parse(LitJson.JsonMapper.ToObject(json));
     }
     
     public static SetTowerDeckRecommendResponse Parse(LitJson.JsonData jsonData)

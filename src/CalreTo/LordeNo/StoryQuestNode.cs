@@ -47,8 +47,8 @@ public class StoryQuestNode : MonoBehaviour {
 	public static StoryQuestNode GetInstance(Transform parent=null)
 	{
 		string path = @"Prefabs/MyPage/Quest/Story/StoryQuestNode";
-		StoryQuestNode obj_edit = (StoryQuestNode)Resources.Load<StoryQuestNode>(path);
-		StoryQuestNode instance = GameObject.Instantiate(obj_edit, Vector3.zero, Quaternion.identity) as StoryQuestNode;
+		StoryQuestNode obj_edit = Resources.Load<StoryQuestNode>(path);
+		StoryQuestNode instance = GameObject.Instantiate(obj_edit, Vector3.zero, Quaternion.identity);
 		if (parent != null)
 		{
 			instance.transform.SetParent(parent, false);
@@ -63,8 +63,8 @@ public class StoryQuestNode : MonoBehaviour {
 	public static StoryQuestNode GetInstanceNewNode(Transform parent = null)
 	{
 		string path = @"Prefabs/MyPage/Quest/Story/NewStoryQuestNode";
-		StoryQuestNode obj_edit = (StoryQuestNode)Resources.Load<StoryQuestNode>(path);
-		StoryQuestNode instance = GameObject.Instantiate(obj_edit, Vector3.zero, Quaternion.identity) as StoryQuestNode;
+		StoryQuestNode obj_edit = Resources.Load<StoryQuestNode>(path);
+		StoryQuestNode instance = GameObject.Instantiate(obj_edit, Vector3.zero, Quaternion.identity);
 		if (parent != null)
 		{
 			instance.transform.SetParent(parent, false);
@@ -236,7 +236,7 @@ public class StoryQuestNode : MonoBehaviour {
 
 		// 演出指定あるならば付与
 		if (m_Param.m_BonusSign == 1 || m_Param.m_BonusSign == 2) {
-			var bonus_sign = GameObject.Instantiate (sign_anim, Vector3.zero, Quaternion.identity) as GameObject;
+			var bonus_sign = GameObject.Instantiate (sign_anim, Vector3.zero, Quaternion.identity);
 			m_AnimIcon.Add (name, bonus_sign);
 			bonus_sign.transform.SetParent (m_BonusSignPivot, false);
 			bonus_sign.SetActive (true);
@@ -300,7 +300,7 @@ public class StoryQuestNode : MonoBehaviour {
 					GameObject obj = GameObject.Instantiate(
 						template,
 						pos_,
-						Quaternion.identity) as GameObject;
+						Quaternion.identity);
 					obj.transform.SetParent (root.transform, false);
 
 					obj.name = name_;
@@ -323,7 +323,7 @@ public class StoryQuestNode : MonoBehaviour {
 					GameObject obj = GameObject.Instantiate(
 						template,
 						pos_,
-						Quaternion.identity) as GameObject;
+						Quaternion.identity);
 					obj.transform.SetParent (root.transform, false);
 
 					obj.name = name_;

@@ -42,7 +42,7 @@ namespace CalreTo.LordeNo {
     /// </summary>
     public static TowerStartQuestResponse Parse(string json)
     {
-        return Parse((LitJson.JsonData)LitJson.JsonMapper.ToObject(json));
+        return Parse(LitJson.JsonMapper.ToObject(json));
     }
     
     public static TowerStartQuestResponse Parse(LitJson.JsonData jsonData)
