@@ -96,7 +96,7 @@ public class ArenaHpBar : MonoBehaviour {
 
 			if( mPlayerNowHp > 0 )
 			{
-				mPlayerGage = (float)mPlayerNowHp / (float)mPlayerMaxHp;
+				mPlayerGage = mPlayerNowHp / (float)mPlayerMaxHp;
 			}
 			else
 			{
@@ -113,7 +113,7 @@ public class ArenaHpBar : MonoBehaviour {
 			mEnemyNowHp = nTotalEnemyHp;
 			if( mEnemyNowHp > 0 )
 			{
-				mEnemyGage = (float)mEnemyNowHp / (float)mEnemyMaxHp;
+				mEnemyGage = mEnemyNowHp / (float)mEnemyMaxHp;
 			}
 			else
 			{

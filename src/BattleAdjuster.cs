@@ -33,7 +33,7 @@ public class BattleAdjuster : MonoBehaviour
 	{
 		float	aspect = width / height;
 		// [ I ] 実機の縦横比.
-	    float	scr_aspect = (float)Screen.width / (float)Screen.height;
+	    float	scr_aspect = Screen.width / (float)Screen.height;
 	    float	wid_rate = scr_aspect / aspect;
 	 										 
 		Rect	viewport = new Rect( 0.0f , 0.0f , 1.0f , 1.0f );

@@ -16,7 +16,7 @@ public class BattleCameraBase : MonoBehaviour {
 	private Rect calc_aspect(float width, float height, out float res_scale)
 	{
 		float std = width / height;
-		float now = (float)Screen.width / (float)Screen.height;
+		float now = Screen.width / (float)Screen.height;
 
 		// Above 1 the screen is wider than 3:2 and gets side bars; below 1 it is taller and gets
 		// bars top and bottom.
@@ -29,7 +29,7 @@ public class BattleCameraBase : MonoBehaviour {
 			retRect.y = (1.0f - aspect)/2.0f;
 			// On a 4:3 screen aspect is 0.889, so the view is 0.889 high starting at y 0.056.
 			retRect.height = aspect;
-			res_scale = width/(float)Screen.width;
+			res_scale = width/Screen.width;
 		}else{
 			//	縦が足りない
 			aspect = 1.0f / aspect;
@@ -39,7 +39,7 @@ public class BattleCameraBase : MonoBehaviour {
 			retRect.width = aspect;
 			retRect.y = 0.0f;
 			retRect.height = 1.0f;
-			res_scale = height/(float)Screen.height;
+			res_scale = height/Screen.height;
 		}
 		return retRect;
 	}

@@ -118,7 +118,7 @@ public class BattleLoadAsync : MonoBehaviour
 
 		// パラメータを保存するためのオブジェクトを削除しないようにする
 		GameObject obj = Resources.Load("OnRom/BattleData/BattleRoot") as GameObject;
-		mBattleRootObj = Instantiate( obj ) as GameObject;
+		mBattleRootObj = Instantiate( obj );
 		mBattleRootObj.name = "BattleRoot";
 		mBattleRoot = mBattleRootObj.GetComponent<BattleRoot>();
 		mBattleRoot.mCollaboID = mCollaboID;

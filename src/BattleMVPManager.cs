@@ -139,7 +139,7 @@ public class BattleMVPManager : MonoBehaviour {
                 // marked.
                 bool isMVP = (battleManager.GetGvGClear() || battleManager.GetDuelClear() || battleManager.GetTowerClear()) ? true : false; 
                 foreach (UnitBase unit in unitList) {
-                    BattleMVPUnitNode node = Instantiate(MyUnitNodeParent) as BattleMVPUnitNode;
+                    BattleMVPUnitNode node = Instantiate(MyUnitNodeParent);
                     // The card name is looked up by formation position. An ID of 4 is shown as the
                     // friend unit.
                     node.Set(unit, dataContainer.QuestCardList[unit.GetArmyParam().paramPosIndex].card_name, maxDamege, (unit.GetID() == 4 ? BattleMVPUnitNode.UNIT_TYPE.FRIEND:BattleMVPUnitNode.UNIT_TYPE.PLAYER), unit.mTotalDamage == maxDamege ? isMVP:false);
@@ -170,7 +170,7 @@ public class BattleMVPManager : MonoBehaviour {
                     if (unit.GetArmyParam().paramID == GVGInfo.ENEMY_JUEL) {
                         continue;
                     }
-                    BattleMVPUnitNode node = Instantiate(MyUnitNodeParent) as BattleMVPUnitNode;
+                    BattleMVPUnitNode node = Instantiate(MyUnitNodeParent);
                     string name = unit.mUnitNameString;
                     // Drops an NGUI colour prefix and its closing tags, e.g. "[ff0000]Name[-]"
                     // becomes "Name". A name starting with '[' must be at least 8 characters long.
@@ -207,7 +207,7 @@ public class BattleMVPManager : MonoBehaviour {
                 int height = MyUnitNodeParent.GetComponent<UIWidget>().height;
                 height += 4;
                 foreach (UnitBase unit in unitList) {
-                    BattleMVPUnitNode node = Instantiate(MyUnitNodeParent) as BattleMVPUnitNode;
+                    BattleMVPUnitNode node = Instantiate(MyUnitNodeParent);
                     // Outside guild, arena and tower battles, the top-damage player units are
                     // always marked MVP, whatever the outcome.
                     node.Set(unit, dataContainer.QuestCardList[unit.GetArmyParam().paramPosIndex].card_name, maxDamege, (unit.GetID() == 4 ? BattleMVPUnitNode.UNIT_TYPE.FRIEND:BattleMVPUnitNode.UNIT_TYPE.PLAYER), unit.mTotalDamage == maxDamege ? true:false);
@@ -307,7 +307,7 @@ public class BattleMVPManager : MonoBehaviour {
             if (res_unit.card.card_id == -1) {
                 continue;
             }
-            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent) as BattleMVPUnitNode;
+            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent);
             node.Set(res_unit, res_unit.card.card_name, maxDamege, BattleMVPUnitNode.UNIT_TYPE.PLAYER, (res_unit.damage == maxDamege ? (isMvp == true ? true:false) : false));
             node.transform.parent = MyPlayerTopTransform.transform;
             node.transform.localPosition = new Vector3(0.0f, nextY, 0.0f);
@@ -332,7 +332,7 @@ public class BattleMVPManager : MonoBehaviour {
             if (res_unit.card.card_id == -1) {
                 continue;
             }
-            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent) as BattleMVPUnitNode;
+            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent);
             if (!string.IsNullOrEmpty(name) && name[0] == '[') {
                 name = name.Substring(8).Replace("[-]", string.Empty);
             }
@@ -421,7 +421,7 @@ public class BattleMVPManager : MonoBehaviour {
             if (res_unit.card.card_id == -1) {
                 continue;
             }
-            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent) as BattleMVPUnitNode;
+            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent);
             node.Set(res_unit, res_unit.card.card_name, maxDamege, BattleMVPUnitNode.UNIT_TYPE.PLAYER, false);
             node.transform.parent = MyEnemyTopTransform.transform;
             node.transform.localPosition = new Vector3(0.0f, nextY, 0.0f);
@@ -446,7 +446,7 @@ public class BattleMVPManager : MonoBehaviour {
             if (res_unit.card.card_id == -1) {
                 continue;
             }
-            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent) as BattleMVPUnitNode;
+            BattleMVPUnitNode node = Instantiate(MyUnitNodeParent);
             if (!string.IsNullOrEmpty(name) && name[0] == '[') {
                 name = name.Substring(8).Replace("[-]", string.Empty);
             }

@@ -37,7 +37,7 @@ public class BattleMVPUnitNode : MonoBehaviour {
         MyNameLabel.text = name;
         MyAtlasNumber.m_Value = unitBase.mTotalDamage;
         // Bar length relative to the side's top damage, e.g. 250 of 500 gives 0.5.
-        MySlider.value = (float)unitBase.mTotalDamage / (float)maxDamage;
+        MySlider.value = unitBase.mTotalDamage / (float)maxDamage;
         MyMVPObject.SetActive(mvp);
         // The frame sprite is only changed when mvp is set. Rows are new instances each time, so
         // no reset is needed.
@@ -68,7 +68,7 @@ public class BattleMVPUnitNode : MonoBehaviour {
         MyFaceIconBase.Set (Mathf.Abs(unitBase.card.card_id), unitBase.card.elementType, unitBase.card.army_type, unitBase.card.upgrade_level);
         MyNameLabel.text = name;
         MyAtlasNumber.m_Value = unitBase.damage;
-        MySlider.value = (float)unitBase.damage / (float)maxDamage;
+        MySlider.value = unitBase.damage / (float)maxDamage;
         MyMVPObject.SetActive(mvp);
         if (mvp) {
             MyFrameSprite.spriteName = "tx_c_frame12_2";

@@ -903,7 +903,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			if (m_AssetBundleObjects != null && m_AssetBundleObjects.isDone)
 			{
 				UnityEngine.Debug.Log("INIT_STATE");
-				GameObject gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object)m_AssetBundleObjects.Object[0].asset, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+				GameObject gameObject = UnityEngine.Object.Instantiate(m_AssetBundleObjects.Object[0].asset, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
 				AudioSource[] componentsInChildren = gameObject.GetComponentsInChildren<AudioSource>(includeInactive: true);
 				foreach (AudioSource audioSource in componentsInChildren)
 				{

@@ -243,7 +243,7 @@ public partial class BattleManager_Script : MonoBehaviour
 				mFieldEffectObject = null;
 			}
 
-			mFieldEffectObject = (GameObject)Instantiate( _effect );
+			mFieldEffectObject = Instantiate( _effect );
 			// The effect is parented two levels above this object and reset to the origin at unit
 			// scale.
 			mFieldEffectObject.transform.parent        = this.transform.parent.parent;

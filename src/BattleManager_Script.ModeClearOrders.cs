@@ -16,7 +16,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     if (num <= 0) {
       num = 0;
     }
-    dataContainer.Cm.setTask(dataContainer.Con.ClearRaidQuest(num, (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mRaidDamage, (System.Action<ClearRaidQuestResponse>) (ClearRaidQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.ClearRaidQuest(num, this.mCountRecordEnemy[0], this.mCountRecordEnemy[1], this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mRaidDamage, ClearRaidQuestRes =>
     {
       if (ClearRaidQuestRes.Rescode == 0) {
         dataContainer.RaidRescode = ClearRaidQuestRes.RaidRescode;
@@ -35,7 +35,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         // Exp sitting exactly on the level boundary, or below it, shows an empty gauge instead of
         // a zero or negative fraction.
         if (num1 > 0) {
-          this.mBeforeUserGageRate = (float) num1 / (float) num2;
+          this.mBeforeUserGageRate = num1 / (float) num2;
         } else {
           this.mBeforeUserGageRate = 0.0f;
         }
@@ -45,7 +45,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         int num3 = this.mAfterUserExp - total2;
         int num4 = dataContainer.UserExpTbl[this.mAfterUserLv].total - total2;
         if (num3 > 0) {
-          this.mAfterUserGageRate = (float) num3 / (float) num4;
+          this.mAfterUserGageRate = num3 / (float) num4;
         } else {
           this.mAfterUserGageRate = 0.0f;
         }
@@ -85,7 +85,7 @@ public partial class BattleManager_Script: MonoBehaviour {
             int num5 = this.mBeforeExp[index2] - total3;
             int num6 = dataContainer.ExpTbl[this.mBeforeCardLv[index2]].total - total3;
             if (num5 > 0) {
-              this.mBeforeGageRate[index2] = (float) num5 / (float) num6;
+              this.mBeforeGageRate[index2] = num5 / (float) num6;
             } else {
               this.mBeforeGageRate[index2] = 0.0f;
             }
@@ -93,7 +93,7 @@ public partial class BattleManager_Script: MonoBehaviour {
             int num7 = this.mAfterExp[index2] - total4;
             int num8 = dataContainer.ExpTbl[this.mAfterCardLv[index2]].total - total4;
             if (num7 > 0) {
-              this.mAfterGageRate[index2] = (float) num7 / (float) num8;
+              this.mAfterGageRate[index2] = num7 / (float) num8;
             } else {
               this.mAfterGageRate[index2] = 0.0f;
             }
@@ -117,7 +117,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         this.SetRecordOrder(false);
       } else
         this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
-    }), this.CreateErrorWindow(new System.Action(this.SetRaidClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    }, this.CreateErrorWindow(new System.Action(this.SetRaidClearOrder), this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
   }
 
   public bool IsRaidConnectOrder() {
@@ -131,7 +131,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     this.mMatchlessConnectOrderFlag = true;
     // The endless mode sends elapsed time, not time remaining, together with the client kill
     // counts; the server's counts then replace them.
-    dataContainer.Cm.setTask(dataContainer.Con.ClearMusouQuest(this.mTimeManager.GetIntTime(), (int) this.mCountRecordEnemy[0], (int) this.mCountRecordEnemy[1], (int) this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mMatKill, this.mMatRKill, (System.Action<ClearMusouQuestResponse>) (ClearMusouQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.ClearMusouQuest(this.mTimeManager.GetIntTime(), this.mCountRecordEnemy[0], this.mCountRecordEnemy[1], this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mMatKill, this.mMatRKill, ClearMusouQuestRes =>
     {
       if (ClearMusouQuestRes.Rescode == 0) {
         // Endless mode never shows a time bonus, so values left by an earlier clear are reset
@@ -156,7 +156,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         this.SetRecordOrder(false);
       } else
         this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
-    }), this.CreateErrorWindow(new System.Action(this.SetMatchlessClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    }, this.CreateErrorWindow(new System.Action(this.SetMatchlessClearOrder), this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
   }
 
   public bool IsMatchlessConnectOrder() {
@@ -198,7 +198,7 @@ public partial class BattleManager_Script: MonoBehaviour {
               "0"
             };
       for (int index1 = 0; index1 < 4; ++index1) {
-        if (!((Object) this.mPlayerUnit[index1] == (Object) null)) {
+        if (!(this.mPlayerUnit[index1] == null)) {
           int imageId = this.mPlayerUnit[index1].GetImageID();
           // Image IDs (the cards' cardno) can be negative, so they are matched by absolute value against cardno.
           if (imageId < 0)
@@ -232,7 +232,7 @@ public partial class BattleManager_Script: MonoBehaviour {
               "0"
             };
       for (int index1 = 0; index1 < 4; ++index1) {
-        if (!((Object) this.mEnemyUnit[index1] == (Object) null)) {
+        if (!(this.mEnemyUnit[index1] == null)) {
           int imageId = this.mEnemyUnit[index1].GetImageID();
           if (imageId < 0)
             imageId *= -1;
@@ -249,7 +249,7 @@ public partial class BattleManager_Script: MonoBehaviour {
       }
       // The argument order is win, power, then player deaths, enemy deaths, player damage, enemy
       // damage; this does not match the order the arrays were built in.
-      dataContainer.Cm.setTask(dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array2, (IEnumerable<string>) array4, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<DuelClearQuestResponse>) (ClearDuelQuestRes =>
+      dataContainer.Cm.setTask(dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array2, array4, array1, array3, ClearDuelQuestRes =>
       {
         if (ClearDuelQuestRes.Rescode == 0) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
@@ -297,7 +297,7 @@ public partial class BattleManager_Script: MonoBehaviour {
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
           this.CreateErrorDuelResultWindow(_message, this.mBattleRoot.gameObject);
         }
-      }), this.CreateErrorWindow(new System.Action(this.SetDuelClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+      }, this.CreateErrorWindow(new System.Action(this.SetDuelClearOrder), this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
     } else {
       // Sparring sends only the damage arrays, with no death flags, and matches against
       // SparringDeck. Unlike the duel branch, this match does not skip card IDs of 0.
@@ -317,7 +317,7 @@ public partial class BattleManager_Script: MonoBehaviour {
             };
       for (int index1 = 0; index1 < 4; ++index1)
       {
-        if (!((Object) this.mPlayerUnit[index1] == (Object) null)) {
+        if (!(this.mPlayerUnit[index1] == null)) {
           int imageId = this.mPlayerUnit[index1].GetImageID();
           if (imageId < 0)
             imageId *= -1;
@@ -343,7 +343,7 @@ public partial class BattleManager_Script: MonoBehaviour {
             };
       for (int index1 = 0; index1 < 4; ++index1)
       {
-        if (!((Object) this.mEnemyUnit[index1] == (Object) null)) {
+        if (!(this.mEnemyUnit[index1] == null)) {
           int imageId = this.mEnemyUnit[index1].GetImageID();
           if (imageId < 0)
             imageId *= -1;
@@ -355,7 +355,7 @@ public partial class BattleManager_Script: MonoBehaviour {
       }
       // The sparring response is read into the same duel result fields, so the result screen is
       // shared with duels.
-      dataContainer.Cm.setTask(dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (IEnumerable<string>) array3, (System.Action<SparringClearQuestResponse>) (ClearDuelQuestRes =>
+      dataContainer.Cm.setTask(dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array1, array3, ClearDuelQuestRes =>
       {
         if (ClearDuelQuestRes.Rescode == 0) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
@@ -387,7 +387,7 @@ public partial class BattleManager_Script: MonoBehaviour {
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
           this.CreateErrorDuelResultWindow(_message, this.mBattleRoot.gameObject);
         }
-      }), this.CreateErrorWindow(new System.Action(this.SetDuelClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+      }, this.CreateErrorWindow(new System.Action(this.SetDuelClearOrder), this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
     }
   }
 
@@ -422,7 +422,7 @@ public partial class BattleManager_Script: MonoBehaviour {
             "0"
           };
     for (int index1 = 0; index1 < 4; ++index1) {
-      if (!((Object) this.mEnemyUnit[index1] == (Object) null)) {
+      if (!(this.mEnemyUnit[index1] == null)) {
         int imageId = this.mEnemyUnit[index1].GetImageID();
         if (imageId < 0)
           imageId *= -1;
@@ -432,7 +432,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         }
       }
     }
-    dataContainer.Cm.setTask(dataContainer.Con.TowerClearQuest(this.mTimeManager.GetIntTime(), num2, num1, (IEnumerable<string>) array1, (System.Action<TowerClearQuestResponse>) (ClearQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.TowerClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array1, ClearQuestRes =>
     {
       if (ClearQuestRes.Rescode == 0) {
         this.mClearConnectFlag = true;
@@ -445,7 +445,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         _message = "エラー番号:" + ClearQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
         this.CreateErrorDuelResultWindow(_message, this.mBattleRoot.gameObject);
       }
-    }), this.CreateErrorWindow(new System.Action(this.SetTowerClearOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    }, this.CreateErrorWindow(new System.Action(this.SetTowerClearOrder), this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
   }
 
   /// <summary>
@@ -519,7 +519,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     arr[59] = this.mCountRecordEnemy[29].ToString();
     // The retry lambda captures bBlack, so a retry uses the same icon style as the first attempt.
     System.Action action = new System.Action(()=>SetRecordOrder(bBlack));
-    dataContainer.Cm.setTask(dataContainer.Con.SendQuestRecord((IEnumerable<string>) arr, (System.Action<SendQuestRecordResponse>) (RecordRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.SendQuestRecord(arr, RecordRes =>
     {
       if (RecordRes.Rescode == 0) {
         this.mRecordConnectFlag = true;
@@ -528,7 +528,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         WaitIcon.Stop();
       } else
         this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
-    }), this.CreateErrorWindow(action, this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    }, this.CreateErrorWindow(action, this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
   }
 
   public void SetContinueOrder() {
@@ -536,7 +536,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     WaitIcon.Go(0.8f);
     this.mConnectWaitFlag = true;
     this.mContinueConnectFlag = false;
-    dataContainer.Cm.setTask(dataContainer.Con.ContinueQuest(dataContainer.QuestInfo.id, (System.Action<ContinueQuestResponse>) (continueRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.ContinueQuest(dataContainer.QuestInfo.id, continueRes =>
     {
       if (continueRes.Rescode == 0) {
         dataContainer.UserBase.juel = continueRes.Juel;
@@ -553,7 +553,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         WaitIcon.Stop();
       } else
         this.CreateErrorBattleResultWindow(this.mBattleRoot.gameObject, string.Empty);
-    }), this.CreateErrorWindow(new System.Action(this.SetContinueOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    }, this.CreateErrorWindow(new System.Action(this.SetContinueOrder), this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
   }
 
   public bool IsEndContinueConnect() {
@@ -568,7 +568,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     {
       dataContainer.SupportUser.user_id.ToString()
     };
-    dataContainer.Cm.setTask(dataContainer.Con.FriendRequest((IEnumerable<string>) strArray, (System.Action<FriendRequestResponse>) (friendRequestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.FriendRequest(strArray, friendRequestRes =>
     {
       // Completion is flagged for every response code. Codes 3, 4 and 9 map to error views 0-2,
       // and any other code, success included, passes -1.
@@ -584,7 +584,7 @@ public partial class BattleManager_Script: MonoBehaviour {
         this.mFriendSelectObj.GetComponent<FriendSelect>().FriendErrorDraw(-1);
       dataContainer.Cm.finish();
       WaitIcon.Stop();
-    }), this.CreateErrorFriendWindow(new System.Action(this.SetFriendOrder), this.mBattleRoot.gameObject), (System.Action) (() => {}), WaitIcon.Progress));
+    }, this.CreateErrorFriendWindow(new System.Action(this.SetFriendOrder), this.mBattleRoot.gameObject), () => {}, WaitIcon.Progress));
   }
 
   public bool IsFriendConnect() {
@@ -616,7 +616,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     // long.Parse throws if GvgGetSupportAnswerChatId is null or not numeric.
     long num = long.Parse(dataContainer.GvgGetSupportAnswerChatId);
     string from_date = "1970-01-01 00:00:00";
-    dataContainer.Cm.setTask(dataContainer.Con.GetGvgSupportAnswer(num, from_date, (System.Action<GetGvgSupportAnswerResponse>) (GetGvgSupportAnswerRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.GetGvgSupportAnswer(num, from_date, GetGvgSupportAnswerRes =>
     {
       if (GetGvgSupportAnswerRes != null)
       {
@@ -640,7 +640,7 @@ public partial class BattleManager_Script: MonoBehaviour {
       // handler is passed to this request.
       this.mRescueConnectWaitFlag = false;
       dataContainer.Cm.finish();
-    })));
+    }));
   }
 
   /// <summary>
@@ -650,15 +650,15 @@ public partial class BattleManager_Script: MonoBehaviour {
   /// </summary>
   private RpcoderErrorHandler CreateErrorWindow(System.Action retry_act, GameObject destroy_obj = null)
   {
-    RpcoderErrorHandler rpcoderErrorHandler = (RpcoderErrorHandler) ((errorType, message, targetScene, errorData) =>
+    RpcoderErrorHandler rpcoderErrorHandler = (errorType, message, targetScene, errorData) =>
     {
       WaitIcon.Stop();
       CommonUIRoot.Instance.isError = true;
       this.mAlertFlag = true;
-      new PopupMessage.Builder().setText("通信に失敗しました。" + Global.getErrorCauseString(errorData) + "\nリトライしますか？").addButton(PopupButton.typeNo, (System.Action<PopupMessage>) (x =>
+      new PopupMessage.Builder().setText("通信に失敗しました。" + Global.getErrorCauseString(errorData) + "\nリトライしますか？").addButton(PopupButton.typeNo, x =>
       {
         x.close();
-        new PopupMessage.Builder().setText("タイトル画面に戻ります。").addButton(PopupButton.typeOk, (System.Action<PopupMessage>) (x2 =>
+        new PopupMessage.Builder().setText("タイトル画面に戻ります。").addButton(PopupButton.typeOk, x2 =>
         {
           x2.close();
           CommonUIRoot.Instance.isError = false;
@@ -667,24 +667,24 @@ public partial class BattleManager_Script: MonoBehaviour {
             dataContainer.Cm.Clear();
           // The bool cast uses Unity's object check, so an already destroyed object is skipped as
           // well as a null one.
-          if ((bool) ((Object) destroy_obj))
+          if ((bool) destroy_obj)
           {
-            Object.Destroy((Object) destroy_obj);
+            Object.Destroy(destroy_obj);
             Resources.UnloadUnusedAssets();
           }
           BattleData.StoryStartFlag = false;
           BattleData.StoryEndFlag = false;
           BattleData.NextSceneName = "Title";
           UnityEngine.SceneManagement.SceneManager.LoadScene("BattleEndScene");
-        })).setErrorPop(true).open();
-      })).addButton(PopupButton.typeYes, (System.Action<PopupMessage>) (x =>
+        }).setErrorPop(true).open();
+      }).addButton(PopupButton.typeYes, x =>
       {
         x.close();
         CommonUIRoot.Instance.isError = false;
         this.mAlertFlag = false;
         retry_act();
-      })).setErrorPop(true).open();
-    });
+      }).setErrorPop(true).open();
+    };
     return rpcoderErrorHandler;
   }
 }

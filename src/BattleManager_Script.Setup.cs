@@ -172,21 +172,21 @@ public partial class BattleManager_Script : MonoBehaviour
 		mWave2ndObj			= null;
 		mWaveFinalObj		= null;
 		if( mMatchlessModeFlag ){
-			mWave1stObj							= Instantiate(mBattleRoot.m1stWaveObj) as GameObject;
+			mWave1stObj							= Instantiate(mBattleRoot.m1stWaveObj);
 			mWave1stObj.transform.parent		= tPanelMain;
 			mWave1stObj.transform.localPosition	= new Vector3(0,0,0);
 			mWave1stObj.transform.localScale	= new Vector3(1,1,1);
 			mWave1stAnimator					= mWave1stObj.GetComponent<Animator>();
 			mWave1stObj.SetActive(false);
 
-			mWave2ndObj							= Instantiate(mBattleRoot.m2ndWaveObj) as GameObject;
+			mWave2ndObj							= Instantiate(mBattleRoot.m2ndWaveObj);
 			mWave2ndObj.transform.parent		= tPanelMain;
 			mWave2ndObj.transform.localPosition	= new Vector3(0,0,0);
 			mWave2ndObj.transform.localScale	= new Vector3(1,1,1);
 			mWave2ndAnimator					= mWave2ndObj.GetComponent<Animator>();
 			mWave2ndObj.SetActive(false);
 			
-			mWaveFinalObj							 = Instantiate(mBattleRoot.mFinalWaveObj) as GameObject;
+			mWaveFinalObj							 = Instantiate(mBattleRoot.mFinalWaveObj);
 			mWaveFinalObj.transform.parent			 = tPanelMain;
 			mWaveFinalObj.transform.localPosition	 = new Vector3(0,0,0);
 			mWaveFinalObj.transform.localScale		 = new Vector3(1,1,1);
@@ -277,7 +277,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			// A paramID of -1 or lower marks an empty deck slot; it gets a hidden dummy PlayerUnit
 			// below so that mPlayerUnit has no null gaps in slots 0 to 4.
 			if( mBattleRoot.mPlayerArmyParam[mCountPlayer].paramID > -1 ){	
-				GameObject lChildrenObject = Instantiate(mBattleRoot.mPlayerUnitObj[mCountPlayer], new Vector3(0,0,0), Quaternion.identity) as	GameObject;
+				GameObject lChildrenObject = Instantiate(mBattleRoot.mPlayerUnitObj[mCountPlayer], new Vector3(0,0,0), Quaternion.identity);
 				AudioSource[] lAudioList = lChildrenObject.GetComponentsInChildren<AudioSource>( true );
 				foreach( AudioSource lSe in lAudioList ){
 					lSe.volume = CommonAudio.GetSeVolume();
@@ -405,7 +405,7 @@ public partial class BattleManager_Script : MonoBehaviour
 					//分身生成数 指定した数だけ作成
 					//分身にはデータ拾ってくる限り「必殺攻撃・バーサーカー」以外は無いので、出力用のみ作成でよし
 					for( int i = 0; i < 6; i++ ){
-						lChildrenObject				= Instantiate(mBattleRoot.mPlayerUnitObj[mCountPlayer], new Vector3(0,0,0), Quaternion.identity) as	GameObject;
+						lChildrenObject				= Instantiate(mBattleRoot.mPlayerUnitObj[mCountPlayer], new Vector3(0,0,0), Quaternion.identity);
 						lAudioList = lChildrenObject.GetComponentsInChildren<AudioSource>( true );
 						foreach( AudioSource lSe in lAudioList ){
 							lSe.volume = CommonAudio.GetSeVolume();
@@ -592,8 +592,8 @@ public partial class BattleManager_Script : MonoBehaviour
 				// Clan battle, arena and tower each build a player comment and an enemy comment
 				// from the same prefab, both under the UI panel at the origin.
 				GameObject lObj1	 = Resources.Load("Prefabs/Battle/StartComment/StartComment") as GameObject;
-				GameObject lObj2	 = Instantiate( lObj1 ) as GameObject;
-				GameObject lObj3	 = Instantiate( lObj1 ) as GameObject;
+				GameObject lObj2	 = Instantiate( lObj1 );
+				GameObject lObj3	 = Instantiate( lObj1 );
 				mGvGPlayerComment	 = lObj2.transform.GetComponent<StartComment>();
 				mGvGEnemyComment	 = lObj3.transform.GetComponent<StartComment>();
 				mGvGPlayerComment.mBattleManager	 = this;
@@ -615,8 +615,8 @@ public partial class BattleManager_Script : MonoBehaviour
 		//---------------------------- 
 		if( mArenaModeFlag || mTowerModeFlag ){
 			GameObject lObj1	 = Resources.Load("Prefabs/Battle/StartComment/StartComment") as GameObject;
-			GameObject lObj2	 = Instantiate( lObj1 ) as GameObject;
-			GameObject lObj3	 = Instantiate( lObj1 ) as GameObject;
+			GameObject lObj2	 = Instantiate( lObj1 );
+			GameObject lObj3	 = Instantiate( lObj1 );
 			mGvGPlayerComment	 = lObj2.transform.GetComponent<StartComment>();
 			mGvGEnemyComment	 = lObj3.transform.GetComponent<StartComment>();
 			mGvGPlayerComment.mBattleManager	 = this;
@@ -691,7 +691,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			mBattleTutorialVer2Flag = false;
 
 			GameObject tObj			= Resources.Load ("OnRom/BattleData/BattleTutorial/TutorialMixPanel") as GameObject;
-			GameObject tUIObj		= Instantiate(tObj, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+			GameObject tUIObj		= Instantiate(tObj, new Vector3(0,0,0), Quaternion.identity);
 			tUIObj.transform.parent = mUICamera.transform;
 			tUIObj.transform.localPosition = new Vector3(0,0,0);
 			tUIObj.transform.localScale = new Vector3(1,1,1);

@@ -38,7 +38,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 	{
 		// This is NaN or infinity when mCountWaveMaxEnemy is 0, so CalcWaveMaxEnemy must run first
 		// with at least one enemy.
-		float fRate = ( (float)mCountCrushingEnemy / (float)mCountWaveMaxEnemy );
+		float fRate = (mCountCrushingEnemy / (float)mCountWaveMaxEnemy );
 
 		return fRate;
 	}
@@ -207,8 +207,8 @@ public partial class BattleManager_Script : MonoBehaviour {
 	/// <summary>マップ位置をX,Y座標に変換</summary>
 	public void MapNoToGamePos( int nMapNo,out float fPosX,out float fPosY )
 	{
-		int nMap_x = (int)( nMapNo % mTileMap.GetMapWidth() );
-		int nMap_y = (int)( nMapNo / mTileMap.GetMapWidth() );
+		int nMap_x = nMapNo % mTileMap.GetMapWidth();
+		int nMap_y = nMapNo / mTileMap.GetMapWidth();
 		fPosX = (float)nMap_x * mTileMap.GetTipWidth();
 		fPosY = -(float)nMap_y * mTileMap.GetTipHeight();
 		fPosY += 320.0f;	// ゲームの設定で変わるのでとりあえず修正
@@ -389,7 +389,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 	{
 		float rate=0;
 
-		rate=((float)mBattleUnitWait[id]/(float)mBattleUnitWaitCalcMax[id]);
+		rate=(mBattleUnitWait[id]/(float)mBattleUnitWaitCalcMax[id]);
 		
 		return( rate );
 	}
@@ -708,7 +708,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 	public void SetBattleInitData()
 	{
 		// 演出用フレームワールの作成
-		GameObject obj = GameObject.Instantiate( mBattleRoot.mInitEffectObj,new Vector3( 0.0f,0.0f,0.0f ),Quaternion.identity ) as GameObject;
+		GameObject obj = GameObject.Instantiate( mBattleRoot.mInitEffectObj,new Vector3( 0.0f,0.0f,0.0f ),Quaternion.identity );
 		obj.transform.parent = mUIPanelObj.transform;
 		obj.transform.localPosition = new Vector3( 0.0f,0.0f,0.0f );
 		obj.transform.localScale = new Vector3( 1.0f,1.0f,1.0f );
@@ -960,8 +960,8 @@ public partial class BattleManager_Script : MonoBehaviour {
 		mClearConnectFlag = false;		// 通信終了フラグ設定
 		dataContainer.Cm.setTask( dataContainer.Con.ClearQuest(dataContainer.QuestInfo.id,
 		                                                                 mTimeManager.GetIntTime(),
-		                                                                 (int)mCountRecordEnemy[0],(int)mCountRecordEnemy[1],
-		                                                                 (int)mCountRecordEnemy[2],mCountSkillCrushingEnemy,
+		                                                                 mCountRecordEnemy[0],mCountRecordEnemy[1],
+		                                                                 mCountRecordEnemy[2],mCountSkillCrushingEnemy,
 		                                                                 mCountSkillCombo,
 		                                                                 (clearQuestRes) => 
 		                                                                 {
@@ -986,7 +986,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 				// negative rate.
 				if( nExp > 0 )
 				{
-					mBeforeUserGageRate = (float)nExp / (float)nNextExp;
+					mBeforeUserGageRate = nExp / (float)nNextExp;
 				}
 				else
 				{
@@ -998,7 +998,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 				nNextExp = dataContainer.UserExpTbl[ mAfterUserLv ].total - nBaseExp;
 				if( nExp > 0 )
 				{
-					mAfterUserGageRate = (float)nExp / (float)nNextExp;
+					mAfterUserGageRate = nExp / (float)nNextExp;
 				}
 				else
 				{
@@ -1070,7 +1070,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 						int nCardNextExp = dataContainer.ExpTbl[ mBeforeCardLv[i] ].total - nCardBaseExp;
 						if( nCardExp > 0 )
 						{
-							mBeforeGageRate[i] = (float)nCardExp / (float)nCardNextExp;
+							mBeforeGageRate[i] = nCardExp / (float)nCardNextExp;
 						}
 						else
 						{
@@ -1082,7 +1082,7 @@ public partial class BattleManager_Script : MonoBehaviour {
 						nCardNextExp = dataContainer.ExpTbl[ mAfterCardLv[i] ].total - nCardBaseExp;
 						if( nCardExp > 0 )
 						{
-							mAfterGageRate[i] = (float)nCardExp / (float)nCardNextExp;
+							mAfterGageRate[i] = nCardExp / (float)nCardNextExp;
 						}
 						else
 						{

@@ -668,13 +668,13 @@ public class BattlePointItem : MonoBehaviour
 			// A random sign picks which side the curve bows to.
 			if (mBattleManager.GetRandom( 0, 2 ) == 0)
 			{
-				fAngle			= (float)mBattleManager.GetRandom( 1, 45 );
+				fAngle			= mBattleManager.GetRandom( 1, 45 );
 			}
 			else
 			{
 				fAngle			= -(float)mBattleManager.GetRandom( 1, 45 );
 			}
-			fAngle *= (float)Mathf.Deg2Rad;
+			fAngle *= Mathf.Deg2Rad;
 			float fWork0 = fAngle * START_ADJUSTMENT_VAL;
 			float fWork1 = -fAngle * END_ADJUSTMENT_VAL;
 

@@ -164,7 +164,7 @@ public partial class BattleRoot : MonoBehaviour {
 			// Each enemy skill takes two consecutive counter slots. With count 5, for example,
 			// num1 is 2 and num is 1, so that is the Sub effect of skill 2. mDataUnitEnemySkillMax
 			// must therefore be twice the number of skills to load.
-			int num1= (int)mLoadEnemySkillEffectCount / 2;
+			int num1= mLoadEnemySkillEffectCount / 2;
 
 			// Slots with an ID of -1 are stored as null and skipped in the same frame. An ID that
 			// really exists holds the loader for at least one more frame while it polls.

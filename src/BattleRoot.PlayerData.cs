@@ -121,9 +121,9 @@ public partial class BattleRoot : MonoBehaviour
 			{
 				if (dataContainer.QuestCardList[nIndex].user_card_id == dataContainer.RaidBoostCard[i].user_card_id)
 				{
-					dataContainer.QuestCardList[nIndex].last_hp = (int)((float)dataContainer.QuestCardList[nIndex].last_hp * dataContainer.RaidBoostCard[i].boost_hp);
-					dataContainer.QuestCardList[nIndex].last_atk = (int)((float)dataContainer.QuestCardList[nIndex].last_atk * dataContainer.RaidBoostCard[i].boost_atk);
-					dataContainer.QuestCardList[nIndex].last_def = (int)((float)dataContainer.QuestCardList[nIndex].last_def * dataContainer.RaidBoostCard[i].boost_def);
+					dataContainer.QuestCardList[nIndex].last_hp = (int)(dataContainer.QuestCardList[nIndex].last_hp * dataContainer.RaidBoostCard[i].boost_hp);
+					dataContainer.QuestCardList[nIndex].last_atk = (int)(dataContainer.QuestCardList[nIndex].last_atk * dataContainer.RaidBoostCard[i].boost_atk);
+					dataContainer.QuestCardList[nIndex].last_def = (int)(dataContainer.QuestCardList[nIndex].last_def * dataContainer.RaidBoostCard[i].boost_def);
 					mKillerAtkRate[nDataIndex] = dataContainer.RaidBoostCard[i].killer_boost;
 					// The unit is flagged as a killer only when killer_boost is above 1.1.
 					// mKillerAtkRate is still stored for any match.
@@ -140,9 +140,9 @@ public partial class BattleRoot : MonoBehaviour
 			{
 				if (dataContainer.QuestCardList[nIndex].user_card_id == dataContainer.MusouBoostCard[j].user_card_id)
 				{
-					dataContainer.QuestCardList[nIndex].last_hp = (int)((float)dataContainer.QuestCardList[nIndex].last_hp * dataContainer.MusouBoostCard[j].boost_hp);
-					dataContainer.QuestCardList[nIndex].last_atk = (int)((float)dataContainer.QuestCardList[nIndex].last_atk * dataContainer.MusouBoostCard[j].boost_atk);
-					dataContainer.QuestCardList[nIndex].last_def = (int)((float)dataContainer.QuestCardList[nIndex].last_def * dataContainer.MusouBoostCard[j].boost_def);
+					dataContainer.QuestCardList[nIndex].last_hp = (int)(dataContainer.QuestCardList[nIndex].last_hp * dataContainer.MusouBoostCard[j].boost_hp);
+					dataContainer.QuestCardList[nIndex].last_atk = (int)(dataContainer.QuestCardList[nIndex].last_atk * dataContainer.MusouBoostCard[j].boost_atk);
+					dataContainer.QuestCardList[nIndex].last_def = (int)(dataContainer.QuestCardList[nIndex].last_def * dataContainer.MusouBoostCard[j].boost_def);
 					mKillerAtkRate[nDataIndex] = dataContainer.MusouBoostCard[j].killer_boost;
 					if (mKillerAtkRate[nDataIndex] > 1.1f)
 					{
@@ -275,19 +275,19 @@ public partial class BattleRoot : MonoBehaviour
 		mPlayerArmyParam[nDataIndex].paramSummonCost = dataContainer.QuestCardList[nIndex].cost;
 		// Element and army values are stored as whole percentages and turned into rates here, so
 		// 150 becomes 1.5. The avoid values below are copied without scaling.
-		mPlayerArmyParam[nDataIndex].paramElementRed = (float)dataContainer.QuestCardList[nIndex].elementRed * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramElementBlue = (float)dataContainer.QuestCardList[nIndex].elementBlue * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramElementGreen = (float)dataContainer.QuestCardList[nIndex].elementGreen * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramElementYellow = (float)dataContainer.QuestCardList[nIndex].elementYellow * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramElementPurple = (float)dataContainer.QuestCardList[nIndex].elementPurple * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmySoldier = (float)dataContainer.QuestCardList[nIndex].armySoldier * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmyLancer = (float)dataContainer.QuestCardList[nIndex].armyLancer * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmyArcher = (float)dataContainer.QuestCardList[nIndex].armyArcher * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmyKnight = (float)dataContainer.QuestCardList[nIndex].armyKnight * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmyWizard = (float)dataContainer.QuestCardList[nIndex].armyWizard * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmyBerserker = (float)dataContainer.QuestCardList[nIndex].armyBerserker * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmyAerial = (float)dataContainer.QuestCardList[nIndex].armyAerial * 0.01f;
-		mPlayerArmyParam[nDataIndex].paramArmyEvolve = (float)dataContainer.QuestCardList[nIndex].armyEvolve * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramElementRed = dataContainer.QuestCardList[nIndex].elementRed * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramElementBlue = dataContainer.QuestCardList[nIndex].elementBlue * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramElementGreen = dataContainer.QuestCardList[nIndex].elementGreen * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramElementYellow = dataContainer.QuestCardList[nIndex].elementYellow * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramElementPurple = dataContainer.QuestCardList[nIndex].elementPurple * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmySoldier = dataContainer.QuestCardList[nIndex].armySoldier * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmyLancer = dataContainer.QuestCardList[nIndex].armyLancer * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmyArcher = dataContainer.QuestCardList[nIndex].armyArcher * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmyKnight = dataContainer.QuestCardList[nIndex].armyKnight * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmyWizard = dataContainer.QuestCardList[nIndex].armyWizard * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmyBerserker = dataContainer.QuestCardList[nIndex].armyBerserker * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmyAerial = dataContainer.QuestCardList[nIndex].armyAerial * 0.01f;
+		mPlayerArmyParam[nDataIndex].paramArmyEvolve = dataContainer.QuestCardList[nIndex].armyEvolve * 0.01f;
 		mPlayerArmyParam[nDataIndex].paramAvoidElementRed = dataContainer.QuestCardList[nIndex].agiElementRed;
 		mPlayerArmyParam[nDataIndex].paramAvoidElementBlue = dataContainer.QuestCardList[nIndex].agiElementBlue;
 		mPlayerArmyParam[nDataIndex].paramAvoidElementGreen = dataContainer.QuestCardList[nIndex].agiElementGreen;

@@ -365,7 +365,7 @@ public partial class BattleRoot : MonoBehaviour
                                     mBgBObj[i] = null;
                                 }
 
-                                for (int i = 0; i < (int)mBgObj.transform.childCount; ++i)
+                                for (int i = 0; i < mBgObj.transform.childCount; ++i)
                                 {
                                     for (int j = 0; j < 3; ++j)
                                     {
@@ -546,7 +546,7 @@ public partial class BattleRoot : MonoBehaviour
                             mBattleBundleLoadFlag = true;
                             // Only the first reward card is loaded, at level 0. Its object must
                             // carry a UITexture.
-                            string www = Global.GetSImageUrl((int)dataContainer.QuestGetCardList[0].cardno, 0);
+                            string www = Global.GetSImageUrl(dataContainer.QuestGetCardList[0].cardno, 0);
                             mBattleAssetBundleID = Global.assetBundleManager.Load(www, null, false, false);
                             m_BattleAssetBundleObjects = Global.assetBundleManager.Get(mBattleAssetBundleID);
                         }

@@ -463,39 +463,39 @@ public class BossUnit : MonoBehaviour, IBossParam
         mBattleManager = cBattleManager;
         mBossAnim = GetComponentInChildren<BossBaseAnim>();
         mSpRenderer = GetComponentInChildren<SpriteRenderer>();
-        GameObject unitIconObj = (GameObject)GameObject.Instantiate(mBattleManager.GetIconObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+        GameObject unitIconObj = GameObject.Instantiate(mBattleManager.GetIconObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         tPanelMain = mBattleManager.GetPanelMainTransform();
         unitIconObj.transform.parent = tPanelMain;
         unitIconObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         mUnitIcon = unitIconObj.GetComponent<UnitIcon_Script>();
         mUnitIcon.FirstInit();
 
-        GameObject bossHpBarObj = (GameObject)GameObject.Instantiate(mBattleManager.GetHpBarObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+        GameObject bossHpBarObj = GameObject.Instantiate(mBattleManager.GetHpBarObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         bossHpBarObj.transform.parent = tPanelMain;
         bossHpBarObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         mUnitHpBar = bossHpBarObj.GetComponent<UnitHpBar_Script>();
         mUnitHpBar.FirstInit();
 
-        GameObject bossDamageObj = (GameObject)GameObject.Instantiate(mBattleManager.GetDamageObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+        GameObject bossDamageObj = GameObject.Instantiate(mBattleManager.GetDamageObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         bossDamageObj.transform.parent = tPanelMain;
         bossDamageObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         mUnitDamage = bossDamageObj.GetComponent<UnitDamage>();
         mUnitDamage.FirstInit();
 
-        GameObject enemyBulletObj = (GameObject)GameObject.Instantiate(mBattleManager.GetBulletObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+        GameObject enemyBulletObj = GameObject.Instantiate(mBattleManager.GetBulletObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         enemyBulletObj.transform.parent = tPanelMain;
         enemyBulletObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         mBossBullet = enemyBulletObj.GetComponent<Bullet_Script>();
         mBossBullet.SetBulletFirstInit(null, mBattleManager);
 
-        GameObject targetObj = (GameObject)GameObject.Instantiate(mBattleManager.GetTargetObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+        GameObject targetObj = GameObject.Instantiate(mBattleManager.GetTargetObj(), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         targetObj.transform.parent = tPanelMain;
         targetObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         mUnitTarget = targetObj.GetComponent<UnitSkillTarget>();
         mUnitTarget.FirstInit();
 
         //追加系処理
-        mWarningObj = (GameObject)Instantiate(mBattleManager.mBattleRoot.mSceneEffectObj[0]);
+        mWarningObj = Instantiate(mBattleManager.mBattleRoot.mSceneEffectObj[0]);
         mWarningObj.transform.parent = tPanelMain;
         mWarningObj.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         mWarningObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -938,7 +938,7 @@ public class BossUnit : MonoBehaviour, IBossParam
             // channel 1.0 to base 1.0 gives a step of 0, and green 0.15 to 1.0 gives about 0.071
             // per frame.
             mSubColor = mColor - mChangeColor;
-            mSubColor /= (float)mColorCount;
+            mSubColor /= mColorCount;
 
             // HP can go negative here; every check below and in FixedUpdate uses <= 0.
             mBossParamData.paramHp -= damage;
@@ -1106,8 +1106,8 @@ public class BossUnit : MonoBehaviour, IBossParam
         {
             oY *= -1;
         }
-        offsetX = (float)oX;
-        offsetY = (float)oY;
+        offsetX = oX;
+        offsetY = oY;
 
         //左向きならオフセットも反転
         if ( mPosVec.x < 0.0f )
@@ -1794,7 +1794,7 @@ public class BossUnit : MonoBehaviour, IBossParam
     {
         if (mBossAnim.IsAnimEnd())
         {
-            if ((int)mBossAnim.GetAnimState() != (int)eBOSS_ANIMATION_STATE.eSTATE_BOSS_WAIT)
+            if (mBossAnim.GetAnimState() != (int)eBOSS_ANIMATION_STATE.eSTATE_BOSS_WAIT)
             {
                 mBossAnim.PlayAnim(eBOSS_ANIMATION_STATE.eSTATE_BOSS_WAIT);
             }
@@ -3320,7 +3320,7 @@ public class BossUnit : MonoBehaviour, IBossParam
                         {
                             if (objList.ListData[j].name == BaseName)
                             {
-                                mRageSkillObj[i] = Instantiate(objList.ListData[j], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+                                mRageSkillObj[i] = Instantiate(objList.ListData[j], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
                                 mRageSkillObj[i].transform.parent = mBattleManager.GetPanelMainTransform();
                                 mRageSkillObj[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                                 mRageSkillObj[i].SetActive(false);
@@ -3329,7 +3329,7 @@ public class BossUnit : MonoBehaviour, IBossParam
                             {
                                 for (int k = 0; k < mBossSkillData.mSkillData[i].hit_num; k++)
                                 {
-                                    mRageLockSkillObj[i][k] = Instantiate(objList.ListData[j], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+                                    mRageLockSkillObj[i][k] = Instantiate(objList.ListData[j], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
                                     mRageLockSkillObj[i][k].transform.parent = mBattleManager.GetPanelMainTransform();
                                     mRageLockSkillObj[i][k].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                                     mRageLockSkillObj[i][k].SetActive(false);

@@ -73,21 +73,21 @@ public class CameraMain_Script : MonoBehaviour
 
   public void SetStartSkillTrans(Transform tSet)
   {
-    if ((bool) ((UnityEngine.Object) tSet))
+    if ((bool) tSet)
     {
       this.mSkillAnimTrans = tSet;
       this.mSkillTransFlag = true;
     }
     else
     {
-      this.mSkillAnimTrans = (Transform) null;
+      this.mSkillAnimTrans = null;
       this.mSkillTransFlag = false;
     }
   }
 
   public void SetEndSkillTrans()
   {
-    this.mSkillAnimTrans = (Transform) null;
+    this.mSkillAnimTrans = null;
     this.mSkillTransFlag = false;
   }
 
@@ -120,7 +120,7 @@ public class CameraMain_Script : MonoBehaviour
   private Rect calc_aspect(float width, float height, float sub_wid, out float res_scale)
   {
     float num1 = width / height;
-    float num2 = (float) Screen.width / (float) Screen.height;
+    float num2 = Screen.width / (float) Screen.height;
     float num3 = num2 / num1;
     Rect rect1 = new Rect(0.0f, 0.0f, 1f, 1f);
     // The screen is narrower than 3:2, so the view is letterboxed. On 4:3, num3 = 1.333 / 1.5 =
@@ -131,7 +131,7 @@ public class CameraMain_Script : MonoBehaviour
       rect1.width = 1f;
       rect1.y = (1f - num3) / 2f;
       rect1.height = num3;
-      res_scale = width / (float) Screen.width;
+      res_scale = width / Screen.width;
       this.transform.GetComponent<Camera>().rect = rect1;
     }
     else
@@ -144,7 +144,7 @@ public class CameraMain_Script : MonoBehaviour
       rect1.width = num4;
       rect1.y = 0.0f;
       rect1.height = 1f;
-      res_scale = height / (float) Screen.height;
+      res_scale = height / Screen.height;
       Rect rect2 = new Rect(0.0f, 0.0f, 1f, 1f);
       float num5 = sub_wid / height;
       float num6 = num2 / num5;
@@ -187,10 +187,10 @@ public class CameraMain_Script : MonoBehaviour
       return;
     // Must be called once per step from outside. When a step reaches or passes the target, the
     // size snaps to the target and the tween ends.
-    if ((double) this.mSkillNextScale > (double) this.transform.GetComponent<Camera>().orthographicSize)
+    if (this.mSkillNextScale > (double) this.transform.GetComponent<Camera>().orthographicSize)
     {
       this.transform.GetComponent<Camera>().orthographicSize += this.mCalcSpeed;
-      if ((double) this.mSkillNextScale > (double) this.transform.GetComponent<Camera>().orthographicSize)
+      if (this.mSkillNextScale > (double) this.transform.GetComponent<Camera>().orthographicSize)
         return;
       this.transform.GetComponent<Camera>().orthographicSize = this.mSkillNextScale;
       this.mSkillScaleFlag = false;
@@ -198,7 +198,7 @@ public class CameraMain_Script : MonoBehaviour
     else
     {
       this.transform.GetComponent<Camera>().orthographicSize -= this.mCalcSpeed;
-      if ((double) this.mSkillNextScale < (double) this.transform.GetComponent<Camera>().orthographicSize)
+      if (this.mSkillNextScale < (double) this.transform.GetComponent<Camera>().orthographicSize)
         return;
       this.transform.GetComponent<Camera>().orthographicSize = this.mSkillNextScale;
       this.mSkillScaleFlag = false;

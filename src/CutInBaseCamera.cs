@@ -15,7 +15,7 @@ public class CutInBaseCamera : MonoBehaviour {
 		// 作りたいアスペクト比
 		float s = width / height;
 		// 画面のアスペクト比
-		float ns = (float)Screen.width / (float)Screen.height;
+		float ns = Screen.width / (float)Screen.height;
 		// 画面と目標のアスペクト比の比を求める
 		float ms = ns / s;
 		

@@ -225,7 +225,7 @@ public class CutInFinishManager : MonoBehaviour
 	 */
 	public	void	SetCutInEffect(int nID, GameObject cObj)
 	{
-	    mEffectObj[nID] = Instantiate(cObj) as GameObject;
+	    mEffectObj[nID] = Instantiate(cObj);
 	    mEffectObj[nID].transform.parent = mMainObj.transform;
 	    mEffectObj[nID].transform.localPosition = new Vector3(0, 0, 0);
 	    mEffectObj[nID].transform.localScale = new Vector3(1, 1, 1);

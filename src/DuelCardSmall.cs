@@ -18,7 +18,7 @@ public class DuelCardSmall : CardSmall
 	public static DuelCardSmall GetInstance( Transform parent )
 	{
 		var prefab = Resources.Load<DuelCardSmall>(DuelPrefabPath);
-		var instance = (DuelCardSmall)UnityEngine.Object.Instantiate( prefab );
+		var instance = UnityEngine.Object.Instantiate( prefab );
 
 		instance.transform.parent = parent;
 		instance.transform.localPosition = Vector3.zero;
@@ -108,7 +108,7 @@ public class DuelCardSmall : CardSmall
 		if( m_CacheManager == null )
 		{
 			var prefab = Resources.Load<ResourceCacheManager>("Prefabs/MyPage/Utility/ResourceCacheManager");
-			m_CacheManager = (ResourceCacheManager)UnityEngine.Object.Instantiate( prefab );
+			m_CacheManager = UnityEngine.Object.Instantiate( prefab );
             // The cache is created once per tile on the first unit shown and holds up to 100
             // images.
             m_CacheManager.CacheCapacity = 100;    //!< 最大 100 枚保持

@@ -290,7 +290,7 @@ public class DuelEventTopMenu : MenuBaseSingleton<DuelEventTopMenu>
         m_Buttons["EditButton"].m_Action = () =>
             {
                 CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                MyPageTransControl.Instance.Trans("PartyFormationMenu",(object)dataContainer.UserBase.duel_deck_no);
+                MyPageTransControl.Instance.Trans("PartyFormationMenu",dataContainer.UserBase.duel_deck_no);
             };
 
         // The ButtonCollider array is built once; later refreshes only rebind the actions.
@@ -338,14 +338,14 @@ public class DuelEventTopMenu : MenuBaseSingleton<DuelEventTopMenu>
                     dataContainer.DuelSelectUser = dataContainer.DuelTopMatching.strong_enemy_list[0];
                     dataContainer.DuelSelectIdx = 0;
                     CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                    MyPageTransControl.Instance.Trans("DuelMenuConfirmation" ,(object)0);
+                    MyPageTransControl.Instance.Trans("DuelMenuConfirmation" ,0);
                 };
             m_Buttons["Duel2BattleButton"].m_Action = () =>
                 {
                     dataContainer.DuelSelectUser = dataContainer.DuelTopMatching.other_enemy_list[0];
                     dataContainer.DuelSelectIdx = 1;
                     CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                    MyPageTransControl.Instance.Trans("DuelMenuConfirmation" ,(object)0);
+                    MyPageTransControl.Instance.Trans("DuelMenuConfirmation" ,0);
                 };
             for(int i=0; i<2; i++)
             {

@@ -153,7 +153,7 @@ public class DuelEventTradeMenu : MenuBaseSingleton<DuelEventTradeMenu> {
 	void CreateNode() {
 		MyRightNodeList.Reset();
 		for (int k = 0; k < m_TradeItemList.Count; k++) {
-			var node = Instantiate(m_TradeBaseNode) as DuelEventTradeItemNode;
+			var node = Instantiate(m_TradeBaseNode);
 			// After a trade the row hands back the new list and coin count, and the whole list is
 			// rebuilt from them.
 			Action<List<LitJson.CalreTo.DuelEventShopContainer>, int> complete = (list, ticket) => {
@@ -207,7 +207,7 @@ public class DuelEventTradeMenu : MenuBaseSingleton<DuelEventTradeMenu> {
 					DestroyImmediate(m_MCard.transform.GetChild(i).gameObject);
 				}
 			}
-			var Card = Instantiate((GameObject)asset) as GameObject;
+			var Card = Instantiate((GameObject)asset);
 			var CardTransform = Card.transform;
 			// The card is reset to the holder's origin at unit scale, so the position and scale
 			// from the XML are applied to the holder alone.

@@ -34,7 +34,7 @@ public class DuelHistoryMenu : MenuBaseSingleton<DuelHistoryMenu>
 
 	public static DuelHistoryMenu GetInstance()
 	{
-		return (DuelHistoryMenu)DuelHistoryMenu.GetInstance("Prefabs/MyPage/Duel/DuelHistoryMenu");
+		return DuelHistoryMenu.GetInstance("Prefabs/MyPage/Duel/DuelHistoryMenu");
 	}
 
 	/// <summary>

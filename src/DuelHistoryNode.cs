@@ -36,7 +36,7 @@ public class DuelHistoryNode : MonoBehaviour
     {
       case "EnemyProfile":
                 CommonAudio.PlaySE(CommonAudio.SE.MAIN_MENU_TAP);
-        MyPageTransControl.Instance.Trans("OtherProfileMenuID", (object) MyDuelHistoryContainer.enemy_user.user_id);
+        MyPageTransControl.Instance.Trans("OtherProfileMenuID", MyDuelHistoryContainer.enemy_user.user_id);
         break;
       case "DeckConfirmationButton":
                 CommonAudio.PlaySE(CommonAudio.SE.MAIN_MENU_TAP);
@@ -75,16 +75,16 @@ public class DuelHistoryNode : MonoBehaviour
     // 3 shows "+3位" on a win and "-3位" on a loss; 0 hides the label and the arrow.
     if (MyDuelHistoryContainer.rank_up == 0)
     {
-      ((Component) MyRankChangeLabel).gameObject.SetActive(false);
-      ((Component) MyArrowAnimParent).gameObject.SetActive(false);
+      MyRankChangeLabel.gameObject.SetActive(false);
+      MyArrowAnimParent.gameObject.SetActive(false);
     }
     else
     {
-      ((Component) MyRankChangeLabel).gameObject.SetActive(true);
-      ((Component) MyArrowAnimParent).gameObject.SetActive(true);
+      MyRankChangeLabel.gameObject.SetActive(true);
+      MyArrowAnimParent.gameObject.SetActive(true);
       if (MyDuelHistoryContainer.is_win >= 1)
       {
-        MyRankChangeLabel.text = string.Format("+{0}位", (object) MyDuelHistoryContainer.rank_up);
+        MyRankChangeLabel.text = string.Format("+{0}位", MyDuelHistoryContainer.rank_up);
         // The arrow effect is placed at the origin of MyArrowAnimParent.
         GameObject local = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("OnRom/Effect/Guild/GvG_battle/Guild_StatesUp_icon"));
         local.transform.parent = MyArrowAnimParent;
@@ -92,7 +92,7 @@ public class DuelHistoryNode : MonoBehaviour
       }
       else
       {
-        MyRankChangeLabel.text = string.Format("-{0}位", (object) MyDuelHistoryContainer.rank_up);
+        MyRankChangeLabel.text = string.Format("-{0}位", MyDuelHistoryContainer.rank_up);
         GameObject local = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("OnRom/Effect/Guild/GvG_battle/Guild_StatesDown_icon"));
         local.transform.parent = MyArrowAnimParent;
         local.transform.localPosition = Vector3.zero;
@@ -100,7 +100,7 @@ public class DuelHistoryNode : MonoBehaviour
     }
     MyFaceIcon.Set(MyDuelHistoryContainer.enemy_user);
     MyNameLabel.text = MyDuelHistoryContainer.enemy_user.name;
-    MyPowerLabel.text = string.Format("{0}", (object) MyDuelHistoryContainer.enemy_user.deck_total_status);
+    MyPowerLabel.text = string.Format("{0}", MyDuelHistoryContainer.enemy_user.deck_total_status);
     // dueled_time is a numeric string in seconds, scaled to milliseconds: "1500" becomes 1500000.
     // long.Parse throws if the string is not a number.
     MyTimeLabel.text = SummonUtil.GetLastTime(long.Parse(MyDuelHistoryContainer.dueled_time) * 1000L);
@@ -124,14 +124,14 @@ public class DuelHistoryNode : MonoBehaviour
       // On defence the result is read the other way round, so is_win 0 shows the win icon.
       MyResult.spriteName = MyEventDuelHistoryContainer.is_win == 0 ? "tx_d_icon_win" : "tx_d_icon_lose";
     }
-    ((Component) MyRankChangeLabel).gameObject.SetActive(false);
-    ((Component) MyArrowAnimParent).gameObject.SetActive(false);
+    MyRankChangeLabel.gameObject.SetActive(false);
+    MyArrowAnimParent.gameObject.SetActive(false);
     MyFaceIcon.Set(MyEventDuelHistoryContainer.enemy_user);
     MyNameLabel.text = MyEventDuelHistoryContainer.enemy_user.name;
     // Event rows show target_user_bp instead of the deck total, and never show a rank change.
-    MyPowerLabel.text = string.Format("{0}", (object) MyEventDuelHistoryContainer.target_user_bp);
+    MyPowerLabel.text = string.Format("{0}", MyEventDuelHistoryContainer.target_user_bp);
     MyTimeLabel.text = SummonUtil.GetLastTime(long.Parse(MyEventDuelHistoryContainer.dueled_time) * 1000L);
-    ((Collider) ((Component) ((Component) MyFaceIcon).transform.parent).GetComponent<BoxCollider>()).enabled = false;
+    MyFaceIcon.transform.parent.GetComponent<BoxCollider>().enabled = false;
     // Event rows leave MyDuelHistoryContainer unset, and the face button that opens the enemy
     // profile is disabled above.
     MyAction = action;

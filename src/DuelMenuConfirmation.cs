@@ -312,7 +312,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 		}
 
 		MenuFrame.SetTitlePlate(MenuFrame.TitlePlateType.Confirmation);
-		BackGroundManager.SetBG((int)BackGroundManager.BackgroundType.MyPage_Quest);
+		BackGroundManager.SetBG(BackGroundManager.BackgroundType.MyPage_Quest);
 		MenuStatusBar.GetInstance().SetReturnBar(delegate() {
 			MyPageTransControl.Instance.Back();
 		});

@@ -218,7 +218,7 @@ public class DuelSelectPartyMenu : MenuBaseSingleton<DuelSelectPartyMenu>
 
 		if( m_Node == null )
 		{
-			var NewNode = Object.Instantiate(NodeFile, Vector3.zero, Quaternion.identity) as DuelDeckManager;
+			var NewNode = Object.Instantiate(NodeFile, Vector3.zero, Quaternion.identity);
 			NewNode.transform.SetParent(m_Center.transform,false);
 			NewNode.name = "DeckNode";
 			m_Node = NewNode;

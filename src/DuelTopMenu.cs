@@ -504,7 +504,7 @@ public class DuelTopMenu : MenuBaseSingleton<DuelTopMenu> {
 				}
 				else
 				{
-					DuelDefanceCardInfo alternatives = (DuelDefanceCardInfo)Instantiate(myDeckDefanceCardInfo_);
+					DuelDefanceCardInfo alternatives = Instantiate(myDeckDefanceCardInfo_);
 					alternatives.transform.parent = m_MyDeckFaceIcon[i].transform;
 					alternatives.transform.localPosition = Vector3.zero;
 					alternatives.transform.localScale = Vector3.one;
@@ -752,7 +752,7 @@ public class DuelTopMenu : MenuBaseSingleton<DuelTopMenu> {
 		{
 			if(m_NewRecord == null)
 			{
-				m_NewRecord = GameObject.Instantiate(m_NewRecordPrefab) as GameObject;
+				m_NewRecord = GameObject.Instantiate(m_NewRecordPrefab);
 				m_NewRecord.transform.parent = transform;
 				m_NewRecord.transform.localPosition = Vector3.zero;
 				m_NewRecord.transform.localScale = Vector3.one;

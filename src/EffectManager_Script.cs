@@ -134,7 +134,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			// Each common template is cloned and then deactivated, so the shared source object is
 			// never spawned or changed.
-			mParticleObj[i] = (GameObject)Instantiate(mBattleManager.mBattleRoot.mCommonEffectObj[i]);
+			mParticleObj[i] = Instantiate(mBattleManager.mBattleRoot.mCommonEffectObj[i]);
 			mParticleObj[i].SetActive(false);
 		}
 
@@ -225,7 +225,7 @@ public class EffectManager_Script : MonoBehaviour {
 	//パーティクルを取得
 	public GameObject GetParticle( int ID )
 	{
-		GameObject cObj = (GameObject)Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+		GameObject cObj = Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 		
 		return cObj;
 	}
@@ -238,7 +238,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mBulletParticleID[i] == ID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mBulletParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mBulletParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				return cObj;
 			}
 		}
@@ -254,7 +254,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mBulletParticleID[i] == ID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mBulletParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mBulletParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				cObj.transform.parent = mPanelMainObj.transform;
 				// z = 15 sets effect depth on the main panel, matching the other main-panel
 				// spawns.
@@ -279,7 +279,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mBulletParticleID[i] == ID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mBulletParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mBulletParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				cObj.transform.parent = mPanelMainObj.transform;
 				cObj.transform.localPosition = new Vector3(posX, posY, 15.0f);//***座標近い
 				cObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -296,7 +296,7 @@ public class EffectManager_Script : MonoBehaviour {
 
 	public void OneShotParticle( int ID, float posX, float posY )
 	{
-		GameObject cObj = (GameObject)Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+		GameObject cObj = Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 		cObj.transform.parent = mPanelMainObj.transform;
 		cObj.transform.localPosition = new Vector3(posX, posY, 15.0f);//***エフェクトを前にもってくる
 		cObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -305,7 +305,7 @@ public class EffectManager_Script : MonoBehaviour {
 
 	public void OneShotParticle( int ID, Vector3 vPos )
 	{
-		GameObject cObj = (GameObject)Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+		GameObject cObj = Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 		cObj.transform.parent = mPanelMainObj.transform;
 		cObj.transform.localPosition = vPos;
 		cObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -323,7 +323,7 @@ public class EffectManager_Script : MonoBehaviour {
 		//---
 		//	ドラッグ位置修正
 		//---
-		GameObject cObj = (GameObject)Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+		GameObject cObj = Instantiate( mParticleObj[ID], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 		cObj.transform.parent = mPanelUIObj.transform;						//***ドラッグ位置修正
 
 		if( bTapPos == false )
@@ -349,7 +349,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mSkillParticleID[i] == nID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				cObj.SetActive(false);
 
 				return cObj;
@@ -369,7 +369,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mSkillParticleID[i] == nID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				cObj.transform.parent = mPanelMainObj.transform;
 				cObj.transform.localPosition = new Vector3(fPosX, fPosY, 15.0f);//***エフェクトを前にもってくる
 				cObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -387,7 +387,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mSkillParticleID[i] == nID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				cObj.transform.parent = mPanelMainObj.transform;
 				cObj.transform.localPosition = vPos;
 				cObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -404,7 +404,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mEnemySkillParticleID[i] == nID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mEnemySkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mEnemySkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				cObj.transform.parent = mPanelMainObj.transform;
 				cObj.transform.localPosition = vPos;
 				cObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -426,7 +426,7 @@ public class EffectManager_Script : MonoBehaviour {
 		{
 			if( mSkillParticleID[i] == nID )
 			{
-				GameObject cObj = (GameObject)Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
+				GameObject cObj = Instantiate( mSkillParticleObj[i], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity );
 				cObj.transform.parent = mPanelUIObj.transform;						//***ドラッグ位置修正
 
 				if( bTapPos == false )
@@ -488,7 +488,7 @@ public class EffectManager_Script : MonoBehaviour {
 		}
 
 		mSkillParticleID[mSkillParticleCount] = nID;
-		mSkillParticleObj[mSkillParticleCount] = (GameObject)Instantiate( cObj );
+		mSkillParticleObj[mSkillParticleCount] = Instantiate( cObj );
 		
 		// Clones get self-destruct components, preferring the Animator over the ParticleSystem, so
 		// spawned copies clean themselves up. A clone with neither persists.
@@ -513,7 +513,7 @@ public class EffectManager_Script : MonoBehaviour {
 	public void LoadResourcesUnitEnemySkillParticle( int nID, GameObject cObj )
 	{
 		mEnemySkillParticleID[mEnemySkillParticleCount] = nID;
-		mEnemySkillParticleObj[mEnemySkillParticleCount] = (GameObject)Instantiate( cObj );
+		mEnemySkillParticleObj[mEnemySkillParticleCount] = Instantiate( cObj );
 		
 		Animator anim = mEnemySkillParticleObj[mEnemySkillParticleCount].GetComponent<Animator>();
 
@@ -541,7 +541,7 @@ public class EffectManager_Script : MonoBehaviour {
 		if( mBulletParticleCount < BULLET_PARTICLE_MAX )
 		{
 			mBulletParticleID[mBulletParticleCount] = nID;
-			mBulletParticleObj[mBulletParticleCount] = (GameObject)Instantiate( cObj );
+			mBulletParticleObj[mBulletParticleCount] = Instantiate( cObj );
 			mBulletParticleObj[mBulletParticleCount].SetActive(false);
 			
 			mBulletParticleCount++;

@@ -919,7 +919,7 @@ public class EnemyUnit : UnitBase {
 			if(GetArmyParam().paramID == GVGInfo.ENEMY_JUEL)
 			{
 				// 減っている体力計算
-				int lostHp = (int)((float)GetArmyParam().paramHp / (float)GetArmyParam().currentHp * 100.0f);
+				int lostHp = (int)(GetArmyParam().paramHp / (float)GetArmyParam().currentHp * 100.0f);
 				
 				// 3分割に割る
 				if(lostHp < 33)
@@ -1822,7 +1822,7 @@ public class EnemyUnit : UnitBase {
 	public void IncomingIconInit()
 	{
 		// 侵入表示初期化
-		GameObject incomingObj = (GameObject)Instantiate(mBattleManager.GetIncomingObj(), new Vector3(0, 0, 0), Quaternion.identity);
+		GameObject incomingObj = Instantiate(mBattleManager.GetIncomingObj(), new Vector3(0, 0, 0), Quaternion.identity);
 		// The icon is parented to the scrolling panel so that it shares the units' coordinates.
 		// The scale is reset after reparenting.
 		incomingObj.SetActive(false);
@@ -1841,7 +1841,7 @@ public class EnemyUnit : UnitBase {
 			
 			// スキル名アイコンを初期化
 			GameObject prefabs = Resources.Load("Prefabs/Battle/UnitSkill/UnitSkillName") as GameObject;
-			GameObject obj = (GameObject)Instantiate(prefabs, new Vector3(0, 0, 0), Quaternion.identity);
+			GameObject obj = Instantiate(prefabs, new Vector3(0, 0, 0), Quaternion.identity);
 			mSkillName = obj.GetComponent<UnitSkillName>();
 			mSkillName.SetFont(mBattleManager.mBattleRoot.mFont);
 			mSkillName.transform.parent = mBattleManager.GetUIPanelObj().transform;
@@ -2064,7 +2064,7 @@ public class EnemyUnit : UnitBase {
 	public void WarningSet()
 	{
 		// 警告アニメーション設置
-		mWarningObj = (GameObject)Instantiate(mBattleManager.mBattleRoot.mSceneEffectObj[0]);
+		mWarningObj = Instantiate(mBattleManager.mBattleRoot.mSceneEffectObj[0]);
 		mWarningObj.transform.parent = tPanelMain;
 		mWarningObj.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 		mWarningObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -2156,7 +2156,7 @@ public class EnemyUnit : UnitBase {
 					GameObject tmp = mBattleManager.GetEffectManager().GetSkillParticle(raidList.ListData[i].mSkillID);
 					GameObjectList parts = tmp.GetComponent<GameObjectList>();
 					// 出現攻撃エフェクト
-					mRaidSkillObj[i] = (GameObject)Instantiate(parts.ListData[0], new Vector3(0, 0, 0), Quaternion.identity);
+					mRaidSkillObj[i] = Instantiate(parts.ListData[0], new Vector3(0, 0, 0), Quaternion.identity);
 					mRaidSkillObj[i].transform.parent = mBattleManager.GetPanelMainTransform();
 					mRaidSkillObj[i].transform.localScale = new Vector3(1, 1, 1);
 					mRaidSkillObj[i].SetActive(false);
@@ -2196,7 +2196,7 @@ public class EnemyUnit : UnitBase {
 					{
 						// Element 0 of the effect list is the main effect and element 1 is the
 						// marker cloned for each lock.
-						mRaidLockSkillObj[j] = (GameObject)Instantiate(parts.ListData[1], new Vector3(0, 0, 0), Quaternion.identity);
+						mRaidLockSkillObj[j] = Instantiate(parts.ListData[1], new Vector3(0, 0, 0), Quaternion.identity);
 						mRaidLockSkillObj[j].transform.parent = mBattleManager.GetPanelMainTransform();
 						mRaidLockSkillObj[j].transform.localScale = new Vector3(1, 1, 1);
 						mRaidLockSkillObj[j].SetActive(false);
@@ -3015,7 +3015,7 @@ public class EnemyUnit : UnitBase {
 				int val = (int)(power - def);
 				if(val <= 0){ val = 1; }
 				// ダメージの±
-				val += mBattleManager.GetRandom((int)(mArmyParamData.paramAttack/64), (int)(mArmyParamData.paramAttack/32));
+				val += mBattleManager.GetRandom(mArmyParamData.paramAttack/64, mArmyParamData.paramAttack/32);
 				// 追加スキル系のダメージ対応	特攻（特定属性and特定種族）/防御倍率（特定属性or特定種族or現在HP割合）
 				int addVal = GetCalcAdditionalAtkVal(val);						// 追加スキルの特攻倍率
 				int defVal = mBattleManager.GetPlayerUnit(id).GetCalcAdditionalDefVal(val);	// 追加スキルの防御倍率
@@ -3024,7 +3024,7 @@ public class EnemyUnit : UnitBase {
 				// The EX modifiers can bring the damage below zero, so it is clamped to 1 again.
 				if(val <= 0){ val = 1; }
 				// ダメージに対応したノックバック量
-				float MaxHpRate = (float)val / (float)mBattleManager.GetPlayerUnit(id).GetMaxHp();
+				float MaxHpRate = val / (float)mBattleManager.GetPlayerUnit(id).GetMaxHp();
 				// The knockback grows with damage relative to max HP and reaches its full strength
 				// at 30%. 150 damage on 1000 HP gives 0.15 / 0.3 = 0.5 of mRaidPushPower.
 				MaxHpRate = MaxHpRate / PUSH_RATE;
@@ -3102,7 +3102,7 @@ public class EnemyUnit : UnitBase {
 				int val = (int)(power - def);
 				if(val <= 0){ val = 1; }
 				// ダメージの±
-				val += mBattleManager.GetRandom((int)(mArmyParamData.paramAttack/64), (int)(mArmyParamData.paramAttack/32));
+				val += mBattleManager.GetRandom(mArmyParamData.paramAttack/64, mArmyParamData.paramAttack/32);
 				// 追加スキル系のダメージ対応	特攻（特定属性and特定種族）/防御倍率（特定属性or特定種族or現在HP割合）
 				int addVal = GetCalcAdditionalAtkVal(val);						// 追加スキルの特攻倍率
 				val += addVal;
@@ -3160,7 +3160,7 @@ public class EnemyUnit : UnitBase {
 						int val = (int)(power - def);
 						if(val <= 0){ val = 1; }
 						// ダメージの±
-						val += mBattleManager.GetRandom((int)(mArmyParamData.paramAttack/64), (int)(mArmyParamData.paramAttack/32));
+						val += mBattleManager.GetRandom(mArmyParamData.paramAttack/64, mArmyParamData.paramAttack/32);
 						// 追加スキル系のダメージ対応	特攻（特定属性and特定種族）/防御倍率（特定属性or特定種族or現在HP割合）
 						int addVal = GetCalcAdditionalAtkVal(val);						// 追加スキルの特攻倍率
 						int defVal = mBattleManager.GetPlayerUnit(id).GetCalcAdditionalDefVal(val);	// 追加スキルの防御倍率
@@ -3168,7 +3168,7 @@ public class EnemyUnit : UnitBase {
 						val += defVal;
 						if(val <= 0){ val = 1; }
 						// ダメージに対応したノックバック量
-						float MaxHpRate = (float)val / (float)mBattleManager.GetPlayerUnit(id).GetMaxHp();
+						float MaxHpRate = val / (float)mBattleManager.GetPlayerUnit(id).GetMaxHp();
 						MaxHpRate = MaxHpRate / PUSH_RATE;
 						if(MaxHpRate > 1.0f){ MaxHpRate = 1.0f; }
 						float push = mRaidPushPower * MaxHpRate;
@@ -3213,7 +3213,7 @@ public class EnemyUnit : UnitBase {
 						int val = (int)(power - def);
 						if(val <= 0){ val = 1; }
 						// ダメージの±
-						val += mBattleManager.GetRandom((int)(mArmyParamData.paramAttack/64), (int)(mArmyParamData.paramAttack/32));
+						val += mBattleManager.GetRandom(mArmyParamData.paramAttack/64, mArmyParamData.paramAttack/32);
 						// 追加スキル系のダメージ対応	特攻（特定属性and特定種族）/防御倍率（特定属性or特定種族or現在HP割合）
 						int addVal = GetCalcAdditionalAtkVal(val);						// 追加スキルの特攻倍率
 						val += addVal;
@@ -3375,7 +3375,7 @@ public class EnemyUnit : UnitBase {
 		if(mGvGEnemyUnit == false)
 		{
 			// ネームオブジェクト初期化
-			GameObject nameObj = (GameObject)Instantiate(mBattleManager.GetNameObj(), new Vector3(0, 0, 0), Quaternion.identity);
+			GameObject nameObj = Instantiate(mBattleManager.GetNameObj(), new Vector3(0, 0, 0), Quaternion.identity);
 			// The label is made only once. mGvGEnemyUnit then also turns on name tracking in
 			// UpdateUnitIcon and the cleanup in ObjectDelete.
 			mUnitName = nameObj.GetComponent<UnitUserName>();
@@ -3677,8 +3677,8 @@ public class EnemyUnit : UnitBase {
 				if(mIsSkillRangeUnit[i] && !mBattleManager.GetPlayerUnit(i).IsDeath())
 				{
 					// Each hit adds its own random bonus of about attack/64 to attack/32.
-					if(finishFlag == false){ attackDamage = mSkillPlayerNormalDamage[i] + mBattleManager.GetRandom((int)(bossDamage/64), (int)(bossDamage/32)); }
-					else{ attackDamage = mSkillPlayerFinishDamage[i] + mBattleManager.GetRandom((int)(bossDamage/64), (int)(bossDamage/32)); }
+					if(finishFlag == false){ attackDamage = mSkillPlayerNormalDamage[i] + mBattleManager.GetRandom(bossDamage/64, bossDamage/32); }
+					else{ attackDamage = mSkillPlayerFinishDamage[i] + mBattleManager.GetRandom(bossDamage/64, bossDamage/32); }
 					int addVal = GetCalcAdditionalAtkVal(attackDamage);						// 追加スキルの特攻倍率
 					int defVal = mBattleManager.GetPlayerUnit(i).GetCalcAdditionalDefVal(attackDamage);	// 追加スキルの防御倍率
 					attackDamage += addVal;
@@ -3697,8 +3697,8 @@ public class EnemyUnit : UnitBase {
 			{
 				if(mIsSkillRangeEnemy[i] && !mBattleManager.GetEnemyUnit(i).IsDeath())
 				{
-					if(finishFlag == false){ attackDamage = mSkillEnemyNormalDamage[i] + mBattleManager.GetRandom((int)(bossDamage/64), (int)(bossDamage/32)); }
-					else{ attackDamage = mSkillEnemyFinishDamage[i] + mBattleManager.GetRandom((int)(bossDamage/64), (int)(bossDamage/32)); }
+					if(finishFlag == false){ attackDamage = mSkillEnemyNormalDamage[i] + mBattleManager.GetRandom(bossDamage/64, bossDamage/32); }
+					else{ attackDamage = mSkillEnemyFinishDamage[i] + mBattleManager.GetRandom(bossDamage/64, bossDamage/32); }
 					int addVal = GetCalcAdditionalAtkVal(attackDamage);							// 追加スキルの特攻倍率
 					int defVal = mBattleManager.GetEnemyUnit(i).GetCalcAdditionalDefVal(attackDamage);		// 追加スキルの防御倍率
 					attackDamage += addVal;
@@ -3852,7 +3852,7 @@ public class EnemyUnit : UnitBase {
 	private void SetSkillAdditionalFinish()
 	{
 		// If the first additional type is 0, none of the three is applied.
-		if((int)mBattleManager.mBattleRoot.mEnemySkillParam[mSkillParamID].paramAdditionalType1 == 0){ return; }
+		if(mBattleManager.mBattleRoot.mEnemySkillParam[mSkillParamID].paramAdditionalType1 == 0){ return; }
 		// 攻撃力をもとに追加パラメーター値を決める
 		int attack = mArmyParamData.paramAttack;
 		
@@ -4183,7 +4183,7 @@ public class EnemyUnit : UnitBase {
 		if(GetArmyParam().paramID == GVGInfo.ENEMY_JUEL)
 		{
 			// 減っている体力計算
-			int lostHp = (int)((float)GetArmyParam().paramHp / (float)GetArmyParam().currentHp * 100.0f);
+			int lostHp = (int)(GetArmyParam().paramHp / (float)GetArmyParam().currentHp * 100.0f);
 			
 			// 3分割に割る
 			if(lostHp > 66)

@@ -128,13 +128,13 @@ public class GeneralUnit : MonoBehaviour, IGeneralParam
 		mGeneralAnim = GetComponent<GeneralBaseAnim>();
 		mSpRenderer = GetComponent<SpriteRenderer>();
 		tPanelMain = mBattleManager.GetPanelMainTransform();
-		GameObject hpbarObj = (GameObject)GameObject.Instantiate( mBattleManager.GetHpBarObj() , new Vector3( (float)0, (float)0, (float)0 ), Quaternion.identity );
+		GameObject hpbarObj = GameObject.Instantiate( mBattleManager.GetHpBarObj() , new Vector3( 0, 0, 0 ), Quaternion.identity );
 		hpbarObj.transform.parent = tPanelMain;
 		hpbarObj.transform.localScale = new Vector3( DEFAULT_SCALE , DEFAULT_SCALE , DEFAULT_SCALE );
 		mUnitHpBar = hpbarObj.GetComponent<UnitHpBar_Script>();
 		mUnitHpBar.FirstInit();
 		mUnitHpBar.SetActive( true );
-		GameObject damageObj = (GameObject)GameObject.Instantiate( mBattleManager.GetDamageObj() , new Vector3( (float)0, (float)0, (float)0 ), Quaternion.identity );
+		GameObject damageObj = GameObject.Instantiate( mBattleManager.GetDamageObj() , new Vector3( 0, 0, 0 ), Quaternion.identity );
 		damageObj.transform.parent = tPanelMain;
 		damageObj.transform.localScale = new Vector3( DEFAULT_SCALE , DEFAULT_SCALE , DEFAULT_SCALE );
 		mUnitDamage = damageObj.GetComponent<UnitDamage>();
@@ -510,7 +510,7 @@ public class GeneralUnit : MonoBehaviour, IGeneralParam
 		mChangeAlpha = DEFAULT_SCALE;
 		// The step is taken from mAlpha, while the start value is a fixed 1.0. With mAlpha = 1 and
 		// 10 steps, alpha goes 1.0, 0.9 and so on, and the last step snaps to 0.
-		mAddAlpha = -( mAlpha /(float ) mFadeCount );
+		mAddAlpha = -( mAlpha / mFadeCount );
 		mFadeOutAlpha = true;
 		mFadeInAlpha = false;
 		mFadeEnd = false;
@@ -520,7 +520,7 @@ public class GeneralUnit : MonoBehaviour, IGeneralParam
 	{
 		mFadeCount = 10;
 		mChangeAlpha = 0;
-		mAddAlpha = mAlpha / (float) mFadeCount;
+		mAddAlpha = mAlpha / mFadeCount;
 		mFadeOutAlpha = false;
 		mFadeInAlpha = true;
 		mFadeEnd = false;

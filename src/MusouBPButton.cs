@@ -30,7 +30,7 @@ public class MusouBPButton : MonoBehaviour
     public static MusouBPButton GetInstance(Transform parent = null)
     {
         var prefab = Resources.Load<MusouBPButton>(PrefabPath);
-        var instance = Instantiate(prefab) as MusouBPButton;
+        var instance = Instantiate(prefab);
 
         if (parent != null)
         {

@@ -25,7 +25,7 @@ public class MusouNode : MonoBehaviour
             return null;
         }
 
-        var instance = Instantiate(original) as MusouNode;
+        var instance = Instantiate(original);
         if (instance == null)
         {
             return null;

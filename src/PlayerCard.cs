@@ -83,7 +83,7 @@ public class PlayerCard : MonoBehaviour
     this.mTouchPos = new Vector3();
     // The element wave is cloned per card and parented to it, so it moves with the card. It starts
     // hidden.
-    if ((Object) this.mBattleManager.mBattleRoot.mElementWaveObj[this.mCardID] != (Object) null)
+    if (this.mBattleManager.mBattleRoot.mElementWaveObj[this.mCardID] != null)
     {
       this.mElementWaveObj = Object.Instantiate<GameObject>(this.mBattleManager.mBattleRoot.mElementWaveObj[this.mCardID]);
       this.mElementWaveParticle = this.mElementWaveObj.GetComponent<ParticleSystem>();
@@ -153,8 +153,8 @@ public class PlayerCard : MonoBehaviour
       flag = false;
     int hp = this.mBattleManager.GetPlayerUnit(this.mCardID).GetHp();
     int maxHp = this.mBattleManager.GetPlayerUnit(this.mCardID).GetMaxHp();
-    int skillPointAtStart = (int) this.mBattleManager.GetBattleSkillPoint(this.mCardID);
-    int skillPointMax = (int) this.mBattleManager.GetBattleSkillPointMax(this.mCardID);
+    int skillPointAtStart = this.mBattleManager.GetBattleSkillPoint(this.mCardID);
+    int skillPointMax = this.mBattleManager.GetBattleSkillPointMax(this.mCardID);
     bool flag1 = this.mBattleManager.GetPlayerUnit(this.mCardID).IsDeath();
     UnitBase.eUNIT_STATE unitState = this.mBattleManager.GetPlayerUnit(this.mCardID).GetUnitState();
     // At game end the card is left exactly as last drawn.
@@ -166,16 +166,16 @@ public class PlayerCard : MonoBehaviour
     float num2 = 0.0f;
     // Clearing mMaxSeFlag whenever the gauge is below max lets the sound play again the next time
     // it fills.
-    if ((double) skillPointAtStart != (double) skillPointMax)
+    if (skillPointAtStart != (double) skillPointMax)
       this.mMaxSeFlag = false;
     if (!flag1)
     {
       // maxHp must be non-zero.
-      num1 = (float) hp / (float) maxHp;
+      num1 = hp / (float) maxHp;
       if ((double) num1 < 0.0)
         num1 = 0.0f;
       if (skillPointAtStart > 0)
-        num2 = (float) skillPointAtStart / (float) skillPointMax;
+        num2 = skillPointAtStart / (float) skillPointMax;
       // Read before the gauges are forced on. A card that was hidden then redraws its bars even if
       // HP and skill points are unchanged.
       bool activeSelf = this.mLifeFrameObj.activeSelf;
@@ -206,17 +206,17 @@ public class PlayerCard : MonoBehaviour
           if (!this.mMaxSeFlag)
           {
             this.mMaxSeFlag = true;
-            this.mBattleManager.GetAudioManager().PlaySe((short) 27);
+            this.mBattleManager.GetAudioManager().PlaySe(27);
           }
         }
         else if (this.mBattleManager.GetGameStartFlag() && !this.mMaxSeFlag)
         {
           this.mMaxSeFlag = true;
-          this.mBattleManager.GetAudioManager().PlaySe((short) 27);
+          this.mBattleManager.GetAudioManager().PlaySe(27);
         }
         // The wave plays once. When its particle time reaches the duration (0.001 absorbs float
         // error), it gives way to mCardSkillMax, which keeps it from restarting.
-        if ((Object) this.mElementWaveObj == (Object) null)
+        if (this.mElementWaveObj == null)
         {
           if (!this.mCardSkillMax.IsActive())
             this.mCardSkillMax.SetActive(true);
@@ -233,7 +233,7 @@ public class PlayerCard : MonoBehaviour
       }
       else
       {
-        if ((Object) this.mElementWaveObj != (Object) null && this.mElementWaveObj.activeSelf)
+        if (this.mElementWaveObj != null && this.mElementWaveObj.activeSelf)
           this.mElementWaveObj.SetActive(false);
         if (this.mCardSkillMax.IsActive())
           this.mCardSkillMax.SetActive(false);
@@ -247,7 +247,7 @@ public class PlayerCard : MonoBehaviour
       this.mLifeGaugeObj.SetActive(false);
       this.mSkillGaugeObj.SetActive(false);
       this.mCardLvObj.SetActive(false);
-      if ((Object) this.mElementWaveObj != (Object) null)
+      if (this.mElementWaveObj != null)
         this.mElementWaveObj.SetActive(false);
       this.mCardSkillMax.SetActive(false);
       this.mCardLvSocre.OffVisible();
@@ -255,7 +255,7 @@ public class PlayerCard : MonoBehaviour
     }
     if (!this.mBattleManager.GetArenaModeFlag() && !this.mBattleManager.GetTowerModeFlag())
     {
-      if ((double) this.mBattleManager.GetArmyCost(this.mCardID) <= (double) this.mBattleManager.GetCostCount())
+      if (this.mBattleManager.GetArmyCost(this.mCardID) <= (double) this.mBattleManager.GetCostCount())
       {
         this.mNotSpObj.SetActive(false);
         if (!flag1)
@@ -265,7 +265,7 @@ public class PlayerCard : MonoBehaviour
           if ((double) num1 >= 0.200000002980232)
           {
             this.mCardRedVal += 0.025f;
-            if ((double) this.mCardRedVal >= 1.0)
+            if (this.mCardRedVal >= 1.0)
             {
               this.mCardRedVal = 1f;
               this.mRedFlag = false;
@@ -274,7 +274,7 @@ public class PlayerCard : MonoBehaviour
           else if (!this.mRedFlag)
           {
             this.mCardRedVal -= 0.025f;
-            if ((double) this.mCardRedVal <= 0.5)
+            if (this.mCardRedVal <= 0.5)
             {
               this.mCardRedVal = 0.5f;
               this.mRedFlag = true;
@@ -283,7 +283,7 @@ public class PlayerCard : MonoBehaviour
           else
           {
             this.mCardRedVal += 0.025f;
-            if ((double) this.mCardRedVal >= 1.0)
+            if (this.mCardRedVal >= 1.0)
             {
               this.mCardRedVal = 1f;
               this.mRedFlag = false;
@@ -304,7 +304,7 @@ public class PlayerCard : MonoBehaviour
           this.mCardLvSocre.OffVisible();
           this.mCardHp2Score.OffVisible();
           this.mCardRedVal += 0.025f;
-          if ((double) this.mCardRedVal >= 1.0)
+          if (this.mCardRedVal >= 1.0)
             this.mCardRedVal = 1f;
           this.mColor.r = this.mCardRedVal;
           this.mColor.g = this.mCardRedVal;
@@ -396,7 +396,7 @@ public class PlayerCard : MonoBehaviour
       // 28.
       if (!this.mBattleManager.SummonUnit((float) (-(double) this.mBattleManager.GetPanelMainTransform().localPosition.x - 250.0), 28f))
       {
-        this.mBattleManager.GetAudioManager().PlaySe((short) 25);
+        this.mBattleManager.GetAudioManager().PlaySe(25);
       }
       else
       {
@@ -413,22 +413,22 @@ public class PlayerCard : MonoBehaviour
     }
     else if (this.mBattleManager.SetUnitLevelUp(this.mCardID))
     {
-      this.mBattleManager.GetAudioManager().PlaySe((short) 10);
+      this.mBattleManager.GetAudioManager().PlaySe(10);
       this.mBattleManager.GetEffectManager().OneShotUIParticle(3, this.transform.localPosition.x, this.transform.localPosition.y, false);
     }
     else
-      this.mBattleManager.GetAudioManager().PlaySe((short) 25);
+      this.mBattleManager.GetAudioManager().PlaySe(25);
   }
 
   private bool CheckOnButton()
   {
     // Only pointer index 0 is tested.
-    this.mTouchPos.x = (float) BattleInput.GetPositionX(0);
-    this.mTouchPos.y = (float) BattleInput.GetPositionY(0);
+    this.mTouchPos.x = BattleInput.GetPositionX(0);
+    this.mTouchPos.y = BattleInput.GetPositionY(0);
     this.mTouchPos.z = 0.0f;
     this.mBoxRay = this.mUiCamera.ScreenPointToRay(this.mTouchPos);
     RaycastHit hitInfo;
-    if ((bool) ((Collider) this.mBoxCollider).Raycast(this.mBoxRay, out hitInfo, float.PositiveInfinity))
+    if (this.mBoxCollider.Raycast(this.mBoxRay, out hitInfo, float.PositiveInfinity))
       return true;
     return false;
   }

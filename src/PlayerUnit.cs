@@ -1856,7 +1856,7 @@ public class PlayerUnit : UnitBase
 		mRecoveryCountMax						= nCount;
 		// The heal amount is a fraction of max HP, truncated. Max HP 333 at rate 0.1 gives 33.
 		// Call this after max HP is set, because the value is not recomputed later.
-		mRecoveryHp								= (int)( (float)mParamMaxHp * fRate );
+		mRecoveryHp								= (int)(mParamMaxHp * fRate );
 	}
 	
 	/// <summary>
@@ -2039,9 +2039,9 @@ public class PlayerUnit : UnitBase
 
 		if( mAbilitySkill )
 		{
-			float fHalfSkillPoint = (float)mBattleManager.GetBattleSkillPointMax( mUnitID );
+			float fHalfSkillPoint = mBattleManager.GetBattleSkillPointMax( mUnitID );
 			fHalfSkillPoint *= 0.5f;
-			float fSkillPoint = (float)mBattleManager.GetBattleSkillPoint( mUnitID );
+			float fSkillPoint = mBattleManager.GetBattleSkillPoint( mUnitID );
 			Debug.Log( fHalfSkillPoint );
 			Debug.Log( fSkillPoint );
 			// The skill-increase ability raises skill points to at least half of the maximum;
@@ -2170,7 +2170,7 @@ public class PlayerUnit : UnitBase
 		int nParam			= mArmyParamData.paramAttack;
 		if( mExAura )
 		{
-			float f			= (float)mArmyParamData.paramAttack;
+			float f			= mArmyParamData.paramAttack;
 			// The aura multiplies attack by 1.5 and truncates, so 75 becomes 112.
 			f				*= 1.5f;
 			nParam			= (int)f;
@@ -2187,7 +2187,7 @@ public class PlayerUnit : UnitBase
 				{
 					// leader_skill_val is a percentage. For example, attack 200 at 25 becomes
 					// 200+50=250, and this is applied after the aura's x1.5.
-					nParam				+= (int)( (float)nParam * ( GetArmyParam().leader_skill_val * 0.01f ) );
+					nParam				+= (int)(nParam * ( GetArmyParam().leader_skill_val * 0.01f ) );
 				}
 			}
 		}
@@ -2201,7 +2201,7 @@ public class PlayerUnit : UnitBase
 		int nParam			= mArmyParamData.paramDefense;
 		if( mExAura )
 		{
-			float f			= (float)mArmyParamData.paramDefense;
+			float f			= mArmyParamData.paramDefense;
 			f				*= 1.5f;
 			nParam			= (int)f;
 		}

@@ -158,7 +158,7 @@ public class RaidQuestFailed : PopupBase
 		MyBossNameLabel.text	= string.Format( "{0}", container.name );
 		// Float division, so 0 max_hp gives NaN or infinity rather than an exception. For example,
 		// 250/1000 gives 0.25.
-		MyBossHPSlider.value	= (float)container.hp / (float)container.max_hp;
+		MyBossHPSlider.value	= container.hp / (float)container.max_hp;
 		MyBossHPLabel.text		= string.Format( "{0}/{1}", container.hp, container.max_hp );
 		
 		if( help )

@@ -176,7 +176,7 @@ public class RaidQuestSuccess : PopupBase
 		int _rank = 1;
 		foreach (var _friend in MyRaidBossContainer.attacker_list)
 		{
-			GameObject _copy = (GameObject)Instantiate(MyRaidDamageRankingNode);
+			GameObject _copy = Instantiate(MyRaidDamageRankingNode);
 			MyNodeList.Add(_copy);
 			_copy.SetActive(true);
 			_copy.GetComponent<RaidDamageRankingNode>().Set(_rank, _friend);

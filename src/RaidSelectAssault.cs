@@ -89,7 +89,7 @@ public class RaidSelectAssault : MonoBehaviour
 			GameObject _call_prefab = Resources.Load<GameObject>("Prefabs/MyPage/Raid/RaidVersusSimpleNode");
 			if (_call_prefab != null)
 			{
-				GameObject _set_object = Instantiate(_call_prefab) as GameObject;
+				GameObject _set_object = Instantiate(_call_prefab);
 				if (_set_object != null)
 				{
 					m_SimpleNode = _set_object.GetComponent<RaidVersusSimpleNode>();

@@ -116,7 +116,7 @@ public class RaidTPManager : MonoBehaviour
                 setTitle("確認").
                 setText(text).
                 addButton(PopupButton.typeNo).
-                addButton(PopupButton.typeYes, (Action<PopupMessage>)rest).
+                addButton(PopupButton.typeYes, rest).
                 open();
         }
     }

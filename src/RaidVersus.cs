@@ -307,7 +307,7 @@ public class RaidVersus : MenuBaseSingleton<RaidVersus>
         foreach (RaidBossContainer container in otherPartyBossContainerList)
         {
             noneOther = true;
-            GameObject obj = MonoBehaviour.Instantiate(MyOtherBossNode) as GameObject;
+            GameObject obj = MonoBehaviour.Instantiate(MyOtherBossNode);
             MyNodeList.Add(obj);
             obj.SetActive(true);
             string mapCode = string.Format("OtherRaidBoss{0}_{1}", container.owner_user_id, container.boss_seq_id);
@@ -349,7 +349,7 @@ public class RaidVersus : MenuBaseSingleton<RaidVersus>
             // later refreshes only call Set on it again.
             if (dataContainer.RaidTPObject == null)
             {
-                dataContainer.RaidTPObject = MonoBehaviour.Instantiate(MyRaidTPManager.gameObject) as GameObject;
+                dataContainer.RaidTPObject = MonoBehaviour.Instantiate(MyRaidTPManager.gameObject);
                 dataContainer.RaidTPObject.transform.parent = null;
                 dataContainer.RaidTPObject.SetActive(false);
             }

@@ -39,7 +39,7 @@ public class RaidVersusSimpleNode : MonoBehaviour
 		m_AtlasNumbers[1].m_Value = raid_boss.max_hp;
 
 		// Fill ratio of the gauge; e.g. hp 500 of max_hp 1000 gives 0.5 and width 111 of 222.
-		float _r = (float)raid_boss.hp / (float)raid_boss.max_hp;
+		float _r = raid_boss.hp / (float)raid_boss.max_hp;
 		int _w = (int)(GaugeWidth * _r);
 		// A width below the sprite's minimum would draw badly, so the bar is hidden instead.
 		if (_w < m_RaidAtlasSprites[2].minWidth)

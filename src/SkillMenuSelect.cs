@@ -386,7 +386,7 @@ public class SkillMenuSelect : MonoBehaviour
         // One range marker is created per enemy index. Bosses get none here.
         for (int i = 0; i < mBattleManager.GetEnemyCount(); i++)
         {
-            buf_obj = Instantiate(mTouchManager.mSkillRangeObj) as GameObject;
+            buf_obj = Instantiate(mTouchManager.mSkillRangeObj);
             mBattleManager.GetEnemyUnit(i).SetSkillRangeObj(buf_obj);
         }
     }

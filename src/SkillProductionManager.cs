@@ -186,20 +186,20 @@ public class SkillProductionManager
 		{
 			// Heal per hit is attack × rate, truncated. For example, attack 1000 × 0.3 gives 300
 			// HP per hit.
-			float num = (float)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() * fRecoveryRate;
+			float num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() * fRecoveryRate;
 			if (this.mBattleManager.GetArenaModeFlag() && dataContainer.DuelEvent.is_event)
 			{
 				if (dataContainer.DuelEvent.up_element_type == (int)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType())
 				{
 					// During a duel event, attack is divided by (1 + value/100) before the rate is
 					// applied. For example, up_element_value 20 gives attack / 1.2.
-					num = (float)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / (1f + (float)dataContainer.DuelEvent.up_element_value * 0.01f) * fRecoveryRate;
+					num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / (1f + dataContainer.DuelEvent.up_element_value * 0.01f) * fRecoveryRate;
 				}
 				else if (dataContainer.DuelEvent.down_element_type == (int)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType())
 				{
 					// In this branch attack is divided by value/100, with no added 1. For example,
 					// down_element_value 80 gives attack / 0.8.
-					num = (float)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / ((float)dataContainer.DuelEvent.down_element_value * 0.01f) * fRecoveryRate;
+					num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / (dataContainer.DuelEvent.down_element_value * 0.01f) * fRecoveryRate;
 				}
 			}
 			this.mSkillRecoveryHp = (int)num;
@@ -1068,7 +1068,7 @@ public class SkillProductionManager
 				{
 					num = this.mSkillPlayerFinishDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num2 = (float)num;
+				float num2 = num;
 				num2 *= this.mBattleManager.GetSkillComboRate();
 				num = (int)num2;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
@@ -1076,7 +1076,7 @@ public class SkillProductionManager
 					// Killer units always report affinity 3 and scale the damage by their killer
 					// rate.
 					elementAffinityVal = 3;
-					num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
 				int calcAdditionalAtkVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 				int calcAdditionalDefVal = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(num);
@@ -1099,12 +1099,12 @@ public class SkillProductionManager
 					for (int j = this.mSkillAtkCount; j < this.mSkillAtkCountMax; j++)
 					{
 						int num3 = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num4 = (float)num3;
+						float num4 = num3;
 						num4 *= this.mBattleManager.GetSkillComboRate();
 						num3 = (int)num4;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num3 = (int)((float)num3 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							num3 = (int)(num3 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
 						int calcAdditionalAtkVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num3);
 						int calcAdditionalDefVal2 = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(num3);
@@ -1133,7 +1133,7 @@ public class SkillProductionManager
 				{
 					num = this.mSkillEnemyFinishDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num5 = (float)num;
+				float num5 = num;
 				num5 *= this.mBattleManager.GetSkillComboRate();
 				// Only regular enemies apply their own skill damage rate and AI-type defense.
 				// Bosses skip both, and also skip the defensive additional value.
@@ -1142,7 +1142,7 @@ public class SkillProductionManager
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 				{
 					elementAffinityVal = 3;
-					num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
 				int calcAdditionalAtkVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 				int calcAdditionalDefVal3 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(num);
@@ -1162,12 +1162,12 @@ public class SkillProductionManager
 					for (int l = this.mSkillAtkCount; l < this.mSkillAtkCountMax; l++)
 					{
 						int num6 = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num7 = (float)num6;
+						float num7 = num6;
 						num7 *= this.mBattleManager.GetSkillComboRate();
 						num6 = (int)num7;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num6 = (int)((float)num6 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							num6 = (int)(num6 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
 						int calcAdditionalAtkVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num6);
 						int calcAdditionalDefVal4 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(num6);
@@ -1198,14 +1198,14 @@ public class SkillProductionManager
 				{
 					num = this.mSkillEnemyFinishDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num8 = (float)num;
+				float num8 = num;
 				num8 *= this.mBattleManager.GetSkillComboRate();
 				num8 *= this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetSkillDamageRate();
 				num = (int)num8;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 				{
 					elementAffinityVal = 3;
-					num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
 				int calcAdditionalAtkVal5 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 				int calcAdditionalDefVal5 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(num);
@@ -1225,12 +1225,12 @@ public class SkillProductionManager
 					for (int n = this.mSkillAtkCount; n < this.mSkillAtkCountMax; n++)
 					{
 						int num9 = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num10 = (float)num9;
+						float num10 = num9;
 						num10 *= this.mBattleManager.GetSkillComboRate();
 						num9 = (int)num10;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num9 = (int)((float)num9 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							num9 = (int)(num9 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
 						int calcAdditionalAtkVal6 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num9);
 						int calcAdditionalDefVal6 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(num9);
@@ -1261,13 +1261,13 @@ public class SkillProductionManager
 				{
 					num = this.mSkillBossFinishDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num12 = (float)num;
+				float num12 = num;
 				num12 *= this.mBattleManager.GetSkillComboRate();
 				num = (int)num12;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 				{
 					elementAffinityVal = 3;
-					num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
 				int calcAdditionalAtkVal7 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 				num += calcAdditionalAtkVal7;
@@ -1284,12 +1284,12 @@ public class SkillProductionManager
 					for (int num13 = this.mSkillAtkCount; num13 < this.mSkillAtkCountMax; num13++)
 					{
 						int num14 = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num15 = (float)num14;
+						float num15 = num14;
 						num15 *= this.mBattleManager.GetSkillComboRate();
 						num14 = (int)num15;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num14 = (int)((float)num14 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							num14 = (int)(num14 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
 						int calcAdditionalAtkVal8 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num14);
 						num14 += calcAdditionalAtkVal8;
@@ -1356,7 +1356,7 @@ public class SkillProductionManager
 	/// </summary>
 	private void CalcSkillDamage(int nAtkCount, float fAtkRate)
 	{
-		float num = (float)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack();
+		float num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack();
 		num *= fAtkRate;
 		int num2 = (int)num;
 		this.mSkillAtkCount = 0;
@@ -1368,8 +1368,8 @@ public class SkillProductionManager
 			{
 				float elementVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetElementType());
 				float armyVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetArmyType());
-				float num3 = (float)num2 * elementVal * armyVal * 0.1f;
-				float num4 = (float)this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetDefense() * 0.05f;
+				float num3 = num2 * elementVal * armyVal * 0.1f;
+				float num4 = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
 					// A critical caster ignores the target's defense entirely.
@@ -1394,7 +1394,7 @@ public class SkillProductionManager
 			{
 				float elementVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetElementType());
 				float armyVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetArmyType());
-				float num6 = (float)num2 * elementVal2 * armyVal2 * 0.1f;
+				float num6 = num2 * elementVal2 * armyVal2 * 0.1f;
 				float num7 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
@@ -1417,7 +1417,7 @@ public class SkillProductionManager
 			{
 				float elementVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetElementType());
 				float armyVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetArmyType());
-				float num9 = (float)num2 * elementVal3 * armyVal3 * 0.1f;
+				float num9 = num2 * elementVal3 * armyVal3 * 0.1f;
 				float num10 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
@@ -1440,7 +1440,7 @@ public class SkillProductionManager
 			{
 				float elementVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetBossUnit(bossHitEnableID).GetElementType());
 				float armyVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetBossUnit(bossHitEnableID).GetArmyType());
-				float num12 = (float)num2 * elementVal4 * armyVal4 * 0.1f;
+				float num12 = num2 * elementVal4 * armyVal4 * 0.1f;
 				float num13 = this.mBattleManager.GetBossUnit(bossHitEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
@@ -1560,13 +1560,13 @@ public class SkillProductionManager
 					{
 						num = this.mSkillPlayerFinishDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num2 = (float)num;
+					float num2 = num;
 					num2 *= this.mBattleManager.GetSkillComboRate();
 					num = (int)num2;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
 					int calcAdditionalAtkVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 					int calcAdditionalDefVal = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(num);
@@ -1594,14 +1594,14 @@ public class SkillProductionManager
 					{
 						num = this.mSkillEnemyFinishDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num3 = (float)num;
+					float num3 = num;
 					num3 *= this.mBattleManager.GetSkillComboRate();
 					num3 *= this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetSkillDamageRate();
 					num = (int)num3;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
 					int calcAdditionalAtkVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 					int calcAdditionalDefVal2 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(num);
@@ -1631,14 +1631,14 @@ public class SkillProductionManager
 					{
 						num = this.mSkillEnemyFinishDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num4 = (float)num;
+					float num4 = num;
 					num4 *= this.mBattleManager.GetSkillComboRate();
 					num4 *= this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetSkillDamageRate();
 					num = (int)num4;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
 					int calcAdditionalAtkVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 					int calcAdditionalDefVal3 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(num);
@@ -1668,13 +1668,13 @@ public class SkillProductionManager
 					{
 						num = this.mSkillBossFinishDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num5 = (float)num;
+					float num5 = num;
 					num5 *= this.mBattleManager.GetSkillComboRate();
 					num = (int)num5;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)((float)num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
 					int calcAdditionalAtkVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
 					num += calcAdditionalAtkVal4;

@@ -103,7 +103,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 		MyPageUtility.SetDictionaryClick(m_Clicks , "PartyMenuButton" , () =>
 		{
 			CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-			MyPageTransControl.Instance.Trans("DuelSelectPartyMenu", (int)1);
+			MyPageTransControl.Instance.Trans("DuelSelectPartyMenu", 1);
 		});
 		
 		gameObject.SetActive(false);
@@ -614,7 +614,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 	private float CalcDPS(float ASP,int ATK,int CRI)
 	{
 		float a = 1.0f / ASP;
-		return ATK * a * ((float)CRI / 100.0f);
+		return ATK * a * (CRI / 100.0f);
 	}
 	
 	private void ChangeForm(int EnemyElement, int DeckPos)

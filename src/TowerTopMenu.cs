@@ -650,7 +650,7 @@ public class TowerTopMenu : MenuBaseSingleton<TowerTopMenu>
                             if(m_EnemyRes.EnemyDetail[0].deck_list[i].card_param == null){
                                 hp[i] = 0;
                             } else {
-                                hp[i] = (float)m_EnemyRes.EnemyDetail[0].deck_list[i].hp / (float)m_EnemyRes.EnemyDetail[0].deck_list[i].card_param.max_hp;
+                                hp[i] = m_EnemyRes.EnemyDetail[0].deck_list[i].hp / (float)m_EnemyRes.EnemyDetail[0].deck_list[i].card_param.max_hp;
                             }
                         }
                         TowerOpponentStatusWindow.Open(

@@ -388,7 +388,7 @@ public partial class UnitBase : MonoBehaviour , IArmyParam {
 					continue;
 				}
 
-				mExSkillObject[i] = Instantiate(mBattleManager.mBattleRoot.mExSkillObj[i]) as GameObject;
+				mExSkillObject[i] = Instantiate(mBattleManager.mBattleRoot.mExSkillObj[i]);
 				AudioSource[] audio = mExSkillObject[i].GetComponentsInChildren<AudioSource>(true);
 				foreach (AudioSource obj in audio)
 				{
@@ -414,7 +414,7 @@ public partial class UnitBase : MonoBehaviour , IArmyParam {
 					continue;
 				}
 				
-				mExSkillObjectGvg[i] = Instantiate(mBattleManager.mBattleRoot.mExSkillGvgObj[i]) as GameObject;
+				mExSkillObjectGvg[i] = Instantiate(mBattleManager.mBattleRoot.mExSkillGvgObj[i]);
 				AudioSource[] audio = mExSkillObjectGvg[i].GetComponentsInChildren<AudioSource>(true);
 				foreach (AudioSource obj in audio)
 				{

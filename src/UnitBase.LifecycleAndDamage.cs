@@ -20,27 +20,27 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//UI系は先に生成しておく
 		//アイコン
-		GameObject objIcon = (GameObject)Instantiate(mBattleManager.GetIconObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+		GameObject objIcon = Instantiate(mBattleManager.GetIconObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 		tPanelMain = mBattleManager.GetPanelMainTransform();
 		objIcon.transform.parent = tPanelMain;
 		objIcon.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 		mUnitIcon = objIcon.GetComponent<UnitIcon_Script>();
 		mUnitIcon.FirstInit();
 		//体力
-		GameObject objHpBar = (GameObject)Instantiate(mBattleManager.GetHpBarObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+		GameObject objHpBar = Instantiate(mBattleManager.GetHpBarObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 		objHpBar.transform.parent = tPanelMain;
 		objHpBar.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 		mUnitHpBar = objHpBar.GetComponent<UnitHpBar_Script>();
 		mUnitHpBar.FirstInit();
 		//ダメージ表示
-		GameObject objDamage = (GameObject)Instantiate(mBattleManager.GetDamageObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+		GameObject objDamage = Instantiate(mBattleManager.GetDamageObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 		objDamage.transform.parent = tPanelMain;
 		objDamage.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 		mUnitDamage = objDamage.GetComponent<UnitDamage>();
 		mUnitDamage.FirstInit();
 		//バリア表示
 		if ( mBattleManager.GetBarrierObj() != null ){
-			mUnitBarrier = (GameObject)Instantiate(mBattleManager.GetBarrierObj());
+			mUnitBarrier = Instantiate(mBattleManager.GetBarrierObj());
 			mUnitBarrier.transform.parent = transform;
 			mUnitBarrier.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitBarrier.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -48,7 +48,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//スロー表示（移動系）
 		if ( mBattleManager.GetSlowObj() != null ){
-			mUnitSlow = (GameObject)Instantiate(mBattleManager.GetSlowObj());
+			mUnitSlow = Instantiate(mBattleManager.GetSlowObj());
 			mUnitSlow.transform.parent = transform;
 			mUnitSlow.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitSlow.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -56,7 +56,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//スロー表示（体力・魔法 比率低下系）
 		if ( mBattleManager.GetDarkObj() != null ){
-			mUnitDark = (GameObject)Instantiate(mBattleManager.GetDarkObj());
+			mUnitDark = Instantiate(mBattleManager.GetDarkObj());
 			mUnitDark.transform.parent = transform;
 			mUnitDark.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitDark.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -64,7 +64,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//ステータス系ステータット比率増加
 		if ( mBattleManager.GetAtkUpObj() != null ){
-			mUnitAtkUp = (GameObject)Instantiate(mBattleManager.GetAtkUpObj());
+			mUnitAtkUp = Instantiate(mBattleManager.GetAtkUpObj());
 			mUnitAtkUp.transform.parent = transform;
 			mUnitAtkUp.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitAtkUp.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -72,7 +72,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//ステータス系ステータット比率減少
 		if ( mBattleManager.GetAtkDownObj() != null ){
-			mUnitAtkDown = (GameObject)Instantiate(mBattleManager.GetAtkDownObj());
+			mUnitAtkDown = Instantiate(mBattleManager.GetAtkDownObj());
 			mUnitAtkDown.transform.parent = transform;
 			mUnitAtkDown.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitAtkDown.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -80,7 +80,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//ステータス系防御比率増加
 		if ( mBattleManager.GetDefUpObj() != null ){
-			mUnitDefUp = (GameObject)Instantiate(mBattleManager.GetDefUpObj());
+			mUnitDefUp = Instantiate(mBattleManager.GetDefUpObj());
 			mUnitDefUp.transform.parent = transform;
 			mUnitDefUp.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitDefUp.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -88,7 +88,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//ステータス系防御比率減少
 		if ( mBattleManager.GetDefDownObj() != null ){
-			mUnitDefDown = (GameObject)Instantiate(mBattleManager.GetDefDownObj());
+			mUnitDefDown = Instantiate(mBattleManager.GetDefDownObj());
 			mUnitDefDown.transform.parent = transform;
 			mUnitDefDown.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitDefDown.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -96,7 +96,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//ステータス系仰え攻撃力・魔法力低下
 		if ( mBattleManager.GetAtkSlowObj() != null ){
-			mUnitAtkSlow = (GameObject)Instantiate(mBattleManager.GetAtkSlowObj());
+			mUnitAtkSlow = Instantiate(mBattleManager.GetAtkSlowObj());
 			mUnitAtkSlow.transform.parent = transform;
 			mUnitAtkSlow.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitAtkSlow.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -104,7 +104,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//ステータス系カバー
 		if ( mBattleManager.GetCoverObj() != null ){
-			mUnitCover = (GameObject)Instantiate(mBattleManager.GetCoverObj());
+			mUnitCover = Instantiate(mBattleManager.GetCoverObj());
 			mUnitCover.transform.parent = transform;
 			mUnitCover.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			mUnitCover.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
@@ -113,22 +113,22 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		// Only player units get the element icon, name, heal effect and skill-max effect. Start
 		// uses the effect and the heal for players without checking.
 		if ( bPlayer ){
-			GameObject objElement = (GameObject)Instantiate(mBattleManager.GetElementObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+			GameObject objElement = Instantiate(mBattleManager.GetElementObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 			objElement.transform.parent = tPanelMain;
 			objElement.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 			mUnitElement = objElement.GetComponent<UnitElementIcon>();
 			mUnitElement.FirstInit();
-			GameObject objName = (GameObject)Instantiate(mBattleManager.GetNameObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+			GameObject objName = Instantiate(mBattleManager.GetNameObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 			mUnitName= objName.GetComponent<UnitUserName>();
 			mUnitName.transform.parent = mBattleManager.GetUIPanelObj().transform;	//ここはそのままでいい
 			mUnitName.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 			mUnitName.FirstInit(mBattleManager.GetMainCamera(),mBattleManager.GetUICamera(),tPanelMain);
-			GameObject objEffect = (GameObject)Instantiate(mBattleManager.GetEffectObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+			GameObject objEffect = Instantiate(mBattleManager.GetEffectObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 			objEffect.transform.parent = tPanelMain;
 			objEffect.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 			mUnitEffect = objEffect.GetComponent<UnitSkillMaxEffect>();
 			mUnitEffect.FirstInit();
-			GameObject objHeal = (GameObject)Instantiate(mBattleManager.GetHealObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+			GameObject objHeal = Instantiate(mBattleManager.GetHealObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 			objHeal.transform.parent = tPanelMain;
 			objHeal.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 			mUnitHeal = objHeal.GetComponent<UnitHealEffect>();
@@ -137,7 +137,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			// Enemies get the skill-max effect only in arena or tower modes. This matches the
 			// mArenaMode check in Start.
 			if ( mBattleManager.GetArenaModeFlag() || mBattleManager.GetTowerModeFlag() ){
-				GameObject objEffect = (GameObject)Instantiate(mBattleManager.GetEffectObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+				GameObject objEffect = Instantiate(mBattleManager.GetEffectObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 				objEffect.transform.parent = tPanelMain;
 				objEffect.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 				mUnitEffect = objEffect.GetComponent<UnitSkillMaxEffect>();
@@ -150,7 +150,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		// The pool has one bullet per BulletMax. A value of zero leaves an empty array.
 		mUnitBullet= new Bullet_Script[mBulletMax];
 		for( int i=0; i<mBulletMax; i++ ){
-			GameObject objBullet = (GameObject)Instantiate(mBattleManager.GetBulletObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+			GameObject objBullet = Instantiate(mBattleManager.GetBulletObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 			objBullet.transform.parent = tPanelMain;
 			objBullet.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 			mUnitBullet[i] = objBullet.GetComponent<Bullet_Script>();
@@ -158,7 +158,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		//狙いはUnit内で1個だけ
 		//執拗にtPanelMainの子に
-		GameObject objUnitTarget = (GameObject)Instantiate(mBattleManager.GetTargetObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
+		GameObject objUnitTarget = Instantiate(mBattleManager.GetTargetObj(), new Vector3(0.0f,0.0f,0.0f), Quaternion.identity);
 		objUnitTarget.transform.parent = tPanelMain;
 		objUnitTarget.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 		mUnitTarget = objUnitTarget.GetComponent<UnitSkillTarget>();
@@ -523,7 +523,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 				// COLOR_DAMAGE_COUNT steps. For example, a white mColor against green 0.15 leaves
 				// 0.85, which is then divided by the count.
 				mSubColor = mColor - mChangeColor;
-				mSubColor /= (float)mColorCount;
+				mSubColor /= mColorCount;
 				if ( attacker != null ){
 					Debug.Log (attacker.gameObject.name + " - [" + damage + "]");
 					attacker.mTotalDamage += damage;

@@ -101,8 +101,8 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		{
 			oY *= -1;
 		}
-		offsetX = (float)oX;
-		offsetY = (float)oY;
+		offsetX = oX;
+		offsetY = oY;
 
 		//左向きならオフセットも反転
 		if( mPosVec.x < 0.0f )

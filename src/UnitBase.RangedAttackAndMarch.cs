@@ -921,8 +921,8 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			// Player units rebuild their stats from the base for card level - 1 level-ups. For
 			// example, attack 100 at a rate of 0.05 and level 5 gives 100 + 20. Levels below 1 are
 			// clamped so they add nothing.
-			num *= (float)(mBattleManager.GetBattleCardLv(mUnitID) - 1);
-			num2 *= (float)(mBattleManager.GetBattleCardLv(mUnitID) - 1);
+			num *= mBattleManager.GetBattleCardLv(mUnitID) - 1;
+			num2 *= mBattleManager.GetBattleCardLv(mUnitID) - 1;
 			if (num < 0f)
 			{
 				num = 0f;

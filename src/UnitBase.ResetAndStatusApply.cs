@@ -97,8 +97,8 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
         {
             // Player stat scaling: bonus = base * mLevelUpParamRate * (card level - 1), added to
             // the base. Example: attack 100, rate 0.1, level 5 gives 100 + 100*0.1*4 = 140.
-            float fAtk = (float)mParamMaxAttack;
-            float fDef = (float)mParamMaxDefense;
+            float fAtk = mParamMaxAttack;
+            float fDef = mParamMaxDefense;
 
             fAtk *= mLevelUpParamRate;
             fDef *= mLevelUpParamRate;
@@ -459,13 +459,13 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
         // leaves mParamRevengeHp unchanged. Example: max HP 1000 on difficulty 1 gives 700.
         if(nQuestDif == 1)
         {
-            float fParam = (float)mParamMaxHp;
+            float fParam = mParamMaxHp;
             fParam *= 0.7f;
             mParamRevengeHp = (int)fParam;
         }
         else if (nQuestDif == 2)
         {
-            float fParam = (float)mParamMaxHp;
+            float fParam = mParamMaxHp;
             fParam *= REVENGE_HARD;
             mParamRevengeHp = (int)fParam;
         }
@@ -513,7 +513,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
     public void SetAdditionalParam(eADDITIONAL_SKILL_TYPE eAdditional, int nMax, float fRate = 0.0f, int nPoisonID = -1, int nBaseAtkDamage = 0, int nUseUnit = -1, bool bNoChack = false, bool bIcon = true)
     {
         //効果なしの場合は何もしない.
-        if((int)eAdditional == 0)
+        if(eAdditional == 0)
         {
             return;
         }

@@ -653,7 +653,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 					{
 						// Each element's aura prefab has two children, and both are copied so the
 						// aura has two parts.
-						mUnitUrAura.aura_obj[i]	= (GameObject)GameObject.Instantiate( mBattleManager.mBattleRoot.mAuraEffectObj[(int)mArmyParamData.paramElementType].transform.GetChild(i).gameObject );
+						mUnitUrAura.aura_obj[i]	= GameObject.Instantiate( mBattleManager.mBattleRoot.mAuraEffectObj[(int)mArmyParamData.paramElementType].transform.GetChild(i).gameObject );
 
 						//取出し記号名をクリア
 						mUnitUrAura.aura_obj[i].name = mUnitUrAura.aura_obj[i].name.Replace( "(Clone)", string.Empty );
@@ -673,7 +673,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
 					for( int i = 0; i < 2; i++ )
 					{
-						tmpAragrog[i]	= (GameObject)GameObject.Instantiate( mBattleManager.mBattleRoot.mAuraEffectObj[(int)mArmyParamData.paramElementType].transform.GetChild(i).gameObject );
+						tmpAragrog[i]	= GameObject.Instantiate( mBattleManager.mBattleRoot.mAuraEffectObj[(int)mArmyParamData.paramElementType].transform.GetChild(i).gameObject );
 
 						//取出し記号名をクリア
 						tmpAragrog[i].name = tmpAragrog[i].name.Replace( "(Clone)", string.Empty );

@@ -524,7 +524,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mSubColor = mColor - mChangeColor;
 		// mSubColor is the per-tick step from the tint back to mColor; example: green 1 to base
 		// 0.4 over 10 ticks gives a step of -0.06.
-		mSubColor /= (float)mColorCount;
+		mSubColor /= mColorCount;
 	}
 
 	//--------------------------------------------------------
@@ -541,7 +541,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mSpRenderer.color = mChangeColor;
 		// 減算値取得
 		mSubColor = mColor - mChangeColor;
-		mSubColor /= (float)mColorCount;
+		mSubColor /= mColorCount;
 	}
 
 	//--------------------------------------------------------
@@ -557,7 +557,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mSpRenderer.color = mChangeColor;
 		// 減算値取得
 		mSubColor = mColor - mChangeColor;
-		mSubColor /= (float)mColorCount;
+		mSubColor /= mColorCount;
 	}
 
 	//--------------------------------------------------------
@@ -573,7 +573,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mSpRenderer.color = mChangeColor;
 		// 減算値取得
 		mSubColor = mColor - mChangeColor;
-		mSubColor /= (float)mColorCount;
+		mSubColor /= mColorCount;
 	}
 
 	//--------------------------------------------------------
@@ -589,7 +589,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mSpRenderer.color = mChangeColor;
 		// 減算値取得
 		mSubColor = mColor - mChangeColor;
-		mSubColor /= (float)mColorCount;
+		mSubColor /= mColorCount;
 	}
 
 	//--------------------------------------------------------
@@ -605,7 +605,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mSpRenderer.color = mChangeColor;
 		// 減算値取得
 		mSubColor = mColor - mChangeColor;
-		mSubColor /= (float)mColorCount;
+		mSubColor /= mColorCount;
 	}
 
 	//--------------------------------------------------------
@@ -903,13 +903,13 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		// is a delta, e.g. 200 with rate 0.2 gives +40.
 		if( mAdditionalTypeFlag[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_ATKUP] )
 		{
-			addVal = (float)nVal;
+			addVal = nVal;
 			addVal *= mAdditionalRate[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_ATKUP];
 			rtn = (int)addVal;
 		}
 		else if( mAdditionalTypeFlag[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_ATKDOWN] )
 		{
-			addVal = (float)nVal;
+			addVal = nVal;
 			addVal *= mAdditionalRate[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_ATKDOWN];
 			rtn = -(int)addVal;
 		}
@@ -931,13 +931,13 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		// toward zero, so 0.5 and below is lost.
 		if( mAdditionalTypeFlag[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_DEFDOWN] )
 		{
-			addVal = (float)nVal;
+			addVal = nVal;
 			addVal *= mAdditionalRate[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_DEFDOWN];
 			rtn = -(int)addVal;
 		}
 		else if( mAdditionalTypeFlag[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_DEFUP] )
 		{
-			addVal = (float)nVal;
+			addVal = nVal;
 			addVal *= mAdditionalRate[(int)eADDITIONAL_SKILL_TYPE.eSKILL_ST_DEFUP];
 			rtn = (int)addVal;
 		}

@@ -553,7 +553,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
         //ダメージを計算する
         float damage_rate = dataContainer.GvgAdParam.boss_attack_rate * COLOR_A_MIN;
 
-        return (int)((float)_damage * damage_rate);
+        return (int)(_damage * damage_rate);
     }
 
     /// <summary>
@@ -618,7 +618,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 
             mExSkillObjectGvg[mGrantExSkill[i].mArg10].
                 transform.
-                localPosition = new Vector3((float)cnt * val + iconOffset.x * addIconRevers
+                localPosition = new Vector3(cnt * val + iconOffset.x * addIconRevers
                                             , iconOffset.y, iconOffset.z);
             mExSkillObjectGvg[mGrantExSkill[i].mArg10].
                 transform.

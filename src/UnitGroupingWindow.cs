@@ -111,7 +111,7 @@ public class UnitGroupingWindow : PopupStackable
         /* 並び替えの種類：足りない分だけボタンを作る */
         for (int i = m_SortNodes.Count; i < sort_types.Length; i++)
         {
-            SortButtonNode node = GameObject.Instantiate(m_SortPrefab) as SortButtonNode;
+            SortButtonNode node = GameObject.Instantiate(m_SortPrefab);
             node.transform.parent = m_SortPivot;
             node.transform.localScale = Vector3.one;
             // ボタンは２列で並べる

@@ -150,7 +150,7 @@ public class UnitHpBar_Script : MonoBehaviour
 			// 0より大きければ計算開始.
 			if( mHpNow <= mHpMax ){
 				// 通常計算
-				float one_scale = (float)mHpNow / (float)mHpMax;
+				float one_scale = mHpNow / (float)mHpMax;
 				// Only x is changed, so y and z keep the 1 set by FirstInit.
 				mScale.x = one_scale;		
 			}else{

@@ -790,7 +790,7 @@ public class UnitLevelUp : MonoBehaviour
 				if( mBattleManager.GetPrevFavoExpMax(i) - mBattleManager.GetPrevFavoExpMin(i) != 0 )
 				{
 					mGageBaseRate[nArrayNum] = 
-						(float)(mBattleManager.GetPrevFavoExp(i) - mBattleManager.GetPrevFavoExpMin(i)) / 
+						(mBattleManager.GetPrevFavoExp(i) - mBattleManager.GetPrevFavoExpMin(i)) / 
 							(float)(mBattleManager.GetPrevFavoExpMax(i) - mBattleManager.GetPrevFavoExpMin(i) );
 				}
 				else
@@ -802,7 +802,7 @@ public class UnitLevelUp : MonoBehaviour
 				if ( mBattleManager.GetAfterFavoExpMax(i) - mBattleManager.GetPrevFavoExpMin(i) != 0 )
 				{
 					mGageNextRate[nArrayNum] = 
-					(float)(mBattleManager.GetAfterFavoExp(i) - mBattleManager.GetPrevFavoExpMin(i)) / 
+					(mBattleManager.GetAfterFavoExp(i) - mBattleManager.GetPrevFavoExpMin(i)) / 
 						(float)(mBattleManager.GetAfterFavoExpMax(i) - mBattleManager.GetPrevFavoExpMin(i) );
 				}
 				else
@@ -829,7 +829,7 @@ public class UnitLevelUp : MonoBehaviour
 					// On a level-up the next rate is measured against the previous band's max, not
 					// its min. The divisor is AfterMax - PrevMax, and nothing here checks it for
 					// zero.
-					mGageNextRate[nArrayNum] = (float)(mBattleManager.GetAfterFavoExp(i) - mBattleManager.GetPrevFavoExpMax(i)) / 
+					mGageNextRate[nArrayNum] = (mBattleManager.GetAfterFavoExp(i) - mBattleManager.GetPrevFavoExpMax(i)) / 
 						(float)(mBattleManager.GetAfterFavoExpMax(i) - mBattleManager.GetPrevFavoExpMax(i) );
 					// mUnitLevelUpNum is not reset after the experience phase. It keeps counting
 					// here, and mUnitLevelUpCount carries over too. The end test compares their

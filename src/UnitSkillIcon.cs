@@ -106,7 +106,7 @@ public class UnitSkillIcon : MonoBehaviour {
 			else {
 				// Integer counts are cast so the ratio is fractional, e.g. 2 of 4 gives 0.5; a max
 				// of 0 gives infinity or NaN here.
-				mSkillRate = (float)mSkillNowVal / (float)mSkillMaxVal;
+				mSkillRate = mSkillNowVal / (float)mSkillMaxVal;
 				mSkillMaxObj.SetActive( false );
 			}
 

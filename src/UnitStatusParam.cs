@@ -466,7 +466,7 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
 			m_Clicks["PowerUpButton"].m_Action = () =>
 			{
 				CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-				MyPageTransControl.Instance.Trans("UnitPowerUpMenuID", (long)(m_CardData.user_card_id));
+				MyPageTransControl.Instance.Trans("UnitPowerUpMenuID", m_CardData.user_card_id);
 			};
 			m_ButtonCollider["PowerUpButton"].Set(true);
 		}
@@ -1672,7 +1672,7 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
 		}
 		if (m_CardData.favorite_lv < m_CardData.favorite_lv_max)
 		{
-			m_FavoSprite[m_CardData.favorite_lv].fillAmount = (float)(m_CardData.favorite_exp - m_CardData.favorite_exp_min) / (float)(m_CardData.favorite_exp_max - m_CardData.favorite_exp_min);
+			m_FavoSprite[m_CardData.favorite_lv].fillAmount = (m_CardData.favorite_exp - m_CardData.favorite_exp_min) / (float)(m_CardData.favorite_exp_max - m_CardData.favorite_exp_min);
 		}
 		m_FavoExp.text = "" + (m_CardData.favorite_exp_max - m_CardData.favorite_exp);
 		m_FavoLv.text = "" + m_CardData.favorite_lv;
