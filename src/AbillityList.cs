@@ -70,7 +70,7 @@ public class AbillityList : MonoBehaviour
 	public static AbillityList GetInstance(Transform parent = null)
 	{
 		var pf = Resources.Load<AbillityList>("Prefabs/MyPage/Other/AbillityList");
-		var node = Instantiate(pf, Vector3.zero, Quaternion.identity) as AbillityList;
+		var node = Instantiate(pf, Vector3.zero, Quaternion.identity);
 		if(parent != null){
 			node.transform.SetParent(parent, false);
 		}

@@ -71,7 +71,7 @@ public class AbillityNodeSmall : MonoBehaviour {
         // The portrait is created once per entry and reused by later Set calls.
         if(m_FaceIcon == null)
         {
-            m_FaceIcon = (FaceIcon)GameObject.Instantiate(Resources.Load<FaceIcon>("LorbeNix/MyPage/FaceIcon"));
+            m_FaceIcon = GameObject.Instantiate(Resources.Load<FaceIcon>("LorbeNix/MyPage/FaceIcon"));
             m_FaceIcon.transform.parent = m_ScalePivot;
             m_FaceIcon.transform.localScale = Vector3.one;
             m_FaceIcon.transform.localPosition = new Vector3(187,0,0);

@@ -47,7 +47,7 @@ public class AbillityUserNode : MonoBehaviour
         string path = "Prefabs/MyPage/Other/AbillityUserNode";
 
         AbillityUserNode prefab = Resources.Load<AbillityUserNode>(path);
-        AbillityUserNode instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as AbillityUserNode;
+        AbillityUserNode instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
         // 親変更
         if (parent != null)

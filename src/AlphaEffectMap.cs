@@ -161,7 +161,7 @@ public class AlphaEffectMap : MonoBehaviour
 			mColor[i] = Color.white;
 			// Backgrounds start fully transparent until Update first sets a colour.
 			mColor[i].a = 0.0f;
-			mAlphaBg[i] = Instantiate( alphaBgPre ) as GameObject;
+			mAlphaBg[i] = Instantiate( alphaBgPre );
 			mSpRenderer[i] = mAlphaBg[i].GetComponent<SpriteRenderer>();
 			mSpRenderer[i].sprite = mAlphaSprite[mBattleManager.GetRandom(0,mAlphaBgMax)];
 			mAlphaBg[i].transform.parent = mPanelMain;
@@ -240,7 +240,7 @@ public class AlphaEffectMap : MonoBehaviour
 			{
 				// The fade-out falls linearly, for example 30/60 = 0.5, and reaches 0 just before
 				// the count resets.
-				alpha = (float)mAlphaCount[i]/(float)mAlphaHalfCount;
+				alpha = mAlphaCount[i]/(float)mAlphaHalfCount;
 				mColor[i].a = alpha;
 			}
 			mSpRenderer[i].color = mColor[i];

@@ -68,7 +68,7 @@ public class ArtifactList : MonoBehaviour
     public static ArtifactList GetInstance(Transform parent = null)
 	{
 		ArtifactList prefab = Resources.Load<ArtifactList>("Prefabs/MyPage/Other/ArtifactList");
-		ArtifactList instance = Instantiate(prefab, Vector3.zero, Quaternion.identity) as ArtifactList;
+		ArtifactList instance = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
 		if(parent != null)
 		{

@@ -20,12 +20,12 @@ public class AssetBundleLoadAtlas : AssetBundleLoadBase
   {
     foreach (UISprite mySprite in this.MySprite)
     {
-      if (!((Object) mySprite == (Object) null))
+      if (!(mySprite == null))
       {
         mySprite.atlas = this.MyAtlas;
         // Only sprites at unit scale with type 0 are resized to pixel size, so scaled or other
         // sprite types keep their size.
-        if (((Component) mySprite).transform.localScale == Vector3.one && (int) mySprite.type == 0)
+        if (mySprite.transform.localScale == Vector3.one && mySprite.type == 0)
           mySprite.MakePixelPerfect();
       }
     }

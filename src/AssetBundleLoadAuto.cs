@@ -19,7 +19,7 @@ public class AssetBundleLoadAuto : MonoBehaviour
 			AssetBundleLoadAuto instance = Resources.Load<AssetBundleLoadAuto>(PrefabPath);
 			
 			//生成したオブジェクトの親を設定する
-			AssetBundleLoadAuto obj = Instantiate(instance) as AssetBundleLoadAuto;
+			AssetBundleLoadAuto obj = Instantiate(instance);
 			if(parent != null){
 				obj.transform.parent = parent;
 				obj.transform.localPosition = Vector3.zero;

@@ -47,7 +47,7 @@ public class AssetBundleLoadObject : AssetBundleLoadBase
 		}
 
 		//ここでprefabを生成して
-		MyObject = Instantiate(prefab) as GameObject;
+		MyObject = Instantiate(prefab);
 		
 		// With no parent, the object goes under the loader's own GameObject.
 		if (MyParent != null) {

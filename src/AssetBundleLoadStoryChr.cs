@@ -38,7 +38,7 @@ public class AssetBundleLoadStoryChr : AssetBundleLoadBase
 		{
 			GameObject.Destroy(MyStoryChr.gameObject);
 		}
-		GameObject	copy = GameObject.Instantiate(obj) as GameObject;
+		GameObject	copy = GameObject.Instantiate(obj);
 		copy.transform.parent		 = this.gameObject.transform;
 		copy.transform.localPosition = Vector3.zero;
 		copy.transform.localScale	 = Vector3.one;

@@ -181,7 +181,7 @@ public class AtlasNumber : MonoBehaviour
 					num += this.m_SpacingTune;
 				}
 			}
-			return (int)((float)num * this.gameObject.transform.localScale.x);
+			return (int)(num * this.gameObject.transform.localScale.x);
 		}
 	}
 
@@ -245,12 +245,12 @@ public class AtlasNumber : MonoBehaviour
 		{
 			if (this.m_Pivot == AtlasNumber.Pivot.Center)
 			{
-				Vector3 localPosition = new Vector3(this.m_SpriteList[i].transform.localPosition.x + total_width / 2f - (float)(this.m_SpacingTune / 2), this.m_SpriteList[i].transform.localPosition.y, this.m_SpriteList[i].transform.localPosition.z);
+				Vector3 localPosition = new Vector3(this.m_SpriteList[i].transform.localPosition.x + total_width / 2f - this.m_SpacingTune / 2, this.m_SpriteList[i].transform.localPosition.y, this.m_SpriteList[i].transform.localPosition.z);
 				this.m_SpriteList[i].transform.localPosition = localPosition;
 			}
 			else if (this.m_Pivot == AtlasNumber.Pivot.Left)
 			{
-				Vector3 localPosition2 = new Vector3(this.m_SpriteList[i].transform.localPosition.x + total_width - (float)this.m_SpacingTune, this.m_SpriteList[i].transform.localPosition.y, this.m_SpriteList[i].transform.localPosition.z);
+				Vector3 localPosition2 = new Vector3(this.m_SpriteList[i].transform.localPosition.x + total_width - this.m_SpacingTune, this.m_SpriteList[i].transform.localPosition.y, this.m_SpriteList[i].transform.localPosition.z);
 				this.m_SpriteList[i].transform.localPosition = localPosition2;
 			}
 			else if (this.m_Pivot == AtlasNumber.Pivot.Right)
@@ -292,7 +292,7 @@ public class AtlasNumber : MonoBehaviour
 				this.m_SpriteList[i].depth = this.m_Depth + i;
 				// The total includes one trailing spacing, which the pivot shifts below take back
 				// out.
-				num += (float)(this.m_SpriteList[i].width + this.m_SpacingTune);
+				num += this.m_SpriteList[i].width + this.m_SpacingTune;
 			}
 			else
 			{

@@ -60,21 +60,21 @@ public class AudioManager : MonoBehaviour
 		mBgmFadeFlag = false;
 		
 		// スピーカー生成
-		mBgmSource = (AudioSource)this.gameObject.AddComponent<AudioSource>();
+		mBgmSource = this.gameObject.AddComponent<AudioSource>();
 		mBgmSource.playOnAwake = false;
 		
 		mSeSource = new AudioSource[SE_SOURCE_MAX];
 		for( int i=0; i<SE_SOURCE_MAX; i++ ){
 			// -1 marks a slot that has never played, because play IDs start at 0.
 			mSeID[i] = -1;
-			mSeSource[i] = (AudioSource)this.gameObject.AddComponent<AudioSource>();
+			mSeSource[i] = this.gameObject.AddComponent<AudioSource>();
 			mSeSource[i].playOnAwake = false;
 		}
 		
 		mVoiceSource = new AudioSource[VOICE_SOURCE_MAX];
 		for( int i=0; i<VOICE_SOURCE_MAX; i++ ){
 			mVoiceID[i] = -1;
-			mVoiceSource[i] = (AudioSource)this.gameObject.AddComponent<AudioSource>();
+			mVoiceSource[i] = this.gameObject.AddComponent<AudioSource>();
 			mVoiceSource[i].playOnAwake = false;
 		}
 

@@ -78,7 +78,7 @@ public class AutoButton : MonoBehaviour {
 		}
 
 		//コンティニュー中でもスキルメニュー中でもスキル中でもなく、クエスト結果が未確定のときに有効
-		if ( mBattleManager.GetContinueFlag() == false && mBattleManager.GetGameSkillMenuFlag() == false && mBattleManager.GetGameSkillFlag() == false && (int)mBattleManager.GetQuestResultType() == 0 )
+		if ( mBattleManager.GetContinueFlag() == false && mBattleManager.GetGameSkillMenuFlag() == false && mBattleManager.GetGameSkillFlag() == false && mBattleManager.GetQuestResultType() == 0 )
 		{
 			// The button toggles on release only, and only if the finger is still over it.
 			if ( pressed == false )

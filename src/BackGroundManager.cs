@@ -158,8 +158,7 @@ public class BackGroundManager : MonoBehaviour
     private void LoadBGAssetBundle(string path)
 	{
         AssetBundleLoadAuto alb = UnityEngine.Object.Instantiate(
-            Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"))
-            as AssetBundleLoadAuto;
+            Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
 
 
 		//読み込み完了

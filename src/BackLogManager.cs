@@ -103,7 +103,7 @@ public class BackLogManager : MonoBehaviour
                     // older entry.
                     mDrawList[i] = (mLogCount - 1) - i;
                     mLogMsg[i].SetLog(mLogParam[mDrawList[i]].mName, mLogParam[mDrawList[i]].mTop, mLogParam[mDrawList[i]].mBottom);
-                    mLogMsg[i].gameObject.transform.localPosition = new Vector3(0.0f, LIST_BOTTOM_Y + (HEI_SIZE * (float)i), 0.0f);
+                    mLogMsg[i].gameObject.transform.localPosition = new Vector3(0.0f, LIST_BOTTOM_Y + (HEI_SIZE * i), 0.0f);
                     mLogMsg[i].gameObject.SetActive(true);
                 }
             }

@@ -29,7 +29,7 @@ public class BadgeNodeSmall : MonoBehaviour {
     {
         if(m_FaceIcon == null)
         {
-            m_FaceIcon = (FaceIcon)GameObject.Instantiate(Resources.Load<FaceIcon>("LorbeNix/MyPage/FaceIcon"));
+            m_FaceIcon = GameObject.Instantiate(Resources.Load<FaceIcon>("LorbeNix/MyPage/FaceIcon"));
             m_FaceIcon.transform.parent = m_ScalePivot;
             m_FaceIcon.transform.localScale = Vector3.one;
             m_FaceIcon.transform.localPosition = new Vector3(148, -8, 0);

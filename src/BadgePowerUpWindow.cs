@@ -40,7 +40,7 @@ public class BadgePowerUpWindow : PopupStackable
             return;
         if (m_Effect == null)
         {
-            m_Effect = Instantiate(m_PrefabEffect) as BadgeAnimManager;
+            m_Effect = Instantiate(m_PrefabEffect);
             m_Effect.transform.parent = m_Frame.transform;
             m_Effect.transform.localPosition = Vector3.zero;
             m_Effect.transform.localScale = Vector3.one;

@@ -31,7 +31,7 @@ public class BadgeUserNode : MonoBehaviour
         string path = "Prefabs/MyPage/Other/BadgeUserNode";
 
         BadgeUserNode prefab = Resources.Load<BadgeUserNode>(path);
-        BadgeUserNode instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as BadgeUserNode;
+        BadgeUserNode instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
         // 親変更
         if (parent != null)

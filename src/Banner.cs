@@ -39,7 +39,7 @@ public class Banner : MonoBehaviour
         string path = "Prefabs/MyPage/Common/Banner";
 
         Banner prefab = Resources.Load<Banner>(path);
-        Banner instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as Banner;
+        Banner instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
         if (parent != null)
         {

@@ -15,7 +15,7 @@ public class BannerStoryQuest : Banner
 	{
 		string prefabPath = "Prefabs/MyPage/Common/" + "BannerStoryQuest";
 		BannerStoryQuest prefab = Resources.Load<BannerStoryQuest>(prefabPath);
-		BannerStoryQuest instance = Instantiate(prefab, Vector3.zero, Quaternion.identity) as BannerStoryQuest;
+		BannerStoryQuest instance = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 		if (parent != null)
 		{
 			instance.transform.SetParent(parent, false);

@@ -143,14 +143,14 @@ public class BaseScrollMap : MonoBehaviour {
 		for ( int i = 0; i < 3; i++ )
 		{
 			//BgA実体化.
-			mBaseBgA[i] = (GameObject)Instantiate( mBattleManager.mBattleRoot.mBgAObj[i] );
+			mBaseBgA[i] = Instantiate( mBattleManager.mBattleRoot.mBgAObj[i] );
 			//描画をキャッシュする.
 			mSpRendererA[i] = mBaseBgA[i].GetComponent<SpriteRenderer>();
 			//BgAのトランスフォーム設定.
 			mBaseBgA[i].transform.parent = mPanelMain;
 
 			//BgB実体化.
-			mBaseBgB[i] = (GameObject)Instantiate( mBattleManager.mBattleRoot.mBgAObj[i] );
+			mBaseBgB[i] = Instantiate( mBattleManager.mBattleRoot.mBgAObj[i] );
 			//描画をキャッシュする.
 			mSpRendererB[i] = mBaseBgB[i].GetComponent<SpriteRenderer>();
 			//BgBのトランスフォーム設定.

@@ -74,7 +74,7 @@ public class BasicPost : TableViewExtend.CellBase
 		// The face icon is created once per cell and reused by later calls.
 		if (m_FaceIcon == null)
 		{
-			m_FaceIcon = FaceIcon.Instantiate (m_Prefab) as FaceIcon;
+			m_FaceIcon = FaceIcon.Instantiate (m_Prefab);
 			m_FaceIcon.transform.parent = this.transform;
 			m_FaceIcon.transform.localScale = Vector3.one;
 		}
@@ -494,7 +494,7 @@ public class BasicPost : TableViewExtend.CellBase
 		// m_HelpLimit is in milliseconds and a TimeSpan tick is 100 ns, so multiplying by 10000
 		// converts. For example, 90500 ms gives 905,000,000 ticks, which is 1 minute 30 seconds,
 		// and the label reads "残り1分30秒".
-		long ticks = (long)m_HelpLimit * 10000 ;
+		long ticks = m_HelpLimit * 10000 ;
 		var time = new System.TimeSpan(ticks);
 
 		m_Labels[0].text = "残り";

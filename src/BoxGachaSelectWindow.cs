@@ -112,7 +112,7 @@ public class BoxGachaSelectWindow : PopupBase
 
 	private void CreateUnitCard(MasterCardContainer container, int index)
 	{
-		GameObject obj = (GameObject)Instantiate(unitPrefab, Vector3.zero, Quaternion.identity, unitPrefabParent.transform);
+		GameObject obj = Instantiate(unitPrefab, Vector3.zero, Quaternion.identity, unitPrefabParent.transform);
 		obj.transform.localPosition = new Vector3(unitObjPosition[index], 0, 0);
 
 		obj.SetActive(true);

@@ -1384,7 +1384,7 @@ public class CardList : MonoBehaviour {
         // drag.
         if (m_CardSmalls[card_index] == null)
         {
-          CardSmall card = Instantiate(m_Prefab, Vector3.zero, Quaternion.identity) as CardSmall;
+          CardSmall card = Instantiate(m_Prefab, Vector3.zero, Quaternion.identity);
           card.transform.SetParent(m_CardPivot, false);
           UIDragScrollView sc = card.gameObject.SafeGetComponent<UIDragScrollView>();
           sc.scrollView = m_PanelScroll;

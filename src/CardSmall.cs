@@ -554,21 +554,21 @@ public class CardSmall : MonoBehaviour
     {
         Vector3 pos;
         pos = this.m_Status1Line1ValueLabel.gameObject.transform.localPosition;
-        this.m_Status1Line1ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, (float)y1, pos.z);
+        this.m_Status1Line1ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, y1, pos.z);
         pos = this.m_Status1Line1Label.gameObject.transform.localPosition;
-        this.m_Status1Line1Label.gameObject.transform.localPosition = new Vector3(pos.x, (float)y1, pos.z);
+        this.m_Status1Line1Label.gameObject.transform.localPosition = new Vector3(pos.x, y1, pos.z);
         pos = this.m_Status1Line2ValueLabel.gameObject.transform.localPosition;
-        this.m_Status1Line2ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, (float)y2, pos.z);
+        this.m_Status1Line2ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, y2, pos.z);
         pos = this.m_Status1Line2Label.gameObject.transform.localPosition;
-        this.m_Status1Line2Label.gameObject.transform.localPosition = new Vector3(pos.x, (float)y2, pos.z);
+        this.m_Status1Line2Label.gameObject.transform.localPosition = new Vector3(pos.x, y2, pos.z);
         pos = this.m_Status1Line3Label.gameObject.transform.localPosition;
-        this.m_Status1Line3Label.gameObject.transform.localPosition = new Vector3(pos.x, (float)y3, pos.z);
+        this.m_Status1Line3Label.gameObject.transform.localPosition = new Vector3(pos.x, y3, pos.z);
         pos = this.m_Status1Line3ValueLabel.gameObject.transform.localPosition;
-        this.m_Status1Line3ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, (float)y3, pos.z);
+        this.m_Status1Line3ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, y3, pos.z);
         pos = this.m_Status1Line4Label.gameObject.transform.localPosition;
-        this.m_Status1Line4Label.gameObject.transform.localPosition = new Vector3(pos.x, (float)y4, pos.z);
+        this.m_Status1Line4Label.gameObject.transform.localPosition = new Vector3(pos.x, y4, pos.z);
         pos = this.m_Status1Line4ValueLabel.gameObject.transform.localPosition;
-        this.m_Status1Line4ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, (float)y4, pos.z);
+        this.m_Status1Line4ValueLabel.gameObject.transform.localPosition = new Vector3(pos.x, y4, pos.z);
     }
 
     public void ChangeSupportType()

@@ -74,7 +74,7 @@ public class CardSortWindow : PopupStackable
 			// below, never destroyed.
 			for (int i = orders.Length - m_Click.Count, n = 0; n < i; n++)
 			{
-				SortButtonNode newbtn = GameObject.Instantiate(m_Prefab) as SortButtonNode;
+				SortButtonNode newbtn = GameObject.Instantiate(m_Prefab);
 				newbtn.transform.parent = m_Pivot;
 				newbtn.transform.localPosition = Vector3.zero;
 				newbtn.transform.localScale = Vector3.one;

@@ -37,7 +37,7 @@ public abstract class ChatTableViewBase : TableViewExtend {
 			this.startConnection();
 
 			GetChatList(
-				cGetChatType, (int)getType, (long)id, cPlaceId, count,
+				cGetChatType, getType, id, cPlaceId, count,
 				delegate(GetChatListResponse res) {
 					
 					dataContainer.Cm.finish();

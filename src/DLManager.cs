@@ -45,7 +45,7 @@ public class DLManager : MonoBehaviour {
 				mGauge.SetScaleVal( 1.0f );
 				mPercent.SetVal( 1.0f );
 			}else{
-				float rate = (float)mNowFile/(float)mMaxFile;
+				float rate = mNowFile/(float)mMaxFile;
 				mGauge.SetScaleVal( rate );
 				mPercent.SetVal( rate );
 			}
@@ -73,7 +73,7 @@ public class DLManager : MonoBehaviour {
 					mPercent.SetVal( 0.99f );
 				}
 			}else{
-				float rate = (float)mNowFile/(float)mMaxFile;
+				float rate = mNowFile/(float)mMaxFile;
 				float dif = (rate-mRateEffect);
 
 				if( dif >= 0.1f )

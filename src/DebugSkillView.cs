@@ -35,13 +35,13 @@ public class DebugSkillView : MonoBehaviour {
 			// missing one gives null and Instantiate throws.
 			GameObject u = Resources.Load( "OnRom/BattleData/LocalUnit/Unit" + UnitID.ToString("0000") ) as GameObject;
 			GameObject s = Resources.Load( "OnRom/BattleData/SkillEffect/efc_skill" + SkillID.ToString("0000") ) as GameObject;
-			u = (GameObject)Instantiate( u );
+			u = Instantiate( u );
 			u.transform.parent = PanelObj.transform;
 			u.transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );
 			u.transform.rotation = Quaternion.Euler( 0.0f, 0.0f, 0.0f );
 			u.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
 			u.SetActive(true);
-			s = (GameObject)Instantiate( s );
+			s = Instantiate( s );
 			s.transform.parent = PanelObj.transform;
 			s.transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );
 			s.transform.rotation = Quaternion.Euler( 0.0f, 0.0f, 0.0f );

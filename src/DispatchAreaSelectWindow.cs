@@ -135,7 +135,7 @@ public class DispatchAreaSelectWindow : PopupStackable
 		int ii =0;
 		foreach (DispatchAreaInfo info in m_AreaData.AreaInfo)
 		{
-			GameObject node = GameObject.Instantiate(m_BaseContainer) as GameObject;
+			GameObject node = GameObject.Instantiate(m_BaseContainer);
 			node.transform.SetParent(m_Grid.transform);
 			node.transform.localPosition = Vector3.zero;
 			node.transform.localScale = Vector3.one;

@@ -32,7 +32,7 @@ public class DispatchCancelWindow : PopupStackable
 		if( window == null )
 		{
 			window = DispatchCancelWindow.load<DispatchCancelWindow>("Prefabs/MyPage/Dispatch/DispatchCancelWindow");
-			m_Instance.Target = window as object;
+			m_Instance.Target = window;
 		}
 		window._Open(_action, _endtime);
 	}

@@ -60,7 +60,7 @@ public class DispatchDetail : MenuBaseSingleton<DispatchDetail>
 		//リーダーの初期化
 		if(m_Leader == null)
 		{
-			m_Leader = (CardSmall)GameObject.Instantiate( Resources.Load<CardSmall>("Prefabs/MyPage/Common/CardSmall") );
+			m_Leader = GameObject.Instantiate( Resources.Load<CardSmall>("Prefabs/MyPage/Common/CardSmall") );
 			m_Leader.transform.parent = m_Pivot;
 			m_Leader.transform.localScale = Vector3.one;
 			m_Leader.transform.localPosition = new Vector3( -360, 0, 0);
@@ -246,7 +246,7 @@ public class DispatchDetail : MenuBaseSingleton<DispatchDetail>
 			
 			string path = "Quest/World/" + m_AreaIconFile;
 			
-			AssetBundleLoadAuto load_system = GameObject.Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") ) as AssetBundleLoadAuto;
+			AssetBundleLoadAuto load_system = GameObject.Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") );
 			
 			Action<UnityEngine.Object> action = new Action<UnityEngine.Object>((UnityEngine.Object asset) =>
 			{

@@ -30,7 +30,7 @@ public class DispatchPartySelectNode : MonoBehaviour
 		//ノード初期化処理
 		if( m_FaceIcon == null )
 		{
-			m_FaceIcon = (FaceIcon)GameObject.Instantiate( Resources.Load<FaceIcon>("OnRom/MyPage/FaceIcon") );
+			m_FaceIcon = GameObject.Instantiate( Resources.Load<FaceIcon>("OnRom/MyPage/FaceIcon") );
 			m_FaceIcon.transform.parent = m_Pivot;
 			m_FaceIcon.transform.localScale = Vector3.one;
 			m_FaceIcon.transform.localPosition = new Vector3(-256.0f, 0, 0);
@@ -227,7 +227,7 @@ public class DispatchPartySelectNode : MonoBehaviour
 			
 			string path = "Quest/World/" + m_AreaIconFile;
 			
-			AssetBundleLoadAuto load_system = GameObject.Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") ) as AssetBundleLoadAuto;
+			AssetBundleLoadAuto load_system = GameObject.Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") );
 			
 			Action<UnityEngine.Object> action = new Action<UnityEngine.Object>((UnityEngine.Object asset) =>
 			{

@@ -32,7 +32,7 @@ public class DispatchRightNowWindow : PopupStackable
 		if( window == null )
 		{
 			window = DispatchRightNowWindow.load<DispatchRightNowWindow>("Prefabs/MyPage/Dispatch/DispatchRightNowWindow");
-			m_Instance.Target = window as object;
+			m_Instance.Target = window;
 		}
 		window._Open(_yesaction, _noaction, _endtime);
 	}

@@ -116,7 +116,7 @@ public class DispatchTop : MenuBaseSingleton<DispatchTop>
 		// ノードの生成
 		for(int i = m_Nodes.Count; i < Node_Max ; i++)
 		{
-			DispatchPartySelectNode node = GameObject.Instantiate(m_Prefab) as DispatchPartySelectNode;
+			DispatchPartySelectNode node = GameObject.Instantiate(m_Prefab);
 			node.transform.parent = m_Pivot;
 			node.transform.localPosition = Vector3.zero;
 			node.transform.localScale = Vector3.one;

@@ -35,7 +35,7 @@ public class DownloadManager : MonoBehaviour
     {
         MyNowValue = value;
         // The ratio runs from 0 to 1. Example: 3 of 12 gives 0.25.
-        MySlider.value = (float)MyNowValue / (float)MyMaxValue;
+        MySlider.value = MyNowValue / (float)MyMaxValue;
 
         // The bar is hidden while nothing has finished yet.
         if(MySlider.value == 0)

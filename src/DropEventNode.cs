@@ -62,7 +62,7 @@ public class DropEventNode : MonoBehaviour {
     // menu does not stack cursors.
     if (m_Cursor == null) {
 
-      m_Cursor = Instantiate(m_PrefabCursor) as GameObject;
+      m_Cursor = Instantiate(m_PrefabCursor);
       m_Cursor.transform.parent        = transform;
       m_Cursor.transform.localScale    = Vector3.one;
       m_Cursor.transform.localPosition = Vector3.zero;
@@ -363,7 +363,7 @@ public class DropEventNode : MonoBehaviour {
       
       AssetBundleObjects obj = null;
 
-      AssetBundleLoadAuto auto = (AssetBundleLoadAuto)Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
+      AssetBundleLoadAuto auto = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
       obj = auto.LoadStart(url, (UnityEngine.Object asset) => {
         
         // The callback can arrive after this node was destroyed, so it checks first and skips

@@ -74,7 +74,7 @@ public class EventItemTrade : MenuBaseSingleton<EventItemTrade> {
 	void CreateNode() {
 		MyNodeList.Reset();
 		for (int k = 0; k < m_TradeItemList.Count; k++) {
-			var node = Instantiate(m_TradeBaseNode) as EventItemTradeNode;
+			var node = Instantiate(m_TradeBaseNode);
 			node.Set(m_TradeItemList[k], m_EventInfo, SetList);
 			node.gameObject.SetActive(true);
 			MyNodeList.Add(node.gameObject);

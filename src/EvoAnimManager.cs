@@ -43,19 +43,19 @@ public class EvoAnimManager : MonoBehaviour
         byte alpha = (byte)( m_Light2.startColor.a * 255 );
 		// Element types outside 0 to 4 keep the previous color.
 		if( element_type == 0 ) {
-			m_Light2.startColor = new Color32( (byte)255, (byte)25 , (byte)0  , alpha );
+			m_Light2.startColor = new Color32( 255, 25 , 0  , alpha );
 		}
 		else if( element_type == 1 ) {
-			m_Light2.startColor = new Color32( (byte)  0, (byte)122, (byte)255, alpha );
+			m_Light2.startColor = new Color32(   0, 122, 255, alpha );
 		}
 		else if( element_type == 2 ) {
-			m_Light2.startColor = new Color32( (byte)128, (byte)255, (byte)128, alpha );
+			m_Light2.startColor = new Color32( 128, 255, 128, alpha );
 		}
 		else if( element_type == 3 ) {
-			m_Light2.startColor = new Color32( (byte)255, (byte)255, (byte)98, alpha );
+			m_Light2.startColor = new Color32( 255, 255, 98, alpha );
 		}
 		else if( element_type == 4 ) {
-			m_Light2.startColor = new Color32( (byte)195, (byte)0, (byte)210, alpha );
+			m_Light2.startColor = new Color32( 195, 0, 210, alpha );
 		}
         for ( int i=0; i<m_BeforeCardImage.Count; ++i ) {
             m_BeforeCardImage[i].sprite = before;

@@ -99,17 +99,17 @@ public class EvolutionWindow : MonoBehaviour
 			//経験値進化の場合
         	if (m_UpgradeFlg<0)
         	{
-        		m_AnimManager = (EvoAnimManager)Instantiate(m_PrefabAnim1Manager);
+        		m_AnimManager = Instantiate(m_PrefabAnim1Manager);
         	}
 			//通常属性進化の場合
 			else if(m_UpgradeFlg==0)
 			{
-				m_AnimManager = (EvoAnimManager)Instantiate(m_PrefabAnim2Manager);
+				m_AnimManager = Instantiate(m_PrefabAnim2Manager);
 			}
 			//突然変異属性進化の場合
 			else
 			{
-		        m_AnimManager = (EvoAnimManager)Instantiate(m_PrefabAnim3Manager);
+		        m_AnimManager = Instantiate(m_PrefabAnim3Manager);
 			}
 			
             m_AnimManager.transform.parent = this.transform;
@@ -134,7 +134,7 @@ public class EvolutionWindow : MonoBehaviour
 						{ 
 							// The ability level indexes the prefab list, so m_AnimPrefabs needs an
 							// entry for every level up to the highest used.
-							m_AbilityAnim = (Animator)Instantiate(m_AnimPrefabs[m_Ability.ability_level]);
+							m_AbilityAnim = Instantiate(m_AnimPrefabs[m_Ability.ability_level]);
 							m_AbilityAnim.transform.parent = this.transform;
 							m_AbilityAnim.transform.localPosition = new Vector3(0, 0, -10);
 							m_AbilityAnim.transform.localScale = Vector3.one;
@@ -142,7 +142,7 @@ public class EvolutionWindow : MonoBehaviour
 						}
 						else
 						{
-							m_AnimAudio = (AnimAudio)Instantiate(m_AnimAudioPrefab);
+							m_AnimAudio = Instantiate(m_AnimAudioPrefab);
 							m_AnimAudio.transform.parent = this.transform;
 							m_AnimAudio.transform.localPosition = new Vector3(0, 0, -10);
 							m_AnimAudio.transform.localScale = Vector3.one;

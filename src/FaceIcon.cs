@@ -68,7 +68,7 @@ public class FaceIcon : MonoBehaviour
     public static FaceIcon GetInstance(Transform parent)
     {
         var prefab = Resources.Load<FaceIcon>(PrefabPath);
-        var instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as FaceIcon;
+        var instance = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
         if (parent != null)
         {
             instance.transform.SetParent(parent, false);
@@ -483,7 +483,7 @@ public class FaceIcon : MonoBehaviour
             // The bundle is unloaded right after its asset is read. m_Objects is kept so OnDestroy
             // also unloads this load number.
             Global.assetBundleManager.Unload(obj_load_no);
-            m_MasterIcon = (GameObject) GameObject.Instantiate(prefab);
+            m_MasterIcon = GameObject.Instantiate(prefab);
             // Fixed depth 5, independent of m_Depth.
             m_MasterIcon.GetComponent<UITexture>().depth = 5;
             m_MasterIcon.transform.parent = this.transform; 

@@ -17,7 +17,7 @@ public class FaceIconPrefab_v2 : FaceIconPrefab
 	/// </summary>
 	static public FaceIconPrefab_v2 GetInstance(Transform parent)
 	{
-		var ins = Instantiate(Resources.Load<FaceIconPrefab_v2>(MyPrefabPath)) as FaceIconPrefab_v2;
+		var ins = Instantiate(Resources.Load<FaceIconPrefab_v2>(MyPrefabPath));
 		ins.transform.parent = parent;
 		ins.transform.localPosition = Vector3.zero;
 		ins.transform.localScale = Vector3.one;

@@ -142,7 +142,7 @@ public class FadeSprite : MonoBehaviour
 		this.m_2dSprite.height = 672;
 		// The collider is sized to match the sprite so the overlay catches input across the whole
 		// area it covers.
-		this.m_Collider.size = new Vector3((float)this.m_2dSprite.width, (float)this.m_2dSprite.height, 1f);
+		this.m_Collider.size = new Vector3(this.m_2dSprite.width, this.m_2dSprite.height, 1f);
 	}
 
 	public static void setFade(float alpha)

@@ -65,7 +65,7 @@ public class FriendRequestWindow : PopupStackable
 				// The icon is built once and reused when the window reopens.
 				if (m_FaceIcon == null)
 				{
-					m_FaceIcon = Instantiate(Resources.Load<FaceIcon>("OnRom/MyPage/FaceIcon")) as FaceIcon;
+					m_FaceIcon = Instantiate(Resources.Load<FaceIcon>("OnRom/MyPage/FaceIcon"));
 					m_FaceIcon.transform.parent = m_AppearHandler.transform;
 					m_FaceIcon.transform.localScale = Vector3.one;
 					m_FaceIcon.transform.localPosition = new Vector3(-140f, 40f, 0f);

@@ -23,7 +23,7 @@ public class GVGMemberNode : MonoBehaviour
         // The face icon is created once per node and reused on later Set calls.
         if (m_FaceIcon == null)
         {
-            m_FaceIcon = Instantiate(m_Prefab) as FaceIcon;
+            m_FaceIcon = Instantiate(m_Prefab);
             m_FaceIcon.transform.parent = this.transform;
             m_FaceIcon.transform.localScale = Vector3.one;
             m_FaceIcon.transform.localPosition = new Vector3(-218, 0, 0);

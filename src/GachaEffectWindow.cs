@@ -365,14 +365,14 @@ public class GachaEffectWindow : MonoBehaviour {
 		
 		for(int i=0;i<m_EffectPrefab.Count;i++)
 		{
-			m_Effect.Insert(i,(GameObject.Instantiate(m_EffectPrefab[i]) as GachaEffect));
+			m_Effect.Insert(i,GameObject.Instantiate(m_EffectPrefab[i]));
 			m_Effect[i].transform.parent=transform;
 			m_Effect[i].transform.localScale = Vector3.one;
 			m_Effect[i].transform.localPosition = Vector3.zero;
 		}
 		
 		
-		m_EffectNew = (GameObject.Instantiate(m_EffectNewPrefab) as GachaEffectNew);
+		m_EffectNew = GameObject.Instantiate(m_EffectNewPrefab);
 		m_EffectNew.transform.parent=transform;
 		m_EffectNew.transform.localScale = Vector3.one;
 		// The new-card effect sits below centre and in front of the card; the other overlays sit
@@ -380,20 +380,20 @@ public class GachaEffectWindow : MonoBehaviour {
 		m_EffectNew.transform.localPosition = new Vector3(0,-125f,-10.5f);
 
 
-		m_EffectAwake = (GameObject.Instantiate(m_EffectAwakePrefab) as GachaEffectAwake);
+		m_EffectAwake = GameObject.Instantiate(m_EffectAwakePrefab);
 		m_EffectAwake.transform.parent=transform;
 		m_EffectAwake.transform.localScale = Vector3.one;
 		
 		m_EffectAwake.transform.localPosition = new Vector3(0,0f,-0.8f);
 		
 		
-		m_EffectAwakenShizuku = GameObject.Instantiate(m_EffectAwakenShizukuPrefab) as GachaEffectAwake;
+		m_EffectAwakenShizuku = GameObject.Instantiate(m_EffectAwakenShizukuPrefab);
 		m_EffectAwakenShizuku.transform.parent=transform;
 		m_EffectAwakenShizuku.transform.localScale = Vector3.one;
 		
 		m_EffectAwakenShizuku.transform.localPosition = new Vector3(0,0f,-0.8f);
 		
-		m_EffectShizuku = (GameObject.Instantiate(m_EffectShizukuPrefab) as GachaEffectAwake);
+		m_EffectShizuku = GameObject.Instantiate(m_EffectShizukuPrefab);
 		m_EffectShizuku.transform.parent=transform;
 		m_EffectShizuku.transform.localScale = Vector3.one;
 		
@@ -461,7 +461,7 @@ public class GachaEffectWindow : MonoBehaviour {
 
 					// m_Rarity indexes m_Effect directly, so there must be one effect prefab per
 					// rarity value from 0.
-					AudioSource[] seList = m_Effect[(int)m_Rarity].GetComponentsInChildren<AudioSource>(true);
+					AudioSource[] seList = m_Effect[m_Rarity].GetComponentsInChildren<AudioSource>(true);
 					if(seList != null)
 					{
 						foreach(AudioSource se in seList)
@@ -470,7 +470,7 @@ public class GachaEffectWindow : MonoBehaviour {
 						}
 					}
 
-					m_Effect[(int)m_Rarity].Set(GetTexture.mainTexture);
+					m_Effect[m_Rarity].Set(GetTexture.mainTexture);
 					
 					if(m_IsNewEffect==true)
 					{
@@ -520,13 +520,13 @@ public class GachaEffectWindow : MonoBehaviour {
 				
 				// The outer check requires the animation to be finished, so the inner branch that
 				// seeks effects to their end is never reached and the else branch always runs.
-				if(m_Effect[(int)m_Rarity].IsAnimEnd())
+				if(m_Effect[m_Rarity].IsAnimEnd())
 				{
 					CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
 					//アニメが終了してないなら終了させる、
-					if(m_Effect[(int)m_Rarity].IsAnimEnd()==false)
+					if(m_Effect[m_Rarity].IsAnimEnd()==false)
 					{
-						m_Effect[(int)m_Rarity].SetAnimLast();
+						m_Effect[m_Rarity].SetAnimLast();
 						
 						if(m_IsAwakeEffect && !m_EffectAwake.IsAwakeEffectEnd())
 						{
@@ -588,7 +588,7 @@ public class GachaEffectWindow : MonoBehaviour {
 			
 			// On the last card the sequence completes automatically once its animation ends,
 			// without waiting for a tap.
-			if(m_Effect[(int)m_Rarity].IsAnimEnd() 
+			if(m_Effect[m_Rarity].IsAnimEnd() 
 				&& (m_ResultNum+1)==m_Results.Length)
 			{
 				CompleteEffect();

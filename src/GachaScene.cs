@@ -280,9 +280,9 @@ public class GachaScene : MonoBehaviour {
 	private void palyWaitEffect()
 	{
 		//煙のエフェクトを登録
-		effectSmorkClone = (GameObject)Instantiate( effectSmork );
+		effectSmorkClone = Instantiate( effectSmork );
 		//待機エフェクトの表示
-		effectJewelWaitClone = (GameObject)Instantiate( effectJewelWait, jewelModel.transform.position, Quaternion.identity );
+		effectJewelWaitClone = Instantiate( effectJewelWait, jewelModel.transform.position, Quaternion.identity );
 		// Parented so the effect moves with the jewel and is destroyed along with it.
 		effectJewelWaitClone.transform.parent = jewelModel.transform;
 
@@ -343,7 +343,7 @@ public class GachaScene : MonoBehaviour {
 			Destroy( effectJewelWaitClone );
 
 			//宝玉の引くエフェクトを表示
-			effectJewelPullClone = (GameObject)Instantiate( effectJewelPull, jewelModel.transform.position, Quaternion.identity );
+			effectJewelPullClone = Instantiate( effectJewelPull, jewelModel.transform.position, Quaternion.identity );
 			effectJewelPullClone.transform.parent = jewelModel.transform;
 
 			//振動開始
@@ -696,7 +696,7 @@ public class GachaScene : MonoBehaviour {
 	 */
 	public void playEffect( GameObject prefab )
 	{
-		Effects.Add((GameObject)Instantiate( prefab ));
+		Effects.Add(Instantiate( prefab ));
 	}
 
 	/**
@@ -767,7 +767,7 @@ public class GachaScene : MonoBehaviour {
 			break;
 		}
 
-		magicEffectClone = (GameObject)Instantiate( prefab, new Vector3(0,0,0), Quaternion.identity);
+		magicEffectClone = Instantiate( prefab, new Vector3(0,0,0), Quaternion.identity);
 
 		//複数回演出再生時のSE音量調節
 		if ((rarity >= (int)Rarity.MultiGold && rarity <= (int)Rarity.MultiNew) || 
@@ -799,7 +799,7 @@ public class GachaScene : MonoBehaviour {
 	 */
 	public void playWhiteOut()
 	{
-		effectWhiteOutClone = (GameObject)Instantiate( effectWhiteOut );
+		effectWhiteOutClone = Instantiate( effectWhiteOut );
 	}
 	
 	/**

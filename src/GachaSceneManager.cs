@@ -37,7 +37,7 @@ public class GachaSceneManager : MonoBehaviour {
 	{
 		if(m_GachaScene == null) 
 		{
-			m_GachaScene = (GachaScene)Instantiate(m_Prefab);
+			m_GachaScene = Instantiate(m_Prefab);
 			m_DefaultJewelImage = m_GachaScene.jewelModel.GetComponent<Renderer> ().material.mainTexture;
 			m_DefaultEffWait = m_GachaScene.effectJewelWait;
 			m_DefaultEffPull = m_GachaScene.effectJewelPull;

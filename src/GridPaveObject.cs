@@ -37,7 +37,7 @@ public class GridPaveObject : MonoBehaviour {
 		int _value = m_Value - count;
 		//作る
 		for (int i = 0;i < _value;i++) {
-			GameObject _object = (GameObject)Instantiate (m_PaveObject);
+			GameObject _object = Instantiate (m_PaveObject);
 			_object.transform.parent = m_Grid.transform;
 			_object.transform.localScale = Vector3.one;
 		}

@@ -90,7 +90,7 @@ public class GuildBattleNode : MonoBehaviour {
 	public static GuildBattleNode GetInstance(Transform parent = null)
 	{
 		GuildBattleNode prefab = Resources.Load<GuildBattleNode>(PrefabPath);
-		GuildBattleNode node = GameObject.Instantiate(prefab) as GuildBattleNode;
+		GuildBattleNode node = GameObject.Instantiate(prefab);
 		if (parent != null) {
 			node.transform.parent = parent;
 			node.transform.localPosition = Vector3.zero;
@@ -173,7 +173,7 @@ public class GuildBattleNode : MonoBehaviour {
 			}
 			// Letters start at element 2: element 2 gives 'a' and 3 gives 'b', so
 			// "tx_g_top31_castle_a".
-			char idc = (char)((int)'a' + (int)gvd_map.element_id - 2);
+			char idc = (char)('a' + (int)gvd_map.element_id - 2);
 			id.spriteName = BaseIDHeader + idc.ToString();
 		}
 		// 地形的な画像
@@ -388,7 +388,7 @@ public class GuildBattleNode : MonoBehaviour {
 		// dictionary keys.
 		System.Action<string, Vector3> SetAnim = delegate(string file, Vector3 pos) {
 			Animator src_anim = Resources.Load<Animator>(AnimRoot + file);
-			Animator dst_anim = Instantiate(src_anim) as Animator;
+			Animator dst_anim = Instantiate(src_anim);
 			dst_anim.transform.parent = this.transform;
 			dst_anim.transform.localPosition = pos;
 			dst_anim.transform.localScale = Vector3.one;

@@ -57,7 +57,7 @@ public class GuildDetailInfoWindow : PopupStackable
 
 		// The face icon is created once and reused on every later open.
 		if(m_FaceIcon == null) {
-			m_FaceIcon = GameObject.Instantiate(Resources.Load<FaceIcon>("OnRom/MyPage/FaceIcon")) as FaceIcon;
+			m_FaceIcon = GameObject.Instantiate(Resources.Load<FaceIcon>("OnRom/MyPage/FaceIcon"));
 
 			m_FaceIcon.transform.parent 		= m_Frame.transform;
 			m_FaceIcon.transform.localScale		= Vector3.one * 0.5f;

@@ -174,7 +174,7 @@ public class GuildEmblemEffectWindow : PopupStackable
     XmlElement root = xml_document.DocumentElement;
 
     // The root must have a Version child or this throws. Only "0.1" fills the templates.
-    switch(((XmlNode)(root)["Version"]).InnerText) {
+    switch((root)["Version"].InnerText) {
       case "0.1":
         this.DecompressXmlVer(xml_text);
         break;

@@ -244,7 +244,7 @@ public class GuildMenuBattle : MenuBaseSingleton<GuildMenuBattle>
 		m_AttackerNodes.ForEach(x => Destroy(x.gameObject));
 		m_AttackerNodes.Clear();
 		for (int i = 0; i < attackers.Count; i++) {
-			GVGMemberNode node = Instantiate(m_AttackerPrefab) as GVGMemberNode;
+			GVGMemberNode node = Instantiate(m_AttackerPrefab);
 			node.transform.SetParent(m_AttackerPivot, false);
 			node.gameObject.SetActive(true);
 			node.Set(attackers[i], attackers[i].clan_id == dataContainer.ClanTop.clan_id);

@@ -134,7 +134,7 @@ public class GuildMenuClanScoutToUser : MenuBaseSingleton<GuildMenuClanScoutToUs
 
 	private GameObject CreateNode(ClanScoutUserListContainer user)
 	{
-		GameObject node = Instantiate(m_NodePrefab) as GameObject;
+		GameObject node = Instantiate(m_NodePrefab);
 		node.transform.SetParent(m_Grid.transform, false);
 		node.SetActive(true);
 

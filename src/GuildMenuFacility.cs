@@ -115,7 +115,7 @@ public class GuildMenuFacility : MenuBaseSingleton<GuildMenuFacility>
 
 		m_OrbLabel.text = dataContainer.UserBase.orb.ToString();
 		foreach (ClanEquipContainer equip in dataContainer.ClanEquipList) {
-			FacilityNode node = Instantiate(m_NodePrefab) as FacilityNode;
+			FacilityNode node = Instantiate(m_NodePrefab);
 			node.transform.SetParent(m_Grid.transform, false);
 			node.gameObject.SetActive(true);
 			int equip_id = equip.equip_id;

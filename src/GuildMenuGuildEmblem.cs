@@ -488,7 +488,7 @@ public class GuildMenuGuildEmblem : MenuBaseSingleton<GuildMenuGuildEmblem>
 			GuildEmblemPage prefab = Resources.Load<GuildEmblemPage>("Prefabs/MyPage/Emblem/GuildEmblemPage");
 			for(int i = m_ViewPages.Count;i < VIEW_PAGE_NUM;++i)
 			{
-				GuildEmblemPage add_page = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GuildEmblemPage;
+				GuildEmblemPage add_page = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 				add_page.name = "ViewPage" + i.ToString();
 				add_page.transform.parent = m_ViewPivot;
 				add_page.transform.localScale = Vector3.one;

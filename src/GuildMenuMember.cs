@@ -90,7 +90,7 @@ public class GuildMenuMember : MenuBaseSingleton<GuildMenuMember>
 
 		UISlider obj = Resources.Load<UISlider>("Prefabs/MyPage/Common/MyPageSlider");
 		if(obj != null){
-			UISlider slider = Instantiate(obj, new Vector3(452,26,0), Quaternion.identity) as UISlider;
+			UISlider slider = Instantiate(obj, new Vector3(452,26,0), Quaternion.identity);
 			if(slider != null){
 				slider.transform.SetParent(gameObject.transform,false);
 				m_ScrollView.verticalScrollBar = slider;
@@ -116,7 +116,7 @@ public class GuildMenuMember : MenuBaseSingleton<GuildMenuMember>
 		// Starts from the current count so repeated calls top the pool up to six instead of adding
 		// more.
 		for(int i = m_Nodes.Count ; i < ViewNodeNum ; ++i){
-			GuildMemberNode node = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GuildMemberNode;
+			GuildMemberNode node = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 			node.transform.SetParent(m_Pivot,false);
 			m_Nodes.Add(node);
 		}

@@ -96,7 +96,7 @@ public class GuildMenuRecruitUser : MenuBaseSingleton<GuildMenuRecruitUser>
 
 	private GameObject CreateNode(ClanRecruitUserListContainer user)
 	{
-		GameObject node = Instantiate(m_NodePrefab) as GameObject;
+		GameObject node = Instantiate(m_NodePrefab);
 		node.transform.SetParent(m_Grid.transform, false);
 		node.SetActive(true);
 

@@ -156,7 +156,7 @@ public class GuildMenuSoloTop: MenuBaseSingleton<GuildMenuSoloTop>
 		MyNoGuildPageButtonParent.gameObject.SetActive( true );
 		foreach( NoGuildContainer._InfoPages no_guild_page in MyNoGuildContainer.InfoPages )
 		{
-			GameObject	obj = GameObject.Instantiate( MyPageLoadParent.gameObject ) as GameObject;
+			GameObject	obj = GameObject.Instantiate( MyPageLoadParent.gameObject );
 			obj.transform.parent = MyNodeListBase.transform;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
@@ -169,7 +169,7 @@ public class GuildMenuSoloTop: MenuBaseSingleton<GuildMenuSoloTop>
 			}
 			if ( string.IsNullOrEmpty( no_guild_page.ButtonName ) == false )
 			{
-				GameObject	buttonObj = GameObject.Instantiate( MyNoGuildPageButtonParent.gameObject ) as GameObject;
+				GameObject	buttonObj = GameObject.Instantiate( MyNoGuildPageButtonParent.gameObject );
 				buttonObj.transform.parent = obj.transform;
 				buttonObj.transform.localPosition = new Vector3( no_guild_page.ButtonPosX, no_guild_page.ButtonPosY, 0.0f );
 				buttonObj.transform.localScale = Vector3.one;
@@ -206,7 +206,7 @@ public class GuildMenuSoloTop: MenuBaseSingleton<GuildMenuSoloTop>
 								{
 									MyWebViewObject.GetComponent<WebViewPopup>().Close();
 								}
-							} ).SetURLParameter(MyNoGuildContainer.InfoPages[num].URLParameter).SetFullMode( new WebViewPopup.InitialState.CloseButtonInfo( ( int )( (float)Screen.width * 0.9f ), 60, 0 ) ) );
+							} ).SetURLParameter(MyNoGuildContainer.InfoPages[num].URLParameter).SetFullMode( new WebViewPopup.InitialState.CloseButtonInfo( ( int )( Screen.width * 0.9f ), 60, 0 ) ) );
 					}
 				} ) );
 			}

@@ -540,11 +540,11 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
         load = ( url ) => {
           WaitIcon.Go( 0.8f );
           AssetBundleObjects assetBundleObjects = null;
-          AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>( "Prefabs/System/AssetBundleLoadAuto" )) as AssetBundleLoadAuto;
+          AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>( "Prefabs/System/AssetBundleLoadAuto" ));
           Action<UnityEngine.Object> load_end = ( asset ) => {
             // Unity's equality check treats a destroyed menu as null. This keeps a late callback
             // from touching a screen that no longer exists.
-            if( this != null && ( ((BaseMonoBehaviour)this) as BaseMonoBehaviour ).gameObject != null ) 
+            if( this != null && ( (BaseMonoBehaviour)this ).gameObject != null ) 
             { 
                 GameObject webViewButton = ( GameObject ) Instantiate(asset);
 
@@ -618,7 +618,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
           };
     
           Action load_error = () => {
-                if( ((BaseMonoBehaviour)this) as BaseMonoBehaviour != null && ( ((BaseMonoBehaviour)this) as BaseMonoBehaviour ).gameObject != null ) 
+                if( (BaseMonoBehaviour)this != null && ( (BaseMonoBehaviour)this ).gameObject != null ) 
                 { 
                     WaitIcon.Stop();
                     PopupError.Open( obj: assetBundleObjects, retry: () => {load(url);});
@@ -647,9 +647,9 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
     load = (url) => {
       WaitIcon.Go(0.8f);
       AssetBundleObjects assetBundleObjects = null;
-      AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto")) as AssetBundleLoadAuto;
+      AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
       Action<UnityEngine.Object> load_end = (asset) => {
-        if(this != null && (this as BaseMonoBehaviour).gameObject != null) {
+        if(this != null && this.gameObject != null) {
           GameObject webViewButton = (GameObject)Instantiate(asset);
 
           m_IsReadyButtonBandle = true;
@@ -717,7 +717,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
       };
 
       Action load_error = () => {
-        if(((BaseMonoBehaviour)this) as BaseMonoBehaviour != null && (((BaseMonoBehaviour)this) as BaseMonoBehaviour).gameObject != null) {
+        if((BaseMonoBehaviour)this != null && ((BaseMonoBehaviour)this).gameObject != null) {
           WaitIcon.Stop();
           PopupError.Open(assetBundleObjects, () => { load(url); });
 
@@ -741,9 +741,9 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
     load = (url) => {
       WaitIcon.Go(0.8f);
       AssetBundleObjects assetBundleObjects = null;
-      AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto")) as AssetBundleLoadAuto;
+      AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
       Action<UnityEngine.Object> load_end = (asset) => {
-        if(this != null && (this as BaseMonoBehaviour).gameObject != null) {
+        if(this != null && this.gameObject != null) {
           GameObject webViewButton = (GameObject)Instantiate(asset);
           if(webViewButton != null) {
             if(_parent.childCount > 0 && _parent.GetChild(0) != null) {
@@ -787,7 +787,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
       };
 
       Action load_error = () => {
-        if(((BaseMonoBehaviour)this) as BaseMonoBehaviour != null && (((BaseMonoBehaviour)this) as BaseMonoBehaviour).gameObject != null) {
+        if((BaseMonoBehaviour)this != null && ((BaseMonoBehaviour)this).gameObject != null) {
           WaitIcon.Stop();
           PopupError.Open(assetBundleObjects, () => { load(url); });
 
@@ -808,9 +808,9 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
     load = (url) => {
       WaitIcon.Go(0.8f);
       AssetBundleObjects assetBundleObjects = null;
-      AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto")) as AssetBundleLoadAuto;
+      AssetBundleLoadAuto loader = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
       Action<UnityEngine.Object> load_end = (asset) => {
-        if(this != null && (this as BaseMonoBehaviour).gameObject != null) {
+        if(this != null && this.gameObject != null) {
           GameObject webViewButton = (GameObject)Instantiate(asset);
           if(webViewButton != null) {
             if(_parent.childCount > 0 && _parent.GetChild(0) != null) {
@@ -833,7 +833,7 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
       };
 
       Action load_error = () => {
-        if(((BaseMonoBehaviour)this) as BaseMonoBehaviour != null && (((BaseMonoBehaviour)this) as BaseMonoBehaviour).gameObject != null) {
+        if((BaseMonoBehaviour)this != null && ((BaseMonoBehaviour)this).gameObject != null) {
           WaitIcon.Stop();
           PopupError.Open(assetBundleObjects, () => { load(url); });
 

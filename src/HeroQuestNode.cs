@@ -80,7 +80,7 @@ public class HeroQuestNode : MonoBehaviour
 	public static HeroQuestNode GetInstance(Transform parent = null)
 	{
 		HeroQuestNode prefab = Resources.Load<HeroQuestNode>("Prefabs/MyPage/Quest/HeroQuestNode");
-		HeroQuestNode node = GameObject.Instantiate(prefab) as HeroQuestNode;
+		HeroQuestNode node = GameObject.Instantiate(prefab);
 		if(parent != null) {
 			node.transform.parent = parent;
 		}

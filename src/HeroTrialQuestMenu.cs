@@ -302,7 +302,7 @@ public class HeroTrialQuestMenu : MenuBaseSingleton<HeroTrialQuestMenu>
 			{
 				if(string.IsNullOrEmpty(MyHeroTrialQuestContainer.Banners[i].Name) == false)
 				{
-					HeroTrialQuestBanner	banner_object = (HeroTrialQuestBanner)Instantiate(MyBannerObject);
+					HeroTrialQuestBanner	banner_object = Instantiate(MyBannerObject);
 					banner_object.Set(MyHeroTrialQuestContainer.Banners[i].Name, MyHeroTrialQuestContainer.Banners[i].Code);
 					banner_object.gameObject.SetActive(true);
 					// The object name doubles as the dictionary key that PressCall_Click receives.

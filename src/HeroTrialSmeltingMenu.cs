@@ -177,7 +177,7 @@ public class HeroTrialSmeltingMenu : MenuBaseSingleton<HeroTrialSmeltingMenu>
         MyNodeListBase.Reset ();
         for ( int i = 0 ; i < 5 ; ++i )
         {
-            var node = GameObject.Instantiate ( MyElementNode ) as GameObject;
+            var node = GameObject.Instantiate ( MyElementNode );
             node.GetComponent<HeroTrialSmeltingNode>().SetNodeData ( MyHeroOrbContainerList[i] );
             transList.Add ( node.transform );
             MyNodeListBase.Add ( node );

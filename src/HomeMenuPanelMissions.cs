@@ -275,7 +275,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 	 */
 	private void LoadAssetBundle(string path)
 	{
-		AssetBundleLoadAuto ABLObject = (AssetBundleLoadAuto)Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
+		AssetBundleLoadAuto ABLObject = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
 		System.Action<Object> complete_action = (asset) =>
 		{
 			// The load can finish after this menu has been destroyed; callbacks on a dead object
@@ -592,7 +592,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 		// released in ClearPanels or AfterCompleteAnim.
 		touched_block.SetActive(true);
 		// 貼り付け先
-		GameObject missionClear_prefab = GameObject.Instantiate(pm_missionClear) as GameObject;
+		GameObject missionClear_prefab = GameObject.Instantiate(pm_missionClear);
 		GameObject UICamera_70 = GameObject.Find ("UICamera_70");
 		missionClear_prefab.transform.parent = UICamera_70.transform;
 		missionClear_prefab.transform.localScale = new Vector3(1, 1, 1);
@@ -644,7 +644,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 			return;
 		}
 
-		GameObject missionClearAnim_prefab = GameObject.Instantiate(clearAnimation) as GameObject;
+		GameObject missionClearAnim_prefab = GameObject.Instantiate(clearAnimation);
 		
 		AudioSource[] audioSources = missionClearAnim_prefab.GetComponentsInChildren<AudioSource>(true);
 		
@@ -679,9 +679,9 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 	 */
 	public void CompleteAnimation() {
 		if(mission_list_index == 0) {
-			pm_missionComplete = GameObject.Instantiate(pm_missionComplete_prefab) as GameObject;
+			pm_missionComplete = GameObject.Instantiate(pm_missionComplete_prefab);
 		}else{
-			pm_missionComplete = GameObject.Instantiate(pm_missionCompleteSecond_prefab) as GameObject;
+			pm_missionComplete = GameObject.Instantiate(pm_missionCompleteSecond_prefab);
 		}
 		
 		AudioSource[] audioSources = pm_missionComplete.GetComponentsInChildren<AudioSource>(true);
@@ -787,7 +787,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 	private void changeCleadPanel(GameObject pca){
 		Destroy(pca);
 
-		GameObject Clear_Panel = Instantiate(BlockBox) as GameObject;
+		GameObject Clear_Panel = Instantiate(BlockBox);
 		Clear_Panel.transform.parent = Fade_items.transform;
 		Clear_Panel.transform.localPosition = ToClearPanels[ToClearPanelCount].transform.localPosition;
 		Clear_Panel.transform.localScale = new Vector3(1, 1, 1);
@@ -798,7 +798,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 		PCP_spr.MakePixelPerfect();
 		PCP_spr.depth = 3;
 
-		GameObject ClearStr = Instantiate(BlockBox) as GameObject;
+		GameObject ClearStr = Instantiate(BlockBox);
 		ClearStr.transform.parent = Fade_items.transform;
 		// The clear plate is offset (+17, -33) from the tile. Example: a tile at (190, 11) puts
 		// the plate at (207, -22). SetPanel uses the same offset and must match.
@@ -972,7 +972,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 	 */
 	private void SetBackground(GameObject Bg_obj){
 		bg_cam = GameObject.Find("BackGroundCamera_0");
-		bg = Instantiate(Bg_obj) as GameObject;
+		bg = Instantiate(Bg_obj);
 		bg.transform.parent = bg_cam.transform;
 		bg.transform.localScale = new Vector3(1, 1, 1);
 		bg.transform.localPosition = new Vector3(0, 0, 0);
@@ -1168,7 +1168,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 				}
 			}else if(dataContainer.MissionGroupContainer[mission_list_index].mission_list[i].status == 2){
 				if((firstMisssionIsComplete() && seat_number == 2) || seat_number == 1){
-					GameObject Clear_Panel = Instantiate(BlockBox) as GameObject;
+					GameObject Clear_Panel = Instantiate(BlockBox);
 					Clear_Panel.transform.parent = Fade_items.transform;
 					Clear_Panel.transform.localPosition = new Vector3(panelX, panelY, 0);
 					Clear_Panel.transform.localScale = new Vector3(1, 1, 1);
@@ -1179,7 +1179,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 					PCP_spr.MakePixelPerfect();
 					PCP_spr.depth = 3;
 
-					GameObject ClearStr = Instantiate(BlockBox) as GameObject;
+					GameObject ClearStr = Instantiate(BlockBox);
 					ClearStr.transform.parent = Fade_items.transform;
 					float clearPanelX = panelX + 17f;
 					float clearPanelY = panelY - 33f;
@@ -1206,7 +1206,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 			// must stay in step.
 			if(!firstMisssionIsComplete() && seat_number == 2){
 				if(idx > 1){
-					GameObject Shadow = Instantiate(BlockBox) as GameObject;
+					GameObject Shadow = Instantiate(BlockBox);
 					Shadow.transform.parent = Fade_items.transform;
 					Shadow.transform.localPosition = new Vector3(panelX, panelY, 0);
 					Shadow.transform.localScale = new Vector3(1, 1, 1);
@@ -1353,7 +1353,7 @@ public class HomeMenuPanelMissions : MenuBaseSingleton<HomeMenuPanelMissions>
 	/// <param name="path">文字データパス</param>
 	private void AssetbundleLoadStart( string path )
 	{
-		AssetBundleLoadAuto ABLObject = (AssetBundleLoadAuto)Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
+		AssetBundleLoadAuto ABLObject = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
 		System.Action<Object> complete_action = (asset) =>
 		{
 			GameObject obj = (GameObject)asset;

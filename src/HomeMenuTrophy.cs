@@ -384,7 +384,7 @@ public class HomeMenuTrophy : MenuBaseSingleton<HomeMenuTrophy>
       case BUTTON.DAILY:
         for(int i = 0; i < MyDailyTrophyContainerList.Count; ++i)
         {
-          TrophyNode node = Instantiate(trophyNode) as TrophyNode;
+          TrophyNode node = Instantiate(trophyNode);
           // The code combines id and level, for example id 6010 and level 2 give "Recode_6010_2".
           // Dictionary.Add throws on a repeated key, so each id and level pair must be unique
           // within a tab.
@@ -398,7 +398,7 @@ public class HomeMenuTrophy : MenuBaseSingleton<HomeMenuTrophy>
       case BUTTON.WEEKLY:
         for(int i = 0; i < MyWeeklyTrophyContainerList.Count; ++i)
         {
-          TrophyNode node = Instantiate(trophyNode) as TrophyNode;
+          TrophyNode node = Instantiate(trophyNode);
           string code = string.Format("Recode_{0}_{1}", MyWeeklyTrophyContainerList[i].record_id, MyWeeklyTrophyContainerList[i].record_level);
           node.Set(MyWeeklyTrophyContainerList[i], gameObject, code);
           MyNodeList.Add(node.gameObject);
@@ -409,7 +409,7 @@ public class HomeMenuTrophy : MenuBaseSingleton<HomeMenuTrophy>
       case BUTTON.LIMITED:
         for(int i = 0; i < MyLimitTrophyContainerList.Count; ++i)
         {
-          TrophyNode node = Instantiate(trophyNode) as TrophyNode;
+          TrophyNode node = Instantiate(trophyNode);
           string code = string.Format("Recode_{0}_{1}", MyLimitTrophyContainerList[i].record_id, MyLimitTrophyContainerList[i].record_level);
           node.Set(MyLimitTrophyContainerList[i], gameObject, code);
           MyNodeList.Add(node.gameObject);
@@ -420,7 +420,7 @@ public class HomeMenuTrophy : MenuBaseSingleton<HomeMenuTrophy>
       case BUTTON.TOTAL:
         for(int i = 0; i < MyTotalTrophyContainerList.Count; ++i)
         {
-          TrophyNode node = Instantiate(trophyNode) as TrophyNode;
+          TrophyNode node = Instantiate(trophyNode);
           string code = string.Format("Recode_{0}_{1}", MyTotalTrophyContainerList[i].record_id, MyTotalTrophyContainerList[i].record_level);
           node.Set(MyTotalTrophyContainerList[i], gameObject, code);
           MyNodeList.Add(node.gameObject);

@@ -453,7 +453,7 @@ public class HomeMenuUserEmblem : MenuBaseSingleton<HomeMenuUserEmblem>
 		if (m_ViewPages.Count < VIEW_PAGE_NUM) {
 			var reseources = Resources.Load<UserEmblemPage>("Prefabs/MyPage/Emblem/UserEmblemPage");
 			for (int i=m_ViewPages.Count; i<VIEW_PAGE_NUM; i++) {
-				var page = UnityEngine.Object.Instantiate(reseources, Vector3.zero, Quaternion.identity) as UserEmblemPage;
+				var page = UnityEngine.Object.Instantiate(reseources, Vector3.zero, Quaternion.identity);
 				page.name = "ViewPage" + i;
 				page.transform.parent = m_ViewPivot;
 				page.transform.localScale = Vector3.one;

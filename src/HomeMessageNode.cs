@@ -142,7 +142,7 @@ public class HomeMessageNode : MonoBehaviour
                     request_update_message_unlock();
                 }).open();
         };
-        m_FaceIcon.Set( mes_data.leader_card_id, mes_data.elementType, mes_data.army_type, (int)mes_data.upgrade_level, -1,false,0);
+        m_FaceIcon.Set( mes_data.leader_card_id, mes_data.elementType, mes_data.army_type, mes_data.upgrade_level, -1,false,0);
         m_Message.text = mes_data.title;
         m_Date.text    = SummonUtil.GetLastTime( mes_data.time_ago );
         // Only types 0 and 1 set sprites; any other type keeps whatever sprites the row showed

@@ -53,7 +53,7 @@ public class ItemIcon : MonoBehaviour {
 	public static ItemIcon GetInstance (Transform parent = null) {
 		string path = "Prefabs/MyPage/Common/ItemIcon";
 		ItemIcon prefab = Resources.Load<ItemIcon>(path);
-		ItemIcon ret = Instantiate(prefab, Vector3.zero, Quaternion.identity) as ItemIcon;
+		ItemIcon ret = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 		if (parent != null) {
 			// Passing false keeps the prefab's local layout rather than its world position under
 			// the new parent.

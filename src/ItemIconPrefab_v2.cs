@@ -14,7 +14,7 @@ public class ItemIconPrefab_v2 : ItemIconPrefab
 	/// </summary>
 	static public ItemIconPrefab_v2 GetInstance(Transform parent)
 	{
-		var ins = Instantiate(Resources.Load<ItemIconPrefab_v2>(MyPrefabPath)) as ItemIconPrefab_v2;
+		var ins = Instantiate(Resources.Load<ItemIconPrefab_v2>(MyPrefabPath));
 		ins.transform.parent = parent;
 		ins.transform.localPosition = Vector3.zero;
 		ins.transform.localScale = Vector3.one;

@@ -20,7 +20,7 @@ public class ItemsManager_Script : MonoBehaviour {
 		for(int i = 0; i < currentNumber; i++)
 		{
 			Items[i] = Resources.Load("Prefabs/Battle/Treasure"+(i+1)) as GameObject;
-			GameObject itemsNow = GameObject.Instantiate(Items[i]) as GameObject;
+			GameObject itemsNow = GameObject.Instantiate(Items[i]);
 			posVtv3[i] = itemsNow.transform.localPosition;
 			GameObject.Destroy(itemsNow);
 		}
@@ -28,7 +28,7 @@ public class ItemsManager_Script : MonoBehaviour {
 	
 	public void AddItems(int ID, Vector3 vtv3)
 	{
-		GameObject itemsNow = GameObject.Instantiate(Items[ID]) as GameObject;
+		GameObject itemsNow = GameObject.Instantiate(Items[ID]);
 		// The scale is captured before reparenting and restored afterwards, because changing the
 		// parent keeps the world scale and alters the local scale.
 		Vector3 scaBase = itemsNow.transform.localScale;

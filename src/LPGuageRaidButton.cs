@@ -86,7 +86,7 @@ public class LPGuageRaidButton : MonoBehaviour
                 {
                     num = 1;
                 }
-                float num2 = (this.m_PrevHp * 100f) / ((float) num);
+                float num2 = (this.m_PrevHp * 100f) / num;
                 // Above 100% the current-hp digits turn yellow.
                 if (num2 > 100f)
                 {

@@ -29,7 +29,7 @@ public class LeaderCardImage : MonoBehaviour
 			m_Texture.enabled = false;
 		}
 		
-		var loadAuto = Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") ) as AssetBundleLoadAuto;
+		var loadAuto = Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") );
 
 		var success = new System.Action<Object>(
 			( asset ) => {

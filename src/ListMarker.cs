@@ -91,7 +91,7 @@ public class ListMarker : MonoBehaviour
 		bool x = (count % 2) == 1;
 
 		// Centres the row on zero: 3 markers at spacing 34 start at -34, giving -34, 0, 34.
-		float space_start = -((int)(count/2) * m_Space);
+		float space_start = -(count/2 * m_Space);
 
 		//偶数|中心から指定数だけ横ずらし
 		if (!x) {
@@ -102,7 +102,7 @@ public class ListMarker : MonoBehaviour
 
 		for (int i = 0;i < count;i++) {
 			//生成
-			GameObject _object = (GameObject)Instantiate( m_NGUISpritePrefab );
+			GameObject _object = Instantiate( m_NGUISpritePrefab );
 			if (_object == null) {
 				break;
 			}

@@ -9,7 +9,7 @@ public class LoaderManager : MonoBehaviour
     // The old parent is stored so ComeBack can return to it; calling Move twice stores the UI root
     // instead.
     this.MyParent = base.transform.parent;
-    base.transform.parent = ((Component) CommonUIRoot.Instance).transform;
+    base.transform.parent = CommonUIRoot.Instance.transform;
   }
 
   public void ComeBack()

@@ -343,7 +343,7 @@ public class LotoArmyPrefab : MonoBehaviour {
 							if (MainMenu.GetInstance().ChangeMenu(link, LotoMenu.GetInstance()))
 									MyWebViewObject.GetComponent<WebViewPopup>().Close();
 						}).SetFullMode(new WebViewPopup.InitialState.CloseButtonInfo(
-						(int)((float)Screen.width * 0.9f), 60, 0)).SetFullModeAction(
+						(int)(Screen.width * 0.9f), 60, 0)).SetFullModeAction(
 						new WebViewPopup.InitialState.FullModeAction(() =>
 						{
 							// In full mode the main menu root is hidden while the web view is open

@@ -711,7 +711,7 @@ public class LotoBoxPrefab : MonoBehaviour
     /// </summary>
     private void _CreateLockIcon(Transform to)
     {
-        var lockIcon = GameObject.Instantiate(MyLockIconParent) as GameObject;
+        var lockIcon = GameObject.Instantiate(MyLockIconParent);
         lockIcon.transform.SetParent(MyLockPanelTransform);
         lockIcon.transform.localPosition = to.localPosition;
         lockIcon.transform.localScale = Vector3.one;
@@ -721,7 +721,7 @@ public class LotoBoxPrefab : MonoBehaviour
 
     private void _CreateEmptyUnit(Transform to)
     {
-        var emptyUnit = GameObject.Instantiate(MyEmptyUnitParent) as GameObject;
+        var emptyUnit = GameObject.Instantiate(MyEmptyUnitParent);
         emptyUnit.transform.SetParent(MyLockPanelTransform);
         emptyUnit.transform.localPosition = to.localPosition;
         emptyUnit.transform.localScale = Vector3.one;

@@ -444,7 +444,7 @@ public class LotoElementPrefab : MonoBehaviour
             // アニメーション・リザルト画面用のリソースロードを開始する
             dataContainer.AdjustGachaAwake();
             var loader = Resources.Load<AssetBundleLoader>("OnRom/MyPage/AssetBundleLoader");
-            var assetLoader = GameObject.Instantiate(loader) as AssetBundleLoader;
+            var assetLoader = GameObject.Instantiate(loader);
             // A card image download is started for each drawn card, so the animation and result
             // screens find them ready.
             string[] url = new string[dataContainer.GachaResultList.Length];

@@ -202,7 +202,7 @@ public class LotoFortuneBonusPopup : PopupBase
 
 				beforeID = MyListContaienr[i].present_id;
 
-				GameObject work = (GameObject)Instantiate( MyBonus10Node.gameObject );
+				GameObject work = Instantiate( MyBonus10Node.gameObject );
 				work.GetComponent< LotoFortuneBonusNode >().Set( MyListContaienr[i], MyListContaienr.FindAll(delegate(PresentContainer x){return x.present_id == beforeID;}).Count );
 
 				work.SetActive( true );

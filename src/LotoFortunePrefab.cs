@@ -371,7 +371,7 @@ public class LotoFortunePrefab : MonoBehaviour {
 			AssetBundleLoader assetBundleLoader = Resources.Load<AssetBundleLoader>("OnRom/MyPage/AssetBundleLoader");
 			// A separate loader instance is created for each draw to prefetch the card images. It
 			// is not destroyed here.
-			AssetBundleLoader instAssetBundleLoader = GameObject.Instantiate(assetBundleLoader) as AssetBundleLoader;
+			AssetBundleLoader instAssetBundleLoader = GameObject.Instantiate(assetBundleLoader);
 			string[] imageIdList = new string[dataContainer.GachaResultList.Length];
 			for(int i = 0; i < dataContainer.GachaResultList.Length; i++) {
 				imageIdList[i] = Global.GetMImageUrl(dataContainer.GachaResultList[i].cardno);

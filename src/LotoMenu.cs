@@ -535,7 +535,7 @@ public class LotoMenu : MenuBaseManagerSingleton<LotoMenu>
         document.LoadXml(xml_text);
         XmlElement root = document.DocumentElement;
 
-		string s_version = ((XmlElement)root["Version"]).InnerText;
+		string s_version = root["Version"].InnerText;
 		// Example: "0.2" picks the 0.2 format, and any value below 0.2 picks the tab-only 0.1
 		// format.
 		float version = float.Parse(s_version, System.Globalization.CultureInfo.InvariantCulture);
@@ -887,7 +887,7 @@ public class LotoMenu : MenuBaseManagerSingleton<LotoMenu>
 		m_Atlas = new Dictionary<string, UIAtlas>();
 
 		// The top parts are created once per instance and kept inactive until Begin enables them.
-		GameObject go = UnityEngine.GameObject.Instantiate(MyLotoTopPartsPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject go = UnityEngine.GameObject.Instantiate(MyLotoTopPartsPrefab, Vector3.zero, Quaternion.identity);
 		go.transform.SetParent(transform, false);
 		go.SetActive(false);
 		m_TopParts = go.GetComponent<LotoMenuTopParts>();

@@ -605,7 +605,7 @@ public class LotoMenuArmy : MenuBaseSingleton<LotoMenuArmy>
                 }
                 // The drawn cards' images start loading before the result animation opens.
                 AssetBundleLoader original_res = Resources.Load<AssetBundleLoader>("OnRom/MyPage/AssetBundleLoader");
-                AssetBundleLoader bundleLoader = GameObject.Instantiate(original_res) as AssetBundleLoader;
+                AssetBundleLoader bundleLoader = GameObject.Instantiate(original_res);
                 bundleLoader.LoadAssetBundles(urls_cards_miku_anim_manifest, 0, true);
                 run_gacha_response();
                 // ここから↑にcallback書く

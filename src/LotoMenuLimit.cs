@@ -359,12 +359,12 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
 
         // The remaining count is shown green while draws are left and red at zero.
         m_Labels["Rest1Value"].color = m_LimitGachaList.gacha_limit > 0
-                                     ? new Color32((byte)52, (byte)226, (byte)0, 255)
-                                     : new Color32((byte)227, (byte)0, (byte)1, 255);
+                                     ? new Color32(52, 226, 0, 255)
+                                     : new Color32(227, 0, 1, 255);
         m_Labels["Rest1Value"].text = m_LimitGachaList.gacha_limit.ToString();
         m_Labels["Rest10Value"].color = m_Limit10GachaList.gacha_limit > 0
-                                      ? new Color32((byte)52, (byte)226, (byte)0, 255)
-                                      : new Color32((byte)227, (byte)0, (byte)1, 255);
+                                      ? new Color32(52, 226, 0, 255)
+                                      : new Color32(227, 0, 1, 255);
         m_Labels["Rest10Value"].text = m_Limit10GachaList.gacha_limit.ToString();
 
         this.SetListAndWebButton();
@@ -612,7 +612,7 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
                 }
                 else
                 {
-                    m_UpdateLabel.color = new Color32((byte)255, (byte)120, (byte)120, (byte)255);
+                    m_UpdateLabel.color = new Color32(255, 120, 120, 255);
                 }
 
                 if (limit.Minutes < 0)
@@ -706,7 +706,7 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
                 // Card images for every result are queued here, one URL per card in result order,
                 // so they can load while the animation plays.
                 AssetBundleLoader loader = Resources.Load<AssetBundleLoader>("OnRom/MyPage/AssetBundleLoader");
-                AssetBundleLoader loader_ins = Instantiate(loader) as AssetBundleLoader;
+                AssetBundleLoader loader_ins = Instantiate(loader);
                 string[] urlList = new string[dataContainer.GachaResultList.Length];
                 for (int i = 0; i < dataContainer.GachaResultList.Length; ++i)
                 {

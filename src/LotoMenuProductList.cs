@@ -315,7 +315,7 @@ public class LotoMenuProductList : MenuBaseSingleton<LotoMenuProductList> {
 		ProductNode prf = Resources.Load<ProductNode>("Prefabs/MyPage/Loto/ProductNode");
 		for(int i=m_Nodes.Count; i < NodeNum; ++i)
 		{
-			ProductNode each = GameObject.Instantiate(prf) as ProductNode;
+			ProductNode each = GameObject.Instantiate(prf);
 			each.transform.parent = m_Pivot;
 			each.transform.localScale = Vector3.one;
 			each.transform.localPosition = Vector3.zero;

@@ -509,7 +509,7 @@ public class LotoMenuResultList : MenuBaseSingleton<LotoMenuResultList>
         // part of that chain.
         if (( ResultType.ScratchBeforeAnim == ListType ) )
         {
-            m_ScratchAnim = UnityEngine.Object.Instantiate(Resources.Load<PlayScratch>("Prefabs/MyPage/Loto/PlayScratch")) as PlayScratch;
+            m_ScratchAnim = UnityEngine.Object.Instantiate(Resources.Load<PlayScratch>("Prefabs/MyPage/Loto/PlayScratch"));
             m_ScratchAnim.transform.SetParent(this.transform, false);
             m_ScratchAnim.transform.localScale = Vector3.one;
             // Placed far off to the side, presumably out of view until Open is called.
@@ -625,7 +625,7 @@ public class LotoMenuResultList : MenuBaseSingleton<LotoMenuResultList>
         LotoResultNode node = Resources.Load<LotoResultNode>("Prefabs/MyPage/Loto/LotoResultNode");
         for (int i = 0; i < num; i++)
         {
-            LotoResultNode inst = UnityEngine.Object.Instantiate(node, Vector3.zero, Quaternion.identity) as LotoResultNode;
+            LotoResultNode inst = UnityEngine.Object.Instantiate(node, Vector3.zero, Quaternion.identity);
             inst.transform.SetParent(m_Panel.transform, false);
             m_Nodes.Add(inst);
             m_UseIndex.Add(-1);

@@ -58,7 +58,7 @@ public class LotoMenuScratch : MenuBaseSingleton<LotoMenuScratch> {
 		// out in the grid.
 		for (int i = 0; i < 12; i++)
 		{
-			var obj = Object.Instantiate(res) as ScratchCardNode;
+			var obj = Object.Instantiate(res);
 			obj.name += i.ToString();
 			obj.transform.parent = m_ScratchCardNodePivot.transform;
 			obj.transform.localScale = Vector3.one;
@@ -541,7 +541,7 @@ public class LotoMenuScratch : MenuBaseSingleton<LotoMenuScratch> {
 				dataContainer.AdjustGachaAwake();
 
 				AssetBundleLoader loader = Resources.Load<AssetBundleLoader>("OnRom/MyPage/AssetBundleLoader");
-				AssetBundleLoader assetBundleLoader = Instantiate( loader ) as AssetBundleLoader;
+				AssetBundleLoader assetBundleLoader = Instantiate( loader );
 
 				// One image path per drawn card, loaded ahead of the result display.
 				string[] pathList = new string[dataContainer.GachaResultList.Length];

@@ -279,7 +279,7 @@ public class LotoMenuTopParts : MonoBehaviour
 				{
 					// Decoration is scaled horizontally by the same ratio the sprite shrinks by,
 					// e.g. (200 - 2) / 200 = 0.99.
-					float texScaleX = (float)(temp_sprite.width - remWidth) / (float)temp_sprite.width;
+					float texScaleX = (temp_sprite.width - remWidth) / (float)temp_sprite.width;
 					GameObject deco_pivot;
 					if(m_Decos.TryGetValue(temp_sprite.name, out deco_pivot))
 					{
@@ -334,7 +334,7 @@ public class LotoMenuTopParts : MonoBehaviour
 		}
 		if (!m_Tabs.ContainsKey(tab_name))
 		{
-			GameObject t = Instantiate (MyLotoTopButtonPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject t = Instantiate (MyLotoTopButtonPrefab, Vector3.zero, Quaternion.identity);
 			t.name = tab_name;
 			if (!m_Clicks.ContainsKey(t.name))
 			{

@@ -333,7 +333,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 			List<int> shopIdList = new List<int>();
 			for (int i = 0; i < dataContainer.ShopMedalList.Length; i++) {
 				if (!MyMedalNodeDictionary.ContainsKey(dataContainer.ShopMedalList[i].shop_id)) {
-					TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject) as TradeMedalNode;
+					TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject);
 					medal.Set(dataContainer.ShopMedalList[i], buyCallback, MyLeftUIScrollView);
 					medal.gameObject.SetActive(true);
 					MyLeftNodeList.Add(medal.gameObject);
@@ -365,7 +365,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 					continue;
 				}
 				if (!MyItemNodeDictionary.ContainsKey(dataContainer.ShopItemList[i].shop_id)) {
-					TradeItemNode item = GameObject.Instantiate(MyItemNodeObject) as TradeItemNode;
+					TradeItemNode item = GameObject.Instantiate(MyItemNodeObject);
 					item.Set(dataContainer.ShopItemList[i], buyCallback, MyRightUIScrollView);
 					item.gameObject.SetActive(true);
 					MyRightNodeList.Add(item.gameObject);
@@ -393,7 +393,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 			List<int> shopIdList = new List<int>();
 			for (int i = 0; i < dataContainer.ShopMedalList.Length; i++) {
 				if (!MyMedalNodeDictionary.ContainsKey(dataContainer.ShopMedalList[i].shop_id)) {
-					TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject) as TradeMedalNode;
+					TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject);
 					medal.Set(dataContainer.ShopMedalList[i], buyCallback, MyLeftUIScrollView);
 					medal.gameObject.SetActive(true);
 					MyLeftNodeList.Add(medal.gameObject);
@@ -420,7 +420,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 			shopIdList = new List<int>();
 			for (int i = 0; i < dataContainer.ShopItemList.Length; i++) {
 				if (!MyItemNodeDictionary.ContainsKey(dataContainer.ShopItemList[i].shop_id)) {
-					TradeItemNode item = GameObject.Instantiate(MyItemNodeObject) as TradeItemNode;
+					TradeItemNode item = GameObject.Instantiate(MyItemNodeObject);
 					item.Set(dataContainer.ShopItemList[i], buyCallback, MyRightUIScrollView);
 					item.gameObject.SetActive(true);
 					MyRightNodeList.Add(item.gameObject);
@@ -451,7 +451,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 		List<int> duelShopIdList = new List<int>();
 		for (int i = 0; i < dataContainer.DuelShopCardList.Length; i++) {
 			if (!MyDuelCardNodeDictionary.ContainsKey(dataContainer.DuelShopCardList[i].shop_id)) {
-				TradeCardNode card = GameObject.Instantiate(MyCardNodeObject) as TradeCardNode;
+				TradeCardNode card = GameObject.Instantiate(MyCardNodeObject);
 				card.Set(dataContainer.DuelShopCardList[i], buyCallback, MyLeftDuelUIScrollView);
 				card.gameObject.SetActive(true);
 				MyDuelLeftNodeList.Add(card.gameObject);
@@ -470,7 +470,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 		}
 		for (int i = 0; i < dataContainer.DuelShopMedalList.Length; i++) {
 			if (!MyDuelMedalNodeDictionary.ContainsKey(dataContainer.DuelShopMedalList[i].shop_id)) {
-				TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject) as TradeMedalNode;
+				TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject);
 				medal.Set(dataContainer.DuelShopMedalList[i], buyCallback, MyLeftDuelUIScrollView);
 				medal.gameObject.SetActive(true);
 				MyDuelLeftNodeList.Add(medal.gameObject);
@@ -497,7 +497,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 		List<int> shopIdList1 = new List<int>();
 		for (int i = 0; i < dataContainer.DuelShopItemList.Length; i++) {
 			if (!MyDuelItemNodeDictionary.ContainsKey(dataContainer.DuelShopItemList[i].shop_id)) {
-				TradeItemNode item = GameObject.Instantiate(MyItemNodeObject) as TradeItemNode;
+				TradeItemNode item = GameObject.Instantiate(MyItemNodeObject);
 				item.Set(dataContainer.DuelShopItemList[i], buyCallback, MyRightDuelUIScrollView);
 				item.gameObject.SetActive(true);
 				MyDuelRightNodeList.Add(item.gameObject);
@@ -532,7 +532,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 		List<int> treeShopIdList1 = new List<int>();
 		for (int i = 0; i < dataContainer.TowerShopTreeList.Length; i++) {
 			if (!MyTowerTreeNodeDictionary.ContainsKey(dataContainer.TowerShopTreeList[i].shop_id)) {
-				TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject) as TradeMedalNode;
+				TradeMedalNode medal = GameObject.Instantiate(MyMedalNodeObject);
 				medal.Set(dataContainer.TowerShopTreeList[i], buyCallback, MyLeftTowerUIScrollView);
 				medal.gameObject.SetActive(true);
 				MyTowerLeftNodeList.Add(medal.gameObject);
@@ -567,7 +567,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 		List<int> shopIdList2 = new List<int>();
 		for (int i = 0; i < dataContainer.TowerShopItemList.Length; i++) {
 			if (!MyTowerRightNodeDictionary.ContainsKey(dataContainer.TowerShopItemList[i].shop_id)) {
-				TradeItemNode item = GameObject.Instantiate(MyItemNodeObject) as TradeItemNode;
+				TradeItemNode item = GameObject.Instantiate(MyItemNodeObject);
 				item.Set(dataContainer.TowerShopItemList[i], buyCallback, MyRightTowerUIScrollView);
 				item.gameObject.SetActive(true);
 				MyTowerRightNodeList.Add(item.gameObject);
@@ -588,7 +588,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
 		//Mana
 		for (int i = 0; i < dataContainer.TowerShopManaList.Length; i++) {
 			if (!MyTowerManaNodeDictionary.ContainsKey(dataContainer.TowerShopManaList[i].shop_id)) {
-				TradeItemNode item = GameObject.Instantiate(MyItemNodeObject) as TradeItemNode;
+				TradeItemNode item = GameObject.Instantiate(MyItemNodeObject);
 				item.Set(dataContainer.TowerShopManaList[i], buyCallback, MyRightTowerUIScrollView);
 				item.gameObject.SetActive(true);
 				MyTowerRightNodeList.Add(item.gameObject);
@@ -724,7 +724,7 @@ public class LotoMenuTrade : MenuBaseSingleton<LotoMenuTrade> {
             );
         }
 		// This passes the button key "Trade-1" to the top parts.
-		LotoMenu.GetInstance().GetTopParts().SetActiveButton("Trade" + ((int)-1).ToString());
+		LotoMenu.GetInstance().GetTopParts().SetActiveButton("Trade" + (-1).ToString());
 
 		BackGroundManager.SetBG(BackGroundManager.BG.SHOP_MENU);
 

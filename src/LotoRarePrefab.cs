@@ -414,7 +414,7 @@ public class LotoRarePrefab : MonoBehaviour {
             // A negative ID marks a banner page; any other ID is a card ID looked up in the
             // lineup.
             if (MyRareGachaContainer.RareInfos[i].ID < 0) {
-                obj = GameObject.Instantiate(MyBannerPage) as GameObject;
+                obj = GameObject.Instantiate(MyBannerPage);
                 obj.GetComponent<RareGachaBannerPage>().Set(MyRareGachaContainer.RareInfos[i].Path);
             }
             else {
@@ -439,7 +439,7 @@ public class LotoRarePrefab : MonoBehaviour {
                         MyPageTransControl.Instance.Trans("LotoUnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(5, listNumber, ()=> { MyPageTransControl.Instance.Back(); }, null, 0)); 
                     };
                   
-                    obj = GameObject.Instantiate(MyUnitPage) as GameObject;
+                    obj = GameObject.Instantiate(MyUnitPage);
                     obj.GetComponent<RareGachaUnitPage>().Set(cardContainer, MyRareAtlasLoad.hasAtlas, MyRareGachaContainer.RareInfos[i].Path, MyRareGachaContainer.RareInfos[i].Detail, returnAction);
                 }
                 else {

@@ -39,7 +39,7 @@ public class LotoResultNode : MonoBehaviour
     // node.
     if ( m_NewIcon == null )
     {
-      m_NewIcon = GameObject.Instantiate(m_PrefabNewIcon) as Animator;
+      m_NewIcon = GameObject.Instantiate(m_PrefabNewIcon);
       m_NewIcon.transform.parent        = transform;
       m_NewIcon.transform.localScale    = Vector2.one;
       m_NewIcon.transform.localPosition = new Vector3(-371f,64f, 0f);
@@ -47,7 +47,7 @@ public class LotoResultNode : MonoBehaviour
 
     if ( m_AwakeIcon == null )
     {
-      m_AwakeIcon = GameObject.Instantiate(m_PrefabAwakeIcon) as Animator;
+      m_AwakeIcon = GameObject.Instantiate(m_PrefabAwakeIcon);
       m_AwakeIcon.transform.parent        = transform;
       m_AwakeIcon.transform.localScale    = Vector2.one;
       m_AwakeIcon.transform.localPosition = new Vector3(-371f,64f, 0f);
@@ -55,7 +55,7 @@ public class LotoResultNode : MonoBehaviour
 
     if ( m_Payout == null )
     {
-      m_Payout = GameObject.Instantiate(m_PrefabPayout) as SpriteRenderer;
+      m_Payout = GameObject.Instantiate(m_PrefabPayout);
       m_Payout.transform.parent        = transform;
       m_Payout.transform.localScale    = Vector2.one;
       m_Payout.transform.localPosition = new Vector3(-371f,64f, 0f);
@@ -65,7 +65,7 @@ public class LotoResultNode : MonoBehaviour
     // g_state.
     if ( m_FaceIcon == null )
     {
-      m_FaceIcon = GameObject.Instantiate(m_Prefab) as FaceIcon;
+      m_FaceIcon = GameObject.Instantiate(m_Prefab);
       m_FaceIcon.transform.parent        = transform;
       m_FaceIcon.transform.localScale    = Vector2.one;
       m_FaceIcon.transform.localPosition = new Vector3(-329f ,-1f ,0f);

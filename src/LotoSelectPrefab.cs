@@ -486,7 +486,7 @@ public class LotoSelectPrefab : MonoBehaviour {
 	}
 	
 	private void _CreateLockIcon(Transform to) {
-		GameObject lockIcon =  Instantiate(this.MyLockIconParent) as GameObject;
+		GameObject lockIcon =  Instantiate(this.MyLockIconParent);
 		lockIcon.transform.SetParent(this.MyLockPanelTransform);
 		// Only the local position is copied, so the clone lines up with the face only where both
 		// parents share one coordinate space.
@@ -497,7 +497,7 @@ public class LotoSelectPrefab : MonoBehaviour {
 	}
 	
 	private void _CreateEmptyUnit(Transform to) {
-		GameObject emptyUnit =  Instantiate(this.MyEmptyUnitParent) as GameObject;
+		GameObject emptyUnit =  Instantiate(this.MyEmptyUnitParent);
 		emptyUnit.transform.SetParent(this.MyLockPanelTransform);
 		emptyUnit.transform.localPosition = to.localPosition;
 		emptyUnit.transform.localScale = Vector3.one;

@@ -127,7 +127,7 @@ public class MagicCircle : MonoBehaviour {
 				CSGeneral = XmlScene.getDataGeneral( 0 );
 				// The commander's HP is the XML value for index 0 plus the battle's base bonus.
 				CSGeneral.paramHp += mBattleManager.mBattleRoot.mBaseGeneralHp;
-				mDefObj = Instantiate(mBattleManager.mBattleRoot.mGeneralUnitObj[0].gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				mDefObj = Instantiate(mBattleManager.mBattleRoot.mGeneralUnitObj[0].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 				mDefObj.AddComponent<GeneralUnit>();
 				mGeneralUnit	= mDefObj.transform.GetComponent<GeneralUnit>();
 				mGeneralUnit.SetGeneralFirstInit( mBattleManager );

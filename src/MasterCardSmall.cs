@@ -55,7 +55,7 @@ public class MasterCardSmall : MonoBehaviour
 	{
 		// The prefab is loaded from Resources on every call; the instance is then reset under the
 		// parent so it sits at its origin at unit scale.
-		var ins = Instantiate(Resources.Load<MasterCardSmall>(MyPrefabPath)) as MasterCardSmall;
+		var ins = Instantiate(Resources.Load<MasterCardSmall>(MyPrefabPath));
 		ins.transform.parent = parent;
 		ins.transform.localPosition = Vector3.zero;
 		ins.transform.localScale = Vector3.one;

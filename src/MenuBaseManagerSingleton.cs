@@ -19,14 +19,14 @@ public abstract class MenuBaseManagerSingleton<T> : MenuManagerBase where T : Me
   /// </summary>
   public static T GetInstance(string path = "")
   {
-    if ((UnityEngine.Object) MenuBaseManagerSingleton<T>._instance == (UnityEngine.Object) null && !string.IsNullOrEmpty(path))
+    if (MenuBaseManagerSingleton<T>._instance == null && !string.IsNullOrEmpty(path))
     {
       GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(Resources.Load(path));
-      if ((UnityEngine.Object) gameObject == (UnityEngine.Object) null)
+      if (gameObject == null)
         return default(T);
       T component = gameObject.GetComponent<T>();
       // Returns null when the loaded prefab has no T component.
-      if ((UnityEngine.Object) component == (UnityEngine.Object) null)
+      if (component == null)
         return default(T);
       MenuBaseManagerSingleton<T>._instance = component;
     }
@@ -35,17 +35,17 @@ public abstract class MenuBaseManagerSingleton<T> : MenuManagerBase where T : Me
 
   protected virtual void Awake()
   {
-    if ((UnityEngine.Object) MenuBaseManagerSingleton<T>._instance != (UnityEngine.Object) null)
+    if (MenuBaseManagerSingleton<T>._instance != null)
     {
       // Awake on the registered instance itself does nothing further.
-      if (!((UnityEngine.Object) MenuBaseManagerSingleton<T>._instance != (UnityEngine.Object) this))
+      if (!(MenuBaseManagerSingleton<T>._instance != this))
         return;
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+      UnityEngine.Object.Destroy(this.gameObject);
     }
     else
     {
       // Only the first object registers itself and runs the base Awake.
-      MenuBaseManagerSingleton<T>._instance = (T) this.gameObject.GetComponent<T>();
+      MenuBaseManagerSingleton<T>._instance = this.gameObject.GetComponent<T>();
       base.Awake();
     }
   }
@@ -56,10 +56,10 @@ public abstract class MenuBaseManagerSingleton<T> : MenuManagerBase where T : Me
 
   private void OnDestroy()
   {
-            Debug.Log((object)("Singleton OnDestory: " + ((UnityEngine.Object)this.gameObject).name));
+            Debug.Log("Singleton OnDestory: " + this.gameObject.name);
     this._OnDestroy();
     // Clearing the static lets the next GetInstance load the prefab again.
-    if ((UnityEngine.Object) MenuBaseManagerSingleton<T>._instance == (UnityEngine.Object) this)
+    if (MenuBaseManagerSingleton<T>._instance == this)
       MenuBaseManagerSingleton<T>._instance = default(T);
   }
 }

@@ -76,7 +76,7 @@ public class MiniMapGauge : MonoBehaviour {
 				//潰した敵の値取る
 				if(mBattleManager.GetCrushingAllEnemy() > 0){
 					// The division happens only after at least one enemy is crushed.
-					fEnemyVal = (float)mBattleManager.GetCrushingAllEnemy() / (float)mBattleManager.GetMaxAllEnemy();
+					fEnemyVal = mBattleManager.GetCrushingAllEnemy() / (float)mBattleManager.GetMaxAllEnemy();
 				}
 				//開始地点がミニマップスタート
 				if(fNowPosXVal > START_CHECK_VAL){

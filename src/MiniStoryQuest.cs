@@ -299,7 +299,7 @@ public class MiniStoryQuest : MenuBaseSingleton<MiniStoryQuest>
 		document.XmlResolver = null;
 		document.LoadXml(xml_text);
 		XmlElement xmlElem = document.DocumentElement;
-		var version = ((XmlNode)xmlElem["Version"]).InnerText;
+		var version = xmlElem["Version"].InnerText;
 		// Only version "0.1" is handled. Any other version leaves m_XMLParam untouched, so after a
 		// group switch it still holds the previous event's values.
 		switch (version)
@@ -405,7 +405,7 @@ public class MiniStoryQuest : MenuBaseSingleton<MiniStoryQuest>
 	private void LoadBG(Action complete)
 	{	
         Action<GameObject> next_ = (GameObject obj)=> {
-            m_BGObj = Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+            m_BGObj = Instantiate(obj, Vector3.zero, Quaternion.identity);
             m_BGObj.transform.SetParent(transform, false);
             if (complete != null) { complete(); }
         };
@@ -827,7 +827,7 @@ public class MiniStoryQuest : MenuBaseSingleton<MiniStoryQuest>
                     DestroyImmediate (m_MCard.transform.GetChild (i).gameObject);
                 }
             }
-            GameObject obj = Instantiate((GameObject)asset) as GameObject;
+            GameObject obj = Instantiate((GameObject)asset);
             Transform objTransform = obj.transform;
             objTransform.parent = m_MCard.transform;
             objTransform.localScale = Vector3.one;

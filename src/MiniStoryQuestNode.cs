@@ -32,7 +32,7 @@ public class MiniStoryQuestNode : MonoBehaviour
     {
         const string path = "Prefabs/MyPage/Quest/Story/MiniStoryQuestNode";
         var res = Resources.Load<MiniStoryQuestNode>(path);
-        var instance = Instantiate(res, Vector3.zero, Quaternion.identity) as MiniStoryQuestNode;
+        var instance = Instantiate(res, Vector3.zero, Quaternion.identity);
         if (parent != null)
             instance.transform.SetParent(parent, false);
         return instance;
@@ -62,7 +62,7 @@ public class MiniStoryQuestNode : MonoBehaviour
             var clearAnimRes = Resources.Load<GameObject>(path);
             // Because it is parented with worldPositionStays false, this position ends up as the
             // local offset inside the frame.
-            var clearAnim = Instantiate(clearAnimRes, new Vector3(-146, 31, 0), Quaternion.identity) as GameObject;
+            var clearAnim = Instantiate(clearAnimRes, new Vector3(-146, 31, 0), Quaternion.identity);
             clearAnim.transform.SetParent(m_Frame.transform, false);
             clearAnim.name = "ClearIcon";
             m_ClearAnim = clearAnim;

@@ -71,7 +71,7 @@ public class MultipleScrollMap : MonoBehaviour {
 				nPatternCount = 0;
 			}
 
-			mMultipleBg[i] = Instantiate(BgData) as GameObject;
+			mMultipleBg[i] = Instantiate(BgData);
 			mSpRenderer[i] = mMultipleBg[i].GetComponent<SpriteRenderer>();
 			mSpRenderer[i].sprite = TempSprite;
 			mMultipleBg[i].transform.parent = mCameraMain;

@@ -376,7 +376,7 @@ public static class MyPageData
 	}
 	public static string GetBadgeIconName( long id, int rarity )
 	{
-		return( GetBadgeIconName((int)id, (int)rarity ) );
+		return( GetBadgeIconName((int)id, rarity ) );
 	}
 	public static string GetBadgeIconName( int id, int rarity )
 	{
@@ -759,7 +759,7 @@ public static class MyPageData
 				, card_data.awake
 		 		, card_data.attackSpeed
 		  		, card_data.critical
-				, (int)card_data.growth_type
+				, card_data.growth_type
 				, card_data.awake
 		);
 	}
@@ -776,12 +776,12 @@ public static class MyPageData
 		
 		// The growth_type index must be valid for the CARD_GROWTH_MAX, CARD_GROWTH_AWAKE_RATE and
 		// CARD_GROWTH tables. Each diff is the total gain from level 1 to the base cap.
-		double _base_hp = (double)base_hp * (double)ServerConst.CARD_GROWTH_MAX[growth_type];
-		double _base_atk = (double)base_atk * (double)ServerConst.CARD_GROWTH_MAX[growth_type];
-		double _base_def = (double)base_def * (double)ServerConst.CARD_GROWTH_MAX[growth_type];	
-		double _diff_base_hp = _base_hp - (double)base_hp;
-		double _diff_base_atk = _base_atk - (double)base_atk;
-		double _diff_base_def = _base_def - (double)base_def;
+		double _base_hp = base_hp * ServerConst.CARD_GROWTH_MAX[growth_type];
+		double _base_atk = base_atk * ServerConst.CARD_GROWTH_MAX[growth_type];
+		double _base_def = base_def * ServerConst.CARD_GROWTH_MAX[growth_type];	
+		double _diff_base_hp = _base_hp - base_hp;
+		double _diff_base_atk = _base_atk - base_atk;
+		double _diff_base_def = _base_def - base_def;
 		
 		int _adjust_base_hp = 0;
 		int _adjust_atk = 0;
@@ -806,9 +806,9 @@ public static class MyPageData
 			int _awake_step = lv - maxlv;
 			// Above the base cap, each extra level adds the per-level average gain
 			// (diff/(maxlv-1)) scaled by the awake rate. A base cap of 1 divides by zero.
-			_adjust_base_hp = (int)_diff_base_hp + (int)((_diff_base_hp/((double)maxlv-1)) * (double)_awake_step * (double)ServerConst.CARD_GROWTH_AWAKE_RATE[growth_type]);
-			_adjust_atk = (int)_diff_base_atk + (int)((_diff_base_atk/((double)maxlv-1)) * (double)_awake_step * (double)ServerConst.CARD_GROWTH_AWAKE_RATE[growth_type]);
-			_adjust_def = (int)_diff_base_def + (int)((_diff_base_def/((double)maxlv-1)) * (double)_awake_step * (double)ServerConst.CARD_GROWTH_AWAKE_RATE[growth_type]);
+			_adjust_base_hp = (int)_diff_base_hp + (int)((_diff_base_hp/((double)maxlv-1)) * _awake_step * ServerConst.CARD_GROWTH_AWAKE_RATE[growth_type]);
+			_adjust_atk = (int)_diff_base_atk + (int)((_diff_base_atk/((double)maxlv-1)) * _awake_step * ServerConst.CARD_GROWTH_AWAKE_RATE[growth_type]);
+			_adjust_def = (int)_diff_base_def + (int)((_diff_base_def/((double)maxlv-1)) * _awake_step * ServerConst.CARD_GROWTH_AWAKE_RATE[growth_type]);
 		}
 		else if( lv > 1 )
 		{
@@ -817,11 +817,11 @@ public static class MyPageData
 			// columns 2 and 3. Level 1 or below adds nothing.
 			int lvtemp = lv - 1;
 			int maxlvtemp = maxlv - 1;
-			double t = (double)lvtemp / (double)maxlvtemp;
+			double t = lvtemp / (double)maxlvtemp;
 			int section = (int)System.Math.Floor(4.0 * t);
-			double section_t = (t-0.25*(double)section)/0.25;
-			double diff = (double)ServerConst.CARD_GROWTH[growth_type,section+1]-(double)ServerConst.CARD_GROWTH[growth_type,section];
-			double growth = (double)ServerConst.CARD_GROWTH[growth_type,section] + diff * section_t;
+			double section_t = (t-0.25*section)/0.25;
+			double diff = ServerConst.CARD_GROWTH[growth_type,section+1]-ServerConst.CARD_GROWTH[growth_type,section];
+			double growth = ServerConst.CARD_GROWTH[growth_type,section] + diff * section_t;
 			_adjust_base_hp += (int)System.Math.Floor(_diff_base_hp*growth);
 			_adjust_atk += (int)System.Math.Floor(_diff_base_atk*growth);
 			_adjust_def += (int)System.Math.Floor(_diff_base_def*growth);
@@ -832,7 +832,7 @@ public static class MyPageData
 		if( awake > 0 )
 		{
 			_adjust_card_critical += awake;
-			_adjust_critical += ((double)awake * 0.1);	
+			_adjust_critical += (awake * 0.1);	
 		}
 		// Adds the awakening levels back so max_lv matches the input maxlv.
 		_max_lv = _max_lv + awake * 5;

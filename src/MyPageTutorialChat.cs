@@ -45,17 +45,17 @@ public class MyPageTutorialChat : MyPageTutorialSuper
 	public override void Initilaize (System.Action finalize,System.Action cancel)
 	{
 		m_TutorialFinalize = finalize;
-		GameObject _bg = Instantiate(m_Prefab[0], transform.position, Quaternion.identity) as GameObject;
+		GameObject _bg = Instantiate(m_Prefab[0], transform.position, Quaternion.identity);
 		_bg.transform.parent = transform;
 		_bg.transform.localScale = Vector3.one;
 		m_BackGround = _bg.GetComponent<UISprite>();
 		
-		GameObject _mask = Instantiate(m_Prefab[1], transform.position, Quaternion.identity) as GameObject;
+		GameObject _mask = Instantiate(m_Prefab[1], transform.position, Quaternion.identity);
 		_mask.transform.parent = transform;
 		_mask.transform.localScale = Vector3.one;
 		m_CutMask = _mask.GetComponent<UITexture>();
 		
-		GameObject _nevi = Instantiate(m_Prefab[2], transform.position, Quaternion.identity) as GameObject;
+		GameObject _nevi = Instantiate(m_Prefab[2], transform.position, Quaternion.identity);
 		_nevi.transform.parent = transform;
 		_nevi.transform.localScale = Vector3.one;
 		m_NaviChara = _nevi.GetComponent<UISprite>();
@@ -63,12 +63,12 @@ public class MyPageTutorialChat : MyPageTutorialSuper
 		// UILabel child.
 		m_Mes = _nevi.GetComponentInChildren<UILabel>();
 		
-		GameObject _mr = Instantiate(m_Prefab[3], transform.position, Quaternion.identity) as GameObject;
+		GameObject _mr = Instantiate(m_Prefab[3], transform.position, Quaternion.identity);
 		_mr.transform.parent = transform;
 		_mr.transform.localScale = Vector3.one;
 		m_Click = _mr.GetComponent<OnClickCallAction>();
 
-		m_Arrow = Instantiate(m_Prefab[4], transform.position, Quaternion.identity) as GameObject;
+		m_Arrow = Instantiate(m_Prefab[4], transform.position, Quaternion.identity);
 		m_Arrow.transform.parent = transform;
 		m_Arrow.transform.localScale = Vector3.one;
 

@@ -33,7 +33,7 @@ public class MyPageTutorialGacha : MyPageTutorialSuper
 	public override void Initilaize (System.Action finalize,System.Action cancel)
 	{
 		m_TutorialFinalize = finalize;
-		GameObject _bg = Instantiate(m_Prefab[0], transform.position, Quaternion.identity) as GameObject;
+		GameObject _bg = Instantiate(m_Prefab[0], transform.position, Quaternion.identity);
 		// SetParent with false keeps the prefab's local values, so the scale is not reset by hand
 		// as in the chat tutorial.
 		_bg.transform.SetParent(transform, false);
@@ -41,21 +41,21 @@ public class MyPageTutorialGacha : MyPageTutorialSuper
 		
 	
 
-		GameObject _mask = Instantiate(m_Prefab[1], transform.position, Quaternion.identity) as GameObject;
+		GameObject _mask = Instantiate(m_Prefab[1], transform.position, Quaternion.identity);
 		_mask.transform.SetParent(transform, false);
 		m_CutMask = _mask.GetComponent<UITexture>();
 		
-		GameObject _nevi = Instantiate(m_Prefab[2], transform.position, Quaternion.identity) as GameObject;
+		GameObject _nevi = Instantiate(m_Prefab[2], transform.position, Quaternion.identity);
 		_nevi.transform.SetParent(transform, false);
 		m_NaviChara = _nevi.GetComponent<UISprite>();
 		m_Mes = _nevi.GetComponentInChildren<UILabel>();
 		// The label is white here, and each message sets its own color with an [000000]…[-] tag.
 		m_Mes.color = Color.white;
-		GameObject _mr = Instantiate(m_Prefab[3], transform.position, Quaternion.identity) as GameObject;
+		GameObject _mr = Instantiate(m_Prefab[3], transform.position, Quaternion.identity);
 		_mr.transform.SetParent(transform, false);
 		m_Click = _mr.GetComponent<OnClickCallAction>();
 
-		m_Arrow = Instantiate(m_Prefab[4], transform.position, Quaternion.identity) as GameObject;
+		m_Arrow = Instantiate(m_Prefab[4], transform.position, Quaternion.identity);
 		m_Arrow.transform.SetParent(transform, false);
 
 		GuideGachaTop1();

@@ -38,7 +38,7 @@ public class MyPageTutorialGachaAction : MyPageTutorialSuper
 		
 		if(m_BackGround == null)
 		{
-			GameObject obj = Instantiate(m_Prefab[0],  base.transform.position, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate(m_Prefab[0],  base.transform.position, Quaternion.identity);
 			obj.transform.parent = base.transform;
 			obj.transform.localScale = Vector3.one;
 			m_BackGround = obj.GetComponent<UISprite>();
@@ -48,7 +48,7 @@ public class MyPageTutorialGachaAction : MyPageTutorialSuper
 		// and tested together.
 		if(m_NaviChara == null && m_Mes == null)
 		{
-			GameObject obj = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity);
 			obj.transform.parent = base.transform;
 			obj.transform.localScale = Vector3.one;
 			m_NaviChara = obj.GetComponent<UISprite>();
@@ -57,7 +57,7 @@ public class MyPageTutorialGachaAction : MyPageTutorialSuper
 		
 		if(m_Click == null)
 		{
-			GameObject obj = Instantiate(m_Prefab[2],  base.transform.position, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate(m_Prefab[2],  base.transform.position, Quaternion.identity);
 			obj.transform.parent = base.transform;
 			obj.transform.localScale = Vector3.one;
 			m_Click = obj.GetComponent<OnClickCallAction>();
@@ -65,7 +65,7 @@ public class MyPageTutorialGachaAction : MyPageTutorialSuper
 		
 		if(m_Arrow == null)
 		{
-			m_Arrow = Instantiate(m_Prefab[3],  base.transform.position, Quaternion.identity) as GameObject;
+			m_Arrow = Instantiate(m_Prefab[3],  base.transform.position, Quaternion.identity);
 			m_Arrow.transform.parent = base.transform;
 			m_Arrow.transform.localScale = Vector3.one;
 		}

@@ -51,19 +51,19 @@ public class MyPageTutorialGuild : MyPageTutorialSuper
 		m_TutorialFinalize = finalize;
 		
 		//背景
-		GameObject back_obj = Instantiate(m_Prefab[0],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject back_obj = Instantiate(m_Prefab[0],  base.transform.position, Quaternion.identity);
 		back_obj.transform.parent = base.transform;
 		back_obj.transform.localScale = Vector3.one;
 		m_BackGround = back_obj.GetComponent<UISprite>();
 		
 		
 		//CutMask
-		GameObject texture_obj = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject texture_obj = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity);
 		texture_obj.transform.parent = base.transform;
 		texture_obj.transform.localScale = Vector3.one;
 		m_CutMask = texture_obj.GetComponent<UITexture>();
 		
-		GameObject obj = Instantiate(m_Prefab[2],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(m_Prefab[2],  base.transform.position, Quaternion.identity);
 		obj.transform.parent = base.transform;
 		obj.transform.localScale = Vector3.one;
 		m_NaviChara = obj.GetComponent<UISprite>();
@@ -71,13 +71,13 @@ public class MyPageTutorialGuild : MyPageTutorialSuper
 		m_Mes.color = Color.white;
 		
 		//ClickObj
-		GameObject clickobj = Instantiate(m_Prefab[3],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject clickobj = Instantiate(m_Prefab[3],  base.transform.position, Quaternion.identity);
 		clickobj.transform.parent = base.transform;
 		clickobj.transform.localScale = Vector3.one;
 		m_Click = clickobj.GetComponent<OnClickCallAction>();
 		
 		
-		m_Arrow = Instantiate(m_Prefab[4],  base.transform.position, Quaternion.identity) as GameObject;
+		m_Arrow = Instantiate(m_Prefab[4],  base.transform.position, Quaternion.identity);
 		m_Arrow.transform.parent = base.transform;
 		m_Arrow.transform.localScale = Vector3.one;
 		

@@ -38,43 +38,43 @@ public class MyPageTutorialHelpButton : MyPageTutorialSuper
 		m_TutorialFinalize = finalize;
 		
 		//背景
-		GameObject back_obj = Instantiate(m_Prefab[0],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject back_obj = Instantiate(m_Prefab[0],  base.transform.position, Quaternion.identity);
 		back_obj.transform.parent = base.transform;
 		back_obj.transform.localScale = Vector3.one;
 		m_BackGround = back_obj.GetComponent<UISprite>();
 		
 		
 		//CutMask
-		GameObject texture_obj = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject texture_obj = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity);
 		texture_obj.transform.parent = base.transform;
 		texture_obj.transform.localScale = Vector3.one;
 		m_CutSquare1 = texture_obj.GetComponent<UITexture>();
 		
 		//CutMask
-		GameObject cut_obj2 = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject cut_obj2 = Instantiate(m_Prefab[1],  base.transform.position, Quaternion.identity);
 		cut_obj2.transform.parent = base.transform;
 		cut_obj2.transform.localScale = Vector3.one;
 		m_CutSquare2 = cut_obj2.GetComponent<UITexture>();
 		
-		GameObject obj = Instantiate(m_Prefab[2],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(m_Prefab[2],  base.transform.position, Quaternion.identity);
 		obj.transform.parent = base.transform;
 		obj.transform.localScale = Vector3.one;
 		m_NaviChara = obj.GetComponent<UISprite>();
 		m_Mes = obj.GetComponentInChildren<UILabel>();
 		
 		//ClickObj
-		GameObject clickobj = Instantiate(m_Prefab[3],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject clickobj = Instantiate(m_Prefab[3],  base.transform.position, Quaternion.identity);
 		clickobj.transform.parent = base.transform;
 		clickobj.transform.localScale = Vector3.one;
 		m_PlaneClick = clickobj.GetComponent<OnClickCallAction>();
 		
-		GameObject buttonobj = Instantiate(m_Prefab[4],  base.transform.position, Quaternion.identity) as GameObject;
+		GameObject buttonobj = Instantiate(m_Prefab[4],  base.transform.position, Quaternion.identity);
 		buttonobj.transform.parent = base.transform;
 		buttonobj.transform.localScale = Vector3.one;
 		m_ButtonClick = buttonobj.GetComponent<OnClickCallAction>();
 		m_ButtonWidget = buttonobj.GetComponent<UIWidget>();
 		
-		m_Arrow = Instantiate(m_Prefab[5],  base.transform.position, Quaternion.identity) as GameObject;
+		m_Arrow = Instantiate(m_Prefab[5],  base.transform.position, Quaternion.identity);
 		m_Arrow.transform.parent = base.transform;
 		m_Arrow.transform.localScale = Vector3.one;
 		

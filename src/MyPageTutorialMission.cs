@@ -52,20 +52,20 @@ public class MyPageTutorialMission : MyPageTutorialSuper {
         // The prefab list order is fixed by index. 0 is the dim background, 1 the cut-out mask, 2
         // the navigator with its label, 3 the full-screen tap, 4 the button tap and 5 the arrow. A
         // shorter list throws here or below.
-        GameObject mBack = (GameObject)GameObject.Instantiate(m_Prefab[0], transform.position, Quaternion.identity);
+        GameObject mBack = GameObject.Instantiate(m_Prefab[0], transform.position, Quaternion.identity);
         // Reparented under this object with unit scale, so the hard-coded localPositions in every
         // step are in this object's space.
         mBack.transform.parent = transform;
         mBack.transform.localScale = Vector3.one;
         m_BackGround = mBack.GetComponent<UISprite>();
         //CutMask
-        GameObject mCut = (GameObject)GameObject.Instantiate(m_Prefab[1], transform.position, Quaternion.identity);
+        GameObject mCut = GameObject.Instantiate(m_Prefab[1], transform.position, Quaternion.identity);
         mCut.transform.parent = transform;
         mCut.transform.localScale = Vector3.one;
         m_CutMask = mCut.GetComponent<UITexture>();
 
         //ナビキャラ
-        GameObject mChara = (GameObject)GameObject.Instantiate(m_Prefab[2], transform.position, Quaternion.identity);
+        GameObject mChara = GameObject.Instantiate(m_Prefab[2], transform.position, Quaternion.identity);
         mChara.transform.parent = transform;
         mChara.transform.localScale = Vector3.one;
         m_NaviChara = mChara.GetComponent<UISprite>();
@@ -73,15 +73,15 @@ public class MyPageTutorialMission : MyPageTutorialSuper {
         // hides the text.
         m_Mes = mChara.GetComponentInChildren<UILabel>();
         //クリックするやつ
-        GameObject mClick = (GameObject)GameObject.Instantiate(m_Prefab[3], transform.position, Quaternion.identity);
+        GameObject mClick = GameObject.Instantiate(m_Prefab[3], transform.position, Quaternion.identity);
         mClick.transform.parent = transform;
         mClick.transform.localScale = Vector3.one;
         m_Click = mClick.GetComponent<OnClickCallAction>();
-        GameObject mClickBt = (GameObject)GameObject.Instantiate(m_Prefab[4], transform.position, Quaternion.identity);
+        GameObject mClickBt = GameObject.Instantiate(m_Prefab[4], transform.position, Quaternion.identity);
         mClickBt.transform.parent = transform;
         mClickBt.transform.localScale = Vector3.one;
         m_ClickBt = mClickBt.GetComponent<OnClickCallAction>();
-        m_Arrow = (GameObject)GameObject.Instantiate(m_Prefab[5], transform.position, Quaternion.identity);
+        m_Arrow = GameObject.Instantiate(m_Prefab[5], transform.position, Quaternion.identity);
         m_Arrow.transform.parent = transform;
         m_Arrow.transform.localScale = Vector3.one;
         Debug.Log(m_Arrow);

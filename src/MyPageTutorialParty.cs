@@ -34,28 +34,28 @@ public class MyPageTutorialParty : MyPageTutorialSuper
 	{
 		m_TutorialFinalize = finalize;
 
-		GameObject back = Instantiate( m_Prefab[0], transform.position, Quaternion.identity ) as GameObject;
+		GameObject back = Instantiate( m_Prefab[0], transform.position, Quaternion.identity );
 		back.transform.parent = transform;
 		back.transform.localScale = Vector3.one;
 		m_BackGround = back.GetComponent<UISprite>();
 		
-		GameObject mask = Instantiate( m_Prefab[1], transform.position, Quaternion.identity ) as GameObject;
+		GameObject mask = Instantiate( m_Prefab[1], transform.position, Quaternion.identity );
 		mask.transform.parent = transform;
 		mask.transform.localScale = Vector3.one;
 		m_CutMask = mask.GetComponent<UITexture>();
 		
-		GameObject nav = Instantiate( m_Prefab[2], transform.position, Quaternion.identity ) as GameObject;
+		GameObject nav = Instantiate( m_Prefab[2], transform.position, Quaternion.identity );
 		nav.transform.parent = transform;
 		nav.transform.localScale = Vector3.one;
 		m_NaviChara = nav.GetComponent<UISprite>();
 		m_Mes = nav.GetComponentInChildren<UILabel>();
 		
-		GameObject btn = Instantiate( m_Prefab[3], transform.position, Quaternion.identity ) as GameObject;
+		GameObject btn = Instantiate( m_Prefab[3], transform.position, Quaternion.identity );
 		btn.transform.parent = transform;
 		btn.transform.localScale = Vector3.one;
 		m_Click = btn.GetComponent<OnClickCallAction>();
 
-		m_Arrow = Instantiate( m_Prefab[4], transform.position, Quaternion.identity ) as GameObject;
+		m_Arrow = Instantiate( m_Prefab[4], transform.position, Quaternion.identity );
 		m_Arrow.transform.parent = transform;
 		m_Arrow.transform.localScale = Vector3.one;
 

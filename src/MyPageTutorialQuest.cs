@@ -42,33 +42,33 @@ public class MyPageTutorialQuest : MyPageTutorialSuper
 		m_TutorialFinalize = finalize;
 		
 		//生成
-		GameObject BackGround = (GameObject)Instantiate(m_Prefab[0], base.transform.position, Quaternion.identity);				//背景
+		GameObject BackGround = Instantiate(m_Prefab[0], base.transform.position, Quaternion.identity);				//背景
 		// Each piece is parented to this overlay and reset to unit scale so local positions set
 		// later are in the overlay's space.
 		BackGround.transform.parent = base.transform;
 		BackGround.transform.localScale = Vector3.one;
 		
-		GameObject CutSquare1 = (GameObject)Instantiate(m_Prefab[1], base.transform.position, Quaternion.identity);				//穴あけポリゴン
+		GameObject CutSquare1 = Instantiate(m_Prefab[1], base.transform.position, Quaternion.identity);				//穴あけポリゴン
 		CutSquare1.transform.parent = base.transform;
 		CutSquare1.transform.localScale = Vector3.one;
 		
-		GameObject CutSquare2 = (GameObject)Instantiate(m_Prefab[1], base.transform.position, Quaternion.identity);				//穴あけポリゴン2
+		GameObject CutSquare2 = Instantiate(m_Prefab[1], base.transform.position, Quaternion.identity);				//穴あけポリゴン2
 		CutSquare2.transform.parent = base.transform;
 		CutSquare2.transform.localScale = Vector3.one;
 		
-		GameObject MyAnima = (GameObject)Instantiate(m_Prefab[2], base.transform.position, Quaternion.identity);				//MyAnimation
+		GameObject MyAnima = Instantiate(m_Prefab[2], base.transform.position, Quaternion.identity);				//MyAnimation
 		MyAnima.transform.parent = base.transform;
 		MyAnima.transform.localScale = Vector3.one;
 
-		GameObject PlaneClick = (GameObject)Instantiate(m_Prefab[3], base.transform.position, Quaternion.identity);				//画面全体クリック
+		GameObject PlaneClick = Instantiate(m_Prefab[3], base.transform.position, Quaternion.identity);				//画面全体クリック
 		PlaneClick.transform.parent = base.transform;
 		PlaneClick.transform.localScale = Vector3.one;
 		
-		GameObject ButtonClick = (GameObject)Instantiate(m_Prefab[4], base.transform.position, Quaternion.identity);				//ボタンクリック
+		GameObject ButtonClick = Instantiate(m_Prefab[4], base.transform.position, Quaternion.identity);				//ボタンクリック
 		ButtonClick.transform.parent = base.transform;
 		ButtonClick.transform.localScale = Vector3.one;
 		
-		GameObject Arrow = (GameObject)Instantiate(m_Prefab[5], base.transform.position, Quaternion.identity);					//矢印
+		GameObject Arrow = Instantiate(m_Prefab[5], base.transform.position, Quaternion.identity);					//矢印
 		Arrow.transform.parent = base.transform;
 		Arrow.transform.localScale = Vector3.one;
 		

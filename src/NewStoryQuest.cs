@@ -502,7 +502,7 @@ public class NewStoryQuest : MenuBaseSingleton< NewStoryQuest >
 
 	private void LoadBG(System.Action complete) {
 		System.Action<GameObject> next_ = ( GameObject obj ) => {
-			m_BGObj = Instantiate( obj, Vector3.zero, Quaternion.identity ) as GameObject;
+			m_BGObj = Instantiate( obj, Vector3.zero, Quaternion.identity );
 			m_BGObj.transform.SetParent( this.transform, false );
 			if ( complete != null ){
 				complete();
@@ -534,7 +534,7 @@ public class NewStoryQuest : MenuBaseSingleton< NewStoryQuest >
 		// and then removed, so the keys match the list order.
 		load = ()=>{
 			System.Action<GameObject> next_ = ( GameObject obj ) => {
-				GameObject bonus = Instantiate( obj, Vector3.zero, Quaternion.identity ) as GameObject;
+				GameObject bonus = Instantiate( obj, Vector3.zero, Quaternion.identity );
 				// The animations stay hidden here until Begin or SetSummonLink reparents one under
 				// its button and activates it.
 				bonus.transform.SetParent( StoryQuest.GetInstance().transform, false );

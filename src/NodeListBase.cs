@@ -41,7 +41,7 @@ public class NodeListBase : MonoBehaviour
   {
     get
     {
-      return (Object) this.MyUIScrollView != (Object) null;
+      return this.MyUIScrollView != null;
     }
   }
 
@@ -49,7 +49,7 @@ public class NodeListBase : MonoBehaviour
   {
     get
     {
-      return (Object) this.MyUIWrapContent != (Object) null;
+      return this.MyUIWrapContent != null;
     }
   }
 
@@ -57,7 +57,7 @@ public class NodeListBase : MonoBehaviour
   {
     get
     {
-      return (Object) this.MyUICenterOnChild != (Object) null;
+      return this.MyUICenterOnChild != null;
     }
   }
 
@@ -69,9 +69,9 @@ public class NodeListBase : MonoBehaviour
         return true;
       if (this.isUICenterOnChild)
       {
-        SpringPanel component = (SpringPanel) ((Component) this.MyUIScrollView).gameObject.GetComponent<SpringPanel>();
-        if ((Object) component != (Object) null)
-          return ((Behaviour) component).enabled;
+        SpringPanel component = this.MyUIScrollView.gameObject.GetComponent<SpringPanel>();
+        if (component != null)
+          return component.enabled;
       }
       return false;
     }
@@ -88,18 +88,18 @@ public class NodeListBase : MonoBehaviour
   public void Reset()
   {
     if (this.isUIScrollView)
-      ((Behaviour) this.MyUIScrollView).enabled = true;
+      this.MyUIScrollView.enabled = true;
     if (this.isUIWrapContent)
-      ((Behaviour) this.MyUIWrapContent).enabled = false;
+      this.MyUIWrapContent.enabled = false;
     if (this.isUICenterOnChild)
-      ((Behaviour) this.MyUICenterOnChild).enabled = false;
+      this.MyUICenterOnChild.enabled = false;
     foreach (GameObject myNodeObject in this.MyNodeObjectList)
-      Object.Destroy((Object) myNodeObject);
+      Object.Destroy(myNodeObject);
     this.MyNodeObjectList.Clear();
     // This also destroys children that were not added through Add, for example nodes placed in the
     // prefab.
-    foreach (Transform transform in ((Component) this).gameObject.transform)
-      Object.Destroy((Object) ((Component) transform).gameObject);
+    foreach (Transform transform in this.gameObject.transform)
+      Object.Destroy(transform.gameObject);
     Global.GarbageCollection(true, true);
     // The next layout starts again from the position given through hasBasePosition.
     this.MyBasePosition = this._BasePosition;
@@ -108,19 +108,19 @@ public class NodeListBase : MonoBehaviour
   public void ResetToImmediate()
   {
     if (this.isUIScrollView)
-      ((Behaviour) this.MyUIScrollView).enabled = true;
+      this.MyUIScrollView.enabled = true;
     if (this.isUIWrapContent)
-      ((Behaviour) this.MyUIWrapContent).enabled = false;
+      this.MyUIWrapContent.enabled = false;
     if (this.isUICenterOnChild)
-      ((Behaviour) this.MyUICenterOnChild).enabled = false;
+      this.MyUICenterOnChild.enabled = false;
     foreach (GameObject myNodeObject in this.MyNodeObjectList)
-      Object.DestroyImmediate((Object) myNodeObject);
+      Object.DestroyImmediate(myNodeObject);
     this.MyNodeObjectList.Clear();
     Transform root = base.gameObject.transform;
     // Walks backwards because DestroyImmediate removes the child at once and shifts the later
     // indices.
     for (int index = root.childCount - 1; index >= 0; --index)
-      Object.DestroyImmediate((Object) root.GetChild(index).gameObject);
+      Object.DestroyImmediate(root.GetChild(index).gameObject);
     Global.GarbageCollection(true, true);
     this.MyBasePosition = this._BasePosition;
   }
@@ -139,7 +139,7 @@ public class NodeListBase : MonoBehaviour
     if (this.isUIWrapContent)
       obj.transform.parent = base.transform;
     else if (this.isUIScrollView)
-      obj.transform.parent = ((Component) this.MyUIScrollView).transform;
+      obj.transform.parent = this.MyUIScrollView.transform;
     else
       obj.transform.parent = base.transform;
     obj.transform.localPosition = Vector3.zero;
@@ -151,7 +151,7 @@ public class NodeListBase : MonoBehaviour
   public void Remove(GameObject obj)
   {
     this.MyNodeObjectList.Remove(obj);
-    Object.Destroy((Object) obj);
+    Object.Destroy(obj);
   }
 
   public void Prev(bool loop = false)
@@ -159,7 +159,7 @@ public class NodeListBase : MonoBehaviour
     if (!this.isUICenterOnChild)
       return;
     GameObject gameObject = this._Prev(this.MyUICenterOnChild.centeredObject, loop);
-    if ((Object) gameObject == (Object) null)
+    if (gameObject == null)
       return;
     this.MyUICenterOnChild.CenterOn(gameObject.transform);
   }
@@ -169,7 +169,7 @@ public class NodeListBase : MonoBehaviour
     if (!this.isUICenterOnChild)
       return;
     GameObject gameObject = this._Next(this.MyUICenterOnChild.centeredObject, loop);
-    if ((Object) gameObject == (Object) null)
+    if (gameObject == null)
       return;
     this.MyUICenterOnChild.CenterOn(gameObject.transform);
   }
@@ -184,7 +184,7 @@ public class NodeListBase : MonoBehaviour
 
   public void Jump(GameObject to)
   {
-    if (!this.isUICenterOnChild || (Object) to == (Object) null)
+    if (!this.isUICenterOnChild || to == null)
       return;
     this.MyUICenterOnChild.CenterOn(to.transform);
   }
@@ -193,7 +193,7 @@ public class NodeListBase : MonoBehaviour
   {
     for (int index = 0; index < this.MyNodeObjectList.Count; ++index)
     {
-      if ((Object) this.MyNodeObjectList[index] == (Object) this.MyUICenterOnChild.centeredObject)
+      if (this.MyNodeObjectList[index] == this.MyUICenterOnChild.centeredObject)
         return index;
     }
     // Returns -1 when nothing is centred or the centred object is not in the list.
@@ -214,10 +214,10 @@ public class NodeListBase : MonoBehaviour
   {
     if (!this.isUIScrollView)
       return;
-    if ((Object) this.MyUIScrollView.horizontalScrollBar != (Object) null)
+    if (this.MyUIScrollView.horizontalScrollBar != null)
       this.MyBarPositionValue = this.MyUIScrollView.horizontalScrollBar.value;
     // If both scroll bars exist, the vertical value is the one kept.
-    if (!((Object) this.MyUIScrollView.verticalScrollBar != (Object) null))
+    if (!(this.MyUIScrollView.verticalScrollBar != null))
       return;
     this.MyBarPositionValue = this.MyUIScrollView.verticalScrollBar.value;
   }
@@ -226,13 +226,13 @@ public class NodeListBase : MonoBehaviour
   {
     if (!this.isUIScrollView)
       return;
-    if ((Object) this.MyUIScrollView.horizontalScrollBar != (Object) null)
+    if (this.MyUIScrollView.horizontalScrollBar != null)
     {
       this.MyUIScrollView.horizontalScrollBar.value = pos;
       // The value is read back after setting, so the stored value is the one the bar accepted.
       this.MyBarPositionValue = this.MyUIScrollView.horizontalScrollBar.value;
     }
-    if (!((Object) this.MyUIScrollView.verticalScrollBar != (Object) null))
+    if (!(this.MyUIScrollView.verticalScrollBar != null))
       return;
     this.MyUIScrollView.verticalScrollBar.value = pos;
     this.MyBarPositionValue = this.MyUIScrollView.verticalScrollBar.value;
@@ -243,15 +243,15 @@ public class NodeListBase : MonoBehaviour
     if (this.isUIScrollView)
     {
       this.MyUIScrollView.panel.clipOffset = Vector2.zero;
-      ((Component) this.MyUIScrollView).transform.localPosition = Vector3.zero;
+      this.MyUIScrollView.transform.localPosition = Vector3.zero;
     }
     else
     {
-      UIScrollView component = (UIScrollView) ((Component) base.transform.parent).GetComponent<UIScrollView>();
-      if ((Object) component == (Object) null)
+      UIScrollView component = base.transform.parent.GetComponent<UIScrollView>();
+      if (component == null)
         return;
       component.panel.clipOffset = Vector2.zero;
-      ((Component) component).transform.localPosition = Vector3.zero;
+      component.transform.localPosition = Vector3.zero;
     }
   }
 
@@ -260,15 +260,15 @@ public class NodeListBase : MonoBehaviour
     if (this.isUIScrollView)
     {
       this.MyUIScrollView.panel.clipOffset = _clip;
-      ((Component) this.MyUIScrollView).transform.localPosition = _pos;
+      this.MyUIScrollView.transform.localPosition = _pos;
     }
     else
     {
-      UIScrollView component = (UIScrollView) ((Component) base.transform.parent).GetComponent<UIScrollView>();
-      if ((Object) component == (Object) null)
+      UIScrollView component = base.transform.parent.GetComponent<UIScrollView>();
+      if (component == null)
         return;
       component.panel.clipOffset = _clip;
-      ((Component) component).transform.localPosition = _pos;
+      component.transform.localPosition = _pos;
     }
   }
 
@@ -276,7 +276,7 @@ public class NodeListBase : MonoBehaviour
   {
     for (int index = 0; index < this.MyNodeObjectList.Count; ++index)
     {
-      if ((Object) this.MyNodeObjectList[index] == (Object) now)
+      if (this.MyNodeObjectList[index] == now)
       {
         // From the first node, loop gives the last node; without loop it gives null and Prev does
         // nothing.
@@ -286,14 +286,14 @@ public class NodeListBase : MonoBehaviour
           return this.MyNodeObjectList[this.MyNodeObjectList.Count - 1];
       }
     }
-    return (GameObject) null;
+    return null;
   }
 
   private GameObject _Next(GameObject now, bool loop)
   {
     for (int index = 0; index < this.MyNodeObjectList.Count; ++index)
     {
-      if ((Object) this.MyNodeObjectList[index] == (Object) now)
+      if (this.MyNodeObjectList[index] == now)
       {
         // From the last node, loop gives the first node; without loop it gives null.
         if (index != this.MyNodeObjectList.Count - 1)
@@ -302,19 +302,19 @@ public class NodeListBase : MonoBehaviour
           return this.MyNodeObjectList[0];
       }
     }
-    return (GameObject) null;
+    return null;
   }
 
   private IEnumerator _Renew()
   {
     this.MyRenew = false;
     if (this.isUIScrollView)
-      ((Behaviour) this.MyUIScrollView).enabled = true;
+      this.MyUIScrollView.enabled = true;
     // An empty list adopts the existing children, so nodes already in the prefab are laid out too.
     if (this.MyNodeObjectList.Count == 0)
     {
-      foreach (Transform transform in ((Component) this).gameObject.transform)
-        this.MyNodeObjectList.Add(((Component) transform).gameObject);
+      foreach (Transform transform in this.gameObject.transform)
+        this.MyNodeObjectList.Add(transform.gameObject);
     }
     if (this.isUIScrollView)
     {
@@ -324,23 +324,23 @@ public class NodeListBase : MonoBehaviour
         gameObject.transform.localPosition = this.MyBasePosition;
         // A positive itemSize sets the step. Otherwise the step is the widget size plus an 8 gap,
         // times the scale: height 100 at scale 1 moves the next node 108 down.
-        if ((Object) this.MyUIWrapContent != (Object) null && this.MyUIWrapContent.itemSize > 0)
+        if (this.MyUIWrapContent != null && this.MyUIWrapContent.itemSize > 0)
         {
-          num = (float) this.MyUIWrapContent.itemSize;
+          num = this.MyUIWrapContent.itemSize;
         }
         else
         {
-          UIWidget component = (UIWidget) gameObject.GetComponent<UIWidget>();
-          if ((Object) component != (Object) null)
+          UIWidget component = gameObject.GetComponent<UIWidget>();
+          if (component != null)
           {
             switch (this.MyUIScrollView.movement)
             {
               case UIScrollView.Movement.Horizontal:
-                num = (float) component.width + 8f;
+                num = component.width + 8f;
                 num *= gameObject.transform.localScale.x;
                 break;
               case UIScrollView.Movement.Vertical:
-                num = (float) component.height + 8f;
+                num = component.height + 8f;
                 num *= gameObject.transform.localScale.y;
                 break;
             }
@@ -362,7 +362,7 @@ public class NodeListBase : MonoBehaviour
     }
     if (this.isUIWrapContent)
     {
-      ((Behaviour) this.MyUIWrapContent).enabled = true;
+      this.MyUIWrapContent.enabled = true;
       this.MyUIWrapContent.SortBasedOnScrollMovement();
       this.MyUIWrapContent.WrapContent();
     }
@@ -370,38 +370,38 @@ public class NodeListBase : MonoBehaviour
     {
       this.MyUIScrollView.calculatedBounds = false;
       // Waits one frame so the scroll view recalculates its bounds before the position is reset.
-      yield return (object) null;
+      yield return null;
       if (!this.isUICenterOnChild)
         this.MyUIScrollView.ResetPosition();
     }
     if (this.isUICenterOnChild)
     {
-      ((Behaviour) this.MyUICenterOnChild).enabled = true;
+      this.MyUICenterOnChild.enabled = true;
       this.MyUICenterOnChild.Recenter();
-      if ((Object) this.MyJumpObject != (Object) null)
+      if (this.MyJumpObject != null)
       {
         this.MyUICenterOnChild.CenterOn(this.MyJumpObject.transform);
-        this.MyJumpObject = (GameObject) null;
+        this.MyJumpObject = null;
       }
     }
     if (this.isUIScrollView)
     {
-      ((Behaviour) this.MyUIScrollView).enabled = true;
-      if ((Object) this.MyUIScrollView.horizontalScrollBar != (Object) null)
+      this.MyUIScrollView.enabled = true;
+      if (this.MyUIScrollView.horizontalScrollBar != null)
         this.MyUIScrollView.horizontalScrollBar.value = this.MyBarPositionValue;
-      if ((Object) this.MyUIScrollView.verticalScrollBar != (Object) null)
+      if (this.MyUIScrollView.verticalScrollBar != null)
         this.MyUIScrollView.verticalScrollBar.value = this.MyBarPositionValue;
       // Waits one frame so the scroll bar alpha is updated. Alpha 0 means the content fits, so
       // scrolling is switched off and the saved position is cleared.
-      yield return (object) null;
-      if ((Object) this.MyUIScrollView.horizontalScrollBar != (Object) null && (double) this.MyUIScrollView.horizontalScrollBar.alpha == 0.0)
+      yield return null;
+      if (this.MyUIScrollView.horizontalScrollBar != null && (double) this.MyUIScrollView.horizontalScrollBar.alpha == 0.0)
       {
-        ((Behaviour) this.MyUIScrollView).enabled = false;
+        this.MyUIScrollView.enabled = false;
         this.MyBarPositionValue = 0.0f;
       }
-      if ((Object) this.MyUIScrollView.verticalScrollBar != (Object) null && (double) this.MyUIScrollView.verticalScrollBar.alpha == 0.0)
+      if (this.MyUIScrollView.verticalScrollBar != null && (double) this.MyUIScrollView.verticalScrollBar.alpha == 0.0)
       {
-        ((Behaviour) this.MyUIScrollView).enabled = false;
+        this.MyUIScrollView.enabled = false;
         this.MyBarPositionValue = 0.0f;
       }
     }

@@ -109,7 +109,7 @@ public class ObjectMap : MonoBehaviour
 									// A tile id minus firstgid gives the sprite's number. For
 									// example, id 5 with firstgid 1 gives sprite suffix 4.
 									int nIndex = int.Parse(p) - tileSet["BaseMapTip"];
-									GameObject go = (GameObject)GameObject.Instantiate(prefabGB);
+									GameObject go = GameObject.Instantiate(prefabGB);
 									go.transform.parent = mPanelMain;
 									Vector3 localPosition = new Vector3();
 									// Row 0 uses the Left sprites at y = 320 (128 * 2 + 64), row 1
@@ -161,7 +161,7 @@ public class ObjectMap : MonoBehaviour
 									// Upper tiles are offset by the BaseMapTip firstgid too, so
 									// both layers share the same id numbering.
 									int nIndex = int.Parse(p) - tileSet["BaseMapTip"];
-									GameObject go = (GameObject)GameObject.Instantiate(prefabGB);
+									GameObject go = GameObject.Instantiate(prefabGB);
 									go.transform.parent = mPanelMain;
 									go.GetComponent<SpriteRenderer>().sprite = Array.Find(sprites, sprite => sprite.name.Equals("tx_BattleBg" + mBgID + "b_Upper_" + nIndex));
 									Vector3 localPosition = new Vector3();

@@ -51,7 +51,7 @@ public class OsusumeModelLoad : MonoBehaviour
         // will try again every frame.
         if (origin != null)
         {
-            testUnit = (GameObject)Instantiate(origin, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+            testUnit = Instantiate(origin, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
             m_UnitBaseAnim = testUnit.GetComponent<UnitBaseAnim>();
 
             testUnit.transform.parent = this.gameObject.transform;

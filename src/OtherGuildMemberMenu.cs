@@ -93,7 +93,7 @@ public class OtherGuildMemberMenu : MenuBaseSingleton<OtherGuildMemberMenu>
 		for (int i = 0; i < m_MemberList.Length; i++) {
 			ClanMemberContainer member = m_MemberList[i];
 			long user_id = member.user_id;
-			GuildMemberNode node = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GuildMemberNode;
+			GuildMemberNode node = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 			node.transform.SetParent(m_Pivot, false);
 			// 職位0として渡すので、任命・除外などの操作は出ない
 			node.Set(0, member,

@@ -269,7 +269,7 @@ public class OtherMenuCardList : MenuBaseSingleton<OtherMenuCardList>
             // Each page sits 1136 units to the right of the one before it. SetNode places the view
             // nodes with the same step so they line up with their stuffing.
             Vector3 pos = new Vector3(1136f * i, 0, 0);
-            UIWidget stuff = Instantiate(m_StuffingPrefab, pos, Quaternion.identity) as UIWidget;
+            UIWidget stuff = Instantiate(m_StuffingPrefab, pos, Quaternion.identity);
             stuff.transform.SetParent(m_CollPivot.transform, false);
             m_Stuffings.Add(stuff);
         }
@@ -278,7 +278,7 @@ public class OtherMenuCardList : MenuBaseSingleton<OtherMenuCardList>
         // its two neighbours instead of making one per page.
         for (int i = m_Nodes.Count; i < ViewNodeNumMax; i++)
         {
-            CardListLoader node = Instantiate(m_Prefab, Vector3.zero, Quaternion.identity) as CardListLoader;
+            CardListLoader node = Instantiate(m_Prefab, Vector3.zero, Quaternion.identity);
             node.transform.SetParent(m_ViewPivot.transform, false);
             m_Nodes.Add(node);
             // m_UseIndex runs parallel to m_Nodes: the entry holds the page a node shows, or -1
@@ -999,12 +999,12 @@ public class OtherMenuCardList : MenuBaseSingleton<OtherMenuCardList>
         if (MyPageData.m_BinderSortDir == 0)
         {
             // 速度 高い順
-            return (int)(m_EvoNormalCardList[r].attackSpeed * (float)100) - (int)(m_EvoNormalCardList[l].attackSpeed * (float)100);
+            return (int)(m_EvoNormalCardList[r].attackSpeed * 100) - (int)(m_EvoNormalCardList[l].attackSpeed * 100);
         }
         else
         {
             // 速度 低い順
-            return (int)(m_EvoNormalCardList[l].attackSpeed * (float)100) - (int)(m_EvoNormalCardList[r].attackSpeed * (float)100);
+            return (int)(m_EvoNormalCardList[l].attackSpeed * 100) - (int)(m_EvoNormalCardList[r].attackSpeed * 100);
         }
     }
 

@@ -84,7 +84,7 @@ public class OtherMenuFriendIDSearch : MenuBaseSingleton<OtherMenuFriendIDSearch
 					Hashtable hash = new Hashtable();
 					hash["user_info"] = profile;
 					hash["yes_btn_act"] = (Action)(() => { SendFriendRequest(profile.user_id, profile.name); });
-					hash["no_btn_act"] = (Action)null;
+					hash["no_btn_act"] = null;
 					FriendRequestWindow.Open(hash);
 				},
 				PopupError.GetHandler(friend_search),

@@ -741,7 +741,7 @@ public class OtherMenuSetting : MenuBaseSingleton<OtherMenuSetting>
 		Action set_notification = null;
 		set_notification = delegate {
 			WaitIcon.Go(0.8f);
-			dataContainer.Cm.setTask(dataContainer.Con.SetNotification ((int)type, flag, delegate (global::CalreTo.LordeNo.SetNotificationResponse ResSetNotification) 
+			dataContainer.Cm.setTask(dataContainer.Con.SetNotification (type, flag, delegate (global::CalreTo.LordeNo.SetNotificationResponse ResSetNotification) 
 			{
 				Debug.Log ("SetNotification Complete.\n");
 				dataContainer.Cm.finish();

@@ -262,7 +262,7 @@ public class OtherMenuStory : MenuBaseSingleton<OtherMenuStory>
 		StoryListNode node_object = Resources.Load<StoryListNode>("Prefabs/MyPage/Story/StoryNode");
 		if(node_object != null)
 		{
-			StoryListNode node = Instantiate(node_object) as StoryListNode;
+			StoryListNode node = Instantiate(node_object);
 			node.transform.parent = m_Pivot;
 			node.transform.localScale = Vector3.one;
 

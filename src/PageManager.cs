@@ -36,7 +36,7 @@ public class PageManager : MonoBehaviour
 		float fromPos = -MyAreaWidth / 2 + interval;
 		for ( int i = 0; i < MyPageValue; i++ )
 		{
-			GameObject	obj = GameObject.Instantiate( MyPageObject ) as GameObject;
+			GameObject	obj = GameObject.Instantiate( MyPageObject );
 			Global.SetActiveCompletion( obj, true );
 			obj.transform.parent = MyPageObject.transform.parent;
 			obj.transform.localPosition = new Vector3( fromPos, 0.0f, 0.0f );

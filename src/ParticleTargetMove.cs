@@ -70,7 +70,7 @@ public class ParticleTargetMove : MonoBehaviour {
 						// The end effect takes its rotation from the prefab and the parent,
 						// position and unit scale from this object, so it appears where this one
 						// stopped.
-						GameObject temp_end_p = UnityEngine.Object.Instantiate (mEndParticle, gameObject.transform.localPosition, Quaternion.identity) as GameObject;
+						GameObject temp_end_p = UnityEngine.Object.Instantiate (mEndParticle, gameObject.transform.localPosition, Quaternion.identity);
 						temp_end_p.transform.parent = gameObject.transform.parent;
 						temp_end_p.transform.localPosition = gameObject.transform.localPosition;
 						temp_end_p.transform.localEulerAngles = temp_end_angle;
@@ -112,7 +112,7 @@ public class ParticleTargetMove : MonoBehaviour {
 				//終了エフェクト
 				if (null != mEndParticle) {
 					Vector3 temp_end_angle = mEndParticle.transform.localEulerAngles;
-					GameObject temp_end_p = UnityEngine.Object.Instantiate (mEndParticle, gameObject.transform.localPosition, Quaternion.identity) as GameObject;
+					GameObject temp_end_p = UnityEngine.Object.Instantiate (mEndParticle, gameObject.transform.localPosition, Quaternion.identity);
 					temp_end_p.transform.parent = gameObject.transform.parent;
 					temp_end_p.transform.localPosition = gameObject.transform.localPosition;
 					temp_end_p.transform.localEulerAngles = temp_end_angle;

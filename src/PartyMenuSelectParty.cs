@@ -57,7 +57,7 @@ public class PartyMenuSelectParty : MenuBaseSingleton<PartyMenuSelectParty>
 			DeckOrderManager prefab = Resources.Load<DeckOrderManager>("Prefabs/MyPage/Party/DeckOrderNode");
 			for (int i = m_Nodes.Count; i < 9; i++)
 			{
-    			DeckOrderManager script = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as DeckOrderManager;
+    			DeckOrderManager script = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 				script.transform.SetParent(m_Center.transform, false);
 				script.name = "DeckNode" + i.ToString();
 				m_Nodes.Add(script);

@@ -35,7 +35,7 @@ public class PointItemManager : MonoBehaviour {
 
 		for( int i = 0; i < POINT_ITEM_MAX; ++i )
 		{
-			GameObject obj = (GameObject)Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[11], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);//***アイテム取得エフェクト
+			GameObject obj = Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[11], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);//***アイテム取得エフェクト
 			obj.transform.parent = tPanelMain;
 			mPointItem[i] = obj.GetComponent<BattlePointItem>();
 
@@ -62,7 +62,7 @@ public class PointItemManager : MonoBehaviour {
 		if( bEventItem )
 		{
 			// Created only when bEventItem is set, otherwise EventItemCreate does nothing.
-			mEventItem = (GameObject)Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[15], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);//***アイテム取得エフェクト
+			mEventItem = Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[15], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);//***アイテム取得エフェクト
 			mEventItem.transform.parent = tPanelMain;
 			mEventItem.SetActive(false);
 		}

@@ -44,7 +44,7 @@ public class PointTradeBar : MonoBehaviour
 
     private void Awake()
     {
-        ((Component) this.tradeButton).gameObject.SetActive(true);
+        this.tradeButton.gameObject.SetActive(true);
         System.Action action = delegate {
             CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
             MyPageTransControl.Instance.Trans("PointTradeMenu", new MyPageTransControl.RETURN_INFO(new System.Action(MyPageTransControl.Instance.Back)));
@@ -61,7 +61,7 @@ public class PointTradeBar : MonoBehaviour
         switch (type)
         {
             case 0:
-                ((Component) this.timeLimit).gameObject.SetActive(false);
+                this.timeLimit.gameObject.SetActive(false);
                 this.timeLimitFrame.SetActive(false);
                 this.timeLimitFrame14.SetActive(false);
                 break;
@@ -69,19 +69,19 @@ public class PointTradeBar : MonoBehaviour
             case 1:
                 if (this.isPointTrade)
                 {
-                    ((Component) this.timeLimit).gameObject.SetActive(true);
+                    this.timeLimit.gameObject.SetActive(true);
                     this.timeLimitFrame.SetActive(true);
                 }
                 else
                 {
-                    ((Component) this.timeLimit).gameObject.SetActive(false);
+                    this.timeLimit.gameObject.SetActive(false);
                     this.timeLimitFrame.SetActive(false);
                 }
                 this.timeLimitFrame14.SetActive(false);
                 break;
 
             case 2:
-                ((Component) this.timeLimit).gameObject.SetActive(true);
+                this.timeLimit.gameObject.SetActive(true);
                 this.timeLimitFrame.SetActive(false);
                 this.timeLimitFrame14.SetActive(true);
                 break;
@@ -113,8 +113,8 @@ public class PointTradeBar : MonoBehaviour
     /// </summary>
     public void SetReturn(System.Action act)
     {
-        ((Component) this.returnButton).gameObject.SetActive(true);
-        ((Component) this.shopButton).gameObject.SetActive(false);
+        this.returnButton.gameObject.SetActive(true);
+        this.shopButton.gameObject.SetActive(false);
         System.Action action = delegate {
             CommonAudio.PlaySE(CommonAudio.SE.CANCEL);
             if (act != null)
@@ -127,8 +127,8 @@ public class PointTradeBar : MonoBehaviour
 
     public void SetShop(System.Action act)
     {
-        ((Component) this.returnButton).gameObject.SetActive(false);
-        ((Component) this.shopButton).gameObject.SetActive(true);
+        this.returnButton.gameObject.SetActive(false);
+        this.shopButton.gameObject.SetActive(true);
         System.Action action = delegate {
             CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
             if (act != null)
@@ -141,8 +141,8 @@ public class PointTradeBar : MonoBehaviour
 
     public void SetPointOnly()
     {
-        ((Component) this.returnButton).gameObject.SetActive(false);
-        ((Component) this.shopButton).gameObject.SetActive(false);
+        this.returnButton.gameObject.SetActive(false);
+        this.shopButton.gameObject.SetActive(false);
     }
 
     public void SetViewType(int type)
@@ -153,12 +153,12 @@ public class PointTradeBar : MonoBehaviour
         {
             if (type == 0)
             {
-                ((Component)this.tradeButton).gameObject.SetActive(true);
+                this.tradeButton.gameObject.SetActive(true);
                 this.pointFrameSprite.spriteName = "tx_c_header3";
             }
             else
             {
-                ((Component) this.tradeButton).gameObject.SetActive(false);
+                this.tradeButton.gameObject.SetActive(false);
                 this.pointFrameSprite.spriteName = "tx_c_header2";
             }
             this.limitObject.transform.localPosition = new Vector3(this.limitObjectPosition[type, 0], this.limitObjectPosition[type, 1], 0f);
@@ -184,7 +184,7 @@ public class PointTradeBar : MonoBehaviour
             else
             {
                 this.summonPoint.text = dataContainer.UserBase.gacha_point.ToString();
-                TimeSpan span = (TimeSpan) (time - Global.ServerTime());
+                TimeSpan span = time - Global.ServerTime();
                 // At 14 whole days or more an absolute date is shown; below that a countdown in
                 // the largest nonzero unit, e.g. 2 days 5 hours shows 2 days, 0 days 3 hours shows
                 // 3 hours.

@@ -197,7 +197,7 @@ public class PopupStamp : PopupStackable
     for (int i = 0; i < m_StampListCount; ++i)
     {
       // ノードリスト（SVの要素）の生成
-      GameObject obj = Instantiate(m_StampListBase) as GameObject;
+      GameObject obj = Instantiate(m_StampListBase);
       
       // ノードの子クラス
       UIGrid uig = obj.transform.GetChild(0).GetChild(0).GetComponent<UIGrid>();
@@ -212,7 +212,7 @@ public class PopupStamp : PopupStackable
         }
 
         // スタンプリストのGameObject生成
-        GameObject stampItem = Instantiate(m_StampItemBase) as GameObject;
+        GameObject stampItem = Instantiate(m_StampItemBase);
         stampItem.transform.parent = uig.transform;
         stampItem.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
         stampItem.SetActive(true);

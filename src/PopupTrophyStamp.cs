@@ -291,17 +291,17 @@ public class PopupTrophyStamp : PopupBase
 		// スタンプリスト作成
 		for( int ii = 0; ii < m_ListCount; ii += 1 )
 		{
-			GameObject stapmlist = GameObject.Instantiate( m_BaseStampList ) as GameObject;
+			GameObject stapmlist = GameObject.Instantiate( m_BaseStampList );
 			stapmlist.transform.parent = MyNodeListBase.transform;
 			stapmlist.transform.localPosition = Vector3.zero;
 			stapmlist.transform.localScale = Vector3.one;
 
 			Transform parent = stapmlist.transform.GetChild(0).GetChild(0);
-			UIGrid	grid = parent.GetComponent<UIGrid>() as UIGrid;
+			UIGrid	grid = parent.GetComponent<UIGrid>();
 
 			for( int jj = 0; jj < MAX_STAMP_COUNT; jj += 1 )
 			{
-				GameObject icon = GameObject.Instantiate( m_BaseIcon ) as GameObject;
+				GameObject icon = GameObject.Instantiate( m_BaseIcon );
 				ItemIconBase_v2	item = icon.GetComponent<ItemIconBase_v2>();
 				icon.transform.parent = grid.transform;
                 icon.transform.localScale = new Vector3( 0.75f, 0.75f, 1f );
@@ -327,7 +327,7 @@ public class PopupTrophyStamp : PopupBase
 				// スタンプが無い時は表示しない
 				if( interval <= _data.step )
 				{
-					GameObject stamp = GameObject.Instantiate( m_BaseStamp ) as GameObject;
+					GameObject stamp = GameObject.Instantiate( m_BaseStamp );
 					stamp.transform.parent = icon.transform;
 					stamp.transform.localPosition = Vector3.zero;
 					stamp.transform.localScale = Vector3.one;

@@ -62,7 +62,7 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
 
     public override void Initialize() {
         m_CardData = dataContainer.getUserCardContainer(UserCardId);
-        if (m_CardData == null || (int)m_CardData.card_id == -1)
+        if (m_CardData == null || m_CardData.card_id == -1)
         {
             m_LeaderCard.gameObject.SetActive(false);
             return;
@@ -386,7 +386,7 @@ public class PowerUpMenu : MenuBaseSingleton<PowerUpMenu> {
             {
                 if (next_need_exp > 0 )
                 {
-                    float w = ((float)m_CardData.exp / (float)next_need_exp) * GaugeWidth;
+                    float w = (m_CardData.exp / (float)next_need_exp) * GaugeWidth;
                     // A width below the sprite's minWidth would draw wrong, so the bar is hidden
                     // instead.
                     if (w < m_Sprites[1].minWidth)

@@ -48,7 +48,7 @@ public class PrefabCache {
 			return queue.Dequeue();
 		}
 		
-		MonoBehaviour clone = GameObject.Instantiate(original) as MonoBehaviour;
+		MonoBehaviour clone = GameObject.Instantiate(original);
 		// New clones start inactive; the TableView activates and parents inactive cells.
 		clone.gameObject.SetActive(false);
 		

@@ -106,7 +106,7 @@ public class PresentItemFrameBase : MonoBehaviour {
 	// アイテムアイコンのインスタンス化
 	private void InstantiateItem()
 	{
-		var obj = Instantiate(MyItemIconPrefabObject) as GameObject;
+		var obj = Instantiate(MyItemIconPrefabObject);
 		// Setting parent keeps the world position, so local position and scale are reset to center
 		// the icon at unit scale.
 		obj.transform.parent        = this.gameObject.transform;
@@ -118,7 +118,7 @@ public class PresentItemFrameBase : MonoBehaviour {
 	// フェイスアイコンのインスタンス化
 	private void InstantiateFace()
 	{
-		var obj = Instantiate(MyFaceIconPrefabObject) as GameObject;
+		var obj = Instantiate(MyFaceIconPrefabObject);
 		obj.transform.parent        = this.gameObject.transform;
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localScale    = Vector3.one;

@@ -22,7 +22,7 @@ public class PresentNode : MonoBehaviour {
     public static PresentNode GetInstance(Transform parent = null)
     {
         var prefab = Resources.Load<PresentNode>("Prefabs/MyPage/Home/PresentNode");
-        var obj = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as PresentNode;
+        var obj = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
         if (parent != null)
         {
             obj.transform.SetParent(parent, false);

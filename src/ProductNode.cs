@@ -34,7 +34,7 @@ public class ProductNode : MonoBehaviour
 		// of stacking copies.
 		if (m_FaceIcon == null)
 		{
-			m_FaceIcon = GameObject.Instantiate(m_Prefab) as FaceIcon;
+			m_FaceIcon = GameObject.Instantiate(m_Prefab);
 			m_FaceIcon.transform.parent = transform;
 			m_FaceIcon.transform.localScale = Vector2.one;
 

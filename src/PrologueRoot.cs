@@ -158,8 +158,8 @@ public class PrologueRoot : MonoBehaviour
 
                             // The list must hold at least two prefabs: index 0 is part one and
                             // index 1 is part two.
-                            mPr1Obj = Instantiate(prologueList.ListData[0]) as GameObject;
-                            mPr2Obj = Instantiate(prologueList.ListData[1]) as GameObject;
+                            mPr1Obj = Instantiate(prologueList.ListData[0]);
+                            mPr2Obj = Instantiate(prologueList.ListData[1]);
 
                             // Both objects are activated while their Animator and MecanimEvent are
                             // fetched and reparented, then hidden until their turn.

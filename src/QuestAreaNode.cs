@@ -51,7 +51,7 @@ public class QuestAreaNode : MonoBehaviour
         {
             m_ClearIcon = Animator.Instantiate(
                     m_PrefabClearIcon
-                ) as Animator;
+                );
             m_ClearIcon.transform.parent = m_Pivot.transform;
             m_ClearIcon.transform.localScale = Vector3.one;
             m_ClearIcon.transform.localPosition = new Vector3(-88, 28, 0);
@@ -61,7 +61,7 @@ public class QuestAreaNode : MonoBehaviour
         {
             m_CompleteIcon = Animator.Instantiate(
                     m_PrefabCompleteIcon
-                ) as Animator;
+                );
             m_CompleteIcon.transform.parent = m_Pivot.transform;
             m_CompleteIcon.transform.localScale = Vector3.one;
             m_CompleteIcon.transform.localPosition = new Vector3(-59, 28, 0);

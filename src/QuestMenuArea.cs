@@ -69,7 +69,7 @@ public class QuestMenuArea : MenuBaseSingleton<QuestMenuArea>
         // Begin hides the nodes beyond the area count.
         for (int i = m_Node.Count; i < areas.Length; ++i)
         {
-            QuestAreaNode node = Instantiate(m_Prefab) as QuestAreaNode;
+            QuestAreaNode node = Instantiate(m_Prefab);
             node.transform.parent = m_Panel.transform;
             node.transform.localScale = Vector3.one;
             node.transform.localPosition = Vector3.zero;

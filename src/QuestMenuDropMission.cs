@@ -76,7 +76,7 @@ public class QuestMenuDropMission : MenuBaseSingleton<QuestMenuDropMission> {
   {
     WaitIcon.Go(0.8f);
 
-    AssetBundleLoadAuto auto = (AssetBundleLoadAuto)Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
+    AssetBundleLoadAuto auto = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
 
     Action<UnityEngine.Object> on_loaded = (UnityEngine.Object asset) => {
 
@@ -142,7 +142,7 @@ public class QuestMenuDropMission : MenuBaseSingleton<QuestMenuDropMission> {
     m_MenuState = MenuState.Run;
 
     if (m_ViewObject == null) {
-      m_ViewObject = Instantiate(m_PrefabViewObject) as DropEventNode;
+      m_ViewObject = Instantiate(m_PrefabViewObject);
       m_ViewObject.transform.parent = transform;
       m_ViewObject.transform.localPosition = Vector3.zero;
       m_ViewObject.transform.localScale = Vector3.one;

@@ -76,7 +76,7 @@ public class QuestMenuMission : MenuBaseSingleton<QuestMenuMission>
         // destroyed.
         for (int i = m_Pages.Count; i < view_page_num; ++i)
         {
-            QuestMissionPage page = Instantiate(m_PagePrefab) as QuestMissionPage;
+            QuestMissionPage page = Instantiate(m_PagePrefab);
             page.transform.parent = m_PageGrid.transform;
             page.transform.localScale = Vector3.one;
             page.transform.localPosition = Vector3.zero;
@@ -142,7 +142,7 @@ public class QuestMenuMission : MenuBaseSingleton<QuestMenuMission>
         if (m_AssetBundleLoader == null)
         {
              AssetBundleLoader prefab = Resources.Load<AssetBundleLoader>("OnRom/MyPage/AssetBundleLoader");
-             m_AssetBundleLoader = Instantiate(prefab) as AssetBundleLoader;
+             m_AssetBundleLoader = Instantiate(prefab);
         }
         // The loader object is created once and reused on later Initialize calls.
         m_AssetBundleLoader.LoadAssetBundles(bundle.ToArray(), 2, false);

@@ -688,7 +688,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
             var tmpPos = m_Sprites["RankUnit"].transform.localPosition;
             // RankUnit is placed just right of the rank number: number x plus its width plus half
             // the unit width. With number x 10, width 40 and unit width 20 it lands at 60.
-            tmpPos.x = m_Numbers["TotalRankValue"].transform.localPosition.x + (float)m_Numbers["TotalRankValue"].Width + m_Sprites["RankUnit"].width / 2;
+            tmpPos.x = m_Numbers["TotalRankValue"].transform.localPosition.x + m_Numbers["TotalRankValue"].Width + m_Sprites["RankUnit"].width / 2;
             m_Sprites["RankUnit"].transform.localPosition = tmpPos;
         }
         UILabel dv, du;

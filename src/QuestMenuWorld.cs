@@ -222,7 +222,7 @@ public class QuestMenuWorld : MenuBaseSingleton<QuestMenuWorld>
 			// new one is made to avoid duplicate buttons.
 			Destroy(m_EventButtonAnim.gameObject);
 		}
-		m_EventButtonAnim = (Animator)Instantiate(m_EventButtonAnimPrefab,
+		m_EventButtonAnim = Instantiate(m_EventButtonAnimPrefab,
 		                                          transform.position, Quaternion.identity);
 		m_EventButtonAnim.transform.parent = m_EventButtonPivot;
 		// The prefab's own position is reused as the local offset under the pivot.
@@ -235,7 +235,7 @@ public class QuestMenuWorld : MenuBaseSingleton<QuestMenuWorld>
 			// Same rebuild rule as the event button: destroy the previous instance first.
 			Destroy(m_HeroButtonAnim.gameObject);
 		}
-		m_HeroButtonAnim = (Animator)Instantiate(m_HeroButtonAnimPrefab,
+		m_HeroButtonAnim = Instantiate(m_HeroButtonAnimPrefab,
 		                                          transform.position, Quaternion.identity);
 		m_HeroButtonAnim.transform.parent = m_HeroButtonPivot;
 		m_HeroButtonAnim.transform.localPosition = m_HeroButtonAnimPrefab.transform.position;
@@ -258,7 +258,7 @@ public class QuestMenuWorld : MenuBaseSingleton<QuestMenuWorld>
 				GameObject[] prefab = {m_NextWorldButtonPrefab, m_PrevWorldButtonPrefab};
 				for(int i=0; i<2; i++)
 				{
-					m_WorldButtonObj[i] = (GameObject)Instantiate(prefab[i],
+					m_WorldButtonObj[i] = Instantiate(prefab[i],
 			                  transform.position, Quaternion.identity);
 					m_WorldButtonObj[i].transform.parent = m_WorldButtonPivot;
 					m_WorldButtonObj[i].transform.localPosition = prefab[i].transform.position;

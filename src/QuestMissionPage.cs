@@ -624,11 +624,11 @@ public class QuestMissionPage : MonoBehaviour
                 m_Labels[l_NameKeyString].text = area_data.quest[l_Index].name;
                 if (mode == 0)
                 {
-                    ((UILabel)m_Labels[l_NameKeyString]).color = new Color32(32, 7, 3, 255);
+                    m_Labels[l_NameKeyString].color = new Color32(32, 7, 3, 255);
                 }
                 else
                 {
-                    ((UILabel)m_Labels[l_NameKeyString]).color = new Color32(255, 255, 255, 255);
+                    m_Labels[l_NameKeyString].color = new Color32(255, 255, 255, 255);
                 }
 
                 string l_InfoKeyString = "Quest" + l_ItemNo.ToString() + "Info";

@@ -280,15 +280,15 @@ public class QuestPartyManager : MonoBehaviour
             float num7 = 0f;
             if (user_card.elementType == dataContainer.DuelEvent.up_element_type)
             {
-                num5 = user_card.last_hp * ((float)dataContainer.DuelEvent.up_element_value * 0.01f);
-                num6 = user_card.last_atk * ((float)dataContainer.DuelEvent.up_element_value * 0.01f);
-                num7 = user_card.last_def * ((float)dataContainer.DuelEvent.up_element_value * 0.01f);
+                num5 = user_card.last_hp * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                num6 = user_card.last_atk * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                num7 = user_card.last_def * (dataContainer.DuelEvent.up_element_value * 0.01f);
             }
             if (user_card.elementType == dataContainer.DuelEvent.down_element_type)
             {
-                num5 = -(user_card.last_hp * ((float)dataContainer.DuelEvent.down_element_value * 0.01f));
-                num6 = -(user_card.last_atk * ((float)dataContainer.DuelEvent.down_element_value * 0.01f));
-                num7 = -(user_card.last_def * ((float)dataContainer.DuelEvent.down_element_value * 0.01f));
+                num5 = -(user_card.last_hp * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                num6 = -(user_card.last_atk * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                num7 = -(user_card.last_def * (dataContainer.DuelEvent.down_element_value * 0.01f));
             }
             // In Duel mode this may overwrite nothing from GVG, since the two blocks need
             // different modes.
@@ -347,15 +347,15 @@ public class QuestPartyManager : MonoBehaviour
             float num6 = 0f;
             if (support_card.elementType == dataContainer.DuelEvent.up_element_type)
             {
-                num4 = support_card.last_hp * ((float)dataContainer.DuelEvent.up_element_value * 0.01f);
-                num5 = support_card.last_atk * ((float)dataContainer.DuelEvent.up_element_value * 0.01f);
-                num6 = support_card.last_def * ((float)dataContainer.DuelEvent.up_element_value * 0.01f);
+                num4 = support_card.last_hp * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                num5 = support_card.last_atk * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                num6 = support_card.last_def * (dataContainer.DuelEvent.up_element_value * 0.01f);
             }
             if (support_card.elementType == dataContainer.DuelEvent.down_element_type)
             {
-                num4 = -(support_card.last_hp * ((float)dataContainer.DuelEvent.down_element_value * 0.01f));
-                num5 = -(support_card.last_atk * ((float)dataContainer.DuelEvent.down_element_value * 0.01f));
-                num6 = -(support_card.last_def * ((float)dataContainer.DuelEvent.down_element_value * 0.01f));
+                num4 = -(support_card.last_hp * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                num5 = -(support_card.last_atk * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                num6 = -(support_card.last_def * (dataContainer.DuelEvent.down_element_value * 0.01f));
             }
             card_s.SetAddParams(new int[]
             {

@@ -48,7 +48,7 @@ public class QuestStageNode : MonoBehaviour
 			string load_file_name = "Quest/World/"+m_AreaIconFile;
 
 			//アセットバンドルをロードする
-			AssetBundleLoadAuto AreaIconBundle = (AssetBundleLoadAuto)Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") );
+			AssetBundleLoadAuto AreaIconBundle = Instantiate( Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto") );
 			//成功
 			System.Action<UnityEngine.Object> successAction = 
 				( UnityEngine.Object asset )=>

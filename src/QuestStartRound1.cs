@@ -39,7 +39,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
 
   public override void Initialize()
   {
-    if ((UnityEngine.Object) this.m_Party == (UnityEngine.Object) null)
+    if (this.m_Party == null)
     {
       this.m_Party = QuestPartyManager.GetInstance(this.m_Pivot);
       this.m_Party.transform.localPosition = new Vector3(0.0f, 66f, 0.0f);
@@ -47,7 +47,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
     }
     // Cleared before loading so IsInitializeEnd stays false until the atlas callback runs.
     this.m_IsInitilizeEnd = false;
-    this.AtlasLoad((Action) (() => this.m_IsInitilizeEnd = true));
+    this.AtlasLoad(() => this.m_IsInitilizeEnd = true);
   }
 
   public override bool IsInitializeEnd()
@@ -59,23 +59,23 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
 
   private void AtlasLoad(Action next_)
   {
-    AssetBundleLoadAuto.GetInstance((Transform) null).LoadStartDefaultRetry("Event/Round1/Round1Atlas", (Action<UnityEngine.Object>) (asset =>
+    AssetBundleLoadAuto.GetInstance(null).LoadStartDefaultRetry("Event/Round1/Round1Atlas", asset =>
     {
       // The load finishes asynchronously; the screen may already be destroyed by then, and
       // touching it would fail.
-      if (!((UnityEngine.Object) this != (UnityEngine.Object) null) || !((UnityEngine.Object) this.gameObject != (UnityEngine.Object) null))
+      if (!(this != null) || !(this.gameObject != null))
         return;
       GameObject gameObject = asset as GameObject;
-      if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+      if (gameObject != null)
       {
         this.m_Atlas = gameObject.GetComponent<UIAtlas>();
-        if ((UnityEngine.Object) this.m_Atlas == (UnityEngine.Object) null)
+        if (this.m_Atlas == null)
           this.m_Atlas = gameObject.GetComponentInChildren<UIAtlas>();
       }
       if (next_ == null)
         return;
       next_();
-    }), false, true);
+    }, false, true);
   }
 
   public override void Begin()
@@ -83,24 +83,24 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
     WaitIcon.Stop();
     this.gameObject.SetActive(true);
     MenuFrame.SetTitlePlate(MenuFrame.TitlePlateType.Confirmation);
-    MenuStatusBar.GetInstance().SetHpExpBar_Return((Action) (() => MyPageTransControl.Instance.Back()));
+    MenuStatusBar.GetInstance().SetHpExpBar_Return(() => MyPageTransControl.Instance.Back());
     // Opens unit status for a party slot; the first UNIT_STATUS_INFO argument is 3 when the slot
     // holds a card and 0 when it is empty.
-    Action<long> action = (Action<long>) (card_pos =>
+    Action<long> action = card_pos =>
     {
       UserDetailCardContainer userDeckCard = dataContainer.GetUserDeckCard(-1, (int) card_pos);
       int num = 3;
       if (userDeckCard == null)
         num = 0;
-      MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(num, card_pos, (Action) (() => MyPageTransControl.Instance.Back()), userDeckCard, 0));
-    });
+      MyPageTransControl.Instance.Trans("UnitStatusParam", new MyPageTransControl.UNIT_STATUS_INFO(num, card_pos, () => MyPageTransControl.Instance.Back(), userDeckCard, 0));
+    };
     QuestPartyManager mParty = this.m_Party;
     // Deck index -1 marks the event party rather than a saved deck, matching the -1 passed to
     // GetUserDeckCard.
     mParty.m_DeckIndex = -1;
     mParty.ViewAction = action;
     mParty.Initialize(QuestPartyManager.Mode.Round1);
-    this.m_Clicks["SkillViewButton"].m_Action = (Action) (() =>
+    this.m_Clicks["SkillViewButton"].m_Action = () =>
     {
       CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
       UserDetailCardContainer userDeckCard = dataContainer.GetUserDeckCard(-1, 0);
@@ -114,7 +114,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
         summary = supportUser.leader_skill_summary;
       }
       SkillInfoWindow.Open(userDeckCard.leader_skill_name, userDeckCard.leader_skill_summary, title, summary, true);
-    });
+    };
     // Relies on AtlasLoad having finished, which IsInitializeEnd guarantees before Begin.
     this.m_Sprites["StartButtonImage"].atlas = this.m_Atlas;
     this.m_Clicks["StartButton"].m_Action = new Action(this.ClickQuestStart);
@@ -123,9 +123,9 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
   public override void End()
   {
     // The screen destroys itself on exit, so GetInstance must load the prefab again next time.
-    this.m_Atlas = (UIAtlas) null;
+    this.m_Atlas = null;
     this.gameObject.SetActive(false);
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
 
   public override bool Prev()
@@ -154,16 +154,16 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
     {
       // Registration is read from a local preference; 0 or an absent key means not registered.
       if (PlayerPrefs.GetInt("RegistUser", 0) == 0)
-        new PopupMessage.Builder().setText("Round1アプリ内にて参加登録を行って下さい。").addButton(PopupButton.typeOk, (Action<PopupMessage>) (x => x.close())).open();
+        new PopupMessage.Builder().setText("Round1アプリ内にて参加登録を行って下さい。").addButton(PopupButton.typeOk, x => x.close()).open();
       else
         this.Round1Check();
     }
     else
-      new PopupMessage.Builder().setText("※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。").addButton(PopupButton.typeOk, (Action<PopupMessage>) (x =>
+      new PopupMessage.Builder().setText("※Round1アプリがインストールされていません※\n\nRound1アプリのインストールと、\nRound1アプリ内にて参加登録を行って下さい。").addButton(PopupButton.typeOk, x =>
       {
         x.close();
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.Round1");
-      })).open();
+      }).open();
   }
 
   private void Round1Check()
@@ -180,25 +180,25 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
       case 0:
         break;
       case 10:
-        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeNo, (Action<PopupMessage>) null).addButton(PopupButton.typeYes, (Action<PopupMessage>) (x =>
+        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeNo, null).addButton(PopupButton.typeYes, x =>
         {
           x.close();
           this.Round1Start();
-        })).open();
+        }).open();
         break;
       case 11:
       case 90:
-        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeCancel, (Action<PopupMessage>) null).addButton(PopupButton.typeRetry, (Action<PopupMessage>) (x =>
+        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeCancel, null).addButton(PopupButton.typeRetry, x =>
         {
           x.close();
           this.Round1Check();
-        })).open();
+        }).open();
         break;
       case 99:
-        new PopupMessage.Builder().setText("チェックエラーが発生しました。").addButton(PopupButton.typeClose, (Action<PopupMessage>) null).open();
+        new PopupMessage.Builder().setText("チェックエラーが発生しました。").addButton(PopupButton.typeClose, null).open();
         break;
       default:
-        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeClose, (Action<PopupMessage>) null).open();
+        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeClose, null).open();
         break;
     }
   }
@@ -220,17 +220,17 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
         break;
       case 11:
       case 90:
-        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeCancel, (Action<PopupMessage>) null).addButton(PopupButton.typeRetry, (Action<PopupMessage>) (x =>
+        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeCancel, null).addButton(PopupButton.typeRetry, x =>
         {
           x.close();
           this.Round1Start();
-        })).open();
+        }).open();
         break;
       case 99:
-        new PopupMessage.Builder().setText("チェックエラーが発生しました。").addButton(PopupButton.typeClose, (Action<PopupMessage>) null).open();
+        new PopupMessage.Builder().setText("チェックエラーが発生しました。").addButton(PopupButton.typeClose, null).open();
         break;
       default:
-        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeClose, (Action<PopupMessage>) null).open();
+        new PopupMessage.Builder().setText(message).addButton(PopupButton.typeClose, null).open();
         break;
     }
   }
@@ -242,11 +242,11 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
     dataContainer.QuestActiveDeckID = -1;
     long user_id = dataContainer.SupportUser.user_id;
     Action startQuest = null;
-    startQuest = (Action) (() =>
+    startQuest = () =>
     {
-      Debug.Log((object) string.Format("Start StoryQuest: quest_id ={0} deck_index ={1}", (object) id, (object) dataContainer.QuestActiveDeckID));
+      Debug.Log(string.Format("Start StoryQuest: quest_id ={0} deck_index ={1}", id, dataContainer.QuestActiveDeckID));
       WaitIcon.Go(0.8f);
-      dataContainer.Cm.setTask(dataContainer.Con.StartQuest(id, 0, user_id.ToString(), 0, (Action<StartQuestResponse>) (getStartQuestResponse =>
+      dataContainer.Cm.setTask(dataContainer.Con.StartQuest(id, 0, user_id.ToString(), 0, getStartQuestResponse =>
       {
         WaitIcon.Stop();
         if (getStartQuestResponse.Rescode == 0)
@@ -273,14 +273,14 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
           dataContainer.CollaborationType = getStartQuestResponse.CollaborationType;
           // Clearing the support list forces a fresh fetch for the next quest.
           dataContainer.NewStoryQuestDrop = null;
-          Debug.Log((object) ("Recv Deck ID = " + (object) dataContainer.QuestActiveDeckID));
+          Debug.Log("Recv Deck ID = " + dataContainer.QuestActiveDeckID);
           dataContainer.SetUserBase(getStartQuestResponse.UserBase[0]);
           dataContainer.SupportUserList = null;
           QuestDataContainer questDataContainer = dataContainer.getCurrentEventQuestData();
           MyPageData.m_LastPage = MyPageData.LastPage.Round1Quest;
           bool flag = true;
           if (questDataContainer != null)
-            flag = Array.TrueForAll<bool>(questDataContainer.disp_clear, (Predicate<bool>) (x => !x));
+            flag = Array.TrueForAll<bool>(questDataContainer.disp_clear, x => !x);
           if (flag)
           {
             string novelPrev = dataContainer.QuestInfo.novel_prev;
@@ -306,7 +306,7 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
         else
         {
           string text = "エラーが発生しました。";
-          Action<PopupMessage> action1 = (Action<PopupMessage>) null;
+          Action<PopupMessage> action1 = null;
           // Codes 11 and 12 also attach a button that jumps to the menu able to clear the limit.
           if (getStartQuestResponse.Rescode == 6)
             text = "クエストの期限が切れています。";
@@ -317,27 +317,27 @@ public class QuestStartRound1 : MenuBaseSingleton<QuestStartRound1>
           else if (getStartQuestResponse.Rescode == 11)
           {
             text = "アーティファクトの所持数が、\n上限を超えているため、\n売却して" + dataContainer.UserBase.badge_count_max.ToString() + "個以下にして下さい。";
-            action1 = (Action<PopupMessage>) (x =>
+            action1 = x =>
             {
               MyPageTransControl.Instance.Trans("ArtifactMenu");
               x.close();
-            });
+            };
           }
           else if (getStartQuestResponse.Rescode == 12)
           {
             text = "プレゼントボックスが" + 200.ToString() + "件を超えています。\nプレゼントを受け取ってください。";
-            action1 = (Action<PopupMessage>) (x =>
+            action1 = x =>
             {
               MyPageTransControl.Instance.Trans("PresentMenu");
               x.close();
-            });
+            };
           }
           new PopupMessage.Builder().setText(text).addButton(PopupButton.typeOk, action1).open();
         }
         // Always runs after success or error so the connection manager can take its next task.
         dataContainer.Cm.finish();
-      }), PopupError.GetHandler(), (Action) (() => {}), new Action<float>(WaitIcon.Progress)));
-    });
+      }, PopupError.GetHandler(), () => {}, new Action<float>(WaitIcon.Progress)));
+    };
     startQuest();
   }
 }

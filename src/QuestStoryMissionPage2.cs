@@ -119,7 +119,7 @@ public class QuestStoryMissionPage2 : MonoBehaviour {
 
 	private void LoadImage( string file_name ) {
 		WaitIcon.Go(0.8f);
-		AssetBundleLoadAuto load_auto = (AssetBundleLoadAuto)Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
+		AssetBundleLoadAuto load_auto = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
 		System.Action<Object> post = delegate(Object asset){
 			// The load finishes asynchronously and the page may have been destroyed by then, so it
 			// must not be touched.
@@ -216,7 +216,7 @@ public class QuestStoryMissionPage2 : MonoBehaviour {
 			// it again.
 			load = delegate(string url){
 				AssetBundleObjects obj = null;
-				AssetBundleLoadAuto load_auto = (AssetBundleLoadAuto)Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
+				AssetBundleLoadAuto load_auto = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
 				System.Action<Object> post = delegate(Object asset){
 					if(this != null && this.gameObject != null) {
 						GameObject go = (GameObject)Instantiate(asset);
@@ -245,7 +245,7 @@ public class QuestStoryMissionPage2 : MonoBehaviour {
 		WaitIcon.Stop();
 		// クリア用アイコンを生成
 		for( int i=m_ClearIcon.Count; i<3; i++ ) {
-			Animator a = (Animator)Instantiate( m_PrefabClearIcon );
+			Animator a = Instantiate( m_PrefabClearIcon );
 			a.transform.parent = m_Items[i].transform;
 			a.transform.localScale = Vector3.one;
 			a.transform.localPosition = new Vector3( -143, 36 );
@@ -254,7 +254,7 @@ public class QuestStoryMissionPage2 : MonoBehaviour {
 
 		// コンプリート用アイコンを生成
 		for( int i=m_CompleteIcon.Count; i<3; i++ ) {
-			Animator a = (Animator)Instantiate( m_PrefabCompleteIcon );
+			Animator a = Instantiate( m_PrefabCompleteIcon );
 			a.transform.parent = m_Items[i].transform;
 			a.transform.localScale = Vector3.one;
 			a.transform.localPosition = new Vector3( -112, 36 );
@@ -262,7 +262,7 @@ public class QuestStoryMissionPage2 : MonoBehaviour {
 		}
 
 		if( m_Cursor == null ) {
-			m_Cursor = (GameObject)Instantiate( m_PrefabCursor );
+			m_Cursor = Instantiate( m_PrefabCursor );
 			m_Cursor.transform.parent = m_LevelPivot;
 			m_Cursor.transform.localScale = Vector3.one;
 			// The cursor starts on the Easy button. SetGameLevel moves it to the saved difficulty

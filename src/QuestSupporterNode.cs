@@ -73,7 +73,7 @@ public class QuestSupporterNode : MonoBehaviour {
 	public static QuestSupporterNode GetInstance(Transform parent)
 	{
 		QuestSupporterNode prefab = Resources.Load<QuestSupporterNode>(PrefabPath);
-		QuestSupporterNode node = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as QuestSupporterNode;
+		QuestSupporterNode node = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 		if(parent != null) {
 			node.transform.SetParent(parent, false);
 		}

@@ -686,7 +686,7 @@ public class QuestWorldMap : MonoBehaviour
 		// エリアノードを用意する.
 		for (int i = m_Nodes.Count; i < dataContainer.QuestList[dataContainer.QuestWorldSelectId].Count; ++i)
 		{
-			var qsNode = GameObject.Instantiate(m_Prefab) as QuestStageNode;
+			var qsNode = GameObject.Instantiate(m_Prefab);
 			qsNode.transform.parent = m_WorldImagePivot;
 			qsNode.transform.localScale =  Vector3.one;
 			qsNode.transform.localPosition = Vector3.zero;

@@ -68,7 +68,7 @@ public class RankNode : MonoBehaviour {
 	public static RankNode GetInstance(Transform parent)
 	{
 		RankNode prefab = Resources.Load<RankNode>("Prefabs/MyPage/Guild/RankNode");
-		RankNode node = GameObject.Instantiate(prefab,Vector3.zero,Quaternion.identity) as RankNode;
+		RankNode node = GameObject.Instantiate(prefab,Vector3.zero,Quaternion.identity);
 		if(parent != null) {
 			node.transform.SetParent(parent,false);
 		}
@@ -129,7 +129,7 @@ public class RankNode : MonoBehaviour {
 		var frame_click = new System.Action(()=>{ 
 			if (click!=null){
 				CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-				click((long)m_Param.m_UserId);
+				click(m_Param.m_UserId);
 			}
 		});
 		m_Clicks["Frame"].m_Action = frame_click;

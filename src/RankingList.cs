@@ -40,7 +40,7 @@ public class RankingList : MonoBehaviour {
 	public static RankingList GetInstance(Transform parent = null){
 		//プレハブをインスタンス生成
 		RankingList prefab = Resources.Load<RankingList>("Prefabs/MyPage/Guild/RankingList");
-		RankingList node = GameObject.Instantiate(prefab,Vector3.zero,Quaternion.identity) as RankingList;
+		RankingList node = GameObject.Instantiate(prefab,Vector3.zero,Quaternion.identity);
 		if(parent != null) {
 			node.transform.SetParent(parent,false);
 		}

@@ -110,7 +110,7 @@ public class ResGetItem : MonoBehaviour
 							// The sub label sits after the digits at 13 units each plus 8; for
 							// nVal 250 that is 3*13+8 = 47.
 							int pos = nVal.ToString().Length * 13 + 8;
-							mSubLabel.transform.localPosition = new Vector3( (float)pos, -29.0f );
+							mSubLabel.transform.localPosition = new Vector3( pos, -29.0f );
 							mSubLabel.gameObject.SetActive( true );
 						}else{
 							mCross.transform.localPosition = new Vector3( 0.0f, -26.0f );
@@ -145,7 +145,7 @@ public class ResGetItem : MonoBehaviour
 							mCross.transform.localScale = Vector3.one;
 							mSubLabel.text = "(" + mSub + ")";
 							int pos = nVal.ToString().Length * 13 + 8;
-							mSubLabel.transform.localPosition = new Vector3( (float)pos, -29.0f );
+							mSubLabel.transform.localPosition = new Vector3( pos, -29.0f );
 							mSubLabel.gameObject.SetActive( true );
 						}else{
 							mCross.transform.localPosition = new Vector3( 29.7f, -26.0f );

@@ -1174,7 +1174,7 @@ public class ResultMenu : MonoBehaviour
         // Expの増加を計算
         if (mBattleManager.GetBeforeUserBase().exp > 0.01f)
         {
-            mBaseGageVal = (float)mBattleManager.GetBeforeUserBase().exp / (float)mBattleManager.GetBeforeUserBase().next_exp;
+            mBaseGageVal = mBattleManager.GetBeforeUserBase().exp / (float)mBattleManager.GetBeforeUserBase().next_exp;
         }
         else
         {
@@ -1183,7 +1183,7 @@ public class ResultMenu : MonoBehaviour
         // 現在の値
         if (dataContainer.UserBase.exp > 0.01f)
         {
-            mNextGageVal = (float)dataContainer.UserBase.exp / (float)dataContainer.UserBase.next_exp;
+            mNextGageVal = dataContainer.UserBase.exp / (float)dataContainer.UserBase.next_exp;
         }
         else
         {

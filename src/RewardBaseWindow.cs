@@ -63,13 +63,13 @@ public class RewardBaseWindow : PopupStackable
             }
             // Labels are cloned only once per icon and named so the lookups below can find them.
             if( m_ItemIcon[i].transform.FindChild("namelabel") == null ){
-                GameObject item_name = Instantiate(m_BaseItemName.gameObject) as GameObject;
+                GameObject item_name = Instantiate(m_BaseItemName.gameObject);
                 item_name.transform.parent        = m_ItemIcon[i].transform;
                 // Type 0 uses the duel positions; any other type uses the tower positions.
                 item_name.transform.localPosition = ( type == 0 ) ? DUEL_ITEM_NAME_POS : TOWER_ITEM_NAME_POS;
                 item_name.transform.localScale    = Vector3.one;
                 item_name.name = "namelabel";
-                GameObject item_num = Instantiate(m_BaseItemNum.gameObject) as GameObject;
+                GameObject item_num = Instantiate(m_BaseItemNum.gameObject);
                 item_num.transform.parent        = m_ItemIcon[i].transform;
                 item_num.transform.localPosition = DUEL_ITEM_NUM_POS;
                 item_num.transform.localPosition = ( type == 0 ) ? DUEL_ITEM_NUM_POS : TOWER_ITEM_NUM_POS;

@@ -69,7 +69,7 @@ public class RoundGvgSelectParty : MenuBaseSingleton<RoundGvgSelectParty> {
 		if( m_Nodes.Count < DeckNodeMax ){
 			var unitNode = Resources.Load<DeckOrderManager>("Prefabs/MyPage/Party/RoundGvgDeckOrderNode");
 			for( int i = m_Nodes.Count; i < DeckNodeMax; i++ ){
-				DeckOrderManager node = Instantiate(unitNode, Vector3.zero, Quaternion.identity) as DeckOrderManager;
+				DeckOrderManager node = Instantiate(unitNode, Vector3.zero, Quaternion.identity);
 				node.transform.SetParent(m_Center.transform,false);
 				node.name = "DeckNode" + i.ToString();
 				m_Nodes.Add(node);

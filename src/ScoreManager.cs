@@ -77,7 +77,7 @@ public class ScoreManager : MonoBehaviour {
 			// Digits are read from lowest to highest, so mScoreMax and mValLeft end up from the
 			// highest digit assigned; with only the one and ten digits set the cap is 99.
 			if(mVal4Obj){
-				mVal4 = mVal4Obj.GetComponent<UISprite>() as UISprite;
+				mVal4 = mVal4Obj.GetComponent<UISprite>();
                 mScoreMax = 9;
 
 				mVal4Pos = mVal4Obj.transform.localPosition;
@@ -87,7 +87,7 @@ public class ScoreManager : MonoBehaviour {
 			}
 
 			if(mVal3Obj){
-				mVal3 = mVal3Obj.GetComponent<UISprite>() as UISprite;
+				mVal3 = mVal3Obj.GetComponent<UISprite>();
 				mScoreMax = MAX_VAL3;
 
 				mVal3Pos = mVal3Obj.transform.localPosition;
@@ -101,7 +101,7 @@ public class ScoreManager : MonoBehaviour {
 			}
 			
 			if(mVal2Obj){
-				mVal2 = mVal2Obj.GetComponent<UISprite>() as UISprite;
+				mVal2 = mVal2Obj.GetComponent<UISprite>();
 				mScoreMax = MAX_VAL2;
 				
 				mVal2Pos = mVal2Obj.transform.localPosition;
@@ -111,7 +111,7 @@ public class ScoreManager : MonoBehaviour {
 			}
 			
 			if(mVal1Obj){
-				mVal1 = mVal1Obj.GetComponent<UISprite>() as UISprite;
+				mVal1 = mVal1Obj.GetComponent<UISprite>();
 				mScoreMax = MAX_VAL1;
 				
 				mVal1Pos = mVal1Obj.transform.localPosition;
@@ -121,7 +121,7 @@ public class ScoreManager : MonoBehaviour {
 			}
 			
 			if(mVal0Obj){
-				mVal0 = mVal0Obj.GetComponent<UISprite>() as UISprite;
+				mVal0 = mVal0Obj.GetComponent<UISprite>();
 				mScoreMax = MAX_VAL0;
 				
 				mVal0Pos = mVal0Obj.transform.localPosition;

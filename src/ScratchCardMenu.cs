@@ -99,7 +99,7 @@ public class ScratchCardMenu : MenuBaseSingleton<ScratchCardMenu>
 		// so it must stay in 0..11.
 		for (int i = 0; i < 12; i++)
 		{
-			ScratchCardNode obj = Instantiate(scratchNode) as ScratchCardNode;
+			ScratchCardNode obj = Instantiate(scratchNode);
 			obj.name += i.ToString();
 			obj.transform.parent = grid.transform;
 			obj.transform.localScale = Vector3.one;
@@ -169,7 +169,7 @@ public class ScratchCardMenu : MenuBaseSingleton<ScratchCardMenu>
 		WaitIcon.Go(0.8f);
 
 		// 背景本体
-		AssetBundleLoadAuto auto = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto")) as AssetBundleLoadAuto;
+		AssetBundleLoadAuto auto = Instantiate(Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto"));
 		// The previous background is destroyed only when the new one arrives, so the screen is
 		// never left without one while loading.
 		System.Action<Object> callback =

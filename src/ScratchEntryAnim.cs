@@ -72,8 +72,8 @@ public class ScratchEntryAnim : MonoBehaviour {
 		for (int i = 0; i < dataContainer.ScratchPannelList.Count; ++i)
 		{
 			//スクラッチ済アイテムを表示
-			int cell = (int)dataContainer.ScratchPannelList [i].scratched_pos;
-			int itemId = (int)dataContainer.ScratchPannelList [i].scratch_pannel_id;
+			int cell = dataContainer.ScratchPannelList [i].scratched_pos;
+			int itemId = dataContainer.ScratchPannelList [i].scratch_pannel_id;
 			m_Sheets [cell].spriteName = "tx_g_scratch_frm0";
 			m_Items [cell].enabled = true;
 			// Item sprites are numbered from 1, so item id 0 shows tx_g_scratch_item1.

@@ -53,7 +53,7 @@ public class ScrollButton : MonoBehaviour {
 
 		// Clones the template until there are count dots.
 		for (int i = m_ButtonChild.Count; i < count; i++) {
-			Transform sBannerChild = (Transform)Instantiate(m_ScrollButtonChild);
+			Transform sBannerChild = Instantiate(m_ScrollButtonChild);
 
 			sBannerChild.parent = m_ScrollButtonGrid.transform;
 			sBannerChild.localScale = Vector3.one;

@@ -42,7 +42,7 @@ public class ShopItemPopup : PopupBase
             // Items without a sprite name get no node.
             if(!string.IsNullOrEmpty(item.SpriteName))
             {
-                PackItemNode node = Instantiate(MyNodeParent) as PackItemNode;
+                PackItemNode node = Instantiate(MyNodeParent);
                 node.gameObject.SetActive(true);
                 node.Set(item);
                 MyNodeListBase.Add(node.gameObject);

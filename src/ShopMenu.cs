@@ -287,7 +287,7 @@ public class ShopMenu : MenuBaseSingleton<ShopMenu> {
 			ShopItemBase limitedpacknode = null;
 			for (int i = 0; i < ShopItemData.Count; i++) {
 				if (outer.bundle_url == ShopItemData [i].BundleName) {
-					limitedpacknode = Instantiate (Resources.Load<ShopItemBase> (ShopItemData [i].PrefabName)) as ShopItemBase;
+					limitedpacknode = Instantiate (Resources.Load<ShopItemBase> (ShopItemData [i].PrefabName));
 					limitedpacknode.Set (ShopItemData [i].BundleName);
 				}
 			}
@@ -331,7 +331,7 @@ public class ShopMenu : MenuBaseSingleton<ShopMenu> {
 						// LimitedCount matches is chosen.
 						var paycount = (outer.count_limit == -1) ? false : true;
 						if (paycount == PaymentItemData [ii].LimitedCount) {
-							node = Instantiate (Resources.Load<ShopItemBase> (PaymentItemData [ii].PrefabName)) as ShopItemBase;
+							node = Instantiate (Resources.Load<ShopItemBase> (PaymentItemData [ii].PrefabName));
 							PDdata = PaymentItemData [ii];
 							break;
 						}
@@ -345,7 +345,7 @@ public class ShopMenu : MenuBaseSingleton<ShopMenu> {
 			if (node == null) {
 				for (int j = 0; j < PaymentItemData.Count; j++) {
 					if (outer.product_id == PaymentItemData [j].PaymentID) {
-						node = Instantiate (Resources.Load<ShopItemBase> (PaymentItemData [j].PrefabName)) as ShopItemBase;
+						node = Instantiate (Resources.Load<ShopItemBase> (PaymentItemData [j].PrefabName));
 						PDdata = PaymentItemData [j];
 						break;
 					}

@@ -116,7 +116,7 @@ public class SmeltingResultWindow : PopupStackable
 				m_IsSuccess = true;
 			}
 
-			GameObject obj = UnityEngine.Object.Instantiate(m_BaseGetItem.transform.GetChild(i_type).gameObject) as GameObject;
+			GameObject obj = UnityEngine.Object.Instantiate(m_BaseGetItem.transform.GetChild(i_type).gameObject);
 
 			AudioSource[] sources = obj.GetComponentsInChildren<AudioSource>(true);
 			foreach(AudioSource source in sources){

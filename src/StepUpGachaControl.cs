@@ -213,15 +213,15 @@ public class StepUpGachaAnimControl : MonoBehaviour {
 	private void _MaterSlider(int value) 
 	{
 		if (value <= MyBeforeContainer.meter_max[0]) {
-			float changeRate = (float)value / (float)MyBeforeContainer.meter_max[0];
+			float changeRate = value / (float)MyBeforeContainer.meter_max[0];
 			MyMaterSlider.value = MyMaterSliderValue[0] + (MyMaterSliderValue[1] - MyMaterSliderValue[0]) * changeRate;
 		}
 		else if (value <= MyBeforeContainer.meter_max[1]) {
-			float changeRate = (float)(value - MyBeforeContainer.meter_max[0]) / (float)(MyBeforeContainer.meter_max[1] - MyBeforeContainer.meter_max[0]);
+			float changeRate = (value - MyBeforeContainer.meter_max[0]) / (float)(MyBeforeContainer.meter_max[1] - MyBeforeContainer.meter_max[0]);
 			MyMaterSlider.value = MyMaterSliderValue[1] + (MyMaterSliderValue[2] - MyMaterSliderValue[1]) * changeRate;
 		}
 		else if (value <= MyBeforeContainer.meter_max[2]) {
-			float changeRate = (float)(value - MyBeforeContainer.meter_max[1]) / (float)(MyBeforeContainer.meter_max[2] - MyBeforeContainer.meter_max[1]);
+			float changeRate = (value - MyBeforeContainer.meter_max[1]) / (float)(MyBeforeContainer.meter_max[2] - MyBeforeContainer.meter_max[1]);
 			MyMaterSlider.value = MyMaterSliderValue[2] + (MyMaterSliderValue[3] - MyMaterSliderValue[2]) * changeRate;
 		}
 		else {

@@ -18,7 +18,7 @@ public class StoryCameraAdjuster : MonoBehaviour
 		// HD基準でのアスペクト比
 		float _baseAspect = width/height;
 		// 現在の画面比
-		float _aspect = (float)Screen.width/(float)Screen.height;
+		float _aspect = Screen.width/(float)Screen.height;
 		// 基準と見比べた画面比
 		float _rateAspect = _aspect/_baseAspect;
 		

@@ -848,7 +848,7 @@ public class StoryManager : MonoBehaviour
                                         param.mClipSy = dataContainer.NovelChar[mLoadChrDataID[mChrCount]].mClipSy;
 
                                         GameObject resourceObject = Resources.Load("OnRom/Story/hero_chr") as GameObject;
-                                        GameObject resultObject = Instantiate(resourceObject, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+                                        GameObject resultObject = Instantiate(resourceObject, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 
                                         resultObject.transform.parent = mObjectRoot.transform;
                                         resultObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
@@ -915,7 +915,7 @@ public class StoryManager : MonoBehaviour
                                         // Backgrounds are instantiated. Their prefab scale is kept
                                         // while they are placed at z 50 behind the characters, and
                                         // they start hidden until a bgi token selects one.
-                                        mBgObj[mBgCount] = (GameObject)Instantiate(bgObj, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+                                        mBgObj[mBgCount] = Instantiate(bgObj, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
                                         Vector3 bgscl = mBgObj[mBgCount].transform.localScale;
 
                                         mBgObj[mBgCount].transform.parent = mObjectRoot.transform;
@@ -1947,7 +1947,7 @@ public class StoryManager : MonoBehaviour
         {
             GameObject.Destroy(mChrStDraw[mNextPosID].gameObject);
         }
-        mChrStDraw[mNextPosID] = (StoryChr)GameObject.Instantiate(mChrSt[setIndex]);
+        mChrStDraw[mNextPosID] = GameObject.Instantiate(mChrSt[setIndex]);
         mChrDrawIndex[mNextPosID] = setIndex;
 
         mChrStDraw[mNextPosID].SetStoryManager(this);
@@ -2048,7 +2048,7 @@ public class StoryManager : MonoBehaviour
         // EffectEnd. Any other id is placed at the x of the talking slot.
         string effName = "eff_" + nID.ToString("00");
         mEffObject = Resources.Load("OnRom/Story/Eff/" + effName) as GameObject;
-        mEffObject = (GameObject)Instantiate(mEffObject, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+        mEffObject = Instantiate(mEffObject, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         mEffObject.transform.parent = mEffParent.transform;
         mEffObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 

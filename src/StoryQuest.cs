@@ -796,7 +796,7 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 	{
 		System.Action<GameObject> next_ = (GameObject obj) =>
 		{
-			m_BGObj = GameObject.Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+			m_BGObj = GameObject.Instantiate(obj, Vector3.zero, Quaternion.identity);
 			m_BGObj.transform.SetParent(transform, false);
 
 			if (complete != null) complete();
@@ -839,7 +839,7 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 		load = () => {
 			System.Action<GameObject> next_ = (GameObject obj) =>
 			{
-				GameObject anim = GameObject.Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject anim = GameObject.Instantiate(obj, Vector3.zero, Quaternion.identity);
 				// Animations are parented hidden under this screen and later moved onto buttons or
 				// the bonus camera. End destroys them through m_AnimObj wherever they have been
 				// moved.
@@ -1012,7 +1012,7 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 				//接続して表示
 				obj.transform.SetParent(m_BonusTime, false);
 				obj.SetActive(true);
-				(m_BonusTime as Transform).gameObject.SetActive(true);
+				m_BonusTime.gameObject.SetActive(true);
 
 				//あと〇〇の更新
 				StartCoroutine(DrawBonusTime());
@@ -1026,7 +1026,7 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 				//接続して表示
 				obj.transform.SetParent(m_BonusTime, false);
 				obj.SetActive(true);
-				(m_BonusTime as Transform).gameObject.SetActive(true);
+				m_BonusTime.gameObject.SetActive(true);
 
 				StartCoroutine(DrawBonusTime());
 			}
@@ -1035,7 +1035,7 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 		{
 			//どちらも該当ない場合 時間切れ
 			//非表示
-			(m_BonusTime as Transform).gameObject.SetActive(false);
+			m_BonusTime.gameObject.SetActive(false);
 		}
 	}
 
@@ -1064,7 +1064,7 @@ public class StoryQuest : MenuBaseSingleton<StoryQuest>
 			yield return null;
 		}
 
-		(m_BonusTime as Transform).gameObject.SetActive(false);
+		m_BonusTime.gameObject.SetActive(false);
 	}
 
 	private string GetLimitStr(long second)

@@ -53,7 +53,7 @@ public class SupportBaseUnitNode : CardSmall {
 		if(m_CacheManager == null)
 		{
 			var resource = Resources.Load<ResourceCacheManager>("Prefabs/MyPage/Utility/ResourceCacheManager");
-			m_CacheManager = Instantiate(resource) as ResourceCacheManager;
+			m_CacheManager = Instantiate(resource);
 			m_CacheManager.CacheCapacity = 100;
 		}
 		// Update reloads the image from m_Param every frame once this is set.

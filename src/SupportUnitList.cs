@@ -94,7 +94,7 @@ public class SupportUnitList : MonoBehaviour
         deck.AddRange(SupportUnitTop.GetSupportDeck(m_Base.DeckIdx));
 
 		for(int i = 0; i < m_CardList.Count; i++) {
-            var obj = GameObject.Instantiate(m_BaseFace) as GameObject;
+            var obj = GameObject.Instantiate(m_BaseFace);
 			obj.transform.parent = m_Grid.transform;
 			obj.transform.localScale = new Vector3(0.87f, 0.87f, 1f);
             var card = m_CardList[i];

@@ -93,8 +93,8 @@ public class TimerManager : MonoBehaviour
 	public void SetTime(int set_time)
 	{
 		// Splits a count of seconds, so 125 becomes 2 minutes 5 seconds.
-		mStartMinute	= (int)(set_time / ONE_MINUTE);
-		mStartSecond	= (int)(set_time % ONE_MINUTE);
+		mStartMinute	= set_time / ONE_MINUTE;
+		mStartSecond	= set_time % ONE_MINUTE;
 
 	    mNowMinute = mStartMinute;
 	    mNowSecond = mStartSecond;
@@ -123,8 +123,8 @@ public class TimerManager : MonoBehaviour
 	public void SetMaxTime(int set_time)
 	{
 		mInitSetFlag	= true;
-		mStartMinute	= (int)(set_time / ONE_MINUTE);
-		mStartSecond	= (int)(set_time % ONE_MINUTE);
+		mStartMinute	= set_time / ONE_MINUTE;
+		mStartSecond	= set_time % ONE_MINUTE;
 		mMaxTime		= mStartMinute * ONE_MINUTE + mStartSecond;
 		mTimeEnd		= false;
 		
@@ -201,8 +201,8 @@ public class TimerManager : MonoBehaviour
 	    {
 	        if (now_time > 0)
 	        {
-	            mNowMinute = (int)(now_time / ONE_MINUTE);
-	            mNowSecond = (int)(now_time % ONE_MINUTE);
+	            mNowMinute = now_time / ONE_MINUTE;
+	            mNowSecond = now_time % ONE_MINUTE;
 	        }
 	        else
 	        {
@@ -217,8 +217,8 @@ public class TimerManager : MonoBehaviour
 	        int set_time = mMaxTime - now_time;
 	        if (set_time > 0)
 	        {
-	            mNowMinute = (int)(set_time / ONE_MINUTE);
-	            mNowSecond = (int)(set_time % ONE_MINUTE);
+	            mNowMinute = set_time / ONE_MINUTE;
+	            mNowSecond = set_time % ONE_MINUTE;
 	        }
 	        else
 	        {
@@ -249,10 +249,10 @@ public class TimerManager : MonoBehaviour
 
 	    // Tens and ones of each field pick a sprite name. For example, 7:42 gives digits 0, 7, 4,
 	    // 2 and names tx_time_0, tx_time_7, tx_time_4, tx_time_2.
-	    int left_min    = (int)   mNowMinute / TIME_TEN;
-	    int left_sec    = (int)   mNowSecond / TIME_TEN;
-	    int right_min   = (int)   mNowMinute % TIME_TEN;
-	    int right_sec   = (int)   mNowSecond % TIME_TEN;
+	    int left_min    = mNowMinute / TIME_TEN;
+	    int left_sec    = mNowSecond / TIME_TEN;
+	    int right_min   = mNowMinute % TIME_TEN;
+	    int right_sec   = mNowSecond % TIME_TEN;
 
 	    // 暫定でダイレクトで文字列設定
 	    mSpriteLm.spriteName    = TIME_VAL_NAME + left_min.ToString();  mSpriteLm.MakePixelPerfect();
@@ -268,7 +268,7 @@ public class TimerManager : MonoBehaviour
 		{
 			// While stopped this returns the displayed time, which counts down in reverse mode.
 			// While running it returns the elapsed seconds instead.
-			int wait_time	= (int)(mNowMinute * ONE_MINUTE + mNowSecond);
+			int wait_time	= mNowMinute * ONE_MINUTE + mNowSecond;
 			return	wait_time;
 		}
 	    

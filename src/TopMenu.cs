@@ -403,7 +403,7 @@ public class TopMenu : MenuBaseSingleton<TopMenu>
 		if (b < 1)
 			m_Sprites["ExpGauge"].fillAmount = 0.0f;
 		else
-			m_Sprites["ExpGauge"].fillAmount = (float)a / (float)b;
+			m_Sprites["ExpGauge"].fillAmount = a / (float)b;
 	}
 	
 	// 回復時間までの残り秒数を求める
@@ -435,7 +435,7 @@ public class TopMenu : MenuBaseSingleton<TopMenu>
 		
 		// This is a percentage that can go above 100 when HP exceeds max_hp. For example, 150/100
 		// gives 150, which draws the yellow number and the full-width "max" sprite.
-		float sc = (float)(now * 100) / b;
+		float sc = now * 100 / b;
 		if(sc > 100.0f){
 			m_Labels["HPLabel"].text = "[FFFF00]" + now.ToString() + "[-] / " + max.ToString();
 		}else{
@@ -960,7 +960,7 @@ public class TopMenu : MenuBaseSingleton<TopMenu>
 		if (dataContainer.MyHomeSaleButtonContainer != null)
 		{
 			Global.SetActiveCompletion(MyShopButtonObject, true);
-			MyShopButtonObject.transform.localPosition = new Vector3((float)dataContainer.MyHomeSaleButtonContainer.PosX,(float)dataContainer.MyHomeSaleButtonContainer.PosY, 0);
+			MyShopButtonObject.transform.localPosition = new Vector3(dataContainer.MyHomeSaleButtonContainer.PosX,dataContainer.MyHomeSaleButtonContainer.PosY, 0);
 			MyShopButtonLoadObject.Load(dataContainer.MyHomeSaleButtonContainer.ButtonPath);
 		}
 

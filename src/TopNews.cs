@@ -77,7 +77,7 @@ public class TopNews : MonoBehaviour
 			int size = TopNews.grid_mark.GetChildList().size;
 			// Shifts the dot grid left by half its width so the dots are centred; e.g. 5 dots of
 			// cellWidth 30 give an x of -75.
-			float num = (float)size * TopNews.grid_mark.GetComponent<UIGrid>().cellWidth / 2f;
+			float num = size * TopNews.grid_mark.GetComponent<UIGrid>().cellWidth / 2f;
 			TopNews.grid_mark.transform.localPosition = new Vector3(-num, 0f, 0f);
 			Vector3 position = TopNews.grid_mark.GetChild(idx).position;
 			TopNews.grid_mark_on.transform.position = new Vector3(position.x, position.y, position.z);

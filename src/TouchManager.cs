@@ -142,7 +142,7 @@ public class TouchManager : MonoBehaviour
 
         mSkillRange = mSkillRangeObj.GetComponent<SkillRange>();
 
-        GameObject selectedSpriteObj = (GameObject)Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[(int)eCOMMON_DATA.eCDATA_SELECTED_SPIRTE]);
+        GameObject selectedSpriteObj = Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[(int)eCOMMON_DATA.eCDATA_SELECTED_SPIRTE]);
         selectedSpriteObj.transform.parent = mBattleManager.GetPanelMainTransform();
         selectedSpriteObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         mSelectedSprite = selectedSpriteObj.transform.GetComponent<SelectedSpirte_Script>();
@@ -182,8 +182,8 @@ public class TouchManager : MonoBehaviour
 
         eTouchState = eTOUCH_STATE.eSTATE_INIT;
 
-        mArrowObj = (GameObject)Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[(int)eCOMMON_DATA.eCDATA_ARROW_ANIM]);
-        mArrowBarObj = (GameObject)Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[(int)eCOMMON_DATA.eCDATA_ARROWBAR_ANIM]);
+        mArrowObj = Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[(int)eCOMMON_DATA.eCDATA_ARROW_ANIM]);
+        mArrowBarObj = Instantiate(mBattleManager.mBattleRoot.mCommonDataObj[(int)eCOMMON_DATA.eCDATA_ARROWBAR_ANIM]);
         mArrowObj.transform.parent = tPanelMain;
         mArrowBarObj.transform.parent = tPanelMain;
         

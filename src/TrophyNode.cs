@@ -180,7 +180,7 @@ public class TrophyNode : MonoBehaviour
                 MyGaugeSlider.gameObject.SetActive(true);
                 // Divides by norm; with viewValue 30 and norm 120 the gauge is 0.25. A norm of 0
                 // never reaches here, since clamped viewValue is then 0.
-                float val = (float)viewValue / (float)trophy.norm;
+                float val = viewValue / (float)trophy.norm;
                 MyGaugeSlider.value = val;
             }
 

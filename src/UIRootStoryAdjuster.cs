@@ -18,7 +18,7 @@ public class UIRootStoryAdjuster : MonoBehaviour {
 
         // Above 1 when the screen is taller than 3:2. Example: 1024x768 gives 1.125, so height
         // becomes 720 and the full 960 width still fits.
-        float aspect= (float)(Screen.height * WIDTH)/(float)(Screen.width * HEIGHT);
+        float aspect= (Screen.height * WIDTH)/(float)(Screen.width * HEIGHT);
         if (aspect > 1.0f)
         {
             height = (int)(height * aspect);

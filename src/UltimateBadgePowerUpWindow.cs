@@ -67,14 +67,14 @@ public class UltimateBadgePowerUpWindow : PopupStackable
 
         if (m_Effect == null)
         {
-            m_Effect = (BadgeAnimManager)Instantiate(m_PrefabEffect);
+            m_Effect = Instantiate(m_PrefabEffect);
             m_Effect.transform.parent = m_Frame.transform;
             m_Effect.transform.localPosition = Vector3.zero;
             m_Effect.transform.localScale = Vector3.one;
         }
         if (m_MissEffect == null)
         {
-            m_MissEffect = (Animator)Instantiate(m_PrefabEffectMiss);
+            m_MissEffect = Instantiate(m_PrefabEffectMiss);
             m_MissEffect.transform.parent = m_Frame.transform;
             m_MissEffect.transform.localPosition = Vector3.zero;
             m_MissEffect.transform.localScale = Vector3.one;
@@ -325,7 +325,7 @@ public class UltimateBadgePowerUpWindow : PopupStackable
     {
         // Each item adds BadgeCompositionItemMaxNum percent, e.g. 4 items at 25 reach 100 and stop
         // further increases.
-        float powerTotal = (float)m_UsedItemNum * (float)dataContainer.BadgeCompositionItemMaxNum;
+        float powerTotal = m_UsedItemNum * (float)dataContainer.BadgeCompositionItemMaxNum;
         if (powerTotal >= 100)
         {
             // Long press repeats silently at the cap instead of playing the cancel sound each

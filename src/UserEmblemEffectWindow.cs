@@ -189,7 +189,7 @@ public class UserEmblemEffectWindow : PopupStackable
 		doc.XmlResolver = null;
 		doc.LoadXml( xml_text );
 		XmlElement root = doc.DocumentElement;
-		string version = ( (XmlElement)root["Version"] ).InnerText;
+		string version = root["Version"].InnerText;
 		switch( version )
 		{
 		case "0.1":

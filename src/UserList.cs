@@ -192,7 +192,7 @@ public class UserList : MonoBehaviour
 		this.m_UseNodeIndex[freeNodeIndex] = index;
 		this.m_Nodes[freeNodeIndex].gameObject.SetActive(true);
 		// Rows stack downward at 146 units each; row 2 sits at y = -292.
-		this.m_Nodes[freeNodeIndex].transform.localPosition = new Vector3(0f, -(146f * (float)index), 0f);
+		this.m_Nodes[freeNodeIndex].transform.localPosition = new Vector3(0f, -(146f * index), 0f);
 		UserListNode.Mode mode_ = UserListNode.Mode.Friend;
 		LitJson.CalreTo.UserListContainer user_data = dataContainer.UserList[this.m_UserListIndex[index]];
 		// Reload refetches the list for the current mode and rebuilds via Reset; it is handed to

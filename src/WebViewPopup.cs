@@ -348,7 +348,7 @@ public class WebViewPopup : PopupBase
 			MyWebViewObject.SetMargins(0, 0, 0 , 0 );
             if( MyInitialState.MyCloseButtonInfo != null )
             {
-                MyWebViewObject.SetCloseButton( (float)Screen.height / 640.0f , MyInitialState.MyCloseButtonInfo.x , MyInitialState.MyCloseButtonInfo.y , MyInitialState.MyCloseButtonInfo.rot );
+                MyWebViewObject.SetCloseButton( Screen.height / 640.0f , MyInitialState.MyCloseButtonInfo.x , MyInitialState.MyCloseButtonInfo.y , MyInitialState.MyCloseButtonInfo.rot );
             }
 			if ( MyInitialState.MyFullModeAction != null && MyInitialState.MyFullModeAction.MyStart != null )
 			{

@@ -609,8 +609,8 @@ public class XUI
 				sprite.mainTexture				= texture;
 				
 				// デフォルトの画像サイズを登録する
-				float			w				= obj.ContainsKey("w") ? float.Parse((string)obj["w"]) : (float)texture.width;
-				float			h				= obj.ContainsKey("h") ? float.Parse((string)obj["h"]) : (float)texture.height;
+				float			w				= obj.ContainsKey("w") ? float.Parse((string)obj["w"]) : texture.width;
+				float			h				= obj.ContainsKey("h") ? float.Parse((string)obj["h"]) : texture.height;
 				current.GetComponent<BoxCollider>().size		= new Vector3(w, h, 1);
 				
 				// The widget is drawn at the texture's own size. w and h only size the collider.
@@ -673,7 +673,7 @@ public class XUI
 				// ダミーオブジェクトを削除し、バンドルオブジェクトを置き換える
 				GameObject source = (GameObject) assetbundle.Object[0].asset;
 				
-				GameObject		current			= UnityEngine.Object.Instantiate(source) as GameObject;
+				GameObject		current			= UnityEngine.Object.Instantiate(source);
 				current.SetActive(true);
 				current.transform.SetParent(parent_go.transform);
 				
@@ -813,10 +813,10 @@ public class XUI
 		Color32[]	pixels = new Color32[texture.width * texture.height];
 		
 		for (var i = 0; i < texture.width * texture.height; i++){
-			pixels[i].a = (byte)96;
-			pixels[i].r = (byte)0;
-			pixels[i].g = (byte)0;
-			pixels[i].b = (byte)0;
+			pixels[i].a = 96;
+			pixels[i].r = 0;
+			pixels[i].g = 0;
+			pixels[i].b = 0;
 		}
 		
 		texture.SetPixels32(pixels);
@@ -954,7 +954,7 @@ public class XUI
 		if(!current.GetComponent<UIGrid>()) {
 			current.AddComponent<UIGrid>();
 			
-			if(obj.ContainsKey("dir") && (((string)obj["dir"] as string) == "vertical")) {
+			if(obj.ContainsKey("dir") && ((string)obj["dir"] == "vertical")) {
 				current.GetComponent<UIGrid>().arrangement	= UIGrid.Arrangement.Vertical;
 			}
 			else {
@@ -1090,7 +1090,7 @@ public class XUI
 					return ok_pre || ok_post;
 				}
 				else {
-					return __if((string)attrib.InnerText);
+					return __if(attrib.InnerText);
 				}
 			}
 		}
@@ -1261,7 +1261,7 @@ public class XUI
 		foreach(XmlAttribute attrib in node.Attributes) {
 			switch(attrib.Name) {
 			case "method":
-				mOnLoadMethod.Add((string)attrib.Value);
+				mOnLoadMethod.Add(attrib.Value);
 				break;
 			}
 		}
@@ -1281,7 +1281,7 @@ public class XUI
 		foreach(XmlAttribute attrib in node.Attributes) {
 			switch(attrib.Name) {
 			case "method":
-				mOnUpdateMethod.Add((string)attrib.Value);
+				mOnUpdateMethod.Add(attrib.Value);
 				break;
 			}
 		}
@@ -1301,7 +1301,7 @@ public class XUI
 		foreach(XmlAttribute attrib in node.Attributes) {
 			switch(attrib.Name) {
 			case "method":
-				mOnCompleteMethod.Add((string)attrib.Value);
+				mOnCompleteMethod.Add(attrib.Value);
 				break;
 			}
 		}
@@ -1321,7 +1321,7 @@ public class XUI
 		foreach(XmlAttribute attrib in node.Attributes) {
 			switch(attrib.Name) {
 				case "method":
-					mOnDestroyMethod.Add((string)attrib.Value);
+					mOnDestroyMethod.Add(attrib.Value);
 					break;
 			}
 		}
@@ -1341,7 +1341,7 @@ public class XUI
 		foreach(XmlAttribute attrib in node.Attributes) {
 			switch(attrib.Name) {
 				case "method":
-					mOnBackMethod.Add((string)attrib.Value);
+					mOnBackMethod.Add(attrib.Value);
 					break;
 			}
 		}
@@ -1360,7 +1360,7 @@ public class XUI
 		
 		// A number followed by % is taken as a share of base_size, for example "50%" with a width
 		// of 1920 gives 960. Any other value is parsed as a plain float.
-		Match match = Regex.Match((string)val, "([0-9]+)%");
+		Match match = Regex.Match(val, "([0-9]+)%");
 		
 		if(match.Length > 0) {
 			float per = float.Parse (match.Groups[1].Value);
@@ -1368,7 +1368,7 @@ public class XUI
 			conv_val = base_size * per;
 		}
 		else {
-			conv_val = float.Parse((string)val);
+			conv_val = float.Parse(val);
 		}
 
 		return conv_val;

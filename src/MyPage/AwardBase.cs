@@ -69,7 +69,7 @@ namespace MyPage
         private void AssetBundleLoad(string url, GameObject obj, int depth, bool is_new, Vector2 new_icon_pos, Action complete_action)
         {
             var loadui = Resources.Load<AssetBundleLoadAuto>("Prefabs/System/AssetBundleLoadAuto");
-            var loaduiobj = UnityEngine.Object.Instantiate(loadui) as AssetBundleLoadAuto;
+            var loaduiobj = UnityEngine.Object.Instantiate(loadui);
             AssetBundleObjects load_obj = null;
             Action<UnityEngine.Object> func_act = asset =>
             {
@@ -182,7 +182,7 @@ namespace MyPage
             {
                 return;
             }
-            m_NewIcon = Instantiate(Resources.Load<GameObject>(NEW_ICON_PATH)) as GameObject;
+            m_NewIcon = Instantiate(Resources.Load<GameObject>(NEW_ICON_PATH));
             m_NewIcon.transform.parent = parent;
             m_NewIcon.transform.localScale = Vector3.one;
             m_NewIcon.transform.localPosition = icon_pos;

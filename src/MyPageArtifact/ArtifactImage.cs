@@ -29,7 +29,7 @@ namespace MyPageArtifact
 		/// <returns>ロードを行ったインスタンス ステータスを取得可能</returns>
 		public static GameObject Load(string file_name, Transform parent = null)
 		{
-			GameObject root = MonoBehaviour.Instantiate(new GameObject()) as GameObject;
+			GameObject root = MonoBehaviour.Instantiate(new GameObject());
 			if(root == null){
 				return null;
 			}
@@ -67,7 +67,7 @@ namespace MyPageArtifact
 		private static void AssetBundleLoad(string url, GameObject obj)
 		{
 			var instance = Resources.Load<AssetBundleLoadAuto>(AssetBundleLoadAuto.PrefabPath);
-			var load_auto = MonoBehaviour.Instantiate(instance) as AssetBundleLoadAuto;
+			var load_auto = MonoBehaviour.Instantiate(instance);
 
 			AssetBundleObjects load_obj = null;
 			// load_obj is assigned only when LoadStart returns. The callbacks run later from the
