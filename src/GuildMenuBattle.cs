@@ -160,7 +160,7 @@ public class GuildMenuBattle : MenuBaseSingleton<GuildMenuBattle>
 	/// </summary>
 	private void Renew()
 	{
-		bool in_battle = (m_GvgTop.GvgStatus == 0 && m_GvgTop.GvgMapList != null && m_GvgTop.GvgMapList.Count > 0);
+		bool in_battle = (m_GvgTop.GvgStatus == GvgConst.GVG_STATE_IN_BATTLE && m_GvgTop.GvgMapList != null && m_GvgTop.GvgMapList.Count > 0);
 		m_BattlePivot.SetActive(in_battle);
 		m_InfoPivot.SetActive(!in_battle);
 		m_ApLabel.text = string.Format("{0}/{1}", dataContainer.UserBase.ap, dataContainer.UserBase.max_ap);

@@ -750,7 +750,7 @@ public class GuildMenuSchedule : MenuBaseSingleton<GuildMenuSchedule>
 
         // gvg_status 0 is reported as a battle in progress. Scores and the map nodes are hidden
         // and only the info text is shown.
-        if (schedule.gvg_status == 0)
+        if (schedule.gvg_status == GvgConst.GVG_STATE_IN_BATTLE)
         {
             m_InfoPivot.gameObject.SetActive(true);
             m_BattlePivot.gameObject.SetActive(false);
@@ -921,11 +921,11 @@ public class GuildMenuSchedule : MenuBaseSingleton<GuildMenuSchedule>
         {
             result.gameObject.SetActive(true);
             //表示名・spriteを設定
-            if (schedule.status == 0)
+            if (schedule.status == GvgConst.GVG_RESULT_WIN)
             {
                 result.spriteName = ResultWin;
             }
-            else if (schedule.status == 1)
+            else if (schedule.status == GvgConst.GVG_RESULT_LOSE)
             {
                 result.spriteName = ResultLose;
             }

@@ -906,11 +906,11 @@ public class GuildMenuTop : MenuBaseSingleton<GuildMenuTop> {
     body += "\n";
     body += result.enemy_clan_name + "に";
     // Status 0 is a win and 1 is a loss. Any other value shows a draw.
-    if ( result.status == 0 )
+    if ( result.status == GvgConst.GVG_RESULT_WIN )
     {
         body += "見事勝利しました。\n" ;
     }
-    else if ( result.status == 1 )
+    else if ( result.status == GvgConst.GVG_RESULT_LOSE )
     {
         body += "敗北しました。\n" ;
     }

@@ -1195,12 +1195,12 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 				// 通信終了,アイコン表示消去.
 				WaitIcon.Stop();
 				
-		        if (StartGvgQuestRes.Rescode == 0) // 成功.
+		        if (StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_NON) // 成功.
 		        {
 					// GvgRescode is checked only when Rescode is 0. GvgRescode 5 and 8 send the
 					// player back to the guild top, and any other value goes to the generic error
 					// handler.
-					if(StartGvgQuestRes.GvgRescode == 0)
+					if(StartGvgQuestRes.GvgRescode == GvgConst.GVG_STATE_IN_BATTLE)
 					{
 					    dataContainer.QuestInfo = StartGvgQuestRes.Quest[0];
 					    dataContainer.MapXml = StartGvgQuestRes.MapXml;
@@ -1259,7 +1259,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 								click();
 							}).open();
 						}
-						else if(StartGvgQuestRes.GvgRescode == 8)
+						else if(StartGvgQuestRes.GvgRescode == GvgConst.GVG_STATE_END_ROUND)
 						{
 							Action click = () => MyPageTransControl.Instance.Trans("GuildTopMenu");
 							new PopupMessage.Builder()
@@ -1277,11 +1277,11 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 						}
 					}
 		        }
-		        else if (StartGvgQuestRes.Rescode == 1) // ないよ
+		        else if (StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR) // ないよ
 		        {
 					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 				}
-				else if(StartGvgQuestRes.Rescode == 2)
+				else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_REROAD)
 				{
 					Action click = () => MyPageTransControl.Instance.Trans("GuildTopMenu");
 					new PopupMessage.Builder()
@@ -1293,7 +1293,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 							click();
 						}).open();
 				}
-				else if(StartGvgQuestRes.Rescode == 3)
+				else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_ACT_NOTFOUND)
 				{
 					new PopupMessage.Builder()
 						.setText("存在しないコマンドが選択されており、\n戦闘を開始する事ができません。")
@@ -1303,7 +1303,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 							x.close();
 						}).open();
 				}
-				else if(StartGvgQuestRes.Rescode == 4)
+				else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_QUEST_NOTFOUND)
 				{
 					new PopupMessage.Builder()
 						.setText("クエストIDが不正です。\n戦闘を開始する事ができません。")
@@ -1313,7 +1313,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 							x.close();
 						}).open();
 				}
-				else if(StartGvgQuestRes.Rescode == 5)
+				else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_USER_NOTFOUND)
 				{
 					new PopupMessage.Builder()
 						.setText("ユーザー情報が見つかりません。\n戦闘を開始する事ができません。")
@@ -1323,7 +1323,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 							x.close();
 						}).open();
 				}
-				else if(StartGvgQuestRes.Rescode == 6)
+				else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_AP)
 				{
 					new PopupMessage.Builder()
 						.setText("APが不足しています。\n戦闘を開始する事ができません。")

@@ -635,8 +635,8 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 				// are.
 				dataContainer.Cm.finish();
 				WaitIcon.Stop();
-				if(StartGvgQuestRes.Rescode == 0) {
-					if(StartGvgQuestRes.GvgRescode == 0) {
+				if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_NON) {
+					if(StartGvgQuestRes.GvgRescode == GvgConst.GVG_STATE_IN_BATTLE) {
 						// The single-element response lists are read at index 0, so an empty list
 						// would throw here.
 						dataContainer.QuestInfo = StartGvgQuestRes.Quest[0];
@@ -680,7 +680,7 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 							.setText("戦闘状況が最新ではありません。\n更新後に改めて選択して下さい。")
 							.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); click(); })
 							.open();
-					} else if (StartGvgQuestRes.GvgRescode == 8) {
+					} else if (StartGvgQuestRes.GvgRescode == GvgConst.GVG_STATE_END_ROUND) {
 						Action click = () => {
 							MyPageTransControl.Instance.Trans("GuildTopMenu");
 						};
@@ -691,9 +691,9 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 					} else {
 						PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
 					}
-				} else if(StartGvgQuestRes.Rescode == 1) {
+				} else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR) {
 					PopupError.GetHandler()(string.Empty, string.Empty, string.Empty, null);
-				} else if(StartGvgQuestRes.Rescode == 2) {
+				} else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_REROAD) {
 					Action click = () => {
 						MyPageTransControl.Instance.Trans("GuildTopMenu");
 					};
@@ -701,22 +701,22 @@ public class RoundGvgConfirmation : MenuBaseSingleton<RoundGvgConfirmation> {
 						.setText("戦闘状況が最新ではありません。\n更新後に改めて選択して下さい。")
 						.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); click(); })
 						.open();
-				} else if(StartGvgQuestRes.Rescode == 3) {
+				} else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_ACT_NOTFOUND) {
 					new PopupMessage.Builder()
 						.setText("存在しないコマンドが選択されており、\n戦闘を開始する事ができません。")
 						.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); })
 						.open();
-				} else if(StartGvgQuestRes.Rescode == 4) {
+				} else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_QUEST_NOTFOUND) {
 					new PopupMessage.Builder()
 						.setText("クエストIDが不正です。\n戦闘を開始する事ができません。")
 						.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); })
 						.open();
-				} else if(StartGvgQuestRes.Rescode == 5) {
+				} else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_USER_NOTFOUND) {
 					new PopupMessage.Builder()
 						.setText("ユーザー情報が見つかりません。\n戦闘を開始する事ができません。")
 						.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); })
 						.open();
-				} else if(StartGvgQuestRes.Rescode == 6) {
+				} else if(StartGvgQuestRes.Rescode == GvgConst.ACT_GVG_MAP_ERROR_AP) {
 					new PopupMessage.Builder()
 						.setText("APが不足しています。\n戦闘を開始する事ができません。")
 						.addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); })
