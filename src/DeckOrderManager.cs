@@ -324,12 +324,12 @@ public class DeckOrderManager : MonoBehaviour
 							title = "確認";
 							message = "[FF0000]ギルドバトル用デッキを変更しました。[-]";
 						}
-						else if(SetGvgDeckRes.Rescode == 530 ) {// ギルドイベント時は変更不可
+						else if(SetGvgDeckRes.Rescode == ServerConst.RES_CLAN_IN_BATTLE ) {// ギルドイベント時は変更不可
 							Debug.Log("SetGvgDeck Error.");
 							title = "確認";
 							message = "[FF0000]ギルドバトル開催中はデッキの変更ができません。[-]";
 						}
-						else if(SetGvgDeckRes.Rescode == 531 ) {// ギルドイベント時は変更不可
+						else if(SetGvgDeckRes.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT ) {// ギルドイベント時は変更不可
 							Debug.Log("SetGvgDeck Error.");
 							title = "確認";
 							message = "[FF0000]ギルドバトルイベント開催中はデッキの変更ができません。[-]";

@@ -107,7 +107,7 @@ public class GuildMemberNode : MonoBehaviour {
                                     .addButton(PopupButton.typeClose, (x2) => { x2.close(); m_Reload(); })
                                     .open();
                                 }
-                                else if (res.Rescode == 530)
+                                else if (res.Rescode == ServerConst.RES_CLAN_IN_BATTLE)
                                 {
                                     new PopupMessage.Builder().setTitle("確認").setText("[ff0000]バトル中のため変更できません。")
                                         .addButton(PopupButton.typeClose, (x2) => { x2.close(); })
@@ -221,7 +221,7 @@ public class GuildMemberNode : MonoBehaviour {
                                         new PopupMessage.Builder().setTitle("完了").setText("[ff0000]本拠点防衛[000000]に\n" + "任命しました。")
                                             .addButton(PopupButton.typeClose, (x2) => { x2.close(); m_Reload(); })
                                             .open();
-                                    }else if(res.Rescode == 530)
+                                    }else if(res.Rescode == ServerConst.RES_CLAN_IN_BATTLE)
                                     {
                                         new PopupMessage.Builder().setTitle("確認").setText("[ff0000]バトル中のため変更できません。")
                                             .addButton(PopupButton.typeClose, (x2) => { x2.close();})
@@ -339,13 +339,13 @@ public class GuildMemberNode : MonoBehaviour {
                     if (m_Reload != null)
                         m_Reload();
                 }
-                else if (removeClanMemberRes.Rescode == 530)
+                else if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_BATTLE)
                     message = "ギルドバトル開催中は脱退させる事ができません。";
-                else if (removeClanMemberRes.Rescode == 531)
+                else if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT)
                     message = "ギルドバトルイベント開催中は脱退させる事ができません。";
-                else if (removeClanMemberRes.Rescode == 541)
+                else if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_RAID_EVENT)
                     message = "討伐イベント開催中は脱退させることができません。";
-                else if (removeClanMemberRes.Rescode == 536)
+                else if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_GVG_TOURNAMENT)
                     message = "トーナメント参加中は脱退させることができません。";
                 new PopupMessage.Builder()
                     .setText(message)

@@ -148,7 +148,7 @@ public class GuildMenuRecruitUser : MenuBaseSingleton<GuildMenuRecruitUser>
 						case 0:
 							builder.setTitle("完了").setText(string.Format("[ff0000]{0}[000000]さんの\n{1}しました。", user.name, action));
 							break;
-						case 510:
+						case ServerConst.RES_CLAN_MEMBER_MAX:
 							builder.setText("メンバー数が上限に達しているため、\n承認できません。");
 							break;
 						default:

@@ -177,11 +177,11 @@ public class GuildMenuSchedule : MenuBaseSingleton<GuildMenuSchedule>
                                     m_IsGetSchedule = true;
                                 }
                             }
-                            else if (res.Rescode == 533)
+                            else if (res.Rescode == ServerConst.RES_CLAN_IN_GVG_MATCHING)
                             {
                                 m_ErrMsg = MsgConst.MSG_GVG_SCHEDULE_MATCHING;
                             }
-                            else if (res.Rescode == 535)
+                            else if (res.Rescode == ServerConst.RES_CLAN_IN_GVG_NOT_JOINED)
                             {
                                 m_ErrMsg = MsgConst.MSG_GVG_SCHEDULE_NOT_JOINED;
                             }

@@ -365,7 +365,7 @@ public class GuildMenuScoutClan : MenuBaseSingleton<GuildMenuScoutClan>
 							case 201:
 								builder.setText("[ff0000]" + clan_data.name + "\n[000000]のギルドマスターにブロックされているため、\n加入できません。");
 								break;
-							case 536:
+							case ServerConst.RES_CLAN_IN_GVG_TOURNAMENT:
 								builder.setText("[ff0000]" + clan_data.name + "\n[000000]はトーナメント参加中のため、\n加入できません。");
 								break;
 							default:

@@ -347,7 +347,7 @@ public class GuildMenuSetting : MenuBaseSingleton<GuildMenuSetting> {
 						// 532 means guild-battle rewards are still unpaid. The user may confirm,
 						// which resends with force_flag 1, and no result popup is shown for this
 						// reply.
-						if (removeClanMemberRes.Rescode == 532) {
+						if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT_AFTER) {
 							string text = "[000000]"
 								+ "まだギルバトイベントの報酬が配布されていません。"
 								+ "[-]" + "\n"
@@ -388,11 +388,11 @@ public class GuildMenuSetting : MenuBaseSingleton<GuildMenuSetting> {
 							// Leaving the screen is deferred until the result popup's OK is
 							// pressed.
 							ok = () => { MyPageTransControl.Instance.Trans("GuildTopMenu", null); };
-						} else if (removeClanMemberRes.Rescode == 530) {
+						} else if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_BATTLE) {
 							str = "ギルドバトル開催中は脱退できません。";
-						} else if (removeClanMemberRes.Rescode == 531) {
+						} else if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT) {
 							str = "ギルドバトルイベント開催中は脱退できません。";
-						} else if (removeClanMemberRes.Rescode == 536) {
+						} else if (removeClanMemberRes.Rescode == ServerConst.RES_CLAN_IN_GVG_TOURNAMENT) {
 							str = "トーナメント参加中は脱退できません。";
 						}
 

@@ -309,11 +309,11 @@ public class OtherMenuProfile : MenuBaseSingleton<OtherMenuProfile> {
 												b.setText( "[000000]不適切な表現が含まれています。" );
 												break;
 											// ギルバト開催中.
-											case 530:
+											case ServerConst.RES_CLAN_IN_BATTLE:
 												b.setText( "[000000]ギルドバトル開催中は\nコメントの編集はできません。" );
 												break;
 											// ギルバトイベント開催中.
-											case 531:
+											case ServerConst.RES_CLAN_IN_GVG_EVENT:
 												b.setText( "[000000]ギルドバトルイベント開催中は\nコメントの編集はできません。" );
 												break;
 											// エラー.

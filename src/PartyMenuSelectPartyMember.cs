@@ -96,16 +96,16 @@ public class PartyMenuSelectPartyMember : MenuBaseSingleton<PartyMenuSelectParty
 						dataContainer.UpdateGvgRoundUserDeck(dataContainer.UserDeckList);
 						ReturnAction();
                     }
-					else if (res.Rescode == 530 || res.Rescode == 531)
+					else if (res.Rescode == ServerConst.RES_CLAN_IN_BATTLE || res.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT)
 					{ // 軍編成変更禁止
 						string t = string.Empty;
 						string m = string.Empty;
-						if (res.Rescode == 530) 
+						if (res.Rescode == ServerConst.RES_CLAN_IN_BATTLE) 
 						{
 							t = "確認";
                             m = "[FF0000]ギルドバトル開催中はデッキの変更ができません。[-]";
                         }
-                        else if (res.Rescode == 531)
+                        else if (res.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT)
                         {
                             t = "確認";
                             m = "[FF0000]ギルドバトルイベント開催中はデッキの変更ができません。[-]";
@@ -180,16 +180,16 @@ public class PartyMenuSelectPartyMember : MenuBaseSingleton<PartyMenuSelectParty
                         dataContainer.UpdateUserDeck(dataContainer.UserDeckList);
                         ReturnAction();
                     }
-					else if (getUpdateDeckResponse.Rescode == 530 || getUpdateDeckResponse.Rescode == 531)
+					else if (getUpdateDeckResponse.Rescode == ServerConst.RES_CLAN_IN_BATTLE || getUpdateDeckResponse.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT)
 					{ // 軍編成変更禁止
 						string t = string.Empty;
 						string m = string.Empty;
-						if (getUpdateDeckResponse.Rescode == 530) 
+						if (getUpdateDeckResponse.Rescode == ServerConst.RES_CLAN_IN_BATTLE) 
 						{
 							t = "確認";
                             m = "[FF0000]ギルドバトル開催中はデッキの変更ができません。[-]";
                         }
-                        else if (getUpdateDeckResponse.Rescode == 531)
+                        else if (getUpdateDeckResponse.Rescode == ServerConst.RES_CLAN_IN_GVG_EVENT)
                         {
                             t = "確認";
                             m = "[FF0000]ギルドバトルイベント開催中はデッキの変更ができません。[-]";

@@ -88,11 +88,11 @@ public class PopupGuildJoin {
 										builder.setText( string.Format( "[ff0000]{0}\n[000000]のギルドマスターにブロックされているため、\n{1}できません。", name, action ) );
 										break;
 
-									case 510:
+									case ServerConst.RES_CLAN_MEMBER_MAX:
 										builder.setText( string.Format( "[ff0000]{0}\n[000000]はメンバー数が上限に達しているため、\n{1}できません。", name, action ) );
 										break;
 
-									case 536:
+									case ServerConst.RES_CLAN_IN_GVG_TOURNAMENT:
 										builder.setText( string.Format( "[ff0000]{0}\n[000000]はトーナメント参加中のため、\n{1}できません。", name, action ) );
 										break;
 

@@ -74,7 +74,7 @@ public class PopupGuildSolicitation {
 										builder.setText( "相手にブロックされているため、\n勧誘できません。" );
 										break;
 
-									case 510:
+									case ServerConst.RES_CLAN_MEMBER_MAX:
 										builder.setText( string.Format( "[ff0000]{0}\n[000000]はメンバー数が上限に達しているため、\n勧誘できません。", name ) );
 										break;
 

@@ -715,7 +715,7 @@ public class SupportUnitTop : MenuBaseSingleton<SupportUnitTop>
 			break;
 		// 530 shows the guild-battle message and leaves the screen. Any other code shows the
 		// generic error.
-		case 530:
+		case ServerConst.RES_CLAN_IN_BATTLE:
 			new PopupMessage.Builder().setText("ギルドバトル開催中はサポートの変更が出来ません。").addButton(PopupButton.typeOk, delegate(PopupMessage x)
 			{
 				MyPageTransControl.Instance.Back();

@@ -1164,7 +1164,7 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
                                                                 })
                                                                 .open();
                                                         }
-                                                        else if(res.Rescode == 530){
+                                                        else if(res.Rescode == ServerConst.RES_CLAN_IN_BATTLE){
                                                             new PopupMessage.Builder()
                                                                 .setTitle("確認")
                                                                 .setText("[000000]ギルドバトル中のため変更できません。")
