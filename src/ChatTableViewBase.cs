@@ -326,7 +326,7 @@ public abstract class ChatTableViewBase : TableViewExtend {
 										
 										break;
 										
-									case 610:
+									case ServerConst.GVG_ANSEWER_SUPPORT_ANSWERD:
 										
 										builder.setText("すでに救援を送っています。");
 										dataContainer.SetHelpAnswered(data.chat_id);
@@ -338,7 +338,7 @@ public abstract class ChatTableViewBase : TableViewExtend {
 										
 										break;
 										
-									case 611:
+									case ServerConst.GVG_ANSEWER_SUPPORT_CLEARED:
 										
 										builder.setText("すでにバトルは終了しています。");
 										dataContainer.SetHelpNotAnswered(data.chat_id);
@@ -353,7 +353,7 @@ public abstract class ChatTableViewBase : TableViewExtend {
 
 										break;
 										
-									case 601:
+									case ServerConst.GVG_NO_PRIVILEGE:
 										
 										builder.setText("ギルドバトル開始時に\nギルドに所属していなかったため\n救援を送ることができません。");
 										break;

@@ -76,7 +76,7 @@ public class GVGMemberNode : MonoBehaviour
                                     break;
                                 // 610: help was already sent, so the row is marked answered and
                                 // the button disabled.
-                                case 610:
+                                case ServerConst.GVG_ANSEWER_SUPPORT_ANSWERD:
                                     text = "すでに救援を送っています。";
                                     m_HelpButtonCollider.Set(false);
                                     dataContainer.SetHelpAnswered(data.chat_id);
@@ -84,14 +84,14 @@ public class GVGMemberNode : MonoBehaviour
                                 // 611: the battle has ended, so the entry is recorded as not
                                 // answered, which keeps the button disabled when the row is
                                 // redrawn.
-                                case 611:
+                                case ServerConst.GVG_ANSEWER_SUPPORT_CLEARED:
                                     text = "すでにバトルは終了しています。";
                                     m_HelpButtonCollider.Set(false);
                                     dataContainer.SetHelpNotAnswered(data.chat_id);
                                     break;
                                 // 601: the player was not in the guild when the battle began; only
                                 // the button is disabled, nothing is recorded.
-                                case 601:
+                                case ServerConst.GVG_NO_PRIVILEGE:
                                     text = "ギルドバトル開始時に\nギルドに所属していなかったため\n救援を送ることができません。";
                                     m_HelpButtonCollider.Set(false);
                                     break;
