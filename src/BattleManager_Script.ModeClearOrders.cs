@@ -251,7 +251,7 @@ public partial class BattleManager_Script: MonoBehaviour {
       // damage; this does not match the order the arrays were built in.
       dataContainer.Cm.setTask(dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array2, array4, array1, array3, ClearDuelQuestRes =>
       {
-        if (ClearDuelQuestRes.Rescode == 0) {
+        if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_NONE) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
           this.mDuelCurrentRank = ClearDuelQuestRes.DuelQuestResult[0].current_rank;
           this.mDuelBestRank = ClearDuelQuestRes.DuelQuestResult[0].best_rank;
@@ -273,25 +273,25 @@ public partial class BattleManager_Script: MonoBehaviour {
           string _message = string.Empty;
           // Codes 2001-2004 mean the duel is closed or has become invalid and get their own text.
           // Every other code shows its number.
-          if (ClearDuelQuestRes.Rescode == 2000)
+          if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_ERROR)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2001)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_CLOSE)
             _message = "現在デュエルは開催されていません。";
-          else if (ClearDuelQuestRes.Rescode == 2002)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_TIMEUP)
             _message = "長時間更新がありませんでしたので、このデュエルは無効になります。";
-          else if (ClearDuelQuestRes.Rescode == 2003)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_PARAM_ERROR_SELF)
             _message = "状況が更新されましたので、このデュエルは無効になります。";
-          else if (ClearDuelQuestRes.Rescode == 2004)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_PARAM_ERROR_ENEMY)
             _message = "状況が更新されましたので、このデュエルは無効になります。";
-          else if (ClearDuelQuestRes.Rescode == 2005)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_BAD_STATUS)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2006)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_BAD_STATUS_TIME)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2007)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_BAD_STATUS_BP)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2008)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_FAILED_UPDATE_RANKING)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2009)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_BUF_LOST)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
           else
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
@@ -357,7 +357,7 @@ public partial class BattleManager_Script: MonoBehaviour {
       // shared with duels.
       dataContainer.Cm.setTask(dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array1, array3, ClearDuelQuestRes =>
       {
-        if (ClearDuelQuestRes.Rescode == 0) {
+        if (ClearDuelQuestRes.Rescode == ServerConst.SPARRING_CLEAR_NONE) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
           this.mDuelCurrentRank = ClearDuelQuestRes.DuelQuestResult[0].current_rank;
           this.mDuelBestRank = ClearDuelQuestRes.DuelQuestResult[0].best_rank;
@@ -373,15 +373,15 @@ public partial class BattleManager_Script: MonoBehaviour {
           this.SetRecordOrder(false);
         } else {
           string _message = string.Empty;
-          if (ClearDuelQuestRes.Rescode == 2000)
+          if (ClearDuelQuestRes.Rescode == ServerConst.SPARRING_CLEAR_ERROR)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2002)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.SPARRING_CLEAR_TIMEUP)
             _message = "長時間更新がありませんでしたので、このデュエルは無効になります。";
-          else if (ClearDuelQuestRes.Rescode == 2005)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.SPARRING_CLEAR_BAD_STATUS)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2007)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.SPARRING_CLEAR_BAD_STATUS_BP)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
-          else if (ClearDuelQuestRes.Rescode == 2009)
+          else if (ClearDuelQuestRes.Rescode == ServerConst.SPARRING_CLEAR_BUF_LOST)
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n予期せぬエラーが発生しました。";
           else
             _message = "エラー番号:" + ClearDuelQuestRes.Rescode.ToString() + "\n通信エラーが発生しました。";

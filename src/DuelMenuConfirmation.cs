@@ -651,7 +651,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 					MyPageTransControl.Instance.Trans("DuelMenu");
 				};
 				WaitIcon.Stop ();
-				if (DuelStartQuestRes.Rescode == 0) {
+				if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_NONE) {
 					dataContainer.DuelParam = DuelStartQuestRes.DuelXml[0];
 					dataContainer.QuestInfo = DuelStartQuestRes.Quest [0];
 					// Every battle that starts from this screen is marked with category 103, in
@@ -699,21 +699,21 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 					// Clears the start action so that a second tap during the scene fade cannot
 					// send another start request.
 					m_Clicks [DuelStartAtlas].m_Action = null;
-				} else if (DuelStartQuestRes.Rescode == 1000) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_ERROR) {
 					new PopupMessage.Builder ()
 													.setText ("エラー" + DuelStartQuestRes.Rescode.ToString () + "\n予期せぬエラーが発生しました。")
 													.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
 							popup.close ();
 						})
 													.open ();
-				} else if (DuelStartQuestRes.Rescode == 1001) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_CLOSE) {
 					new PopupMessage.Builder ()
 													.setText ("現在デュエルは開催されていません。")
 													.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
 							popup.close ();
 						})
 													.open ();
-				} else if (DuelStartQuestRes.Rescode == 1002) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_TIMEUP) {
 					// Codes 1002, 1004, 1005 and 1007 mean the opponent list is stale. Each of
 					// them returns the player to DuelMenu to refresh.
 					new PopupMessage.Builder ()
@@ -723,14 +723,14 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 							click ();
 						})
 													.open ();
-				} else if (DuelStartQuestRes.Rescode == 1003) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_NO_DP) {
 					new PopupMessage.Builder ()
 													.setText ("DPが不足しています。\n戦闘を開始する事ができません。")
 													.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
 							popup.close ();
 						})
 													.open ();
-				} else if (DuelStartQuestRes.Rescode == 1004) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_PARAM_ERROR) {
 					new PopupMessage.Builder ()
 													.setText ("戦闘状況が最新ではありません。\n更新後に改めて選択して下さい。")
 													.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -738,7 +738,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 							click ();
 						})
 													.open ();
-				} else if (DuelStartQuestRes.Rescode == 1005) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_MATCHING) {
 					new PopupMessage.Builder ()
 													.setText ("戦闘状況が最新ではありません。\n更新後に改めて選択して下さい。")
 													.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -746,14 +746,14 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 							click ();
 						})
 													.open ();
-				} else if (DuelStartQuestRes.Rescode == 1006) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_BAD_STATUS) {
 					new PopupMessage.Builder ()
 													.setText ("エラー" + DuelStartQuestRes.Rescode.ToString () + "\n予期せぬエラーが発生しました。")
 													.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
 							popup.close ();
 						})
 													.open ();
-				} else if (DuelStartQuestRes.Rescode == 1007) {
+				} else if (DuelStartQuestRes.Rescode == ServerConst.DUEL_START_MATCHING_ENEMY) {
 					new PopupMessage.Builder ()
 													.setText ("対戦相手がバトル中のため、対戦相手を変更します。")
 													.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -817,7 +817,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 					MyPageTransControl.Instance.Trans("GuildChatMenu");
 				};
 			WaitIcon.Stop ();
-			if (DuelStartQuestRes.Rescode == 0) {
+			if (DuelStartQuestRes.Rescode == ServerConst.SPARRING_START_NONE) {
 				dataContainer.DuelParam = DuelStartQuestRes.DuelXml[0];
 				dataContainer.QuestInfo = DuelStartQuestRes.Quest [0];
 				dataContainer.QuestInfo.category = 103;
@@ -860,7 +860,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 				// Clears the sparring start action so that a second tap during the scene fade
 				// cannot send another start request.
 				m_Clicks [DuelStartAtlas02].m_Action = null;
-			} else if (DuelStartQuestRes.Rescode == 1000) {
+			} else if (DuelStartQuestRes.Rescode == ServerConst.SPARRING_START_ERROR) {
 				new PopupMessage.Builder ()
 					.setText ("エラー" + DuelStartQuestRes.Rescode.ToString () + "\n予期せぬエラーが発生しました。")
 					.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -868,7 +868,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 						click();
 					})
 					.open ();
-			} else if (DuelStartQuestRes.Rescode == 1002) {
+			} else if (DuelStartQuestRes.Rescode == ServerConst.SPARRING_START_TIMEUP) {
 				new PopupMessage.Builder ()
 					.setText ("このルームの有効時間が終了しました。")
 					.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -876,7 +876,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 						click();
 					})
 					.open ();
-			} else if (DuelStartQuestRes.Rescode == 1005) {
+			} else if (DuelStartQuestRes.Rescode == ServerConst.SPARRING_START_MATCHING) {
 				new PopupMessage.Builder ()
 					.setText ("すでに他のユーザーと戦闘中です。")
 					.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -884,7 +884,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 						click();
 					})
 					.open ();
-			} else if (DuelStartQuestRes.Rescode == 1103) {
+			} else if (DuelStartQuestRes.Rescode == ServerConst.SPARRING_START_CANCEL) {
 				new PopupMessage.Builder ()
 					.setText ("このルームは削除されました。")
 					.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -892,7 +892,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 						click();
 					})
 					.open ();
-			} else if (DuelStartQuestRes.Rescode == 1006) {
+			} else if (DuelStartQuestRes.Rescode == ServerConst.SPARRING_START_BAD_STATUS) {
 				new PopupMessage.Builder ()
 					.setText ("エラー" + DuelStartQuestRes.Rescode.ToString () + "\n予期せぬエラーが発生しました。")
 					.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
@@ -900,7 +900,7 @@ public class DuelMenuConfirmation : MenuBaseSingleton<DuelMenuConfirmation>
 						click();
 					})
 					.open ();
-			} else if (DuelStartQuestRes.Rescode == 1101) {
+			} else if (DuelStartQuestRes.Rescode == ServerConst.SPARRING_START_BAD_STATUS_DECK) {
 				new PopupMessage.Builder ()
 					.setText ("エラー" + DuelStartQuestRes.Rescode.ToString () + "\n予期せぬエラーが発生しました。")
 					.addButton (PopupButton.typeOk, delegate(PopupMessage popup) {
