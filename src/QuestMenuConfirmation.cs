@@ -1428,17 +1428,17 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
                     }
 
                     // エラー時.
-                    else if(raid_rescode == 701) // レイド期間外
+                    else if(raid_rescode == ServerConst.RAID_RES_CLOSE) // レイド期間外
                     {
                         message = "開催期間が終わっています。\nホームに戻ります。";
                         ok_click = () => { MyPageTransControl.Instance.Trans("HomeTopMenu");};
                     }
-                    else if(raid_rescode == 702) // 撃破済み
+                    else if(raid_rescode == ServerConst.RAID_RES_KILLED) // 撃破済み
                     {
                         message = "すでに凶敵が討伐されています。";
                         ok_click = () => { MyPageTransControl.Instance.Back();};
                     }
-                    else if(raid_rescode == 703) // 未開招待
+                    else if(raid_rescode == ServerConst.RAID_RES_TIMEUP) // 未開招待
                     {
                         message = "すでに凶敵は立ち去りました。";
                         ok_click = () => { MyPageTransControl.Instance.Back(); };
@@ -1462,7 +1462,7 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 			// set it back to 0. The success branch leaves it at 700.
 			QuestPartyManager manager = GetCenterManager();
 			if(manager == null) return;
-			dataContainer.RaidRescode = 700; // 開始時点で倍率1倍.
+			dataContainer.RaidRescode = ServerConst.RAID_RES_NON; // 開始時点で倍率1倍.
             dataContainer.QuestActiveDeckID = manager.m_DeckIndex;
 		    Debug.Log("Send Deck ID = " + manager.m_DeckIndex);
 	        WaitIcon.Go();

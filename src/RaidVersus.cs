@@ -589,12 +589,12 @@ public class RaidVersus : MenuBaseSingleton<RaidVersus>
                     // Only code 704 reaches the checks below, so the 700 and 703 tests never pass;
                     // heavy ends up true only when help is enabled, time remains and the boss is
                     // the player's own.
-                    case 704:
+                    case ServerConst.RAID_RES_FAILED:
                         var raidFailed = RaidQuestFailed.Instance;
                         bool heavy = MyEnableHelp == 1;
-                        if (dataContainer.RaidRescode == 700) {
+                        if (dataContainer.RaidRescode == ServerConst.RAID_RES_NON) {
                             heavy = false;
-                        } else if (dataContainer.RaidRescode == 703 ||
+                        } else if (dataContainer.RaidRescode == ServerConst.RAID_RES_TIMEUP ||
                             isTimeUp(raidboss)) {
                             heavy = false;
                         } else if (raidboss.owner_user_id != dataContainer.UserBase.user_id) {
@@ -602,20 +602,20 @@ public class RaidVersus : MenuBaseSingleton<RaidVersus>
                         }
                         raidFailed.GetComponent<RaidQuestFailed>().Set(raidboss, heavy, MyAtlasLoad.hasAtlas);
                         break;
-                    case 701:
-                    case 702:
-                    case 703:
+                    case ServerConst.RAID_RES_CLOSE:
+                    case ServerConst.RAID_RES_KILLED:
+                    case ServerConst.RAID_RES_TIMEUP:
                         RaidBossNodeClickAction(raidboss);
                         break;
-                    case 700:
-                    case 705:
-                    case 706:
+                    case ServerConst.RAID_RES_NON:
+                    case ServerConst.RAID_RES_NO_TP:
+                    case ServerConst.RAID_RES_TP_MAX:
                     default:
                         break;
                 }
                 // Reset to 700 so the same battle result is not handled again the next time the
                 // screen opens.
-                dataContainer.RaidRescode = 700;
+                dataContainer.RaidRescode = ServerConst.RAID_RES_NON;
             }
         }
         StartCoroutine(_RenewGetRaidTop());
