@@ -89,7 +89,7 @@ public abstract class ChatTableViewBase : TableViewExtend {
 	
 						// 9001 and 9002 show a popup and change scene on OK, but success still
 						// runs afterwards with that response.
-						if (res.Rescode == 9001) {
+						if (res.Rescode == ResponseCode.RESOURCE_UPDATE) {
 
 							string message = "新しい配信データがあります。\nロードするためにホームに戻ります。";
 							Action go_home = delegate {
@@ -101,7 +101,7 @@ public abstract class ChatTableViewBase : TableViewExtend {
 							.setErrorPop(true)
 							.open();
 							
-						} else if (res.Rescode == 9002) {
+						} else if (res.Rescode == ResponseCode.SERVER_UPDATE) {
 							
 							string message = "新しい配信データがあります。\nロードするためにタイトルに戻ります。";
 							Action go_title = delegate {

@@ -217,13 +217,13 @@ public class LotoMenu : MenuBaseManagerSingleton<LotoMenu>
 				this.LoadXml();
 				break;
 				//新しい配信データあり
-			case 9001:
+			case ResponseCode.RESOURCE_UPDATE:
 				WaitIcon.Stop();
 				string caution_900 = "新しい配信データがあります。\nロードするためにホームに戻ります。";
 				Action<PopupMessage> close900 = (x) => { MainMenu.GetInstance().ChangeSceneFade("MyPage"); x.close(); };
 				new PopupMessage.Builder().setText(caution_900).addButton(PopupButton.typeOk, close900).setErrorPop(true).open();
 				break;
-			case 9002:
+			case ResponseCode.SERVER_UPDATE:
 				WaitIcon.Stop();
 				string caution_901 = "新しい配信データがあります。\nロードするためにタイトルに戻ります。";
 				Action<PopupMessage> close901 = (x) => { MainMenu.GetInstance().ChangeSceneFade("Title"); x.close(); };

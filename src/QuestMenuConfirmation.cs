@@ -1575,11 +1575,11 @@ public class QuestMenuConfirmation : MenuBaseSingleton<QuestMenuConfirmation>
 						})
 						.open();
 				}
-				else if(ResRestBp.Rescode == 802) // 無駄通信.
+				else if(ResRestBp.Rescode == ResponseCode.CANCEL_BP_MAX_OR_OVER) // 無駄通信.
 				{
 					check_mes("BPが回復しているため、\nキャンセルされました。");
 				}
-				else if(ResRestBp.Rescode == 804) // イベント終了.
+				else if(ResRestBp.Rescode == ResponseCode.CANCEL_BP_END_EVENT) // イベント終了.
 				{
 					check_mes("イベントが終了しているため、\nキャンセルされました。");
 				}

@@ -44,7 +44,7 @@ namespace MyPageConnectAPI {
 								break;
 							// 9001 and 9002 show an error popup and change scene (home or title);
 							// res_success is not called.
-							case 9001:
+							case ResponseCode.RESOURCE_UPDATE:
 								{
 									string	message	= "新しい配信データがあります。\nロードするためにホームに戻ります。";
 
@@ -56,7 +56,7 @@ namespace MyPageConnectAPI {
 										} ).setErrorPop( true ).open();
 								}
 								break;
-							case 9002:
+							case ResponseCode.SERVER_UPDATE:
 								{
 									string	message	= "新しい配信データがあります。\nロードするためにタイトルに戻ります。";
 									new PopupMessage.Builder()

@@ -56,7 +56,7 @@ namespace MyPageConnectAPI
                         }
                         break;
                     // 9001 sends the player back to the home scene once they confirm the popup.
-                    case 9001:          // メンテナンス発生
+                    case ResponseCode.RESOURCE_UPDATE:          // メンテナンス発生
                         {
                             new PopupMessage.Builder()
                                .setText("新しい配信データがあります。\nロードするためにホームに戻ります。")
@@ -74,7 +74,7 @@ namespace MyPageConnectAPI
                         }
                         break;
                     // 9002 needs a deeper reload, so it goes to the title scene.
-                    case 9002:        // ホームかタイトルに戻って下さい。
+                    case ResponseCode.SERVER_UPDATE:        // ホームかタイトルに戻って下さい。
                         {
                             new PopupMessage.Builder()
                                 .setText("新しい配信データがあります。\nロードするためにタイトルに戻ります。")

@@ -64,14 +64,14 @@ namespace MyPageConnectAPI
                     x.close();
                     MyPageTransControl.Instance.Trans("LotoMenu");
                 };
-            } else if( rescode == 9001 ) {
+            } else if( rescode == ResponseCode.RESOURCE_UPDATE ) {
                 message = "新しい配信データがあります。\nロードするためにホームに戻ります。";
                 se = (PopupMessage x) => {
                     x.close();
                     MainMenu.GetInstance().ChangeSceneFade("MyPage");
                 };
 						
-            } else if( rescode == 9002 ) {
+            } else if( rescode == ResponseCode.SERVER_UPDATE ) {
                 message = "新しい配信データがあります。\nロードするためにタイトルに戻ります。";
                 se = (PopupMessage x) => {
                     x.close();
