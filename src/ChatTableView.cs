@@ -141,7 +141,7 @@ public abstract class ChatTableView : ChatTableViewBase
                     return;
                 }
 
-                if (res.Rescode == 300 && res.ErrorMsg != string.Empty)
+                if (res.Rescode == ServerConst.NGWORD_ERROR && res.ErrorMsg != string.Empty)
                 {
                     new PopupMessage.Builder().setText(res.ErrorMsg)
                     .addButton(PopupButton.typeOk)
@@ -150,7 +150,7 @@ public abstract class ChatTableView : ChatTableViewBase
                     return;
                 }
 
-                if ( res.Rescode != 0 && res.Rescode != 301 )
+                if ( res.Rescode != 0 && res.Rescode != ServerConst.NGWORD_ERROR_FILTER )
 				{
 					PopupError.Open( null, null );
 					
@@ -260,7 +260,7 @@ public abstract class ChatTableView : ChatTableViewBase
 					return;
 				}
 				
-				if( res.Rescode != 0 && res.Rescode != 301 )
+				if( res.Rescode != 0 && res.Rescode != ServerConst.NGWORD_ERROR_FILTER )
 				{
 					PopupError.Open( null, null );
 					

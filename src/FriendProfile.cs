@@ -78,7 +78,7 @@ public class FriendProfile : MenuBaseSingleton<FriendProfile> {
 							dataContainer.FriendAbility = GetProfileRes.Ability[0];
 							m_LabelHitokoto.text = dataContainer.Profile.profile;
 							m_Point.m_Value = GetProfileRes.Profile[0].all_unit_combat;
-						} else if( GetProfileRes.Rescode == 201 ) {
+						} else if( GetProfileRes.Rescode == ServerConst.ERROR_BLOCKED_USER ) {
 							string text =
 								"ブロックされています。";
 							System.Action ok_click =

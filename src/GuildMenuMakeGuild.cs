@@ -215,7 +215,7 @@ public class GuildMenuMakeGuild : MenuBaseSingleton<GuildMenuMakeGuild>
 														                                            .addButton(PopupButton.typeOk, null)
 														                                            .open();
 												                                            break;
-											                                            case 300:
+											                                            case ServerConst.NGWORD_ERROR:
 												                                            // NGワードが含まれている
 												
 												                                            string text = "不正なワードが含まれているため、\nギルドの作成に失敗しました。";
@@ -228,7 +228,7 @@ public class GuildMenuMakeGuild : MenuBaseSingleton<GuildMenuMakeGuild>
 												                                            break;
 											                                            // Code 301 and any unknown code share the generic
 											                                            // error popup.
-											                                            case 301:
+											                                            case ServerConst.NGWORD_ERROR_FILTER:
 											                                            default:
 												                                            PopupError.Open();
 												                                            break;

@@ -362,7 +362,7 @@ public class GuildMenuScoutClan : MenuBaseSingleton<GuildMenuScoutClan>
 							// Known failure codes get their own text; any other code gets the
 							// generic failure text.
 							switch (res.Rescode) {
-							case 201:
+							case ServerConst.ERROR_BLOCKED_USER:
 								builder.setText("[ff0000]" + clan_data.name + "\n[000000]のギルドマスターにブロックされているため、\n加入できません。");
 								break;
 							case ServerConst.RES_CLAN_IN_GVG_TOURNAMENT:

@@ -441,7 +441,7 @@ public class HomeMenuPresent : MenuBaseSingleton<HomeMenuPresent>
                                         success();
                                     };
                                 }
-                                else if( res.Rescode == 115 || res.Rescode == 116)
+                                else if( res.Rescode == ServerConst.LP_OVER || res.Rescode == ServerConst.ITEM_OVER)
                                 {
                                     m_MassageList.Add(res.ErrorMsg);
 
@@ -490,7 +490,7 @@ public class HomeMenuPresent : MenuBaseSingleton<HomeMenuPresent>
                             complete();
                         };
                     }
-                    else if(res.Rescode == 116 || res.Rescode==115)
+                    else if(res.Rescode == ServerConst.ITEM_OVER || res.Rescode==ServerConst.LP_OVER)
                     {
                         m_MassageList.Add(res.ErrorMsg);
 

@@ -99,7 +99,7 @@ public class OtherMenuProfile : MenuBaseSingleton<OtherMenuProfile> {
 						if(GetProfileRes.Rescode == 0){
 							m_IsGetProfile = true;
 						// ブロック中
-						}else if(GetProfileRes.Rescode == 201){
+						}else if(GetProfileRes.Rescode == ServerConst.ERROR_BLOCKED_USER){
 							m_IsCancelInitilize = true;
 							string errorText = ("ブロックされているため、\n表示することができません。");
 							new PopupMessage.Builder()
@@ -305,7 +305,7 @@ public class OtherMenuProfile : MenuBaseSingleton<OtherMenuProfile> {
 
 												break;
 											// 不正チェックNG.
-											case 300:
+											case ServerConst.NGWORD_ERROR:
 												b.setText( "[000000]不適切な表現が含まれています。" );
 												break;
 											// ギルバト開催中.
@@ -435,7 +435,7 @@ public class OtherMenuProfile : MenuBaseSingleton<OtherMenuProfile> {
 												m_LabelHitokoto.text = dataContainer.Profile.profile;
 												break;
 											// 不正チェックNG.
-											case 300:
+											case ServerConst.NGWORD_ERROR:
 												b.setText( "[000000]不適切な表現が含まれています。" );
 												break;
 											// エラー.

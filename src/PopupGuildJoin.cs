@@ -84,7 +84,7 @@ public class PopupGuildJoin {
 									// failure, each with a close button only.
 									switch( res.Rescode )
 									{
-									case 201:
+									case ServerConst.ERROR_BLOCKED_USER:
 										builder.setText( string.Format( "[ff0000]{0}\n[000000]のギルドマスターにブロックされているため、\n{1}できません。", name, action ) );
 										break;
 

@@ -70,7 +70,7 @@ public class PopupGuildSolicitation {
 								{
 									switch( res.Rescode )
 									{
-									case 201:
+									case ServerConst.ERROR_BLOCKED_USER:
 										builder.setText( "相手にブロックされているため、\n勧誘できません。" );
 										break;
 
