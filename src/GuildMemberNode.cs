@@ -127,9 +127,9 @@ public class GuildMemberNode : MonoBehaviour {
         // Disable all three action buttons first; the branches below re-enable only what the
         // viewer's job permits.
         SetButtonEnable(false,false,false);
-        if (my_job == 1)
+        if (my_job == ServerConst.CLAN_JOB_SUBMASTER)
         {
-            if (member_data.job_id == 0)
+            if (member_data.job_id == ServerConst.CLAN_JOB_MEMBER)
             {
                 SetButtonEnable(false,false,true);
 
@@ -137,9 +137,9 @@ public class GuildMemberNode : MonoBehaviour {
                 m_Click[2].m_Action = () => RemoveMemberSequence();
             }
         }
-        else if (my_job == 2)
+        else if (my_job == ServerConst.CLAN_JOB_MASTER)
         {
-            if (member_data.job_id == 0)
+            if (member_data.job_id == ServerConst.CLAN_JOB_MEMBER)
             {
                 // A job 2 viewer acting on a job 0 member can raise them to 2 or 1.
                 SetButtonEnable(true, true, true);
@@ -147,32 +147,32 @@ public class GuildMemberNode : MonoBehaviour {
                 m_Click[0].m_Action = () => 
                 { 
                     CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                    change_job(2); 
+                    change_job(ServerConst.CLAN_JOB_MASTER); 
                 };
 
                 m_Click[1].m_Action = () =>
                 {
                     CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                    change_job(1);
+                    change_job(ServerConst.CLAN_JOB_SUBMASTER);
                 };
 
                 m_MemberData = member_data;
                 m_Click[2].m_Action = () => RemoveMemberSequence();
             }
-            else if (member_data.job_id == 1)
+            else if (member_data.job_id == ServerConst.CLAN_JOB_SUBMASTER)
             {
                 // For a job 1 member the second button sets job 0, which is a demotion.
                 SetButtonEnable(true, true, true);
                 m_Click[0].m_Action = () =>
                 {
                     CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                    change_job(2);
+                    change_job(ServerConst.CLAN_JOB_MASTER);
                 };
 
                 m_Click[1].m_Action = () =>
                 {
                     CommonAudio.PlaySE(CommonAudio.SE.NOMAL_TAP);
-                    change_job(0); 
+                    change_job(ServerConst.CLAN_JOB_MEMBER); 
                 };
                 m_MemberData = member_data;
                 m_Click[2].m_Action = () => RemoveMemberSequence();
@@ -182,8 +182,8 @@ public class GuildMemberNode : MonoBehaviour {
         // Defender buttons 6 and 7 are visible only to a job 2 viewer, and are disabled when the
         // member is already the defender.
         m_DefenceObject.SetActive(member_data.is_defender == 1);
-        m_Button[6].gameObject.SetActive(my_job == 2);
-        m_Button[7].gameObject.SetActive(my_job == 2);
+        m_Button[6].gameObject.SetActive(my_job == ServerConst.CLAN_JOB_MASTER);
+        m_Button[7].gameObject.SetActive(my_job == ServerConst.CLAN_JOB_MASTER);
 
         if (member_data.is_defender == 1)
         {
@@ -241,7 +241,7 @@ public class GuildMemberNode : MonoBehaviour {
 
         // The same button shows the dismiss sprite for job 1 members and the appoint sprite
         // otherwise, in step with change_job(0) or change_job(1).
-        if(member_data.job_id == 1)
+        if(member_data.job_id == ServerConst.CLAN_JOB_SUBMASTER)
         {
             m_DoSubMaster.spriteName = "tx_g_member_btn_dismissal";
         }else

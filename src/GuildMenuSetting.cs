@@ -91,7 +91,7 @@ public class GuildMenuSetting : MenuBaseSingleton<GuildMenuSetting> {
 		}
 
 		bool is_mod_permit = false;
-		if ((jobId == 2) || (jobId == 1)) { is_mod_permit = true; }
+		if ((jobId == ServerConst.CLAN_JOB_MASTER) || (jobId == ServerConst.CLAN_JOB_SUBMASTER)) { is_mod_permit = true; }
 
 		if (is_mod_permit) {
 			m_Sprites[0].spriteName = "tx_g_setting1_btn_change";
