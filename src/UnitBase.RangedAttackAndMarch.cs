@@ -21,7 +21,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mPlayerLockFlag = false;
 		// Seconds since the last attack started. Compared below against the attack speed value
 		// after the GvG and ex-skill adjustments, so larger values mean slower attacks.
-		float num = Time.time - mAttackStart;
+		float sinceAttackStart = Time.time - mAttackStart;
 		if (mUnitAnim.IsAnimEnd() && mUnitAnim.GetAnimState() != eANIMATION_STATE.eSTATE_WAIT)
 		{
 			mUnitAnim.PlayAnim(eANIMATION_STATE.eSTATE_WAIT, mPosVec);
@@ -32,22 +32,22 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		float gvGAspUp = GetGvgAspUp(mArmyParamData.paramAttackSpeed);
 		gvGAspUp = GetExSkillAsp(gvGAspUp);
-		if (num >= gvGAspUp)
+		if (sinceAttackStart >= gvGAspUp)
 		{
 			if (!deth)
 			{
-				bool flag = false;
+				bool randomDamageLongRange = false;
 				// With the random damage rate ability active and an attack range over 120, no new
 				// attack starts here. The firing branch below zeroes the bullet damage under the
 				// same test.
 				if (mAdditionalTypeFlag[RANDOM_DAMAGE_RATE] && mArmyParamData.paramAttackRange > 120f)
 				{
-					flag = true;
+					randomDamageLongRange = true;
 				}
 				// The slot at mBulletCount is the next slot to be reused in the bullet ring. An
 				// attack only starts when that slot is idle, so a bullet still in flight is never
 				// overwritten.
-				if (mUnitBullet[mBulletCount].IsStandby() && !flag)
+				if (mUnitBullet[mBulletCount].IsStandby() && !randomDamageLongRange)
 				{
 					mPosVec = target - pos;
 					mPosVec.Normalize();
@@ -140,46 +140,46 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			{
 				AtkSePlay();
 			}
-			float num2 = 0f;
+			float bulletAngle = 0f;
 			// eventAVal identifies the muzzle point for this event. The offsets are added to the
 			// unit position to get the bullet spawn point.
 			CalcBulletOffset(eventAVal, out float xOffset, out float yOffset);
 			int paramAtkEndSe = mArmyParamData.paramAtkEndSe;
-			// When flag2 is true the bullet homes on the target object. Multi-damage types and
+			// When singleTarget is true the bullet homes on the target object. Multi-damage types and
 			// ability bombs clear it, so they aim at a fixed point instead: the target's position
 			// at the moment of firing.
-			bool flag2 = true;
+			bool singleTarget = true;
 			if (mArmyParamData.paramDamageType == eDAMAGE_TYPE.eMULTI_DAMAGE || mArmyParamData.paramDamageType == eDAMAGE_TYPE.eTWIN_MULTI_DAMAGE)
 			{
-				flag2 = false;
+				singleTarget = false;
 			}
 			if (mAbilityBomb)
 			{
-				flag2 = false;
+				singleTarget = false;
 			}
 			// The base attack value is replaced by the manager's per-unit attack, which is then
 			// passed through the ex-skill and GvG modifiers in that order.
-			int num3 = mArmyParamData.paramAttack;
+			int damage = mArmyParamData.paramAttack;
 			if (mPlayerFlag)
 			{
-				num3 = mBattleManager.GetPlayerUnit(mUnitID).GetExAttack();
-				num3 = mBattleManager.GetPlayerUnit(mUnitID).GetExSkillAttack(num3);
-				num3 = mBattleManager.GetPlayerUnit(mUnitID).GetGvgAttackUp(num3);
+				damage = mBattleManager.GetPlayerUnit(mUnitID).GetExAttack();
+				damage = mBattleManager.GetPlayerUnit(mUnitID).GetExSkillAttack(damage);
+				damage = mBattleManager.GetPlayerUnit(mUnitID).GetGvgAttackUp(damage);
 			}
 			else
 			{
-				num3 = mBattleManager.GetEnemyUnit(mUnitID).GetExAttack();
-				num3 = mBattleManager.GetEnemyUnit(mUnitID).GetExSkillAttack(num3);
-				num3 = mBattleManager.GetEnemyUnit(mUnitID).GetGvgAttackUp(num3);
+				damage = mBattleManager.GetEnemyUnit(mUnitID).GetExAttack();
+				damage = mBattleManager.GetEnemyUnit(mUnitID).GetExSkillAttack(damage);
+				damage = mBattleManager.GetEnemyUnit(mUnitID).GetGvgAttackUp(damage);
 			}
-			bool flag3 = false;
+			bool randomDamageLongRange = false;
 			if (mAdditionalTypeFlag[RANDOM_DAMAGE_RATE] && mArmyParamData.paramAttackRange > 120f)
 			{
-				flag3 = true;
+				randomDamageLongRange = true;
 			}
-			if (flag3)
+			if (randomDamageLongRange)
 			{
-				num3 = 0;
+				damage = 0;
 			}
 			// Each bullet's special tracking flag is reset here, because slots are reused. When
 			// the extra-bullet mode is active, tracking is switched on and damage is scaled by the
@@ -190,32 +190,32 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 				mUnitBullet[mBulletCount].SetSpTrackUse(set: false);
 				if (mBulletEx.GetBulletEx())
 				{
-					if (num3 > 0)
+					if (damage > 0)
 					{
-						float f = num3;
+						float f = damage;
 						f *= mBulletEx.GetBulletExDamageRate();
-						num3 = (int)f;
+						damage = (int)f;
 					}
 					mUnitBullet[mBulletCount].SetSpTrackUse(set: true);
 				}
 			}
-			num3 = GetExSkillDamageRate(num3);
+			damage = GetExSkillDamageRate(damage);
 			bool invincible = false;
 			// The enemy-side ex-skill step can mark the hit as invincible. That flag is passed on
 			// to the unit and position bullets, but not to the general and boss bullets.
-			num3 = GetEnemyExSkillDamageRate(num3, ref invincible);
-			if (flag2)
+			damage = GetEnemyExSkillDamageRate(damage, ref invincible);
+			if (singleTarget)
 			{
 				if (mTargetType == eCHOICE_TYPE.eUNIT)
 				{
 					if (mPlayerFlag)
 					{
-						mUnitBullet[mBulletCount].SetTargetEnemy(mBattleManager.GetEnemyUnit(mTargetUnitID), eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe, invincible);
+						mUnitBullet[mBulletCount].SetTargetEnemy(mBattleManager.GetEnemyUnit(mTargetUnitID), eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe, invincible);
 						mUnitBullet[mBulletCount].SetAdditionalParam(mInitAdditionalType, mInitAdditionalMax, mInitAdditionalRate);
 					}
 					else
 					{
-						mUnitBullet[mBulletCount].SetTargetPlayer(mBattleManager.GetPlayerUnit(mTargetUnitID), eOBJECT_TYPE.eENEMY_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe, invincible);
+						mUnitBullet[mBulletCount].SetTargetPlayer(mBattleManager.GetPlayerUnit(mTargetUnitID), eOBJECT_TYPE.eENEMY_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe, invincible);
 						mUnitBullet[mBulletCount].SetAdditionalParam(mInitAdditionalType, mInitAdditionalMax, mInitAdditionalRate);
 					}
 					// Advancing the index modulo mBulletMax cycles through the bullet pool. With a
@@ -227,11 +227,11 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 				{
 					if (mPlayerFlag)
 					{
-						mUnitBullet[mBulletCount].SetTargetGeneral(mBattleManager.GetGeneralUnit(mTargetGeneralID), eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe);
+						mUnitBullet[mBulletCount].SetTargetGeneral(mBattleManager.GetGeneralUnit(mTargetGeneralID), eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe);
 					}
 					else
 					{
-						mUnitBullet[mBulletCount].SetTargetGeneral(mBattleManager.GetGeneralUnit(mTargetGeneralID), eOBJECT_TYPE.eENEMY_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe);
+						mUnitBullet[mBulletCount].SetTargetGeneral(mBattleManager.GetGeneralUnit(mTargetGeneralID), eOBJECT_TYPE.eENEMY_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe);
 					}
 					mBulletCount++;
 					mBulletCount %= mBulletMax;
@@ -240,12 +240,12 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 				{
 					if (mPlayerFlag)
 					{
-						mUnitBullet[mBulletCount].SetTargetBoss(mBattleManager.GetBossUnit(mTargetBossID), eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe);
+						mUnitBullet[mBulletCount].SetTargetBoss(mBattleManager.GetBossUnit(mTargetBossID), eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe);
 						mUnitBullet[mBulletCount].SetAdditionalParam(mInitAdditionalType, mInitAdditionalMax, mInitAdditionalRate);
 					}
 					else
 					{
-						mUnitBullet[mBulletCount].SetTargetBoss(mBattleManager.GetBossUnit(mTargetBossID), eOBJECT_TYPE.eENEMY_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe);
+						mUnitBullet[mBulletCount].SetTargetBoss(mBattleManager.GetBossUnit(mTargetBossID), eOBJECT_TYPE.eENEMY_OBJECT, GetID(), base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe);
 						mUnitBullet[mBulletCount].SetAdditionalParam(mInitAdditionalType, mInitAdditionalMax, mInitAdditionalRate);
 					}
 					mBulletCount++;
@@ -254,22 +254,22 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			}
 			else
 			{
-				Vector2 vector;
+				Vector2 targetPos;
 				if (mPlayerFlag)
 				{
 					if (mTargetType == eCHOICE_TYPE.eUNIT)
 					{
-						vector = mBattleManager.GetEnemyUnit(mTargetUnitID).GetNowPosition();
+						targetPos = mBattleManager.GetEnemyUnit(mTargetUnitID).GetNowPosition();
 					}
 					else if (mTargetType == eCHOICE_TYPE.eGENERAL)
 					{
-						vector = mBattleManager.GetGeneralUnit(mTargetGeneralID).GetNowPosition();
+						targetPos = mBattleManager.GetGeneralUnit(mTargetGeneralID).GetNowPosition();
 					}
 					else
 					{
-						vector = mBattleManager.GetBossUnit(mTargetBossID).GetNowPosition();
+						targetPos = mBattleManager.GetBossUnit(mTargetBossID).GetNowPosition();
 					}
-					mUnitBullet[mBulletCount].SetTargetPosition(eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), vector.x, vector.y, base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe, invincible);
+					mUnitBullet[mBulletCount].SetTargetPosition(eOBJECT_TYPE.ePLAYER_OBJECT, GetID(), targetPos.x, targetPos.y, base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe, invincible);
 					mUnitBullet[mBulletCount].SetAdditionalParam(mInitAdditionalType, mInitAdditionalMax, mInitAdditionalRate);
 					mBulletCount++;
 					mBulletCount %= mBulletMax;
@@ -278,17 +278,17 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 				{
 					if (mTargetType == eCHOICE_TYPE.eUNIT)
 					{
-						vector = mBattleManager.GetPlayerUnit(mTargetUnitID).GetNowPosition();
+						targetPos = mBattleManager.GetPlayerUnit(mTargetUnitID).GetNowPosition();
 					}
 					else if (mTargetType == eCHOICE_TYPE.eGENERAL)
 					{
-						vector = mBattleManager.GetGeneralUnit(mTargetGeneralID).GetNowPosition();
+						targetPos = mBattleManager.GetGeneralUnit(mTargetGeneralID).GetNowPosition();
 					}
 					else
 					{
-						vector = mBattleManager.GetBossUnit(mTargetBossID).GetNowPosition();
+						targetPos = mBattleManager.GetBossUnit(mTargetBossID).GetNowPosition();
 					}
-					mUnitBullet[mBulletCount].SetTargetPosition(eOBJECT_TYPE.eENEMY_OBJECT, GetID(), vector.x, vector.y, base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, num2, num3, ExSkillArmyTarget(), paramAtkEndSe, invincible);
+					mUnitBullet[mBulletCount].SetTargetPosition(eOBJECT_TYPE.eENEMY_OBJECT, GetID(), targetPos.x, targetPos.y, base.transform.localPosition.x + xOffset, base.transform.localPosition.y + yOffset, bulletAngle, damage, ExSkillArmyTarget(), paramAtkEndSe, invincible);
 					mUnitBullet[mBulletCount].SetAdditionalParam(mInitAdditionalType, mInitAdditionalMax, mInitAdditionalRate);
 					mBulletCount++;
 					mBulletCount %= mBulletMax;
@@ -296,7 +296,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			}
 			// Extra bullets for sub-targets use the same damage, offsets and homing mode as the
 			// main shot.
-			CheckSubTargetBullet(xOffset, yOffset, num2, num3, paramAtkEndSe, flag2);
+			CheckSubTargetBullet(xOffset, yOffset, bulletAngle, damage, paramAtkEndSe, singleTarget);
 		}
 	}
 
@@ -721,8 +721,8 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		}
 		else
 		{
-			bool flag = false;
-			float num = float.MaxValue;
+			bool foundTarget = false;
+			float nearestDistance = float.MaxValue;
 			Vector2 position5 = new Vector2(base.transform.localPosition.x, base.transform.localPosition.y);
 			if (mArmyParamData.paramArmyType == eARMY_TYPE.eAERIAL)
 			{
@@ -734,17 +734,17 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			{
 				int playerHitEnableID = mBattleManager.GetPlayerHitEnableID(k);
 				Vector2 nowPosition = mBattleManager.GetPlayerUnit(playerHitEnableID).GetNowPosition();
-				float num2 = CollisionUtil.FastDistance(nowPosition, position5);
-				if (!(num2 < num))
+				float distance = CollisionUtil.FastDistance(nowPosition, position5);
+				if (!(distance < nearestDistance))
 				{
 					continue;
 				}
-				num = num2;
+				nearestDistance = distance;
 				mPosVec = nowPosition - position5;
 				mPosVec.Normalize();
-				flag = true;
+				foundTarget = true;
 			}
-			if (!flag && !mArenaMode)
+			if (!foundTarget && !mArenaMode)
 			{
 				mPosVec = mBattleManager.GetGeneralUnit(0).GetNowPosition() - position5;
 				mPosVec.Normalize();
@@ -755,16 +755,16 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			mUnitAnim.PlayAnim(eANIMATION_STATE.eSTATE_MOVE, mPosVec);
 		}
 		Vector2 a = mPosVec;
-		float num3 = 1f;
+		float rushRate = 1f;
 		if (mIsRush)
 		{
-			num3 = dataContainer.TrooperParam.move_rate;
+			rushRate = dataContainer.TrooperParam.move_rate;
 		}
 		float gvGMoveUp = GetGvgMoveUp(mArmyParamData.paramMoveSpeed);
 		gvGMoveUp = GetExSkillMove(gvGMoveUp);
 		// Step length per frame is move speed, after the GvG and ex-skill modifiers, times the
 		// aura multiplier, times the rush rate when rushing (otherwise 1).
-		a = a * (gvGMoveUp * mExAuraSpeed * num3);
+		a = a * (gvGMoveUp * mExAuraSpeed * rushRate);
 		base.transform.localPosition += new Vector3(a.x, a.y, 0f);
 		mRushTime += Mathf.Sqrt(a.x * a.x + a.y * a.y);
 		CheckSurvivalUnit();
@@ -808,55 +808,55 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			{
 				mTileMapNo = mBattleManager.CalcMapNo(base.transform.localPosition.x, base.transform.localPosition.y);
 				mBattleManager.MapNoToGamePos(mTileMapNo, out float rPosX, out float rPosY);
-				bool flag = true;
-				bool flag2 = true;
+				bool leftOfTileCentre = true;
+				bool belowTileCentre = true;
 				if (rPosX < base.transform.localPosition.x)
 				{
-					flag = false;
+					leftOfTileCentre = false;
 				}
 				if (rPosY < base.transform.localPosition.y)
 				{
-					flag2 = false;
+					belowTileCentre = false;
 				}
-				int num = -1;
-				int num2 = -1;
-				if (flag)
+				int columnOffset = -1;
+				int rowOffset = -1;
+				if (leftOfTileCentre)
 				{
-					num = -2;
+					columnOffset = -2;
 				}
-				if (flag2)
+				if (belowTileCentre)
 				{
-					num2 = -2;
+					rowOffset = -2;
 				}
-				int num3 = mTileMapNo % mTileMapWidth;
-				int num4 = mTileMapNo / mTileMapWidth;
-				num3 += num;
-				num4 += num2;
-				int num5 = num3 + 4;
-				int num6 = num4 + 4;
-				if (num3 < 0)
+				int startColumn = mTileMapNo % mTileMapWidth;
+				int startRow = mTileMapNo / mTileMapWidth;
+				startColumn += columnOffset;
+				startRow += rowOffset;
+				int endColumn = startColumn + 4;
+				int endRow = startRow + 4;
+				if (startColumn < 0)
 				{
-					num3 = 0;
+					startColumn = 0;
 				}
-				if (num4 < 0)
+				if (startRow < 0)
 				{
-					num4 = 0;
+					startRow = 0;
 				}
-				if (num5 > mTileMapWidth - 1)
+				if (endColumn > mTileMapWidth - 1)
 				{
-					num5 = mTileMapWidth - 1;
+					endColumn = mTileMapWidth - 1;
 				}
-				if (num6 > mTileMapHeight - 1)
+				if (endRow > mTileMapHeight - 1)
 				{
-					num6 = mTileMapHeight - 1;
+					endRow = mTileMapHeight - 1;
 				}
-				int num7 = 0;
-				for (int j = num4; j < num6; j++)
+				int blockIndex = 0;
+				for (int j = startRow; j < endRow; j++)
 				{
-					for (int k = num3; k < num5; k++)
+					for (int k = startColumn; k < endColumn; k++)
 					{
-						mCheckBlock[num7] = j * mTileMapWidth + k;
-						num7++;
+						mCheckBlock[blockIndex] = j * mTileMapWidth + k;
+						blockIndex++;
 					}
 				}
 			}
@@ -870,17 +870,17 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	/// </summary>
 	public void SetLevelUp(bool bMax = false)
 	{
-		float num = mParamMaxHp;
-		float num2 = mParamMaxAttack;
-		float num3 = mParamMaxDefense;
-		num *= mLevelUpHpRate;
-		num2 *= mLevelUpParamRate;
-		num3 *= mLevelUpParamRate;
-		mArmyParamData.paramHp += (int)num;
+		float hpGain = mParamMaxHp;
+		float attackGain = mParamMaxAttack;
+		float defenseGain = mParamMaxDefense;
+		hpGain *= mLevelUpHpRate;
+		attackGain *= mLevelUpParamRate;
+		defenseGain *= mLevelUpParamRate;
+		mArmyParamData.paramHp += (int)hpGain;
 		if (!bMax)
 		{
-			mArmyParamData.paramAttack += (int)num2;
-			mArmyParamData.paramDefense += (int)num3;
+			mArmyParamData.paramAttack += (int)attackGain;
+			mArmyParamData.paramDefense += (int)defenseGain;
 		}
 		if (mArmyParamData.paramHp > mParamMaxHp)
 		{
@@ -914,25 +914,25 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		mArmyParamData.paramDefense = mParamMaxDefense;
 		if (mPlayerFlag)
 		{
-			float num = mParamMaxAttack;
-			float num2 = mParamMaxDefense;
-			num *= mLevelUpParamRate;
-			num2 *= mLevelUpParamRate;
+			float attackGain = mParamMaxAttack;
+			float defenseGain = mParamMaxDefense;
+			attackGain *= mLevelUpParamRate;
+			defenseGain *= mLevelUpParamRate;
 			// Player units rebuild their stats from the base for card level - 1 level-ups. For
 			// example, attack 100 at a rate of 0.05 and level 5 gives 100 + 20. Levels below 1 are
 			// clamped so they add nothing.
-			num *= mBattleManager.GetBattleCardLv(mUnitID) - 1;
-			num2 *= mBattleManager.GetBattleCardLv(mUnitID) - 1;
-			if (num < 0f)
+			attackGain *= mBattleManager.GetBattleCardLv(mUnitID) - 1;
+			defenseGain *= mBattleManager.GetBattleCardLv(mUnitID) - 1;
+			if (attackGain < 0f)
 			{
-				num = 0f;
+				attackGain = 0f;
 			}
-			if (num2 < 0f)
+			if (defenseGain < 0f)
 			{
-				num2 = 0f;
+				defenseGain = 0f;
 			}
-			mArmyParamData.paramAttack += (int)num;
-			mArmyParamData.paramDefense += (int)num2;
+			mArmyParamData.paramAttack += (int)attackGain;
+			mArmyParamData.paramDefense += (int)defenseGain;
 		}
 	}
 
