@@ -1518,14 +1518,14 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
 		m_Labels["Evo2Value"].text = Math.Max(m_CardData.awake, 0).ToString();
 
         //スキル情報
-        string str = m_CardData.leader_skill_name;
-        if (str != null)
+        string leaderSkillName = m_CardData.leader_skill_name;
+        if (leaderSkillName != null)
         {
-            str = str.Replace("\r", string.Empty);
-            str = str.Replace("\n", string.Empty);
+            leaderSkillName = leaderSkillName.Replace("\r", string.Empty);
+            leaderSkillName = leaderSkillName.Replace("\n", string.Empty);
         }
         
-        m_Labels["LeaderSkillName"].text = str;
+        m_Labels["LeaderSkillName"].text = leaderSkillName;
         m_Labels["LeaderSkillName"].color = Color.white;
         m_Labels["LeaderSkillInfo"].text = m_CardData.leader_skill_summary;
         m_Labels["LeaderSkillInfo"].color = Color.white;
@@ -1559,14 +1559,14 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
         setColor(m_Labels["LeaderSkillName"], m_CardData.ex_leader_skill_id > 0);
         setColor(m_Labels["LeaderSkillInfo"], m_CardData.ex_leader_skill_id > 0);
         
-        string str2 = m_CardData.skill_name;
-        if (str2 != null)
+        string unitSkillName = m_CardData.skill_name;
+        if (unitSkillName != null)
         {
-            str2 = str2.Replace("\r", string.Empty);
-            str2 = str2.Replace("\n", string.Empty);
+            unitSkillName = unitSkillName.Replace("\r", string.Empty);
+            unitSkillName = unitSkillName.Replace("\n", string.Empty);
         }
         
-        m_Labels["UnitSkillName"].text = str2;
+        m_Labels["UnitSkillName"].text = unitSkillName;
         m_Labels["UnitSkillName"].color = Color.white;
         m_Labels["UnitSkillInfo"].text = m_CardData.skill_summary;
         m_Labels["UnitSkillInfo"].color = Color.white;
@@ -1586,14 +1586,14 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
         else
         {
             m_Clicks["AutoSkill"].gameObject.SetActive(true);
-            string str3 = m_UserAbility.name;
-            if (str3 != null)
+            string autoSkillName = m_UserAbility.name;
+            if (autoSkillName != null)
             {
-                str3 = str3.Replace("\r", string.Empty);
-                str3 = str3.Replace("\n", string.Empty);
+                autoSkillName = autoSkillName.Replace("\r", string.Empty);
+                autoSkillName = autoSkillName.Replace("\n", string.Empty);
             }
             
-            m_Labels["AutoSkillName"].text = str3;
+            m_Labels["AutoSkillName"].text = autoSkillName;
             m_Labels["AutoSkillName"].color = Color.white;
             m_Labels["AutoSkillInfo"].text = m_UserAbility.summary;
             m_Labels["AutoSkillInfo"].color = Color.white;
@@ -2165,26 +2165,26 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
 		{
 			case 0:		//リーダースキル
 				m_Sprites["DetailTitle"].spriteName = "tx_p_label_skillleader";
-				string str = m_CardData.leader_skill_name;
-				if (str != null)
+				string leaderSkillName = m_CardData.leader_skill_name;
+				if (leaderSkillName != null)
 				{
-					str = str.Replace("\r", string.Empty);
-					str = str.Replace("\n", string.Empty);
+					leaderSkillName = leaderSkillName.Replace("\r", string.Empty);
+					leaderSkillName = leaderSkillName.Replace("\n", string.Empty);
 				}
-				m_Labels["SkillDetailName"].text = str;
+				m_Labels["SkillDetailName"].text = leaderSkillName;
 				m_Labels["SkillDetailName"].color = Color.white;
 				m_Labels["SkillDetailInfo"].text = m_CardData.leader_skill_summary;
 				m_Labels["SkillDetailInfo"].color = Color.white;
 			break;
 			case 1:		//ユニットスキル
 				m_Sprites["DetailTitle"].spriteName = "tx_p_label_skillunit";
-				string str2 = m_CardData.skill_name;
-				if (str2 != null)
+				string unitSkillName = m_CardData.skill_name;
+				if (unitSkillName != null)
 				{
-					str2 = str2.Replace("\r", string.Empty);
-					str2 = str2.Replace("\n", string.Empty);
+					unitSkillName = unitSkillName.Replace("\r", string.Empty);
+					unitSkillName = unitSkillName.Replace("\n", string.Empty);
 				}
-				m_Labels["SkillDetailName"].text = str2;
+				m_Labels["SkillDetailName"].text = unitSkillName;
 				m_Labels["SkillDetailName"].color = Color.white;
 				m_Labels["SkillDetailInfo"].text = m_CardData.skill_summary;
 				m_Labels["SkillDetailInfo"].color = Color.white;
@@ -2192,13 +2192,13 @@ public class UnitStatusParam : MenuBaseSingleton<UnitStatusParam>
 			case 2:		//自動スキル
 				m_Labels["SkillLv"].gameObject.SetActive(true);
 				m_Sprites["DetailTitle"].spriteName = "tx_p_label_ability";
-				string str3 = m_UserAbility.name;
-				if (str3 != null)
+				string autoSkillName = m_UserAbility.name;
+				if (autoSkillName != null)
 				{
-					str3 = str3.Replace("\r", string.Empty);
-					str3 = str3.Replace("\n", string.Empty);
+					autoSkillName = autoSkillName.Replace("\r", string.Empty);
+					autoSkillName = autoSkillName.Replace("\n", string.Empty);
 				}
-				m_Labels["SkillDetailName"].text = str3;
+				m_Labels["SkillDetailName"].text = autoSkillName;
 				m_Labels["SkillDetailName"].color = Color.white;
 				m_Labels["SkillDetailInfo"].text = m_UserAbility.summary;
 				m_Labels["SkillDetailInfo"].color = Color.white;
