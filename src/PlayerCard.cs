@@ -147,35 +147,35 @@ public class PlayerCard : MonoBehaviour
 
   private void CheckSelectActive()
   {
-    bool flag = true;
+    bool inputEnabled = true;
     // While input is blocked, the full-gauge sound and wave are held back.
     if (this.mBattleManager.GetGameSkillFlag() || this.mBattleManager.GetGamePauseFlag() || this.mBattleManager.GetContinueFlag() || this.mBattleManager.GetQuestResultType() != eRESULT_TYPE.eNO_RESULT)
-      flag = false;
+      inputEnabled = false;
     int hp = this.mBattleManager.GetPlayerUnit(this.mCardID).GetHp();
     int maxHp = this.mBattleManager.GetPlayerUnit(this.mCardID).GetMaxHp();
     int skillPointAtStart = this.mBattleManager.GetBattleSkillPoint(this.mCardID);
     int skillPointMax = this.mBattleManager.GetBattleSkillPointMax(this.mCardID);
-    bool flag1 = this.mBattleManager.GetPlayerUnit(this.mCardID).IsDeath();
+    bool isDead = this.mBattleManager.GetPlayerUnit(this.mCardID).IsDeath();
     UnitBase.eUNIT_STATE unitState = this.mBattleManager.GetPlayerUnit(this.mCardID).GetUnitState();
     // At game end the card is left exactly as last drawn.
     if (unitState == UnitBase.eUNIT_STATE.eSTATE_GAME_END)
       return;
     if (this.mBattleManager.IsTutorialFlag() && hp <= 0)
-      flag1 = true;
-    float num1 = 0.0f;
-    float num2 = 0.0f;
+      isDead = true;
+    float hpRate = 0.0f;
+    float skillRate = 0.0f;
     // Clearing mMaxSeFlag whenever the gauge is below max lets the sound play again the next time
     // it fills.
     if (skillPointAtStart != (double) skillPointMax)
       this.mMaxSeFlag = false;
-    if (!flag1)
+    if (!isDead)
     {
       // maxHp must be non-zero.
-      num1 = hp / (float) maxHp;
-      if ((double) num1 < 0.0)
-        num1 = 0.0f;
+      hpRate = hp / (float) maxHp;
+      if ((double) hpRate < 0.0)
+        hpRate = 0.0f;
       if (skillPointAtStart > 0)
-        num2 = skillPointAtStart / (float) skillPointMax;
+        skillRate = skillPointAtStart / (float) skillPointMax;
       // Read before the gauges are forced on. A card that was hidden then redraws its bars even if
       // HP and skill points are unchanged.
       bool activeSelf = this.mLifeFrameObj.activeSelf;
@@ -189,15 +189,15 @@ public class PlayerCard : MonoBehaviour
       if (this.mLifeVal != hp || !activeSelf)
       {
         this.mLifeVal = hp;
-        this.mLifeScale.x = num1;
+        this.mLifeScale.x = hpRate;
         this.mLifeGaugeObj.transform.localScale = this.mLifeScale;
       }
       if (this.mSkillVal != skillPointAtStart || !activeSelf)
       {
         this.mSkillVal = skillPointAtStart;
-        this.mSkillSprite.fillAmount = num2;
+        this.mSkillSprite.fillAmount = skillRate;
       }
-      if (skillPointAtStart == skillPointMax && flag)
+      if (skillPointAtStart == skillPointMax && inputEnabled)
       {
         // Outside arena and tower the sound plays as soon as the gauge is full. In those modes it
         // waits for the game to start.
@@ -258,11 +258,11 @@ public class PlayerCard : MonoBehaviour
       if (this.mBattleManager.GetArmyCost(this.mCardID) <= (double) this.mBattleManager.GetCostCount())
       {
         this.mNotSpObj.SetActive(false);
-        if (!flag1)
+        if (!isDead)
         {
           // At 20% HP or more, the tint fades back to white. Below 20% it pulses between 1 and 0.5
           // at 0.025 per frame, which is 20 frames each way.
-          if ((double) num1 >= 0.200000002980232)
+          if ((double) hpRate >= 0.200000002980232)
           {
             this.mCardRedVal += 0.025f;
             if (this.mCardRedVal >= 1.0)
