@@ -160,27 +160,27 @@ public partial class BattleRoot : MonoBehaviour {
 		if(mLoadEnemySkillEffectStart == true && mLoadEnemySkillEffectFlag == false){
 	
 			// ロード中.
-			int num = mLoadEnemySkillEffectCount % 2;	//パーティカルで2モーション分入ってる場合を想定.
+			int effectSlot = mLoadEnemySkillEffectCount % 2;	//パーティカルで2モーション分入ってる場合を想定.
 			// Each enemy skill takes two consecutive counter slots. With count 5, for example,
-			// num1 is 2 and num is 1, so that is the Sub effect of skill 2. mDataUnitEnemySkillMax
+			// skillIndex is 2 and effectSlot is 1, so that is the Sub effect of skill 2. mDataUnitEnemySkillMax
 			// must therefore be twice the number of skills to load.
-			int num1= mLoadEnemySkillEffectCount / 2;
+			int skillIndex= mLoadEnemySkillEffectCount / 2;
 
 			// Slots with an ID of -1 are stored as null and skipped in the same frame. An ID that
 			// really exists holds the loader for at least one more frame while it polls.
 			if( mEnemySkillEffectBundleLoadFlag == false ){
 
-				if( num == 0)
+				if( effectSlot == 0)
 				{
 					//IDが-1、または素材に敵スキルエフェクトがない場合はロード行わない.
-					if(mEnemySkillParam[num1].paramEffectUnitID != -1)	//敵スキルエフェクトの場合を読み取る.
+					if(mEnemySkillParam[skillIndex].paramEffectUnitID != -1)	//敵スキルエフェクトの場合を読み取る.
 					{
 						// スキルエフェクトをロード 攻撃時に使うがシーン復帰時に安全に行う.
-						string url = Global.GetSkillEffectImageUrl( mEnemySkillParam[num1].paramEffectUnitID);
+						string url = Global.GetSkillEffectImageUrl( mEnemySkillParam[skillIndex].paramEffectUnitID);
 					
 						// The effect ID is padded to four digits, so ID 12 becomes
 						// "efc_skill0012".
-						string[] bundlenameList = { "efc_skill" + mEnemySkillParam[num1].paramEffectUnitID.ToString("D4") };
+						string[] bundlenameList = { "efc_skill" + mEnemySkillParam[skillIndex].paramEffectUnitID.ToString("D4") };
 						mEnemySkillEffectAssetBundleID = Global.assetBundleManager.Load(url,bundlenameList,false,false);
 						m_EnemySkillEffectAssetBundleObjects = Global.assetBundleManager.Get(mEnemySkillEffectAssetBundleID);
 
@@ -190,22 +190,22 @@ public partial class BattleRoot : MonoBehaviour {
 					else
 					{
 						// ロードするモノがない場合はNULLを代入する.
-						mEnemySkillUnitEffectObj[num1] = null;
+						mEnemySkillUnitEffectObj[skillIndex] = null;
 
 						// ロード終了したので加算.
 						mLoadEnemySkillEffectCount++;
 					}
 				}
 				// エネミーのエフェクトにも2つある為.
-				else if( num == 1)
+				else if( effectSlot == 1)
 				{
 					//IDが-1、または素材に敵スキルエフェクトがない場合はロード行わない.
-					if(mEnemySkillParam[num1].paramEffectUnitSubID != -1)	//敵スキルエフェクトのSub側を読み取る.
+					if(mEnemySkillParam[skillIndex].paramEffectUnitSubID != -1)	//敵スキルエフェクトのSub側を読み取る.
 					{
 						// スキルエフェクトをロード 攻撃時に使うがシーン復帰時に安全に行う.
-						string url = Global.GetSkillEffectImageUrl( mEnemySkillParam[num1].paramEffectUnitSubID);
+						string url = Global.GetSkillEffectImageUrl( mEnemySkillParam[skillIndex].paramEffectUnitSubID);
 						
-						string[] bundlenameList = { "efc_skill" + mEnemySkillParam[num1].paramEffectUnitSubID.ToString("D4") };
+						string[] bundlenameList = { "efc_skill" + mEnemySkillParam[skillIndex].paramEffectUnitSubID.ToString("D4") };
 						mEnemySkillEffectAssetBundleID = Global.assetBundleManager.Load(url,bundlenameList,false,false);
 						m_EnemySkillEffectAssetBundleObjects = Global.assetBundleManager.Get(mEnemySkillEffectAssetBundleID);
 
@@ -215,7 +215,7 @@ public partial class BattleRoot : MonoBehaviour {
 					else
 					{
 						// ロードするモノがない場合はNULLを代入する.
-						mEnemySkillSubUnitEffectObj[num1] = null;
+						mEnemySkillSubUnitEffectObj[skillIndex] = null;
 
 						// ロード終了したので加算.
 						mLoadEnemySkillEffectCount++;
@@ -231,13 +231,13 @@ public partial class BattleRoot : MonoBehaviour {
 					// num still matches the slot that started the load, because the counter only
 					// advances once the bundle is done. This is how the asset reaches the main
 					// array or the Sub array.
-					if( num == 0)
+					if( effectSlot == 0)
 					{
-						mEnemySkillUnitEffectObj[num1] = (GameObject)m_EnemySkillEffectAssetBundleObjects.Object[0].asset;
+						mEnemySkillUnitEffectObj[skillIndex] = (GameObject)m_EnemySkillEffectAssetBundleObjects.Object[0].asset;
 					}
-					else if( num == 1)
+					else if( effectSlot == 1)
 					{
-						mEnemySkillSubUnitEffectObj[num1] = (GameObject)m_EnemySkillEffectAssetBundleObjects.Object[0].asset;
+						mEnemySkillSubUnitEffectObj[skillIndex] = (GameObject)m_EnemySkillEffectAssetBundleObjects.Object[0].asset;
 					}
 
 					//AssetBundleの解放（メモリ解放）--- 各イベント終了時にしてください ---
