@@ -159,29 +159,29 @@ public class AtlasNumber : MonoBehaviour
 	{
 		get
 		{
-			int num = 0;
-			int num2 = this.m_Value.ToString().Length;
+			int totalWidth = 0;
+			int columnCount = this.m_Value.ToString().Length;
 			if (this.m_UseComma)
 			{
 				// One separator per full group of three digits, minus one when the length is an
 				// exact multiple of three. For example, 123456 gives 6 + 1 = 7 columns and 1234567
 				// gives 7 + 2 = 9.
-				int num3 = num2 / 3;
-				if (num3 != 0 && num3 * 3 == num2)
+				int commaCount = columnCount / 3;
+				if (commaCount != 0 && commaCount * 3 == columnCount)
 				{
-					num3--;
+					commaCount--;
 				}
-				num2 += num3;
+				columnCount += commaCount;
 			}
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < columnCount; i++)
 			{
 				if (i < this.m_SpriteList.Count)
 				{
-					num += this.m_SpriteList[i].width;
-					num += this.m_SpacingTune;
+					totalWidth += this.m_SpriteList[i].width;
+					totalWidth += this.m_SpacingTune;
 				}
 			}
-			return (int)(num * this.gameObject.transform.localScale.x);
+			return (int)(totalWidth * this.gameObject.transform.localScale.x);
 		}
 	}
 
@@ -200,18 +200,18 @@ public class AtlasNumber : MonoBehaviour
 
 	private int GetUseColumnNum()
 	{
-		int num = this.m_Value.ToString().Length;
+		int columnCount = this.m_Value.ToString().Length;
 		if (this.m_UseComma)
 		{
 			// Must match the separator placement in SpriteLineUp and the count in Width.
-			int num2 = num / 3;
-			if (num2 != 0 && num2 * 3 == num)
+			int commaCount = columnCount / 3;
+			if (commaCount != 0 && commaCount * 3 == columnCount)
 			{
-				num2--;
+				commaCount--;
 			}
-			num += num2;
+			columnCount += commaCount;
 		}
-		return num;
+		return columnCount;
 	}
 
 	private void AddSprite(int use_column)
@@ -220,9 +220,9 @@ public class AtlasNumber : MonoBehaviour
 		// SpriteLineUp.
 		if (base.transform.childCount < use_column)
 		{
-			int num = use_column - base.transform.childCount;
-			int num2 = base.transform.childCount;
-			for (int i = 0; i < num; i++)
+			int missingCount = use_column - base.transform.childCount;
+			int childCount = base.transform.childCount;
+			for (int i = 0; i < missingCount; i++)
 			{
 				GameObject gameObject = new GameObject();
 				gameObject.transform.parent = this.gameObject.transform;
@@ -230,7 +230,7 @@ public class AtlasNumber : MonoBehaviour
 				gameObject.transform.localScale = Vector3.one;
 				UISprite item = gameObject.AddComponent<UISprite>();
 				this.m_SpriteList.Add(item);
-				num2++;
+				childCount++;
 			}
 		}
 	}
@@ -261,8 +261,8 @@ public class AtlasNumber : MonoBehaviour
 
 	private void SpriteLineUp(int use_column)
 	{
-		float num = 0f;
-		int num2 = this.m_Value;
+		float lineWidth = 0f;
+		int remainingValue = this.m_Value;
 		for (int i = 0; i < this.m_SpriteList.Count; i++)
 		{
 			if (i < use_column)
@@ -276,9 +276,9 @@ public class AtlasNumber : MonoBehaviour
 				}
 				else
 				{
-					int num3 = num2 % 10;
-					this.m_SpriteList[i].spriteName = this.m_SpriteName + num3.ToString();
-					num2 /= 10;
+					int digit = remainingValue % 10;
+					this.m_SpriteList[i].spriteName = this.m_SpriteName + digit.ToString();
+					remainingValue /= 10;
 				}
 				this.m_SpriteList[i].name = "Column" + i.ToString();
 				this.m_SpriteList[i].enabled = true;
@@ -286,20 +286,20 @@ public class AtlasNumber : MonoBehaviour
 				// uses the sprite's real size.
 				this.m_SpriteList[i].MakePixelPerfect();
 				this.m_SpriteList[i].pivot = UIWidget.Pivot.Right;
-				this.m_SpriteList[i].transform.localPosition = new Vector3(-num, 0f, 0f);
+				this.m_SpriteList[i].transform.localPosition = new Vector3(-lineWidth, 0f, 0f);
 				// Depth rises with the column index, so separators and higher digits layer above
 				// the ones to their right.
 				this.m_SpriteList[i].depth = this.m_Depth + i;
 				// The total includes one trailing spacing, which the pivot shifts below take back
 				// out.
-				num += this.m_SpriteList[i].width + this.m_SpacingTune;
+				lineWidth += this.m_SpriteList[i].width + this.m_SpacingTune;
 			}
 			else
 			{
 				this.m_SpriteList[i].enabled = false;
 			}
 		}
-		this.AdjustmentPivot(num);
+		this.AdjustmentPivot(lineWidth);
 	}
 
 	private bool m_ActiveUpdate;
