@@ -119,43 +119,43 @@ public class CameraMain_Script : MonoBehaviour
 
   private Rect calc_aspect(float width, float height, float sub_wid, out float res_scale)
   {
-    float num1 = width / height;
-    float num2 = Screen.width / (float) Screen.height;
-    float num3 = num2 / num1;
-    Rect rect1 = new Rect(0.0f, 0.0f, 1f, 1f);
-    // The screen is narrower than 3:2, so the view is letterboxed. On 4:3, num3 = 1.333 / 1.5 =
+    float baseAspect = width / height;
+    float screenAspect = Screen.width / (float) Screen.height;
+    float aspectRatio = screenAspect / baseAspect;
+    Rect baseRect = new Rect(0.0f, 0.0f, 1f, 1f);
+    // The screen is narrower than 3:2, so the view is letterboxed. On 4:3, aspectRatio = 1.333 / 1.5 =
     // 0.889, which gives y = 0.056 and height = 0.889.
-    if ((double) num3 < 1.0)
+    if ((double) aspectRatio < 1.0)
     {
-      rect1.x = 0.0f;
-      rect1.width = 1f;
-      rect1.y = (1f - num3) / 2f;
-      rect1.height = num3;
+      baseRect.x = 0.0f;
+      baseRect.width = 1f;
+      baseRect.y = (1f - aspectRatio) / 2f;
+      baseRect.height = aspectRatio;
       res_scale = width / Screen.width;
-      this.transform.GetComponent<Camera>().rect = rect1;
+      this.transform.GetComponent<Camera>().rect = baseRect;
     }
     else
     {
       // The screen is 3:2 or wider. The rect applied to the camera is built from sub_wid, not
-      // width, while the 960-based rect1 is what gets returned. At 16:9, num7 = 1.775 / 1.778 =
-      // 0.998, so x is about 0.001. At 16:10, num7 = 1.109 and x = -0.055.
-      float num4 = 1f / num3;
-      rect1.x = (1f - num4) / 2f;
-      rect1.width = num4;
-      rect1.y = 0.0f;
-      rect1.height = 1f;
+      // width, while the 960-based baseRect is what gets returned. At 16:9, wideViewWidth = 1.775 / 1.778 =
+      // 0.998, so x is about 0.001. At 16:10, wideViewWidth = 1.109 and x = -0.055.
+      float viewWidth = 1f / aspectRatio;
+      baseRect.x = (1f - viewWidth) / 2f;
+      baseRect.width = viewWidth;
+      baseRect.y = 0.0f;
+      baseRect.height = 1f;
       res_scale = height / Screen.height;
-      Rect rect2 = new Rect(0.0f, 0.0f, 1f, 1f);
-      float num5 = sub_wid / height;
-      float num6 = num2 / num5;
-      float num7 = 1f / num6;
-      rect2.x = (1f - num7) / 2f;
-      rect2.width = num7;
-      rect2.y = 0.0f;
-      rect2.height = 1f;
-      this.transform.GetComponent<Camera>().rect = rect2;
+      Rect wideRect = new Rect(0.0f, 0.0f, 1f, 1f);
+      float wideAspect = sub_wid / height;
+      float wideAspectRatio = screenAspect / wideAspect;
+      float wideViewWidth = 1f / wideAspectRatio;
+      wideRect.x = (1f - wideViewWidth) / 2f;
+      wideRect.width = wideViewWidth;
+      wideRect.y = 0.0f;
+      wideRect.height = 1f;
+      this.transform.GetComponent<Camera>().rect = wideRect;
     }
-    return rect1;
+    return baseRect;
   }
 
   private void Start()
