@@ -25,11 +25,11 @@ public class AnimButton : MonoBehaviour {
 		{
 			AnimFlag[i] = false;
 
-			string str = "Unit";
-			str += i.ToString("0000");
+			string unitName = "Unit";
+			unitName += i.ToString("0000");
 			// Unit keeps the last lookup result, so a miss here is what lets the "Enemy" name for
 			// the same index be tried.
-			Unit = GameObject.Find(str);					//ユニットを取得
+			Unit = GameObject.Find(unitName);					//ユニットを取得
 			if (Unit)
 			{
 				// A found object with no UnitBaseAnim leaves a null here while AnimFlag is still
@@ -40,9 +40,9 @@ public class AnimButton : MonoBehaviour {
 
 			if (!Unit)
 			{
-				string str2 = "Enemy";
-				str2 += i.ToString("0000");
-				Unit = GameObject.Find(str2);					//敵ユニットを取得
+				string enemyName = "Enemy";
+				enemyName += i.ToString("0000");
+				Unit = GameObject.Find(enemyName);					//敵ユニットを取得
 				if (Unit)
 				{
 					Anim[i] = Unit.GetComponent(typeof(UnitBaseAnim)) as UnitBaseAnim;
@@ -54,19 +54,19 @@ public class AnimButton : MonoBehaviour {
 		// turns on that same object.
 		for (int i = 0; i < 9999; i++)
 		{
-			string str3 = "efc_skill";
-			str3 += i.ToString("0000");
-			Skill = GameObject.Find(str3);					//スキルを取得
+			string skillName = "efc_skill";
+			skillName += i.ToString("0000");
+			Skill = GameObject.Find(skillName);					//スキルを取得
 			if (Skill)
 			{
 				break;
 			}
 		}
 
-		GameObject obj;
-		obj = GameObject.Find("Bullet");					//弾を取得
+		GameObject bulletObject;
+		bulletObject = GameObject.Find("Bullet");					//弾を取得
 		// This throws if the scene has no object named "Bullet" or it lacks a BulletPosCheck.
-		BulletPos = obj.GetComponent(typeof(BulletPosCheck)) as BulletPosCheck;
+		BulletPos = bulletObject.GetComponent(typeof(BulletPosCheck)) as BulletPosCheck;
 	}
 
 	/// <summary>

@@ -30,9 +30,9 @@ public class BulletPosCheck : MonoBehaviour {
 	void Start () {
 		for (int i = 0; i < 9999; i++)
 		{
-			string str = "Unit";
-			str += i.ToString("0000");
-			Unit = GameObject.Find(str);					//ユニットを取得
+			string unitName = "Unit";
+			unitName += i.ToString("0000");
+			Unit = GameObject.Find(unitName);					//ユニットを取得
 			if (Unit)
 			{
 				Anim = Unit.GetComponent(typeof(UnitBaseAnim)) as UnitBaseAnim;
@@ -41,9 +41,9 @@ public class BulletPosCheck : MonoBehaviour {
 
 			if (!Unit)
 			{
-				string str2 = "Enemy";
-				str2 += i.ToString("0000");
-				Unit = GameObject.Find(str2);					//敵ユニットを取得
+				string enemyName = "Enemy";
+				enemyName += i.ToString("0000");
+				Unit = GameObject.Find(enemyName);					//敵ユニットを取得
 				if (Unit)
 				{
 					Anim = Unit.GetComponent(typeof(UnitBaseAnim)) as UnitBaseAnim;

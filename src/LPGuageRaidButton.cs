@@ -81,14 +81,14 @@ public class LPGuageRaidButton : MonoBehaviour
                 localPosition.x -= this.m_Sprites[1].width;
                 this.m_AtlasNumbers[0].gameObject.transform.localPosition = localPosition;
                 // Clamped to 1 to avoid dividing by zero when max_hp is 0 or negative.
-                int num = (int) dataContainer.UserBase.max_hp;
-                if (num < 1)
+                int maxHp = (int) dataContainer.UserBase.max_hp;
+                if (maxHp < 1)
                 {
-                    num = 1;
+                    maxHp = 1;
                 }
-                float num2 = (this.m_PrevHp * 100f) / num;
+                float hpPercent = (this.m_PrevHp * 100f) / maxHp;
                 // Above 100% the current-hp digits turn yellow.
-                if (num2 > 100f)
+                if (hpPercent > 100f)
                 {
                     foreach (UnityEngine.Transform transform in this.m_AtlasNumbers[0].transform)
                     {
@@ -104,7 +104,7 @@ public class LPGuageRaidButton : MonoBehaviour
                 }
                 // Percent is truncated before scaling, e.g. 50 of 80 hp gives 62% and 167*62/100 =
                 // 103 px.
-                int width = (0xa7 * ((int) num2)) / 100;
+                int width = (0xa7 * ((int) hpPercent)) / 100;
                 // Below the sprite's minimum width it is hidden instead of drawn squashed; the
                 // width is still assigned.
                 if (width < this.m_Sprites[0].minWidth)
@@ -113,7 +113,7 @@ public class LPGuageRaidButton : MonoBehaviour
                 }
                 else
                 {
-                    if (num2 > 100f)
+                    if (hpPercent > 100f)
                     {
                         this.m_Sprites[0].spriteName = "tx_c_gage_frame_gage_rd";
                         // Overfull hp draws a full-width gauge with the red sprite.
@@ -162,10 +162,10 @@ public class LPGuageRaidButton : MonoBehaviour
                 }
                 else if (this.m_RaidAtlasObjects.isDone)
                 {
-                    GameObject obj2 = (GameObject) this.m_RaidAtlasObjects.Object[0].asset;
+                    GameObject atlasObject = (GameObject) this.m_RaidAtlasObjects.Object[0].asset;
                     // The bundle is unloaded right after the atlas object is taken from it.
                     Global.assetBundleManager.Unload(this.obj_load_no);
-                    this.m_RaidAtlas = obj2.GetComponent<UIAtlas>();
+                    this.m_RaidAtlas = atlasObject.GetComponent<UIAtlas>();
                     for (int i = 0; i < this.m_RaidAtlasSprites.Count; i++)
                     {
                         this.m_RaidAtlasSprites[i].atlas = this.m_RaidAtlas;
