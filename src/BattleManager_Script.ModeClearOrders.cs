@@ -12,11 +12,11 @@ public partial class BattleManager_Script: MonoBehaviour {
     this.mRaidConnectOrderFlag = true;
     // Seconds left on the quest time limit; the server receives 0 instead of a negative value when
     // the limit has already passed.
-    int num = dataContainer.QuestInfo.timelimit - this.mTimeManager.GetIntTime();
-    if (num <= 0) {
-      num = 0;
+    int secondsLeft = dataContainer.QuestInfo.timelimit - this.mTimeManager.GetIntTime();
+    if (secondsLeft <= 0) {
+      secondsLeft = 0;
     }
-    dataContainer.Cm.setTask(dataContainer.Con.ClearRaidQuest(num, this.mCountRecordEnemy[0], this.mCountRecordEnemy[1], this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mRaidDamage, ClearRaidQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.ClearRaidQuest(secondsLeft, this.mCountRecordEnemy[0], this.mCountRecordEnemy[1], this.mCountRecordEnemy[2], this.mCountSkillCrushingEnemy, this.mCountSkillCombo, this.mRaidDamage, ClearRaidQuestRes =>
     {
       if (ClearRaidQuestRes.Rescode == 0) {
         dataContainer.RaidRescode = ClearRaidQuestRes.RaidRescode;
@@ -29,23 +29,23 @@ public partial class BattleManager_Script: MonoBehaviour {
         // (total of this level - total of previous level). With totals 100 and 250 and exp 175 the
         // rate is 75 / 150 = 0.5. Index rank - 1 needs rank of at least 1, and index rank needs a
         // table row beyond the current rank.
-        int total = dataContainer.UserExpTbl[this.mBeforUserLv - 1].total;
-        int num1 = this.mBeforeUserExp - total;
-        int num2 = dataContainer.UserExpTbl[this.mBeforUserLv].total - total;
+        int beforeLevelStartExp = dataContainer.UserExpTbl[this.mBeforUserLv - 1].total;
+        int beforeExpInLevel = this.mBeforeUserExp - beforeLevelStartExp;
+        int beforeLevelExpSpan = dataContainer.UserExpTbl[this.mBeforUserLv].total - beforeLevelStartExp;
         // Exp sitting exactly on the level boundary, or below it, shows an empty gauge instead of
         // a zero or negative fraction.
-        if (num1 > 0) {
-          this.mBeforeUserGageRate = num1 / (float) num2;
+        if (beforeExpInLevel > 0) {
+          this.mBeforeUserGageRate = beforeExpInLevel / (float) beforeLevelExpSpan;
         } else {
           this.mBeforeUserGageRate = 0.0f;
         }
         // Same gauge rule applied to the state after the clear, so the result screen can animate
         // from the before rate to the after rate.
-        int total2 = dataContainer.UserExpTbl[this.mAfterUserLv - 1].total;
-        int num3 = this.mAfterUserExp - total2;
-        int num4 = dataContainer.UserExpTbl[this.mAfterUserLv].total - total2;
-        if (num3 > 0) {
-          this.mAfterUserGageRate = num3 / (float) num4;
+        int afterLevelStartExp = dataContainer.UserExpTbl[this.mAfterUserLv - 1].total;
+        int afterExpInLevel = this.mAfterUserExp - afterLevelStartExp;
+        int afterLevelExpSpan = dataContainer.UserExpTbl[this.mAfterUserLv].total - afterLevelStartExp;
+        if (afterExpInLevel > 0) {
+          this.mAfterUserGageRate = afterExpInLevel / (float) afterLevelExpSpan;
         } else {
           this.mAfterUserGageRate = 0.0f;
         }
@@ -67,35 +67,35 @@ public partial class BattleManager_Script: MonoBehaviour {
         // empty. index moves only for filled slots, so with slots 0 and 2 filled, slot 2 reads
         // entry 1.
         int index = 0;
-        for (int index2 = 0; index2 < 4; ++index2) {
-          if (dataContainer.GetUserDeckCard(dataContainer.QuestActiveDeckID, index2) != null) {
-            this.mBeforeExp[index2] = ClearRaidQuestRes.LvUpCardList[index].prev_exp;
-            this.mAfterExp[index2] = this.mBeforeExp[index2] + ClearRaidQuestRes.LvUpCardList[index].get_exp;
-            this.mBeforeCardLv[index2] = dataContainer.QuestCardList[index].level;
-            this.mAfterCardLv[index2] = ClearRaidQuestRes.LvUpCardList[index].after_lv;
-            this.mCardMaxLv[index2] = dataContainer.QuestCardList[index].max_level;
+        for (int slot = 0; slot < 4; ++slot) {
+          if (dataContainer.GetUserDeckCard(dataContainer.QuestActiveDeckID, slot) != null) {
+            this.mBeforeExp[slot] = ClearRaidQuestRes.LvUpCardList[index].prev_exp;
+            this.mAfterExp[slot] = this.mBeforeExp[slot] + ClearRaidQuestRes.LvUpCardList[index].get_exp;
+            this.mBeforeCardLv[slot] = dataContainer.QuestCardList[index].level;
+            this.mAfterCardLv[slot] = ClearRaidQuestRes.LvUpCardList[index].after_lv;
+            this.mCardMaxLv[slot] = dataContainer.QuestCardList[index].max_level;
             // An after_lv of 0 is treated as "no level change", so the before level is kept and
             // the ExpTbl lookups below never use index -1.
-            if (this.mAfterCardLv[index2] == 0) {
-              this.mAfterCardLv[index2] = this.mBeforeCardLv[index2];
+            if (this.mAfterCardLv[slot] == 0) {
+              this.mAfterCardLv[slot] = this.mBeforeCardLv[slot];
             }
             // Card gauges use ExpTbl with the same (exp - previous total) / level span formula as
             // the user gauge.
-            int total3 = dataContainer.ExpTbl[this.mBeforeCardLv[index2] - 1].total;
-            int num5 = this.mBeforeExp[index2] - total3;
-            int num6 = dataContainer.ExpTbl[this.mBeforeCardLv[index2]].total - total3;
-            if (num5 > 0) {
-              this.mBeforeGageRate[index2] = num5 / (float) num6;
+            int cardBeforeLevelStartExp = dataContainer.ExpTbl[this.mBeforeCardLv[slot] - 1].total;
+            int cardBeforeExpInLevel = this.mBeforeExp[slot] - cardBeforeLevelStartExp;
+            int cardBeforeLevelExpSpan = dataContainer.ExpTbl[this.mBeforeCardLv[slot]].total - cardBeforeLevelStartExp;
+            if (cardBeforeExpInLevel > 0) {
+              this.mBeforeGageRate[slot] = cardBeforeExpInLevel / (float) cardBeforeLevelExpSpan;
             } else {
-              this.mBeforeGageRate[index2] = 0.0f;
+              this.mBeforeGageRate[slot] = 0.0f;
             }
-            int total4 = dataContainer.ExpTbl[this.mAfterCardLv[index2] - 1].total;
-            int num7 = this.mAfterExp[index2] - total4;
-            int num8 = dataContainer.ExpTbl[this.mAfterCardLv[index2]].total - total4;
-            if (num7 > 0) {
-              this.mAfterGageRate[index2] = num7 / (float) num8;
+            int cardAfterLevelStartExp = dataContainer.ExpTbl[this.mAfterCardLv[slot] - 1].total;
+            int cardAfterExpInLevel = this.mAfterExp[slot] - cardAfterLevelStartExp;
+            int cardAfterLevelExpSpan = dataContainer.ExpTbl[this.mAfterCardLv[slot]].total - cardAfterLevelStartExp;
+            if (cardAfterExpInLevel > 0) {
+              this.mAfterGageRate[slot] = cardAfterExpInLevel / (float) cardAfterLevelExpSpan;
             } else {
-              this.mAfterGageRate[index2] = 0.0f;
+              this.mAfterGageRate[slot] = 0.0f;
             }
             ++index;
           }
@@ -168,80 +168,80 @@ public partial class BattleManager_Script: MonoBehaviour {
     this.mConnectWaitFlag = true;
     this.mClearConnectFlag = false;
     this.mDuelConnectOrderFlag = true;
-    // num1 is a power value summed over all four player units (max HP + attack + defense); num2 is
+    // totalBp is a power value summed over all four player units (max HP + attack + defense); win is
     // 1 only on a win. GetPlayerUnit must return a unit for every index 0-3 here.
-    int num1 = 0;
-    int num2 = 0;
+    int totalBp = 0;
+    int win = 0;
     for (int index = 0; index < 4; ++index) {
-      num1 += this.GetPlayerUnit(index).GetMaxHp();
-      num1 += this.mArmyParamData[index].paramAttack;
-      num1 += this.mArmyParamData[index].paramDefense;
+      totalBp += this.GetPlayerUnit(index).GetMaxHp();
+      totalBp += this.mArmyParamData[index].paramAttack;
+      totalBp += this.mArmyParamData[index].paramDefense;
     }
     if (this.mBattleResult == eRESULT_TYPE.eSUCCESS)
-      num2 = 1;
+      win = 1;
     if (!dataContainer.IsSparring) {
-      // Per-card damage (array1) and death flag (array2) are sent as strings, in the order of
+      // Per-card damage (playerDamage) and death flag (playerIsDead) are sent as strings, in the order of
       // DuelTopSelf.card_param rather than the order of the battle units. Slots that get no match
       // stay "0".
-      string[] array1 = new string[4]
+      string[] playerDamage = new string[4]
             {
               "0",
               "0",
               "0",
               "0"
             };
-      string[] array2 = new string[4]
+      string[] playerIsDead = new string[4]
             {
               "0",
               "0",
               "0",
               "0"
             };
-      for (int index1 = 0; index1 < 4; ++index1) {
-        if (!(this.mPlayerUnit[index1] == null)) {
-          int imageId = this.mPlayerUnit[index1].GetImageID();
+      for (int unitIndex = 0; unitIndex < 4; ++unitIndex) {
+        if (!(this.mPlayerUnit[unitIndex] == null)) {
+          int imageId = this.mPlayerUnit[unitIndex].GetImageID();
           // Image IDs (the cards' cardno) can be negative, so they are matched by absolute value against cardno.
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < dataContainer.DuelTopSelf.card_param.Length; ++index2) {
-            // card_param must have no more than four entries, because index2 writes into
+          for (int slot = 0; slot < dataContainer.DuelTopSelf.card_param.Length; ++slot) {
+            // card_param must have no more than four entries, because slot writes into
             // four-element arrays.
-            if (dataContainer.DuelTopSelf.card_param[index2] != null && dataContainer.DuelTopSelf.card_param[index2].card_param.card_id > 0) {
-              if (dataContainer.DuelTopSelf.card_param[index2].card_param.cardno == imageId) {
-                array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
-                array2[index2] = !this.mPlayerUnit[index1].IsDeath() ? "0" : "1";
+            if (dataContainer.DuelTopSelf.card_param[slot] != null && dataContainer.DuelTopSelf.card_param[slot].card_param.card_id > 0) {
+              if (dataContainer.DuelTopSelf.card_param[slot].card_param.cardno == imageId) {
+                playerDamage[slot] = this.mPlayerUnit[unitIndex].mTotalDamage.ToString();
+                playerIsDead[slot] = !this.mPlayerUnit[unitIndex].IsDeath() ? "0" : "1";
               }
             }
           }
         }
       }
-      // Enemy damage (array3) and death flags (array4) are placed in QuestEnemyList order; that
+      // Enemy damage (enemyDamage) and death flags (enemyIsDead) are placed in QuestEnemyList order; that
       // list must also have no more than four entries.
-      string[] array3 = new string[4]
+      string[] enemyDamage = new string[4]
             {
               "0",
               "0",
               "0",
               "0"
             };
-      string[] array4 = new string[4]
+      string[] enemyIsDead = new string[4]
             {
               "0",
               "0",
               "0",
               "0"
             };
-      for (int index1 = 0; index1 < 4; ++index1) {
-        if (!(this.mEnemyUnit[index1] == null)) {
-          int imageId = this.mEnemyUnit[index1].GetImageID();
+      for (int unitIndex = 0; unitIndex < 4; ++unitIndex) {
+        if (!(this.mEnemyUnit[unitIndex] == null)) {
+          int imageId = this.mEnemyUnit[unitIndex].GetImageID();
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < dataContainer.QuestEnemyList.Length; ++index2) {
-            if (dataContainer.QuestEnemyList[index2] != null && dataContainer.QuestEnemyList[index2].card_id > 0)
+          for (int slot = 0; slot < dataContainer.QuestEnemyList.Length; ++slot) {
+            if (dataContainer.QuestEnemyList[slot] != null && dataContainer.QuestEnemyList[slot].card_id > 0)
             {
-              if (dataContainer.QuestEnemyList[index2].cardno == imageId) {
-                array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
-                array4[index2] = !this.mEnemyUnit[index1].IsDeath() ? "0" : "1";
+              if (dataContainer.QuestEnemyList[slot].cardno == imageId) {
+                enemyDamage[slot] = this.mEnemyUnit[unitIndex].mTotalDamage.ToString();
+                enemyIsDead[slot] = !this.mEnemyUnit[unitIndex].IsDeath() ? "0" : "1";
               }
             }
           }
@@ -249,7 +249,7 @@ public partial class BattleManager_Script: MonoBehaviour {
       }
       // The argument order is win, power, then player deaths, enemy deaths, player damage, enemy
       // damage; this does not match the order the arrays were built in.
-      dataContainer.Cm.setTask(dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array2, array4, array1, array3, ClearDuelQuestRes =>
+      dataContainer.Cm.setTask(dataContainer.Con.DuelClearQuest(this.mTimeManager.GetIntTime(), win, totalBp, playerIsDead, enemyIsDead, playerDamage, enemyDamage, ClearDuelQuestRes =>
       {
         if (ClearDuelQuestRes.Rescode == ServerConst.DUEL_CLEAR_NONE) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
@@ -301,7 +301,7 @@ public partial class BattleManager_Script: MonoBehaviour {
     } else {
       // Sparring sends only the damage arrays, with no death flags, and matches against
       // SparringDeck. Unlike the duel branch, this match does not skip card IDs of 0.
-      string[] array1 = new string[4]
+      string[] playerDamage = new string[4]
             {
               "0",
               "0",
@@ -315,19 +315,19 @@ public partial class BattleManager_Script: MonoBehaviour {
               "0",
               "0"
             };
-      for (int index1 = 0; index1 < 4; ++index1)
+      for (int unitIndex = 0; unitIndex < 4; ++unitIndex)
       {
-        if (!(this.mPlayerUnit[index1] == null)) {
-          int imageId = this.mPlayerUnit[index1].GetImageID();
+        if (!(this.mPlayerUnit[unitIndex] == null)) {
+          int imageId = this.mPlayerUnit[unitIndex].GetImageID();
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < dataContainer.SparringDeck.Length; ++index2) {
-            if (dataContainer.SparringDeck[index2] != null && dataContainer.SparringDeck[index2].card_param.cardno == imageId)
-              array1[index2] = this.mPlayerUnit[index1].mTotalDamage.ToString();
+          for (int slot = 0; slot < dataContainer.SparringDeck.Length; ++slot) {
+            if (dataContainer.SparringDeck[slot] != null && dataContainer.SparringDeck[slot].card_param.cardno == imageId)
+              playerDamage[slot] = this.mPlayerUnit[unitIndex].mTotalDamage.ToString();
           }
         }
       }
-      string[] array3 = new string[4]
+      string[] enemyDamage = new string[4]
             {
               "0",
               "0",
@@ -341,21 +341,21 @@ public partial class BattleManager_Script: MonoBehaviour {
               "0",
               "0"
             };
-      for (int index1 = 0; index1 < 4; ++index1)
+      for (int unitIndex = 0; unitIndex < 4; ++unitIndex)
       {
-        if (!(this.mEnemyUnit[index1] == null)) {
-          int imageId = this.mEnemyUnit[index1].GetImageID();
+        if (!(this.mEnemyUnit[unitIndex] == null)) {
+          int imageId = this.mEnemyUnit[unitIndex].GetImageID();
           if (imageId < 0)
             imageId *= -1;
-          for (int index2 = 0; index2 < dataContainer.QuestEnemyList.Length; ++index2) {
-            if (dataContainer.QuestEnemyList[index2] != null && dataContainer.QuestEnemyList[index2].cardno == imageId)
-              array3[index2] = this.mEnemyUnit[index1].mTotalDamage.ToString();
+          for (int slot = 0; slot < dataContainer.QuestEnemyList.Length; ++slot) {
+            if (dataContainer.QuestEnemyList[slot] != null && dataContainer.QuestEnemyList[slot].cardno == imageId)
+              enemyDamage[slot] = this.mEnemyUnit[unitIndex].mTotalDamage.ToString();
           }
         }
       }
       // The sparring response is read into the same duel result fields, so the result screen is
       // shared with duels.
-      dataContainer.Cm.setTask(dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array1, array3, ClearDuelQuestRes =>
+      dataContainer.Cm.setTask(dataContainer.Con.SparringClearQuest(this.mTimeManager.GetIntTime(), win, totalBp, playerDamage, enemyDamage, ClearDuelQuestRes =>
       {
         if (ClearDuelQuestRes.Rescode == ServerConst.SPARRING_CLEAR_NONE) {
           this.mDuelUpRank = ClearDuelQuestRes.DuelQuestResult[0].up_rank;
@@ -402,37 +402,37 @@ public partial class BattleManager_Script: MonoBehaviour {
     // The tower reuses the duel order flag, so IsDuelConnectOrder also reports true for tower
     // clears.
     this.mDuelConnectOrderFlag = true;
-    int num1 = 0;
-    int num2 = 0;
+    int totalBp = 0;
+    int win = 0;
     for (int index = 0; index < 4; ++index)
     {
-      num1 += this.GetPlayerUnit(index).GetMaxHp();
-      num1 += this.mArmyParamData[index].paramAttack;
-      num1 += this.mArmyParamData[index].paramDefense;
+      totalBp += this.GetPlayerUnit(index).GetMaxHp();
+      totalBp += this.mArmyParamData[index].paramAttack;
+      totalBp += this.mArmyParamData[index].paramDefense;
     }
     if (this.mBattleResult == eRESULT_TYPE.eSUCCESS)
-      num2 = 1;
+      win = 1;
     // For towers, the remaining HP of each enemy is sent rather than damage, in
     // TowerEnemy.deck_list order. deck_list must have at least four entries.
-    string[] array1 = new string[4]
+    string[] enemyHp = new string[4]
           {
             "0",
             "0",
             "0",
             "0"
           };
-    for (int index1 = 0; index1 < 4; ++index1) {
-      if (!(this.mEnemyUnit[index1] == null)) {
-        int imageId = this.mEnemyUnit[index1].GetImageID();
+    for (int unitIndex = 0; unitIndex < 4; ++unitIndex) {
+      if (!(this.mEnemyUnit[unitIndex] == null)) {
+        int imageId = this.mEnemyUnit[unitIndex].GetImageID();
         if (imageId < 0)
           imageId *= -1;
-        for (int index2 = 0; index2 < 4; ++index2) {
-          if (dataContainer.TowerEnemy.deck_list[index2].card_param != null && dataContainer.TowerEnemy.deck_list[index2].card_param.cardno == imageId)
-            array1[index2] = this.mEnemyUnit[index1].GetHp().ToString();
+        for (int slot = 0; slot < 4; ++slot) {
+          if (dataContainer.TowerEnemy.deck_list[slot].card_param != null && dataContainer.TowerEnemy.deck_list[slot].card_param.cardno == imageId)
+            enemyHp[slot] = this.mEnemyUnit[unitIndex].GetHp().ToString();
         }
       }
     }
-    dataContainer.Cm.setTask(dataContainer.Con.TowerClearQuest(this.mTimeManager.GetIntTime(), num2, num1, array1, ClearQuestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.TowerClearQuest(this.mTimeManager.GetIntTime(), win, totalBp, enemyHp, ClearQuestRes =>
     {
       if (ClearQuestRes.Rescode == 0) {
         this.mClearConnectFlag = true;
@@ -564,11 +564,11 @@ public partial class BattleManager_Script: MonoBehaviour {
     WaitIcon.Go(0.8f);
     this.mConnectWaitFlag = true;
     this.mFriendConnectFlag = false;
-    string[] strArray = new string[1]
+    string[] toUserIds = new string[1]
     {
       dataContainer.SupportUser.user_id.ToString()
     };
-    dataContainer.Cm.setTask(dataContainer.Con.FriendRequest(strArray, friendRequestRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.FriendRequest(toUserIds, friendRequestRes =>
     {
       // Completion is flagged for every response code. Codes 3, 4 and 9 map to error views 0-2,
       // and any other code, success included, passes -1.
@@ -614,23 +614,23 @@ public partial class BattleManager_Script: MonoBehaviour {
   private void CheckRescue() {
     this.mRescueConnectWaitFlag = true;
     // long.Parse throws if GvgGetSupportAnswerChatId is null or not numeric.
-    long num = long.Parse(dataContainer.GvgGetSupportAnswerChatId);
+    long chatId = long.Parse(dataContainer.GvgGetSupportAnswerChatId);
     string from_date = "1970-01-01 00:00:00";
-    dataContainer.Cm.setTask(dataContainer.Con.GetGvgSupportAnswer(num, from_date, GetGvgSupportAnswerRes =>
+    dataContainer.Cm.setTask(dataContainer.Con.GetGvgSupportAnswer(chatId, from_date, GetGvgSupportAnswerRes =>
     {
       if (GetGvgSupportAnswerRes != null)
       {
-        for (int index1 = 0; index1 < GetGvgSupportAnswerRes.UserIdList.Count; ++index1)
+        for (int answerIndex = 0; answerIndex < GetGvgSupportAnswerRes.UserIdList.Count; ++answerIndex)
         {
-          for (int index2 = 0; index2 < dataContainer.ClanMemberCardList.Length; ++index2)
+          for (int memberIndex = 0; memberIndex < dataContainer.ClanMemberCardList.Length; ++memberIndex)
           {
-            if (GetGvgSupportAnswerRes.UserIdList[index1].user_id == dataContainer.ClanMemberCardList[index2].user_id && !this.mGvGAnserList[index2])
+            if (GetGvgSupportAnswerRes.UserIdList[answerIndex].user_id == dataContainer.ClanMemberCardList[memberIndex].user_id && !this.mGvGAnserList[memberIndex])
             {
-              this.mGvGAnserList[index2] = true;
+              this.mGvGAnserList[memberIndex] = true;
               // Summon entries store the member index offset by 5, so member 0 is stored as 5.
               // mGvGSummonList is filled in the order answers arrive, and mGvGAnserCount must stay
               // below its length.
-              this.mGvGSummonList[this.mGvGAnserCount] = index2 + 5;
+              this.mGvGSummonList[this.mGvGAnserCount] = memberIndex + 5;
               ++this.mGvGAnserCount;
             }
           }
