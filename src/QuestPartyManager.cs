@@ -53,9 +53,9 @@ public class QuestPartyManager : MonoBehaviour
         this.m_Mode = mode;
         this.SetCardNode();
         // Raid and Musou pass this as the killer-icon flag to every slot, helper included.
-        bool flag = mode == QuestPartyManager.Mode.Raid || mode == QuestPartyManager.Mode.Musou;
+        bool showKillerIcon = mode == QuestPartyManager.Mode.Raid || mode == QuestPartyManager.Mode.Musou;
         bool is_story_killer = mode == QuestPartyManager.Mode.Story;
-        int num = 0;
+        int totalCost = 0;
         // Four own-unit slots always; SetCardNode must have created at least four items or
         // indexing fails.
         for (int i = 0; i < 4; i++)
@@ -120,10 +120,10 @@ public class QuestPartyManager : MonoBehaviour
                 }
                 else
                 {
-                    this.SetCard(cardSmall, userDetailCardContainer, flag, is_story_killer);
+                    this.SetCard(cardSmall, userDetailCardContainer, showKillerIcon, is_story_killer);
                 }
                 // Cost total counts only shown units; hidden slots add nothing.
-                num += userDetailCardContainer.sp;
+                totalCost += userDetailCardContainer.sp;
                 if (mode == QuestPartyManager.Mode.Tower)
                 {
                     cardSmall.NotSelectStr = string.Empty;
@@ -150,13 +150,13 @@ public class QuestPartyManager : MonoBehaviour
                 is_story_killer = false;
             }
             // Assumes SupportUser is set in these modes; a null helper throws when reading sp.
-            this.SetCard(this.m_Items[4], supportUser, flag, is_story_killer);
-            num += supportUser.sp;
+            this.SetCard(this.m_Items[4], supportUser, showKillerIcon, is_story_killer);
+            totalCost += supportUser.sp;
         }
         // Party number is shown one-based, e.g. deck index 0 displays as 1.
         int partyIndex = this.m_DeckIndex + 1;
         this.m_AtlasNumber[0].m_Value = partyIndex;
-        this.m_AtlasNumber[1].m_Value = num;
+        this.m_AtlasNumber[1].m_Value = totalCost;
         this.m_Round1.gameObject.SetActive(this.m_Mode == QuestPartyManager.Mode.Round1);
         this.m_DuelAttack.gameObject.SetActive(this.m_Mode == QuestPartyManager.Mode.Duel || this.m_Mode == QuestPartyManager.Mode.FriendBattle);
         this.m_Tower.gameObject.SetActive(this.m_Mode == QuestPartyManager.Mode.Tower);
@@ -171,7 +171,7 @@ public class QuestPartyManager : MonoBehaviour
     /// </summary>
     private void SetCardNode()
     {
-        Vector2[] array = new Vector2[]
+        Vector2[] slotPositions = new Vector2[]
         {
             new Vector2(-321f, -5f),
             new Vector2(-159f, -5f),
@@ -179,16 +179,16 @@ public class QuestPartyManager : MonoBehaviour
             new Vector2(164f, -5f),
             new Vector2(328f, -5f)
         };
-        int num = array.Length;
+        int cardCount = slotPositions.Length;
         // Modes without a helper create four cards and leave the fifth position unused.
         if (this.m_Mode == QuestPartyManager.Mode.Duel || this.m_Mode == QuestPartyManager.Mode.Tower || this.m_Mode == QuestPartyManager.Mode.FriendBattle)
         {
-            num--;
+            cardCount--;
         }
-        for (int i = this.m_Items.Count; i < num; i++)
+        for (int i = this.m_Items.Count; i < cardCount; i++)
         {
             CardSmall instance = CardSmall.GetInstance(this.m_ItemPivot);
-            instance.transform.localPosition = new Vector3(array[i].x, array[i].y);
+            instance.transform.localPosition = new Vector3(slotPositions[i].x, slotPositions[i].y);
             this.m_Items.Add(instance);
         }
     }
@@ -225,78 +225,78 @@ public class QuestPartyManager : MonoBehaviour
         card_s.gameObject.SafeGetComponent<UIDragScrollView>();
         // The index passed to ViewParty is the deck index, or 100/101/102 for
         // Duel/Tower/FriendBattle, or deck index plus 200 for GVG of type 1.
-        int num = this.m_DeckIndex;
+        int deckNo = this.m_DeckIndex;
         if (this.m_Mode == QuestPartyManager.Mode.Duel)
         {
-            num = 100;
+            deckNo = 100;
         }
         else if (this.m_Mode == QuestPartyManager.Mode.Tower)
         {
-            num = 101;
+            deckNo = 101;
         }
         else if (this.m_Mode == QuestPartyManager.Mode.FriendBattle)
         {
-            num = 102;
+            deckNo = 102;
         }
         else if (this.m_Mode == QuestPartyManager.Mode.GVG && dataContainer.GvgStateInfo.gvg_type == 1)
         {
-            num = this.m_DeckIndex + 200;
+            deckNo = this.m_DeckIndex + 200;
         }
-        card_s.ViewParty(user_card, num, act, act, act, is_kille_icon, is_story_killer, 0);
+        card_s.ViewParty(user_card, deckNo, act, act, act, is_kille_icon, is_story_killer, 0);
         // GVG bonuses are skipped for quest targets 1 and 11.
         if (this.m_Mode == QuestPartyManager.Mode.GVG && dataContainer.GvgQuestTargetId != 1L && dataContainer.GvgQuestTargetId != 11L)
         {
-            float num2 = 0f;
-            float num3 = 0f;
-            float num4 = 0f;
+            float addHp = 0f;
+            float addAtk = 0f;
+            float addDef = 0f;
             if (user_card.elementType == dataContainer.up_unit_element)
             {
-                num2 = user_card.last_hp * dataContainer.up_unit_percent;
-                num3 = user_card.last_atk * dataContainer.up_unit_percent;
-                num4 = user_card.last_def * dataContainer.up_unit_percent;
+                addHp = user_card.last_hp * dataContainer.up_unit_percent;
+                addAtk = user_card.last_atk * dataContainer.up_unit_percent;
+                addDef = user_card.last_def * dataContainer.up_unit_percent;
             }
             // Checked after the bonus, so an element matching both up and down ends with the
             // penalty.
             if (user_card.elementType == dataContainer.down_unit_element)
             {
-                num2 = -(user_card.last_hp * dataContainer.down_unit_percent);
-                num3 = -(user_card.last_atk * dataContainer.down_unit_percent);
-                num4 = -(user_card.last_def * dataContainer.down_unit_percent);
+                addHp = -(user_card.last_hp * dataContainer.down_unit_percent);
+                addAtk = -(user_card.last_atk * dataContainer.down_unit_percent);
+                addDef = -(user_card.last_def * dataContainer.down_unit_percent);
             }
             // Values are truncated toward zero, e.g. hp 1234 at 0.1 gives 123 and a penalty of
             // -123.4 gives -123.
             card_s.SetAddParams(new int[]
             {
-                (int)num2,
-                (int)num3,
-                (int)num4
+                (int)addHp,
+                (int)addAtk,
+                (int)addDef
             });
         }
         // Event values are whole percents: up_element_value 20 on atk 500 adds 500 * 0.2 = 100.
         if (this.m_Mode == QuestPartyManager.Mode.Duel && dataContainer.DuelEvent.is_event)
         {
-            float num5 = 0f;
-            float num6 = 0f;
-            float num7 = 0f;
+            float addHp = 0f;
+            float addAtk = 0f;
+            float addDef = 0f;
             if (user_card.elementType == dataContainer.DuelEvent.up_element_type)
             {
-                num5 = user_card.last_hp * (dataContainer.DuelEvent.up_element_value * 0.01f);
-                num6 = user_card.last_atk * (dataContainer.DuelEvent.up_element_value * 0.01f);
-                num7 = user_card.last_def * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                addHp = user_card.last_hp * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                addAtk = user_card.last_atk * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                addDef = user_card.last_def * (dataContainer.DuelEvent.up_element_value * 0.01f);
             }
             if (user_card.elementType == dataContainer.DuelEvent.down_element_type)
             {
-                num5 = -(user_card.last_hp * (dataContainer.DuelEvent.down_element_value * 0.01f));
-                num6 = -(user_card.last_atk * (dataContainer.DuelEvent.down_element_value * 0.01f));
-                num7 = -(user_card.last_def * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                addHp = -(user_card.last_hp * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                addAtk = -(user_card.last_atk * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                addDef = -(user_card.last_def * (dataContainer.DuelEvent.down_element_value * 0.01f));
             }
             // In Duel mode this may overwrite nothing from GVG, since the two blocks need
             // different modes.
             card_s.SetAddParams(new int[]
             {
-                (int)num5,
-                (int)num6,
-                (int)num7
+                (int)addHp,
+                (int)addAtk,
+                (int)addDef
             });
         }
     }
@@ -317,51 +317,51 @@ public class QuestPartyManager : MonoBehaviour
         card_s.ViewSupport(support_card, act, act, act, is_kille_icon, is_story_killer);
         if (this.m_Mode == QuestPartyManager.Mode.GVG && dataContainer.GvgQuestTargetId != 1L && dataContainer.GvgQuestTargetId != 11L)
         {
-            float num = 0f;
-            float num2 = 0f;
-            float num3 = 0f;
+            float addHp = 0f;
+            float addAtk = 0f;
+            float addDef = 0f;
             if (support_card.elementType == dataContainer.up_unit_element)
             {
-                num = support_card.last_hp * dataContainer.up_unit_percent;
-                num2 = support_card.last_atk * dataContainer.up_unit_percent;
-                num3 = support_card.last_def * dataContainer.up_unit_percent;
+                addHp = support_card.last_hp * dataContainer.up_unit_percent;
+                addAtk = support_card.last_atk * dataContainer.up_unit_percent;
+                addDef = support_card.last_def * dataContainer.up_unit_percent;
             }
             // A down match overrides an up match on the same element, as for own units.
             if (support_card.elementType == dataContainer.down_unit_element)
             {
-                num = -(support_card.last_hp * dataContainer.down_unit_percent);
-                num2 = -(support_card.last_atk * dataContainer.down_unit_percent);
-                num3 = -(support_card.last_def * dataContainer.down_unit_percent);
+                addHp = -(support_card.last_hp * dataContainer.down_unit_percent);
+                addAtk = -(support_card.last_atk * dataContainer.down_unit_percent);
+                addDef = -(support_card.last_def * dataContainer.down_unit_percent);
             }
             card_s.SetAddParams(new int[]
             {
-                (int)num,
-                (int)num2,
-                (int)num3
+                (int)addHp,
+                (int)addAtk,
+                (int)addDef
             });
         }
         if (this.m_Mode == QuestPartyManager.Mode.Duel && dataContainer.DuelEvent.is_event)
         {
-            float num4 = 0f;
-            float num5 = 0f;
-            float num6 = 0f;
+            float addHp = 0f;
+            float addAtk = 0f;
+            float addDef = 0f;
             if (support_card.elementType == dataContainer.DuelEvent.up_element_type)
             {
-                num4 = support_card.last_hp * (dataContainer.DuelEvent.up_element_value * 0.01f);
-                num5 = support_card.last_atk * (dataContainer.DuelEvent.up_element_value * 0.01f);
-                num6 = support_card.last_def * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                addHp = support_card.last_hp * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                addAtk = support_card.last_atk * (dataContainer.DuelEvent.up_element_value * 0.01f);
+                addDef = support_card.last_def * (dataContainer.DuelEvent.up_element_value * 0.01f);
             }
             if (support_card.elementType == dataContainer.DuelEvent.down_element_type)
             {
-                num4 = -(support_card.last_hp * (dataContainer.DuelEvent.down_element_value * 0.01f));
-                num5 = -(support_card.last_atk * (dataContainer.DuelEvent.down_element_value * 0.01f));
-                num6 = -(support_card.last_def * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                addHp = -(support_card.last_hp * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                addAtk = -(support_card.last_atk * (dataContainer.DuelEvent.down_element_value * 0.01f));
+                addDef = -(support_card.last_def * (dataContainer.DuelEvent.down_element_value * 0.01f));
             }
             card_s.SetAddParams(new int[]
             {
-                (int)num4,
-                (int)num5,
-                (int)num6
+                (int)addHp,
+                (int)addAtk,
+                (int)addDef
             });
         }
     }
