@@ -186,23 +186,23 @@ public class SkillProductionManager
 		{
 			// Heal per hit is attack × rate, truncated. For example, attack 1000 × 0.3 gives 300
 			// HP per hit.
-			float num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() * fRecoveryRate;
+			float recoveryHp = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() * fRecoveryRate;
 			if (this.mBattleManager.GetArenaModeFlag() && dataContainer.DuelEvent.is_event)
 			{
 				if (dataContainer.DuelEvent.up_element_type == (int)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType())
 				{
 					// During a duel event, attack is divided by (1 + value/100) before the rate is
 					// applied. For example, up_element_value 20 gives attack / 1.2.
-					num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / (1f + dataContainer.DuelEvent.up_element_value * 0.01f) * fRecoveryRate;
+					recoveryHp = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / (1f + dataContainer.DuelEvent.up_element_value * 0.01f) * fRecoveryRate;
 				}
 				else if (dataContainer.DuelEvent.down_element_type == (int)this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType())
 				{
 					// In this branch attack is divided by value/100, with no added 1. For example,
 					// down_element_value 80 gives attack / 0.8.
-					num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / (dataContainer.DuelEvent.down_element_value * 0.01f) * fRecoveryRate;
+					recoveryHp = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack() / (dataContainer.DuelEvent.down_element_value * 0.01f) * fRecoveryRate;
 				}
 			}
-			this.mSkillRecoveryHp = (int)num;
+			this.mSkillRecoveryHp = (int)recoveryHp;
 		}
 		else
 		{
@@ -625,19 +625,19 @@ public class SkillProductionManager
 	/// </summary>
 	private void UnitAuraUpdate()
 	{
-		bool flag = false;
+		bool isAuraEnd = false;
 		if (4 > (int)this.mBattleManager.mBattleRoot.mPlayerArmyParam[this.mUseUnitID].paramRarityType)
 		{
-			flag = true;
+			isAuraEnd = true;
 		}
 		else
 		{
-			flag = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAnimEnd();
-			if (!flag)
+			isAuraEnd = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAnimEnd();
+			if (!isAuraEnd)
 			{
 				// An SSR caster may also move on once the normal part of its animation is over,
 				// even if the animation has not fully ended.
-				flag = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAnimNormalTimeEnd();
+				isAuraEnd = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAnimNormalTimeEnd();
 			}
 		}
 		if (!this.mSkillAnimCamera && this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAnimCamera())
@@ -646,7 +646,7 @@ public class SkillProductionManager
 			this.mMoveCamera.SetStartSkillTrans(this.mBattleManager.GetSkillAnimTrans(this.mUseUnitID));
 			this.mSkillAnimCamera = true;
 		}
-		if (!flag || !this.mSkillBack.IsFadeEnd())
+		if (!isAuraEnd || !this.mSkillBack.IsFadeEnd())
 		{
 			return;
 		}
@@ -895,19 +895,19 @@ public class SkillProductionManager
 		{
 			if (!this.mBattleManager.GetGameQuickFlag())
 			{
-				float num = 1f * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetTimeEvent();
-				if (Math.Abs(this.mSkillTimeScale - num) > 0.01f)
+				float timeScale = 1f * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetTimeEvent();
+				if (Math.Abs(this.mSkillTimeScale - timeScale) > 0.01f)
 				{
-					this.mSkillTimeScale = num;
+					this.mSkillTimeScale = timeScale;
 					Time.timeScale = this.mSkillTimeScale;
 				}
 			}
 			else
 			{
-				float num2 = 2f * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetTimeEvent();
-				if (Math.Abs(this.mSkillTimeScale - num2) > 0.01f)
+				float quickTimeScale = 2f * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetTimeEvent();
+				if (Math.Abs(this.mSkillTimeScale - quickTimeScale) > 0.01f)
 				{
-					this.mSkillTimeScale = num2;
+					this.mSkillTimeScale = quickTimeScale;
 					Time.timeScale = this.mSkillTimeScale;
 				}
 			}
@@ -916,17 +916,17 @@ public class SkillProductionManager
 		// casters pass true to enemies. Bosses take no flag.
 		if (!this.mSkillAnimHit && this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetEventHit())
 		{
-			bool flag = false;
+			bool isWizardCaster = false;
 			if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType() == eARMY_TYPE.eWIZARD)
 			{
-				flag = true;
+				isWizardCaster = true;
 			}
 			for (int m = 0; m < this.mBattleManager.GetEnemyHitEnableCount(); m++)
 			{
 				int enemyHitEnableID2 = this.mBattleManager.GetEnemyHitEnableID(m);
 				if (this.mBattleManager.GetEnemyUnit(enemyHitEnableID2).IsSkillRangeFlag() && this.mBattleManager.GetEnemyUnit(enemyHitEnableID2).GetHp() > 0)
 				{
-					this.mBattleManager.GetEnemyUnit(enemyHitEnableID2).SetSkillDamage(flag);
+					this.mBattleManager.GetEnemyUnit(enemyHitEnableID2).SetSkillDamage(isWizardCaster);
 				}
 			}
 			for (int n = 0; n < this.mBattleManager.GetEnemyScreenEnableCount(); n++)
@@ -934,7 +934,7 @@ public class SkillProductionManager
 				int enemyScreenEnableID2 = this.mBattleManager.GetEnemyScreenEnableID(n);
 				if (this.mBattleManager.GetEnemyUnit(enemyScreenEnableID2).IsSkillRangeFlag() && this.mBattleManager.GetEnemyUnit(enemyScreenEnableID2).GetHp() > 0)
 				{
-					this.mBattleManager.GetEnemyUnit(enemyScreenEnableID2).SetSkillDamage(flag);
+					this.mBattleManager.GetEnemyUnit(enemyScreenEnableID2).SetSkillDamage(isWizardCaster);
 				}
 			}
 			for (int l = 0; l < this.mBattleManager.GetBossHitEnableCount(); l++)
@@ -1007,25 +1007,25 @@ public class SkillProductionManager
 		int animSeNo = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAnimSeNo();
 		if (animSeNo >= 0)
 		{
-			int num = -1;
+			int seIndex = -1;
 			for (int i = 0; i < this.mBattleManager.mBattleRoot.mSkillSeList.Length; i++)
 			{
 				if (this.mBattleManager.mBattleRoot.mSkillSeList[i] == animSeNo)
 				{
-					num = i;
+					seIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (seIndex >= 0)
 			{
-				int num2 = this.mBattleManager.GetSkillAudioManager().PlaySe(num);
+				int seUseID = this.mBattleManager.GetSkillAudioManager().PlaySe(seIndex);
 				// When the sound is the caster's skill BGM SE, its channel is remembered and its
 				// volume is set to the player's BGM level, so it replaces the music at the same
 				// loudness.
 				if (this.mSkillBgmSeFlag && animSeNo == this.mSkillBgmSeID)
 				{
-					Debug.Log(num2.ToString());
-					this.mSkillBgmSeUseID = num2;
+					Debug.Log(seUseID.ToString());
+					this.mSkillBgmSeUseID = seUseID;
 					this.mBattleManager.GetSkillAudioManager().SetSeVolume(MyPageData.m_BGMVolume, this.mSkillBgmSeUseID);
 				}
 			}
@@ -1039,11 +1039,11 @@ public class SkillProductionManager
 	private void SkillDamageValEffect()
 	{
 		int attack = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack();
-		int num = 0;
-		bool flag = false;
+		int damage = 0;
+		bool isCritical = false;
 		if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 		{
-			flag = true;
+			isCritical = true;
 		}
 		this.mSkillAtkCount++;
 		// Only skills with more than one hit get a doubled finish hit. A single-hit skill always
@@ -1062,59 +1062,59 @@ public class SkillProductionManager
 				{
 					// Adds a random amount between attack/64 and attack/32. For example, attack
 					// 1000 adds a value from 15 to 31, using integer division.
-					num = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
 				else
 				{
-					num = this.mSkillPlayerFinishDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillPlayerFinishDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num2 = num;
-				num2 *= this.mBattleManager.GetSkillComboRate();
-				num = (int)num2;
+				float scaledDamage = damage;
+				scaledDamage *= this.mBattleManager.GetSkillComboRate();
+				damage = (int)scaledDamage;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 				{
 					// Killer units always report affinity 3 and scale the damage by their killer
 					// rate.
 					elementAffinityVal = 3;
-					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
-				int calcAdditionalAtkVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-				int calcAdditionalDefVal = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(num);
-				num += calcAdditionalAtkVal;
-				num += calcAdditionalDefVal;
+				int calcAdditionalAtkVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+				int calcAdditionalDefVal = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(damage);
+				damage += calcAdditionalAtkVal;
+				damage += calcAdditionalDefVal;
 				// Every hit deals at least 1 damage, even after negative defense adjustments.
-				if (num <= 0)
+				if (damage <= 0)
 				{
-					num = 1;
+					damage = 1;
 				}
 				// Player targets get -1 as the attacker, while enemies and bosses get the caster's
 				// ID.
 				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetAtkUnitID(-1);
-				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetDamageVal(num, flag, elementAffinityVal, true, false, true, true);
-				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetDamageVal(damage, isCritical, elementAffinityVal, true, false, true, true);
+				this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				// If the finish hit comes before the counter reaches the maximum, every hit still
 				// remaining after the current one is queued at normal damage.
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
 					for (int j = this.mSkillAtkCount; j < this.mSkillAtkCountMax; j++)
 					{
-						int num3 = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num4 = num3;
-						num4 *= this.mBattleManager.GetSkillComboRate();
-						num3 = (int)num4;
+						int remainingDamage = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						float scaledRemainingDamage = remainingDamage;
+						scaledRemainingDamage *= this.mBattleManager.GetSkillComboRate();
+						remainingDamage = (int)scaledRemainingDamage;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num3 = (int)(num3 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							remainingDamage = (int)(remainingDamage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
-						int calcAdditionalAtkVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num3);
-						int calcAdditionalDefVal2 = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(num3);
-						num3 += calcAdditionalAtkVal2;
-						num3 += calcAdditionalDefVal2;
-						if (num3 <= 0)
+						int calcAdditionalAtkVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(remainingDamage);
+						int calcAdditionalDefVal2 = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(remainingDamage);
+						remainingDamage += calcAdditionalAtkVal2;
+						remainingDamage += calcAdditionalDefVal2;
+						if (remainingDamage <= 0)
 						{
-							num3 = 1;
+							remainingDamage = 1;
 						}
-						this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num3, flag, elementAffinityVal);
+						this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), remainingDamage, isCritical, elementAffinityVal);
 					}
 				}
 			}
@@ -1127,59 +1127,59 @@ public class SkillProductionManager
 				int elementAffinityVal = this.mBattleManager.GetElementAffinityVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType(), this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetElementType());
 				if (!this.mSkillAnimDamage)
 				{
-					num = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
 				else
 				{
-					num = this.mSkillEnemyFinishDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillEnemyFinishDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num5 = num;
-				num5 *= this.mBattleManager.GetSkillComboRate();
+				float scaledDamage = damage;
+				scaledDamage *= this.mBattleManager.GetSkillComboRate();
 				// Only regular enemies apply their own skill damage rate and AI-type defense.
 				// Bosses skip both, and also skip the defensive additional value.
-				num5 *= this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetSkillDamageRate();
-				num = (int)num5;
+				scaledDamage *= this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetSkillDamageRate();
+				damage = (int)scaledDamage;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 				{
 					elementAffinityVal = 3;
-					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
-				int calcAdditionalAtkVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-				int calcAdditionalDefVal3 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(num);
-				num += calcAdditionalAtkVal3;
-				num += calcAdditionalDefVal3;
-				int calcAITypeDefVal = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAITypeDefVal(num, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
-				num += calcAITypeDefVal;
-				if (num <= 0)
+				int calcAdditionalAtkVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+				int calcAdditionalDefVal3 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(damage);
+				damage += calcAdditionalAtkVal3;
+				damage += calcAdditionalDefVal3;
+				int calcAITypeDefVal = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAITypeDefVal(damage, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
+				damage += calcAITypeDefVal;
+				if (damage <= 0)
 				{
-					num = 1;
+					damage = 1;
 				}
 				this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetAtkUnitID(this.mUseUnitID);
-				this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetDamageVal(num, flag, elementAffinityVal, true, false, true, true);
-				this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+				this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetDamageVal(damage, isCritical, elementAffinityVal, true, false, true, true);
+				this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
 					for (int l = this.mSkillAtkCount; l < this.mSkillAtkCountMax; l++)
 					{
-						int num6 = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num7 = num6;
-						num7 *= this.mBattleManager.GetSkillComboRate();
-						num6 = (int)num7;
+						int remainingDamage = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						float scaledRemainingDamage = remainingDamage;
+						scaledRemainingDamage *= this.mBattleManager.GetSkillComboRate();
+						remainingDamage = (int)scaledRemainingDamage;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num6 = (int)(num6 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							remainingDamage = (int)(remainingDamage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
-						int calcAdditionalAtkVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num6);
-						int calcAdditionalDefVal4 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(num6);
-						num6 += calcAdditionalAtkVal4;
-						num6 += calcAdditionalDefVal4;
-						int calcAITypeDefVal2 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAITypeDefVal(num6, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
-						num6 += calcAITypeDefVal2;
-						if (num6 <= 0)
+						int calcAdditionalAtkVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(remainingDamage);
+						int calcAdditionalDefVal4 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(remainingDamage);
+						remainingDamage += calcAdditionalAtkVal4;
+						remainingDamage += calcAdditionalDefVal4;
+						int calcAITypeDefVal2 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAITypeDefVal(remainingDamage, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
+						remainingDamage += calcAITypeDefVal2;
+						if (remainingDamage <= 0)
 						{
-							num6 = 1;
+							remainingDamage = 1;
 						}
-						this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num6, flag, elementAffinityVal);
+						this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), remainingDamage, isCritical, elementAffinityVal);
 					}
 				}
 			}
@@ -1192,112 +1192,112 @@ public class SkillProductionManager
 				int elementAffinityVal = this.mBattleManager.GetElementAffinityVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType(), this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetElementType());
 				if (!this.mSkillAnimDamage)
 				{
-					num = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
 				else
 				{
-					num = this.mSkillEnemyFinishDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillEnemyFinishDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num8 = num;
-				num8 *= this.mBattleManager.GetSkillComboRate();
-				num8 *= this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetSkillDamageRate();
-				num = (int)num8;
+				float scaledDamage = damage;
+				scaledDamage *= this.mBattleManager.GetSkillComboRate();
+				scaledDamage *= this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetSkillDamageRate();
+				damage = (int)scaledDamage;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 				{
 					elementAffinityVal = 3;
-					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
-				int calcAdditionalAtkVal5 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-				int calcAdditionalDefVal5 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(num);
-				num += calcAdditionalAtkVal5;
-				num += calcAdditionalDefVal5;
-				int calcAITypeDefVal3 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAITypeDefVal(num, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
-				num += calcAITypeDefVal3;
-				if (num <= 0)
+				int calcAdditionalAtkVal5 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+				int calcAdditionalDefVal5 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(damage);
+				damage += calcAdditionalAtkVal5;
+				damage += calcAdditionalDefVal5;
+				int calcAITypeDefVal3 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAITypeDefVal(damage, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
+				damage += calcAITypeDefVal3;
+				if (damage <= 0)
 				{
-					num = 1;
+					damage = 1;
 				}
 				this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetAtkUnitID(this.mUseUnitID);
-				this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetDamageVal(num, flag, elementAffinityVal, true, false, true, true);
-				this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+				this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetDamageVal(damage, isCritical, elementAffinityVal, true, false, true, true);
+				this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
 					for (int n = this.mSkillAtkCount; n < this.mSkillAtkCountMax; n++)
 					{
-						int num9 = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num10 = num9;
-						num10 *= this.mBattleManager.GetSkillComboRate();
-						num9 = (int)num10;
+						int remainingDamage = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						float scaledRemainingDamage = remainingDamage;
+						scaledRemainingDamage *= this.mBattleManager.GetSkillComboRate();
+						remainingDamage = (int)scaledRemainingDamage;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num9 = (int)(num9 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							remainingDamage = (int)(remainingDamage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
-						int calcAdditionalAtkVal6 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num9);
-						int calcAdditionalDefVal6 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(num9);
-						num9 += calcAdditionalAtkVal6;
-						num9 += calcAdditionalDefVal6;
-						int calcAITypeDefVal4 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAITypeDefVal(num9, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
-						num9 += calcAITypeDefVal4;
-						if (num9 <= 0)
+						int calcAdditionalAtkVal6 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(remainingDamage);
+						int calcAdditionalDefVal6 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(remainingDamage);
+						remainingDamage += calcAdditionalAtkVal6;
+						remainingDamage += calcAdditionalDefVal6;
+						int calcAITypeDefVal4 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAITypeDefVal(remainingDamage, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
+						remainingDamage += calcAITypeDefVal4;
+						if (remainingDamage <= 0)
 						{
-							num9 = 1;
+							remainingDamage = 1;
 						}
-						this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num9, flag, elementAffinityVal);
+						this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), remainingDamage, isCritical, elementAffinityVal);
 					}
 				}
 			}
 		}
-		for (int num11 = 0; num11 < this.mBattleManager.GetBossHitEnableCount(); num11++)
+		for (int bossIndex = 0; bossIndex < this.mBattleManager.GetBossHitEnableCount(); bossIndex++)
 		{
-			int bossHitEnableID = this.mBattleManager.GetBossHitEnableID(num11);
+			int bossHitEnableID = this.mBattleManager.GetBossHitEnableID(bossIndex);
 			if (this.mBattleManager.GetBossUnit(bossHitEnableID).IsSkillRangeFlag() && this.mBattleManager.GetBossUnit(bossHitEnableID).GetHp() > 0)
 			{
 				int elementAffinityVal = this.mBattleManager.GetElementAffinityVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType(), this.mBattleManager.GetBossUnit(bossHitEnableID).GetElementType());
 				if (!this.mSkillAnimDamage)
 				{
-					num = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
 				else
 				{
-					num = this.mSkillBossFinishDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+					damage = this.mSkillBossFinishDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 				}
-				float num12 = num;
-				num12 *= this.mBattleManager.GetSkillComboRate();
-				num = (int)num12;
+				float scaledDamage = damage;
+				scaledDamage *= this.mBattleManager.GetSkillComboRate();
+				damage = (int)scaledDamage;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 				{
 					elementAffinityVal = 3;
-					num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+					damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 				}
-				int calcAdditionalAtkVal7 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-				num += calcAdditionalAtkVal7;
-				if (num <= 0)
+				int calcAdditionalAtkVal7 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+				damage += calcAdditionalAtkVal7;
+				if (damage <= 0)
 				{
-					num = 1;
+					damage = 1;
 				}
 				this.mBattleManager.GetBossUnit(bossHitEnableID).SetAtkUnitID(this.mUseUnitID);
 				// Bosses take one argument fewer in SetDamageVal than players and enemies.
-				this.mBattleManager.GetBossUnit(bossHitEnableID).SetDamageVal(num, flag, elementAffinityVal, true, false, true);
-				this.mBattleManager.GetBossUnit(bossHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+				this.mBattleManager.GetBossUnit(bossHitEnableID).SetDamageVal(damage, isCritical, elementAffinityVal, true, false, true);
+				this.mBattleManager.GetBossUnit(bossHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				if (this.mSkillAnimDamage && this.mSkillAtkCount != this.mSkillAtkCountMax)
 				{
-					for (int num13 = this.mSkillAtkCount; num13 < this.mSkillAtkCountMax; num13++)
+					for (int hitIndex = this.mSkillAtkCount; hitIndex < this.mSkillAtkCountMax; hitIndex++)
 					{
-						int num14 = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
-						float num15 = num14;
-						num15 *= this.mBattleManager.GetSkillComboRate();
-						num14 = (int)num15;
+						int remainingDamage = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						float scaledRemainingDamage = remainingDamage;
+						scaledRemainingDamage *= this.mBattleManager.GetSkillComboRate();
+						remainingDamage = (int)scaledRemainingDamage;
 						if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 						{
-							num14 = (int)(num14 * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+							remainingDamage = (int)(remainingDamage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 						}
-						int calcAdditionalAtkVal8 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num14);
-						num14 += calcAdditionalAtkVal8;
-						if (num14 <= 0)
+						int calcAdditionalAtkVal8 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(remainingDamage);
+						remainingDamage += calcAdditionalAtkVal8;
+						if (remainingDamage <= 0)
 						{
-							num14 = 1;
+							remainingDamage = 1;
 						}
-						this.mBattleManager.GetBossUnit(bossHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num14, flag, elementAffinityVal);
+						this.mBattleManager.GetBossUnit(bossHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), remainingDamage, isCritical, elementAffinityVal);
 					}
 				}
 			}
@@ -1356,9 +1356,9 @@ public class SkillProductionManager
 	/// </summary>
 	private void CalcSkillDamage(int nAtkCount, float fAtkRate)
 	{
-		float num = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack();
-		num *= fAtkRate;
-		int num2 = (int)num;
+		float scaledAttack = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack();
+		scaledAttack *= fAtkRate;
+		int skillAttack = (int)scaledAttack;
 		this.mSkillAtkCount = 0;
 		this.mSkillAtkCountMax = nAtkCount;
 		for (int i = 0; i < this.mBattleManager.GetPlayerHitEnableCount(); i++)
@@ -1368,21 +1368,21 @@ public class SkillProductionManager
 			{
 				float elementVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetElementType());
 				float armyVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetArmyType());
-				float num3 = num2 * elementVal * armyVal * 0.1f;
-				float num4 = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetDefense() * 0.05f;
+				float baseDamage = skillAttack * elementVal * armyVal * 0.1f;
+				float defenseCut = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
 					// A critical caster ignores the target's defense entirely.
-					num4 = 0f;
+					defenseCut = 0f;
 				}
-				int num5 = (int)(num3 - num4);
+				int totalDamage = (int)(baseDamage - defenseCut);
 				// The floor of 1 is applied before the split by hit count, so the per-hit value
 				// can still drop to 0 through integer division.
-				if (num5 <= 0)
+				if (totalDamage <= 0)
 				{
-					num5 = 1;
+					totalDamage = 1;
 				}
-				this.mSkillPlayerNormalDamage[playerHitEnableID] = num5;
+				this.mSkillPlayerNormalDamage[playerHitEnableID] = totalDamage;
 				this.mSkillPlayerNormalDamage[playerHitEnableID] /= nAtkCount;
 				this.mSkillPlayerFinishDamage[playerHitEnableID] = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mSkillPlayerNormalDamage[playerHitEnableID];
 			}
@@ -1394,18 +1394,18 @@ public class SkillProductionManager
 			{
 				float elementVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetElementType());
 				float armyVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetArmyType());
-				float num6 = num2 * elementVal2 * armyVal2 * 0.1f;
-				float num7 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetDefense() * 0.05f;
+				float baseDamage = skillAttack * elementVal2 * armyVal2 * 0.1f;
+				float defenseCut = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
-					num7 = 0f;
+					defenseCut = 0f;
 				}
-				int num8 = (int)(num6 - num7);
-				if (num8 <= 0)
+				int totalDamage = (int)(baseDamage - defenseCut);
+				if (totalDamage <= 0)
 				{
-					num8 = 1;
+					totalDamage = 1;
 				}
-				this.mSkillEnemyNormalDamage[enemyHitEnableID] = num8;
+				this.mSkillEnemyNormalDamage[enemyHitEnableID] = totalDamage;
 				this.mSkillEnemyNormalDamage[enemyHitEnableID] /= nAtkCount;
 				this.mSkillEnemyFinishDamage[enemyHitEnableID] = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mSkillEnemyNormalDamage[enemyHitEnableID];
 			}
@@ -1417,18 +1417,18 @@ public class SkillProductionManager
 			{
 				float elementVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetElementType());
 				float armyVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetArmyType());
-				float num9 = num2 * elementVal3 * armyVal3 * 0.1f;
-				float num10 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetDefense() * 0.05f;
+				float baseDamage = skillAttack * elementVal3 * armyVal3 * 0.1f;
+				float defenseCut = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
-					num10 = 0f;
+					defenseCut = 0f;
 				}
-				int num11 = (int)(num9 - num10);
-				if (num11 <= 0)
+				int totalDamage = (int)(baseDamage - defenseCut);
+				if (totalDamage <= 0)
 				{
-					num11 = 1;
+					totalDamage = 1;
 				}
-				this.mSkillEnemyNormalDamage[enemyScreenEnableID] = num11;
+				this.mSkillEnemyNormalDamage[enemyScreenEnableID] = totalDamage;
 				this.mSkillEnemyNormalDamage[enemyScreenEnableID] /= nAtkCount;
 				this.mSkillEnemyFinishDamage[enemyScreenEnableID] = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mSkillEnemyNormalDamage[enemyScreenEnableID];
 			}
@@ -1440,18 +1440,18 @@ public class SkillProductionManager
 			{
 				float elementVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementVal(this.mBattleManager.GetBossUnit(bossHitEnableID).GetElementType());
 				float armyVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyVal(this.mBattleManager.GetBossUnit(bossHitEnableID).GetArmyType());
-				float num12 = num2 * elementVal4 * armyVal4 * 0.1f;
-				float num13 = this.mBattleManager.GetBossUnit(bossHitEnableID).GetDefense() * 0.05f;
+				float baseDamage = skillAttack * elementVal4 * armyVal4 * 0.1f;
+				float defenseCut = this.mBattleManager.GetBossUnit(bossHitEnableID).GetDefense() * 0.05f;
 				if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 				{
-					num13 = 0f;
+					defenseCut = 0f;
 				}
-				int num14 = (int)(num12 - num13);
-				if (num14 <= 0)
+				int totalDamage = (int)(baseDamage - defenseCut);
+				if (totalDamage <= 0)
 				{
-					num14 = 1;
+					totalDamage = 1;
 				}
-				this.mSkillBossNormalDamage[bossHitEnableID] = num14;
+				this.mSkillBossNormalDamage[bossHitEnableID] = totalDamage;
 				this.mSkillBossNormalDamage[bossHitEnableID] /= nAtkCount;
 				this.mSkillBossFinishDamage[bossHitEnableID] = this.mSkillBossNormalDamage[bossHitEnableID] + this.mSkillBossNormalDamage[bossHitEnableID];
 			}
@@ -1533,18 +1533,18 @@ public class SkillProductionManager
 	private void SkillDamageAll()
 	{
 		int attack = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetAttack();
-		int num = 0;
-		bool flag = false;
+		int damage = 0;
+		bool isCritical = false;
 		if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).IsAbilityCritical())
 		{
-			flag = true;
+			isCritical = true;
 		}
-		bool flag2 = false;
+		bool isFinishHit = false;
 		for (int i = 0; i < this.mSkillAtkCountMax; i++)
 		{
 			if (i == this.mSkillAtkCountMax - 1 && this.mSkillAtkCountMax > 1)
 			{
-				flag2 = true;
+				isFinishHit = true;
 			}
 			for (int j = 0; j < this.mBattleManager.GetPlayerHitEnableCount(); j++)
 			{
@@ -1552,32 +1552,32 @@ public class SkillProductionManager
 				if (this.mBattleManager.GetPlayerUnit(playerHitEnableID).IsSkillRangeFlag() && this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetHp() > 0)
 				{
 					int elementAffinityVal = this.mBattleManager.GetElementAffinityVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType(), this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetElementType());
-					if (!flag2)
+					if (!isFinishHit)
 					{
-						num = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillPlayerNormalDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
 					else
 					{
-						num = this.mSkillPlayerFinishDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillPlayerFinishDamage[playerHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num2 = num;
-					num2 *= this.mBattleManager.GetSkillComboRate();
-					num = (int)num2;
+					float scaledDamage = damage;
+					scaledDamage *= this.mBattleManager.GetSkillComboRate();
+					damage = (int)scaledDamage;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
-					int calcAdditionalAtkVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-					int calcAdditionalDefVal = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(num);
-					num += calcAdditionalAtkVal;
-					num += calcAdditionalDefVal;
-					if (num <= 0)
+					int calcAdditionalAtkVal = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+					int calcAdditionalDefVal = this.mBattleManager.GetPlayerUnit(playerHitEnableID).GetCalcAdditionalDefVal(damage);
+					damage += calcAdditionalAtkVal;
+					damage += calcAdditionalDefVal;
+					if (damage <= 0)
 					{
-						num = 1;
+						damage = 1;
 					}
 					this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetAtkUnitID(-1);
-					this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+					this.mBattleManager.GetPlayerUnit(playerHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				}
 			}
 			for (int k = 0; k < this.mBattleManager.GetEnemyHitEnableCount(); k++)
@@ -1586,35 +1586,35 @@ public class SkillProductionManager
 				if (this.mBattleManager.GetEnemyUnit(enemyHitEnableID).IsSkillRangeFlag() && this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetHp() > 0)
 				{
 					int elementAffinityVal = this.mBattleManager.GetElementAffinityVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType(), this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetElementType());
-					if (!flag2)
+					if (!isFinishHit)
 					{
-						num = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillEnemyNormalDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
 					else
 					{
-						num = this.mSkillEnemyFinishDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillEnemyFinishDamage[enemyHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num3 = num;
-					num3 *= this.mBattleManager.GetSkillComboRate();
-					num3 *= this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetSkillDamageRate();
-					num = (int)num3;
+					float scaledDamage = damage;
+					scaledDamage *= this.mBattleManager.GetSkillComboRate();
+					scaledDamage *= this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetSkillDamageRate();
+					damage = (int)scaledDamage;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
-					int calcAdditionalAtkVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-					int calcAdditionalDefVal2 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(num);
-					num += calcAdditionalAtkVal2;
-					num += calcAdditionalDefVal2;
-					int calcAITypeDefVal = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAITypeDefVal(num, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
-					num += calcAITypeDefVal;
-					if (num <= 0)
+					int calcAdditionalAtkVal2 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+					int calcAdditionalDefVal2 = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAdditionalDefVal(damage);
+					damage += calcAdditionalAtkVal2;
+					damage += calcAdditionalDefVal2;
+					int calcAITypeDefVal = this.mBattleManager.GetEnemyUnit(enemyHitEnableID).GetCalcAITypeDefVal(damage, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
+					damage += calcAITypeDefVal;
+					if (damage <= 0)
 					{
-						num = 1;
+						damage = 1;
 					}
 					this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetAtkUnitID(this.mUseUnitID);
-					this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+					this.mBattleManager.GetEnemyUnit(enemyHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				}
 			}
 			for (int l = 0; l < this.mBattleManager.GetEnemyScreenEnableCount(); l++)
@@ -1623,35 +1623,35 @@ public class SkillProductionManager
 				if (this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).IsSkillRangeFlag() && this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetHp() > 0)
 				{
 					int elementAffinityVal = this.mBattleManager.GetElementAffinityVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType(), this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetElementType());
-					if (!flag2)
+					if (!isFinishHit)
 					{
-						num = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillEnemyNormalDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
 					else
 					{
-						num = this.mSkillEnemyFinishDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillEnemyFinishDamage[enemyScreenEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num4 = num;
-					num4 *= this.mBattleManager.GetSkillComboRate();
-					num4 *= this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetSkillDamageRate();
-					num = (int)num4;
+					float scaledDamage = damage;
+					scaledDamage *= this.mBattleManager.GetSkillComboRate();
+					scaledDamage *= this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetSkillDamageRate();
+					damage = (int)scaledDamage;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
-					int calcAdditionalAtkVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-					int calcAdditionalDefVal3 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(num);
-					num += calcAdditionalAtkVal3;
-					num += calcAdditionalDefVal3;
-					int calcAITypeDefVal2 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAITypeDefVal(num, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
-					num += calcAITypeDefVal2;
-					if (num <= 0)
+					int calcAdditionalAtkVal3 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+					int calcAdditionalDefVal3 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAdditionalDefVal(damage);
+					damage += calcAdditionalAtkVal3;
+					damage += calcAdditionalDefVal3;
+					int calcAITypeDefVal2 = this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).GetCalcAITypeDefVal(damage, this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetArmyType());
+					damage += calcAITypeDefVal2;
+					if (damage <= 0)
 					{
-						num = 1;
+						damage = 1;
 					}
 					this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetAtkUnitID(this.mUseUnitID);
-					this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+					this.mBattleManager.GetEnemyUnit(enemyScreenEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				}
 			}
 			for (int m = 0; m < this.mBattleManager.GetBossHitEnableCount(); m++)
@@ -1660,30 +1660,30 @@ public class SkillProductionManager
 				if (this.mBattleManager.GetBossUnit(bossHitEnableID).IsSkillRangeFlag() && this.mBattleManager.GetBossUnit(bossHitEnableID).GetHp() > 0)
 				{
 					int elementAffinityVal = this.mBattleManager.GetElementAffinityVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetElementType(), this.mBattleManager.GetBossUnit(bossHitEnableID).GetElementType());
-					if (!flag2)
+					if (!isFinishHit)
 					{
-						num = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillBossNormalDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
 					else
 					{
-						num = this.mSkillBossFinishDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
+						damage = this.mSkillBossFinishDamage[bossHitEnableID] + this.mBattleManager.GetRandom(attack / 64, attack / 32);
 					}
-					float num5 = num;
-					num5 *= this.mBattleManager.GetSkillComboRate();
-					num = (int)num5;
+					float scaledDamage = damage;
+					scaledDamage *= this.mBattleManager.GetSkillComboRate();
+					damage = (int)scaledDamage;
 					if (this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerUnitFlag())
 					{
 						elementAffinityVal = 3;
-						num = (int)(num * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
+						damage = (int)(damage * this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetKillerRate());
 					}
-					int calcAdditionalAtkVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(num);
-					num += calcAdditionalAtkVal4;
-					if (num <= 0)
+					int calcAdditionalAtkVal4 = this.mBattleManager.GetPlayerUnit(this.mUseUnitID).GetCalcAdditionalAtkVal(damage);
+					damage += calcAdditionalAtkVal4;
+					if (damage <= 0)
 					{
-						num = 1;
+						damage = 1;
 					}
 					this.mBattleManager.GetBossUnit(bossHitEnableID).SetAtkUnitID(this.mUseUnitID);
-					this.mBattleManager.GetBossUnit(bossHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), num, flag, elementAffinityVal);
+					this.mBattleManager.GetBossUnit(bossHitEnableID).SetSkillAddDamageVal(this.mBattleManager.GetPlayerUnit(this.mUseUnitID), damage, isCritical, elementAffinityVal);
 				}
 			}
 		}
@@ -1782,42 +1782,42 @@ public class SkillProductionManager
 		{
 		case SkillProductionManager.eSKILL_BGM_STATE.eSTATE_BGM_OFF:
 		{
-			float num = this.mBattleManager.GetAudioManager().GetBgmVolume();
-			num -= this.mSkillBgmSubVal;
-			if (num < 0f)
+			float bgmVolume = this.mBattleManager.GetAudioManager().GetBgmVolume();
+			bgmVolume -= this.mSkillBgmSubVal;
+			if (bgmVolume < 0f)
 			{
-				num = 0f;
-				this.mBattleManager.GetAudioManager().SetBgmVolume(num);
+				bgmVolume = 0f;
+				this.mBattleManager.GetAudioManager().SetBgmVolume(bgmVolume);
 				this.mSkillBgmState = SkillProductionManager.eSKILL_BGM_STATE.eSTATE_MAIN;
 			}
 			else
 			{
-				this.mBattleManager.GetAudioManager().SetBgmVolume(num);
+				this.mBattleManager.GetAudioManager().SetBgmVolume(bgmVolume);
 			}
 			break;
 		}
 		case SkillProductionManager.eSKILL_BGM_STATE.eSTATE_BGM_ON:
 		{
-			float num2 = this.mBattleManager.GetAudioManager().GetBgmVolume();
-			float num3 = this.mBattleManager.GetSkillAudioManager().GetSeVolume(this.mSkillBgmSeUseID);
-			num2 += this.mSkillBgmSubVal;
-			num3 -= this.mSkillBgmSubVal;
-			if (num3 < 0f)
+			float bgmVolume = this.mBattleManager.GetAudioManager().GetBgmVolume();
+			float seVolume = this.mBattleManager.GetSkillAudioManager().GetSeVolume(this.mSkillBgmSeUseID);
+			bgmVolume += this.mSkillBgmSubVal;
+			seVolume -= this.mSkillBgmSubVal;
+			if (seVolume < 0f)
 			{
-				num3 = 0f;
+				seVolume = 0f;
 			}
-			if (num2 > MyPageData.m_BGMVolume)
+			if (bgmVolume > MyPageData.m_BGMVolume)
 			{
-				num2 = MyPageData.m_BGMVolume;
-				this.mBattleManager.GetAudioManager().SetBgmVolume(num2);
+				bgmVolume = MyPageData.m_BGMVolume;
+				this.mBattleManager.GetAudioManager().SetBgmVolume(bgmVolume);
 				this.mBattleManager.GetSkillAudioManager().StopSe(this.mSkillBgmSeUseID);
 				this.mBattleManager.GetSkillAudioManager().SetSeVolume(MyPageData.m_SEVolume, this.mSkillBgmSeUseID);
 				this.mSkillBgmState = SkillProductionManager.eSKILL_BGM_STATE.eSTATE_NON;
 			}
 			else
 			{
-				this.mBattleManager.GetAudioManager().SetBgmVolume(num2);
-				this.mBattleManager.GetSkillAudioManager().SetSeVolume(num3, this.mSkillBgmSeUseID);
+				this.mBattleManager.GetAudioManager().SetBgmVolume(bgmVolume);
+				this.mBattleManager.GetSkillAudioManager().SetSeVolume(seVolume, this.mSkillBgmSeUseID);
 			}
 			break;
 		}
