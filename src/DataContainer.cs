@@ -425,7 +425,7 @@ public static class dataContainer
 	public static string[] AttackApStr = null;						// 攻撃に必要なAP
 	public static int[] AttackAp = null;							// 攻撃に必要なAP
 	
-	private static int[,] GvgRoundDeck = new int[3, 4];
+	private static int[,] GvgRoundDeck = new int[3, DECK_CARD_MAX];
 	
 	public static DateTime[] GvgSkillEndTime = new DateTime[2];
 	public static int[] GvgSkillMaxTime = new int[2];
@@ -510,7 +510,7 @@ public static class dataContainer
 	public static HelpMessageContainer MyHelpMessageContainer = null;
 	
 	private static UserDetailCardContainer[] m_ExtraDeck = null;
-	private static int[,] m_UserDeck = new int[9,4];
+	private static int[,] m_UserDeck = new int[9,DECK_CARD_MAX];
 
 	public static GardenTreeContainer[] GardenTreeList = null;
 	public static GardenManaContainer[] GardenManaList = null;
@@ -993,7 +993,7 @@ public static class dataContainer
 		else
 		{
 			if(deck_no < 0 || deck_no >= 9)	return null;
-			if(pos_no < 0 || pos_no >= 4)	return null;
+			if(pos_no < 0 || pos_no >= DECK_CARD_MAX)	return null;
 			usr_i = m_UserDeck[deck_no, pos_no];
 			if(usr_i == -1)	return null;	// 未設定の位置
 			return UserCardList[usr_i];
@@ -1845,7 +1845,7 @@ public static class dataContainer
 		DuelParam = null;
 		
 		SupportDeckList = new System.Collections.Generic.List<SupportDeckContainer>();
-		GvgRoundDeck = new int[3, 4];
+		GvgRoundDeck = new int[3, DECK_CARD_MAX];
 		
 		// アバター画像キャッシュ
 		if(Global.assetBundleManager != null)
