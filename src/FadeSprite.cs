@@ -194,11 +194,11 @@ public class FadeSprite : MonoBehaviour
 
 	public void appear(Action onFinished = null)
 	{
-		this.tweenAlpha(FadeSprite.Status.appearing, 0.1f, 0f, 0.7f, onFinished);
+		this.tweenAlpha(FadeSprite.Status.appearing, cDefaultDuration, 0f, cDefaultAlpha, onFinished);
 	}
 
 	public void disappear(Action onFinished = null)
 	{
-		this.tweenAlpha(FadeSprite.Status.disappearing, 0.1f, 0.7f, 0f, onFinished);
+		this.tweenAlpha(FadeSprite.Status.disappearing, cDefaultDuration, cDefaultAlpha, 0f, onFinished);
 	}
 }
