@@ -120,7 +120,7 @@ public class PopupManaAmount : PopupStackable
             button.transform.localScale = Vector3.one;
             // Rows are stacked 86 units apart downward, matching NODE_HEIGHT; for example the
             // sixth button (i = 5) sits at y = -430.
-            button.transform.localPosition = new Vector3 ( -2, i * -86, 0 );
+            button.transform.localPosition = new Vector3 ( -2, i * -NODE_HEIGHT, 0 );
             ButtonCollider buttonColl = button.GetComponent<ButtonCollider> ();
             OnClickCallAction onClickAction = button.GetComponent<OnClickCallAction> ();
             GameObject obj = button.transform.FindChild ( "Label" ).gameObject;
