@@ -233,7 +233,7 @@ public class AbillityList : MonoBehaviour
 			return;
 		}
 	
-		float height = -146;
+		float height = -NodeHeight;
 
 		AbilityContainer ability = dataContainer.UserAbilityList[m_LocalUserAbillityListIndex[index]];
 		AbillityNode node = m_AbillityNodeList[unusedIndex];
