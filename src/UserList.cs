@@ -113,7 +113,7 @@ public class UserList : MonoBehaviour
 		}
 		// Panel offset to first visible row, one row held back; e.g. y = 600 gives (600 - 146) /
 		// 146 = 3.1, truncated to 3.
-		int num = (int)((this.m_Panel.transform.localPosition.y - 146f) / 146f);
+		int num = (int)((this.m_Panel.transform.localPosition.y - NodeHeight) / NodeHeight);
 		if (num < 0)
 		{
 			num = 0;
@@ -150,7 +150,7 @@ public class UserList : MonoBehaviour
 		}
 		int num = dataContainer.UserList.Length;
 		// The window is at most six rows, fewer when the list is shorter.
-		int i = (6 < num) ? 6 : num;
+		int i = (ViewNodeNum < num) ? ViewNodeNum : num;
 		for (int j = 0; j < this.m_UseNodeIndex.Length; j++)
 		{
 			if (this.m_UseNodeIndex[j] != -1)
@@ -162,7 +162,7 @@ public class UserList : MonoBehaviour
 				}
 			}
 		}
-		for (int j = 0; j < 6; j++)
+		for (int j = 0; j < ViewNodeNum; j++)
 		{
 			int index = viewTopNodeIndex + j;
 			this.SetNode(index);
@@ -192,7 +192,7 @@ public class UserList : MonoBehaviour
 		this.m_UseNodeIndex[freeNodeIndex] = index;
 		this.m_Nodes[freeNodeIndex].gameObject.SetActive(true);
 		// Rows stack downward at 146 units each; row 2 sits at y = -292.
-		this.m_Nodes[freeNodeIndex].transform.localPosition = new Vector3(0f, -(146f * index), 0f);
+		this.m_Nodes[freeNodeIndex].transform.localPosition = new Vector3(0f, -(NodeHeight * index), 0f);
 		UserListNode.Mode mode_ = UserListNode.Mode.Friend;
 		LitJson.CalreTo.UserListContainer user_data = dataContainer.UserList[this.m_UserListIndex[index]];
 		// Reload refetches the list for the current mode and rebuilds via Reset; it is handed to
@@ -370,7 +370,7 @@ public class UserList : MonoBehaviour
 			break;
 		}
 		// Only tops the pool up to six, so repeated Resets reuse existing nodes.
-		for (int i = this.m_Nodes.Count; i < 6; i++)
+		for (int i = this.m_Nodes.Count; i < ViewNodeNum; i++)
 		{
             UserListNode node = UnityEngine.Object.Instantiate<UserListNode>(this.m_Prefab);
 			node.transform.parent = this.m_Panel.transform;
