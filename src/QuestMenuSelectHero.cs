@@ -258,7 +258,7 @@ public class QuestMenuSelectHero : MenuBaseSingleton<QuestMenuSelectHero>
 
 		// With eight entries the content height is 4*130 = 520, and the line below places the
 		// widget at y -(260-65) = -195.
-		m_TotalHeight.height = ((m_ViewList.Count + 1) / 2) * CardNodeHeight;
+		m_TotalHeight.height = ((m_ViewList.Count + 1) / Column) * CardNodeHeight;
 		int height = (m_TotalHeight.height / 2) - 65;
 		m_TotalHeight.transform.localPosition = new Vector3(0, -height, 0);
 		m_CardPanelScroll.ResetPosition();
@@ -438,8 +438,8 @@ public class QuestMenuSelectHero : MenuBaseSingleton<QuestMenuSelectHero>
 
 		// Even indices go in the left column at x -175 and odd ones in the right column at x 175.
 		// Each row is 130 lower than the last, so index 5 lands at (175, -260).
-		float pos_x = -175 + ((m_CardNodesToLocalDataIndex[node_index] % 2) * 350);
-		float pos_y = ((m_CardNodesToLocalDataIndex[node_index] / 2) * CardNodeHeight);
+		float pos_x = -175 + ((m_CardNodesToLocalDataIndex[node_index] % Column) * 350);
+		float pos_y = ((m_CardNodesToLocalDataIndex[node_index] / Column) * CardNodeHeight);
 		node.transform.localPosition = new Vector3(pos_x, -pos_y, 0);
 		node.gameObject.SetActive(true);
 		node.Initialize(data, touchCallback, memo1Callback, memo2Callback);
