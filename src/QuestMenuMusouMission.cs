@@ -164,7 +164,7 @@ public class QuestMenuMusouMission : MenuBaseSingleton<QuestMenuMusouMission>
         {
             // The free restore quotes 5 minus current BP, matching FreeBP; the server decides the
             // real amount. With bp 2 this shows 3 points.
-            int rest_num = 5 - m_BPButton.Param.bp;
+            int rest_num = FreeBP - m_BPButton.Param.bp;
             new PopupMessage.Builder()
                                 .setTitle("確認")
                                 .setText("無料で回復できます。\nBPを回復(" + rest_num.ToString() + "ポイント)しますか？")
