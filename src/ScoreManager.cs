@@ -78,7 +78,7 @@ public class ScoreManager : MonoBehaviour {
 			// highest digit assigned; with only the one and ten digits set the cap is 99.
 			if(mVal4Obj){
 				mVal4 = mVal4Obj.GetComponent<UISprite>();
-                mScoreMax = 9;
+                mScoreMax = MAX_VAL4;
 
 				mVal4Pos = mVal4Obj.transform.localPosition;
 				mValRight = mVal4Pos;
