@@ -206,7 +206,7 @@ public class AlphaEffectMap : MonoBehaviour
 				mAlphaBgPos[i].y -= BG_POS_RANGE_VAL*i;
 				mAlphaBgPos[i].y -= mPanelMain.transform.localPosition.y;
 				// A random vertical offset moves each reappearance away from its fixed row.
-				mAlphaBgPos[i].y -= mBattleManager.GetRandom(-160,BG_POS_RANGE_VAL);
+				mAlphaBgPos[i].y -= mBattleManager.GetRandom(-BG_POS_RANGE_VAL,BG_POS_RANGE_VAL);
 			}
 			else
 			{
