@@ -350,7 +350,7 @@ public class StoryManager : MonoBehaviour
         mChrPosID = new int[CHR_MAX];
         mChrCount = 0;
 
-        mChrStDraw = new StoryChr[3];
+        mChrStDraw = new StoryChr[DRAW_CHR_MAX];
 
         mBgObj = new GameObject[BG_MAX];
         mBgID = new int[BG_MAX];
@@ -425,9 +425,9 @@ public class StoryManager : MonoBehaviour
         mTalkID = -1;
         mTalkFlg = false;
 
-        mBackLogData = new StoryManager.BackLogData[100];
+        mBackLogData = new StoryManager.BackLogData[MSG_LOG_MAX];
 
-        for (int i = 0; i < 100; i++)
+        for (int i = 0; i < MSG_LOG_MAX; i++)
         {
             InitBackLogData(i);
         }
@@ -919,7 +919,7 @@ public class StoryManager : MonoBehaviour
                                         Vector3 bgscl = mBgObj[mBgCount].transform.localScale;
 
                                         mBgObj[mBgCount].transform.parent = mObjectRoot.transform;
-                                        mBgObj[mBgCount].transform.localPosition = new Vector3(0.0f, 0.0f, 50.0f);
+                                        mBgObj[mBgCount].transform.localPosition = new Vector3(0.0f, 0.0f, BG_POS_Z);
                                         mBgObj[mBgCount].transform.localScale = bgscl;
                                         mBgObj[mBgCount].SetActive(false);
 
@@ -1188,7 +1188,7 @@ public class StoryManager : MonoBehaviour
 
             mMsgSpeedCount++;
 
-            if (mMsgSpeedCount > 1)
+            if (mMsgSpeedCount > MSG_SPEED)
             {
                 MsgKeyCheck();
 
@@ -2007,7 +2007,7 @@ public class StoryManager : MonoBehaviour
     /// </summary>
     private void ChrRenew(int nID, int nFaceID, bool bTalk)
     {
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < DRAW_CHR_MAX; ++i)
         {
             if (mChrStDraw[i] == null)
             {
@@ -2055,7 +2055,7 @@ public class StoryManager : MonoBehaviour
         switch (nID)
         {
             default:
-                for (int i = 0; i < 3; ++i)
+                for (int i = 0; i < DRAW_CHR_MAX; ++i)
                 {
                     if (mChrStDraw[i] == null)
                     {
@@ -2121,7 +2121,7 @@ public class StoryManager : MonoBehaviour
 
     private void NodSetting()
     {
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < DRAW_CHR_MAX; ++i)
         {
             if (mChrStDraw[i] == null)
             {
@@ -2137,7 +2137,7 @@ public class StoryManager : MonoBehaviour
 
     private void AstSetting()
     {
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < DRAW_CHR_MAX; ++i)
         {
             if (mChrStDraw[i] == null)
             {
@@ -2153,7 +2153,7 @@ public class StoryManager : MonoBehaviour
 
     private void PuzSetting()
     {
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < DRAW_CHR_MAX; ++i)
         {
             if (mChrStDraw[i] == null)
             {
@@ -2233,14 +2233,14 @@ public class StoryManager : MonoBehaviour
 
         mBackLogData[i].mBgmID = -1;
 
-        mBackLogData[i].mVisibleFaceID = new int[100];
+        mBackLogData[i].mVisibleFaceID = new int[MSG_LOG_CHR_MAX];
 
-        mBackLogData[i].mVisibleChrPosID = new int[100];
+        mBackLogData[i].mVisibleChrPosID = new int[MSG_LOG_CHR_MAX];
 
-        mBackLogData[i].mVisibleChrPos = new Vector3[100];
+        mBackLogData[i].mVisibleChrPos = new Vector3[MSG_LOG_CHR_MAX];
 
-        mBackLogData[i].mVisibleChrRightFlag = new bool[100];
-        for (int j = 0; j < 100; j++)
+        mBackLogData[i].mVisibleChrRightFlag = new bool[MSG_LOG_CHR_MAX];
+        for (int j = 0; j < MSG_LOG_CHR_MAX; j++)
         {
             mBackLogData[i].mVisibleFaceID[j] = -1;
 
@@ -2284,7 +2284,7 @@ public class StoryManager : MonoBehaviour
             {
                 mChrSt[i].SetActive(-1);
 
-                for (int j = 0; j < 3; ++j)
+                for (int j = 0; j < DRAW_CHR_MAX; ++j)
                 {
                     if ((mChrStDraw[j] != null) && (mChrDrawIndex[j] == i))
                     {
@@ -2316,7 +2316,7 @@ public class StoryManager : MonoBehaviour
             mChrSt[i].SetActive(-1);
         }
 
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < DRAW_CHR_MAX; ++i)
         {
             if (mChrStDraw[i] != null)
             {
