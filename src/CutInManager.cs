@@ -144,9 +144,9 @@ public class CutInManager
 		{
 			mImageCutInBg[i].SetActive(value: false);
 			mImageCutInEffect[i].SetActive(value: false);
-			mImageCutInBg[i].transform.localScale = new Vector3(1.25f, 1f, 1f);
+			mImageCutInBg[i].transform.localScale = new Vector3(CUT_IN_BG_SCALE_X, 1f, 1f);
 		}
-		mCutInViewCamera.transform.localScale = new Vector3(0.8f, 1f, 1f);
+		mCutInViewCamera.transform.localScale = new Vector3(VIEW_CAMERA_SCALE_X, 1f, 1f);
 	}
 
 	/// <summary>
@@ -166,9 +166,9 @@ public class CutInManager
 		mSkillCutModel.GetComponent<Renderer>().material.SetColor("_Color", mColor);
 		mViewScale.y = 0.4f;
 		mBaseScale.y = 1f / mViewScale.y;
-		mImageCutInBg[mElement[nCardID]].transform.localScale = new Vector3(1.25f, mBaseScale.y, mBaseScale.z);
-		mCutInChar.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
-		mSkillCutModel.transform.localScale = new Vector3(1.25f, mViewScale.y, mViewScale.z);
+		mImageCutInBg[mElement[nCardID]].transform.localScale = new Vector3(CUT_IN_BG_SCALE_X, mBaseScale.y, mBaseScale.z);
+		mCutInChar.transform.localScale = new Vector3(START_CHAR_SCALE, START_CHAR_SCALE, 1f);
+		mSkillCutModel.transform.localScale = new Vector3(CUT_IN_MODEL_SCALE_X, mViewScale.y, mViewScale.z);
 	}
 
 	public bool IsCutInEnd()
@@ -246,14 +246,14 @@ public class CutInManager
 		{
 			return;
 		}
-		if (mViewScale.y < 1f)
+		if (mViewScale.y < MAX_SCALE_Y)
 		{
 			// Steps 0.4 then 0.8 then clamps to 1, so the window opens in three frames and the
 			// char appears on the fourth.
-			mViewScale.y += 0.4f;
-			if (mViewScale.y >= 1f)
+			mViewScale.y += ADD_SCALE_Y;
+			if (mViewScale.y >= MAX_SCALE_Y)
 			{
-				mViewScale.y = 1f;
+				mViewScale.y = MAX_SCALE_Y;
 				mBaseScale.y = 1f;
 			}
 			else
@@ -265,16 +265,16 @@ public class CutInManager
 		}
 		else
 		{
-			mCharScale.x = 0.9f;
-			mCharScale.y = 0.9f;
+			mCharScale.x = START_CHAR_SCALE;
+			mCharScale.y = START_CHAR_SCALE;
 			mCharColor.a = 0f;
 			mCutInChar.transform.localScale = mCharScale;
 			mCharSpRenderer.color = mCharColor;
 			mCutInChar.SetActive(value: true);
 			mCutInState = eCUT_IN_STATE.eSTATE_CHAR_WAIT;
 		}
-		mImageCutInBg[mElement[mCutInNo]].transform.localScale = new Vector3(1.25f, mBaseScale.y, mBaseScale.z);
-		mSkillCutModel.transform.localScale = new Vector3(1.25f, mViewScale.y, mViewScale.z);
+		mImageCutInBg[mElement[mCutInNo]].transform.localScale = new Vector3(CUT_IN_BG_SCALE_X, mBaseScale.y, mBaseScale.z);
+		mSkillCutModel.transform.localScale = new Vector3(CUT_IN_MODEL_SCALE_X, mViewScale.y, mViewScale.z);
 	}
 
 	private void WaitCutInChar()
@@ -282,15 +282,15 @@ public class CutInManager
 		bool alphaDone = false;
 		// Alpha hits 1 after five steps but scale from 0.9 by 0.02 needs about six, so the scale
 		// sets the exit frame.
-		mCharColor.a += 0.2f;
+		mCharColor.a += ADD_CHAR_APLHA;
 		if (mCharColor.a > 1f)
 		{
 			alphaDone = true;
 			mCharColor.a = 1f;
 		}
 		bool scaleDone = false;
-		mCharScale.x += 0.02f;
-		mCharScale.y += 0.02f;
+		mCharScale.x += START_ADD_CHAR_SCALE;
+		mCharScale.y += START_ADD_CHAR_SCALE;
 		// Only x is checked; y is kept equal to x throughout.
 		if (mCharScale.x > 1f)
 		{
@@ -310,16 +310,16 @@ public class CutInManager
 	private void WaitCutInAll()
 	{
 		mCuntInAllWait++;
-		mCharScale.x += 0.005f;
-		mCharScale.y += 0.005f;
+		mCharScale.x += WAIT_ADD_CHAR_SCALE;
+		mCharScale.y += WAIT_ADD_CHAR_SCALE;
 		mCutInChar.transform.localScale = mCharScale;
 		// From frame 8 the model brightens 0.5 to 0.9 to 1 over frames 8 to 10, so it reaches
 		// white as the state exits at 10.
-		if (mCuntInAllWait >= 8)
+		if (mCuntInAllWait >= ALL_WAIT_VAL_COLOR)
 		{
-			mColor.r += 0.4f;
-			mColor.g += 0.4f;
-			mColor.b += 0.4f;
+			mColor.r += ADD_WINDOW_RGB;
+			mColor.g += ADD_WINDOW_RGB;
+			mColor.b += ADD_WINDOW_RGB;
 			if (mColor.r >= 1f)
 			{
 				mColor.r = 1f;
@@ -328,7 +328,7 @@ public class CutInManager
 			}
 			mSkillCutModel.GetComponent<Renderer>().material.SetColor("_Color", mColor);
 		}
-		if (mCuntInAllWait >= 10)
+		if (mCuntInAllWait >= ALL_WAIT_VAL)
 		{
 			mCutInState = eCUT_IN_STATE.eSTATE_FADE_WAIT;
 		}
@@ -338,9 +338,9 @@ public class CutInManager
 	{
 		// The char keeps growing by 0.1 per frame while the window fades, about 5 frames from
 		// alpha 0.5.
-		mColor.a -= 0.1f;
-		mCharScale.x += 0.1f;
-		mCharScale.y += 0.1f;
+		mColor.a -= SUB_WINDOW_APLHA;
+		mCharScale.x += END_ADD_CHAR_SCALE;
+		mCharScale.y += END_ADD_CHAR_SCALE;
 		if (mColor.a <= 0f)
 		{
 			// Set first so callers see the end even though the objects are hidden in the same
