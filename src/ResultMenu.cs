@@ -1148,7 +1148,7 @@ public class ResultMenu : MonoBehaviour
     bool CheckEndEffect()
     {
         bool ret = false;
-        mAlpha += 0.1f;
+        mAlpha += ADD_ALPHA;
         if (mAlpha >= 1.0f)
         {
             ret = true;
@@ -1526,12 +1526,12 @@ public class ResultMenu : MonoBehaviour
                     {
                         // With a time bonus, slots 0 and 1 show the gain and the bonus in
                         // brackets. Without one, only slot 2 is used.
-                        mGetYuniLabel[0].text = "+" + mNormalYuniVal.ToString();
-                        mGetYuniLabel[1].text = "(+" + mNormalYuniAddVal.ToString() + ")";
+                        mGetYuniLabel[NORMAL_IND].text = "+" + mNormalYuniVal.ToString();
+                        mGetYuniLabel[ADD_IND].text = "(+" + mNormalYuniAddVal.ToString() + ")";
                     }
                     else
                     {
-                        mGetYuniLabel[2].text = "+" + mNormalYuniVal.ToString();
+                        mGetYuniLabel[ONLY_IND].text = "+" + mNormalYuniVal.ToString();
                     }
                     mNormalWait = 0;
                     mBattleManager.GetAudioManager().PlaySe(23);
@@ -1544,12 +1544,12 @@ public class ResultMenu : MonoBehaviour
                 {
                     if (mBattleManager.IsTimeBonus())
                     {
-                        mGetOrbLabel[0].text = "+" + mNormalOrbVal.ToString();
-                        mGetOrbLabel[1].text = "(+" + mNormalOrbAddVal.ToString() + ")";
+                        mGetOrbLabel[NORMAL_IND].text = "+" + mNormalOrbVal.ToString();
+                        mGetOrbLabel[ADD_IND].text = "(+" + mNormalOrbAddVal.ToString() + ")";
                     }
                     else
                     {
-                        mGetOrbLabel[2].text = "+" + mNormalOrbVal.ToString();
+                        mGetOrbLabel[ONLY_IND].text = "+" + mNormalOrbVal.ToString();
                     }
                     mNormalWait = 0;
                     mBattleManager.GetAudioManager().PlaySe(23);
