@@ -195,7 +195,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		// slot, meaning one whose count is 0.
 		bool found = false;
 		int emptySlot = -1;
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < MAX_DRAW_DROP; i++)
 		{
 			if (found)
 			{
@@ -282,7 +282,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		}
 		bool found = false;
 		int emptySlot = -1;
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < MAX_DRAW_DROP; i++)
 		{
 			if (found)
 			{

@@ -670,7 +670,7 @@ public partial class BattleManager_Script : MonoBehaviour
 			mItemEfficacyList[i]= string.Empty;
 			mBadgeEfficacyList[i]= string.Empty;
 		}
-		for( int i = 0; i < 10; i++ ){
+		for( int i = 0; i < MAX_DRAW_DROP; i++ ){
 			mDrawDropRarity[i]	= 0;
 			mDropNumList[i]		= 0;
 			mDropBadgeFlag[i]	= false;

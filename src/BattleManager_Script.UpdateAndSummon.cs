@@ -1023,13 +1023,13 @@ public partial class BattleManager_Script : MonoBehaviour
 		// centre, then one above, then one below. Columns 1 and 2 try only above and below. Column
 		// 3 falls back to the centre row. The first free spot wins. If none is free, the last spot
 		// tried is returned, which is column 3 on the centre row.
-		for(int i=0; i<4; ++i)
+		for(int i=0; i<SUMMON_UNIT_WID_MAX; ++i)
 		{
 			//	横に進めて、x軸の計算
 			vWork.x = fX - (SUMMON_UNIT_SIZE * i);
 			flect_width = 0;
 			add_up = true;
-			for(int j=0; j<3; ++j)
+			for(int j=0; j<SUMMON_UNIT_HEI_MAX; ++j)
 			{
 				switch(j)
 				{
