@@ -901,9 +901,9 @@ public partial class UnitBase : MonoBehaviour , IArmyParam {
 			case 21:
 				if (GetHp() <= 0)
 				{
-					mChangeColor.r = 1f;
-					mChangeColor.g = 0.15f;
-					mChangeColor.b = 0f;
+					mChangeColor.r = COLOR_DAMAGE_R;
+					mChangeColor.g = COLOR_DAMAGE_G;
+					mChangeColor.b = COLOR_DAMAGE_B;
 					mChangeColor.a = mAlpha;
 					mColorCount = COLOR_DAMAGE_COUNT;
 					mSpRenderer.color = mChangeColor;

@@ -513,9 +513,9 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 					attacker.ExSkillArmyDebuff(this);
 				}
 				// 被エフェクト
-				mChangeColor.r = 1.0f;
-				mChangeColor.g = 0.15f;
-				mChangeColor.b = 0.0f;
+				mChangeColor.r = COLOR_DAMAGE_R;
+				mChangeColor.g = COLOR_DAMAGE_G;
+				mChangeColor.b = COLOR_DAMAGE_B;
 				mChangeColor.a = mAlpha;
 				mColorCount = COLOR_DAMAGE_COUNT;
 				mSpRenderer.color = mChangeColor;

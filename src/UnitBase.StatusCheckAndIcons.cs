@@ -514,9 +514,9 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	//--------------------------------------------------------
 	public void SetHealColor()
 	{
-		mChangeColor.r	= 0.15f;
-		mChangeColor.g	= 1f;
-		mChangeColor.b	= 0.15f;
+		mChangeColor.r	= COLOR_HEAL_R;
+		mChangeColor.g	= COLOR_HEAL_G;
+		mChangeColor.b	= COLOR_HEAL_B;
 		mChangeColor.a	= mAlpha;
 		mColorCount		= COLOR_DAMAGE_COUNT;
 		mSpRenderer.color = mChangeColor;
@@ -532,9 +532,9 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	//--------------------------------------------------------
 	public void SetPoisonColor()
 	{
-		mChangeColor.r	= 0.85f;
-		mChangeColor.g	= 0;
-		mChangeColor.b	= 0.85f;
+		mChangeColor.r	= COLOR_POISON_R;
+		mChangeColor.g	= COLOR_POISON_G;
+		mChangeColor.b	= COLOR_POISON_B;
 		mChangeColor.a	= mAlpha;
 		// 45 ticks of fade, half of the 90-tick poison damage interval.
 		mColorCount		= 45;
@@ -549,9 +549,9 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	//--------------------------------------------------------
 	public void SetParalysisColor()
 	{
-		mChangeColor.r	= 0.85f;
-		mChangeColor.g	= 0.85f;
-		mChangeColor.b	= 0f;
+		mChangeColor.r	= COLOR_PARALYSIS_R;
+		mChangeColor.g	= COLOR_PARALYSIS_G;
+		mChangeColor.b	= COLOR_PARALYSIS_B;
 		mChangeColor.a	= mAlpha;
 		mColorCount		= RANDOM_DAMAGE_RATE;
 		mSpRenderer.color = mChangeColor;
@@ -565,9 +565,9 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	//--------------------------------------------------------
 	public void SetSilenceColor()
 	{
-		mChangeColor.r	= 0.25f;
-		mChangeColor.g	= 0.25f;
-		mChangeColor.b	= 1f;
+		mChangeColor.r	= COLOR_SILENCE_R;
+		mChangeColor.g	= COLOR_SILENCE_G;
+		mChangeColor.b	= COLOR_SILENCE_B;
 		mChangeColor.a	= mAlpha;
 		mColorCount		= 30;
 		mSpRenderer.color = mChangeColor;
@@ -582,8 +582,8 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	public void SetCharmColor()
 	{
 		mChangeColor.r	= COLOR_CHARME_R;
-		mChangeColor.g	= 0.7f;
-		mChangeColor.b	= 0.75f;
+		mChangeColor.g	= COLOR_CHARME_G;
+		mChangeColor.b	= COLOR_CHARME_B;
 		mChangeColor.a	= mAlpha;
 		mColorCount		= 20;
 		mSpRenderer.color = mChangeColor;
@@ -597,9 +597,9 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 	//--------------------------------------------------------
 	public void SetGrayColor()
 	{
-		mChangeColor.r	= 0.5f;
-		mChangeColor.g	= 0.5f;
-		mChangeColor.b	= 0.5f;
+		mChangeColor.r	= COLOR_GRAY_R;
+		mChangeColor.g	= COLOR_GRAY_G;
+		mChangeColor.b	= COLOR_GRAY_B;
 		mChangeColor.a	= mAlpha;
 		mColorCount		= 20;
 		mSpRenderer.color = mChangeColor;
