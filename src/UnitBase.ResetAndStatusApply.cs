@@ -460,7 +460,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
         if(nQuestDif == 1)
         {
             float fParam = mParamMaxHp;
-            fParam *= 0.7f;
+            fParam *= REVENGE_NORMAL;
             mParamRevengeHp = (int)fParam;
         }
         else if (nQuestDif == 2)

@@ -755,7 +755,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 			return;
 		}
 		
-		float[] mRightAddIconPos = new float[]{ -6f, RIGHT_ADD_ICON_X };
+		float[] mRightAddIconPos = new float[]{ LEFT_ADD_ICON_X, RIGHT_ADD_ICON_X };
 		
 		// Y座標は固定
 		float setY = ADD_ICON_Y;
@@ -829,7 +829,7 @@ public partial class UnitBase : MonoBehaviour, IArmyParam
 		bool isRightSide = mAnimRightFlag;
 		if(!mAnimRightFlag) posXSign = -1f;	// 左サイドはX座標符号反転
 		
-		float[] mRightAddIconPos = new float[]{ -6f, RIGHT_ADD_ICON_X };
+		float[] mRightAddIconPos = new float[]{ LEFT_ADD_ICON_X, RIGHT_ADD_ICON_X };
 		
 		// 該当アイコンを非表示
 		_remove.SetActive(false);
