@@ -282,8 +282,8 @@ public class EnemyUnit : UnitBase {
 			}
 			else
 			{
-				mHealRangeData.HealObject.transform.localEulerAngles = new Vector3(0.0f, 180.0f, 0.0f);
-				mHealRangeData.HealSkillObject.transform.localEulerAngles = new Vector3(0.0f, 180.0f, 0.0f);
+				mHealRangeData.HealObject.transform.localEulerAngles = new Vector3(0.0f, REVERSAL_ANGLE, 0.0f);
+				mHealRangeData.HealSkillObject.transform.localEulerAngles = new Vector3(0.0f, REVERSAL_ANGLE, 0.0f);
 			}
 			// 復讐する条件
 			mParamRevengeHp = mParamMaxHp;
@@ -960,8 +960,8 @@ public class EnemyUnit : UnitBase {
 				}
 				else
 				{
-					mHealRangeData.HealObject.transform.localEulerAngles = new Vector3(0.0f, 180.0f, 0.0f);
-					mHealRangeData.HealSkillObject.transform.localEulerAngles = new Vector3(0.0f, 180.0f, 0.0f);
+					mHealRangeData.HealObject.transform.localEulerAngles = new Vector3(0.0f, REVERSAL_ANGLE, 0.0f);
+					mHealRangeData.HealSkillObject.transform.localEulerAngles = new Vector3(0.0f, REVERSAL_ANGLE, 0.0f);
 				}
 				mHealRangeData.HealObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 				mHealRangeData.HealSkillObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
