@@ -2461,7 +2461,7 @@ public class PlayerUnit : UnitBase
 		mSkillDamagePushSpeed			= 0f;
 		mTileMapNo						= 0;
 		mUnitMapAttr					= 0;
-		mCheckBlock						= new int[16];
+		mCheckBlock						= new int[MAX_CHECK_BLOCK];
 		mChargeAtkFlag					= false;
 		mDeathFlag						= false;
 		mCheckHit						= false;
