@@ -3253,7 +3253,7 @@ public class BossUnit : MonoBehaviour, IBossParam
         {//左向き
             if ( mAnimRightFlag )
             {
-                transform.rotation = Quaternion.Euler(0.0f, 180.0f, 0.0f );
+                transform.rotation = Quaternion.Euler(0.0f, REVERSAL_ANGLE, 0.0f );
                 mAnimRightFlag = false;
             }
         }
