@@ -249,17 +249,17 @@ public class TileMap : MonoBehaviour
 
 				// These four bounds are reset on every layer and do not depend on the layer's
 				// content; the width term uses the full map width in pixels.
-				mPostRaceLimited[0].x = 0.0f;
-				mPostRaceLimited[0].y = 230.0f;
+				mPostRaceLimited[MAP_POSITION.MAP_P_LEFT_UP].x = 0.0f;
+				mPostRaceLimited[MAP_POSITION.MAP_P_LEFT_UP].y = 230.0f;
 				
-				mPostRaceLimited[1].x = ( mTileTipWidth * mTileMapWidth );
-				mPostRaceLimited[1].y = 230.0f;
+				mPostRaceLimited[MAP_POSITION.MAP_P_RIGHT_UP].x = ( mTileTipWidth * mTileMapWidth );
+				mPostRaceLimited[MAP_POSITION.MAP_P_RIGHT_UP].y = 230.0f;
 				
-				mPostRaceLimited[2].x = 0.0f;
-				mPostRaceLimited[2].y = -150.0f;
+				mPostRaceLimited[MAP_POSITION.MAP_P_LEFT_DOWN].x = 0.0f;
+				mPostRaceLimited[MAP_POSITION.MAP_P_LEFT_DOWN].y = -150.0f;
 				
-				mPostRaceLimited[3].x = ( mTileTipWidth * mTileMapWidth );
-				mPostRaceLimited[3].y = -150.0f;
+				mPostRaceLimited[MAP_POSITION.MAP_P_RIGHT_DOWN].x = ( mTileTipWidth * mTileMapWidth );
+				mPostRaceLimited[MAP_POSITION.MAP_P_RIGHT_DOWN].y = -150.0f;
 
 				//Limited配置
 				for( int cPoint = 0; cPoint < 6; cPoint++ )
