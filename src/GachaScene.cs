@@ -527,7 +527,7 @@ public class GachaScene : MonoBehaviour {
 			
 			if( rarity_ <= 1)
 			{
-				rarity = 5;
+				rarity = (int)Rarity.MultiGold;
 			}
 			else
 			{
@@ -536,18 +536,18 @@ public class GachaScene : MonoBehaviour {
 					//十分の一でプラチナ
 					if (Random.Range(0, 10) == 0)
 					{
-						rarity = 6;
+						rarity = (int)Rarity.MultiRainbow;
 					}
 					else
 					{
 						//半分でレインボー
 						if (Random.Range(0, 2) == 0)
 						{
-							rarity = 10;
+							rarity = (int)Rarity.MultiRaindowBreakN;
 						}
 						else
 						{
-							rarity = 11;
+							rarity = (int)Rarity.MultiNew;
 						}
 					}
 				}
@@ -556,32 +556,32 @@ public class GachaScene : MonoBehaviour {
 					switch (rarity_)
 					{
 					case 2:
-						rarity = 5;
+						rarity = (int)Rarity.MultiGold;
 						break;
 					case 3:
 						int kind = Random.Range(0,3);
 						if (kind == 0)
 						{
-							rarity = 5;
+							rarity = (int)Rarity.MultiGold;
 						}
 						else if (kind == 1)
 						{
-							rarity = 7;
+							rarity = (int)Rarity.MultiGoldBreakW;
 						}
 						else
 						{
-							rarity = 8;
+							rarity = (int)Rarity.MultiGoldBreakB;
 						}
 						break;
 					case 4:
 						//半分でゴールド
 						if (Random.Range(0, 2) == 0)
 						{
-							rarity = 6;
+							rarity = (int)Rarity.MultiRainbow;
 						}
 						else
 						{
-							rarity = 9;
+							rarity = (int)Rarity.MultiGoldR;
 						}
 						break;
 					}
