@@ -62,7 +62,7 @@ public class ResourceCacheManager : MonoBehaviour {
 		return m_ResourceCache.ContainsKey(key);
 	}
 
-	public bool TryGetValue(string key , UnityObject obj)
+	public bool TryGetValue(string key , out UnityObject obj)
 	{
 		return m_ResourceCache.TryGetValue(key, out obj);
 	}
