@@ -109,17 +109,15 @@ public class DispatchCancelWindow : PopupStackable
 	{
 		switch( code )
 		{
-		// "Button_Yes" closes the window and shows the cancelled message, but the stored action
-		// never runs on this path.
+		// "Button_Yes" runs the caller's action, so m_Action must not be null here, then closes
+		// the window and shows the cancelled message.
 		case "Button_Yes":
 			CommonAudio.PlaySE( CommonAudio.SE.NOMAL_TAP );
+			m_Action.Invoke();
 			Close();
 			new PopupMessage.Builder().setText("探索を中止しました!").addButton(PopupButton.typeOk, (PopupMessage x) => { x.close(); } ).open();
 			break;
 		case "Button_No":
-			// "Button_No" runs the caller's action before closing, so m_Action must not be null
-			// here.
-			m_Action.Invoke();
 			CloseAction.Invoke();
 			break;
 		}
