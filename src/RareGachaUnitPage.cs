@@ -91,8 +91,8 @@ public class RareGachaUnitPage : RareGachaPageBase
 	/// </summary>
 	public void Set( MasterCardContainer container, UIAtlas atlas, string name, string detail, System.Action act )
 	{
-		// The serialized button reference is dropped on every Set, so it is null afterwards.
-		explanationButton = null;
+		// The explanation button runs the caller's action.
+		explanationButton.m_Action = act;
 		MyContainer = container;
 		MyUIAtlas = atlas;
 		MyName = name;
