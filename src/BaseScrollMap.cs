@@ -125,9 +125,6 @@ public class BaseScrollMap : MonoBehaviour {
 		mBaseBgPosA = new Vector3[3];
 		mBaseBgPosB = new Vector3[3];
 
-		mBgID = 0;
-		mColorChangeCount = 0;
-		mColorWaitCount = 0;
 		mBeforeCameraPosX = 0;
 		mMoveY = 0;
 		//渡されたカラー数値から経過時間差分を採取.
