@@ -99,7 +99,7 @@ public partial class BattleManager_Script : MonoBehaviour
 		} else {
 			mAtkSlowObj		= null;
 		}
-		if( mBattleRoot.mUseUnitAtkSlow ){
+		if( mBattleRoot.mUseUnitCover ){
 			mCoverObj		= mBattleRoot.mCommonDataObj[24];
 		} else {
 			mCoverObj		= null;

@@ -169,6 +169,18 @@ public class BattleFlowTests
 		});
 	}
 
+	// Quest 101 with a lancer as the party's first: the lancer turns on the attack-slow effect, whose object the battle
+	// takes, but no unit has the cover skill, so the cover's object is not taken.
+	[Fact]
+	public void ALancerBattleTakesTheAttackSlowObjectButNotTheCovers()
+	{
+		ChatGuildTests.OnHome((state, player) => player.Cards[0]["card_id"] = 1301, () => {
+			var battle = ToQuestBattle();
+			Assert.NotNull(battle.GetAtkSlowObj());
+			Assert.Null(battle.GetCoverObj());
+		});
+	}
+
 	// Quest 101 lost: its enemies (of a far higher level here) beat the summoned unit and the general; the continue
 	// offered for a jewel is taken for the player's one jewel, then, lost again, refused for jewels short (its window
 	// opens the jewel window, whose close brings the offer back); the offer refused, the server ends the quest (GameOver)
