@@ -120,10 +120,9 @@ public class BattleTowerResult : MonoBehaviour
 
 				if( dataContainer.TowerEnemy.deck_list[iDeck].card_param.cardno == _UnitImgId )
 				{
-					// The HP bar is indexed by deck order (iDeck), but the death mark uses the
-					// on-screen slot (pos). Only the first deck entry with a matching cardno is
-					// updated.
-					m_HpBar[iDeck].fillAmount = percent;
+					// The HP bar and the death mark both use the on-screen slot (pos). Only the
+					// first deck entry with a matching cardno is updated.
+					m_HpBar[dataContainer.TowerEnemy.deck_list[iDeck].pos].fillAmount = percent;
 					m_Deck[dataContainer.TowerEnemy.deck_list[iDeck].pos].SetDeth( ( units[i].GetHp() <= 0 ) );
 					break;
 				}

@@ -576,6 +576,34 @@ public class BattleFlowTests
 		});
 	}
 
+	// A tower battle lost against an enemy whose one unit stands in the list's second entry but on the first slot (the
+	// list out of slot order): the result's HP bar of that slot shows the HP the unit has left, the others stay empty.
+	[Fact]
+	public void ATowerResultFillsTheHpBarOfTheEnemysSlot()
+	{
+		ChatGuildTests.OnHome((state, player) => {
+			var rival = state.NewUser(new List<int> { 1501 }, "Rival");
+			rival.Cards[0]["level"] = 70;
+			GameServer.Handlers.Handle(new GameServer.Call("GetTowerTop", new Dictionary<string, object>(), new GameServer.Session { User = player }, null));
+			((Dictionary<string, object>)player.Settings["tower"])["enemy_index"] = state.Users.Where(u => u != player && u.Cards.Count > 0).ToList().IndexOf(rival);
+		}, () => {
+			MyPageTransControl.Instance.Trans("TowerTopMenu");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("TowerItem(Clone)") != null && ChatGuildTests.Idle(), 300));
+			Program.Command("tap TowerItem(Clone)#1");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("YesButton") != null, 300));
+			Program.Command("tap YesButton");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("StartNormalButton") != null && ChatGuildTests.Idle(), 300));
+			var deck = dataContainer.TowerEnemy.deck_list;
+			(deck[0], deck[1]) = (deck[1], deck[0]);
+			Program.Command("tap StartNormalButton");
+			var battle = Battle();
+			Assert.True(Play(() => Host.FindActive("mResultTower") != null && !battle.GetTowerClear(), 240));
+			var bars = (UISprite[])typeof(BattleTowerResult).GetField("m_HpBar", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.FindActive("mResultTower").GetComponent<BattleTowerResult>());
+			Assert.True(bars[0].fillAmount > 0);
+			Assert.Equal(0, bars[1].fillAmount);
+		});
+	}
+
 	// A new player's tutorial battle played by touches to its end: its pages turned by a touch of the screen, the four
 	// units of its page 3 summoned by touching the buttons over their cards; its orders given by a drag from a unit to
 	// the enemy (or the place) its page points at; the level-up, the summon and the skill by their buttons, the skill
