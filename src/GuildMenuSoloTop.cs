@@ -74,6 +74,7 @@ public class GuildMenuSoloTop: MenuBaseSingleton<GuildMenuSoloTop>
 			if( res.Rescode != 0 )
 			{
 				PopupError.Open();
+				return;
 			}
 			else
 			{
@@ -83,8 +84,8 @@ public class GuildMenuSoloTop: MenuBaseSingleton<GuildMenuSoloTop>
                 
                 MyNoGuildContainer = infoList.First();
 			}
-			// The flag is set even when the request returns an error code, so initialisation can
-			// end with MyNoGuildContainer still null.
+			// The flag is set only once the layout is read: after an error code initialisation does
+			// not end, and the popup leads to the title.
 			MyInfoLoadFlg = true;
 		}, PopupError.GetHandler( () => { GetNoGuildInfo(); } ), null, null ) );
 	}

@@ -120,6 +120,27 @@ public class ChatGuildTests
 		});
 	}
 
+	// The page of a player without a guild, its layout refused by the server (no layout file there): the error popup, the
+	// page not opened with no layout to build, and the popup's way to the title.
+	[Fact]
+	public void TheNoGuildPagesLayoutRefusedLeadsToTheTitle()
+	{
+		OnHome((state, player) => { }, () => {
+			string layout = GameServer.Program.LayoutDir;
+			GameServer.Program.LayoutDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none-" + Guid.NewGuid().ToString("N"));
+			try {
+				Program.Command("tap GuildButton");
+				Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_ok") != null, 300));
+			} finally {
+				GameServer.Program.LayoutDir = layout;
+			}
+			MyPageTests.Run(() => false, 100);
+			Assert.Null(Host.FindActive("GuildSoloTopMenu(Clone)"));
+			Program.Command("touch tx_c1_btn_ok");
+			Assert.True(MyPageTests.Run(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Title", 300));
+		});
+	}
+
 	// The guild chat shows its latest hundred posts; drags on its posts scroll it down to the oldest of them, where the
 	// posts before it are fetched and shown.
 	[Fact]
