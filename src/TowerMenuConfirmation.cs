@@ -171,7 +171,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 							dataContainer.TowerSelf = Res.Self[0];
 							MyPageTransControl.Instance.Back();
 						}
-						else PopupError.GetHandler(act);
+						else PopupError.Open(null, act);
 					}, PopupError.GetHandler(act)));
 				};
 				act();
@@ -283,7 +283,7 @@ public class TowerMenuConfirmation : MenuBaseSingleton<TowerMenuConfirmation>{
 					}
 					SetRecoverButton();
 				}
-				else PopupError.GetHandler(act);
+				else PopupError.Open(null, act);
 			}, PopupError.GetHandler(act)));
 		};
 		act();

@@ -246,6 +246,29 @@ public class ModesTests
 		});
 	}
 
+	// The tower top refused by the server (a non-zero result code) as the tower's party page asks for it: the error popup,
+	// whose retry loads it.
+	[Fact]
+	public void TheTowerPartyPagesTopRefusedIsRetried()
+	{
+		GameServer.User me = null;
+		ChatGuildTests.OnHome((state, player) => me = player, () => {
+			MyPageTransControl.Instance.Trans("TowerTopMenu");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
+			((Dictionary<string, object>)me.Settings["tower"])["now_grid"] = 3;
+			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetTowerTop"];
+			reply["rescode"] = 1;
+			try {
+				MyPageTransControl.Instance.Trans("TowerMenuConfirmation");
+				Assert.True(Popup("PopupMessage(Clone)"), Program.Screen());
+			} finally {
+				reply["rescode"] = 0;
+			}
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => dataContainer.TowerSelf.now_grid == 3 && ChatGuildTests.Idle(), 300), Program.Screen());
+		});
+	}
+
 	// The tower's layout refused by the server (no layout file there) on the first visit: the error popup, whose retry
 	// loads the top.
 	[Fact]
