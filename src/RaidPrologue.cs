@@ -182,10 +182,9 @@ public class RaidPrologue : MenuBaseSingleton<RaidPrologue>
 					}
 					else
 					{
-						// This line only builds a retry handler and does not show it. A nonzero
-						// rescode therefore neither retries nor calls complete, and MyServerLoaded
-						// stays false.
-						PopupError.GetHandler(() => {GetRaidPrologue(complete);});
+						// A nonzero rescode shows the error popup, whose retry sends this request
+						// again.
+						PopupError.Open(null, () => {GetRaidPrologue(complete);});
 					}
 				},
 				PopupError.GetHandler(() => {GetRaidPrologue(complete);})

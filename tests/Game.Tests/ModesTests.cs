@@ -288,6 +288,24 @@ public class ModesTests
 		});
 	}
 
+	// The raid's prologue refused by the server (a non-zero result code): the error popup, whose retry loads the prologue.
+	[Fact]
+	public void TheRaidsPrologueRefusedIsRetried()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetRaidPrologue"];
+			reply["rescode"] = 1;
+			try {
+				MyPageTransControl.Instance.Trans("RaidPrologueMenu");
+				Assert.True(Popup("PopupMessage(Clone)"));
+			} finally {
+				reply["rescode"] = 0;
+			}
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_QuestTitle", "凶敵の影 1") && ChatGuildTests.Idle(), 300));
+		});
+	}
+
 	// The duel top's opponent's window (its icon touched), the keep reward (three hours' tickets, sent to the present box), the
 	// ranking, the history of a duel fought (its opponent's decks' window), DP recovered for free; an opponent's party page,
 	// its recommended deck (the units of the element the opponent is weak to first, in its four places) and the duel started
