@@ -164,6 +164,27 @@ public class QuestTests
 		});
 	}
 
+	// The mini-story's party page whose support decks the server refuses (a non-zero result code): the error popup, whose
+	// retry loads the page.
+	[Fact]
+	public void TheMiniStorysPartyPageRefusedIsRetried()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetSupportDeck"];
+			reply["rescode"] = 1;
+			try {
+				EventPage("MiniStoryQuest");
+				Touch("MiniStoryQuestNode(Clone)/m_Click");
+				Touch("QuestSupporterNode(Clone)/m_Click#2");
+				Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") != null, 300));
+			} finally {
+				reply["rescode"] = 0;
+			}
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(MyPageTests.Run(() => Host.FindActive("MiniStory_btnStart") != null && ChatGuildTests.Idle(), 300));
+		});
+	}
+
 	// The hero quest of a unit the player holds (the hero button of the world map), its node touched, starts its battle.
 	[Fact]
 	public void AHeldUnitsHeroQuestStartsItsBattle()
