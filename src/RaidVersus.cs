@@ -497,13 +497,12 @@ public class RaidVersus : MenuBaseSingleton<RaidVersus>
             }
             else
             {
-                // A nonzero Rescode offers a retry with the same reload value and completion; the
-                // retry stores a new task in MyRaidGetTop before this callback nulls the field
-                // below.
+                // A nonzero Rescode shows the error popup, whose retry sends the request again with
+                // the same reload value and completion.
                 PopupError.GetHandler(() =>
                 {
                     GetRaidTop(reload, complete);
-                });
+                })(string.Empty, string.Empty, string.Empty, null);
             }
             // Cleared after success or error alike; _RenewGetRaidTop waits on this field reaching
             // null before it starts counting the next ten seconds.

@@ -306,6 +306,24 @@ public class ModesTests
 		});
 	}
 
+	// The raid's top refused by the server (a non-zero result code) as it opens: the error popup, whose retry loads the top.
+	[Fact]
+	public void TheRaidsTopRefusedIsRetried()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetRaidTop"];
+			reply["rescode"] = 1;
+			try {
+				MyPageTransControl.Instance.Trans("RaidMainMenu");
+				Assert.True(Popup("PopupMessage(Clone)"));
+			} finally {
+				reply["rescode"] = 0;
+			}
+			Program.Command("tap tx_c1_btn_yes");
+			Assert.True(Wait("RaidBossButton"));
+		});
+	}
+
 	// The duel top's opponent's window (its icon touched), the keep reward (three hours' tickets, sent to the present box), the
 	// ranking, the history of a duel fought (its opponent's decks' window), DP recovered for free; an opponent's party page,
 	// its recommended deck (the units of the element the opponent is weak to first, in its four places) and the duel started
