@@ -213,7 +213,7 @@ public class MainMenu : MonoBehaviour
 
 		// The numbered Move links are first turned into page names. Those ending in a number keep
 		// that suffix as an id, so "Move2" followed by an id becomes "RareGachaTop" with the same
-		// id.
+		// id (one starting with 1 reads as "Move21").
 		switch (link)
 		{
 			case "Move1":		link = "EventQuestTop";				break;
@@ -233,8 +233,9 @@ public class MainMenu : MonoBehaviour
 			default:
 				{
 					// The exact-match cases above are checked first, so "Move20" reaches
-					// MusouQuestTop before the "Move2" prefix test runs.
-					if (link.StartsWith("Move2"))
+					// MusouQuestTop before the "Move2" prefix test runs; that test passes over
+					// "Move21", which goes to ArmyGachaTop.
+					if (link.StartsWith("Move2") && !link.StartsWith("Move21"))
 					{
 						link = link.Replace("Move2", "RareGachaTop");
 					}

@@ -56,6 +56,16 @@ public class HomeTests
 		});
 	}
 
+	// A banner's link to an army gacha (Move21 and the gacha's id) opens the army gacha's page, where the army is chosen.
+	[Fact]
+	public void ABannerLinkToTheArmyGachaOpensItsPage()
+	{
+		ChatGuildTests.OnHome((state, player) => { }, () => {
+			XUIUtil.jumpTo("Move2145");
+			Assert.True(MyPageTests.Run(() => Program.Find("LancerArmyButton") != null && ChatGuildTests.Idle(), 300));
+		});
+	}
+
 	// The mission "村の外れ" chosen with less LP than it costs opens the stamina popup (the quest's world, area, mission).
 	static void ChooseAMissionShortOfLP()
 	{
