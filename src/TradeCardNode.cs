@@ -42,6 +42,8 @@ public class TradeCardNode : MonoBehaviour
                     if(MyShopCardContainer != null)
                     {
                         ItemPrice = MyShopCardContainer.price;
+                        ItemName = MyShopCardContainer.card_name;
+                        ItemID = MyShopCardContainer.shop_id;
                         HaveTicket = dataContainer.UserBase.medal;
                     }
                     else
