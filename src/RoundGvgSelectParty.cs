@@ -215,10 +215,9 @@ public class RoundGvgSelectParty : MenuBaseSingleton<RoundGvgSelectParty> {
 				support_deck_list,
 				(int card_index) =>
 				{
-					// This adds to the captured loop copy, so a second call from the same node
-					// adds the offset again.
-					view_deck_no += RoundDeckOffset;
-					MyPageTransControl.Instance.Trans("PartySelectMemberMenu", new MyPageTransControl.PARTY_SELECT_INFO(view_deck_no, card_index));
+					// The offset goes on a copy, so every call from the same node opens the same deck.
+					int select_deck_no = view_deck_no + RoundDeckOffset;
+					MyPageTransControl.Instance.Trans("PartySelectMemberMenu", new MyPageTransControl.PARTY_SELECT_INFO(select_deck_no, card_index));
 				},
 				(long card_id) =>
 				{
