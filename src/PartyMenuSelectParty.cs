@@ -216,15 +216,16 @@ public class PartyMenuSelectParty : MenuBaseSingleton<PartyMenuSelectParty>
             DeckOrderManager script = m_Nodes[i];
 			// Captures view_deck_no per iteration, so each node opens its own deck.
 			Action<int> member_select = (card_index) => {
+				int select_deck_no = view_deck_no;
 				if (round_gvg) {
-					// Adds 200 back so the member menu gets the round deck number; it mutates the
-					// captured variable, so each further tap adds 200 again.
-					view_deck_no += 200;
+					// Adds 200 back so the member menu gets the round deck number; it goes on a
+					// copy, so each further tap opens the same deck.
+					select_deck_no += 200;
 				}
 
 				MyPageTransControl.Instance.Trans(
                     "PartySelectMemberMenu",
-                    new MyPageTransControl.PARTY_SELECT_INFO(view_deck_no, card_index));
+                    new MyPageTransControl.PARTY_SELECT_INFO(select_deck_no, card_index));
             };
 
             System.Action<long> status_param = (card_id) => {
