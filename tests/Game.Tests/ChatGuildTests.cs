@@ -126,14 +126,10 @@ public class ChatGuildTests
 	public void TheNoGuildPagesLayoutRefusedLeadsToTheTitle()
 	{
 		OnHome((state, player) => { }, () => {
-			string layout = GameServer.Program.LayoutDir;
-			GameServer.Program.LayoutDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none-" + Guid.NewGuid().ToString("N"));
-			try {
+			ModesTests.WithoutLayouts(() => {
 				Program.Command("tap GuildButton");
 				Assert.True(MyPageTests.Run(() => Program.Find("tx_c1_btn_ok") != null, 300));
-			} finally {
-				GameServer.Program.LayoutDir = layout;
-			}
+			});
 			MyPageTests.Run(() => false, 100);
 			Assert.Null(Host.FindActive("GuildSoloTopMenu(Clone)"));
 			Program.Command("touch tx_c1_btn_ok");

@@ -246,6 +246,30 @@ public class ModesTests
 		});
 	}
 
+	// The server answers the calls of method with a non-zero result code while open runs.
+	internal static void Refusing(string method, Action open)
+	{
+		var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")[method];
+		reply["rescode"] = 1;
+		try {
+			open();
+		} finally {
+			reply["rescode"] = 0;
+		}
+	}
+
+	// The server has no layout files (it refuses every layout) while open runs.
+	internal static void WithoutLayouts(Action open)
+	{
+		string layout = GameServer.Program.LayoutDir;
+		GameServer.Program.LayoutDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none-" + Guid.NewGuid().ToString("N"));
+		try {
+			open();
+		} finally {
+			GameServer.Program.LayoutDir = layout;
+		}
+	}
+
 	// The tower top refused by the server (a non-zero result code) as the tower's party page asks for it: the error popup,
 	// whose retry loads it.
 	[Fact]
@@ -256,14 +280,10 @@ public class ModesTests
 			MyPageTransControl.Instance.Trans("TowerTopMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
 			((Dictionary<string, object>)me.Settings["tower"])["now_grid"] = 3;
-			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetTowerTop"];
-			reply["rescode"] = 1;
-			try {
+			Refusing("GetTowerTop", () => {
 				MyPageTransControl.Instance.Trans("TowerMenuConfirmation");
 				Assert.True(Popup("PopupMessage(Clone)"), Program.Screen());
-			} finally {
-				reply["rescode"] = 0;
-			}
+			});
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => dataContainer.TowerSelf.now_grid == 3 && ChatGuildTests.Idle(), 300), Program.Screen());
 		});
@@ -275,14 +295,10 @@ public class ModesTests
 	public void TheTowerTopsLayoutRefusedIsRetried()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			string layout = GameServer.Program.LayoutDir;
-			GameServer.Program.LayoutDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none-" + Guid.NewGuid().ToString("N"));
-			try {
+			WithoutLayouts(() => {
 				MyPageTransControl.Instance.Trans("TowerTopMenu");
 				Assert.True(Popup("PopupMessage(Clone)"));
-			} finally {
-				GameServer.Program.LayoutDir = layout;
-			}
+			});
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
 		});
@@ -293,14 +309,10 @@ public class ModesTests
 	public void TheRaidsPrologueRefusedIsRetried()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetRaidPrologue"];
-			reply["rescode"] = 1;
-			try {
+			Refusing("GetRaidPrologue", () => {
 				MyPageTransControl.Instance.Trans("RaidPrologueMenu");
 				Assert.True(Popup("PopupMessage(Clone)"));
-			} finally {
-				reply["rescode"] = 0;
-			}
+			});
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_QuestTitle", "凶敵の影 1") && ChatGuildTests.Idle(), 300));
 		});
@@ -311,14 +323,10 @@ public class ModesTests
 	public void TheRaidsTopRefusedIsRetried()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetRaidTop"];
-			reply["rescode"] = 1;
-			try {
+			Refusing("GetRaidTop", () => {
 				MyPageTransControl.Instance.Trans("RaidMainMenu");
 				Assert.True(Popup("PopupMessage(Clone)"));
-			} finally {
-				reply["rescode"] = 0;
-			}
+			});
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(Wait("RaidBossButton"));
 		});

@@ -170,16 +170,12 @@ public class QuestTests
 	public void TheMiniStorysPartyPageRefusedIsRetried()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			var reply = (Dictionary<string, object>)GameServer.Program.State.Section("replies")["GetSupportDeck"];
-			reply["rescode"] = 1;
-			try {
+			ModesTests.Refusing("GetSupportDeck", () => {
 				EventPage("MiniStoryQuest");
 				Touch("MiniStoryQuestNode(Clone)/m_Click");
 				Touch("QuestSupporterNode(Clone)/m_Click#2");
 				Assert.True(MyPageTests.Run(() => Host.FindActive("PopupMessage(Clone)") != null, 300));
-			} finally {
-				reply["rescode"] = 0;
-			}
+			});
 			Program.Command("tap tx_c1_btn_yes");
 			Assert.True(MyPageTests.Run(() => Host.FindActive("MiniStory_btnStart") != null && ChatGuildTests.Idle(), 300));
 		});
