@@ -57,11 +57,13 @@ namespace UnityEngine
 		public static bool QuitRequested { get { return Application.quitRequested; } }
 
 		// The app ends as quitting it would (every object destroyed, preferences saved, its memory freed so that no weak
-		// reference still finds its objects); the next scene 0 starts afresh. Its requests still in flight are answered first
+		// reference still finds its objects); the next scene 0 starts afresh, its clocks and frame rate as a new process has
+		// them (a battle's slowed or paused time scale, a start's frame count). Its requests still in flight are answered first
 		// (or given up after the game's 30 seconds), so that none is still at work on either side in the next start.
 		public static void End() {
 			Loop.End(); PlayerPrefs.Save(); Application.quitRequested = false;
 			for (var waited = Stopwatch.StartNew(); WWW.inFlight > 0 && waited.Elapsed.TotalSeconds < 30; ) Thread.Sleep(1);
+			Time.Reset(); Application.targetFrameRate = -1;
 			GC.Collect(); GC.WaitForPendingFinalizers(); GC.Collect();
 		}
 

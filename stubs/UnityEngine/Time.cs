@@ -14,6 +14,12 @@ namespace UnityEngine
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 
+		// A new start of the app (as a new process has them): the clocks from zero, at normal speed.
+		internal static void Reset() {
+			time = deltaTime = 0; frameCount = 0; timeScale = 1f;
+			clock.Restart();
+		}
+
 		internal static void Advance(float step) {
 			frameCount++;
 			deltaTime = step * timeScale;
