@@ -21,8 +21,9 @@ namespace UnityEngine
 			SceneManager.scenes.Add(new SceneEntry { name = name, index = buildIndex, build = build });
 		}
 
-		// A prefab for Resources.Load(path): built once, outside the scene, as a template that Instantiate copies.
-		public static void RegisterPrefab(string path, Func<GameObject> build) { Resources.prefabs[path] = build; }
+		// A prefab for Resources.Load(path): built once (anew after another registration of its path), outside the scene, as a
+		// template that Instantiate copies.
+		public static void RegisterPrefab(string path, Func<GameObject> build) { Resources.prefabs[path] = build; Resources.built.Remove(path); }
 
 		// A folder that holds the game's Resources files (TextAssets: path + .txt/.xml/.json/.bytes ...).
 		public static void AddResourcesFolder(string dir) { Resources.folders.Add(dir); }

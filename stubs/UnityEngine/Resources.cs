@@ -19,7 +19,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<string> folders = new List<string>();
 		internal static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
-		static readonly Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
 		static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml" };
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
