@@ -556,15 +556,9 @@ public class BattleFlowTests
 			user = player;
 			var rival = state.NewUser(new List<int> { 1201 }, "Rival");
 			// The tower's enemy: the rival (a wind unit the player's fire unit beats).
-			GameServer.Handlers.Handle(new GameServer.Call("GetTowerTop", new Dictionary<string, object>(), new GameServer.Session { User = player }, null));
-			((Dictionary<string, object>)player.Settings["tower"])["enemy_index"] = state.Users.Where(u => u != player && u.Cards.Count > 0).ToList().IndexOf(rival);
+			TowerEnemy(state, player, rival);
 		}, () => {
-			MyPageTransControl.Instance.Trans("TowerTopMenu");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("TowerItem(Clone)") != null && ChatGuildTests.Idle(), 300));
-			Program.Command("tap TowerItem(Clone)#1");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("YesButton") != null, 300));
-			Program.Command("tap YesButton");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("StartNormalButton") != null && ChatGuildTests.Idle(), 300));
+			ToTowerStart();
 			Program.Command("tap StartNormalButton");
 			var battle = Battle();
 			Assert.True(battle.GetTowerModeFlag());
@@ -576,6 +570,24 @@ public class BattleFlowTests
 		});
 	}
 
+	// The rival made the player's tower enemy (the tower top asked for first, as the tower's page does).
+	static void TowerEnemy(GameServer.State state, GameServer.User player, GameServer.User rival)
+	{
+		GameServer.Handlers.Handle(new GameServer.Call("GetTowerTop", new Dictionary<string, object>(), new GameServer.Session { User = player }, null));
+		((Dictionary<string, object>)player.Settings["tower"])["enemy_index"] = state.Users.Where(u => u != player && u.Cards.Count > 0).ToList().IndexOf(rival);
+	}
+
+	// The tower's first cell touched and its fight confirmed: the party page, ready to start.
+	static void ToTowerStart()
+	{
+		MyPageTransControl.Instance.Trans("TowerTopMenu");
+		Assert.True(MyPageTests.Run(() => Host.FindActive("TowerItem(Clone)") != null && ChatGuildTests.Idle(), 300));
+		Program.Command("tap TowerItem(Clone)#1");
+		Assert.True(MyPageTests.Run(() => Host.FindActive("YesButton") != null, 300));
+		Program.Command("tap YesButton");
+		Assert.True(MyPageTests.Run(() => Host.FindActive("StartNormalButton") != null && ChatGuildTests.Idle(), 300));
+	}
+
 	// A tower battle lost against an enemy whose one unit stands in the list's second entry but on the first slot (the
 	// list out of slot order): the result's HP bar of that slot shows the HP the unit has left, the others stay empty.
 	[Fact]
@@ -584,15 +596,9 @@ public class BattleFlowTests
 		ChatGuildTests.OnHome((state, player) => {
 			var rival = state.NewUser(new List<int> { 1501 }, "Rival");
 			rival.Cards[0]["level"] = 70;
-			GameServer.Handlers.Handle(new GameServer.Call("GetTowerTop", new Dictionary<string, object>(), new GameServer.Session { User = player }, null));
-			((Dictionary<string, object>)player.Settings["tower"])["enemy_index"] = state.Users.Where(u => u != player && u.Cards.Count > 0).ToList().IndexOf(rival);
+			TowerEnemy(state, player, rival);
 		}, () => {
-			MyPageTransControl.Instance.Trans("TowerTopMenu");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("TowerItem(Clone)") != null && ChatGuildTests.Idle(), 300));
-			Program.Command("tap TowerItem(Clone)#1");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("YesButton") != null, 300));
-			Program.Command("tap YesButton");
-			Assert.True(MyPageTests.Run(() => Host.FindActive("StartNormalButton") != null && ChatGuildTests.Idle(), 300));
+			ToTowerStart();
 			var deck = dataContainer.TowerEnemy.deck_list;
 			(deck[0], deck[1]) = (deck[1], deck[0]);
 			Program.Command("tap StartNormalButton");

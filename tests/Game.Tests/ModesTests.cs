@@ -270,6 +270,17 @@ public class ModesTests
 		}
 	}
 
+	// The page opened while the server refuses it (refusal runs the opening: Refusing or WithoutLayouts): the error popup
+	// shows, and its retry is tapped.
+	static void RetriedAfter(Action<Action> refusal, string page)
+	{
+		refusal(() => {
+			MyPageTransControl.Instance.Trans(page);
+			Assert.True(Popup("PopupMessage(Clone)"), Program.Screen());
+		});
+		Program.Command("tap tx_c1_btn_yes");
+	}
+
 	// The tower top refused by the server (a non-zero result code) as the tower's party page asks for it: the error popup,
 	// whose retry loads it.
 	[Fact]
@@ -280,11 +291,7 @@ public class ModesTests
 			MyPageTransControl.Instance.Trans("TowerTopMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
 			((Dictionary<string, object>)me.Settings["tower"])["now_grid"] = 3;
-			Refusing("GetTowerTop", () => {
-				MyPageTransControl.Instance.Trans("TowerMenuConfirmation");
-				Assert.True(Popup("PopupMessage(Clone)"), Program.Screen());
-			});
-			Program.Command("tap tx_c1_btn_yes");
+			RetriedAfter(open => Refusing("GetTowerTop", open), "TowerMenuConfirmation");
 			Assert.True(MyPageTests.Run(() => dataContainer.TowerSelf.now_grid == 3 && ChatGuildTests.Idle(), 300), Program.Screen());
 		});
 	}
@@ -295,11 +302,7 @@ public class ModesTests
 	public void TheTowerTopsLayoutRefusedIsRetried()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			WithoutLayouts(() => {
-				MyPageTransControl.Instance.Trans("TowerTopMenu");
-				Assert.True(Popup("PopupMessage(Clone)"));
-			});
-			Program.Command("tap tx_c1_btn_yes");
+			RetriedAfter(WithoutLayouts, "TowerTopMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("TicketLabel", "20枚") && ChatGuildTests.Idle(), 300));
 		});
 	}
@@ -309,11 +312,7 @@ public class ModesTests
 	public void TheRaidsPrologueRefusedIsRetried()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			Refusing("GetRaidPrologue", () => {
-				MyPageTransControl.Instance.Trans("RaidPrologueMenu");
-				Assert.True(Popup("PopupMessage(Clone)"));
-			});
-			Program.Command("tap tx_c1_btn_yes");
+			RetriedAfter(open => Refusing("GetRaidPrologue", open), "RaidPrologueMenu");
 			Assert.True(MyPageTests.Run(() => MyPageTests.Shows("m_QuestTitle", "凶敵の影 1") && ChatGuildTests.Idle(), 300));
 		});
 	}
@@ -323,11 +322,7 @@ public class ModesTests
 	public void TheRaidsTopRefusedIsRetried()
 	{
 		ChatGuildTests.OnHome((state, player) => { }, () => {
-			Refusing("GetRaidTop", () => {
-				MyPageTransControl.Instance.Trans("RaidMainMenu");
-				Assert.True(Popup("PopupMessage(Clone)"));
-			});
-			Program.Command("tap tx_c1_btn_yes");
+			RetriedAfter(open => Refusing("GetRaidTop", open), "RaidMainMenu");
 			Assert.True(Wait("RaidBossButton"));
 		});
 	}
