@@ -891,12 +891,13 @@ public class Transport_Script : MonoBehaviour
     /// </summary>
     private void CheckOutFrameHit() {
 		
-        // Touching the map edge abandons the current outline walk; only the straight target
-        // remains.
+        // Touching the map edge abandons the current outline walk; a new target is then planned
+        // from the clamped position.
         if( OutFrameHitCheck() ) {
 
             // 輸送違反での移動
             PeakMoveEnd();
+            PeakMove();
         }
     }
 

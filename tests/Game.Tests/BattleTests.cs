@@ -120,4 +120,38 @@ public class BattleTests
 
 		End(bm);
 	}
+
+	// A transport placed within its radius (30) of the map's top edge, its goal behind a block: the edge pushes it in on
+	// its first step, and it still walks round the block by its top outline points (y 185) to the goal (within its
+	// radius), where it is put away.
+	[Fact]
+	public void ATransportPushedInByTheMapEdgeStillWalksRoundABlockToItsGoal()
+	{
+		var bm = Manager();
+		bm.enabled = false;	// its map and block are set here: its own start and frames (the battle's data) are not run
+		bm.GetDamageObj().SetActive(false);	// the damage numbers' template, no hit here
+		var map = Made("TileMap", bm.transform);
+		map.SetActive(false);
+		bm.mTileMap = map.AddComponent<TileMap>();
+		Set(bm.mTileMap, "mPostRaceLimited", new[] { new Vector2(0, 230), new Vector2(640, 230), new Vector2(0, -150), new Vector2(640, -150) });
+		Set(bm.mTileMap, "mTileMapWidth", 10);
+		Set(bm.mTileMap, "mTileTipWidth", 64);
+		Set(bm.mTileMap, "mTileTipHeight", 64);
+		var attr = new int[100];
+		Array.Fill(attr, (int)eTILE_MAP_CHIP_KIND.M_ATTR_NONE);
+		bm.SetUnitMapAttribute(attr);
+		// The block x 300..400, y 0..150 (its corners with their outward normals), its outline points and its circle.
+		bm.SetListPoint(new System.Collections.ArrayList { "0,300,0,0,-1", "1,400,0,1,0", "2,400,150,0,1", "3,300,150,-1,0" });
+		bm.SetListPointPeak(new System.Collections.ArrayList { "50,270,-30", "51,270,185", "52,430,185", "53,430,-30" });
+		bm.SetListCircle(new System.Collections.ArrayList { 90.14f, 350f, 75f });
+
+		var transport = Made("Transport", bm.transform, typeof(Transport_Script)).GetComponent<Transport_Script>();
+		Host.Frame();	// its start (the manager, the map's limits); then it is placed and sent as SetSelectPoint asks
+		transport.transform.localPosition = new Vector3(100, 205, 0);
+		transport.SetSelectPoint(550, 50);
+		Host.Frames(400);
+		Assert.False(transport.gameObject.activeSelf);
+
+		End(bm);
+	}
 }
