@@ -1909,8 +1909,9 @@ public class StoryManager : MonoBehaviour
 
     /// <summary>
     /// Places character nID with face nFaceID into draw slot mNextPosID (0 left, 1 centre, 2
-    /// right), as chosen by the last $pos token. The slot's previous clone is destroyed and a fresh
-    /// copy of the loaded template is made, so each slot holds at most one character.
+    /// right), as chosen by the last $pos token (or by TapBack from a backlog snapshot). The slot's
+    /// previous clone is destroyed and a fresh copy of the loaded template is made, so each slot
+    /// holds at most one character.
     /// </summary>
     private void ChrSetting(int nID, int nFaceID, bool bTalk)
     {
@@ -2767,6 +2768,16 @@ public class StoryManager : MonoBehaviour
             mChangeScreenSprite.color = new Color(1.0f, 1.0f, 1.0f, mFadeAlpha);
         }
 
+        for (int i = 0; i < DRAW_CHR_MAX; ++i)
+        {
+            if (mChrStDraw[i] != null)
+            {
+                mChrStDraw[i].SetActive(-1);
+            }
+        }
+
+        int nextPosID = mNextPosID;
+
         for (int i = 0; i < mChrCount; ++i)
         {
             mNameLabel.text = string.Empty;
@@ -2778,24 +2789,18 @@ public class StoryManager : MonoBehaviour
 
             // Only characters visible when the snapshot was taken have a face id of 0 or more.
             // Snapshot entries are never reset back to -1, so a character once saved in a slot
-            // stays marked visible there.
+            // stays marked visible there. Each is drawn again in its slot as a chr token draws it.
             if (mBackLogData[mBackLogCount].mVisibleFaceID[i] >= 0)
             {
-                mChrSt[i].SetPos(mBackLogData[mBackLogCount].mVisibleChrPos[i].x, mBackLogData[mBackLogCount].mVisibleChrPos[i].y, 0.0f);
-                mChrSt[i].SetReversal(mBackLogData[mBackLogCount].mVisibleChrRightFlag[i]);
-                mChrSt[i].SetActive(mBackLogData[mBackLogCount].mVisibleFaceID[i]);
+                mNextPosID = mBackLogData[mBackLogCount].mVisibleChrPosID[i];
+                ChrSetting(mChrID[i], mBackLogData[mBackLogCount].mVisibleFaceID[i], i == mBackLogData[mBackLogCount].mChrIndex);
 
-                if(i == mBackLogData[mBackLogCount].mChrIndex)
-                {
-                    mChrSt[i].SetTalk(true);
-                }
-                else
-                {
-                    mChrSt[i].SetTalk(false);
-                }
-                mChrPosID[i] = mBackLogData[mBackLogCount].mVisibleChrPosID[i];
+                mChrStDraw[mNextPosID].SetPos(mBackLogData[mBackLogCount].mVisibleChrPos[i].x, mBackLogData[mBackLogCount].mVisibleChrPos[i].y, 0.0f);
+                mChrStDraw[mNextPosID].SetReversal(mBackLogData[mBackLogCount].mVisibleChrRightFlag[i]);
             }
         }
+
+        mNextPosID = nextPosID;
 
         for (int i = 0; i < mBgCount; ++i)
         {
@@ -2875,8 +2880,8 @@ public class StoryManager : MonoBehaviour
 
     /// <summary>
     /// Snapshot of the state needed to redisplay a page: the script position, background, main
-    /// character, BGM, and each visible template's face, slot, position and mirroring, indexed by
-    /// template index.
+    /// character, BGM, and each visible drawn character's face, slot, position and mirroring,
+    /// indexed by the index of the template it was copied from.
     /// </summary>
     private void SaveStoryLogData(int nID)
     {
@@ -2885,14 +2890,14 @@ public class StoryManager : MonoBehaviour
         mBackLogData[nID].mChrIndex = mMainChrIndex;
         mBackLogData[nID].mBgmID = mBgmID;
 
-        for (int i = 0; i < mChrCount; ++i)
+        for (int i = 0; i < DRAW_CHR_MAX; ++i)
         {
-            if (mChrSt[i].IsActive() == true)
+            if ((mChrStDraw[i] != null) && (mChrStDraw[i].IsActive() == true))
             {
-                mBackLogData[nID].mVisibleFaceID[i] = mChrSt[i].GetFaceID();
-                mBackLogData[nID].mVisibleChrPosID[i] = mChrPosID[i];
-                mBackLogData[nID].mVisibleChrPos[i] = mChrSt[i].GetPos();
-                mBackLogData[nID].mVisibleChrRightFlag[i] = mChrSt[i].GetRightFlag();
+                mBackLogData[nID].mVisibleFaceID[mChrDrawIndex[i]] = mChrStDraw[i].GetFaceID();
+                mBackLogData[nID].mVisibleChrPosID[mChrDrawIndex[i]] = i;
+                mBackLogData[nID].mVisibleChrPos[mChrDrawIndex[i]] = mChrStDraw[i].GetPos();
+                mBackLogData[nID].mVisibleChrRightFlag[mChrDrawIndex[i]] = mChrStDraw[i].GetRightFlag();
             }
         }
     }

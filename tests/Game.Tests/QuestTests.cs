@@ -306,4 +306,37 @@ public class QuestTests
 			if (novels != null) novels["0000101"] = novel;
 		}
 	}
+	// A story whose first character, placed on the left on its first page, stays on its second and is cleared on its
+	// third for another on the right: stepped back from the third page, the second shows the first character alone again.
+	[Fact]
+	public void AStoryPageSteppedBackToShowsTheCharactersItHad()
+	{
+		Dictionary<string, object> novels = null;
+		object novel = null;
+		try {
+			ChatGuildTests.OnHome((state, player) => {
+				player.Cleared[101] = 1;
+				novels = state.Section("novels");
+				novel = novels["0000101"];
+				novels["0000101"] = new Dictionary<string, object> {
+					{ "data", "$pos0$chr00010一。$nex二。$nex$dca$pos2$chr00020三。$nex$end" }, { "img", new List<object> { 0, 1 } },
+					{ "bgi", new List<object>() }, { "bgm", new List<object>() } };
+			}, () => {
+				Program.Command("tap MenuButton");
+				Tap("Story");
+				Tap("メインストーリー");
+				Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("m_StoryTitle", "討伐イベント"), 100));
+				Tap("メインストーリー");
+				Tap("村の外れ 1");
+				foreach (string page in new[] { "一。", "二。", "三。" }) {
+					Assert.True(MyPageTests.Run(() => MyPageTests.Shows("mStoryTextTop", page) && Host.FindActive("mEndObject") != null, 300), page + Program.Screen());
+					Program.Command(page == "三。" ? "tap StoryBackButton" : "tap StoryNextButton");
+				}
+				Shown("mStoryTextTop", "二。");
+				Assert.Equal(new List<float> { -310f }, Host.ActiveObjects().FindAll(go => go.name == "mBodySp").ConvertAll(go => go.transform.parent.localPosition.x));
+			});
+		} finally {
+			if (novels != null) novels["0000101"] = novel;
+		}
+	}
 }
