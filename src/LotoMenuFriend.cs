@@ -93,13 +93,14 @@ public class LotoMenuFriend : MenuBaseSingleton<LotoMenuFriend>{
 			Debug.Log( "not once ChanceLoto10" );
 		}
 		
-		// Without both draw lists the load chain is skipped.
-		if( m_LowGachaList == null || m_HighGachaList == null ){
-			return;
-		}
-		
 		// Reset so IsInitializeEnd reports false until the load chain finishes.
 		m_IsBGLoaded = false;
+		
+		// Without both draw lists the load chain is skipped, and an error leads to the title.
+		if( m_LowGachaList == null || m_HighGachaList == null ){
+			PopupError.Open();
+			return;
+		}
 		
 		// The order matters. The XML (or the default layout) fills m_SpriteAssets, which
 		// LoadAtlasListUp reads, and the background comes last. m_IsBGLoaded turns true only at

@@ -172,10 +172,11 @@ public class LotoMenuLimit : MenuBaseSingleton<LotoMenuLimit>
         }
 
         // Both lists are needed from here on. Without them loading never starts, m_IsBGLoaded
-        // stays false, and IsInitializeEnd never reports ready.
+        // stays false, IsInitializeEnd never reports ready, and an error leads to the title.
         m_IsBGLoaded = false;
         if (m_LimitGachaList == null || m_Limit10GachaList == null)
         {
+            PopupError.Open();
             return;
         }
 

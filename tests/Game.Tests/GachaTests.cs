@@ -110,6 +110,38 @@ public class GachaTests
 		});
 	}
 
+	// The friend (the limited) gacha's page seen once, then one gacha of its pair gone from the server (its chance gacha,
+	// its ten-draw): opened again from the home, the page shows the error that leads to the title, not its old draws.
+	[Theory]
+	[InlineData("Normal-1", 4, "LowSummon1", "FriendLotoMenu(Clone)")]
+	[InlineData("Limit-1", 39, "Summon1", "LimitLotoMenu(Clone)")]
+	public void APageWhoseGachaPairLostOneShowsTheErrorWhenOpenedAgain(string tab, int gone, string button, string page)
+	{
+		List<object> gachas = null;
+		object gacha = null;
+		int at = -1;
+		try {
+			OnGacha((state, player) => {
+				gachas = state.List("gachas");
+				at = gachas.FindIndex(g => Convert.ToInt32(((Obj)g)["gacha_id"]) == gone);
+				gacha = gachas[at];
+			}, () => {
+				Program.Command("touch " + tab);
+				Assert.True(Ready(button));
+				gachas.Remove(gacha);
+				Program.Command("touch HomeButton");
+				Assert.True(MyPageTests.Run(() => Host.FindActive(page) == null && ChatGuildTests.Idle(), 300));
+				Program.Command("touch LotoButton");
+				Assert.True(Ready("Rare10Button"));
+				Program.Command("touch " + tab);
+				Assert.True(MyPageTests.Run(() => Showing("タイトルに戻ります。"), 300), Program.Screen());
+				Assert.False(MyPageTests.Run(() => Host.FindActive(page) != null, 60));
+			});
+		} finally {
+			if (gacha != null && !gachas.Contains(gacha)) gachas.Insert(at, gacha);
+		}
+	}
+
 	// Each special gacha's page (its prefab from LotoMenu.xml) draws to the result list, the unit the player's, then
 	// the page comes back (the step-up's after its meter has shown the draw's progress).
 	[Theory]
