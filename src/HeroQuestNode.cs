@@ -218,6 +218,7 @@ public class HeroQuestNode : MonoBehaviour
 		Action<UnityEngine.Object> cb = (asset) =>
 		{
 			LoadingBandleCount--;
+			m_AssetBundleLoader = null;
 			//読み込んだアセットが残っているかのチェック(シーン遷移時には破棄されているかもしれない) 
 			if (this != null && this.gameObject != null)
 			{
@@ -463,6 +464,19 @@ public class HeroQuestNode : MonoBehaviour
 		if( m_CardData != null )
 		{
 			CardImageLoad();
+		}
+	}
+
+	void OnDestroy()
+	{
+		// A load still running when the node goes (a scene change destroys its loader, a root
+		// object, too, and then neither callback runs) gives its slot back here. The reference is
+		// tested as such: the same scene change may have destroyed the loader first.
+		if( (object)m_AssetBundleLoader != null )
+		{
+			if( m_AssetBundleLoader != null ) { UnityEngine.Object.Destroy( m_AssetBundleLoader.gameObject ); }
+			m_AssetBundleLoader = null;
+			LoadingBandleCount--;
 		}
 	}
 
