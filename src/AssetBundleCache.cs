@@ -20,6 +20,8 @@ public class AssetBundleCache {
 	// 高速アクセス用辞書
 	private Dictionary<string, LinkedListNode<KeyValuePair<string, AssetBundleObjects>>> mDictionary = 
 		new Dictionary<string, LinkedListNode<KeyValuePair<string, AssetBundleObjects>>>();
+	// The manager's handle of each entry, unloaded when the entry is evicted.
+	private Dictionary<string, int> mHandles = new Dictionary<string, int>();
 	
 	public AssetBundleObjects LoadAsyncCrc(string url, string[] names){
 		LinkedListNode<KeyValuePair<string, AssetBundleObjects>> tNode = null;
@@ -45,12 +47,15 @@ public class AssetBundleCache {
 		// キャッシュに無かったぞ
 		// キャッシュサイズをチェックして、古いものはキャッシュから消す
 		while( cacheLimit <= mLinkedList.Count ){
-			// Evicts the oldest first; with a limit of 3 and 3 entries, one goes before adding.
+			// Evicts the oldest first and unloads its bundle; with a limit of 3 and 3 entries, one
+			// goes before adding.
+			Global.assetBundleManager.Unload( mHandles[ mLinkedList.First.Value.Key ] );
 			mDictionary.Remove( mLinkedList.First.Value.Key );
 			mLinkedList.RemoveFirst();
 		}
 
 		var index = Global.assetBundleManager.Load (url, names, false, false);
+		mHandles[ url ] = index;
 
 		var bundleObjects = Global.assetBundleManager.Get (index);
 
