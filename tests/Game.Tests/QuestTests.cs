@@ -279,9 +279,9 @@ public class QuestTests
 			Shown("mStoryTextTop", "村の外れに魔物が現れた。");
 		});
 	}
-	// A story told by narration alone (its script lists no character images and no backgrounds) loads and is told.
-	[Fact]
-	public void AStoryWithoutCharactersOrBackgroundsIsTold()
+	// Story 1 of the main story, its script and character images the given ones, opened from the menu's story list; then
+	// told runs (the server's novel put back after).
+	static void TellStory(string data, List<object> img, Action told)
 	{
 		Dictionary<string, object> novels = null;
 		object novel = null;
@@ -291,7 +291,7 @@ public class QuestTests
 				novels = state.Section("novels");
 				novel = novels["0000101"];
 				novels["0000101"] = new Dictionary<string, object> {
-					{ "data", "村の外れに魔物が現れた。$nex$end" }, { "img", new List<object>() }, { "bgi", new List<object>() }, { "bgm", new List<object>() } };
+					{ "data", data }, { "img", img }, { "bgi", new List<object>() }, { "bgm", new List<object>() } };
 			}, () => {
 				Program.Command("tap MenuButton");
 				Tap("Story");
@@ -299,44 +299,33 @@ public class QuestTests
 				Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("m_StoryTitle", "討伐イベント"), 100));
 				Tap("メインストーリー");
 				Tap("村の外れ 1");
-				Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
-				Shown("mStoryTextTop", "村の外れに魔物が現れた。");
+				told();
 			});
 		} finally {
 			if (novels != null) novels["0000101"] = novel;
 		}
+	}
+	// A story told by narration alone (its script lists no character images and no backgrounds) loads and is told.
+	[Fact]
+	public void AStoryWithoutCharactersOrBackgroundsIsTold()
+	{
+		TellStory("村の外れに魔物が現れた。$nex$end", new List<object>(), () => {
+			Assert.True(MyPageTests.Run(() => SceneManager.GetActiveScene().name == "Story", 300));
+			Shown("mStoryTextTop", "村の外れに魔物が現れた。");
+		});
 	}
 	// A story whose first character, placed on the left on its first page, stays on its second and is cleared on its
 	// third for another on the right: stepped back from the third page, the second shows the first character alone again.
 	[Fact]
 	public void AStoryPageSteppedBackToShowsTheCharactersItHad()
 	{
-		Dictionary<string, object> novels = null;
-		object novel = null;
-		try {
-			ChatGuildTests.OnHome((state, player) => {
-				player.Cleared[101] = 1;
-				novels = state.Section("novels");
-				novel = novels["0000101"];
-				novels["0000101"] = new Dictionary<string, object> {
-					{ "data", "$pos0$chr00010一。$nex二。$nex$dca$pos2$chr00020三。$nex$end" }, { "img", new List<object> { 0, 1 } },
-					{ "bgi", new List<object>() }, { "bgm", new List<object>() } };
-			}, () => {
-				Program.Command("tap MenuButton");
-				Tap("Story");
-				Tap("メインストーリー");
-				Assert.True(MyPageTests.Run(() => !MyPageTests.Shows("m_StoryTitle", "討伐イベント"), 100));
-				Tap("メインストーリー");
-				Tap("村の外れ 1");
-				foreach (string page in new[] { "一。", "二。", "三。" }) {
-					Assert.True(MyPageTests.Run(() => MyPageTests.Shows("mStoryTextTop", page) && Host.FindActive("mEndObject") != null, 300), page + Program.Screen());
-					Program.Command(page == "三。" ? "tap StoryBackButton" : "tap StoryNextButton");
-				}
-				Shown("mStoryTextTop", "二。");
-				Assert.Equal(new List<float> { -310f }, Host.ActiveObjects().FindAll(go => go.name == "mBodySp").ConvertAll(go => go.transform.parent.localPosition.x));
-			});
-		} finally {
-			if (novels != null) novels["0000101"] = novel;
-		}
+		TellStory("$pos0$chr00010一。$nex二。$nex$dca$pos2$chr00020三。$nex$end", new List<object> { 0, 1 }, () => {
+			foreach (string page in new[] { "一。", "二。", "三。" }) {
+				Assert.True(MyPageTests.Run(() => MyPageTests.Shows("mStoryTextTop", page) && Host.FindActive("mEndObject") != null, 300), page + Program.Screen());
+				Program.Command(page == "三。" ? "tap StoryBackButton" : "tap StoryNextButton");
+			}
+			Shown("mStoryTextTop", "二。");
+			Assert.Equal(new List<float> { -310f }, Host.ActiveObjects().FindAll(go => go.name == "mBodySp").ConvertAll(go => go.transform.parent.localPosition.x));
+		});
 	}
 }
